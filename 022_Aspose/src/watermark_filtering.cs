@@ -63,7 +63,9 @@ internal sealed class DeltaRowDecoder2 : PackedBitReader
 		ushort prevTmp = this.prev;
 		for (int i = 0; i < count; i++)
 		{
-			prevTmp = (ushort)(prevTmp + (inData[startRow] | (inData[startRow + 1] << 8)));
+			prevTmp = (this.koofScale == 1)
+				? (ushort)(prevTmp + (inData[startRow] << 8))
+				: (ushort)(prevTmp + (inData[startRow] | (inData[startRow + 1] << 8)));
 			startRow += 2;
 		}
 
