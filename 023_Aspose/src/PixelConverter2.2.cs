@@ -361,19 +361,25 @@ internal sealed class PixelConverter2
     IntPtr scan0 = data.Scan0;
     buffer = new byte[Math.Abs(stride) * bitmap.Height];
     Marshal.Copy(scan0, buffer, 0, buffer.Length);
-    for (y = 0; y < bitmap.Height; y += 1)
+    try
     {
-      for (x = 0; x < bitmap.Width; x += 1)
+      for (y = 0; y < bitmap.Height; y += 1)
       {
-        int index = y * bitmap.Width + x;
-        int column = x;
-        int offset = y * Math.Abs(stride) + column;
-        byte paletteIndex = buffer[offset];
-        // The palette is fetched through bitmap.Palette on every pixel; an index past the palette
-        // length throws IndexOutOfRangeException.
-        pixels[index] = bitmap.Palette.Entries[paletteIndex].ToArgb();
-      }}
-    bitmap.UnlockBits(data);
+        for (x = 0; x < bitmap.Width; x += 1)
+        {
+          int index = y * bitmap.Width + x;
+          int column = x;
+          int offset = y * Math.Abs(stride) + column;
+          byte paletteIndex = buffer[offset];
+          // The palette is fetched through bitmap.Palette on every pixel; an index past the palette
+          // length throws IndexOutOfRangeException.
+          pixels[index] = bitmap.Palette.Entries[paletteIndex].ToArgb();
+        }}
+    }
+    finally
+    {
+      bitmap.UnlockBits(data);
+    }
     return pixels;
   }
   private static int[] Convert4bppIndexed(Bitmap bitmap) 
