@@ -434,20 +434,26 @@ internal sealed class PixelDecoder4
         System.IntPtr scan0 = imageData.Handle();
         bufferBytes = new byte[System.Math.Abs(stride) * source.GetHeight()];
         System.Runtime.InteropServices.Marshal.Copy(scan0, bufferBytes, 0, bufferBytes.Length);
-        for (int y = 0; y < source.GetHeight(); y++)
+        try
         {
-            for (int x = 0; x < source.GetWidth(); x++)
+            for (int y = 0; y < source.GetHeight(); y++)
             {
-                int resultOffset = y * source.GetWidth() + x;
-                int dataOffset = x;
-                int bufferOffset = y * System.Math.Abs(stride) + dataOffset;
-                index = bufferBytes[bufferOffset];
-                // The palette is fetched again for every pixel. An index at or beyond its length
-                // throws.
-                result[resultOffset] = source.GetTransform().GetEntries()[index].ToArgb();
+                for (int x = 0; x < source.GetWidth(); x++)
+                {
+                    int resultOffset = y * source.GetWidth() + x;
+                    int dataOffset = x;
+                    int bufferOffset = y * System.Math.Abs(stride) + dataOffset;
+                    index = bufferBytes[bufferOffset];
+                    // The palette is fetched again for every pixel. An index at or beyond its length
+                    // throws.
+                    result[resultOffset] = source.GetTransform().GetEntries()[index].ToArgb();
+                }
             }
         }
-        source.UnlockBits(imageData);
+        finally
+        {
+            source.UnlockBits(imageData);
+        }
         return result;
     }
 }
