@@ -115,7 +115,7 @@ internal sealed class PixelFilterDecoder : ArgbRowWriter
             sum1 = (byte)((int)data[offset + 1] + sum1);
             sum2 = (byte)((int)data[offset + 2] + sum2);
             sum3 = (byte)((int)data[offset + 3] + sum3);
-            sum4 = (byte)((int)data[offset + 4] + sum4);
+            sum4 = this.stream != null ? sum4 : (byte)((int)data[offset + 4] + sum4);
             offset += BytesPerPixel;
         }
         this.channel0 = (byte)sum0;
