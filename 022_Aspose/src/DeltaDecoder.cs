@@ -99,7 +99,7 @@ internal sealed class DeltaDecoder : PixelFilterBase2
 			value1 = (byte)(data[offset + 1] + value1);
 			value2 = (byte)(data[offset + 2] + value2);
 			value3 = (byte)(data[offset + 3] + value3);
-			value4 = (byte)(data[offset + 4] + value4);
+			value4 = this.stream != null ? value4 : (byte)(data[offset + 4] + value4);
 			offset += this.wdp;
 		}
 		this.previous0 = (byte)value0;
