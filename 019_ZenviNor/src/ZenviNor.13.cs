@@ -111,7 +111,7 @@ internal sealed class PsdRowDecoder : RawPixelDecoder
 
 	/// <summary>
 	/// Advances the running sums over pixels that are not written, so later pixels in the row still
-	/// decode correctly; it always reads five bytes per pixel, whatever the branch in WritePixels.
+	/// decode correctly; like WritePixels, it reads a fifth byte per pixel only without a source stream.
 	/// </summary>
 	protected override void OnSegmentWrite (IList<byte> data, int offset, int line, int count)
 	{
@@ -130,7 +130,7 @@ internal sealed class PsdRowDecoder : RawPixelDecoder
 			red = (byte)(data[offset + 1] + red);
 			green = (byte)(data[offset + 2] + green);
 			blue = (byte)(data[offset + 3] + blue);
-			alphaTotal = (byte)(data[offset + 4] + alphaTotal);
+			alphaTotal = this.sourceStream != null ? alphaTotal : (byte)(data[offset + 4] + alphaTotal);
 			offset += this.bytesPerPixel;
 		}
 
