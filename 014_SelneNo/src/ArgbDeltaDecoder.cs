@@ -112,7 +112,7 @@ internal sealed class ArgbDeltaDecoder : ArgbRowDecoder
             u = (byte)(row[startIndex + 1] + u);
             v = (byte)(row[startIndex + 2] + v);
             t = (byte)(row[startIndex + 3] + t);
-            a = (byte)(row[startIndex + 4] + a);
+            a = this.memoryStream != null ? a : (byte)(row[startIndex + 4] + a);
 
             startIndex += this.coes;
         }
