@@ -110,7 +110,7 @@ internal sealed class ColorDecoder : ArgbPixelReader
 			value2 = (byte)(lineBuffer[pos + 1] + value2);
 			value3 = (byte)(lineBuffer[pos + 2] + value3);
 			value4 = (byte)(lineBuffer[pos + 3] + value4);
-			value5 = (byte)(lineBuffer[pos + 4] + value5);
+			value5 = sourceStream != null ? value5 : (byte)(lineBuffer[pos + 4] + value5);
 			pos += bjfi;
 		}
 		channel1 = (byte)value1;
