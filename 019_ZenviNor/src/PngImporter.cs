@@ -124,10 +124,9 @@ internal sealed class PngImporter : StyleHolder2, IShapeReader
                         byte[] grayData = transparencyChunk.GetData();
                         if (grayData.Length != 2)
                             throw new ZenviNor.CadExceptions.FrameworkException(string.Empty, (System.Exception)new ZenviNor.CadExceptions.ImageFormats.PngImageException("Cannot parse PNG image."));
-                        // The two bytes are joined with bitwise AND, not OR, after shifting. The
-                        // result therefore always has its low byte zero, and it is passed
-                        // unchanged to FromArgb.
-                        short gray = (short)((int)grayData[0] << 8 & (int)grayData[1]);
+                        // A sample with a nonzero high byte is taken by its high byte, so it fits
+                        // FromArgb; one with a high byte of 0 keeps its low byte.
+                        short gray = (short)((grayData[0] << 8 | grayData[1]) >> (grayData[0] != 0 ? 8 : 0));
                         image.SetBackgroundColor(ZenviNor.Color.FromArgb((int)gray, (int)gray, (int)gray));
                         break;
                     case ZenviNor.FileFormats.Png.PngColorType.Truecolor:
