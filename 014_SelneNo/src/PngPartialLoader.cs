@@ -284,7 +284,7 @@ internal sealed class PngPartialLoader : ReadOnlyOwnedBase
         using (var buffer = this.GetOwner().byaj(chunkHeight, true, 0, PixelOrder.FlatArray))
         {
             // ReSharper disable once InconsistentNaming
-            var chunkSize = GetRawChunkSize(rectangle, this.imageData.GetBitsPerPixel(), this.GetOwner().bybv());
+            var chunkSize = GetRawChunkSize(rectangle, bitsPlerPixel, this.GetOwner().bybv());
 
             InterlacedPixelReader.ReadInterlacedPasses(this.segments, this.imageData, buffer, rectangle, requestedSettings, this.loadOptions);
 
