@@ -76,27 +76,27 @@ internal sealed class HandleTable2
 			ShallowCloneable target = slots[(int)handle].GetTarget();
 			if (target is FillStyle5 || target is ImageBlock)
 			{
-				Unmark(context.GetFontHandle());
+				if (context.GetFontHandle() != handle) Unmark(context.GetFontHandle());
 				context.SetFontHandle(handle);
 			}
 			else if (target is StyleRecord3 || target is CadObjectRecord)
 			{
-				Unmark(context.GetBitmapHandle());
+				if (context.GetBitmapHandle() != handle) Unmark(context.GetBitmapHandle());
 				context.SetBitmapHandle(handle);
 			}
 			else if (target is PaletteData)
 			{
-				Unmark(context.GetPaletteHandle());
+				if (context.GetPaletteHandle() != handle) Unmark(context.GetPaletteHandle());
 				context.SetPaletteHandle(handle);
 			}
 			else if (target is PenObject || target is PenObject2)
 			{
-				Unmark(context.GetPenHandle());
+				if (context.GetPenHandle() != handle) Unmark(context.GetPenHandle());
 				context.SetPenHandle(handle);
 			}
 			else if (target is EntityRecord2)
 			{
-				Unmark(context.GetBrushHandle());
+				if (context.GetBrushHandle() != handle) Unmark(context.GetBrushHandle());
 				context.SetBrushHandle(handle);
 			}
 		}
