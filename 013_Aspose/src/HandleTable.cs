@@ -50,27 +50,27 @@ internal sealed class HandleTable
             var curObject = slots[slot].GetItem();
             if (curObject is BrushDescriptor2 || curObject is ExtPenObject)
             {
-                Deselect(context.c());
+                if (context.c() != slot) Deselect(context.c());
                 context.c(slot);
             }
             else if (curObject is BrushObject || curObject is LogBrushObject)
             {
-                Deselect(context.v());
+                if (context.v() != slot) Deselect(context.v());
                 context.v(slot);
             }
             else if (curObject is ClipDescriptor)
             {
-                Deselect(context.d());
+                if (context.d() != slot) Deselect(context.d());
                 context.d(slot);
             }
             else if (curObject is BitmapObject || curObject is PaletteObject)
             {
-                Deselect(context.t());
+                if (context.t() != slot) Deselect(context.t());
                 context.t(slot);
             }
             else if (curObject is FontDescriptorAlt)
             {
-                Deselect(context.n());
+                if (context.n() != slot) Deselect(context.n());
                 context.n(slot);
             }
         }
