@@ -117,11 +117,17 @@ internal sealed class SequenceExtensions {
 		}
 
 		System.Collections.Generic.List<System.Threading.ManualResetEvent> list = new System.Collections.Generic.List<System.Threading.ManualResetEvent>();
+		Exception failure = null;
 		for (int index = fromInclusive; index < toExclusive; index++) {
 			System.Threading.ManualResetEvent doneEvent = new System.Threading.ManualResetEvent(initialState: false);
 			System.Threading.ThreadPool.QueueUserWorkItem(delegate (object state) {
-				action.Invoke((int)state);
-				doneEvent.Set();
+				try {
+					action.Invoke((int)state);
+				} catch (Exception ex) {
+					System.Threading.Interlocked.CompareExchange(ref failure, ex, null);
+				} finally {
+					doneEvent.Set();
+				}
 			}, index);
 			list.Add(doneEvent);
 		}
@@ -129,6 +135,10 @@ internal sealed class SequenceExtensions {
 		foreach (System.Threading.ManualResetEvent item in list) {
 			item.WaitOne();
 			item.Close();
+		}
+
+		if (failure != null) {
+			throw failure;
 		}
 	}
 
