@@ -185,17 +185,26 @@ internal sealed class Enumerables {
             throw new System.ArgumentNullException(ResourceStrings.GetString(-1405830197));
         }
         System.Collections.Generic.List<System.Threading.ManualResetEvent> events = new System.Collections.Generic.List<System.Threading.ManualResetEvent>();
+        System.Exception failure = null;
         for (int index = fromInclusive; index < toExclusive; index++) {
             System.Threading.ManualResetEvent completed = new System.Threading.ManualResetEvent(false);
             System.Threading.ThreadPool.QueueUserWorkItem(state => {
-                body.Invoke((int)state);
-                completed.Set();
+                try {
+                    body.Invoke((int)state);
+                } catch (System.Exception ex) {
+                    System.Threading.Interlocked.CompareExchange(ref failure, ex, null);
+                } finally {
+                    completed.Set();
+                }
             }, index);
             events.Add(completed);
         }
         foreach (System.Threading.ManualResetEvent completed in events) {
             completed.WaitOne();
             completed.Close();
+        }
+        if (failure != null) {
+            throw failure;
         }
     }
     public static void ForEachItem<T>(System.Collections.Generic.IEnumerable<T> source, Callback2<T> action) {
