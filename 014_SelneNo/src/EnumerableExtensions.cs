@@ -106,7 +106,7 @@ internal sealed class EnumerableExtensions
 
 	/// <summary>
 	/// Queues one pool item per index and blocks until all finish; an empty range returns at once.
-	/// An exception in body leaves its event unset, so the wait never returns.
+	/// The first exception thrown by body is rethrown after all items finish.
 	/// </summary>
 	public static void ParallelFor(int fromInclusive, int toExclusive, Callback2<int> body)
 	{
@@ -115,14 +115,25 @@ internal sealed class EnumerableExtensions
 			throw new ArgumentNullException(StringTable.GetString(1522793971));
 		}
 		List<System.Threading.ManualResetEvent> list = new List<System.Threading.ManualResetEvent>();
+		Exception failure = null;
 		for (int i = fromInclusive; i < toExclusive; i++)
 		{
 			int index = i;
 			System.Threading.ManualResetEvent mre = new System.Threading.ManualResetEvent(false);
 			System.Threading.ThreadPool.QueueUserWorkItem(delegate(object state)
 			{
-				body((int)state);
-				mre.Set();
+				try
+				{
+					body((int)state);
+				}
+				catch (Exception ex)
+				{
+					System.Threading.Interlocked.CompareExchange(ref failure, ex, null);
+				}
+				finally
+				{
+					mre.Set();
+				}
 			}, index);
 			list.Add(mre);
 		}
@@ -130,6 +141,10 @@ internal sealed class EnumerableExtensions
 		{
 			item.WaitOne();
 			item.Close();
+		}
+		if (failure != null)
+		{
+			throw failure;
 		}
 	}
 
