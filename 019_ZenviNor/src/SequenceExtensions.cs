@@ -105,8 +105,7 @@ internal static class SequenceExtensions
 
   /// <summary>
   /// Queues one thread-pool item per index and blocks until all have signalled. An empty range
-  /// returns at once. An exception thrown by body is not caught here, so that item's event is never
-  /// set.
+  /// returns at once. The first exception thrown by body is rethrown after all items finish.
   /// </summary>
   public static void ParallelFor(int fromInclusive, int toExclusive, ValueHandler<int> body)
   {
@@ -133,6 +132,8 @@ internal static class SequenceExtensions
       waitHandle.WaitOne();
       waitHandle.Close();
     }
+    if (sharedState.Failure != null)
+      throw sharedState.Failure;
   }
 
   public static void ForEachInvoke<T>(IEnumerable<T> source, ValueHandler<T> action)
@@ -325,13 +326,23 @@ internal static class SequenceExtensions
     public SequenceExtensions.SharedState State;
 
     /// <summary>
-    /// The boxed index is unboxed and the event set on the pool thread. If Handler throws, Set is
-    /// skipped and ParallelFor waits forever.
+    /// The boxed index is unboxed and the event set on the pool thread. If Handler throws, the
+    /// first exception is kept for ParallelFor and the event is still set.
     /// </summary>
     internal void Execute(object value)
     {
-      this.State.Handler(checked ((int) value));
-      this.DoneEvent.Set();
+      try
+      {
+        this.State.Handler(checked ((int) value));
+      }
+      catch (Exception ex)
+      {
+        Interlocked.CompareExchange(ref this.State.Failure, ex, null);
+      }
+      finally
+      {
+        this.DoneEvent.Set();
+      }
     }
   }
 
@@ -354,5 +365,6 @@ internal static class SequenceExtensions
   private sealed class SharedState
   {
     public ValueHandler<int> Handler;
+    public Exception Failure;
   }
 }
