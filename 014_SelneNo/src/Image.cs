@@ -195,6 +195,10 @@ internal sealed class CollectionUtils
             current.WaitOne();
             current.Close();
         }
+        if (body.Failure != null)
+        {
+            throw body.Failure;
+        }
     }
 
     public static void ForEach<T>(IEnumerable<T> source, Action1<T> action)
@@ -440,10 +444,20 @@ internal sealed class CollectionUtils
 
         internal void Execute(object index)
         {
-            // done is set only after Body returns, so ParallelFor treats an index as finished only
-            // once its work is complete.
-            this.context.Body((int)index);
-            this.done.Set();
+            // done is set only after Body returns or throws, so ParallelFor treats an index as
+            // finished only once its work is complete.
+            try
+            {
+                this.context.Body((int)index);
+            }
+            catch (Exception ex)
+            {
+                Interlocked.CompareExchange(ref this.context.Failure, ex, null);
+            }
+            finally
+            {
+                this.done.Set();
+            }
         }
     }
 
@@ -479,6 +493,7 @@ internal sealed class CollectionUtils
     private sealed class WorkBody
     {
         public Action1<int> Body;
+        public Exception Failure;
     }
 }
 
