@@ -336,6 +336,10 @@ internal sealed class CollectionUtils
     {
         int num = 0;
         List<T> list = new List<T>();
+        if (count == 0)
+        {
+            return list;
+        }
         foreach (T current in _this)
         {
             bool flag = num >= top20;
