@@ -526,6 +526,7 @@ internal static partial class IndexSequences
             return false;
         }
         // Stops at the first unequal entry. Two profiles with count 0 compare equal.
+        equal = true;
         for (int i = 0; i < count; i++)
         {
             equal = first.eoiFv(i) == second.eoiFv(i);
