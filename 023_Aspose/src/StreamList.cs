@@ -32,6 +32,8 @@ internal class StreamList<T>:IList<T>, ICollection<T>, IEnumerable<T>, IEnumerab
     if (count<0L)
       throw new ArgumentOutOfRangeException(ResourceCache.Lookup(596800147), ResourceCache.Lookup(596718238));
     this.count=count;
+    writer=new StreamWriter2<T>(stream);
+    reader=new StreamReader2<T>(stream);
     long position=fileOffset;
     while (count-->0L) {
       sizer.v(items[start++], stream, position);
