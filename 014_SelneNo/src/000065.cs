@@ -844,6 +844,8 @@ internal partial class StreamList<T0> : System.Collections.Generic.IList<T0>, IC
         }
 
         this.count = length;
+        this.writer = new TypedBinaryWriter<T0>(outputStream);
+        this.reader = new TypedBinaryReader<T0>(outputStream);
         long targetStreamOffset = outputStreamOffset;
         while (length-- > 0L)
         {
