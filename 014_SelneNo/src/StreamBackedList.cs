@@ -77,9 +77,9 @@ internal partial class StreamBackedList<T> : IList<T>, ICollection<T>, IEnumerab
 		{
 			throw new ArgumentOutOfRangeException(StringTable.GetString(1522790227), StringTable.GetString(1522899664));
 		}
-		// This constructor does not create writeHook or readHook, so the indexer depends on
-		// whatever the chained constructor sets up.
 		this.size = sourceCount;
+		this.writeHook = new TypedBinaryWriter<T>(dataStream);
+		this.readHook = new TypedBinaryReader<T>(dataStream);
 		// Items are copied one at a time from source[sourceIndex] onward; an index past the end of
 		// source throws from the source list's indexer.
 		long num = startOffset;
