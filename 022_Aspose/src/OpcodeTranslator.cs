@@ -327,7 +327,7 @@ internal sealed class OpcodeTranslator : WrappingStreamReader, IFlagSetter
         {
             byte[] array = BinaryConverter.ojg((int)value + this.Header().Reserved);
             this.Output.Write(array, 0, array.Length);
-            this.Output.WriteByte(18);
+            this.Output.WriteByte(17);
             this.SetFlag(true);
         }
     }
