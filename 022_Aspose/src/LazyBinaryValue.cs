@@ -51,10 +51,15 @@ internal sealed class LazyBinaryValue
         var stream = this._reader.BaseStream;
         // The stream position is restored so other readers sharing it are not disturbed.
         var backupPosition = stream.Position;
-        stream.Position = this._offset;
-        var value = ObjectSerializer.Deserialize(this._lazyLoadType, this._reader);
-        stream.Position = backupPosition;
-        return value;
+        try
+        {
+            stream.Position = this._offset;
+            return ObjectSerializer.Deserialize(this._lazyLoadType, this._reader);
+        }
+        finally
+        {
+            stream.Position = backupPosition;
+        }
     }
 
     private void Save(object value)
