@@ -78,11 +78,15 @@ internal sealed class BinaryValueStore
 
         Stream bitmapStream = this.mStreamReader.BaseStream;
         long oldPosition = bitmapStream.Position;
-        bitmapStream.Position = this.mPosition;
-        object value = TypedObjectSerializer.Deserialize(this.mValueType, this.mStreamReader);
-
-        bitmapStream.Position = oldPosition;
-        return value;
+        try
+        {
+            bitmapStream.Position = this.mPosition;
+            return TypedObjectSerializer.Deserialize(this.mValueType, this.mStreamReader);
+        }
+        finally
+        {
+            bitmapStream.Position = oldPosition;
+        }
     }
 
     /// <summary>
