@@ -119,8 +119,8 @@ internal sealed class EncryptionSettings : IDisposable
 			}
 			return Activator.CreateInstance(algorithmType) as SymmetricAlgorithm;
 		}
-		// The marker is stored before loading, so a failed lookup is cached and not retried.
-		algorithmType = typeof(DefaultCipherMarker);
+		// The marker is stored once the lookup has failed, so a failed lookup is cached and not
+		// retried.
 		Assembly assembly = null;
 		try
 		{
@@ -131,6 +131,7 @@ internal sealed class EncryptionSettings : IDisposable
 		}
 		if (assembly == null)
 		{
+			algorithmType = typeof(DefaultCipherMarker);
 			return null;
 		}
 		try
@@ -160,6 +161,7 @@ internal sealed class EncryptionSettings : IDisposable
 		catch
 		{
 		}
+		algorithmType = typeof(DefaultCipherMarker);
 		return null;
 	}
 
