@@ -14,6 +14,7 @@ internal static class RuntimeHelper
     /// Gets startup culture info.
     /// </summary>
     private static readonly CultureInfo startupCulture = Thread.CurrentThread.CurrentCulture;
+    private static readonly CultureInfo startupUICulture = Thread.CurrentThread.CurrentUICulture;
 
     /// <summary>
     /// Gets invariant culture info.
@@ -232,7 +233,7 @@ internal static class RuntimeHelper
     public static void SetStartupCulture()
     {
         Thread.CurrentThread.CurrentCulture = startupCulture;
-        Thread.CurrentThread.CurrentUICulture = startupCulture;
+        Thread.CurrentThread.CurrentUICulture = startupUICulture;
     }
 
     public static string ReadAllTextFile(string path)
