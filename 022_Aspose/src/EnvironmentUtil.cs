@@ -17,6 +17,7 @@ internal static class EnvironmentUtil
     /// RestoreCulture goes back to this culture, not to the thread's own earlier one.
     /// </summary>
     private static readonly CultureInfo _initialCulture = Thread.CurrentThread.CurrentCulture;
+    private static readonly CultureInfo _initialUICulture = Thread.CurrentThread.CurrentUICulture;
 
     private static readonly CultureInfo invariantCulture = new CultureInfo("en-US");
 
@@ -181,7 +182,7 @@ internal static class EnvironmentUtil
     public static void RestoreCulture()
     {
         Thread.CurrentThread.CurrentCulture = _initialCulture;
-        Thread.CurrentThread.CurrentUICulture = _initialCulture;
+        Thread.CurrentThread.CurrentUICulture = _initialUICulture;
     }
 
     public static string ReadAllText(string path)
