@@ -18,6 +18,7 @@ internal static class EnvironmentHelper
     /// RestoreOriginalCulture sets that culture, which may not be the caller's.
     /// </summary>
     private static readonly CultureInfo OriginalCulture = Thread.CurrentThread.CurrentCulture;
+    private static readonly CultureInfo OriginalUICulture = Thread.CurrentThread.CurrentUICulture;
 
     private static readonly CultureInfo DefaultCulture = new CultureInfo(StringDecoder.DecodeString(312831504));
 
@@ -133,7 +134,7 @@ internal static class EnvironmentHelper
     public static void RestoreOriginalCulture()
     {
         Thread.CurrentThread.CurrentCulture = OriginalCulture;
-        Thread.CurrentThread.CurrentUICulture = OriginalCulture;
+        Thread.CurrentThread.CurrentUICulture = OriginalUICulture;
     }
 
     public static string ReadAllTextFile(string path)
