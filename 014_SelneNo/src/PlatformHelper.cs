@@ -15,6 +15,7 @@ internal static class PlatformHelper
     /// culture.
     /// </summary>
     private static readonly CultureInfo RendererThreadCulture = Thread.CurrentThread.CurrentCulture;
+    private static readonly CultureInfo RendererThreadUICulture = Thread.CurrentThread.CurrentUICulture;
     /// <summary>
     /// This is a fixed en-US culture, not CultureInfo.InvariantCulture, so SetInvariantCulture
     /// applies en-US number and date formats.
@@ -166,7 +167,7 @@ internal static class PlatformHelper
     public static void RestoreCulture()
     {
         Thread.CurrentThread.CurrentCulture = RendererThreadCulture;
-        Thread.CurrentThread.CurrentUICulture = RendererThreadCulture;
+        Thread.CurrentThread.CurrentUICulture = RendererThreadUICulture;
     }
 
     public static string ReadAllTextFile(string path)
