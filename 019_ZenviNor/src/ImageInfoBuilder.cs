@@ -35,9 +35,11 @@ internal static class ImageInfoBuilder
 				state.SetEnabled(enabled);
 				state.SetVisible(visible);
 				state.SetIndex((ushort)options.GetPhotometric());
-				// Assumes the directory has a bits-per-sample array; a null one throws here even
-				// though the check above tolerated it.
-				state.SetWidth(options.GetBitsPerSample()[0]);
+				// A directory without a bits-per-sample array leaves the width unset.
+				if (options.GetBitsPerSample() != null)
+				{
+					state.SetWidth(options.GetBitsPerSample()[0]);
+				}
 				state.SetLimit(options.GetSamplesPerPixel());
 				entries.GetEntries().Add(new KeyedPayload(InterfaceIds.Fourth, state));
 			}
@@ -51,7 +53,7 @@ internal static class ImageInfoBuilder
 	public static TiffRasterImage[] FilterVisiblePages(TiffRasterImage[] pages)
 	{
 		TiffRasterImage[] array = pages;
-		return Array.FindAll(array, (TiffRasterImage i) => (i.GetDirectory().GetSubFileType() & TiffNewSubFileTypes.FileTypeReducedImage) == 0);
+		return Array.FindAll(array, (TiffRasterImage i) => i.GetDirectory() == null || (i.GetDirectory().GetSubFileType() & TiffNewSubFileTypes.FileTypeReducedImage) == 0);
 	}
 
 	/// <summary>
