@@ -71,7 +71,7 @@ internal abstract class ClippedRasterBase : RawDataExporterBase
 		// Writes a region as tall as the gap between the current row and rows.Y.
 		if (GetCurrentRow() < rows.Y)
 		{
-			WriteRegion(new Rectangle(0, 0, clipRect.Width, rows.Y - GetCurrentRow()));
+			WriteRegion(new Rectangle(0, GetCurrentRow(), clipRect.Width, rows.Y - GetCurrentRow()));
 		}
 	}
 }
