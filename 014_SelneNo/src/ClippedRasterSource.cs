@@ -81,7 +81,7 @@ internal abstract partial class ClippedRasterSource : ClippedSourceBase {
 
         if (GetProcessedRows() < region.Y)
         {
-            SelneNo.Rectangle missing = new SelneNo.Rectangle(0, 0, Bounds.Width, region.Y - GetProcessedRows());
+            SelneNo.Rectangle missing = new SelneNo.Rectangle(0, GetProcessedRows(), Bounds.Width, region.Y - GetProcessedRows());
             ProcessRows(missing);
         }
     }
