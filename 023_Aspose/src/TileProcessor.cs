@@ -74,15 +74,15 @@ internal sealed class TileProcessor(mB image, ByteSink options, BitFormat ctx, x
     private zB CreateConverter(IntRect area, IntRect vwEreaBeforeTransform)
     {
         PixelFormat2 clrspc = this.crd.GetContext().d();
-        PixelFormat2 crgspc = this.crg.d();
+        PixelFormat2 crgspc = (this.crg != null) ? this.crg.d() : clrspc;
         // Clone leaves the source format's own depth array untouched while this copy is
         // overwritten.
         int[] array = (int[])clrspc.GetChannelDepths().Clone();
         int num = 8;
-        // A dirty source always converts at 8 bits per channel. Otherwise every channel takes 8 if
-        // the first channel's depth is at most 8, else 16; e.g. depths [12, 12, 12] become [16,
-        // 16, 16].
-        if (!this.crd.IsDirty())
+        // A dirty source, or one that pEiFd replaces by a dirty copy, always converts at 8 bits per
+        // channel. Otherwise every channel takes 8 if the first channel's depth is at most 8, else
+        // 16; e.g. depths [12, 12, 12] become [16, 16, 16].
+        if (!this.crd.IsDirty() && (EquivalenceComparer.AreEquivalent(clrspc, crgspc) || clrspc.ChannelCount() <= 3 || array[0] <= 8))
         {
             num = array[0];
             num = ((num <= 8) ? 8 : 16);
