@@ -16,13 +16,14 @@ internal sealed class GraphicsStateRestore : MetafileRenderer
   {
     System.Drawing.Graphics g = v.Get<System.Drawing.Graphics>();
     v.SaveTransform(g.Transform);
-    v.Push(g.Clip.Clone());
+    v.Push(g.Clip);
     v.Push(d);
     g.ResetClip();
     // Inverts a copy because d itself was pushed above and has to stay unchanged.
     Matrix transformMatrix = d.Clone();
     transformMatrix.Invert();
     v.GetClipRegion().Transform(transformMatrix);
-    g.MultiplyTransform(d.Clone());
+    transformMatrix.Dispose();
+    g.MultiplyTransform(d);
   }
 }
