@@ -49,11 +49,10 @@ internal class GlyphLocationTable : ResourceSerializer {
         try {
             for (int i = 0; i < GetOffsets().Count; i++) {
                 // Writing reverses the read. Format 0 halves each offset into 16 bits (512 is
-                // written as 256), format 1 writes it unchanged, and any other format writes no
-                // offsets.
+                // written as 256), and any other format writes it unchanged, as it was read.
                 if (GetSource().bpbh().aigg() == 0) {
                     writer.WriteInt16((short)(GetOffsets()[i] / 2u));
-                } else if (GetSource().bpbh().aigg() == 1) {
+                } else {
                     writer.WriteInt32((int)GetOffsets()[i]);
                 }
             }
