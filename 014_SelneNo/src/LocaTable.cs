@@ -121,10 +121,6 @@ internal class LocaTable : DataBlock4
                     case 0:
                         writer.WriteInt16((short)(this.GetOffsets()[i] / 2u));
                         continue;
-                    case 1:
-                        break;
-                    default:
-                        continue;
                 }
 
                 writer.WriteInt32((int)this.GetOffsets()[i]);
