@@ -37,10 +37,10 @@ internal sealed class CompactWriter : BaseReader2
 		// The header is byte-order mark, version 43, offset byte size, a zero pad, then an 8-byte
 		// offset.
 		this.Write((short)43);
-		this.Write((ushort)((ByteLayout)this).GetByteOrder());
+		this.Write((ushort)this.GetByteOrder());
 		this.Write((ushort)0);
 		// The first directory offset is the current position plus 8, pointing just past this
 		// field.
-		WriteCount(this.GetPosition() + ((ByteLayout)this).GetByteOrder());
+		WriteCount(this.GetPosition() + this.GetByteOrder());
 	}
 }
