@@ -51,7 +51,7 @@ internal sealed class PaletteDeltaDecoder : RasterBitWriter
 		ushort value = accumulator;
 		for (int i = 0; i < count; i++)
 		{
-			value = (ushort)(value + (buffer[offset] | (buffer[offset + 1] << 8)));
+			value = (bitsPerSample != 1) ? ((ushort)(value + (buffer[offset] | (buffer[offset + 1] << 8)))) : ((ushort)(value + (buffer[offset] << 8)));
 			offset += 2;
 		}
 		accumulator = value;
