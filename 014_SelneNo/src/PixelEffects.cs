@@ -309,28 +309,31 @@ internal static class PixelEffects
             r = System.Math.Max(3, blockSize.Width / 8 | 1) / 2;
         }
 
-        int tDataLength = 0;
         foreach (BoundedIndices td in imageDatas)
         {
             int[] pixels = td.GetIndices();
             // The tiles are converted in place first, so the masking below reads the gray level.
             ConvertToGrayscale(pixels);
-            tDataLength += pixels.Length;
         }
 
-        int[] data = new int[tDataLength];
+        int[] data = new int[w * h];
 
-        int index = 0;
+        // Each tile pixel goes to its own place in one w-wide image; pixels outside the block are
+        // skipped.
         foreach (BoundedIndices rData in imageDatas)
         {
+            SelneNo.Rectangle dataBounds = rData.GetBounds();
             int[] pixels = rData.GetIndices();
             for (int i = 0; i < pixels.Length; i++)
             {
-                data[index++] = pixels[i] & 255;
+                int px = dataBounds.Left + i % dataBounds.Width;
+                int py = dataBounds.Top + i / dataBounds.Width;
+                if (px >= 0 && px < w && py >= 0 && py < h)
+                    data[py * w + px] = pixels[i] & 255;
             }
         }
 
-        int[] n = new int[tDataLength];
+        int[] n = new int[w * h];
 
         // n[y*w + x] holds the sum of data over the rectangle from (0,0) to (x,y). Each column's
         // running sum is added to the same row of the previous column.
@@ -359,12 +362,12 @@ internal static class PixelEffects
             SelneNo.Rectangle bottomBounds = imageData.GetBounds();
             int endY = System.Math.Min(bottomBounds.Bottom, h);
 
-            int ssi = 0;
             int[] imData = imageData.GetIndices();
 
             // Despite the names, x walks rows and y walks columns.
             for (int x = startY; x < endY; x++)
             {
+                int ssi = (x - topBounds.Top) * topBounds.Width + (startX - leftBounds.Left);
                 for (int y = startX; y < endX; y++)
                 {
                     int xmin = y - r < 0 ? 0 : y - r;
