@@ -235,27 +235,29 @@ if (lineRadius == -1)
 var kernelSize = System.Math.Max(3, (precision.Width / 8) | 1);
 blockRadius = kernelSize / 2;
 } 
-var plainSize = 0;
 foreach (var row in rows)
 {
 var raw = row.zgx();
 // Rows are converted to grayscale in place, so the caller's pixels change even before
 // thresholding.
 ConvertToGrayscale(raw);
-
-plainSize += raw.Length;
 }
-var plainImage = new int[plainSize]; 
-var e = 0; 
+var plainImage = new int[w * h]; 
+// Each row pixel goes to its own place in one w-wide image; pixels outside the precision grid
+// are skipped.
 foreach (var row in rows) { 
+var g = row.asnv();
 var raw = row.zgx();
 for (j = 0; j < raw.Length; j++)
 {
-plainImage[e++] = raw[j] & 0xff;
+x = g.Left + j % g.Width;
+y = g.Top + j / g.Width;
+if (x >= 0 && x < w && y >= 0 && y < h)
+plainImage[y * w + x] = raw[j] & 0xff;
 }
 }
 // Summed-area table over the precision grid, so any box sum takes four lookups.
-var integralImage = new int[plainSize];
+var integralImage = new int[w * h];
 for (x = 0; x < w; x++)
 {
 var sum = 0;
@@ -282,10 +284,10 @@ var toX = System.Math.Min(box1.Right, w);
 var box2 = dt.asnv();
 var fromY = System.Math.Max(box2.Top, 0);
 var toY = System.Math.Min(dt.asnv().Bottom, h);
-var rgb = 0;
 var rawDest = dt.zgx() ;
 for (i = fromY; i < toY; i++)
 {
+var rgb = (i - box2.Top) * box2.Width + (fromX - box.Left);
 for (j = fromX; j < toX; j++)
 {
 var x0 = j - blockRadius < 0 ? 0 : j - blockRadius;
