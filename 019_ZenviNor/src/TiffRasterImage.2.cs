@@ -677,9 +677,9 @@ internal sealed class TiffRasterImage : ImageBase3
                         {
                             ColorSpaceInfo rawSettings = new ColorSpaceInfo();
                             rawSettings.Format = ColorFormatKind.Cmyk;
-                            rawSettings.Stride = rawSettings.Format.GetBytesPerPixel() * img.Width;
+                            rawSettings.Stride = rawSettings.Format.GetBytesPerPixel() * canvasArea.Width;
                             RegionWriter regionWriter = new RegionWriter(pixelDataWriter, rawSettings);
-                            img.LoadRawData(img.NativeBoundsNoScale, rawSettings, regionWriter);
+                            img.LoadRawData(canvasArea, rawSettings, regionWriter);
                         }
                         else
                         {
