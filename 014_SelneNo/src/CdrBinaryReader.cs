@@ -82,7 +82,7 @@ internal sealed class CdrBinaryReader : DisposableObject
             byte[] array = new byte[stream.Length];
             long position = stream.Position;
             stream.Position = 0L;
-            stream.Read(array, 0, (int)stream.Length);
+            StreamHelper.ReadFully(stream, array, 0, (int)stream.Length);
             stream.Position = position;
             return array;
         }
