@@ -21,6 +21,10 @@ namespace Aspose.Drawing.Imaging
             this.reserved = reader.ReadUInt32();
 
             uint count = reader.ReadUInt32();
+            if (count > int.MaxValue)
+            {
+                throw new InvalidSignatureException();
+            }
             this.values = reader.ReadFloats((int)count);
         }
 
