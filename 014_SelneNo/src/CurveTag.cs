@@ -10,6 +10,8 @@ internal sealed class CurveTag : CurveSolver
     this.ResetState();
     this.auwp = reader.ReadUInt32();
     uint num = reader.ReadUInt32();
+    if (num > int.MaxValue)
+      throw new InvalidBoxException();
     this.accm = reader.ReadNormalizedUInt16((int) num);
   }
 
