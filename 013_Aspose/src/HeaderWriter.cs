@@ -44,16 +44,16 @@ internal sealed class HeaderWriter : FieldWriterBase
     }
 
     /// <summary>
-    /// The byte-order mark goes out, then 43, then a second ushort from ByteOrder() and a zero pad,
-    /// then an offset equal to the current position plus ByteOrder().
+    /// The byte-order mark goes out, then 43, then the offset size from GetDataSize() and a zero
+    /// pad, then an offset equal to the current position plus GetDataSize().
     /// </summary>
     protected internal override void WriteHeader()
     {
         base.d((ushort)ByteOrder());
         base.d((short)43);
-        base.d((ushort)ByteOrder());
+        base.d((ushort)GetDataSize());
         base.d((ushort)0);
-        WriteValue(base.d() + ByteOrder());
+        WriteValue(base.d() + GetDataSize());
     }
 
 }
