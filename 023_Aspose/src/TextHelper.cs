@@ -16,11 +16,11 @@ internal static class TextHelper
 		// Throws on null input.
 		if (s.StartsWith("+_"))
 		{
-			// The text before the first colon is dropped, and the rest is joined without colons.
-			// For example, "+_a:b:c" gives "bc".
+			// The text before the first colon is dropped, and the rest is joined with colons.
+			// For example, "+_a:b:c" gives "b:c".
 			var parts = s.Split(new[] { ':' });
 			var result = string.Empty;
-			for (int i = 1; i < parts.Length; i++) result += parts[i];
+			for (int i = 1; i < parts.Length; i++) result += (i > 1 ? ":" : string.Empty) + parts[i];
 			return result;
 		}
 
