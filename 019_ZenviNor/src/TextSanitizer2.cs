@@ -12,8 +12,8 @@ internal static class TextSanitizer2
   }
 
   /// <summary>
-  /// When the prefix is present, every colon-separated part after the first is joined with the
-  /// colons removed; for "a:b:c" that gives "bc".
+  /// When the prefix is present, every colon-separated part after the first is joined with
+  /// colons; for "a:b:c" that gives "b:c".
   /// </summary>
   public static string StripPrefix(string value)
   {
@@ -25,7 +25,7 @@ internal static class TextSanitizer2
     });
     string result = string.Empty;
     for (int index = 1; index < parts.Length; ++index)
-      result += parts[index];
+      result += (index > 1 ? ":" : string.Empty) + parts[index];
     return result;
   }
 
