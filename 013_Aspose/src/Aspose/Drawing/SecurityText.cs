@@ -16,12 +16,12 @@ namespace Aspose.Drawing
         {
             if (text.StartsWith(StringTable.Get(2013423808)))
             {
-                // Everything after the first colon is kept, and further colons are removed.
+                // Everything after the first colon is kept, further colons included.
                 string[] parts = text.Split(new[] { ':' });
                 string result = string.Empty;
                 for (int i = 1; i < parts.Length; i++)
                 {
-                    result += parts[i];
+                    result += (i > 1 ? ":" : string.Empty) + parts[i];
                 }
                 return result;
             }
