@@ -33,9 +33,9 @@ internal static class XmlHelper3
 	/// </returns>
 	public static string StripPrefix(string uri)
 	{
-		// With the prefix present, the parts after the first colon are joined with the colons
-		// dropped. A matching value with three colon-separated parts yields the second and third
-		// run together.
+		// With the prefix present, the parts after the first colon are joined with colons. A
+		// matching value with three colon-separated parts yields the second and third joined by a
+		// colon.
 		if (uri.StartsWith(StringTable.GetString(1522764069)))
 		{
 			string[] strings = uri.Split(new char[]
@@ -45,7 +45,7 @@ internal static class XmlHelper3
 			string result = string.Empty;
 			for (int i = 1; i < strings.Length; i++)
 			{
-				result += strings[i];
+				result += (i > 1 ? ":" : string.Empty) + strings[i];
 			}
 			return result;
 		}
