@@ -63,12 +63,10 @@ internal abstract class RowRenderer : EncoderBase, BitCursor, IRegionMapper
 				row.SetOffsetY(top + 1);
 			}
 			this.bufferPool.Free(pixs);
-			syncMonitor?.ReleaseMonitor(sync);
 		}
-		catch
+		finally
 		{
 			syncMonitor?.ReleaseMonitor(sync);
-			throw;
 		}
 	}
 
