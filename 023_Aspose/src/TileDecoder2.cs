@@ -46,6 +46,8 @@ internal sealed partial class TileDecoder2 : DecoderBase, IProcessor
         PredictorMode mode = this.tileSource.d().ijx().niv();
         int width = region.c();
         int height = region.t();
+        // Only the region on the buffer's right edge pads, out to the end of each row.
+        int padEnd = region.b() == this.tileSource.krk().b() ? rowStride - (region.n() - this.tileSource.krk().n()) : width;
         for (int i = 0; i < height; i++)
         {
             for (int j = 0; j < width; j++)
@@ -80,7 +82,7 @@ internal sealed partial class TileDecoder2 : DecoderBase, IProcessor
             }
             // Padding columns repeat the last real sample of the row for every component.
             int lastIndex = rowStart + (width - 1);
-            for (int j = width; region.b() == this.tileSource.krk().b() && j < rowStride - (region.n() - this.tileSource.krk().n()); j++)
+            for (int j = width; j < padEnd; j++)
             {
                 for (int k = 0; k < this.pixelFormat.GetComponentCount(); k++)
                 {
