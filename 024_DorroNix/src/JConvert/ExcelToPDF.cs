@@ -65,9 +65,6 @@ namespace DorroNix.JConvert
                 stream.Flush();
                 doc.Save(input.DestPath, DraneZo.SaveFormat.Pdf);
                 doc.FreeMemory();
-                doc.Dispose();
-                wk.Dispose();
-                stream.Close();
             }
             catch (Exception ex)
             {
