@@ -26,9 +26,6 @@ namespace DorroNix.PDF
             string destFile = input.DestPath;
             MethodResult result = MethodResult.Success;
 
-            // The folder is created on every call even though this method then saves straight to
-            // destFile; finally removes it again.
-            string tempDir = GetTempDirectory(input.SourceFile);
             var fileList = new List<string>();
             ExcelSaveOptions excelSaveOption = new ExcelSaveOptions();
 
@@ -75,13 +72,6 @@ namespace DorroNix.PDF
                 errorInfo = ex.Message;
                 result = MethodResult.Fail;
                 JLog.WriteLog(ex.ToString());
-            }
-            finally
-            {
-                if (System.IO.Directory.Exists(tempDir))
-                {
-                    System.IO.Directory.Delete(tempDir, true);
-                }
             }
 
             return result;
