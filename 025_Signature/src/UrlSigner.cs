@@ -89,7 +89,10 @@ sealed class UrlSigner
     public byte[] ComputeHash(string value)
     {
         byte[] bytes = Encoding.UTF8.GetBytes(value);
-        return new System.Security.Cryptography.SHA1CryptoServiceProvider().ComputeHash(bytes);
+        using (var sha1 = new System.Security.Cryptography.SHA1CryptoServiceProvider())
+        {
+            return sha1.ComputeHash(bytes);
+        }
     }
 
     /// <summary>
