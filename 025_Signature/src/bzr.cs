@@ -289,6 +289,7 @@ internal sealed class SignatureDocument : SignatureSource {
 					if (!currentContainNull) {
 						streamToDispose = document;
 					}
+					buffered.Position = 0;
 					this.tc(buffered);
 					document = this.dal();
 				}
