@@ -327,7 +327,15 @@ internal sealed class ImageFormatDetector : FileFormatDetectorBase
 			{
 				string current = enumerator.Current;
 				int num = current.Split('-').Length;
-				string text = BitConverter.ToString(ReadHeaderBytes(stream, num));
+				string text;
+				try
+				{
+					text = BitConverter.ToString(ReadHeaderBytes(stream, num));
+				}
+				catch (EndOfStreamException)
+				{
+					continue;
+				}
 				stream.Seek(0L, SeekOrigin.Begin);
 				if (text == current)
 				{
@@ -401,7 +409,16 @@ internal sealed class ImageFormatDetector : FileFormatDetectorBase
 			{
 				string current = enumerator.Current;
 				int num = current.Split('-').Length;
-				if (BitConverter.ToString(ReadHeaderBytes(stream, num)) == current)
+				string header;
+				try
+				{
+					header = BitConverter.ToString(ReadHeaderBytes(stream, num));
+				}
+				catch (EndOfStreamException)
+				{
+					continue;
+				}
+				if (header == current)
 				{
 					return dictionary[current];
 				}
@@ -422,7 +439,16 @@ internal sealed class ImageFormatDetector : FileFormatDetectorBase
 			{
 				string current = enumerator.Current;
 				int num = current.Split('-').Length;
-				if (BitConverter.ToString(ReadHeaderBytes(stream, num)) == current)
+				string header;
+				try
+				{
+					header = BitConverter.ToString(ReadHeaderBytes(stream, num));
+				}
+				catch (EndOfStreamException)
+				{
+					continue;
+				}
+				if (header == current)
 				{
 					return dictionary[current];
 				}
@@ -493,7 +519,7 @@ internal sealed class ImageFormatDetector : FileFormatDetectorBase
 						Aspose.Cells.LoadOptions loadOptions = new Aspose.Cells.LoadOptions();
 						loadOptions.Password = password;
 						stream.Position = 0L;
-						new Aspose.Cells.Workbook(stream, loadOptions);
+						new Aspose.Cells.Workbook(stream, loadOptions).Dispose();
 					}
 					catch (Exception)
 					{
@@ -536,7 +562,7 @@ internal sealed class ImageFormatDetector : FileFormatDetectorBase
 						Aspose.Slides.LoadOptions loadOptions = new Aspose.Slides.LoadOptions();
 						loadOptions.Password = password;
 						stream.Position = 0L;
-						new Aspose.Slides.Presentation(stream, loadOptions);
+						new Aspose.Slides.Presentation(stream, loadOptions).Dispose();
 					}
 					catch
 					{
@@ -612,7 +638,16 @@ internal sealed class ImageFormatDetector : FileFormatDetectorBase
 			{
 				string current = enumerator.Current;
 				int num = current.Split('-').Length;
-				if (BitConverter.ToString(ReadHeaderBytes(stream, num)) == current)
+				string header;
+				try
+				{
+					header = BitConverter.ToString(ReadHeaderBytes(stream, num));
+				}
+				catch (EndOfStreamException)
+				{
+					continue;
+				}
+				if (header == current)
 				{
 					return dictionary[current];
 				}
