@@ -101,6 +101,15 @@ namespace EnterpriseApplications.Tests.PDFConsoleJobs
         }
 
         [Fact]
+        public void AddWatermarkKeepsALargePictureInItsCell()
+        {
+            Assert.Equal(1, Pdf("pdfaddwatermark", _f.Pdf, "bigwatermark", "1", "", "", "2", _f.PageRed, "100", "0", "1", "1", "0", "0"));
+
+            // Position 1 is the top-left ninth of the page: about 14,000 of the 125,000 pixels at 36 dpi.
+            Assert.InRange(Tools.Pixels(_f.In("bigwatermark/doc.pdf"), 1, ConsoleFixture.IsRed), 10000, 16000);
+        }
+
+        [Fact]
         public void DeleteWatermarkCoversThePagesWithThePicture()
         {
             Assert.Equal(1, Pdf("pdfdeletewatermark", _f.Pdf, "deletewatermark", "", "", "", "", _f.Blue));

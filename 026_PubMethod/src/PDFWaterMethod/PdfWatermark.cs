@@ -70,9 +70,8 @@ namespace PDFWaterMethod
             }
             
             double textOpaticy = 0.5;
-            // The timestamp file name keeps temp images apart, though two calls in the same
-            // instant could still collide.
-            string waterImgName = Path.Combine(tempFolder, DateTime.Now.ToString("yyyyMMddHHmmsssss") + ".png");
+            // The timestamp plus a unique suffix keeps temp images of separate calls apart.
+            string waterImgName = Path.Combine(tempFolder, DateTime.Now.ToString("yyyyMMddHHmmsssss") + Guid.NewGuid().ToString("N") + ".png");
 
             Bitmap bitMap = TextToBitmap(waterText, 
                                                             textFont, 
@@ -81,7 +80,9 @@ namespace PDFWaterMethod
                                                             Color.Transparent);
             // The text is always rotated by a fixed 45 degrees, so the stamp size comes from the
             // rotated bounding box.
-            bitMap = Rotate(bitMap, 45);
+            Bitmap rotatedMap = Rotate(bitMap, 45);
+            bitMap.Dispose();
+            bitMap = rotatedMap;
             bitMap.Save(waterImgName,
                             System.Drawing.Imaging.ImageFormat.Png);
             ImageStamp iStamp = new ImageStamp(waterImgName);
@@ -92,6 +93,7 @@ namespace PDFWaterMethod
             // at its pixel size.
             iStamp.Height = bitMap.Height;
             iStamp.Width = bitMap.Width;
+            bitMap.Dispose();
             iStamp.Opacity = textOpaticy;
             //添加水印
             int nPdfCount = pdfFile.Pages.Count;
@@ -157,15 +159,10 @@ namespace PDFWaterMethod
 
                     stamp.Height = watermarkImage.Height > pdfFile.Pages[i].BleedBox.Height ?
                                 watermarkImage.Height : pdfFile.Pages[i].BleedBox.Height;
-                    try
-                    {
-                        pdfFile.Pages[i].AddStamp(stamp);
-                        // This runs right after AddStamp, so the last image resource is expected
-                        // to be the stamp just added.
-                        AddWatermarkStampFlag(pdfFile.Pages[i], stamp);
-                    }
-                    catch
-                    { }
+                    pdfFile.Pages[i].AddStamp(stamp);
+                    // This runs right after AddStamp, so the last image resource is expected
+                    // to be the stamp just added.
+                    AddWatermarkStampFlag(pdfFile.Pages[i], stamp);
                 }
 
                 pdfFile.Save(pdfPath);
@@ -250,8 +247,7 @@ namespace PDFWaterMethod
         {
             int res = -1;
 
-            // Trim throws on null text before the null check below is reached.
-            strWatermarkText = strWatermarkText.Trim();
+            strWatermarkText = strWatermarkText?.Trim();
             if ((null == pdfPage) || string.IsNullOrEmpty(strWatermarkText))
             {
                 return res;
@@ -515,7 +511,9 @@ namespace PDFWaterMethod
             //旋转
             try
             {
-                OutBmp = Rotate(OutBmp, nImgRotate);
+                Bitmap rotatedBmp = Rotate(OutBmp, nImgRotate);
+                OutBmp.Dispose();
+                OutBmp = rotatedBmp;
                 res = 0;
             }
             catch
@@ -617,24 +615,31 @@ namespace PDFWaterMethod
                 {
                     g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
 
-                    Brush brush = new SolidBrush(fontcolor);
+                    using (Brush brush = new SolidBrush(fontcolor))
+                    using (Brush backBrush = new SolidBrush(backColor))
+                    {
+                        g.FillRectangle(backBrush, rectF);
 
-                    g.FillRectangle(new SolidBrush(backColor), rectF);
-
-                    g.DrawString(StrText,
-                        font,
-                        brush,
-                        rectF,
-                        stringFormat);
+                        g.DrawString(StrText,
+                            font,
+                            brush,
+                            rectF,
+                            stringFormat);
+                    }
                 }
 
-                // OutBmp is replaced by the compressed result. The pre-compression bitmap is not
+                // OutBmp is replaced by the compressed result, and the pre-compression bitmap is
                 // disposed here.
                 res = PubMethod.ImageHandle.ImageCompress(bmp, out OutBmp, nImgWidth, nImgHeight, 96, 96, nImgTransparent);
+                bmp.Dispose();
             }
             catch
             {
-
+                if (OutBmp != null)
+                {
+                    OutBmp.Dispose();
+                    OutBmp = null;
+                }
             }
             return res;
         }
@@ -808,19 +813,29 @@ namespace PDFWaterMethod
                     nWatermarkHeight = nWatermarkHeight > nPageHeight ? nPageHeight : nWatermarkHeight;
                 }
 
+                //按设置好的尺寸缩放
+                // With isFix "1" the caller has already fitted the image to the page, so it keeps
+                // its size.
+                imageBmp = "1" == isFix ? new Bitmap(WatermarkBmp) : new Bitmap(WatermarkBmp, nWatermarkWidth, nWatermarkHeight);
+
                 //按设置好的旋转角度旋转
-                WatermarkBmp = Rotate(WatermarkBmp, int.Parse(strWatermarkRotate));
-                if (WatermarkBmp == null)
+                Bitmap rotatedBmp = Rotate(imageBmp, int.Parse(strWatermarkRotate));
+                imageBmp.Dispose();
+                imageBmp = rotatedBmp;
+                if (imageBmp == null)
                 {
                     return res;
                 }
 
                 //按设置好的透明度处理
-                PubMethod.ImageHandle.ImageCompress(WatermarkBmp, out WatermarkBmp, WatermarkBmp.Width, WatermarkBmp.Height,
+                Bitmap compressedBmp;
+                PubMethod.ImageHandle.ImageCompress(imageBmp, out compressedBmp, imageBmp.Width, imageBmp.Height,
                                                         96, 96, int.Parse(strWatermarkTrans));
+                imageBmp.Dispose();
+                imageBmp = compressedBmp;
 
                 //将图片添加到页面
-                res = PdfAddStamp(pdfPage, WatermarkBmp, enWatermarkPos, x, y, nPageWidth, nPageHeight);
+                res = PdfAddStamp(pdfPage, imageBmp, enWatermarkPos, x, y, nPageWidth, nPageHeight);
                 return res;
             }
             catch
@@ -921,9 +936,9 @@ namespace PDFWaterMethod
 
                                                 DraneZo.WatermarkArtifact artifact = new DraneZo.WatermarkArtifact();
                                                 // The artifact, not tempStamp, is what reaches the
-                                                // page. Its position is not clamped, so a partial
-                                                // bottom tile can get a negative Y.
-                                                artifact.Position = new DraneZo.Point(nDesX, nDesHeight - nDesY - nImageHeight);
+                                                // page. Its position uses the cropped height, so a
+                                                // partial bottom tile stays on the page.
+                                                artifact.Position = new DraneZo.Point(nDesX, nDesHeight - nDesY - tmpImageHeight);
                                                 artifact.SetImage(tempImgStream);
                                                 pdfPage.Artifacts.Add(artifact);
                                             }
@@ -1196,7 +1211,7 @@ namespace PDFWaterMethod
                     System.IO.MemoryStream imgStream = null;
                     try
                     {
-                        PubMethod.ImageHandle.ImageDeal(WatermarkBmp, out pageImageBmp, nWatermarkWidth, nWatermarkHeight,96,96,
+                        PubMethod.ImageHandle.ImageDeal(new Bitmap(WatermarkBmp), out pageImageBmp, nWatermarkWidth, nWatermarkHeight,96,96,
                                         int.Parse(strWatermarkTrans), (int)enImgRotate);//图片处理
 
                         if (pageImageBmp == null)
@@ -1219,9 +1234,6 @@ namespace PDFWaterMethod
                         stamp.Height = pageImageBmp.Height;
 
                         pdfFile.Pages[i].AddStamp(stamp);
-                    }
-                    catch
-                    {
                     }
                     finally
                     {
@@ -1282,11 +1294,15 @@ namespace PDFWaterMethod
             if (rect == Rectangle.Empty)
             {
                 textToBitmap = new Bitmap(1, 1);
-                SizeF tmpSize = Graphics.FromImage(textToBitmap).MeasureString(
-                    text,
-                    font,
-                    PointF.Empty,
-                    format);
+                SizeF tmpSize;
+                using (Graphics mg = Graphics.FromImage(textToBitmap))
+                {
+                    tmpSize = mg.MeasureString(
+                        text,
+                        font,
+                        PointF.Empty,
+                        format);
+                }
                 // Without the +1 some glyphs are clipped at the right and bottom edge; truncation
                 // to int can drop up to one pixel.
                 int width = (int)(tmpSize.Width + 1);//要+1，不+1有部分会显示不完全。没有找到具体的原因  
@@ -1304,13 +1320,17 @@ namespace PDFWaterMethod
 
             Graphics g = Graphics.FromImage(textToBitmap);
             brush = new SolidBrush(fontcolor);
-            g.FillRectangle(new SolidBrush(backColor), rect);
+            Brush backBrush = new SolidBrush(backColor);
+            g.FillRectangle(backBrush, rect);
             g.DrawString(
                 text,
                 font,
                 brush,
                 rect,
                 format);
+            backBrush.Dispose();
+            brush.Dispose();
+            g.Dispose();
 
             return textToBitmap;
         }

@@ -180,8 +180,9 @@ namespace PDFwatermark
                 }
                 else
                 {
+                    // img is already scaled above, so no further scale ("0") is passed on.
                     PDFWaterMethod.PdfWatermark.PdfPageAddWatermarkByImg(pdfPage, img,
-                             position, opacity, rotate, scale, isFix);//给pdf添加水印
+                             position, opacity, rotate, "0", isFix);//给pdf添加水印
                 }
             }
         }
