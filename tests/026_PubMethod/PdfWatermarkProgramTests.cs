@@ -52,6 +52,22 @@ namespace EnterpriseApplications.Tests.Watermarks
             Assert.True(Tools.Pixels(output, 2, IsRed) > 500);
         }
 
+        [Fact]
+        public void APageZeroInThePageSetIsLeftOut()
+        {
+            string input = Path.Combine(_dir, "in.pdf"), output = Path.Combine(_dir, "out.pdf");
+            using (Document doc = new Document())
+            {
+                doc.Pages.Add();
+                doc.Pages.Add();
+                doc.Save(input);
+            }
+
+            Assert.Equal(0, Tools.Main("PDFwatermark", input, "", output, "0,2", "1", "CONFIDENTIAL", "Arial", "60", "#FF0000", "5", "100", "45"));
+            Assert.Equal(0, Tools.Pixels(output, 1, IsRed));
+            Assert.True(Tools.Pixels(output, 2, IsRed) > 500);
+        }
+
         private static bool IsRed(Color c)
         {
             return c.R > 150 && c.G < 120 && c.B < 120;

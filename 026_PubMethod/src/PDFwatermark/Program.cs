@@ -135,6 +135,7 @@ namespace PDFwatermark
                 {
                     graphics.DrawImage(originImg, 0, 0, tmpImg.Width, tmpImg.Height);
                 }
+                img.Dispose();
                 img = tmpImg;
             }
             for (int i = 0; i < pageList.Count; i++)
@@ -185,6 +186,8 @@ namespace PDFwatermark
                              position, opacity, rotate, "0", isFix);//给pdf添加水印
                 }
             }
+            img?.Dispose();
+            originImg.Dispose();
         }
 
         /// <summary>
@@ -256,11 +259,11 @@ namespace PDFwatermark
                 for (int i = 0; i < pageArr.Length; i++)
                 {
                     int page = 0;
-                    // A single number is checked only against the upper bound, so "0" or a
-                    // negative number is kept here; only range entries drop values below 1.
+                    // A single number is checked against both bounds, so "0" or a negative
+                    // number is dropped here, as range entries drop values below 1.
                     if (!pageArr[i].Contains("-") && int.TryParse(pageArr[i].Trim(), out page))
                     {
-                        if ((count == -1 || page <= count) && !pageList.Contains(page))
+                        if (page >= 1 && (count == -1 || page <= count) && !pageList.Contains(page))
                             pageList.Add(page);
                     }
                     else
