@@ -93,13 +93,13 @@ namespace PubMethod
             try
             {
                 OutBmp = new Bitmap(nOutImgWidth, nOutImgHeight);
+                using (ImageAttributes ia = new ImageAttributes())
                 using (Graphics g = Graphics.FromImage(OutBmp))
                 {
                     ColorMatrix cm = new ColorMatrix();
                     // Matrix33 scales the alpha channel only. The colour channels keep the
                     // identity values of a new ColorMatrix.
                     cm.Matrix33 = alpha;//透明度
-                    ImageAttributes ia = new ImageAttributes();
                     ia.SetColorMatrix(cm, ColorMatrixFlag.Default, ColorAdjustType.Bitmap);
                     g.SmoothingMode = SmoothingMode.HighQuality;
                     g.InterpolationMode = InterpolationMode.HighQualityBicubic;
@@ -194,8 +194,8 @@ namespace PubMethod
         }
 
         /// <summary>
-        /// fontSize is not used. The returned bitmap and its Graphics are not disposed here, so the
-        /// caller owns the bitmap.
+        /// fontSize is not used. The returned bitmap is not disposed here, so the caller owns the
+        /// bitmap.
         /// </summary>
         public static Bitmap rotateImage(Bitmap b, float angle, int fontSize)
         {
@@ -219,6 +219,7 @@ namespace PubMethod
             // The image is drawn at offset (30, 30) inside the rotated frame. Corners that rotate
             // past the canvas edges are clipped.
             g.DrawImage(b, new Point(DESEQ, DESEQ));
+            g.Dispose();
 
             return returnBitmap;
         }
