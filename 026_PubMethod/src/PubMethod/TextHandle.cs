@@ -41,10 +41,10 @@ namespace PubMethod
             // size.
             Rectangle rect = new Rectangle(0, 0, nOutImgWidth, nOutImgHeight);
 
-            // The Font is never disposed.
             Font font = CreateTextFont(strFontName, nFontSize);
             // The return value is ignored; only a null OutBmp is treated as failure.
             TextToBitmap(strText, out OutBmp, font, rect, Color.Black, Color.Transparent, nImgTransparent);
+            font.Dispose();
             if (OutBmp == null)
             {
                 return nRes;
@@ -89,8 +89,12 @@ namespace PubMethod
                 using (Graphics g = Graphics.FromImage(SrcBmp))
                 {
                     g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
-                    g.FillRectangle(new SolidBrush(backColor), tmpRect);
-                    g.DrawString(strText, font, new SolidBrush(fontcolor), tmpRect, strFormat);
+                    using (SolidBrush backBrush = new SolidBrush(backColor))
+                    using (SolidBrush foreBrush = new SolidBrush(fontcolor))
+                    {
+                        g.FillRectangle(backBrush, tmpRect);
+                        g.DrawString(strText, font, foreBrush, tmpRect, strFormat);
+                    }
                 }
                 // Any exception leaves nRes at -1 and OutBmp null, and SrcBmp is still disposed in
                 // finally.
