@@ -41,9 +41,11 @@ namespace File2Png
                     string file = Path.Combine(outPath, string.Format("{0}.png", index));
                     // CreateNew throws if the file exists, and that slide is then reported with an
                     // empty path.
-                    FileStream fs = new FileStream(file, FileMode.CreateNew);
-                    presentation.Slides[index].GetThumbnail(new System.Drawing.Size(nWidth, nHight)).Save(fs, System.Drawing.Imaging.ImageFormat.Png);
-                    fs.Dispose();
+                    using (FileStream fs = new FileStream(file, FileMode.CreateNew))
+                    using (var bmp = presentation.Slides[index].GetThumbnail(new System.Drawing.Size(nWidth, nHight)))
+                    {
+                        bmp.Save(fs, System.Drawing.Imaging.ImageFormat.Png);
+                    }
                     Message.SendPngFile(file, index + 1, 1, 1, "");
                 } catch (Exception ex)
                 {
@@ -81,12 +83,12 @@ namespace File2Png
                 }
 
                 int ret = SaveImage(presentation, outPath, nPage);
-                // This is skipped if SaveImage throws.
                 presentation.Dispose();
                 return ret;
             } catch (Exception e)
             {
                 Console.WriteLine(string.Format("{0}：{1}", e.Message, e.StackTrace));
+                presentation.Dispose();
                 return 0;
             }
         }
@@ -116,7 +118,10 @@ namespace File2Png
                     nWidth = (int)(nWidth * fScale);
                     nHight = (int)(nHight * fScale);
                 }
-                presentation.Slides[0].GetThumbnail(new System.Drawing.Size(nWidth, nHight)).Save(img, System.Drawing.Imaging.ImageFormat.Jpeg);
+                using (var bmp = presentation.Slides[0].GetThumbnail(new System.Drawing.Size(nWidth, nHight)))
+                {
+                    bmp.Save(img, System.Drawing.Imaging.ImageFormat.Jpeg);
+                }
                 return true;
             } catch (Exception e)
             {
