@@ -66,7 +66,10 @@ namespace File2Png
                 {
                     stream = new System.IO.MemoryStream();
                     project.Save(stream, PribeVik.Saving.SaveFileFormat.JPEG);
-                    Utile.ImageScale(stream, w, h).Save(img);
+                    using (var thumb = Utile.ImageScale(stream, w, h))
+                    {
+                        thumb.Save(img);
+                    }
                 }
 
                 return true;
