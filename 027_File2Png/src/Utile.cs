@@ -83,6 +83,8 @@ namespace File2Png
 
             mGraphics.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
             mGraphics.DrawImage((Image)img, 0, 0, w, h);
+            mGraphics.Dispose();
+            img.Dispose();
             return mBitmap;
         }
     }
