@@ -64,7 +64,7 @@ namespace File2Png
                         imageSave.PageIndex = i;
 
                         //引用流保证图片不会被占用锁住
-                        using (System.IO.FileStream fs = new System.IO.FileStream(fullImageFileName, System.IO.FileMode.CreateNew))
+                        using (System.IO.FileStream fs = new System.IO.FileStream(fullImageFileName, System.IO.FileMode.Create))
                         {
                             diagram.Save(fs, imageSave);
                         }
