@@ -180,9 +180,12 @@ namespace File2Png
                 {
                     ms = new System.IO.MemoryStream();
                     document.Save(ms, iso);
+                    ms.Position = 0;
 
-                    Image imgObj = Utile.ImageScale(ms, w, h);
-                    imgObj.Save(img);
+                    using (Image imgObj = Utile.ImageScale(ms, w, h))
+                    {
+                        imgObj.Save(img);
+                    }
                 }
             }
             catch (Exception ex)
