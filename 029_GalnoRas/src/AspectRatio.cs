@@ -136,7 +136,7 @@ internal struct AspectRatio : ICloneable, IEquatable<AspectRatio>
 
 	public override int GetHashCode()
 	{
-		return numerator.GetHashCode() * 397 ^ denominator.GetHashCode();
+		return GetNumerator().GetHashCode() * 397 ^ GetDenominator().GetHashCode();
 	}
 
 	/// <summary>
