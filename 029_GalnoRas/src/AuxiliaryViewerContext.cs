@@ -48,7 +48,15 @@ internal sealed class DocumentViewer : IAuxDisposable, IDisposable
         var fileStream = File.OpenRead(filePath);
         // The file stream is opened here, so the viewer is passed false. The stream constructor
         // passes true for a caller's stream instead.
-        context = new Viewer(fileStream, loadOptions, false);
+        try
+        {
+            context = new Viewer(fileStream, loadOptions, false);
+        }
+        catch
+        {
+            fileStream.Dispose();
+            throw;
+        }
     }
 
     /// <summary>
