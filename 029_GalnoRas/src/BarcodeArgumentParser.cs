@@ -214,7 +214,10 @@ internal sealed class BarcodeArgumentParser
         Bitmap image = new Bitmap(100, 100);
         using (var g = Graphics.FromImage(image))
         {
-            g.DrawString(exception.Message, new Font(StringTable.Lookup(678697988), 8.0F, FontStyle.Regular), Brushes.Red, new Rectangle(0, 0, image.Width, image.Height));
+            using (var font = new Font(StringTable.Lookup(678697988), 8.0F, FontStyle.Regular))
+            {
+                g.DrawString(exception.Message, font, Brushes.Red, new Rectangle(0, 0, image.Width, image.Height));
+            }
         }
         return image;
     }
