@@ -57,11 +57,11 @@ internal struct BorderCollapse : ITextNode, ITextSerializer, IEquatable<ITextNod
                 case 1:
                     return "separate";
                 case 2:
-                    return "hidden";
+                    return "inherit";
                 case 3:
-                    return "solid";
+                    return "initial";
                 case 4:
-                    return "none";
+                    return "unset";
                 default:
                     // Only codes 0 to 4 map to keyword text; any other code throws instead of
                     // serializing.
