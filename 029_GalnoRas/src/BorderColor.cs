@@ -129,7 +129,6 @@ internal sealed class BorderColor : ITextNode, ITextSerializer, IEquatable<IText
         return
             IsDefault
             || IsKeyword
-            || IsAllSet()
             || Validation.AllEqual(new CssColor[] { top, right, bottom, left });
     }
 
@@ -231,7 +230,7 @@ internal sealed class BorderColor : ITextNode, ITextSerializer, IEquatable<IText
         => MarkupWriter.WriteTag(StringTable.Lookup(678576073), CssText, format, writer);
 
     /// <summary>
-    /// Equality compares the four side colours only; mode is not part of it.
+    /// Equality compares the mode and the four side colours.
     /// </summary>
     private static bool AreEqual(BorderColor x, BorderColor y)
     {
@@ -240,7 +239,7 @@ internal sealed class BorderColor : ITextNode, ITextSerializer, IEquatable<IText
         if (Object.ReferenceEquals(y, null)) return false;
         if (Object.ReferenceEquals(x, null)) return false;
 
-        return x.top == y.top && x.right == y.right && x.bottom == y.bottom && x.left == y.left;
+        return x.mode == y.mode && x.top == y.top && x.right == y.right && x.bottom == y.bottom && x.left == y.left;
     }
 
     /// @x Determines whether the specified <i>BorderColor</i> object is equal to this instance.
