@@ -85,7 +85,7 @@ internal sealed class BorderEdges : IRecord, IIdentifier, IEquatable<IIdentifier
         // A suffix is added only when a radius is set and is not default; otherwise the empty
         // string is passed to the format.
         string suffix = radius != null && !radius.IsDefault()
-            ? string.Concat(StringTable.Lookup(678489371), radius.IsImportant())
+            ? string.Concat(StringTable.Lookup(678489371), radius.CssText)
             : string.Empty;
 
         return string.Format(StringTable.Lookup(678489365), top.ToString(), right.ToString(), bottom.ToString(), left.ToString(), suffix);
