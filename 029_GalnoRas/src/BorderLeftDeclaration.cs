@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.IO;
 
@@ -114,6 +115,17 @@ internal sealed class BorderLeftDeclaration : ITextNode, IEquatable<ITextNode>, 
             return false;
         BorderLeftDeclaration other = obj as BorderLeftDeclaration;
         return BorderLeftDeclaration.AreEqual(this, other);
+    }
+
+    public override int GetHashCode()
+    {
+        unchecked
+        {
+            int hash = EqualityComparer<BorderLeftStyle>.Default.GetHashCode(this.style);
+            hash = hash * 31 + EqualityComparer<BorderLeftWidth>.Default.GetHashCode(this.width);
+            hash = hash * 31 + EqualityComparer<BorderColor2>.Default.GetHashCode(this.color);
+            return hash;
+        }
     }
 
     public static bool operator ==(BorderLeftDeclaration left, BorderLeftDeclaration right) => BorderLeftDeclaration.AreEqual(left, right);
