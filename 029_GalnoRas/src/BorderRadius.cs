@@ -244,6 +244,22 @@ internal sealed class BorderRadius : ITextNode, ITextSerializer, IEquatable<ITex
         return obj != null && obj is BorderRadius && BorderRadius.AreEqual(this, (BorderRadius)obj);
     }
 
+    public override int GetHashCode()
+    {
+        if (this.keyword > 0)
+        {
+            return this.keyword;
+        }
+        unchecked
+        {
+            int hash = this.topLeft.GetHashCode();
+            hash = hash * 31 + this.topRight.GetHashCode();
+            hash = hash * 31 + this.bottomRight.GetHashCode();
+            hash = hash * 31 + this.bottomLeft.GetHashCode();
+            return hash;
+        }
+    }
+
     public static bool operator ==(BorderRadius left, BorderRadius right)
     {
         return BorderRadius.AreEqual(left, right);
