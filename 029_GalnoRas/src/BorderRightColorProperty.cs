@@ -40,7 +40,7 @@ internal sealed class BorderRightColorProperty : CssValueBase, IEquatable<Border
     /// </summary>
     public static readonly BorderRightColorProperty Initial = new BorderRightColorProperty(CssColor.CurrentColor2);
 
-    public static readonly BorderRightColorProperty CurrentColor = new BorderRightColorProperty(CssColor.Transparent2);
+    public static readonly BorderRightColorProperty CurrentColor = new BorderRightColorProperty(CssColor.CurrentColor2);
 
     public static readonly BorderRightColorProperty Inherit = new BorderRightColorProperty((byte)1);
 
