@@ -712,8 +712,8 @@ internal sealed class BorderSet : ITextNode, ITextSerializer, IEquatable<ITextNo
 	}
 
 	/// <summary>
-	/// Null-safe: two nulls are equal and exactly one null is not. Otherwise all twelve side fields
-	/// must match.
+	/// Null-safe: two nulls are equal and exactly one null is not. Otherwise the variant and all
+	/// twelve side fields must match.
 	/// </summary>
 	private static bool AreEqual(BorderSet a, BorderSet b)
 	{
@@ -732,7 +732,8 @@ internal sealed class BorderSet : ITextNode, ITextSerializer, IEquatable<ITextNo
 			return false;
 		}
 
-		return a.topStyle == b.topStyle
+		return a.variant == b.variant
+		       && a.topStyle == b.topStyle
 		       && a.rightStyle == b.rightStyle
 		       && a.bottomStyle == b.bottomStyle
 		       && a.leftStyle == b.leftStyle
@@ -768,6 +769,11 @@ internal sealed class BorderSet : ITextNode, ITextSerializer, IEquatable<ITextNo
 
 		var other = o as BorderSet;
 		return AreEqual(this, other);
+	}
+
+	public override int GetHashCode()
+	{
+		return variant;
 	}
 
 	public static bool operator ==(BorderSet a, BorderSet b)
