@@ -225,6 +225,7 @@ internal sealed class BorderStyle : ITextNode, ITextSerializer, IEquatable<IText
 
         // Return true if the fields match.
         return
+            x._kind == y._kind &&
             x._top == y._top &&
             x._right == y._right &&
             x._bottom == y._bottom &&
