@@ -208,6 +208,11 @@ internal sealed class BoxShadow : IEquatable<BoxShadow>, ITextNode, ITextSeriali
         return result;
     }
 
+    public override int GetHashCode()
+    {
+        return type == 1 ? (type * 397) ^ shadows.Count : type;
+    }
+
     public static bool operator ==(BoxShadow a, BoxShadow x)
     {
         return AreEqual(a, x);
