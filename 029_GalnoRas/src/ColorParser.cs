@@ -119,7 +119,10 @@ internal static class ColorParser
                             NumericValue2 number = numberToken.GetOwner();
                             int whole = number.ToInt32();
                             if (whole < 0 || whole > 255)
+                            {
                                 errors.Add(new FileLocation(numberToken.GetTarget(), string.Format(StringTable.Lookup(678513161), functionName, index, whole)));
+                                return null;
+                            }
                             bytes.Add((byte)whole);
                         }
                         else
@@ -250,6 +253,8 @@ internal static class ColorParser
                         var c0 = text[0];
                         var c1 = text[1];
                         var c2 = text[2];
+                        if (!hexToByte.ContainsKey(c0) || !hexToByte.ContainsKey(c1) || !hexToByte.ContainsKey(c2))
+                            goto default;
                         return CssColor.FromColor(RgbColor.FromRgb(hexToByte[c0], hexToByte[c1], hexToByte[c2]));
                     }
                 case 4:
@@ -258,6 +263,8 @@ internal static class ColorParser
                         var c1 = text[1];
                         var c2 = text[2];
                         var c3 = text[3];
+                        if (!hexToByte.ContainsKey(c0) || !hexToByte.ContainsKey(c1) || !hexToByte.ContainsKey(c2) || !hexToByte.ContainsKey(c3))
+                            goto default;
                         return CssColor.FromValue(PackedColor.FromArgb(hexToByte[c0], hexToByte[c1], hexToByte[c2], hexToByte[c3]));
                     }
                 case 6:
