@@ -15,7 +15,7 @@ internal struct ColumnRuleWidth : ITextNode, ITextSerializer, IEquatable<ITextNo
 
 	public static readonly ColumnRuleWidth Auto = new ColumnRuleWidth(LengthOrKeyword.Initial);
 
-	public static readonly ColumnRuleWidth Initial = new ColumnRuleWidth(LengthOrKeyword.Unset);
+	public static readonly ColumnRuleWidth Initial = new ColumnRuleWidth(LengthOrKeyword.Inherit);
 
 	public static readonly ColumnRuleWidth Unset = new ColumnRuleWidth(LengthOrKeyword.Unset);
 
