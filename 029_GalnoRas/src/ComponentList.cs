@@ -514,6 +514,7 @@ internal sealed partial class ComponentList : IReadOnlyList<ISignable>, IOwned, 
         {
             this.state = ComponentEnumeratorState.Start;
             this.current = null;
+            this.index = -1;
         }
     }
 }
