@@ -66,12 +66,10 @@ internal static class ComponentValueParser
                 return result;
             }
 
-            // A semicolon ends the value; the stream is stepped back one item before the keyword
-            // is returned.
+            // A semicolon ends the value and is left in the stream for the caller.
             if (stream.PeekNext().GetValueType() == GalnoRas.HtmlCss.Css.Parsing.ComponentValueType.PreservedToken
                 && stream.PeekNext().GetPreservedToken().GetTokenType() == CssTokenType.SemicolonToken)
             {
-                stream.Rewind(1);
                 return result;
             }
 
