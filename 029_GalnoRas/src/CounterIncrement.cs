@@ -73,11 +73,11 @@ internal sealed class CounterIncrement : ITextNode, ITextSerializer, IEquatable<
 			return stringBuilder.ToString();
 		}
 		case 2:
-			return "disc";
+			return "inherit";
 		case 3:
-			return "circle";
+			return "initial";
 		case 4:
-			return "square";
+			return "unset";
 		default:
 			throw new InvalidOperationException(string.Format("implementation error: invalid value: {0}", kind));
 		}
@@ -170,7 +170,15 @@ internal sealed class CounterIncrement : ITextNode, ITextSerializer, IEquatable<
 
 	public override int GetHashCode()
 	{
-		return kind.GetHashCode() * 397 ^ ((counters == null) ? 0 : counters.GetHashCode());
+		int hash = kind.GetHashCode() * 397;
+		if (counters != null)
+		{
+			foreach (QualifiedName counter in counters)
+			{
+				hash = unchecked(hash * 31 + counter.Name.GetHashCode());
+			}
+		}
+		return hash;
 	}
 
 	public static CounterIncrement FromText(string name)
