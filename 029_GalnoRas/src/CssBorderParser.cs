@@ -62,18 +62,10 @@ internal static class CssBorderParser
             {
                 return null;
             }
-            CssLength2 length = length2.Value;
-            // Negative lengths and unsupported units are reported and rejected. Only the first
-            // value goes through these checks.
-            if (length.IsNegative())
+            // Negative lengths and unsupported units are reported and rejected. Later values go
+            // through the same checks.
+            if (CssBorderParser.IsRejectedLength(length2.Value, item.GetPreservedToken().GetTarget(), errors))
             {
-                errors.Add(new FileLocation(item.GetPreservedToken().GetTarget(), string.Format(StringTable.Lookup(678553983), length.ToString())));
-                return null;
-            }
-            length = length2.Value;
-            if (length.IsUnsupportedUnit())
-            {
-                errors.Add(new FileLocation(item.GetPreservedToken().GetTarget(), string.Format(StringTable.Lookup(678553740), length.ToString())));
                 return null;
             }
             first = Measure.Create(length2.Value);
@@ -109,6 +101,10 @@ internal static class CssBorderParser
         // ToMeasure throws InvalidOperationException for anything that is not a length, so a
         // non-length later value throws instead of returning null.
         Measure second = CssBorderParser.ToMeasure(secondValue);
+        if (CssBorderParser.IsRejectedLength(secondValue.GetLength(), tokens.GetTarget(), errors))
+        {
+            return null;
+        }
         tokens.ConsumeWhitespace();
         if (tokens.IsAtStopper())
         {
@@ -125,6 +121,10 @@ internal static class CssBorderParser
             return null;
         }
         Measure third = CssBorderParser.ToMeasure(thirdValue);
+        if (CssBorderParser.IsRejectedLength(thirdValue.GetLength(), tokens.GetTarget(), errors))
+        {
+            return null;
+        }
         tokens.ConsumeWhitespace();
         if (tokens.IsAtStopper())
         {
@@ -141,6 +141,10 @@ internal static class CssBorderParser
             return null;
         }
         Measure fourth = CssBorderParser.ToMeasure(fourthValue);
+        if (CssBorderParser.IsRejectedLength(fourthValue.GetLength(), tokens.GetTarget(), errors))
+        {
+            return null;
+        }
         tokens.ConsumeWhitespace();
         if (tokens.IsAtStopper())
         {
@@ -295,5 +299,20 @@ internal static class CssBorderParser
             throw new InvalidOperationException(StringTable.Lookup(678555293));
         }
         return Measure.Create(value.GetLength());
+    }
+
+    private static bool IsRejectedLength(CssLength2 length, StringSlice target, RuleCollection errors)
+    {
+        if (length.IsNegative())
+        {
+            errors.Add(new FileLocation(target, string.Format(StringTable.Lookup(678553983), length.ToString())));
+            return true;
+        }
+        if (length.IsUnsupportedUnit())
+        {
+            errors.Add(new FileLocation(target, string.Format(StringTable.Lookup(678553740), length.ToString())));
+            return true;
+        }
+        return false;
     }
 }
