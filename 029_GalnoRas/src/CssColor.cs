@@ -159,5 +159,7 @@ internal partial struct CssColor : IEquatable<CssColor>
         other is CssColor otherValue && this.Equals(otherValue);
 
     public override int GetHashCode() =>
-        this.raw.GetHashCode() ^ this.color.GetHashCode();
+        this.GetKind() == ColorKind.Transparent || this.GetKind() == ColorKind.NamedColor || this.GetKind() == ColorKind.HexColor || this.GetKind() == ColorKind.ColorFunction
+            ? this.ToArgb().GetHashCode()
+            : this.raw.GetHashCode() ^ this.color.GetHashCode();
 }
