@@ -117,7 +117,7 @@ internal sealed class CssDeclaration : IEquatable<CssDeclaration>, ITextNode, IT
 
 	public override int GetHashCode()
 	{
-		return this.name.GetHashCode();
+		return StringComparer.OrdinalIgnoreCase.GetHashCode(this.name);
 	}
 
 	public string Serialize(LayoutState state)
