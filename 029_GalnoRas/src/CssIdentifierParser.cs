@@ -34,7 +34,7 @@ internal static class CssIdentifierParser
 		}
 		int num = start + 1;
 		int num2 = 1;
-		while (num < text.Length && num2 <= maxLength)
+		while (num < text.Length && num2 < maxLength)
 		{
 			char c2 = text[num];
 			if (!IsNameChar(c2, false))
