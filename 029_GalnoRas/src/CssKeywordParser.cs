@@ -31,10 +31,10 @@ internal static class CssKeywordParser
                 {
                     string val1 = ((IdentifierNode)token).GetValue();
                     ListStyleType.ListStyleKeyword val = ListStyleType.ListStyleKeyword.Parse(val1);
-                    // An identifier is returned as its keyword unless it parses to Disc. Only then
-                    // are the four words below checked, each mapping to a CSS-wide value; anything
-                    // else yields null.
-                    if (val != ListStyleType.ListStyleKeyword.Disc)
+                    // An identifier is returned as its keyword unless it parses to Disc without
+                    // being the word "disc" itself. Only then are the four words below checked,
+                    // each mapping to a CSS-wide value; anything else yields null.
+                    if (val != ListStyleType.ListStyleKeyword.Disc || string.Equals(val1, "disc", StringComparison.OrdinalIgnoreCase))
                     {
                         return ListStyleType.FromKeyword(val);
                     }
