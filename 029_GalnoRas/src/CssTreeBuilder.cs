@@ -150,8 +150,11 @@ internal static partial class CssTreeBuilder
             if ((block = source as StyleBlock) != null)
             {
                 rule = ParseStyleBlock(block, errors);
-                // The rule is added even when null, so the returned list can contain null entries.
-                nodes.Add(rule);
+                // A null rule, from a selector that does not parse, is dropped.
+                if (rule != null)
+                {
+                    nodes.Add(rule);
+                }
             }
             else
             if ((locator = source as BlockLocator) != null)
@@ -451,7 +454,7 @@ internal static partial class CssTreeBuilder
             {
                 if (node == null)
                 {
-                    // FlattenNodes yields a null node when a selector fails to parse.
+                    // FlattenNodes drops null rules, so a null node is not expected here.
                     throw new NullReferenceException(StringTable.Lookup(678573534));
                 }
                 throw new InvalidOperationException(string.Format(StringTable.Lookup(678573328), node.GetType().FullName));
