@@ -130,7 +130,7 @@ using System;
 
             if (tokens.IsAtStopper())
             {
-                return new FlaggedValue<LengthRange>(LengthRange.Of(width), false);
+                return new FlaggedValue<LengthRange>(LengthRange.Of(width), tokens.PeekStopper() == GalnoRas.HtmlCss.Css.Parsing.Stopper.Important);
             }
 
             second = tokens.Read();
