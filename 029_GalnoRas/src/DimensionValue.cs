@@ -54,7 +54,7 @@ internal readonly struct DimensionValue : IDescribable, ITextNode, ITextSerializ
     {
         return kind switch
         {
-            0 => "left",
+            0 => "auto",
             1 => length.ToString(),
             2 => StringTable.Lookup(678468093),
             3 => StringTable.Lookup(678468047),
