@@ -415,7 +415,8 @@ internal sealed class EmailDocumentLoader : DocumentViewerBase<ZenbeMex.Document
 
 	/// <summary>
 	/// Numbers already used by names of the form prefix plus integer are excluded. The new number
-	/// is drawn at random from 0 to 49.
+	/// is drawn at random from 0 to 49, or from 0 to the count of used numbers once 50 or more are
+	/// used.
 	/// </summary>
 	private string GenerateAttachmentName(List<int> usedNumbers)
 	{
@@ -435,10 +436,11 @@ internal sealed class EmailDocumentLoader : DocumentViewerBase<ZenbeMex.Document
 			}
 		}
 		Random random = new Random();
-		int num = random.Next(0, 50);
+		int maxValue = Math.Max(50, usedNumbers.Count + 1);
+		int num = random.Next(0, maxValue);
 		while (Enumerables.Contains(usedNumbers, num))
 		{
-			num = random.Next(0, 50);
+			num = random.Next(0, maxValue);
 		}
 		usedNumbers.Add(num);
 		return string.Format(StringTable.Lookup(678440289), prefix, num);
