@@ -187,8 +187,8 @@ internal sealed class FileFormatDetector : ITransformer
         signatures.Add("47-49-46-38-39-61", FileFormat2.Gif); //http://en.wikipedia.org/wiki/GIF#File_format
         signatures.Add("47-49-46-38-37-61", FileFormat2.Gif); //http://en.wikipedia.org/wiki/GIF#File_format
         signatures.Add("00-00-01-00", FileFormat2.Ico);
-        signatures.Add("38-42-50-53", FileFormat2.Psd);
         signatures.Add("38-42-50-53-00-00-00-02", FileFormat2.Psb);
+        signatures.Add("38-42-50-53", FileFormat2.Psd);
         signatures.Add("44-49-4A-56-55", FileFormat2.Djvu);
         signatures.Add("D7-CD-C6-9A", FileFormat2.Wmf);
         signatures.Add("01-00-00-00", FileFormat2.Emf);
@@ -662,8 +662,8 @@ internal sealed class FileFormatDetector : ITransformer
             {
                   0x1B, 0x25, 0x2D
             };
-            if ((hexString.StartsWith(BitConverter.ToString(hpglQuickSearch)) && bytes[3] >= '0' && bytes[3] <= '3' && bytes[4] == 'B')
-                || (hexString.StartsWith(BitConverter.ToString(hpglQuickSearch2)) && bytes[4] >= '0' && bytes[4] <= '3' && bytes[5] == 'B'))
+            if ((hexString.StartsWith(BitConverter.ToString(hpglQuickSearch)) && bytes[2] >= '0' && bytes[2] <= '3' && bytes[3] == 'B')
+                || (hexString.StartsWith(BitConverter.ToString(hpglQuickSearch2)) && bytes[3] >= '0' && bytes[3] <= '3' && bytes[4] == 'B'))
             {
                 return FileFormat2.Plt;
             }
@@ -735,7 +735,7 @@ internal sealed class FileFormatDetector : ITransformer
         // There is no catch here. A stream that is not well-formed XML makes Load throw, and the
         // exception reaches the caller of IsXls2003.
         xDoc.Load(stream);
-        XmlNode node = xDoc.SelectSingleNode("mso-application") as XmlProcessingInstruction;
+        XmlNode node = xDoc.SelectSingleNode("processing-instruction('mso-application')") as XmlProcessingInstruction;
         if (node != null && node.Value == "progid=\"Excel.Sheet\"")
         {
             return FileFormat2.Xls2003;
@@ -785,7 +785,7 @@ internal sealed class FileFormatDetector : ITransformer
         Dictionary<string, FileFormat2> signatures = new Dictionary<string, FileFormat2>();
         signatures.Add("25-50-44-46", FileFormat2.Pdf);
         signatures.Add("25-21-50-53", FileFormat2.Ps);
-        signatures.Add("0-25-24", FileFormat2.Cgm);
+        signatures.Add("00-25-24", FileFormat2.Cgm);
         // Resolving CGM file format
         FileFormat2 ret = Resolve(stream, signatures);
         if (ret == FileFormat2.Cgm)
@@ -901,7 +901,7 @@ internal sealed class FileFormatDetector : ITransformer
                         stream.Position = 0;
                         // The loaded workbook is discarded; only the absence of an exception
                         // matters.
-                        Aspose.Cells.Workbook learbookpassword = new Aspose.Cells.Workbook(stream, passwondOptions);
+                        new Aspose.Cells.Workbook(stream, passwondOptions).Dispose();
                     }
                     catch (Exception)
                     {
@@ -952,7 +952,7 @@ internal sealed class FileFormatDetector : ITransformer
                         Aspose.Slides.LoadOptions linkOptions = new Aspose.Slides.LoadOptions();
                         linkOptions.Password = password;
                         stream.Position = 0;
-                        Aspose.Slides.Presentation linkOptionsPassword = new Aspose.Slides.Presentation(stream, linkOptions);
+                        new Aspose.Slides.Presentation(stream, linkOptions).Dispose();
                     }
                     catch
                     {
@@ -1024,6 +1024,7 @@ internal sealed class FileFormatDetector : ITransformer
             mboxLoadOptions.LeaveOpen = true;
 
             string body = GetString(stream, 5000, false);
+            stream.Position = 0;
             // The first 5,000 bytes must hold a From: or To: header that follows a newline. A
             // header on the very first line does not count.
             if (!body.Contains("\nFrom:") && !body.Contains("\nTo:"))
@@ -1031,7 +1032,7 @@ internal sealed class FileFormatDetector : ITransformer
                 return FileFormat2.Undefined;
             }
 
-            int messagesCount = 1;
+            int messagesCount = 0;
             using (MboxrdStorageReader reader = new MboxrdStorageReader(stream, mboxLoadOptions))
             {
                 Aspose.Email.MailMessage message = reader.ReadNextMessage();
@@ -1147,6 +1148,7 @@ internal sealed class FileFormatDetector : ITransformer
         {
             try
             {
+                stream.Position = 0;
                 PribeVik.Project project = new PribeVik.Project(stream);
                 return FileFormat2.Mpp;
             }
@@ -1628,7 +1630,7 @@ internal sealed class FileFormatDetector : ITransformer
         string bpattern1 = @"^\s*((Public|Private|Friend)\s+\b(Class)\b)";
         string bpattern2 = @"^\s*((Public|Private|Friend)\s+\b(Namespace)\b)";
         // Only the first non-empty piece, trimmed, is tested for a type or namespace declaration.
-        string line = actualString.Split(new char[] { '\n' }, 2, StringSplitOptions.RemoveEmptyEntries)[0].Trim();
+        string line = actualString.TrimStart('\n').Split(new char[] { '\n' }, 2)[0].Trim();
         if (Regex.IsMatch(line, spattern1))
         {
             return FileFormat2.Cs;
