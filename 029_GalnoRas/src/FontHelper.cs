@@ -166,7 +166,7 @@ static partial class FontHelper
                 {
                     format = FontFormat.OpenType;
                 }
-                else if (string.Equals("cff", extension, StringComparison.OrdinalIgnoreCase))
+                else if (string.Equals("eot", extension, StringComparison.OrdinalIgnoreCase))
                 {
                     format = FontFormat.EmbeddedOpenType;
                 }
