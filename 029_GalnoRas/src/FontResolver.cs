@@ -33,6 +33,14 @@ internal static partial class FontResolver
                     return filePath;
                 }
             }
+            catch (FileNotFoundException)
+            {
+                // Not a readable font file; continue with the next one.
+            }
+            catch (System.Runtime.InteropServices.ExternalException)
+            {
+                // Not a readable font file; continue with the next one.
+            }
             finally
             {
                 // The collection is released on every path, including the early return and any
@@ -62,7 +70,10 @@ internal static partial class FontResolver
         if (string.IsNullOrEmpty(options.FontName))
         {
             // use default font family
-            fontFamily = SystemFonts.DefaultFont.FontFamily;
+            using (Font defaultFont = SystemFonts.DefaultFont)
+            {
+                fontFamily = defaultFont.FontFamily;
+            }
         }
         else if (IsFontInstalled(options.FontName, style))
         {
@@ -79,7 +90,10 @@ internal static partial class FontResolver
             }
             else
             {
-                fontFamily = SystemFonts.DefaultFont.FontFamily;
+                using (Font defaultFont = SystemFonts.DefaultFont)
+                {
+                    fontFamily = defaultFont.FontFamily;
+                }
             }
         }
 
