@@ -44,9 +44,10 @@ internal static class FontSizeCalculator {
 
         using (System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(width, height)) {
             using (System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage(bitmap)) {
-                System.Drawing.StringFormat format = System.Drawing.StringFormat.GenericTypographic;
-                format.FormatFlags |= System.Drawing.StringFormatFlags.MeasureTrailingSpaces;
-                format.Alignment = System.Drawing.StringAlignment.Near;
+                using (System.Drawing.StringFormat format = System.Drawing.StringFormat.GenericTypographic) {
+                    format.FormatFlags |= System.Drawing.StringFormatFlags.MeasureTrailingSpaces;
+                    format.Alignment = System.Drawing.StringAlignment.Near;
+                }
                 int imageWidth = bitmap.Width;
                 System.Drawing.FontFamily family = System.Drawing.SystemFonts.DefaultFont.FontFamily;
                 int maxWidth = imageWidth / 2;
@@ -69,7 +70,7 @@ internal static class FontSizeCalculator {
                     fits = probeSize.Width < maxWidth;
                     fontSize += 0.1F;
                 } while (fits);
-                fontSize -= 0.1F;
+                fontSize -= 0.2F;
                 // Keeps the size at least 0.1 px, the smallest size probed.
                 if (fontSize < 0.1F) {
                     fontSize = 0.1F;
