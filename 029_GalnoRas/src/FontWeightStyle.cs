@@ -69,7 +69,7 @@ internal readonly struct FontWeightStyle : ICssValue, IEquatable<FontWeightStyle
         return obj is FontWeightStyle && Equals((FontWeightStyle)obj);
     }
 
-    public override int GetHashCode() => _raw.GetHashCode();
+    public override int GetHashCode() => (IsDefaultWeight ? (ushort)25600 : _raw).GetHashCode();
 
     public static bool operator ==(FontWeightStyle left, FontWeightStyle right) => left.Equals(right);
     public static bool operator !=(FontWeightStyle left, FontWeightStyle right) => !left.Equals(right);
