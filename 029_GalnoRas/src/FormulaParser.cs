@@ -180,7 +180,7 @@ internal static class FormulaParser
         // The loop reads one character past the run. Putting it back leaves the cursor on that
         // character, and the end marker is never put back. Example: for "  \tx" the length is 3
         // and the next read returns 'x'.
-        if (input.Previous() < char.MaxValue)
+        if (input.Previous() < char.MaxValue && !CharClass.IsWhitespace(input.Previous()))
         {
             input.Rewind(1);
         }
@@ -245,7 +245,7 @@ internal static class FormulaParser
             }
             else
             {
-                if (character == quoteType)
+                if (character == quoteType || character == char.MaxValue)
                 {
                     break;
                 }
