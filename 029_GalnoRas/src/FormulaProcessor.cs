@@ -73,7 +73,7 @@ internal static class FormulaProcessor
             {
                 var c = IsFormulaChar(s[j]);
 
-                if (c && j == endSearchAt && closingTagsCount > 0)
+                if (c && j == endSearchAt)
                 {
                     var segment = StringSlice.CreateBetween(s, openingTag.GetStart(), j);
                     lexicalOpeningTags.Add(segment);
