@@ -236,7 +236,8 @@ internal sealed partial class MediaElement : ElementNode2
       controls = this.controls,
       muted = this.muted,
       autoplay = this.autoplay,
-      sourceText = this.sourceText
+      sourceText = this.sourceText,
+      sourceData = this.sourceData
     };
     // The source and the four flag attributes are left out because they are rebuilt from the
     // copied fields.
