@@ -198,9 +198,15 @@ internal abstract class HtmlPageViewBase : HtmlResourceViewBase
 	{
 		Resource result = CreateResource(GetImageFileType(), false);
 		Stream result2 = OpenResourceStream(pageNumber, result);
-		WritePageImage(pageNumber, result2);
-		// The resource stream is released only after WritePageImage has finished writing to it.
-		ReleaseResourceStream2(pageNumber, result, result2);
+		try
+		{
+			WritePageImage(pageNumber, result2);
+		}
+		finally
+		{
+			// The resource stream is released only after WritePageImage has finished writing to it.
+			ReleaseResourceStream2(pageNumber, result, result2);
+		}
 		return result;
 	}
 
