@@ -933,9 +933,10 @@ internal struct CssSize : IValueNode, IIdentifier, IEquatable<IIdentifier>, IEqu
             return false;
         }
 
-        // Only the float views are compared. Since they overlap the int fields, integer sizes are
-        // compared by the same bytes read as floats.
-        return MathUtils.IsNearlyEqual(left.floatWidth, right.floatWidth) && MathUtils.IsNearlyEqual(left.floatHeight, right.floatHeight);
+        // Each slot is compared through the view that the flags mark as meaningful: integers
+        // exactly, floats within tolerance.
+        return (left.IsIntegerWidth() ? left.intWidth == right.intWidth : MathUtils.IsNearlyEqual(left.floatWidth, right.floatWidth)) &&
+               (left.IsIntegerHeight() ? left.intHeight == right.intHeight : MathUtils.IsNearlyEqual(left.floatHeight, right.floatHeight));
     }
 
     private static bool AreEqual(CssSize left, object right)
