@@ -187,7 +187,7 @@ public struct Rgb24Color : IEquatable<Rgb24Color>, IEquatable<Argb32Color>
             public static readonly Rgb24Color Brown = new( RgbColor.NamedColors.ExtendedColors.Brown );
             public static readonly Rgb24Color Burlywood = new( RgbColor.NamedColors.ExtendedColors.BurlyWood );
             public static readonly Rgb24Color Cadetblue = new( RgbColor.NamedColors.ExtendedColors.CadetBlue );
-            public static readonly Rgb24Color Chartreuse = new( RgbColor.NamedColors.ExtendedColors.CadetBlueAlt );
+            public static readonly Rgb24Color Chartreuse = new( RgbColor.FromRgb( 127, 255, 0 ) );
             public static readonly Rgb24Color Chocolate = new( RgbColor.NamedColors.ExtendedColors.Chocolate );
             public static readonly Rgb24Color Coral = new( RgbColor.NamedColors.ExtendedColors.Coral );
             public static readonly Rgb24Color Cornflowerblue = new( RgbColor.NamedColors.ExtendedColors.CornflowerBlue );
@@ -225,7 +225,7 @@ public struct Rgb24Color : IEquatable<Rgb24Color>, IEquatable<Argb32Color>
             public static readonly Rgb24Color Darkviolet = new( RgbColor.NamedColors.ExtendedColors.DarkViolet );
             public static readonly Rgb24Color Deeppink = new( RgbColor.NamedColors.ExtendedColors.DeepPink );
             public static readonly Rgb24Color Deepskyblue = new( RgbColor.NamedColors.ExtendedColors.DeepSkyBlue );
-            public static readonly Rgb24Color Dimgray = new( RgbColor.NamedColors.ExtendedColors.DeepSkyBlueCopy );
+            public static readonly Rgb24Color Dimgray = new( RgbColor.FromRgb( 105, 105, 105 ) );
             /// <summary>
             /// Same ordering rule: Dimgray must stay declared above this alias.
             /// </summary>
