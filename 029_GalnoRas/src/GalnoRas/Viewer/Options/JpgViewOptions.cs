@@ -89,7 +89,7 @@ namespace GalnoRas.Viewer.Options
             // Null and empty strings both throw.
             if (string.IsNullOrEmpty(filePathFormat))
             {
-                throw new ArgumentNullException(ErrorMessages.GetLabel(), nameof(filePathFormat));
+                throw new ArgumentNullException(nameof(filePathFormat), ErrorMessages.GetLabel());
             }
             this.pageStreamFactory = new PageStreamFactory3(filePathFormat);
         }
