@@ -94,7 +94,7 @@ namespace GalnoRas.Viewer.Options
             // yields "page1.png", "page2.png" and so on.
             if (string.IsNullOrEmpty(filePathFormat))
             {
-                throw new ArgumentNullException(ErrorMessages.GetLabel(), "filePathFormat");
+                throw new ArgumentNullException("filePathFormat", ErrorMessages.GetLabel());
             }
 
             this.streamFactory = new PageStreamFactory3(filePathFormat);
