@@ -221,8 +221,8 @@ namespace GalnoRas.Viewer.Results
             // The name part appears only when Name has text, e.g. "Number: 2, Name: 'Sheet1',
             // Visibility: 'visible', Width: 800, Height: 600, Lines: '0'".
             return !string.IsNullOrEmpty(Name) 
-                ? $"Number: {Number}, Name: '{Name}', Visibility: '{visible}', Width: {Width}, Height: {Height}, Lines: '{Lines.Count}'" 
-                : $"Number: {Number}, Visibility: '{visible}', Width: {Width}, Height: {Height}, Lines: '{Lines.Count}'";
+                ? $"Number: {Number}, Name: '{Name}', Visibility: '{visible}', Width: {Width}, Height: {Height}, Lines: '{Lines?.Count ?? 0}'" 
+                : $"Number: {Number}, Visibility: '{visible}', Width: {Width}, Height: {Height}, Lines: '{Lines?.Count ?? 0}'";
         }
     }
 }
