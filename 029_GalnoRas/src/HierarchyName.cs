@@ -142,7 +142,10 @@ internal sealed partial class HierarchyName : IEquatable<HierarchyName>, ICompar
         else
         {
             _fileName = segments.GetAt(segments.Count - 1);
-            _folders = segments;
+            _folders = new NonEmptyList2<string>(parts[0]);
+
+            for (var index = 1; index < parts.Length - 1; index++)
+                _folders.Append(parts[index]);
         }
 
         _separator = separator;
@@ -735,11 +738,11 @@ internal sealed partial class HierarchyName : IEquatable<HierarchyName>, ICompar
                 break;
         }
 
-        // The final common segment counts only when one side is folder-only. Example: "/a/b/" and
-        // "/a/b/c" share a and b.
+        // The final common segment counts only when the shorter side is folder-only. Example:
+        // "/a/b/" and "/a/b/c" share a and b.
         if (level == count && first.GetSegmentCount() != second.GetSegmentCount())
         {
-            if (first.IsAbsolute() || second.IsAbsolute())
+            if ((first.GetSegmentCount() < second.GetSegmentCount() ? first : second).IsAbsolute())
             {
                 if (string.Equals(first[-count], second[-count], StringComparison.OrdinalIgnoreCase))
                     level++;
