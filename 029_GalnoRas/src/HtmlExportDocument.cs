@@ -39,6 +39,11 @@ internal sealed partial class HtmlExportDocument : IValueFormatter, IEquatable<H
 
 	readonly UniqueNameGenerator registry;
 
+	/// <summary>
+	/// Image references that MergeDuplicateFonts took off their elements; Dispose releases them.
+	/// </summary>
+	readonly List<ImageReference> replacedImages = new List<ImageReference>();
+
 	bool isDisposed;
 	EventHandler disposed;
 	#endregion
@@ -682,6 +687,12 @@ internal sealed partial class HtmlExportDocument : IValueFormatter, IEquatable<H
 				if (ImageComparer.AreSame(original.Source(), candidate.Source()))
 				{
 					duplicates.Add(j);
+					// A replaced reference is kept for Dispose, which no longer reaches it through
+					// the element.
+					if (!ReferenceEquals(candidate.Source(), original.Source()))
+					{
+						this.replacedImages.Add(candidate.Source());
+					}
 					// The old reference is cleared before the shared one is assigned.
 					candidate.ClearSource();
 					candidate.Source(original.Source());
@@ -1012,6 +1023,11 @@ internal sealed partial class HtmlExportDocument : IValueFormatter, IEquatable<H
 				image.Source().Dispose();
 				image.ClearSource();
 			}
+		}
+
+		foreach (ImageReference image in this.replacedImages)
+		{
+			image.Dispose();
 		}
 
 		foreach (MediaElement media in this.GetSource().FindByTagName(StringTable.Lookup(678596128)).ConvertAll(node => (MediaElement)node))
