@@ -146,7 +146,7 @@ internal static class HtmlTextEncoder
                 isLinkChar = IsLinkChar(text[charIdx]);
 
                 // A link character at the window end is included in the link.
-                if (isLinkChar && charIdx == nextTagPos && linkLength > 0)
+                if (isLinkChar && charIdx == nextTagPos)
                 {
                     var link = StringSlice.CreateBetween(text, match.GetStart(), charIdx);
                     detected.Add(link);
