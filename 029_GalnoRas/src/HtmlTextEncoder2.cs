@@ -35,13 +35,21 @@ internal static class HtmlTextEncoder2
                     continue;
             }
 
-            // Characters above 159 become decimal numeric references built from the UTF-16 unit;
+            // Characters above 159 become decimal numeric references built from the code point;
             // 160 becomes the reference prefix, then "160;". Characters up to 159 are copied
             // unchanged.
             if (a[s] > 159)
             {
                 x.Append(StringTable.Lookup(678671538));
-                x.Append(((int)a[s]).ToString(provider: CultureInfo.InvariantCulture));
+                if (char.IsSurrogatePair(a, s))
+                {
+                    x.Append(char.ConvertToUtf32(a[s], a[s + 1]).ToString(provider: CultureInfo.InvariantCulture));
+                    s++;
+                }
+                else
+                {
+                    x.Append(((int)a[s]).ToString(provider: CultureInfo.InvariantCulture));
+                }
                 x.Append(';');
             }
             else
