@@ -140,7 +140,7 @@ internal sealed class IconFile : ContentItem
     /// </summary>
     private static bool HasSignature(byte[] buffer)
     {
-        return buffer[0] == 0 &&
+        return buffer.Length >= 4 && buffer[0] == 0 &&
             buffer[1] == 0 && buffer[2] == 1 && buffer[3] == 0;
     }
 
