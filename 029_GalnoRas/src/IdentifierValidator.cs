@@ -57,7 +57,7 @@ internal static class IdentifierValidator
 		{
 			return new OptionalText2(string.Format(StringTable.Lookup(678610726), firstChar, (int)firstChar));
 		}
-		for (int charIndex = index + 1, validatedCharsCount = 1; (charIndex < builder.Length) && (validatedCharsCount <= length); charIndex++, validatedCharsCount++)
+		for (int charIndex = index + 1, validatedCharsCount = 1; (charIndex < builder.Length) && (validatedCharsCount < length); charIndex++, validatedCharsCount++)
 		{
 			char c = builder[charIndex];
 			if (IsIdentifierChar(c, false) == false)
