@@ -59,7 +59,7 @@ internal sealed class ItemSelection : NamedItem
 
         // The Id slot is empty when items is an empty sequence, otherwise it holds the CSS text
         // with a leading space. IsCaseSensitive shows "True" or nothing.
-        return string.Format("Representation: {0} Id: {1} IsCaseSensitive: {2}",
+        return string.Format("Representation: {0} Id: {1} IsCaseSensitive: {2}{3}",
             GetLabel(), EnumerableExtensions.IsEmptySequence<ICssNode>(items) ? string.Empty : " " + items.ToCssText(settings1), 
             isInverted ? "True" : string.Empty, IsOptional() ? string.Empty : " (Value is a not singleton)");
     }
