@@ -29,8 +29,16 @@ internal sealed class KeyedHashProvider : IEntropySource, IDisposable
         this.SetInputSize(GetInputBlockSize(keySize, forEncryption));
         this.SetOutputSize(GetOutputBlockSize(keySize, forEncryption));
         NCryptNative.ThrowIfFailed(NCryptNative.NCryptOpenStorageProvider(out this.ContextHandle, StringTable.Get(678439971), 0U));
-        var keyBlob = this.GetKeyBlobAndAlgorithm(key, out var blobType);
-        NCryptNative.ThrowIfFailed(NCryptNative.NCryptImportKey(this.ContextHandle, IntPtr.Zero, blobType, IntPtr.Zero, out this.KeyHandle, keyBlob, keyBlob.Length, 64U));
+        try
+        {
+            var keyBlob = this.GetKeyBlobAndAlgorithm(key, out var blobType);
+            NCryptNative.ThrowIfFailed(NCryptNative.NCryptImportKey(this.ContextHandle, IntPtr.Zero, blobType, IntPtr.Zero, out this.KeyHandle, keyBlob, keyBlob.Length, 64U));
+        }
+        catch
+        {
+            this.Dispose();
+            throw;
+        }
     }
 
     /// <summary>
