@@ -30,7 +30,7 @@ internal static class LineEndingNormalizer
             else if (c == '\r' || c == '\f')
             {
                 builder.Append('\n');
-                index++;
+                index += (c == '\r' && index < text.Length - 1 && text[index + 1] == '\n') ? 2 : 1;
             }
             else if (c == '\0')
             {
