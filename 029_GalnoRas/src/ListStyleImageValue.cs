@@ -179,6 +179,13 @@ internal sealed class ListStyleImageValue : ITextNode, ITextSerializer, IEquatab
         return Equality(this, other);
     }
 
+    /// <summary>Returns a hash code consistent with the equality of this property.</summary>
+    /// <returns>The hash code.</returns>
+    public override int GetHashCode()
+    {
+        return (type * 397) ^ System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(img);
+    }
+
     /// <summary>Checks the equivalence of the given properties.</summary>
     /// <param name="a">The left value.</param>
     /// <param name="b">The right value.</param>
