@@ -35,9 +35,9 @@ internal static class ListUtilities
     {
         if (value == null) return null;
 
-        var charsToWatchCount = 6;
+        var charsToWatchCount = Math.Min(6, value.Length);
         var startIndex = value.Length - charsToWatchCount;
-        // This takes the last six characters. Substring throws for values shorter than six.
+        // This takes the last six characters, or the whole value when it is shorter than six.
         return StringTable.Lookup(678437037) + value.Substring(startIndex, charsToWatchCount);
     }
 }
