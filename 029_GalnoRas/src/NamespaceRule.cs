@@ -137,10 +137,11 @@ internal sealed class NamespaceRule : IStyledElement, FunctionValue, INamed, ITe
     public void Serialize(LayoutState formatter, TextWriter writer)
     {
         writer.Write('@');
-        writer.Write("import");
+        writer.Write("namespace");
         writer.Write(' ');
         // The prefix and its trailing space are written only when a prefix is set. Prefix "svg"
-        // with URI "a.css" gives @import, a space, svg, a space, the quoted a.css and a semicolon.
+        // with URI "a.css" gives @namespace, a space, svg, a space, the quoted a.css and a
+        // semicolon.
         if (GetPrefix() != null)
         {
             writer.Write(GetPrefix());
