@@ -113,8 +113,8 @@ internal sealed class NodeList : IReadOnlyCollection<LayoutNode2>
         {
             LayoutNode2 tail = this.Last();
             // When the list is not empty, a node with an owner must share its source with the
-            // current tail. Nodes without an owner skip this check.
-            if (node.GetOwner() != null && !ReferenceEquals(tail.GetOwner().GetSource(), node.GetOwner().GetSource()))
+            // current tail. Nodes without an owner, or a tail without one, skip this check.
+            if (node.GetOwner() != null && tail.GetOwner() != null && !ReferenceEquals(tail.GetOwner().GetSource(), node.GetOwner().GetSource()))
             {
                 throw new ArgumentException(StringTable.Lookup(678623602), StringTable.Lookup(678623422));
             }
@@ -147,7 +147,7 @@ internal sealed class NodeList : IReadOnlyCollection<LayoutNode2>
         else
         {
             LayoutNode2 head = this.First();
-            if (node.GetOwner() != null && !ReferenceEquals(head.GetOwner().GetSource(), node.GetOwner().GetSource()))
+            if (node.GetOwner() != null && head.GetOwner() != null && !ReferenceEquals(head.GetOwner().GetSource(), node.GetOwner().GetSource()))
             {
                 throw new ArgumentException(StringTable.Lookup(678623602), StringTable.Lookup(678623360));
             }
