@@ -33,6 +33,8 @@ internal sealed class NotePdfSaver:PdfViewRenderer
                         var by = new List<IDisposable>();
                         DraneZo.Document @do = PdfViewHandler.CreateBlankDocument();
                         by.Add(@do);
+                        try
+                        {
                         foreach (int c in a)
                         {
                             // Page numbers are 1-based while the save options take a 0-based
@@ -50,10 +52,13 @@ internal sealed class NotePdfSaver:PdfViewRenderer
                         // RenderRange.
                         NoteDocumentLoader.Validate(GetSource().Payload(), ResourceLoader.ReadFlagOne(), ContentTypeInfo.GetInstance().GetCopyrightNotice());
                         @do.Save(x);
-
+                        }
+                        finally
+                        {
                         foreach (var @item in by)
                         {
                             @item.Dispose();
+                        }
                         }
                     }
                     
