@@ -140,7 +140,7 @@ internal sealed class PdfPageExtractor
       for (int charIndex = 1; charIndex <= this.LimitCount(segment.Characters.Count); ++charIndex)
       {
         CharInfo charInfo = segment.Characters[charIndex];
-        char value = fragment.Text[charIndex - 1];
+        char value = segment.Text[charIndex - 1];
         // Characters are rounded to 3 decimals, while lines and words use 5.
         double roundedX = Math.Round(charInfo.Rectangle.LLX - pageRect.LLX + offsetX, 3);
         double roundedY = Math.Round(pageRect.URY - charInfo.Rectangle.URY + offsetY, 3);
