@@ -43,7 +43,7 @@ internal static class PdfTableExporter
         {
             FileSpecification fileSpecification = sourceDocument.EmbeddedFiles[i];
             array[i, 0] = fileSpecification.Name;
-            array[i, 1] = fileSpecification.Params.ModDate.ToString("dd.MM.yyyy hh:mm");
+            array[i, 1] = fileSpecification.Params.ModDate.ToString("dd.MM.yyyy HH:mm");
             array[i, 2] = FormatFileSize(fileSpecification.Contents.Length);
         }
 
