@@ -13,6 +13,6 @@ internal sealed class PngPageRenderer4 : PngViewBase
         // below.
         SelneNo.ImageOptionsBase saveOptions = new SelneNo.ImageOptions.PngOptions();
 
-        ((SelneNo.Image) GetImageHandler().Payload).Save(imageStream, saveOptions);
+        ((SelneNo.Image) GetImageHandler().Payload()).Save(imageStream, saveOptions);
     }
 }
