@@ -23,7 +23,7 @@ internal sealed class PngPageRenderer8 : HtmlViewPageBase
         // rewound before being copied to output.
         using (MemoryStream buffer = new MemoryStream())
         {
-            TiffFrame frame = GetSource().Payload.Frames[pageNumber - 1];
+            TiffFrame frame = GetSource().Payload().Frames[pageNumber - 1];
             PngOptions options = new PngOptions();
             options.ColorType = PngColorType.TruecolorWithAlpha;
             frame.Save( buffer, options );
