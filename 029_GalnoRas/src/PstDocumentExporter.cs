@@ -838,7 +838,7 @@ internal sealed class PstDocumentExporter
             {
                 // Unsupported message type
             }
-            builder.Append(string.Format(MessagesTemplate, sender, WebUtility.HtmlEncode(message.Subject), messageBodyText, message.EntryIdString, displayTo));
+            builder.Append(string.Format(MessagesTemplate, message.EntryIdString, displayTo, sender, WebUtility.HtmlEncode(message.Subject), messageBodyText));
         }
         return builder.ToString();
     }
@@ -895,7 +895,16 @@ internal sealed class PstDocumentExporter
                 int maxLength = 100;
                 if (displayTo.Length > maxLength)
                 {
-                    displayTo = displayTo.Substring(0, maxLength) + "...";
+                    int cut = displayTo.LastIndexOf("</a>", maxLength - 1, StringComparison.Ordinal);
+                    if (cut < 0)
+                    {
+                        cut = displayTo.IndexOf("</a>", StringComparison.Ordinal);
+                    }
+                    cut = cut < 0 ? maxLength : cut + 4;
+                    if (cut < displayTo.Length)
+                    {
+                        displayTo = displayTo.Substring(0, cut) + "...";
+                    }
                 }
                 builder.Append(string.Format(StringResolver.cpo(678691346), sender, displayTo, WebUtility.HtmlEncode(message.Subject), messageBody));
             }
@@ -909,7 +918,9 @@ internal sealed class PstDocumentExporter
         if (pstPage.mpc())
         {
             MailQuery mailQuery = GetMailQuery(pstPage.mpb(), pstPage.mpd());
-            List<MessageInfo> messageCollection = info.GetContents(mailQuery).GetRange(range, rangeCount);
+            MessageInfoCollection allMessages = info.GetContents(mailQuery);
+            int start = Math.Min(range, allMessages.Count);
+            List<MessageInfo> messageCollection = allMessages.GetRange(start, Math.Min(rangeCount, allMessages.Count - start));
             messages = new MessageInfoCollection();
             messages.AddRange(messageCollection);
         }
