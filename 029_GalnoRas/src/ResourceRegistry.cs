@@ -25,7 +25,15 @@ internal sealed class ResourceRegistry : IEntryStore
     /// </summary>
     public IEnumerable<IEntry> GetAll()
     {
-        return m_data.Values;
+        this.rwLock.AcquireReaderLock(Timeout.Infinite);
+        try
+        {
+            return new List<IEntry>(m_data.Values);
+        }
+        finally
+        {
+            this.rwLock.ReleaseReaderLock();
+        }
     }
 
     /// <summary>
