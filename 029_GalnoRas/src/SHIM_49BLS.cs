@@ -144,8 +144,11 @@ internal sealed class PreviewRenderer
     {
         string content = string.Empty;
         string fontStyle = GetFontStyle();
-        IndexPair page = pages[options.GetPageIndex()];
-        content += RenderPageMessages(options, page.GetIndex(), page.GetCount());
+        if (pages.Count > 0)
+        {
+            IndexPair page = pages[options.GetPageIndex()];
+            content += RenderPageMessages(options, page.GetIndex(), page.GetCount());
+        }
         return string.Format(PageTemplate, Resources2.WarningMessage(), fontStyle, content);
     }
     public void SavePdf(System.IO.Stream output, RenderOptions2 options)
@@ -192,7 +195,7 @@ internal sealed class PreviewRenderer
         foreach (Aspose.Email.MailMessage message in messages)
         {
             string body = loadOptions.FileType == GalnoRas.Viewer.FileType.MBOX ? RenderMessageBody(message) : GetMessageBody(message);
-            html.Append(string.Format(MessageTemplate, FormatAddresses(message.To), message.Subject, body));
+            html.Append(string.Format(MessageTemplate, FormatAddresses(message.To), HtmlTextEncoder2.EncodeHtmlText(message.Subject), body));
             if (position != messages.Count)
             {
                 position++;
@@ -236,7 +239,7 @@ internal sealed class PreviewRenderer
         foreach (Aspose.Email.MailAddress address in addresses)
         {
             string addressText = string.Format(StringTable.Lookup(678693577), address.Address);
-            parts.Add(string.Format(StringTable.Lookup(678438610), string.IsNullOrEmpty(address.DisplayName) ? string.Empty : address.DisplayName + StringTable.Lookup(678437205), string.IsNullOrEmpty(address.DisplayName) ? addressText : StringTable.Lookup(678439677) + addressText + StringTable.Lookup(678439669)));
+            parts.Add(string.Format(StringTable.Lookup(678438610), string.IsNullOrEmpty(address.DisplayName) ? string.Empty : HtmlTextEncoder2.EncodeHtmlText(address.DisplayName) + StringTable.Lookup(678437205), string.IsNullOrEmpty(address.DisplayName) ? addressText : StringTable.Lookup(678439677) + addressText + StringTable.Lookup(678439669)));
         }
         return string.Join(StringTable.Lookup(678447783), parts.ToArray());
     }
