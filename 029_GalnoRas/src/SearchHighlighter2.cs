@@ -117,7 +117,8 @@ internal static class SearchHighlighter2
                                 // Takes the text from the portion, not from the term, so the
                                 // document's own casing is kept; searching "AB" in "xab"
                                 // highlights "ab".
-                                string matchedStr = str.Substring(foundIndex, searchTerm.Length);
+                                int matchLength = MatchLength(str, foundIndex, searchTerm, comparison);
+                                string matchedStr = str.Substring(foundIndex, matchLength);
                                 newPortion.Text = matchedStr;
                                 newPortion.PortionFormat.HighlightColor.Color = highlightBackgroundColor;
 
@@ -135,7 +136,7 @@ internal static class SearchHighlighter2
                                 // Resumes after the whole match, so overlapping hits are not
                                 // found: "aaa" with "aa" gives one highlighted "aa" and a plain
                                 // "a".
-                                searchStartIndex = foundIndex + searchTerm.Length;
+                                searchStartIndex = foundIndex + matchLength;
                             }
                         }
 
@@ -255,6 +256,17 @@ internal static class SearchHighlighter2
                 }
             }
         }
+    }
+
+    private static int MatchLength(string str, int index, string searchTerm, StringComparison comparison)
+    {
+        for (int length = 1; index + length <= str.Length; length++)
+        {
+            if (string.Equals(str.Substring(index, length), searchTerm, comparison))
+                return length;
+        }
+
+        return Math.Min(searchTerm.Length, str.Length - index);
     }
 
     /// <summary>
