@@ -21,9 +21,9 @@ internal sealed class SectioningElement : ElementNode2
     /// </summary>
     public override ContentCategory ContentCategories()
     {
-        // This reports only Sectioning, so FlowElement refuses it at the Flow check before
-        // reaching its sectioning check.
-        return ContentCategory.Sectioning;
+        // This reports Flow and Sectioning, so FlowElement passes it through the Flow check to
+        // its sectioning check.
+        return ContentCategory.Flow | ContentCategory.Sectioning;
     }
     /// <summary>
     /// Gets a value that defines allowed child elements of the current element.
