@@ -103,7 +103,7 @@ internal static class SelectorTokenizer {
                     ComponentBase token = FormulaParser.ParseVariable(cursor);
 
                     tokens.Add(token);
-                } else if (CssCharacterChecks.IsNameStart(current, cursor.PeekAt(1), cursor.PeekAt(2))) {
+                } else if (CssCharacterChecks.IsNameStart(current, cursor.PeekAt(1), cursor.PeekAt(2)) && !(cursor.PeekAt(1) == '-' && cursor.PeekAt(2) == '>')) {
                     cursor.Rewind(1);
                     NamedRangeBase token = FormulaParser.ParseNameOrCall(cursor);
 
