@@ -339,9 +339,9 @@ internal static class ShapeConverter
 		{
 			if (!(((Aspose.Slides.IShape)shape).Width < ((Aspose.Slides.IShape)shape).Height))
 			{
-				return adjustment.AngleValue * ((Aspose.Slides.IShape)shape).Height;
+				return adjustment.RawValue / 100000f * ((Aspose.Slides.IShape)shape).Height;
 			}
-			return adjustment.AngleValue * ((Aspose.Slides.IShape)shape).Width;
+			return adjustment.RawValue / 100000f * ((Aspose.Slides.IShape)shape).Width;
 		}
 		return 0f;
 	}
