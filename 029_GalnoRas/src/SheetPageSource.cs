@@ -44,13 +44,14 @@ internal sealed class SheetPageSource : CellRangeResolver, IItemProvider
 				// Bounds are inclusive, so rows 0 to 49 give 50 rows.
 				int numRows = cellArea.EndRow - cellArea.StartRow + 1;
 				int numColumns = cellArea.EndColumn - cellArea.StartColumn + 1;
-				// A range that cannot be created is skipped without using up an index; jobIndex
+				// A range that cannot be created is skipped without using up a job index; jobIndex
 				// runs across the whole workbook, while pageIndex restarts for each sheet.
 				if (TryCreateRangeAt(worksheet, startRow, startColumn, numRows, numColumns, out var range))
 				{
-					SheetRenderJob job = new SheetRenderJob(jobIndex++, worksheet, range, _options, sheetRender, pageIndex++);
+					SheetRenderJob job = new SheetRenderJob(jobIndex++, worksheet, range, _options, sheetRender, pageIndex);
 					list.Add(job);
 				}
+				pageIndex++;
 			}
 		}
 		return list;
