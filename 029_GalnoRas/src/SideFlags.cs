@@ -111,19 +111,19 @@ internal struct SideFlags : IEquatable<SideFlags>
         string text = string.Empty;
         if (this[Side.Top])
         {
-            text += "top";
+            text += "top, ";
         }
         if (this[Side.Right])
         {
-            text += "right";
+            text += "right, ";
         }
         if (this[Side.Bottom])
         {
-            text += "bottom";
+            text += "bottom, ";
         }
         if (this[Side.Left])
         {
-            text += "left";
+            text += "left, ";
         }
         if (text == string.Empty)
         {
