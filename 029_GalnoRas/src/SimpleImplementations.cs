@@ -319,11 +319,7 @@ internal static class DeclarationParsers
             switch (stream.PeekStopper())
             {
                 case Stopper.Eof:
-                    errors.Add(new FileLocation(stream.Current().GetTarget(),
-                        string.Format(StringTable.Lookup(678543055), first.ToName())));
-                    return new FlaggedValue<ValuePair>(ValuePair.Uniform(first), false);
                 case Stopper.Semicolon:
-                    stream.Rewind(1);
                     return new FlaggedValue<ValuePair>(ValuePair.Uniform(first), false);
                 case Stopper.Important:
                     ImportantState firstState = stream.ClassifyImportant();
@@ -526,7 +522,7 @@ internal sealed class ArrayValue : ValueNode
 /// </summary>
 internal sealed class ComponentSequence : IReadOnlyList<ComponentValueList>, IOwned, IEquatable<IOwned>
 {
-    private readonly NonEmptyList2<ComponentValueList> components;
+    private NonEmptyList2<ComponentValueList> components;
 
     public ComponentSequence(params IOwned[] items)
     {
