@@ -33,6 +33,7 @@ internal sealed class SlideHtmlConverter : HtmlViewerBase
             slideNumbers = MetadataProvider.GetVisibleSlideNumbers();
         }
 
+        var buffer = new MemoryStream();
         try
         {
             var hasCommentPaths = false;
@@ -43,12 +44,14 @@ internal sealed class SlideHtmlConverter : HtmlViewerBase
                 hasCommentPaths = !EnumerableExtensions.IsEmptySequence<IComment>(MetadataProvider.Payload.Slides[slideNumber - 1].GetSlideComments(null));
             }
             var htmlOptions = GetHtmlOptions(hasCommentPaths);
-            MetadataProvider.Payload.Save(stream, slideNumbers, Aspose.Slides.Export.SaveFormat.Html, htmlOptions);
+            MetadataProvider.Payload.Save(buffer, slideNumbers, Aspose.Slides.Export.SaveFormat.Html, htmlOptions);
         }
         catch
         {
-            MetadataProvider.Payload.Save(stream, slideNumbers, Aspose.Slides.Export.SaveFormat.Html);
+            buffer.SetLength(0);
+            MetadataProvider.Payload.Save(buffer, slideNumbers, Aspose.Slides.Export.SaveFormat.Html);
         }
+        buffer.WriteTo(stream);
     }
 
     /// <summary>
