@@ -60,11 +60,14 @@ internal sealed class SlideHtmlRenderer : HtmlResourceViewBase {
 			hasComments = !EnumerableExtensions.IsEmptySequence<Aspose.Slides.IComment>(GetPageSource().Payload().Slides[slideNumber - 1].GetSlideComments((Aspose.Slides.ICommentAuthor)null));
 		}
 		Aspose.Slides.Export.HtmlOptions options = GetHtmlOptions(hasComments);
+		System.IO.MemoryStream buffer = new System.IO.MemoryStream();
 		try {
-			GetPageSource().Payload().Save(output, slideNumbers, Aspose.Slides.Export.SaveFormat.Html, options);
+			GetPageSource().Payload().Save(buffer, slideNumbers, Aspose.Slides.Export.SaveFormat.Html, options);
 		} catch {
-			GetPageSource().Payload().Save(output, slideNumbers, Aspose.Slides.Export.SaveFormat.Html);
+			buffer.SetLength(0);
+			GetPageSource().Payload().Save(buffer, slideNumbers, Aspose.Slides.Export.SaveFormat.Html);
 		}
+		buffer.WriteTo(output);
 	}
 
 	private Aspose.Slides.Export.HtmlOptions GetHtmlOptions(bool hasComments) {
