@@ -188,16 +188,16 @@ static class StreamUtilities
     public static void ValidateReadable(Stream stream, bool mandatorySeek)
     {
         // Checks run in this order, so a null, Stream.Null or unreadable stream is reported before
-        // Length is read. An empty stream and one already at its end are both rejected.
+        // Length is read. A seekable stream that is empty or already at its end is rejected.
         if (stream == null) throw new ArgumentNullException("stream");
         if (Stream.Null == stream) throw new ArgumentException(@"Input stream cannot be a Stream.Null instance.", "stream");
         string name = stream.GetType().Name;
         if (!stream.CanRead) throw new ArgumentException(string.Format(@"{0} is not a valid readable input stream.", name), "stream");
-        if (stream.Length < 1) throw new ArgumentException(string.Format("{0} is not a valid sized input stream.\n" +
+        if (stream.CanSeek && stream.Length < 1) throw new ArgumentException(string.Format("{0} is not a valid sized input stream.\n" +
                                                                          "CanRead:{1} CanSeek:{2} CanWrite:{3}",
                                                              name, stream.CanRead, stream.CanSeek,
                                                              stream.CanWrite), "stream");
-        if (stream.Position >= stream.Length) throw new ArgumentException(string.Format("{0} does not have any bytes to read from. Position:{1}", name, stream.Position), "stream");
+        if (stream.CanSeek && stream.Position >= stream.Length) throw new ArgumentException(string.Format("{0} does not have any bytes to read from. Position:{1}", name, stream.Position), "stream");
         if (mandatorySeek && !stream.CanSeek) throw new ArgumentException(string.Format(@"{0} does not support random seek.", name), "stream");
     }
 
