@@ -242,7 +242,6 @@ internal static class StyleDeclarationParser
 
             if (!separator.HasValue)
             {
-                errors.Add(new FileLocation(stream.Current().GetTarget(), string.Format(StringTable.Lookup(678552735), index)));
                 return null;
             }
 
