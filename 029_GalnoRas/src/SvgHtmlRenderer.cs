@@ -100,6 +100,7 @@ internal abstract class SvgHtmlRenderer : HtmlResourceViewBase
 			if (this.htmlOptions.RenderResponsive || this.htmlOptions.ForPrinting)
 			{
 				// The SVG view size is set from the image width and height.
+				StreamExtensions.RewindIfSeekable(memory);
 				var size = this.GetSvgPageSize(memory);
 				return this.ApplyImageSizeToSvgDocument(document, size.Width, size.Height);
 			}
@@ -196,7 +197,11 @@ internal abstract class SvgHtmlRenderer : HtmlResourceViewBase
 			result.RemoveChild(nodeToRemove);
 		}
 
-		var stylesToRemove = result.SelectNodes(StringTable.Lookup(678687006));
+		var stylesToRemove = new List<XmlNode>();
+		foreach (XmlNode selected in result.SelectNodes(StringTable.Lookup(678687006)))
+		{
+			stylesToRemove.Add(selected);
+		}
 		foreach (XmlNode style in stylesToRemove)
 		{
 			// Only empty style nodes are removed; non-empty ones stay in place.
