@@ -71,6 +71,7 @@ internal abstract class SvgPageRenderer3 : HtmlViewerBase
 			// document is returned as loaded.
 			if (HtmlOptions.RenderResponsive || HtmlOptions.ForPrinting)
 			{
+				StreamExtensions.RewindIfSeekable(stream);
 				Size size = GetSvgSize(stream);
 				return SetViewBox(xmlDocument, size.Width, size.Height);
 			}
