@@ -70,7 +70,10 @@ internal sealed class SvgRenderer2 : SvgPageRenderer3
 			}
 			svgOptions.Layers = list.ToArray();
 		}
-		svgOptions.Pc3File = this.HtmlOptions.CadOptions.Pc3File;
+		if (this.HtmlOptions.CadOptions != null)
+		{
+			svgOptions.Pc3File = this.HtmlOptions.CadOptions.Pc3File;
+		}
 		return svgOptions;
 	}
 }
