@@ -80,8 +80,8 @@ internal sealed class TextDecoration : ITextNode, IEquatable<ITextNode>, IEquata
 
     public string GetCssValue()
     {
-        // The initial check comes before the preset check.
-        if (this.IsInitial() || this.line.IsInitial())
+        // The initial check applies only to custom decorations, not to presets.
+        if (!this.IsPreset() && (this.IsInitial() || this.line.IsInitial()))
             return StringTable.Get(678501645);
         if (this.IsPreset())
         {
