@@ -175,7 +175,10 @@ internal struct TextDecorationSkip : ITextNode, ITextSerializer, IEquatable<ITex
             }
             // Any mode other than 0–4 or 7, or mode 7 with no flags, produces no words and throws.
             if (builder.Length == 0)
+            {
+                StringBuilderPool.ReturnBuilder( builder );
                 throw new InvalidOperationException( string.Format( StringTable.Lookup( 678580874 ), Convert.ToString( bits, 2 ) ) );
+            }
 
             StringBuilderHelpers.TrimEnd( builder, 1 );
             return StringBuilderPool.ReturnBuilder( builder );
