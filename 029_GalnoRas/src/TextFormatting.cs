@@ -124,4 +124,19 @@ internal sealed class TextFormatting : IEquatable<TextFormatting>, ICloneable
             return false;
         return obj is TextFormatting && Equals((TextFormatting)obj);
     }
+
+    public override int GetHashCode()
+    {
+        unchecked
+        {
+            int hash = 17;
+            hash = hash * 31 + fontStyle.GetHashCode();
+            hash = hash * 31 + weight.GetHashCode();
+            hash = hash * 31 + position.GetHashCode();
+            hash = hash * 31 + color.GetHashCode();
+            hash = hash * 31 + display.GetHashCode();
+            hash = hash * 31 + (label == null ? 0 : label.GetHashCode());
+            return hash;
+        }
+    }
 }
