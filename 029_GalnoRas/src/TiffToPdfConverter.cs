@@ -23,30 +23,36 @@ internal sealed class TiffToPdfConverter : PdfViewRenderer
         // The frame streams stay open until after document.Save, so the images added to pages can
         // still be read while the document is written. They are disposed only after that.
         List<MemoryStream> list = new List<MemoryStream>();
-        using (Document document = PdfViewHandler.CreateEmptyDocument())
+        try
         {
-            foreach (int num in pageNumbers)
+            using (Document document = PdfViewHandler.CreateEmptyDocument())
             {
-                // Page numbers are 1-based: page 1 reads Frames[0]. A number of 0 or above the
-                // frame count throws.
-                TiffFrame tiffFrame = this.GetSource().Payload().Frames[num - 1];
-                MemoryStream memoryStream = new MemoryStream();
-                list.Add(memoryStream);
-                this.SaveFrameAsJpeg(tiffFrame, memoryStream);
-                PdfViewHandler.AddImageToPage(document.Pages.Add(), memoryStream, tiffFrame.Width, tiffFrame.Height, false);
+                foreach (int num in pageNumbers)
+                {
+                    // Page numbers are 1-based: page 1 reads Frames[0]. A number of 0 or above the
+                    // frame count throws.
+                    TiffFrame tiffFrame = this.GetSource().Payload().Frames[num - 1];
+                    MemoryStream memoryStream = new MemoryStream();
+                    list.Add(memoryStream);
+                    this.SaveFrameAsJpeg(tiffFrame, memoryStream);
+                    PdfViewHandler.AddImageToPage(document.Pages.Add(), memoryStream, tiffFrame.Width, tiffFrame.Height, false);
+                }
+                PdfSaveOptions pdfSaveOptions = new PdfSaveOptions();
+                // The default font is set only when one is given; otherwise the library default
+                // stays in place.
+                if (!string.IsNullOrEmpty(pdfOptions.DefaultFontName))
+                {
+                    pdfSaveOptions.DefaultFontName = pdfOptions.DefaultFontName;
+                }
+                document.Save(output, pdfSaveOptions);
             }
-            PdfSaveOptions pdfSaveOptions = new PdfSaveOptions();
-            // The default font is set only when one is given; otherwise the library default stays
-            // in place.
-            if (!string.IsNullOrEmpty(pdfOptions.DefaultFontName))
-            {
-                pdfSaveOptions.DefaultFontName = pdfOptions.DefaultFontName;
-            }
-            document.Save(output, pdfSaveOptions);
         }
-        foreach (MemoryStream memoryStream2 in list)
+        finally
         {
-            memoryStream2.Dispose();
+            foreach (MemoryStream memoryStream2 in list)
+            {
+                memoryStream2.Dispose();
+            }
         }
     }
 
