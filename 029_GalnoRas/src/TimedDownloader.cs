@@ -18,13 +18,15 @@ internal sealed class TimedDownloader : IDisposable
     {
         // The timeout clock starts here. When it elapses, Wait throws OperationCanceledException
         // while the download task keeps running.
-        var source = new CancellationTokenSource(timeout);
-        var task = Task.Factory.StartNew(() => client.DownloadData(url));
+        using (var source = new CancellationTokenSource(timeout))
+        {
+            var task = Task.Factory.StartNew(() => client.DownloadData(url));
 
-        // If the download fails first, Wait throws AggregateException wrapping the WebClient
-        // error.
-        task.Wait(source.Token);
-        return task.Result;
+            // If the download fails first, Wait throws AggregateException wrapping the WebClient
+            // error.
+            task.Wait(source.Token);
+            return task.Result;
+        }
     }
 
     public void Dispose()
