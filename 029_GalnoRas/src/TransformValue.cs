@@ -173,6 +173,10 @@ internal sealed class TransformValue : ITextNode, ITextSerializer, IEquatable<IT
     {
         return AreEqual(this, other);
     }
+    public override int GetHashCode()
+    {
+        return kind == 1 ? (kind * 397) ^ functions.Count : kind;
+    }
     /// <summary>
     /// Either side may be null; two nulls are equal.
     /// </summary>
