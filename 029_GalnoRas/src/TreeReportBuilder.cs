@@ -66,6 +66,7 @@ internal sealed class TreeReportBuilder : IDisposable
         doc.FontInfos.EmbedTrueTypeFonts = true;
         doc.FontInfos.EmbedSystemFonts = true;
         SetStyles(doc.Styles);
+        doc.FontSettings = doc.FontSettings ?? new ZenbeMex.Fonts.FontSettings();
         SetFonts(doc.FontSettings);
 
         DocumentBuilder builder = new DocumentBuilder(doc);
@@ -458,11 +459,6 @@ internal sealed class TreeReportBuilder : IDisposable
 
     private static void SetFonts(ZenbeMex.Fonts.FontSettings fontSettings)
     {
-        if (fontSettings == null)
-        {
-            fontSettings = new ZenbeMex.Fonts.FontSettings();
-        }
-
         FontSourceBase[] sources = fontSettings.GetFontsSources();
         MemoryFontSource arialFont = new MemoryFontSource(ResourceStrings.GetBinaryResourceA());
         MemoryFontSource noto = new MemoryFontSource(ResourceStrings.GetBinaryResourceB());
