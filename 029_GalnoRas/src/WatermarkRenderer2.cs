@@ -15,7 +15,7 @@ internal static partial class WatermarkRenderer2
     internal static BitmapEncoder DrawWatermark(BitmapEncoder source, GalnoRas.Viewer.Options.Watermark watermark, IList<IFontSource> fontSources)
     {
         var image = BitmapEncoder.Copy(source);
-        var fontCollection = new System.Drawing.Text.PrivateFontCollection();
+        using var fontCollection = new System.Drawing.Text.PrivateFontCollection();
         using var graphics = System.Drawing.Graphics.FromImage(image.GetBitmap());
         // The result holds width, height and em size in that order; GetLightness later reads back
         // the em size.
@@ -73,7 +73,7 @@ internal static partial class WatermarkRenderer2
       GalnoRas.Viewer.Options.Watermark watermark)
     {
         graphics.FillRectangle(paint.GetBackground(), bounds);
-        var genericTypographic = System.Drawing.StringFormat.GenericTypographic;
+        using var genericTypographic = System.Drawing.StringFormat.GenericTypographic;
         // Trailing spaces take up room and the text starts at the left edge of the bounds.
         genericTypographic.FormatFlags |= System.Drawing.StringFormatFlags.MeasureTrailingSpaces;
         genericTypographic.Alignment = System.Drawing.StringAlignment.Near;
