@@ -91,7 +91,8 @@ internal sealed class Woff2Font : ResourceBase
         }
 
         // Convert.FromBase64String throws FormatException on text that is not valid base64.
-        return HasWoff2Signature(Convert.FromBase64String(woffBase64));
+        var decoded = Convert.FromBase64String(woffBase64);
+        return decoded.Length >= 16 && HasWoff2Signature(decoded);
     }
 
     /// <summary>
