@@ -37,9 +37,9 @@ internal struct WorksheetBounds
 	public static WorksheetBounds FromWorksheet(Worksheet worksheet)
 	{
 		Range maxDisplayRange = worksheet.Cells.MaxDisplayRange;
-		// The last index passed is RowCount - 1. For example, FirstRow 0 with RowCount 10 gives a
-		// row count of 10.
-		return new WorksheetBounds(maxDisplayRange.FirstRow, maxDisplayRange.RowCount - 1, maxDisplayRange.FirstColumn, maxDisplayRange.ColumnCount - 1);
+		// Counts run from row and column 0, where the splitter's spans start, to the last index
+		// FirstRow + RowCount - 1. For example, FirstRow 5 with RowCount 10 gives a row count of 15.
+		return new WorksheetBounds(0, maxDisplayRange.FirstRow + maxDisplayRange.RowCount - 1, 0, maxDisplayRange.FirstColumn + maxDisplayRange.ColumnCount - 1);
 	}
 
 	public static bool HasNoCells(Worksheet worksheet)
