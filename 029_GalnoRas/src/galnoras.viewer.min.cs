@@ -463,7 +463,16 @@ System.IO.FileInfo fileInfo = new System.IO.FileInfo(path);
 System.IO.FileStream fileStream = fileInfo.OpenRead();
 // The returned image takes ownership of the open stream, which is disposed here only when nothing
 // was loaded.
-ImageReference image = LoadFromStream((System.IO.Stream)fileStream, fileInfo.Name, DocumentFormat.FromExtension(fileInfo.Name), false);
+ImageReference image;
+try
+{
+image = LoadFromStream((System.IO.Stream)fileStream, fileInfo.Name, DocumentFormat.FromExtension(fileInfo.Name), false);
+}
+catch
+{
+fileStream.Dispose();
+throw;
+}
 if (image == null)
 {
 fileStream.Dispose();
@@ -722,7 +731,7 @@ return false;
 return Equals((CssProperty)obj);
 }
 
-public override int GetHashCode() => flags.GetHashCode() ^ name.GetHashCode();
+public override int GetHashCode() => flags.GetHashCode() ^ System.StringComparer.OrdinalIgnoreCase.GetHashCode(name);
 }
 
 [Placeholder]
@@ -811,7 +820,7 @@ public bool HasContent() => false;
 
 public ValueKind2 Kind() => ValueKind2.Numeric;
 
-public bool IsDefault() => keyword == 0 && top.IsValid() && right.IsValid() && bottom.IsValid() && left.IsValid();
+public bool IsDefault() => keyword == 0 && top == Measure.Zero && right == Measure.Zero && bottom == Measure.Zero && left == Measure.Zero;
 
 /// <summary>
 /// Values 1 to 3 are the keyword instances, and 0 means the four measures are in use.
