@@ -339,9 +339,9 @@ internal static class SelectorMatcher
 	}
 
 	/// <summary>
-	/// Walks the components right to left. At any step exactly one of two states holds: a single
-	/// node in current with no candidates, or current null with a candidate list. Any other
-	/// combination throws.
+	/// Walks the components right to left. Each step expects one of two states: a single node in
+	/// current with no candidates, or current null with a candidate list. With neither, nothing is
+	/// left to match and the result is false; with both, it throws.
 	/// </summary>
 	private static bool Matches(Node2 node, ComponentValueList selector)
 	{
@@ -355,6 +355,10 @@ internal static class SelectorMatcher
 			ComponentList component = selector[i];
 			if (i == 0)
 			{
+				if (current == null && candidates.Count == 0)
+				{
+					return false;
+				}
 				if (current != null && candidates.Count == 0)
 				{
 					return Matches(current, component);
