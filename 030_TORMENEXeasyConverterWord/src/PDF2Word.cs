@@ -217,7 +217,14 @@ namespace TORMENEX.easyConverter.Word
             sandboxPipe.Write(sendRaw, 0, sendRaw.Length);
 
             // read as length + raw
-            sandboxPipe.Read(intbuf, 0, intbuf.Length);
+            int lenRead = 0;
+            while (lenRead < intbuf.Length)
+            {
+                int lenNow = sandboxPipe.Read(intbuf, lenRead, intbuf.Length - lenRead);
+                if (lenNow <= 0)
+                    break;
+                lenRead += lenNow;
+            }
             sendLen = BitConverter.ToInt32(intbuf, 0);
             byte[] recvRaw = new byte[sendLen];
             int readTotal = 0;
