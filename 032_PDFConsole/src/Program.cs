@@ -29,9 +29,10 @@ namespace PDFConsole
                 }
                 else if ("imgaddwatermark" == args[0])//添加图片转水印
                 {
-                    // Needs at least six arguments because args[5] is read without a length check;
-                    // with exactly five arguments this line throws IndexOutOfRangeException
-                    // instead of returning a status.
+                    // Needs at least six arguments because args[5] is required; with exactly five
+                    // arguments the failure status -1 is returned.
+                    if (args.Length < 6)
+                        return -1;
                     return PubMethod.ImageWatermark.ImageAddWatermark(args[1], args[2], args[3], args[4], args[5], args.Length > 6 ? args[6] : "50", args.Length > 7 ? args[7] : "0", args.Length > 8 ? args[8] : "0");
                 }
                 else if ("imagewatermarkhandle" == args[0])//添加门面接口，用于图片转水印

@@ -44,6 +44,12 @@ namespace EnterpriseApplications.Tests.PDFConsoleJobs
         }
 
         [Fact]
+        public void ImgAddWatermarkWithoutThePositionReturnsMinusOne()
+        {
+            Assert.Equal(-1, _f.Run("imgaddwatermark", _f.Photo, _f.In("nopos.png"), "1", "PHOTO"));
+        }
+
+        [Fact]
         public void AWaterTypeOutsideOneToThreeMeansNoWatermark()
         {
             Assert.Equal(1, _f.Run("t", "file2pdf", _f.Pdf, _f.In("nowater"), _f.In("nowater.ini"), "", "pdf", "", "7", _f.Red));
