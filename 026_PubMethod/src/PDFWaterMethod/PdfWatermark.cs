@@ -502,6 +502,7 @@ namespace PDFWaterMethod
                         colorHx16toRGB(fontColor),
                         Color.Transparent,
                         nImgTransparent);
+            textFont.Dispose();
 
             if (OutBmp == null)
             {
