@@ -1415,6 +1415,7 @@ namespace PDFWaterMethod
 
             //draw the image on the new bitmap
             g.DrawImage(b, new Point(0, 0));
+            g.Dispose();
 
             return returnBitmap;
         }
