@@ -191,8 +191,12 @@ namespace File2Png
                 {
                     memoryStream = new System.IO.MemoryStream();
                     sheetRender.ToImage(0, memoryStream);
+                    memoryStream.Position = 0;
 
-                    Utile.ImageScale(memoryStream, w, h).Save(img);
+                    using (var thumb = Utile.ImageScale(memoryStream, w, h))
+                    {
+                        thumb.Save(img);
+                    }
                 }
 
                 return true;
