@@ -31,9 +31,11 @@ namespace File2Png
         {
             if (!License())
                 return 0;
+            Aspose.Cells.Workbook workbook = null;
+            Aspose.Cells.Workbook sheetcopy = null;
             try
             {
-                Aspose.Cells.Workbook workbook = new Aspose.Cells.Workbook(files);
+                workbook = new Aspose.Cells.Workbook(files);
                 int nSheetCount = workbook.Worksheets.Count;
                 // The count is reported before clamping, so the host sees every sheet and
                 // paging=true marks that sheets may split into several images.
@@ -60,7 +62,7 @@ namespace File2Png
                 };
                 // One scratch workbook is reused for every sheet; it is cleared and given a fresh
                 // sheet on each pass.
-                Aspose.Cells.Workbook sheetcopy = new Aspose.Cells.Workbook();
+                sheetcopy = new Aspose.Cells.Workbook();
                 Aspose.Cells.PasteOptions pasteoption = new Aspose.Cells.PasteOptions()
                 {
                     PasteType = Aspose.Cells.PasteType.Default,
@@ -102,11 +104,12 @@ namespace File2Png
                                 // exists, and the split is then reported with an empty path.
                                 string file = System.IO.Path.Combine(outPath, string.Format("{0}-{1}.png", i, j));
 
-                                FileStream fs = new FileStream(file, FileMode.CreateNew);
-                                // The stream is closed right after ToImage so the file is complete
-                                // before the host is told about it.
-                                sheetRender.ToImage(j, fs);
-                                fs.Dispose();
+                                using (FileStream fs = new FileStream(file, FileMode.CreateNew))
+                                {
+                                    // The stream is closed right after ToImage so the file is
+                                    // complete before the host is told about it.
+                                    sheetRender.ToImage(j, fs);
+                                }
                                 Message.SendPngFile(file, i + 1, nSheetSplCount, j + 1, pageName);
                             }
                             catch (Exception ex)
@@ -125,7 +128,6 @@ namespace File2Png
                     }
                 }
 
-                // These disposals are skipped if an exception reaches the outer catch.
                 sheetcopy.Dispose();
                 workbook.Dispose();
 
@@ -133,6 +135,10 @@ namespace File2Png
             } catch (Exception e)
             {
                 Console.WriteLine(string.Format("{0}：{1}", e.Message, e.StackTrace));
+                if (sheetcopy != null)
+                    sheetcopy.Dispose();
+                if (workbook != null)
+                    workbook.Dispose();
                 return 0;
             }
          }
