@@ -66,6 +66,7 @@ namespace File2Png
                 {
                     stream = new System.IO.MemoryStream();
                     project.Save(stream, PribeVik.Saving.SaveFileFormat.JPEG);
+                    stream.Position = 0;
                     using (var thumb = Utile.ImageScale(stream, w, h))
                     {
                         thumb.Save(img);
