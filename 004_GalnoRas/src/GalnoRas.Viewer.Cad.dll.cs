@@ -90,6 +90,7 @@ internal abstract class SvgPageRenderer : HtmlViewerBase
             if (apba.RenderResponsive || apba.ForPrinting)
             {
                 // If the size cannot be read, it is 0 x 0, which yields viewBox "0 0 0 0".
+                StreamHelpers2.RewindIfSeekable(svgPageStream);
                 var imageSize = GetImageSize(svgPageStream);
                 return SetViewBox(document, imageSize.Width, imageSize.Height);
             }
