@@ -178,6 +178,7 @@ internal struct TextDecorationSkip : IValueItem, ICssValue, System.IEquatable<IV
 
         // Kind 7 with no flag bits, or an unknown kind, reaches here with nothing appended.
         if (sb.Length == 0) {
+            StringBuilderPool.xwu(sb);
             throw new System.InvalidOperationException(string.Format("Internal error - unacceptable value of 'text-decoration-skip' or bad processing: '{0}'", System.Convert.ToString(bits, 2)));
         }
 
