@@ -58,11 +58,11 @@ internal sealed class TiffToPdfExporter : ImageExporterBase
         finally
         {
             pdfDocument?.Dispose();
-        }
 
-        foreach (MemoryStream imageStream in imageStreams)
-        {
-            imageStream.Dispose();
+            foreach (MemoryStream imageStream in imageStreams)
+            {
+                imageStream.Dispose();
+            }
         }
     }
 
