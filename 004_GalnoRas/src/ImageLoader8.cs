@@ -14,9 +14,15 @@ internal static partial class ImageLoader8 {
   }
   FileInfo fileInfo = new FileInfo(fullFilePath);
   // The stream backs the returned page, so it stays open on success and is disposed here only when
-  // loading yields null.
+  // loading yields null or throws.
   FileStream stream = fileInfo.OpenRead();
-  IDrawingPage page = ImageLoader8.LoadFromStream(stream, fileInfo.Name, Image2DFormat.ParseFromFilenameWithExtension(fileInfo.Name), false);
+  IDrawingPage page;
+  try {
+   page = ImageLoader8.LoadFromStream(stream, fileInfo.Name, Image2DFormat.ParseFromFilenameWithExtension(fileInfo.Name), false);
+  } catch {
+   stream.Dispose();
+   throw;
+  }
   if (page == null) {
    stream.Dispose();
   }
