@@ -32,11 +32,20 @@ internal static partial class ImageResourceLoader
         }
         FileInfo fileInfo = new FileInfo(fullFilePath);
         // On success the open stream goes to the resource, so it is disposed here only when byje
-        // returns null.
+        // returns null or throws.
         FileStream fileStream = fileInfo.OpenRead();
         // The image type comes from the file name extension, and file loads are never marked
         // external.
-        IImageResource resource = byje((Stream)fileStream, fileInfo.Name, ImageType.ParseFromFilenameWithExtension(fileInfo.Name), false);
+        IImageResource resource;
+        try
+        {
+            resource = byje((Stream)fileStream, fileInfo.Name, ImageType.ParseFromFilenameWithExtension(fileInfo.Name), false);
+        }
+        catch
+        {
+            fileStream.Dispose();
+            throw;
+        }
         if (resource == null)
         {
             fileStream.Dispose();
