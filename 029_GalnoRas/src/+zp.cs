@@ -568,7 +568,7 @@ internal sealed class SpreadsheetPageImageWriter : JpgViewHandlerBase {
             // Each sheet is rendered into a single image instead of being split across print
             // pages.
             imageOptions.OnePagePerSheet = true;
-            imageOptions.ImageType = Aspose.Cells.Drawing.ImageType.Png;
+            imageOptions.ImageType = Aspose.Cells.Drawing.ImageType.Jpeg;
             imageOptions.Quality = (int)options.Quality;
             imageOptions.HorizontalResolution = options.SpreadsheetOptions.GetHorizontalResolution();
             imageOptions.VerticalResolution = options.SpreadsheetOptions.GetVerticalResolution();
