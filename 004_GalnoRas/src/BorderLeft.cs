@@ -275,6 +275,18 @@ internal sealed class BorderLeft : IVersionedItem, ITextSerializer, System.IEqua
 		return AreEqual(this, obj as BorderLeft);
 	}
 
+	/// <inheritdoc />
+	public override int GetHashCode()
+	{
+		unchecked
+		{
+			int hash = System.Collections.Generic.EqualityComparer<BorderLeftStyle2>.Default.GetHashCode(style);
+			hash = hash * 31 + System.Collections.Generic.EqualityComparer<BorderLeftWidth>.Default.GetHashCode(width);
+			hash = hash * 31 + System.Collections.Generic.EqualityComparer<BorderLeftColorProperty>.Default.GetHashCode(color);
+			return hash;
+		}
+	}
+
 	/// <summary>
 	/// Equality comparison operator overload
 	/// </summary>
