@@ -202,6 +202,18 @@ internal sealed class BorderRadius3 : IVersionedItem, ITextSerializer, System.IE
         }
         return AreEqual(this, (BorderRadius3)obj);
     }
+    public override int GetHashCode() {
+        if (globalValue > 0) {
+            return globalValue;
+        }
+        unchecked {
+            int hash = topLeft.GetHashCode();
+            hash = hash * 31 + topRight.GetHashCode();
+            hash = hash * 31 + bottomRight.GetHashCode();
+            hash = hash * 31 + bottomLeft.GetHashCode();
+            return hash;
+        }
+    }
     public static bool operator ==(BorderRadius3 a, BorderRadius3 b) {
         return AreEqual(a, b);
     }
