@@ -821,6 +821,11 @@ internal sealed class Border3 : IValueItem, ICssValue, System.IEquatable<IValueI
         return Border3.AreEqual(this, other);
     }
 
+    public override int GetHashCode()
+    {
+        return this.globalValue;
+    }
+
     public static bool operator ==(Border3 left, Border3 right)
     {
         return Border3.AreEqual(left, right);
