@@ -734,6 +734,10 @@ namespace GalnoRas.Viewer.HtmlCss.Css.Declarations
             other = obj as Border2;
             return Border2.AreEqual(this, other);
         }
+        public override int GetHashCode()
+        {
+            return this.globalKind;
+        }
         public static bool operator ==(Border2 left, Border2 right)
         {
             return Border2.AreEqual(left, right);
