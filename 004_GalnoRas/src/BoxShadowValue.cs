@@ -155,6 +155,8 @@ internal sealed class BoxShadowValue : IEquatable<BoxShadowValue>, IVersionedIte
     return BoxShadowValue.AreEqual(this, second);
   }
 
+  public override int GetHashCode() => this.kind == (byte) 1 ? (int) this.kind * 397 ^ this.shadows.Count : (int) this.kind;
+
   public static bool operator ==(BoxShadowValue first, BoxShadowValue second)
   {
     return BoxShadowValue.AreEqual(first, second);
