@@ -395,7 +395,8 @@ internal sealed class ColorConverter2 : IVersionedItem, ITextSerializer, IEquata
         if (left is null)
             return false;
 
-        return left.top == right.top &&
+        return left.globalValue == right.globalValue &&
+            left.top == right.top &&
             left.right == right.right &&
             left.bottom == right.bottom &&
             left.left == right.left;
