@@ -261,12 +261,15 @@ internal static class ColorParser2 {
             byte red, green, blue, alpha;
             switch (hex.Length) {
                 // Short forms use the repeated-nibble table, so "#f80" gives (255, 136, 0). A
-                // non-hex character throws KeyNotFoundException from the lookup instead of adding
-                // an error.
+                // non-hex character is reported by the default case.
                 case 3:
+                    if (!HexDigitValues.ContainsKey(hex[0]) || !HexDigitValues.ContainsKey(hex[1]) || !HexDigitValues.ContainsKey(hex[2]))
+                        goto default;
                     return Argb32Color.FromRgb(HexDigitValues[hex[0]], HexDigitValues[hex[1]], HexDigitValues[hex[2]]);
                 case 4:
                     // The four-digit form takes alpha from its fourth digit.
+                    if (!HexDigitValues.ContainsKey(hex[0]) || !HexDigitValues.ContainsKey(hex[1]) || !HexDigitValues.ContainsKey(hex[2]) || !HexDigitValues.ContainsKey(hex[3]))
+                        goto default;
                     return Argb32Color.FromRgba(HexDigitValues[hex[0]], HexDigitValues[hex[1]], HexDigitValues[hex[2]], HexDigitValues[hex[3]]);
                 case 6:
                     // Each pair is parsed in order. The || chain stops at the first bad pair, so
