@@ -317,6 +317,7 @@ internal sealed partial class ComplexSelector : IEnumerable<IIdentifierItem>, IE
     {
       this.state = ComplexSelector.SelectorEnumerator.EnumeratorState.Start;
       this.current = null;
+      this.index = -1;
     }
   }
 }
