@@ -181,7 +181,15 @@ internal sealed class CounterIncrement : IValueItem, ICssValue, IEquatable<IValu
 
 	public override int GetHashCode()
 	{
-		return state.GetHashCode() * 397 ^ ((counters != null) ? counters.GetHashCode() : 0);
+		int hash = state.GetHashCode() * 397;
+		if (counters != null)
+		{
+			foreach (CssCustomIdent counter in counters)
+			{
+				hash = unchecked(hash * 31 + counter.GetIdent().GetHashCode());
+			}
+		}
+		return hash;
 	}
 
 	public static CounterIncrement FromName(string name)
