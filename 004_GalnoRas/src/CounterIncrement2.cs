@@ -233,7 +233,15 @@ internal sealed class CounterIncrement2 : IVersionedItem, ITextSerializer, IEqua
     /// </summary>
     public override int GetHashCode()
     {
-        return kind.GetHashCode() * 397 ^ ((counters == null) ? 0 : counters.GetHashCode());
+        int hash = kind.GetHashCode() * 397;
+        if(counters != null)
+        {
+            foreach(CustomIdent counter in counters)
+            {
+                hash = unchecked(hash * 31 + counter.GetCustomIdent().GetHashCode());
+            }
+        }
+        return hash;
     }
 
     /// <summary>
