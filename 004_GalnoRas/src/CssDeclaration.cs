@@ -139,7 +139,7 @@ internal sealed class CssDeclaration : IEquatable<CssDeclaration>, IVersionedIte
 	{
 		// The hash uses only the property. Changing the value through SetValue therefore leaves
 		// the hash unchanged.
-		return this.property.GetHashCode();
+		return StringComparer.OrdinalIgnoreCase.GetHashCode(this.property);
 	}
 
 	public string ToCss(FormatOptions options)
