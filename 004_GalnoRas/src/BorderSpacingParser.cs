@@ -150,7 +150,7 @@ internal static class BorderSpacingParser
                     {
                         // As with the empty check above, the value ends here. The single length
                         // applies to both axes.
-                        spacing = new CssPropertyValue<Spacing>(Spacing.Uniform(horizontal), false);
+                        spacing = new CssPropertyValue<Spacing>(Spacing.Uniform(horizontal), reader.PeekStopper() == Stopper.Important);
                     }
                     else
                     {
