@@ -5,8 +5,8 @@
 internal static class PaddingParser2
 {
     /// <summary>
-    /// Only the first value is checked for non-zero unitless numbers and negatives, and only the
-    /// first may be a global keyword. Later values come from CssRuleParser.ParseComponentValue and
+    /// Every value is checked for non-zero unitless numbers and negatives, and only the first may
+    /// be a global keyword. Later values come from CssRuleParser.ParseComponentValue and
     /// must be lengths, or ToMeasure throws. A null errors collection is replaced by
     /// ItemCollection3.Default, so the Add calls below never see null.
     /// </summary>
@@ -119,6 +119,10 @@ internal static class PaddingParser2
             return null;
         }
         second = PaddingParser2.ToMeasure(secondValue);
+        if (PaddingParser2.IsRejectedLength(secondValue, reader, errors))
+        {
+            return null;
+        }
         reader.ConsumeWhitespace();
         if (reader.HasImportant())
         {
@@ -137,6 +141,10 @@ internal static class PaddingParser2
             return null;
         }
         third = PaddingParser2.ToMeasure(thirdValue);
+        if (PaddingParser2.IsRejectedLength(thirdValue, reader, errors))
+        {
+            return null;
+        }
         reader.ConsumeWhitespace();
         if (reader.HasImportant())
         {
@@ -155,6 +163,10 @@ internal static class PaddingParser2
             return null;
         }
         Measure3 fourth = PaddingParser2.ToMeasure(fourthValue);
+        if (PaddingParser2.IsRejectedLength(fourthValue, reader, errors))
+        {
+            return null;
+        }
         reader.ConsumeWhitespace();
         if (reader.HasImportant())
         {
@@ -287,5 +299,21 @@ internal static class PaddingParser2
             throw new System.InvalidOperationException("Internal error - Invalid state of the SimpleValueContainer during extraction of the PaddingValue");
         }
         return Measure3.Create(value.GetLength());
+    }
+
+    private static bool IsRejectedLength(CssValue4 value, CssTokenReader reader, ItemCollection3 errors)
+    {
+        CssLength2 length = value.GetLength();
+        if (length.IsNonZeroUnitless())
+        {
+            errors.Add(new ParseError(reader.Range, string.Format("Padding-value has a non-zero unitless number '{0}', that is prohibited", length.ToString())));
+            return true;
+        }
+        if (length.IsNegative())
+        {
+            errors.Add(new ParseError(reader.Range, string.Format("Padding-value is a negative - '{0}', that is prohibited", length.ToString())));
+            return true;
+        }
+        return false;
     }
 }
