@@ -121,9 +121,8 @@ internal static partial class CssStylesheetParser
             if (rrl is RawStyleRule qualifiedRule) // regular style rule - ruleset
             {
                 var styleRule = ParseStyleRule(qualifiedRule, warnings);
-                // Unlike ParseStylesheet, a null result from an unparseable selector is added as
-                // it is, and ParseNestedRules throws on such an entry.
-                cssObjectModelRules.Add(styleRule);
+                // As in ParseStylesheet, a null result from an unparseable selector is dropped.
+                if (styleRule != null) cssObjectModelRules.Add(styleRule);
             }
             else if (rrl is AtKeywordRule atRule) // at-rule
             {
@@ -422,8 +421,7 @@ internal static partial class CssStylesheetParser
                 warnings.bdbv(new ErrorDetails(null, message));
                 continue;
             }
-            // Only a null entry gets here, such as a style rule whose selector failed to parse in
-            // ParseRules.
+            // ParseRules drops null rules, so a null entry is not expected here.
             if (rule == null)
             {
                 throw new System.NullReferenceException("Internal error - ICssRule instance cannot be NULL at this point");
