@@ -148,7 +148,11 @@ internal static partial class CssRuleParser
             {
                 // Ruleset
                 SelectorRule ruleSet = ParseRuleSet((SimpleBlockContainer)rule, errorHandler);
-                ruleList.Add(ruleSet);
+                // A null rule, from a selector that does not parse, is dropped.
+                if (ruleSet != null)
+                {
+                    ruleList.Add(ruleSet);
+                }
             }
             else if (rule is CssAtRule)
             {
