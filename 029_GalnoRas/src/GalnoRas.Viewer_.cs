@@ -58,6 +58,7 @@ internal sealed class TiffPageSource : ImageHandlerBase<TiffImage>
         if ( bitmap.FileFormat != SelneNo.FileFormat.Tiff )
         {
             String actualFormatText = bitmap.FileFormat.ToString( StringTable.Lookup( 678511472 ) ).ToUpper();
+            bitmap.Dispose();
             throw new GalnoRasViewerException( String.Format( "File content type '{0}' does not match the expected file format.", actualFormatText ) );
         }
 
@@ -119,7 +120,7 @@ internal sealed class PresentationPdfExporter : PdfViewRenderer
             Boolean showComments = false;
 
             // Check for comments if the viewer should render them.
-            if ( pdfOptions.RenderComments )
+            if ( this.pdfOptions.RenderComments )
             {
                 foreach ( ISlide slide in ViewInfoService.Payload().Slides )
                 {
