@@ -48,7 +48,10 @@ internal static partial class FontResolver
         // is used, then one loaded from the font sources, then the default font.
         if (string.IsNullOrEmpty(watermark.FontName))
         {
-            fontFamily = System.Drawing.SystemFonts.DefaultFont.FontFamily;
+            using (System.Drawing.Font defaultFont = System.Drawing.SystemFonts.DefaultFont)
+            {
+                fontFamily = defaultFont.FontFamily;
+            }
         }
         else if (IsInstalledFont(watermark.FontName, fontStyle))
         {
@@ -60,7 +63,10 @@ internal static partial class FontResolver
         }
         else
         {
-            fontFamily = System.Drawing.SystemFonts.DefaultFont.FontFamily;
+            using (System.Drawing.Font defaultFont = System.Drawing.SystemFonts.DefaultFont)
+            {
+                fontFamily = defaultFont.FontFamily;
+            }
         }
         return new System.Drawing.Font(fontFamily, size, fontStyle, System.Drawing.GraphicsUnit.Pixel);
     }
