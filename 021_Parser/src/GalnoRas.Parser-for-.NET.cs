@@ -28,7 +28,18 @@ internal static class FontLoader
         {
             using (System.Drawing.Text.PrivateFontCollection collection = new System.Drawing.Text.PrivateFontCollection())
             {
-                collection.AddFontFile(file);
+                try
+                {
+                    collection.AddFontFile(file);
+                }
+                catch (System.IO.FileNotFoundException)
+                {
+                    continue;
+                }
+                catch (System.Runtime.InteropServices.ExternalException)
+                {
+                    continue;
+                }
                 if (collection.Families.Length != 0 && collection.Families[0].Name.Equals(familyName, System.StringComparison.InvariantCultureIgnoreCase))
                 {
                     return file;
