@@ -183,7 +183,7 @@ internal static class CssParser
 
         // That extra character is put back for the next token. For example, "  a" gives length 2
         // and leaves the cursor on 'a'.
-        if (source.PeekPrevious() < char.MaxValue)
+        if (source.PeekPrevious() < char.MaxValue && !CharClassifier.IsWhiteSpace(source.PeekPrevious()))
         {
             source.Rewind(1);
         }
@@ -249,7 +249,7 @@ internal static class CssParser
             {
                 // Only the same quote character closes the string. The other quote kind is kept as
                 // a literal.
-                if (current == character)
+                if (current == character || current == char.MaxValue)
                     break;
 
                 builder.Append(current);
