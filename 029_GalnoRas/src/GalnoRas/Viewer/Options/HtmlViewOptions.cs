@@ -246,7 +246,7 @@ namespace GalnoRas.Viewer.Options
             // Null and empty strings both throw ArgumentNullException.
             if (string.IsNullOrEmpty(filePathFormat))
             {
-                throw new ArgumentNullException(ErrorMessages.GetLabel(), nameof(filePathFormat));
+                throw new ArgumentNullException(nameof(filePathFormat), ErrorMessages.GetLabel());
             }
             return new HtmlViewOptions(new PageStreamFactory3(filePathFormat));
         }
@@ -379,15 +379,15 @@ namespace GalnoRas.Viewer.Options
             // Each format is checked in parameter order, and a null or empty value throws.
             if (string.IsNullOrEmpty(filePathFormat))
             {
-                throw new ArgumentNullException(ErrorMessages.GetLabel(), nameof(filePathFormat));
+                throw new ArgumentNullException(nameof(filePathFormat), ErrorMessages.GetLabel());
             }
             if (string.IsNullOrEmpty(resourceFilePathFormat))
             {
-                throw new ArgumentNullException(ErrorMessages.GetLabel(), nameof(resourceFilePathFormat));
+                throw new ArgumentNullException(nameof(resourceFilePathFormat), ErrorMessages.GetLabel());
             }
             if (string.IsNullOrEmpty(resourceUrlFormat))
             {
-                throw new ArgumentNullException(ErrorMessages.GetLabel(), nameof(resourceUrlFormat));
+                throw new ArgumentNullException(nameof(resourceUrlFormat), ErrorMessages.GetLabel());
             }
             // Resources are saved using the file path format. Links written into the HTML use the
             // URL format.
