@@ -31,9 +31,17 @@ internal sealed partial class CryptoEngine : IShuffler, IDisposable
 		this.SetOffset(ComputeOffset(bitLength, inverse));
 		// The provider must be open before the import, because the import takes its handle.
 		CngNative.ThrowOnError(CngNative.NCryptOpenStorageProvider(out providerHandle, ResourceStrings.Get(844092637), 0u));
-		string blobType;
-		byte[] keyBlob = GetKeyBlob(source, out blobType);
-		CngNative.ThrowOnError(CngNative.NCryptImportKey(providerHandle, System.IntPtr.Zero, blobType, System.IntPtr.Zero, out keyHandle, keyBlob, keyBlob.Length, 64u));
+		try
+		{
+			string blobType;
+			byte[] keyBlob = GetKeyBlob(source, out blobType);
+			CngNative.ThrowOnError(CngNative.NCryptImportKey(providerHandle, System.IntPtr.Zero, blobType, System.IntPtr.Zero, out keyHandle, keyBlob, keyBlob.Length, 64u));
+		}
+		catch
+		{
+			Dispose();
+			throw;
+		}
 	}
 	private static bool isSupported = true;
 	/// <summary>
