@@ -426,9 +426,17 @@ internal sealed partial class BCryptRsaCipher : BlockTransform, IDisposable
     this.SetOutputBlockSize(BCryptRsaCipher.GetOutputBlockSize(byteCount, pad));
     // The provider is opened before the key import because the import needs providerHandle.
     NCryptNative.ThrowIfFailed(NCryptNative.NCryptOpenStorageProvider(out this.providerHandle, "Microsoft Software Key Storage Provider", 0U));
-    string blobType;
-    byte[] numArray = this.ExportPublicKeyBlob(parameters, out blobType);
-    NCryptNative.ThrowIfFailed(NCryptNative.NCryptImportKey(this.providerHandle, IntPtr.Zero, blobType, IntPtr.Zero, out this.keyHandle, numArray, numArray.Length, 64U));
+    try
+    {
+      string blobType;
+      byte[] numArray = this.ExportPublicKeyBlob(parameters, out blobType);
+      NCryptNative.ThrowIfFailed(NCryptNative.NCryptImportKey(this.providerHandle, IntPtr.Zero, blobType, IntPtr.Zero, out this.keyHandle, numArray, numArray.Length, 64U));
+    }
+    catch
+    {
+      this.Dispose();
+      throw;
+    }
   }
 
   [DebuggerBrowsable(DebuggerBrowsableState.Never)]
