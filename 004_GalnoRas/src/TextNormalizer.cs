@@ -38,7 +38,7 @@ internal static class TextNormalizer
             {
                 // On a CRLF platform a CR that is not followed by LF still lands here.
                 b.Append('\n');
-                c += 1;
+                c += (n == '\r' && c < a.Length - 1 && a[c + 1] == '\n') ? 2 : 1;
             }
 
             // Replace null chars
