@@ -197,6 +197,11 @@ internal sealed class ListStyleImage : IVersionedItem, ITextSerializer, IEquatab
 		return AreEqual(this, obj as ListStyleImage);
 	}
 
+	public override int GetHashCode()
+	{
+		return (kind * 397) ^ System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(image);
+	}
+
 	public static bool operator ==(ListStyleImage left, ListStyleImage right)
 	{
 		return AreEqual(left, right);
