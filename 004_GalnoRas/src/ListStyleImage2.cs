@@ -241,6 +241,11 @@ internal sealed class ListStyleImage2 : IValueItem, ICssValue, IEquatable<IValue
         return AreEqual(this, other);
     }
 
+    public override int GetHashCode()
+    {
+        return (kind * 397) ^ System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(image);
+    }
+
     public static bool operator ==(ListStyleImage2 first, ListStyleImage2 second)
     {
         return AreEqual(first, second);
