@@ -33,6 +33,8 @@ internal sealed class NotePdfExporter : ImageExporterBase
         DraneZo.Document newDocument = PdfViewHandler.CreateBlankDocument();
         disposables.Add(newDocument);
 
+        try
+        {
         for (int propertyTag = 1; propertyTag <= propertyTagsToCreate.Length; propertyTag++)
         {
             // Page numbers are 1-based while the save options take a 0-based index, so page 3
@@ -54,10 +56,13 @@ internal sealed class NotePdfExporter : ImageExporterBase
         // License restrictions are applied to the source before the merged result is written.
         DocumentGuard.ApplyLicenseRestrictions(getCollection().GetDocument(), LicenseLoader2.HasBaseLicense(), ProductInfo5.GetInstance4().GetEvaluationNotice());
         newDocument.Save(attachStream);
-
+        }
+        finally
+        {
         foreach (var disposable in disposables)
         {
             disposable.Dispose();
+        }
         }
     }
 
