@@ -107,7 +107,7 @@ internal sealed class PdfWorkbookExporter : IPdfExporter
         var visibleIndexes = new HashSet<int>();
         foreach (Worksheet worksheet in _workbook.Worksheets)
         {
-            if (worksheet.Index < firstSheetIndex)
+            if (worksheet.Index < firstSheetIndex && worksheet.VisibilityType == VisibilityType.Visible)
             {
                 worksheet.VisibilityType = VisibilityType.Hidden;
                 visibleIndexes.Add(worksheet.Index);
