@@ -24,6 +24,10 @@ internal sealed partial class HtmlDom2 : ICssValue, System.IEquatable<HtmlDom2>,
     [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
     private readonly System.Collections.Generic.List<GalnoRas.Editor.HtmlCss.Resources.Textual.TextResourceBase> textResources;
 
+    // Image resources that DeduplicateImages took off their elements; Dispose releases them.
+    [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+    private readonly System.Collections.Generic.List<GalnoRas.Editor.HtmlCss.Resources.Images.IImageResource> replacedImages = new System.Collections.Generic.List<GalnoRas.Editor.HtmlCss.Resources.Images.IImageResource>();
+
     [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
     private bool disposed;
 
@@ -600,6 +604,7 @@ internal sealed partial class HtmlDom2 : ICssValue, System.IEquatable<HtmlDom2>,
                 if (ImageResourceComparer.AreImagesEqual(original.GetImageResource(), candidate.GetImageResource()) == false) { continue; } // X340
 
                 replacedIndexes.Add(j); // X341
+                if (!ReferenceEquals(candidate.GetImageResource(), original.GetImageResource())) { replacedImages.Add(candidate.GetImageResource()); }
                 candidate.ClearImageResource(); // X342
                 candidate.SetImageResource(original.GetImageResource()); // X343
             } // X344
@@ -825,6 +830,8 @@ internal sealed partial class HtmlDom2 : ICssValue, System.IEquatable<HtmlDom2>,
                 imageElement.ClearImageResource();
             }
         }
+
+        foreach (var image in replacedImages) { image.Dispose(); }
 
         foreach (var audioElement in GetRoot().FindByElementName("audio").ConvertAll(node => new AudioElement2(node)))
         {
