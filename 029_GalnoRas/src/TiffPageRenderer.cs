@@ -13,7 +13,7 @@ internal sealed class TiffPageRenderer : HtmlViewerBase2
         using (var stream = new MemoryStream())
         {
             // pageNumber is 1-based; Frames is 0-based.
-            TiffFrame tiffFrame = GetSource().Payload.Frames[pageNumber - 1];
+            TiffFrame tiffFrame = GetSource().Payload().Frames[pageNumber - 1];
             PngOptions pngOptions = new PngOptions();
             // Truecolor with alpha keeps any transparency the frame has in the PNG output.
             pngOptions.ColorType = PngColorType.TruecolorWithAlpha;
