@@ -596,7 +596,7 @@ internal static class CssTokenizer {
                     input.Rewind(1);
                     NumericToken number = CssParser.ParseNumeric(input);
                     components.Add((ITokenProvider)(object)number);
-                } else if (CharRules.IsNameContinuation(c, input.PeekAt(1), input.PeekAt(2))) {
+                } else if (CharRules.IsNameContinuation(c, input.PeekAt(1), input.PeekAt(2)) && !(input.PeekAt(1) == '-' && input.PeekAt(2) == '>')) {
                     input.Rewind(1);
                     NamedItem4 name = CssParser.ParseValue(input);
                     components.Add((ITokenProvider)(object)name);
