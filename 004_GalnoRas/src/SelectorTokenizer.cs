@@ -118,7 +118,7 @@ internal static class SelectorTokenizer
                     NumericTokenBase item10 = ValueParser2.ParseNumber(inputSource);
                     list.Add(item10);
                 }
-                else if (EscapeRules.IsIdentifierStart(c, inputSource.btip(1), inputSource.btip(2)))
+                else if (EscapeRules.IsIdentifierStart(c, inputSource.btip(1), inputSource.btip(2)) && !(inputSource.btip(1) == '-' && inputSource.btip(2) == '>'))
                 {
                     inputSource.btiq(1);
                     NamedOwnedComponent item11 = ValueParser2.ParseFunction(inputSource);
