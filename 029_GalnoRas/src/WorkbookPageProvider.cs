@@ -45,13 +45,14 @@ internal sealed class WorkbookPageProvider : CellRangeResolver, IItemProvider
                 int rowCount = area.EndRow - area.StartRow + 1;
                 int columnCount = area.EndColumn - area.StartColumn + 1;
                 Range range;
-                // An area whose range cannot be created is skipped without using up an index, so
-                // both counters stay free of gaps.
+                // An area whose range cannot be created is skipped without using up a job index;
+                // i still moves on, as it numbers the renderer's pages.
                 if (TryCreateRangeAt(sheet, row, column, rowCount, columnCount, out range))
                 {
-                    var fileStream = new SheetRenderJob(fileStreamIndex++, sheet, range, renderingOptions, renderer, i++);
+                    var fileStream = new SheetRenderJob(fileStreamIndex++, sheet, range, renderingOptions, renderer, i);
                     items.Add(fileStream);
                 }
+                i++;
             }
         }
         return items;
