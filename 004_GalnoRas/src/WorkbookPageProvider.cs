@@ -45,14 +45,15 @@ internal sealed class WorkbookPageProvider : CellRangeProviderBase, IPartsProvid
                 var totalRows = cellArea.EndRow - cellArea.StartRow + 1;
                 var totalColumns = cellArea.EndColumn - cellArea.StartColumn + 1;
 
-                // Both indexes advance only when a range is created. pageIndex stays gapless
-                // across sheets, and pageInSheetIndex restarts at 0 for each sheet.
+                // pageIndex advances only when a range is created and stays gapless across sheets;
+                // pageInSheetIndex numbers the renderer's pages and restarts at 0 for each sheet.
                 if (TryCreateRangeByIndex(worksheet, rowIndex, columnIndex, totalRows, totalColumns, out var printArea))
                 {
                     var pageInfo = new SheetImageRenderer2(pageIndex++, worksheet, printArea, _printOptions,
-                        sheetRender, pageInSheetIndex++);
+                        sheetRender, pageInSheetIndex);
                     pages.Add(pageInfo);
                 }
+                pageInSheetIndex++;
             }
         }
 
