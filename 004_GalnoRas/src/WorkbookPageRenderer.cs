@@ -49,12 +49,14 @@ internal sealed class WorkbookPageRenderer : CellRangeProviderBase, IPartsProvid
                 int rows = area.EndRow - area.StartRow + 1;
                 int cols = area.EndColumn - area.StartColumn + 1;
 
-                // If an area gives no range, it is dropped and neither counter moves.
+                // If an area gives no range, it is dropped and pageNumber does not move;
+                // sheetPageIndex still does, as it numbers the renderer's pages.
                 if (TryCreateRangeByIndex(worksheet, startRow, startCol, rows, cols, out var range))
                 {
-                    var page = new SheetImageRenderer2(pageNumber++, worksheet, range, options, render, sheetPageIndex++);
+                    var page = new SheetImageRenderer2(pageNumber++, worksheet, range, options, render, sheetPageIndex);
                     pages.Add(page);
                 }
+                sheetPageIndex++;
             }
         }
 
