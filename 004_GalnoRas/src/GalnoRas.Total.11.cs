@@ -486,11 +486,14 @@ internal sealed class PresentationSlideView : HtmlViewerBase {
         }
         // If saving with the custom options throws for any reason, the slide is saved again with
         // the default HTML options. An exception from that second save reaches the caller.
+        System.IO.MemoryStream buffer = new System.IO.MemoryStream();
         try {
-            Renderer().GetDocument().Save(stream, numArray, Aspose.Slides.Export.SaveFormat.Html, GetHtmlOptions());
+            Renderer().GetDocument().Save(buffer, numArray, Aspose.Slides.Export.SaveFormat.Html, GetHtmlOptions());
         } catch {
-            Renderer().GetDocument().Save(stream, numArray, Aspose.Slides.Export.SaveFormat.Html);
+            buffer.SetLength(0);
+            Renderer().GetDocument().Save(buffer, numArray, Aspose.Slides.Export.SaveFormat.Html);
         }
+        buffer.WriteTo(stream);
     }
     private Aspose.Slides.Export.HtmlOptions GetHtmlOptions() {
         // The options are built once and reused for every page, so changes to ConversionOptions
