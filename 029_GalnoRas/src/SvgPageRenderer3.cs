@@ -149,7 +149,12 @@ internal abstract class SvgPageRenderer3 : HtmlViewerBase
 			xmlDocument.RemoveChild(item);
 		}
 		// Matched nodes with empty text are dropped.
+		List<XmlNode> matched = new List<XmlNode>();
 		foreach (XmlNode item2 in xmlDocument.SelectNodes(StringTable.Lookup(678687006)))
+		{
+			matched.Add(item2);
+		}
+		foreach (XmlNode item2 in matched)
 		{
 			if (string.IsNullOrEmpty(item2.InnerText))
 			{
