@@ -196,7 +196,10 @@ internal abstract class SvgPageRenderer3 : HtmlPageRenderer2
 
         // Titles are matched by local name, so they are found in any namespace or with any prefix.
         // Titles that contain text are kept.
+        List<XmlNode> titles = new List<XmlNode>();
         foreach (XmlNode node in document.SelectNodes("//*[local-name()='title']"))
+            titles.Add(node);
+        foreach (XmlNode node in titles)
         {
             if (String.IsNullOrEmpty(node.InnerText))
                 node.ParentNode.RemoveChild(node);
