@@ -469,8 +469,8 @@ internal static class ShapeHtmlConverter
         // The adjustment is a fraction of the shorter side. For example, 0.1667 with width 120 and
         // height 60 gives 0.1667 × 60 ≈ 10 pt.
         return shape.Width < shape.Height
-            ? firstAdjust.AngleValue * shape.Width
-            : firstAdjust.AngleValue * shape.Height;
+            ? firstAdjust.RawValue / 100000f * shape.Width
+            : firstAdjust.RawValue / 100000f * shape.Height;
     }
 
     /// <summary>
