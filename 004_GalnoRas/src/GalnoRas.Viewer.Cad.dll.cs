@@ -185,7 +185,12 @@ internal abstract class SvgPageRenderer : HtmlViewerBase
         }
 
         // remove empty 'title' nodes
+        List<XmlNode> titleNodes = new List<XmlNode>();
         foreach (XmlNode titleNode in svgDocument.SelectNodes("//*[local-name()='title']"))
+        {
+            titleNodes.Add(titleNode);
+        }
+        foreach (XmlNode titleNode in titleNodes)
         {
             // Titles are matched by local name in any namespace, and only the empty ones are
             // dropped.
