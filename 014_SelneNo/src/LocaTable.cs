@@ -116,14 +116,14 @@ internal class LocaTable : DataBlock4
         {
             for (int i = 0; i < this.GetOffsets().Count; i++)
             {
-                switch (this.GetSource().GetPostTable().GetPadB())
+                if (this.GetSource().GetPostTable().GetPadB() == 0)
                 {
-                    case 0:
-                        writer.WriteInt16((short)(this.GetOffsets()[i] / 2u));
-                        continue;
+                    writer.WriteInt16((short)(this.GetOffsets()[i] / 2u));
                 }
-
-                writer.WriteInt32((int)this.GetOffsets()[i]);
+                else
+                {
+                    writer.WriteInt32((int)this.GetOffsets()[i]);
+                }
             }
 
             this.PadAndFinish(writer, stream, out data, out length, out paddedLength);
