@@ -118,18 +118,18 @@ internal static class SelectorTokenizer
                     NumericTokenBase item10 = ValueParser2.ParseNumber(inputSource);
                     list.Add(item10);
                 }
-                else if (EscapeRules.IsIdentifierStart(c, inputSource.btip(1), inputSource.btip(2)) && !(inputSource.btip(1) == '-' && inputSource.btip(2) == '>'))
-                {
-                    inputSource.btiq(1);
-                    NamedOwnedComponent item11 = ValueParser2.ParseFunction(inputSource);
-                    list.Add(item11);
-                }
                 else if (inputSource.btip(1) == '-' && inputSource.btip(2) == '>')
                 {
                     // The token starts at num, so its length of 3 spans "-->" itself.
                     inputSource.btil(2);
                     FixedMultiCharToken item12 = new FixedMultiCharToken(SubstringView.Create(inputSource.btim(), num, 3), CssTokenType.CdcToken);
                     list.Add(item12);
+                }
+                else if (EscapeRules.IsIdentifierStart(c, inputSource.btip(1), inputSource.btip(2)))
+                {
+                    inputSource.btiq(1);
+                    NamedOwnedComponent item11 = ValueParser2.ParseFunction(inputSource);
+                    list.Add(item11);
                 }
                 else
                 {
