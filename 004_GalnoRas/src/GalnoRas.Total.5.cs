@@ -590,20 +590,20 @@ internal static class CssTokenizer {
                 continue;
             }
             if (c == '-') {
-                // Checks run in order: a number first ("-5"), then a name ("-foo"), then the "-->"
-                // marker, and anything else is a single delimiter.
+                // Checks run in order: a number first ("-5"), then the "-->" marker, then a name
+                // ("-foo"), and anything else is a single delimiter.
                 if (CharRules.IsSignedNumber(c, input.PeekAt(1), input.PeekAt(2))) {
                     input.Rewind(1);
                     NumericToken number = CssParser.ParseNumeric(input);
                     components.Add((ITokenProvider)(object)number);
-                } else if (CharRules.IsNameContinuation(c, input.PeekAt(1), input.PeekAt(2)) && !(input.PeekAt(1) == '-' && input.PeekAt(2) == '>')) {
-                    input.Rewind(1);
-                    NamedItem4 name = CssParser.ParseValue(input);
-                    components.Add((ITokenProvider)(object)name);
                 } else if (input.PeekAt(1) == '-' && input.PeekAt(2) == '>') {
                     input.Skip(2);
                     AttributeOperator cdc = new AttributeOperator(SubString.Create(input.GetSource(), currentOffset, 3), CssTokenKind.CdcToken);
                     components.Add((ITokenProvider)(object)cdc);
+                } else if (CharRules.IsNameContinuation(c, input.PeekAt(1), input.PeekAt(2))) {
+                    input.Rewind(1);
+                    NamedItem4 name = CssParser.ParseValue(input);
+                    components.Add((ITokenProvider)(object)name);
                 } else {
                     components.Add((ITokenProvider)(object)CssParser.ParseDelimiter(input));
                 }
