@@ -23,10 +23,7 @@ internal static class TextSanitizer2
     {
       ':'
     });
-    string result = string.Empty;
-    for (int index = 1; index < parts.Length; ++index)
-      result += (index > 1 ? ":" : string.Empty) + parts[index];
-    return result;
+    return string.Join(":", parts, 1, parts.Length - 1);
   }
 
   /// <summary>
