@@ -40,8 +40,9 @@ internal sealed class StreamRecordReader : RecordReaderBase2
             throw new ParseException3();
         }
         document.SetInfo(info);
+        long endPosition = GetEndPosition(document) + droppedHeaderSize;
         RecordGroup group = new RecordGroup();
-        while (this.GetStream().Position < GetEndPosition(document) + droppedHeaderSize)
+        while (this.GetStream().Position < endPosition)
         {
             RecordBase4 record = new RecordBase4();
             long recordStart = this.GetStream().Position;
@@ -83,7 +84,7 @@ internal sealed class StreamRecordReader : RecordReaderBase2
                 throw new InvalidInputException(ResourceCache.Lookup(596786131));
             }
             // Stops when fewer than 6 bytes remain before the end.
-            if (this.GetStream().Position + 6L > GetEndPosition(document) + droppedHeaderSize)
+            if (this.GetStream().Position + 6L > endPosition)
             {
                 break;
             }
