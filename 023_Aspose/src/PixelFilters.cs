@@ -402,13 +402,11 @@ internal static class PixelFilters
         int _yStart = Math.Max(_tmpRect.Top(), 0);
         int _yStop = Math.Min(_tmpRect.Bottom(), _height);
 
-        int _offset;
-
         int[] _argbPixels = _imageMatrix.GetPixels();
 
         for (int y = _yStart; y < _yStop; y++)
         {
-          _offset = (y - _tmpRect.Top())*_tmpRect.GetWidth() + (_xStart - _tmpRect.Left());
+          int _offset = (y - _tmpRect.Top())*_tmpRect.GetWidth() + (_xStart - _tmpRect.Left());
           for (int x = _xStart; x < _xStop; x++)
           {
             int _xLeft = (x - _windowsSize < 0) ? 0 : x - _windowsSize;
