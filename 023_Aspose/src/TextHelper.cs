@@ -19,9 +19,7 @@ internal static class TextHelper
 			// The text before the first colon is dropped, and the rest is joined with colons.
 			// For example, "+_a:b:c" gives "b:c".
 			var parts = s.Split(new[] { ':' });
-			var result = string.Empty;
-			for (int i = 1; i < parts.Length; i++) result += (i > 1 ? ":" : string.Empty) + parts[i];
-			return result;
+			return string.Join(":", parts, 1, parts.Length - 1);
 		}
 
 		return s;
