@@ -17,13 +17,8 @@ internal static class XmlStringUtil
         if (text.StartsWith(ResourceCache.Lookup(596806426)))
         {
             string[] parts = text.Split(':');
-            string result = string.Empty;
-            for (int i = 1; i < parts.Length; i = i + 1)
-            {
-                // Segments are joined with colons, so parts a, b and c yield b:c.
-                result = result + (i > 1 ? ":" : string.Empty) + parts[i];
-            }
-            return result;
+            // Segments are joined with colons, so parts a, b and c yield b:c.
+            return string.Join(":", parts, 1, parts.Length - 1);
         }
         return text;
     }
