@@ -35,7 +35,7 @@ internal static class TiffTagBuilder {
                 writer.SetPhotometric((int)(ushort)directory.GetPhotometric());
                 // Only the first sample's depth is recorded, which holds for every channel when
                 // isCmyk is true.
-                if (directory.GetBitsPerSample() != null) writer.SetBitDepth((int)directory.GetBitsPerSample()[0]);
+                writer.SetBitDepth((int)directory.GetBitsPerSample()[0]);
                 writer.SetSamplesPerPixel((int)directory.GetSamplesPerPixel());
                 entries.Add(new ListEntry(key, writer));
             }
