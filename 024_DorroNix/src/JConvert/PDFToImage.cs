@@ -154,7 +154,7 @@ namespace DorroNix.JConvert
                                         {
                                             File.Delete(path);
                                         }
-                                        using (FileStream fs = new FileStream(Path.Combine(input.DestPath, string.Format("{0}_{1}.{2}", Path.GetFileNameWithoutExtension(input.SourceFile), i, ext)), FileMode.CreateNew))
+                                        using (FileStream fs = new FileStream(path, FileMode.CreateNew))
                                         {
                                             img.Save(fs, ImageFormat.Gif);
                                             fs.Flush();
