@@ -327,12 +327,8 @@ internal sealed class ImageFormatDetector : FileFormatDetectorBase
 			{
 				string current = enumerator.Current;
 				int num = current.Split('-').Length;
-				string text;
-				try
-				{
-					text = BitConverter.ToString(ReadHeaderBytes(stream, num));
-				}
-				catch (EndOfStreamException)
+				string text = ReadHeaderHex(stream, num);
+				if (text == null)
 				{
 					continue;
 				}
@@ -409,16 +405,7 @@ internal sealed class ImageFormatDetector : FileFormatDetectorBase
 			{
 				string current = enumerator.Current;
 				int num = current.Split('-').Length;
-				string header;
-				try
-				{
-					header = BitConverter.ToString(ReadHeaderBytes(stream, num));
-				}
-				catch (EndOfStreamException)
-				{
-					continue;
-				}
-				if (header == current)
+				if (ReadHeaderHex(stream, num) == current)
 				{
 					return dictionary[current];
 				}
@@ -439,16 +426,7 @@ internal sealed class ImageFormatDetector : FileFormatDetectorBase
 			{
 				string current = enumerator.Current;
 				int num = current.Split('-').Length;
-				string header;
-				try
-				{
-					header = BitConverter.ToString(ReadHeaderBytes(stream, num));
-				}
-				catch (EndOfStreamException)
-				{
-					continue;
-				}
-				if (header == current)
+				if (ReadHeaderHex(stream, num) == current)
 				{
 					return dictionary[current];
 				}
@@ -638,16 +616,7 @@ internal sealed class ImageFormatDetector : FileFormatDetectorBase
 			{
 				string current = enumerator.Current;
 				int num = current.Split('-').Length;
-				string header;
-				try
-				{
-					header = BitConverter.ToString(ReadHeaderBytes(stream, num));
-				}
-				catch (EndOfStreamException)
-				{
-					continue;
-				}
-				if (header == current)
+				if (ReadHeaderHex(stream, num) == current)
 				{
 					return dictionary[current];
 				}
@@ -671,6 +640,19 @@ internal sealed class ImageFormatDetector : FileFormatDetectorBase
 			offset += read;
 		}
 		return array;
+	}
+
+	// The first count bytes as hyphenated hex, or null when the stream is shorter than count.
+	private string ReadHeaderHex(ReadOnlyStream stream, int count)
+	{
+		try
+		{
+			return BitConverter.ToString(ReadHeaderBytes(stream, count));
+		}
+		catch (EndOfStreamException)
+		{
+			return null;
+		}
 	}
 
 	private FileFormat DetectTextFormat(ReadOnlyStream stream)
