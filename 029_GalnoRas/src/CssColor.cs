@@ -144,8 +144,8 @@ internal partial struct CssColor : IEquatable<CssColor>
 
         // CurrentColor and SystemColor are left out here, so they can only match through the first
         // test above.
-        bool thisHasArgb = this.GetKind() == ColorKind.Transparent || this.GetKind() == ColorKind.NamedColor || this.GetKind() == ColorKind.HexColor || this.GetKind() == ColorKind.ColorFunction;
-        bool otherHasArgb = other.GetKind() == ColorKind.Transparent || other.GetKind() == ColorKind.NamedColor || other.GetKind() == ColorKind.HexColor || other.GetKind() == ColorKind.ColorFunction;
+        bool thisHasArgb = this.HasArgb();
+        bool otherHasArgb = other.HasArgb();
         return thisHasArgb & otherHasArgb && this.ToArgb() == other.ToArgb();
     }
 
@@ -159,7 +159,13 @@ internal partial struct CssColor : IEquatable<CssColor>
         other is CssColor otherValue && this.Equals(otherValue);
 
     public override int GetHashCode() =>
-        this.GetKind() == ColorKind.Transparent || this.GetKind() == ColorKind.NamedColor || this.GetKind() == ColorKind.HexColor || this.GetKind() == ColorKind.ColorFunction
+        this.HasArgb()
             ? this.ToArgb().GetHashCode()
             : this.raw.GetHashCode() ^ this.color.GetHashCode();
+
+    /// <summary>
+    /// The colour-valued kinds, which Equals compares by ARGB value.
+    /// </summary>
+    private bool HasArgb() =>
+        this.GetKind() == ColorKind.Transparent || this.GetKind() == ColorKind.NamedColor || this.GetKind() == ColorKind.HexColor || this.GetKind() == ColorKind.ColorFunction;
 }
