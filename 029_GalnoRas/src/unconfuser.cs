@@ -353,12 +353,14 @@ internal static class SelectorMatcher
 		for (int i = selector.ComponentCount() - 1; i >= 0; i--, separatorIndex--)
 		{
 			ComponentList component = selector[i];
+			// The previous combinator walked off the end of the As() chain, so nothing is left
+			// that the remaining components could match.
+			if (current == null && candidates.Count == 0)
+			{
+				return false;
+			}
 			if (i == 0)
 			{
-				if (current == null && candidates.Count == 0)
-				{
-					return false;
-				}
 				if (current != null && candidates.Count == 0)
 				{
 					return Matches(current, component);
@@ -370,12 +372,6 @@ internal static class SelectorMatcher
 				throw new InvalidOperationException(string.Format(StringTable.Lookup(678505626), (current != null) ? current.__nfe12875b2bbde7195311275b() : StringTable.Lookup(678503303), candidates.Count + StringTable.Lookup(678503324), component.ToString()));
 			}
 			CssCombinator combinator = selector.GetSeparator(separatorIndex);
-			// The previous combinator walked off the end of the As() chain, so nothing is left
-			// that the remaining components could match.
-			if (current == null && candidates.Count == 0)
-			{
-				return false;
-			}
 			if (current != null && candidates.Count == 0)
 			{
 				if (!Matches(current, component))
