@@ -80,9 +80,6 @@ internal sealed class TextDecoration : ITextNode, IEquatable<ITextNode>, IEquata
 
     public string GetCssValue()
     {
-        // The initial check applies only to custom decorations, not to presets.
-        if (!this.IsPreset() && (this.IsInitial() || this.line.IsInitial()))
-            return StringTable.Get(678501645);
         if (this.IsPreset())
         {
             switch (this.presetKind)
@@ -100,6 +97,9 @@ internal sealed class TextDecoration : ITextNode, IEquatable<ITextNode>, IEquata
         }
         else
         {
+            // The initial check applies only to custom decorations, not to presets.
+            if (this.IsInitial() || this.line.IsInitial())
+                return StringTable.Get(678501645);
             // Starts from the line, then appends style, colour and thickness in that order, each
             // only when it differs from its initial value.
             var str = this.line.GetCssValue();
