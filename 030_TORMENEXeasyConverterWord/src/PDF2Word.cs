@@ -217,30 +217,30 @@ namespace TORMENEX.easyConverter.Word
             sandboxPipe.Write(sendRaw, 0, sendRaw.Length);
 
             // read as length + raw
-            int lenRead = 0;
-            while (lenRead < intbuf.Length)
-            {
-                int lenNow = sandboxPipe.Read(intbuf, lenRead, intbuf.Length - lenRead);
-                if (lenNow <= 0)
-                    break;
-                lenRead += lenNow;
-            }
+            ReadFully(intbuf);
             sendLen = BitConverter.ToInt32(intbuf, 0);
             byte[] recvRaw = new byte[sendLen];
-            int readTotal = 0;
-            while (readTotal < sendLen)
-            {
-                int readNow = sandboxPipe.Read(recvRaw, readTotal, sendLen - readTotal);
-                // A zero or negative read means the pipe closed; the loop stops and returns the
-                // buffer with its unread tail left as zeros.
-                if (readNow <= 0)
-                    break;
-                readTotal += readNow;
-            }
+            ReadFully(recvRaw);
 
             // Clearing here lets callback answers in ExecuteRemote start from an empty buffer.
             sendBuff.Clear();
             return recvRaw;
+        }
+
+        /// <summary>
+        /// Reads from the pipe until the buffer is full. A zero or negative read means the pipe
+        /// closed; the loop stops and leaves the unread tail of the buffer as it was.
+        /// </summary>
+        private void ReadFully(byte[] buffer)
+        {
+            int readTotal = 0;
+            while (readTotal < buffer.Length)
+            {
+                int readNow = sandboxPipe.Read(buffer, readTotal, buffer.Length - readTotal);
+                if (readNow <= 0)
+                    break;
+                readTotal += readNow;
+            }
         }
 
         /// <summary>
