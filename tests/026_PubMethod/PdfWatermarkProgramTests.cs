@@ -27,14 +27,8 @@ namespace EnterpriseApplications.Tests.Watermarks
         [InlineData("2")]
         public void WatermarkLandsOnTheChosenPageOnly(string mode)
         {
-            string input = Path.Combine(_dir, "in.pdf");
+            string input = TwoPagePdf();
             string output = Path.Combine(_dir, "out.pdf");
-            using (Document doc = new Document())
-            {
-                doc.Pages.Add();
-                doc.Pages.Add();
-                doc.Save(input);
-            }
             string image = Path.Combine(_dir, "mark.png");
             using (Bitmap bmp = new Bitmap(200, 100))
             {
@@ -55,17 +49,23 @@ namespace EnterpriseApplications.Tests.Watermarks
         [Fact]
         public void APageZeroInThePageSetIsLeftOut()
         {
-            string input = Path.Combine(_dir, "in.pdf"), output = Path.Combine(_dir, "out.pdf");
+            string input = TwoPagePdf(), output = Path.Combine(_dir, "out.pdf");
+
+            Assert.Equal(0, Tools.Main("PDFwatermark", input, "", output, "0,2", "1", "CONFIDENTIAL", "Arial", "60", "#FF0000", "5", "100", "45"));
+            Assert.Equal(0, Tools.Pixels(output, 1, IsRed));
+            Assert.True(Tools.Pixels(output, 2, IsRed) > 500);
+        }
+
+        private string TwoPagePdf()
+        {
+            string input = Path.Combine(_dir, "in.pdf");
             using (Document doc = new Document())
             {
                 doc.Pages.Add();
                 doc.Pages.Add();
                 doc.Save(input);
             }
-
-            Assert.Equal(0, Tools.Main("PDFwatermark", input, "", output, "0,2", "1", "CONFIDENTIAL", "Arial", "60", "#FF0000", "5", "100", "45"));
-            Assert.Equal(0, Tools.Pixels(output, 1, IsRed));
-            Assert.True(Tools.Pixels(output, 2, IsRed) > 500);
+            return input;
         }
 
         private static bool IsRed(Color c)
