@@ -96,16 +96,11 @@ internal static class SelectorTokenizer {
                 PunctuatorToken token = new PunctuatorToken(StringSlice.CreateSpan(cursor.Source(), cursor.PreviousIndex(), 1), CssTokenType.CommaToken);
                 tokens.Add(token);
             } else if (current == '-') {
-                // Order matters: "-5" is a number, "-a" is a name and "-->" is CDC. Anything else
+                // Order matters: "-5" is a number, "-->" is CDC and "-a" is a name. Anything else
                 // after '-' is a single-character token.
                 if (CssCharacterChecks.IsNumberStart(current, cursor.PeekAt(1), cursor.PeekAt(2))) {
                     cursor.Rewind(1);
                     ComponentBase token = FormulaParser.ParseVariable(cursor);
-
-                    tokens.Add(token);
-                } else if (CssCharacterChecks.IsNameStart(current, cursor.PeekAt(1), cursor.PeekAt(2)) && !(cursor.PeekAt(1) == '-' && cursor.PeekAt(2) == '>')) {
-                    cursor.Rewind(1);
-                    NamedRangeBase token = FormulaParser.ParseNameOrCall(cursor);
 
                     tokens.Add(token);
                 } else if (cursor.PeekAt(1) == '-' && cursor.PeekAt(2) == '>') {
@@ -114,6 +109,11 @@ internal static class SelectorTokenizer {
                     cursor.Skip(2);
 
                     AttributeMatch token = new AttributeMatch(StringSlice.CreateSpan(cursor.Source(), start, 3), CssTokenType.CdcToken);
+                    tokens.Add(token);
+                } else if (CssCharacterChecks.IsNameStart(current, cursor.PeekAt(1), cursor.PeekAt(2))) {
+                    cursor.Rewind(1);
+                    NamedRangeBase token = FormulaParser.ParseNameOrCall(cursor);
+
                     tokens.Add(token);
                 } else {
                     tokens.Add(FormulaParser.ParseTag(cursor));
