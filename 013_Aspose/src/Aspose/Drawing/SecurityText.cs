@@ -18,12 +18,7 @@ namespace Aspose.Drawing
             {
                 // Everything after the first colon is kept, further colons included.
                 string[] parts = text.Split(new[] { ':' });
-                string result = string.Empty;
-                for (int i = 1; i < parts.Length; i++)
-                {
-                    result += (i > 1 ? ":" : string.Empty) + parts[i];
-                }
-                return result;
+                return string.Join(":", parts, 1, parts.Length - 1);
             }
 
             return text;
