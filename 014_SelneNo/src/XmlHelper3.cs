@@ -42,12 +42,7 @@ internal static class XmlHelper3
 			{
 				':'
 			});
-			string result = string.Empty;
-			for (int i = 1; i < strings.Length; i++)
-			{
-				result += (i > 1 ? ":" : string.Empty) + strings[i];
-			}
-			return result;
+			return string.Join(":", strings, 1, strings.Length - 1);
 		}
 		return uri;
 	}
