@@ -122,7 +122,14 @@ internal class PgmImageReader : ITileSource
                     // Each row starts at position plus row times czgv plus Channels; with position
                     // 15, czgv 640, row 2 and Channels 10 that is byte 1305.
                     stream.Seek(position + row * czgv + vector.Channels, SeekOrigin.Begin);
-                    stream.Read(rowBuffer, 0, vector.Rank);
+                    int read = 0;
+                    while (read < vector.Rank)
+                    {
+                        int count = stream.Read(rowBuffer, read, vector.Rank - read);
+                        if (count <= 0)
+                            throw new EndOfStreamException();
+                        read += count;
+                    }
                     // The row is filled from its last column backwards, starting at index (row -
                     // Precision) * Rank + Rank - 1.
                     index = (row - vector.Precision) * vector.Rank + vector.Rank - 1;
