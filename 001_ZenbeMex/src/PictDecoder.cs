@@ -71,7 +71,7 @@ internal sealed class PictDecoder
         builder.SetFrame(ReadRect(pictReader));
 
         int VersionOp = pictReader.ReadUInt16();
-        if (VersionOp == 0x0111)
+        if (VersionOp == 0x1101)
         {
             builder.Log(LogLevel.Error, StringTable2.Lookup(-2076915984));
             return new ElementBounds(builder.GetResult(), RectangleF.Empty);
@@ -853,6 +853,12 @@ internal sealed class PictDecoder
                     }
                 default:
                     {
+                        if (opcode >= 0xA3 && opcode <= 0xAE)
+                            SkipShortData(pictReader);
+                        else if (opcode >= 0xD1 && opcode <= 0xFD)
+                            SkipLongData(pictReader);
+                        else if (opcode >= 0x101 && opcode <= 0x1FE)
+                            pictReader.ReadUInt16();
                         break;
                     }
             }
@@ -1030,7 +1036,7 @@ internal sealed class PictDecoder
         BitmapData3 data = new BitmapData3(pm, c);
         int length = pm.FirstIndex() & 16383;
         int packType;
-        if ((pm.FirstIndex() & 32768) > 0)
+        if ((pm.FirstIndex() & 32768) == 0)
         {
             packType = 5;
         }
@@ -1041,10 +1047,10 @@ internal sealed class PictDecoder
             {
                 packType = ((pm.Column() == 16) ? 3 : 4);
             }
-            if (length < 8)
-            {
-                packType = 1;
-            }
+        }
+        if (length < 8)
+        {
+            packType = 1;
         }
         long position = reader.BaseStream.Position;
         int rowCount = (int)pm.Bounds().Height;
