@@ -10,14 +10,17 @@ private DataPoint[] secondaryPoints;
     }
 
     /// <summary>
-    /// Only the first series is laid out; with no series the pushed scope is left open because the
-    /// early return skips the closing Scope call.
+    /// Only the first series is laid out; with no series the pushed scope is closed before the
+    /// early return.
     /// </summary>
     protected override void RenderChart(IGeometryCalculator geometry, ChartContext4 chart)
     {
         chart.PushScope(chart.Scope(AxisPart.PieChartSeries));
         if (GetFirstSeries() == null)
+        {
+            chart.Scope();
             return;
+        }
         // Must run before anything else, as primaryPoints and secondaryPoints are read by every
         // later step.
         SplitPoints(GetFirstSeries().ValueData().ValueCache().GetPoints(), GetFirstSeries().ValueData().Entries().FormatCode());
@@ -249,8 +252,8 @@ private DataPoint[] secondaryPoints;
     {
         double total = GetTotal(points);
         float[] heights = new float[points.Length];
-        // Bar heights are proportional to values; a zero total makes scale infinite.
-        double scale = bounds.Height / total;
+        // Bar heights are proportional to values; a zero total gives a zero scale.
+        double scale = total == 0 ? 0 : bounds.Height / total;
         for (int i = 0; i < points.Length; i++)
             heights[i] = (float) ((DataPoint.IsEmpty(points[i]) ? 0 : points[i].GetValue()) * scale);
         float top = bounds.Top;
