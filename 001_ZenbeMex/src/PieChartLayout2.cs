@@ -129,7 +129,7 @@ internal class PieChartLayout2 : ChartLayoutBase
         if (arc.X + dx < 0 || arc.Right + dx > area.Width)
         {
             dx = arc.X + dx < 0 ? -arc.X : area.Width - arc.Right;
-            dy = -dx / (float)(Math.Tan(angle));
+            dy = MathUtil.IsZero(Math.Tan(angle)) ? dy : -dx / (float)(Math.Tan(angle));
         }
 
         TransformMatrix matrix = new TransformMatrix();
@@ -334,8 +334,8 @@ internal class PieChartLayout2 : ChartLayoutBase
     }
 
     /// <summary>
-    /// Bounds of the slice's wedge: the centre plus the arc ends, widened to the box edge when the
-    /// arc leaves an axis-aligned start angle.
+    /// Bounds of the slice's wedge: the centre plus the arc ends, widened to the box edge where the
+    /// arc reaches an axis-aligned angle.
     /// </summary>
     private static System.Drawing.RectangleF GetArcBounds(System.Drawing.RectangleF bounds, double startAngle, double sweepAngle)
     {
@@ -363,19 +363,27 @@ internal class PieChartLayout2 : ChartLayoutBase
         right = MathUtil.Max(new float[] { right, startPoint.X, endPoint.X });
         bottom = MathUtil.Max(new float[] { bottom, startPoint.Y, endPoint.Y });
 
-        if ((MathUtil.AreEqual(startAngle, 0) && endAngle > 0) || (MathUtil.AreEqual(startAngle, 360) && endAngle > 360))
+        if (CrossesAngle(startAngle, endAngle, 0))
             top = bounds.Y;
 
-        if (MathUtil.AreEqual(startAngle, 90) && endAngle > 90)
+        if (CrossesAngle(startAngle, endAngle, 90))
             right = bounds.Right;
 
-        if (MathUtil.AreEqual(startAngle, 180) && endAngle > 180)
+        if (CrossesAngle(startAngle, endAngle, 180))
             bottom = bounds.Bottom;
 
-        if (MathUtil.AreEqual(startAngle, 270) && endAngle > 270)
+        if (CrossesAngle(startAngle, endAngle, 270))
             left = bounds.X;
 
         return new System.Drawing.RectangleF(left, top, right - left, bottom - top);
+    }
+
+    private static bool CrossesAngle(double startAngle, double endAngle, double axisAngle)
+    {
+        double offset = ((axisAngle - startAngle) % 360 + 360) % 360;
+        if (MathUtil.AreEqual(offset, 360))
+            offset = 0;
+        return startAngle + offset < endAngle;
     }
 
     private static float MaxAbs(float first, float second)
