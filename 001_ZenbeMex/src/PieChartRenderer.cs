@@ -325,7 +325,7 @@ internal sealed class PieChartRenderer : exa
         double total = SumValues(points);
         float[] heights = new float[points.Length];
 
-        double heightScale = bounds.Height / total;
+        double heightScale = (total == 0.0) ? 0.0 : bounds.Height / total;
         for (int i = 0; i < points.Length; i++)
         {
             heights[i] = (float)((DataPoint.aamj(points[i]) ? 0.0 : points[i].aamt()) * heightScale);
