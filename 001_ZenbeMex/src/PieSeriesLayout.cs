@@ -193,9 +193,6 @@ internal class PieSeriesLayout : ChartRendererBase
         ComputeRadii();
         float num = 0f;
         int num2 = 1;
-        // Set once and not reset per series, so each ring starts from the angle the previous ring
-        // reached.
-        double num3 = GetStartAngle();
         // A plain pie lays out only the first series; a doughnut gives each series an equal ring.
         // Example: radiusY 100, hole height 50, three series: ring width 25, series 0 spans 25 to
         // 50, series 2 spans 75 to 100. The width is measured on Y but inflates both axes.
@@ -207,6 +204,7 @@ internal class PieSeriesLayout : ChartRendererBase
         for (int i = 0; i < num2; i++)
         {
             ZenbeMex.Drawing.Charts.ChartSeries chartSeries = pieGroup.znx()[i];
+            double num3 = GetStartAngle();
             wqk sliceRenderer = new wqk(chartSeries, options);
             // Every ring is weighted against the full pieBounds and the base start angle.
             double[] array = ComputeSeriesAngles(GetStartAngle(), chartSeries, pieBounds);
