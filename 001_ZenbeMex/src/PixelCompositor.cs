@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 
 internal static partial class PixelCompositor
@@ -46,7 +47,7 @@ internal static partial class PixelCompositor
         {
             PixelBuffer sourcePixels = source.LockPixels();
             PixelBuffer regionPixels = region.LockPixels();
-            for (int i = 0; i < sourcePixels.GetPixelCount(); i++)
+            for (int i = 0; i < Math.Min(sourcePixels.GetPixelCount(), regionPixels.GetPixelCount()); i++)
             {
                 PixelValue sourceColor = new PixelValue(sourcePixels.GetRed(i), sourcePixels.GetGreen(i), sourcePixels.GetBlue(i), sourcePixels.GetAlpha(i));
                 PixelValue targetColor = new PixelValue(regionPixels.GetRed(i), regionPixels.GetGreen(i), regionPixels.GetBlue(i), regionPixels.GetAlpha(i));
