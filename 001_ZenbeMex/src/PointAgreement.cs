@@ -20,7 +20,7 @@ internal sealed class PointAgreement : IBoundarySolver
 	public BigNumber2[] DecodePoints(BigNumber2 date, byte[] data)
 	{
 		ValueList2 taiSeq = ValueList2.brye(data);
-		if (taiSeq.Count == 2)
+		if (taiSeq.Count == 2 && taiSeq[0] is IntegerValue && taiSeq[1] is IntegerValue)
 		{
 			BigNumber2 startDate = this.ReadPoint(date, taiSeq, 0);
 			BigNumber2 endDate = this.ReadPoint(date, taiSeq, 1);
