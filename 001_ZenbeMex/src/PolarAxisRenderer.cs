@@ -186,7 +186,8 @@ internal sealed class PolarAxisRenderer : ChartPlotLayout
         else
         {
             //Для основной оси.
-            float angle = (float)(tick.arbw() - primaryAxis.fdhy().eueo()) * GetDegreesPerCategory();
+            float angle = GetAngle(tick.arbw() - primaryAxis.fdhy().eueo());
+            if (angle < 0f) angle += 360f;
             // Category labels are placed by quadrant: above the point at 0 degrees, to its right
             // between 0 and 180, below at 180, and to its left between 180 and 360, each kept away
             // from the point by the axis offset.
@@ -397,7 +398,8 @@ internal sealed class PolarAxisRenderer : ChartPlotLayout
 
         foreach (DataPoint tick in primaryAxis.fdhy().euej())
         {
-            float angle = (float)(tick.arbw() - primaryAxis.fdhy().eueo()) * GetDegreesPerCategory();
+            float angle = GetAngle(tick.arbw() - primaryAxis.fdhy().eueo());
+            if (angle < 0f) angle += 360f;
 
             //Размер подписи для текущей оси.
             float labelWidth = this.GetLabelWidth(tick);
