@@ -88,6 +88,9 @@ internal sealed class PolygonIntersector
         double f, g, h, j, k, m, p, q;
         int i;
 
+        if (a == 0)
+            return LowerOrderRoots(b, c, d);
+
         b = b / a;
         c = c / a;
         d = d / a;
@@ -140,6 +143,31 @@ internal sealed class PolygonIntersector
         }
         roots = SortRoots(roots);
         return roots;
+    }
+
+    // Roots of bx^2 + cx + d when the cubic term is zero, using the same -1 sentinel
+    private static double[] LowerOrderRoots(double b, double c, double d)
+    {
+        double[] roots = new double[] { -1, -1, -1 };
+        if (b != 0)
+        {
+            double disc = c * c - 4 * b * d;
+            if (disc >= 0)
+            {
+                roots[0] = (-c + Math.Sqrt(disc)) / (2 * b);
+                roots[1] = (-c - Math.Sqrt(disc)) / (2 * b);
+            }
+        }
+        else if (c != 0)
+        {
+            roots[0] = -d / c;
+        }
+        for (int i = 0; i < 3; i++)
+        {
+            if (roots[i] < 0 || roots[i] > 1)
+                roots[i] = -1;
+        }
+        return SortRoots(roots);
     }
 
     static double[] SortRoots(double[] array)
