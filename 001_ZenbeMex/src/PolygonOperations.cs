@@ -61,6 +61,10 @@ internal sealed class PolygonOperations
         paths.Add(ToPath(polygon));
         Offsetter offsetter = new Offsetter();
         offsetter.Execute(paths, delta);
+        if (paths.Count() == 0)
+        {
+            return new Polygon(new Point[0]);
+        }
         return ToPolygon(paths[0]);
     }
 
