@@ -238,18 +238,18 @@ internal sealed class PolynomialSolver
             theta = 2 * Math.Sqrt(theta);
             double eps = 3 * alpha * alpha / 4 - 2 * beta;
 
-            roots = new double[(eps + theta >= NumericEps ? 2 : 0) + (eps - theta >= NumericEps ? 2 : 0)];
+            roots = new double[(eps + theta >= -NumericEps ? 2 : 0) + (eps - theta >= -NumericEps ? 2 : 0)];
             int j = 0;
 
-            if (eps + theta >= NumericEps)
+            if (eps + theta >= -NumericEps)
             {
-                double r1 = Math.Sqrt(eps + theta);
+                double r1 = Math.Sqrt(Math.Max(0, eps + theta));
                 roots[j++] = -alpha / 4 + r1 / 2;
                 roots[j++] = -alpha / 4 - r1 / 2;
             }
-            if (eps - theta >= NumericEps)
+            if (eps - theta >= -NumericEps)
             {
-                double r2 = Math.Sqrt(eps - theta);
+                double r2 = Math.Sqrt(Math.Max(0, eps - theta));
                 roots[j++] = -alpha / 4 + r2 / 2;
                 roots[j++] = -alpha / 4 - r2 / 2;
             }
