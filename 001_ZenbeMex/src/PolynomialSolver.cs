@@ -131,15 +131,15 @@ internal sealed class PolynomialSolver
             // Math.Pow returns NaN for a negative base, so the cube root of a negative number is
             // taken on its magnitude and negated.
             if (num11 >= 0.0)
-                num10 = Math.Pow(num11, 0.3333333432674408);
+                num10 = Math.Pow(num11, 1.0 / 3.0);
             else
-                num10 = -Math.Pow(-num11, 0.3333333432674408);
+                num10 = -Math.Pow(-num11, 1.0 / 3.0);
 
             num11 = -num9 - d;
             if (num11 >= 0.0)
-                num10 += Math.Pow(num11, 0.3333333432674408);
+                num10 += Math.Pow(num11, 1.0 / 3.0);
             else
-                num10 -= Math.Pow(-num11, 0.3333333432674408);
+                num10 -= Math.Pow(-num11, 1.0 / 3.0);
 
             result = new double[]
             {
@@ -165,9 +165,9 @@ internal sealed class PolynomialSolver
         else
         {
             if (num9 >= 0.0)
-                b = -Math.Pow(num9, 0.3333333432674408);
+                b = -Math.Pow(num9, 1.0 / 3.0);
             else
-                b = Math.Pow(-num9, 0.3333333432674408);
+                b = Math.Pow(-num9, 1.0 / 3.0);
 
             result = new double[]
             {
@@ -215,18 +215,18 @@ internal sealed class PolynomialSolver
 
             num = 2.0 * Math.Sqrt(num);
             double num2 = 3.0 * a * a / 4.0 - 2.0 * b;
-            array = new double[((num2 + num >= 1e-06f) ? 2 : 0) + ((num2 - num >= 1e-06f) ? 2 : 0)];
+            array = new double[((num2 + num >= -1e-06f) ? 2 : 0) + ((num2 - num >= -1e-06f) ? 2 : 0)];
             int num3 = 0;
-            if (num2 + num >= 1e-06f)
+            if (num2 + num >= -1e-06f)
             {
-                double num4 = Math.Sqrt(num2 + num);
+                double num4 = Math.Sqrt(Math.Max(0.0, num2 + num));
                 array[num3++] = -a / 4.0 + num4 / 2.0;
                 array[num3++] = -a / 4.0 - num4 / 2.0;
             }
 
-            if (num2 - num >= 1e-06f)
+            if (num2 - num >= -1e-06f)
             {
-                double num5 = Math.Sqrt(num2 - num);
+                double num5 = Math.Sqrt(Math.Max(0.0, num2 - num));
                 array[num3++] = -a / 4.0 + num5 / 2.0;
                 array[num3++] = -a / 4.0 - num5 / 2.0;
             }
