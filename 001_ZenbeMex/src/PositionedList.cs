@@ -37,7 +37,7 @@ internal class PositionedList
 
     internal bool IsUnbounded()
     {
-        return this.GetCount() != 1073741823;
+        return this.GetCount() == 1073741823;
     }
 
     /// <summary>
