@@ -31,14 +31,23 @@ internal sealed class PpmDecoder : SequenceBase2
     public PpmDecoder(Stream stream)
     {
         input = stream;
-        ReadMagicNumber();
-        SkipWhitespaceAndComments();
-        startIndex = ReadInt();
-        SkipWhitespaceAndComments();
-        endIndex = ReadInt();
-        SkipWhitespaceAndComments();
-        // The maximum sample value is read but not used.
-        ReadInt();
+        try
+        {
+            ReadMagicNumber();
+            SkipWhitespaceAndComments();
+            startIndex = ReadInt();
+            SkipWhitespaceAndComments();
+            endIndex = ReadInt();
+            SkipWhitespaceAndComments();
+            // The maximum sample value is read but not used.
+            ReadInt();
+        }
+        catch
+        {
+            stream.Dispose();
+            input = null;
+            throw;
+        }
         // ReadInt consumed the single whitespace byte after the maximum value, so position now
         // marks the first pixel byte.
         componentCount = 3;
@@ -240,10 +249,13 @@ internal sealed class PpmDecoder : SequenceBase2
     /// </summary>
     private byte ReadNextByte()
     {
-        // position tracks the stream offset. At end of stream ReadByte gives -1, which the cast
-        // turns into 255.
+        // position tracks the stream offset. End of stream inside the header is reported as a
+        // bad image.
         position++;
-        return (byte) input.ReadByte();
+        int value = input.ReadByte();
+        if (value < 0)
+            throw new System.ArgumentException("Unexpected end of image header");
+        return (byte) value;
     }
 
     /// <summary>
