@@ -198,7 +198,9 @@ internal sealed class ProjectiveCurvePoint : PointBase2
   {
     if (IsEmpty())
       return (Operand) this;
-    return (Operand) new ProjectiveCurvePoint(GetContext(), (FieldElement) PeekFirst(), (FieldElement) PeekSecond().SquareRoot(), (FieldElement[]) PeekElements());
+    uint[] negY = BigIntFactory.bktx();
+    Curve160Field.NegateOrZero(((BinaryFieldElement3) PeekSecond()).Words, negY);
+    return (Operand) new ProjectiveCurvePoint(GetContext(), (FieldElement) PeekFirst(), (FieldElement) new BinaryFieldElement3(negY), (FieldElement[]) PeekElements());
   }
 
   internal ProjectiveCurvePoint(CurveContext curve, FieldElement x, FieldElement y)
