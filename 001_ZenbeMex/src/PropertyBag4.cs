@@ -968,7 +968,7 @@ internal sealed class PropertyBag4 : PropertyCollection, IItemStore, IAttributeR
         int[] xAttrIds = f2.ThemeFlag().IsOn()
             ? ZenbeMex.Run.ThemedRunKeys
             : ZenbeMex.Run.RunKeys;
-        return CompareWithKeys(f1, f2, xAttrIds);
+        return !CompareWithKeys(f1, f2, xAttrIds);
     }
 
     internal static bool CompareWithKeys(PropertyBag4 f1, PropertyBag4 f2, int[] xAttrIds)
