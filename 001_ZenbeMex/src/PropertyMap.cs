@@ -734,8 +734,10 @@ internal abstract class PropertyMap : IntObjectMap
         for (int i = 0; i < Count(); i++)
         {
             int id = KeyAt(i);
+            if (IsFixedValue(ValueAt(i)))
+                continue;
             hashCode += id;
-            // Hashes keys only; values are ignored, so equal collections hash alike.
+            // Hashes keys of non-fixed values only; values are ignored, so equal collections hash alike.
             hashCode += (hashCode << 10);
             hashCode ^= (hashCode >> 6);
         }
@@ -751,14 +753,14 @@ internal abstract class PropertyMap : IntObjectMap
         {
             int id = KeyAt(i);
 
-            if (ArrayUtil2.IndexOf(ignoreKeys, 0, ignoreKeys.Length, id) < 0)
+            if (ArrayUtil2.IndexOf(ignoreKeys, 0, ignoreKeys.Length, id) < 0 && !IsFixedValue(ValueAt(i)))
             {
-                // 397 mixing: keys and non-fixed values are hashed, fixed values are skipped to
+                // 397 mixing: keys and values are hashed, entries with fixed values are skipped to
                 // match ContentsEqual.
                 hashCode = (hashCode * 397) ^ id.GetHashCode();
 
                 object val = ValueAt(i);
-                if (val != null && !IsFixedValue(val))
+                if (val != null)
                     hashCode = (hashCode * 397) ^ val.GetHashCode();
             }
         }
