@@ -34,9 +34,9 @@ internal sealed class ProtectedDocument : StreamBase
     public ProtectedDocument(Stream stream)
       : base(stream)
     {
-        // The main part is marked pending while the alternate part is not, so GetAltPart returns
-        // null.
+        // Both parts are marked pending, so each is built on its first request.
         this.mainPartPending = true;
+        this.altPartPending = true;
         this.Package = new bpy((IParagraphWalker)(object)this.eqcs.dfcy(16));
         Asn1Collection collection = Asn1Collection.cbag((object)this.Package.amoz().zip());
         this.certificates = this.Package.ampa();
