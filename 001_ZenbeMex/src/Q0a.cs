@@ -58,12 +58,12 @@ internal static class Q0a
         }
         // This ratio is the sum of the declared widths over the available width (page width minus
         // both side margins). For example, widths summing to 12000 on a 6000-wide text area give
-        // 2.0, and every width is halved. The division is integer, so any sum smaller than the
-        // text area yields 0.
-        double num = totalWidth / (pageSetup.X() - pageSetup.Z() - pageSetup.aa());
-        // A ratio of zero or less (no widths, or integer truncation) falls back to 1.0. This keeps
-        // the widths unscaled instead of dividing by zero.
-        num = ((num > 0.0) ? num : 1.0);
+        // 2.0, and every width is halved. The division is done in floating point, so fractional
+        // ratios are kept.
+        double num = (double)totalWidth / (pageSetup.X() - pageSetup.Z() - pageSetup.aa());
+        // A ratio of zero or less, or one that is not finite (no widths, or no text area), falls
+        // back to 1.0. This keeps the widths unscaled.
+        num = ((num > 0.0 && !double.IsInfinity(num)) ? num : 1.0);
         for (int i = 0; i < count; i++)
         {
             TextColumn textColumn2 = columns[i];
