@@ -216,7 +216,7 @@ internal sealed class QC4 : iC4
     private static int GetColumnCount(pU9 columns)
     {
         if (columns.B().t() < 1)
-            return -1;
+            return int.MinValue;
         VU9 vu9 = columns.B()[0];
         if (vu9.b4() != (EC3)3)
             return int.MinValue;
