@@ -1964,7 +1964,6 @@ internal sealed partial class QCm
                     {
                         this.ReconstructFormattingElements(false);
                         this.InsertText(whitespace);
-                        this.framesetOk = true;
                     }
                     text.t();
                     if (!text.u())
