@@ -80,14 +80,14 @@ internal sealed class RangeFlagHelper
 			// when field codes are shown.
 			if (showFieldCodes || !IsTrackedCharacter(end))
 			{
-				if (end.GetFieldChar().GetField().IsResultHidden())
+				if (end.GetFieldChar() != null && end.GetFieldChar().GetField().IsResultHidden())
 					end.SetEndHidden(true);
 				return;
 			}
 
 			if (end.GetFieldChar() != null && end.GetFieldChar().GetField().IsResultHidden())
 			{
-				if (end != start && end.PreviousNode().GetFieldChar().GetField() == end.GetFieldChar().GetField())
+				if (end != start && end.PreviousNode().GetFieldChar() != null && end.PreviousNode().GetFieldChar().GetField() == end.GetFieldChar().GetField())
 					end.PreviousNode().SetEndHidden(true);
 
 				end.SetEndHidden(false);
