@@ -31,7 +31,10 @@ internal sealed class RasterRowWriter : RasterWriterBase
         bitDepth = ((ICounterSet)egfc).Scale(this.componentIndex);
         // Depth is limited to 1..31 bits so the shifts below stay within int. C# masks int shift
         // counts, so 1 << 32 would equal 1.
-        if ((((bitDepth <= 0) || (bitDepth > 31)))) throw new System.IO.IOException(StringTable2.Lookup(-2076510244));
+        if ((((bitDepth <= 0) || (bitDepth > 31)))) {
+            stream.Dispose();
+            throw new System.IO.IOException(StringTable2.Lookup(-2076510244));
+        }
         // Up to 8 bits take one byte, up to 16 take two, and anything wider takes four.
         if ((bitDepth <= 8)) {
             bytesPerSample = 1;
