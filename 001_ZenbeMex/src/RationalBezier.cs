@@ -86,7 +86,7 @@ internal struct RationalBezier
         // The bound 1 + delta lets float rounding still reach the last step near t = 1.
         for (float t = delta; t < 1f + delta; t += delta)
         {
-            Vector2 point2 = Evaluate(t);
+            Vector2 point2 = Evaluate(Math.Min(t, 1f));
             result += (point2 - point1).Length();
             point1 = point2;
         }
