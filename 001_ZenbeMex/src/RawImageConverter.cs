@@ -16,9 +16,10 @@ internal sealed class RawImageConverter : RawBitmapSource<Bitmap2>
         System.Int32 row;
         // Bytes per pixel are inferred from the buffer size, e.g. 40 bytes for a 2x5 image give 4.
         // Any result other than 4 is treated as one byte per pixel.
-        var bytesPerPixel = bxyt().Length / (bxyr() * bxys());
+        System.Int32 bytesPerPixel;
         try
         {
+            bytesPerPixel = bxyt().Length / (bxyr() * bxys());
             if (bytesPerPixel == 4)
             {
                 return new Bitmap2(bxyr(), bxys(), PixelFormat.Format32bppArgb,
@@ -46,6 +47,15 @@ internal sealed class RawImageConverter : RawBitmapSource<Bitmap2>
         }
         catch (System.Exception ex)
         {
+            if (bitmap != null)
+            {
+                if (bitmapData != null)
+                {
+                    bitmap.UnlockBits(bitmapData);
+                    bitmapData = null;
+                }
+                bitmap.Dispose();
+            }
             // Any failure, including a zero-sized image dividing by zero, is wrapped in
             // ImageException.
             throw new ImageException(StringTable2.Lookup(-2077086080), ex);
