@@ -196,7 +196,7 @@ internal sealed class RecalveRixpressionBuilder : IExpressionVisitor<object, Exp
         ParameterExpression tryFinallyParam = ScopeDataVariable;
 
         MethodCallExpression assignTryValue = Expression.Call(ReflectionCache.MonitorTryEnter, tryFinallyParam, tryVariable);
-        MethodCallExpression restoreScopeData = Expression.Call(ReflectionCache.MonitorEnter, tryFinallyParam);
+        MethodCallExpression restoreScopeData = Expression.Call(typeof(System.Threading.Monitor).GetMethod(nameof(System.Threading.Monitor.Exit), new[] { typeof(object) })!, tryFinallyParam);
 
         BlockExpression tryFinally = Expression.Block(assignTryValue, ifThenFalse);
         ConditionalExpression finallyExpression = Expression.IfThen(tryVariable, restoreScopeData);
