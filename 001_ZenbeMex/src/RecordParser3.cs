@@ -100,6 +100,10 @@ internal sealed class RecordParser3
                     value = this.stream.ReadUInt64();
                     throw new IOException(StringTable2.Lookup(-2076509577));
                 }
+                else if (len < 8)
+                {
+                    throw new InvalidOperationException();
+                }
                 else
                 {
                     value = 0;
