@@ -216,6 +216,10 @@ internal sealed class RecordTable : TableBase
     /// </summary>
     internal override void WriteFields(global::System.IO.BinaryWriter writer)
     {
+        if (GetLength() == 0)
+        {
+            return;
+        }
         writer.Write((short)recordCount);
         writer.Write((short)reservedCount);
         writer.Write((short)recordSize);
