@@ -98,9 +98,9 @@ internal sealed class RecordWriter4 : IEntryTableWriter
             flags &= 111;
         }
 
-        if (box.Gap() == -1 && box.Offset() == -1)
+        if (box.Gap() == -1 || box.Offset() == -1)
         {
-            // Masking with 31 clears bits 32 and 64 when gap and offset are both -1; if border is
+            // Masking with 31 clears bits 32 and 64 when gap or offset is -1; if border is
             // also -1, flags ends at 15.
             flags &= 31;
         }
