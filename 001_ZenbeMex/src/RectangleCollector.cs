@@ -69,9 +69,9 @@ internal sealed class RectangleCollector : INodeVisitor2, IRectNullable, IAccept
 			if (!(candidate.Top < lowerHalf.Top) && !(candidate.Bottom > lowerHalf.Bottom) && IsThinOverlap(candidate, lowerHalf))
 			{
 				shapes = rectangleShapes[candidate];
-				// With no limit, the ratio is a value divided by itself, so it is 1, or NaN when
-				// the difference is zero; both fail the 0.3 test.
-				isUpper = limit.HasValue ? candidate.Top < limit.Value : System.Math.Abs(candidate.Top - bounds.Bottom) / System.Math.Abs(candidate.Top - bounds.Bottom) < 0.3f;
+				// With no limit, a candidate is upper when its top lies within 0.3 of the bounds
+				// height from the bottom of bounds.
+				isUpper = limit.HasValue ? candidate.Top < limit.Value : System.Math.Abs(candidate.Top - bounds.Bottom) / bounds.Height < 0.3f;
 				// The first candidate found for each side wins; later ones on that side are
 				// ignored.
 				if (isUpper && !upper.HasValue)
