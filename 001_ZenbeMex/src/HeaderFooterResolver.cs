@@ -5,7 +5,7 @@ internal sealed class HeaderFooterResolver {
     private readonly PageLayoutBuilder layoutBuilder;
 
     public HeaderFooterResolver(DocumentContext7 context, PageLayoutBuilder layoutBuilder) {
-        // Sources compare by reference, so equal-looking but distinct sources stay separate keys.
+        // Sources compare by their rendered text, so distinct sources with equal text share a key.
         sourceComparer = new ReferenceComparer();
         this.context = context;
         this.layoutBuilder = layoutBuilder;

@@ -70,8 +70,9 @@ internal sealed class ReferenceComparer: NodeVisitor, IEqualityComparer<ContentS
         int num = 17;
         foreach (KeyValuePair<ZenbeMex.HeaderFooterType, HeaderFooterContent> item in o.erwa())
         {
-            num = num * 23 + item.Key.GetHashCode();
-            num = num * 23 + item.Value?.GetHashCode() ?? 0;
+            int entry = item.Key.GetHashCode() * 23;
+            entry ^= item.Value == null ? 0 : GetContentText(item.Value, o.ervz()).GetHashCode();
+            num += entry;
         }
 
         return num;
