@@ -80,7 +80,7 @@ internal sealed class ReferenceConverter<TIn, TOut> : ConverterBase<TIn> where T
 			return null;
 		}
 
-		TOut ret = mChain.ReadValue2(ref reader, targetType, context);
+		TOut ret = mChain.ReadValue2(ref reader, typeof(TOut), context);
 
 		return mReverse(ret);
 	}
