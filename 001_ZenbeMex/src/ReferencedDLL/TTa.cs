@@ -162,6 +162,6 @@ internal sealed class TTa : GTa
 
         // Otherwise the column alignment comes from the cell at the same index in the table's
         // first row.
-        return ((TTa)(object)table.d()[this.ga()]).c();
+        return ((TTa)(object)table.d()[this.ga()]).alignment;
     }
 }
