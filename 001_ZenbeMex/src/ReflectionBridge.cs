@@ -118,9 +118,9 @@ internal static class ReflectionBridge
 
         Delegate current = field.GetValue(null) as Delegate;
         Delegate value = initializer(field.Name, field.FieldType);
-        // The field is rewritten and the marker set only when the delegate targets differ;
-        // comparing Target alone treats two static delegates as equal.
-        if (current?.Target != value?.Target)
+        // The field is rewritten and the marker set only when the delegate differs;
+        // delegates are compared by both method and target.
+        if (!object.Equals(current, value))
         {
             field.SetValue(null, value);
             FieldInfo flagField = type.GetField(StringTable2.Lookup(-2077889388), BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
