@@ -55,7 +55,7 @@ internal sealed partial class RegionSelector : NodeVisitor2, IBatchWriter, IAcce
 		// FindRegion returns null until the next Initialize. The point buffer is kept and only
 		// emptied.
 		regions = null;
-		points.Clear();
+		points?.Clear();
 	}
 
 	public override void Attach(DrawingShape shape)
