@@ -46,10 +46,10 @@ internal sealed partial class RemoveEmptyRuns : IConsumer<ParseContext>
             int count = section.GetTags().Count;
             foreach (ILayoutItem documentAspect in System.Linq.Enumerable.Reverse(section.GetTags()))
             {
-                // The scan stops before tags below the last leading index, so the backward pass
+                // The scan stops at the tag at or below the last leading index, so the backward pass
                 // never revisits the leading run ahead of it. Without any leading match the index
                 // is -1 and the whole group can be scanned.
-                if (count <= lastCrossingSectionIndex)
+                if (count - 1 <= lastCrossingSectionIndex)
                 {
                     break;
                 }
