@@ -508,8 +508,8 @@ internal sealed class RenderingState
         // Layout options are copied only when fgbi(true) reports that they should be.
         if (layoutOptions.fgbi(true))
         {
-            this.SetShowOriginalRevision(layoutOptions.ShowHiddenText);
-            this.SetShowHiddenText(layoutOptions.ShowParagraphMarks);
+            this.SetShowHiddenText(layoutOptions.ShowHiddenText);
+            this.SetShowParagraphMarks(layoutOptions.ShowParagraphMarks);
             this.SetCommentDisplayMode(layoutOptions.CommentDisplayMode);
             if (this.GetCommentDisplayMode() == CommentDisplayMode.ShowInAnnotations)
                 this.GetRevisionSettings().blgj(ShowInBalloons.None);
