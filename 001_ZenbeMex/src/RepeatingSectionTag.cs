@@ -138,10 +138,12 @@ internal sealed partial class RepeatingSectionTag : ControlBase {
   if (lastItem == null) {
    return;
   }
+  StructuredDocumentTag insertAfterItem = lastItem;
   for (int t = num2; t < num; t++) {
    StructuredDocumentTag structuredDocumentTag = (StructuredDocumentTag) ((object) lastItem.Clone(true));
    RepeatingSectionTag.UpdateItemXPaths(sdt, structuredDocumentTag, t);
-   compositeNode.InsertAfter(structuredDocumentTag, lastItem);
+   compositeNode.InsertAfter(structuredDocumentTag, insertAfterItem);
+   insertAfterItem = structuredDocumentTag;
   }
  }
 
