@@ -82,8 +82,11 @@ internal static class ReportWriter5
 
     private static void WriteElement(ValueElement effect, AttributeWriter2 writer)
     {
-        writer.GetSettings().WriteAttribute(StringTable.GetString(1247587407),
-            new object[] { StringTable.GetString(1247136448), effect.GetRadius() });
+        ElementWriter4 xml = writer.GetSettings();
+        string elementName = StringTable.GetString(1247587407);
+        xml.WriteStart(elementName);
+        xml.WriteAttribute(StringTable.GetString(1247136448), effect.GetRadius());
+        xml.WriteEnd(elementName);
     }
 
     /// <summary>
