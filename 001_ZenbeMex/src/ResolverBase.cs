@@ -54,9 +54,9 @@ internal abstract class ResolverBase<T> : IRepository<T> where T : IColorMap
 		{
 			foreach (string key in other.GetByName().Keys)
 			{
-				if (!GetContext().Items().ContainsKey(key))
+				if (!GetContext().Items().ContainsKey(key) && !GetByName().ContainsKey(key))
 				{
-					// Add throws if this cache already holds the name.
+					// Names this cache already holds are kept.
 					GetByName().Add(key, other.GetByName()[key]);
 				}
 			}
@@ -78,7 +78,7 @@ internal abstract class ResolverBase<T> : IRepository<T> where T : IColorMap
 		}
 		foreach (string item in fromSystem.GetNames())
 		{
-			if (!GetContext().Items().ContainsKey(item))
+			if (!GetContext().Items().ContainsKey(item) && !GetByName().ContainsKey(item))
 			{
 				GetByName().Add(item, fromSystem.GetItem(item));
 			}
