@@ -70,6 +70,12 @@ internal sealed class ResourceArchive : AssemblyModel
         ArchiveWriter writer = new ArchiveWriter(stream, compressionLevel, compressionMethod);
         foreach (DocumentSource3 entry in GetEntries())
         {
+            // Entries that kept no stream have no data to write.
+            if (entry.GetStream() == null)
+            {
+                continue;
+            }
+
             // Rewinds each entry first, so a stream read earlier is written from its start.
             entry.GetStream().Position = 0L;
             System.IO.Stream decoded = HeaderCodec.DecodeStream(entry.GetStream());
