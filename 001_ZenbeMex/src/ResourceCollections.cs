@@ -47,6 +47,7 @@ internal sealed class ResourceCollections
         GetItems()?.Merge(other.GetItems());
         GetOptions()?.Merge(other.GetOptions());
         GetPages()?.Merge(other.GetPages());
+        GetSections()?.Merge(other.GetSections());
         GetLayout()?.Merge(other.GetLayout());
     }
 }
