@@ -6,7 +6,7 @@ using System.IO;
 /// length, kind, scope, three 4-byte links, a 16-byte id, 4-byte attributes and 8-byte offset (108
 /// bytes). A 20-byte tail of size, ordinal, length and a reserved word follows.
 /// </summary>
-internal sealed class ResourceEntry
+internal sealed partial class ResourceEntry
 {
     internal string Name;
     internal ResourceKind Kind;
