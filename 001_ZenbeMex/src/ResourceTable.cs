@@ -78,7 +78,7 @@ internal sealed class ResourceTable : System.Collections.Generic.Dictionary<int,
     {
         TagRecord record;
         int dataPosition, entryPosition;
-        int count = entries.Count;
+        int count = Count;
         int countPosition = Constants.aypm;
         int entriesStart = countPosition + 4;
         // The data area starts right after 12 bytes per entry. For example, 3 entries put the data
@@ -90,8 +90,8 @@ internal sealed class ResourceTable : System.Collections.Generic.Dictionary<int,
         new System.IO.BinaryWriter(stream).Write(count);
         entryPosition = entriesStart;
         dataPosition = dataStart;
-        foreach (ResourceEntry entry in entries) {
-            record = base[entry.Id];
+        foreach (TagRecord current in Values) {
+            record = current;
             // Seeking back and forth lets the entry slot and its data be written in one pass. The
             // stream must be seekable.
             stream.Seek(entryPosition, System.IO.SeekOrigin.Begin);
