@@ -41,7 +41,7 @@ internal sealed class ResourceText : BinaryRecordBase2
     }
 
     /// <summary>
-    /// Each char is written as its low byte plus a zero byte, then a four-byte zero Int32 ends the
+    /// Each char is written as its low byte then its high byte, then a four-byte zero Int32 ends the
     /// record. Null or empty text writes only that terminator.
     /// </summary>
     protected override void WriteData(System.IO.BinaryWriter writer)
@@ -52,7 +52,7 @@ internal sealed class ResourceText : BinaryRecordBase2
             {
                 char ch = text[i];
                 writer.Write((byte)ch);
-                writer.Write((byte)0);
+                writer.Write((byte)(ch >> 8));
             }
         }
         writer.Write(0);
