@@ -22,7 +22,7 @@ internal abstract class ResultBase : IDisposable
     /// </summary>
     public decimal ElapsedMilliseconds()
     {
-        return TimeConverter.ToSeconds(GetStopwatch().ElapsedTicks - GetStartTicks());
+        return (decimal)(GetStopwatch().ElapsedTicks - GetStartTicks()) * 1000m / Stopwatch.Frequency;
     }
 
     protected abstract IColumnSet CreateMeasurement();
