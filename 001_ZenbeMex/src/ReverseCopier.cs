@@ -11,7 +11,7 @@ internal sealed class ReverseCopier : IPathVisitor
 
     internal static Shape2 ReverseChain(Shape2 shape)
     {
-        return shape.ciot(ReverseChain(shape.ciov()));
+        return shape.ciot(ReverseCopy(shape.ciov()));
     }
 
     internal static PathGroup ReverseCopy(PathGroup group)
