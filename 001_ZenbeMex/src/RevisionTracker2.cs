@@ -1,7 +1,7 @@
 /// <summary>
 /// Groups entries by key. groups keeps first-seen order, and groupsByKey gives lookup by key.
 /// </summary>
-internal sealed class RevisionTracker2 {
+internal sealed partial class RevisionTracker2 {
     private readonly System.Collections.Generic.List<RevisionGroup> groups;
     private readonly System.Collections.Generic.Dictionary<object, RevisionGroup> groupsByKey;
     private readonly CommandRequest request;
