@@ -91,7 +91,7 @@ internal sealed class RowMerger : ComparerBase
         Cell firstCell;
         Cell secondCell;
         // Cells marked inserted advance only the first row; skipped cells advance both rows.
-        while (firstIndex < first.Cells.Count || secondIndex < second.Cells.Count)
+        while (firstIndex < first.Cells.Count && secondIndex < second.Cells.Count)
         {
             firstCell = first.Cells[firstIndex];
             secondCell = second.Cells[secondIndex];
