@@ -441,6 +441,7 @@ internal sealed class RtfDocumentReader : RtfParserBase
 			CurrentBuilder().GetResult().End();
 			GroupStack().Pop();
 			ProcessKeyword(token);
+			return;
 		}
 		if (item != null)
 		{
