@@ -88,7 +88,7 @@ internal sealed class RtfDocumentWriter4
         if (d.IsThemeFont() || StringHelper.IsValid(d.GetName()))
         {
             // themeFontInfos is filled only when theme fonts are loaded.
-            ZenbeMex.Fonts.FontInfo fontInfo = d.IsThemeFont() ? this.themeFontInfos[(int)d.GetThemeFont()] : this.context.SourceDocument.FontInfos[d.GetName()];
+            ZenbeMex.Fonts.FontInfo fontInfo = d.IsThemeFont() && this.themeFontKeys.Count != 0 ? this.themeFontInfos[(int)d.GetThemeFont()] : this.context.SourceDocument.FontInfos[d.IsThemeFont() ? FontInfo4.GetName(d, this.GetDocument().GetThemeSettings(), FontProperties.GetDefaultFontName()) : d.GetName()];
             int codePage = fontInfo != null ? CharsetHelper.GetCodePage(fontInfo.Charset, 1252) : 1252;
             if (codePage != this.currentCodePage)
             {
