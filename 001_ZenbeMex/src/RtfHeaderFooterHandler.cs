@@ -178,7 +178,7 @@ internal static class RtfHeaderFooterHandler
 
     private static bool IsEvenPage(string keyword)
     {
-        return keyword.EndsWith("r", StringComparison.Ordinal);
+        return keyword.EndsWith("l", StringComparison.Ordinal);
     }
 
     private static bool IsFirstPage(string keyword)
