@@ -92,6 +92,7 @@ internal static class RtfImageMerger
                                 (int)Math.Ceiling(shape.GetBounds().Height * scY)
                             );
 
+        using (resultBitmap)
         using (var graphicsResultBitmap = new GraphicsCanvas(resultBitmap))
         {
             graphicsResultBitmap.EnableSmoothing();
