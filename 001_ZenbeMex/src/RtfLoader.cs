@@ -442,6 +442,7 @@ internal sealed class RtfLoader : IStreamHolder
 			CurrentFrame().GetHandler().HandleEnd();
 			GetStack().Pop();
 			HandleControlWord(token);
+			return;
 		}
 
 		if (word != null)
