@@ -185,7 +185,7 @@ internal static class RtfOleObjectReader
 				continue;
 			}
 			string text = reader.z();
-			if (text != "wmetafile" && text != "pngblip" && text != "jpegblip")
+			if (text != "\\wmetafile" && text != "\\pngblip" && text != "\\jpegblip")
 			{
 				reader.Lua1RIg();
 				continue;
