@@ -80,7 +80,7 @@ internal static partial class RtfParagraphReader
                 AddLevelValue(paragraph, levelFormat, 1170);
             }
         }
-        else
+        else if (levelFormat != null)
         {
             format.cghn(levelFormat.cghu());
             format.bedi(1170);
