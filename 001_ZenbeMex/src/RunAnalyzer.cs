@@ -123,7 +123,7 @@ internal sealed class RunAnalyzer : IRangeWriter2
 	{
 		return context.GetParagraphGroup().GetChildren().OfType<Paragraph2>()
 			.SelectMany((Paragraph2 paragraph) => paragraph.GetChildren().OfType<RunSequence>())
-			.Where(HasZeroSpacing)
+			.Where((RunSequence run) => run.IsWhitespaceOnly())
 			.ToArray();
 	}
 
