@@ -15,7 +15,7 @@ internal sealed class RunFinder : GridCalculatorBase {
 		// Looks for segments at least 2 x tolerance to the right that share the first segment's
 		// start and end within tolerance.
 		EdgeItemList matches = GetVerticalSegments().FindInRange(first.GetPosition() + tolerance * 2f, float.MaxValue, first.GetStart() - tolerance, first.GetStart() + tolerance, first.GetEnd() - tolerance, first.GetEnd() + tolerance, 0f);
-		if (matches.Count > 2) {
+		if (matches.Count > 1) {
 			Segment3 last = matches[matches.Count - 1];
 			// The match must end at the very last vertical segment, so the box covers the whole
 			// run.
