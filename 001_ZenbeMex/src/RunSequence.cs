@@ -182,19 +182,21 @@ internal class RunSequence : ShapeGroup2
 
         // The rented buffer may be longer than needed, so only the first length characters are
         // written and read back.
-        IDisposableStore<char> output = BufferPool4<char>.GetShared().Rent(length);
-        SpanView<char> writer = output.Open().GetSpan().Slice(0, length);
-
-        var nodeText = GetRuns();
-        for (int i = 0; i < nodeText.GetCount(); i++)
+        using (IDisposableStore<char> output = BufferPool4<char>.GetShared().Rent(length))
         {
-            ItemList<char> text = FontResolver.ToCharList(nodeText[i].GetFontName());
-            text.CopyTo(writer);
-            writer = writer.Slice(text.GetCount());
-        }
+            SpanView<char> writer = output.Open().GetSpan().Slice(0, length);
 
-        SpanView<char> read = output.Open().GetSpan();
-        return read.Slice(0, length).ToString();
+            var nodeText = GetRuns();
+            for (int i = 0; i < nodeText.GetCount(); i++)
+            {
+                ItemList<char> text = FontResolver.ToCharList(nodeText[i].GetFontName());
+                text.CopyTo(writer);
+                writer = writer.Slice(text.GetCount());
+            }
+
+            SpanView<char> read = output.Open().GetSpan();
+            return read.Slice(0, length).ToString();
+        }
     }
 
     /// <summary>
