@@ -98,7 +98,7 @@ internal sealed class RunSequenceBuilder2 {
 	private static void LinkRuns(List<LayoutEntity> runs, LayoutNode2 line, LayoutEntity end) {
 		line.SetHead(runs[0]);
 		line.SetTail(runs[runs.Count - 1]);
-		if (end != null && end.GetPrev() != null) line.GetTail().SetPrev(end.GetPrev());
+		var outward = end != null ? end.GetPrev() : null;
 
 		for (var i = 0; i < runs.Count; i++) {
 			var run = runs[i];
@@ -107,6 +107,8 @@ internal sealed class RunSequenceBuilder2 {
 			run.SetPrev(next);
 			run.SetNext(previous);
 		}
+
+		if (outward != null) line.GetTail().SetPrev(outward);
 
 		// Connects this line's head to the previous line's tail in both directions.
 		if (line.GetPrevious() != null) {
@@ -278,7 +280,7 @@ internal sealed class RunSequenceBuilder2 {
 				// runs belong to it.
 				segmentStart = start;
 				segmentRtl = runRtl;
-				segmentIsNumber = IsNumber(bidiClass);
+				segmentIsNumber = runIsNumber;
 			}
 			else if (StartsNewSegment(runRtl, runIsNumber, segmentRtl, segmentIsNumber)) {
 				var length = j - segmentStart;
@@ -286,7 +288,7 @@ internal sealed class RunSequenceBuilder2 {
 				segments.Add(segment);
 				segmentStart = j;
 				segmentRtl = runRtl;
-				segmentIsNumber = IsNumber(bidiClass);
+				segmentIsNumber = runIsNumber;
 			}
 
 			// Uses the classifier's direction, not the footnote override.
