@@ -105,8 +105,11 @@ internal sealed class RunTrimmer : INodeMerger
         // Cuts the kept run at its first tab: text after the tab goes to a new run and text from
         // the tab on is dropped here.
         int d = run.Text.IndexOf(ControlChar.Tab, StringComparison.Ordinal);
-        run.SplitText(d + 1);
-        run.SetText(d);
+        if (d >= 0)
+        {
+            run.SplitText(d + 1);
+            run.SetText(d);
+        }
 
         // A run in the hyperlink style loses property 50.
         if (run.Font.StyleIdentifier == StyleIdentifier.Hyperlink)
