@@ -101,8 +101,11 @@ internal sealed class RunTrimmer : INodeMerger
         if (tabRun != null && tabRun.ParentNode != null)
         {
             int tabIndex = tabRun.Text.IndexOf(ControlChar.Tab, StringComparison.Ordinal);
-            tabRun.SplitAt(tabIndex + 1);
-            tabRun.KeepTextRange(tabIndex);
+            if (tabIndex >= 0)
+            {
+                tabRun.SplitAt(tabIndex + 1);
+                tabRun.KeepTextRange(tabIndex);
+            }
             if (tabRun.Font.StyleIdentifier == StyleIdentifier.Hyperlink)
             {
                 tabRun.GetRunProperties().Remove(50);
