@@ -1183,7 +1183,7 @@ internal sealed class SaveCompatibilityVisitor : DocumentVisitor
 			{
 				while (paragraph.HasChildNodes)
 				{
-					Node firstChild = paragraph.FirstChild;
+					Node firstChild = paragraph.LastChild;
 					if (firstChild != null && firstChild.NodeType == NodeType.Run)
 					{
 						((Run)firstChild).fgfd((target.fhmq() != null) ? target.fhmq().fgfg() : target.fhlv());
