@@ -329,9 +329,9 @@ double lowerPosition;
 int upper;
 double value, lowerValue;
 // Spreads count outputs evenly across the table. For example, a 5-entry table with count 3 gives
-// step 2, sampling positions 0, 2 and 4. A count of 1 divides by zero, giving step infinity or
-// NaN.
-double step = (double)(table.duep - 1) / (double)(count - 1);
+// step 2, sampling positions 0, 2 and 4. A count of 1 uses step 0, sampling position 0
+// only.
+double step = count > 1 ? (double)(table.duep - 1) / (double)(count - 1) : 0.0;
 for (index = 0; index < count; index++)
 {
 position = index * step;
