@@ -38,9 +38,9 @@ internal sealed class ScaledImageTask : ProcessTask {
                     int index;
                     try {
                         pixels = scaled.LockPixels();
-                        // Only width*height bytes are visited, a quarter of a 32bpp buffer; for a
-                        // 10x10 image, bytes 0..99 are scaled out of 400.
-                        for (count = scaled.GetWidth() * scaled.GetHeight(), index = 0; index < count; index++) {
+                        // All four bytes of every pixel in the 32bpp buffer are visited; for a
+                        // 10x10 image, bytes 0..399 are scaled.
+                        for (count = scaled.GetWidth() * scaled.GetHeight() * 4, index = 0; index < count; index++) {
                             value = pixels.GetByte(index);
                             // The product is cast to byte, so results outside 0..255 are not
                             // clamped; for example 2.0 * 200 = 400 keeps only its low eight bits.
