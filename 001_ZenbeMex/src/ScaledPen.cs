@@ -28,9 +28,8 @@ internal sealed class ScaledPen : PenBase
         xParams = source.GetChannels().GetParams(ParagraphStyle.X);
         yParams = source.GetChannels().GetParams(ParagraphStyle.Y);
         forceIndex = source.GetChannels().IndexOf(ParagraphStyle.Force);
-        // The force scale is set only when the force channel index is above zero. An index of 0
-        // keeps the scale at 0, while GetScale still uses it.
-        if (forceIndex > 0)
+        // The force scale is set only when the source has a force channel, at any index.
+        if (forceIndex >= 0)
         {
             float maximum = (float)((LayoutState5)source.GetChannels().GetEntries()[forceIndex]).MaximumValue();
             // Raw pressure is mapped onto 0–1023 using the channel maximum. A maximum of 0 gives
