@@ -140,7 +140,7 @@ internal sealed class ScaledValue {
         BigNumber fraction = value.Subtract(floor.ShiftLeft(scale));
         // For a negative value with a fraction, the fraction is taken as its complement and the
         // integer part moves one toward zero.
-        if (value.SignValue() < 0) {
+        if (value.SignValue() < 0 && !fraction.Equals(BigNumber.Zero)) {
             fraction = BigNumber.One.ShiftLeft(scale).Subtract(fraction);
         }
         if (floor.SignValue() == -1 && !fraction.Equals(BigNumber.Zero)) {
