@@ -25,6 +25,7 @@ internal sealed class ScanState
         Depth = version;
         Minimum = topicCount;
         m_lastTopic = lastTopic;
+        Total = listIndexCount;
 
         // All per-list arrays have length listIndexCount; the inner resource id arrays stay null
         // until assigned.
