@@ -26,8 +26,8 @@ internal sealed class ScanlineFilter
 
         source.Position = 0; result.Position = 0;
 
-        bytesPerPixel = (int)(this.channels * Math.Round(this.bitDepth / 8.0));
-        rowLength = bytesPerPixel * this.width;
+        bytesPerPixel = (this.channels * this.bitDepth + 7) / 8;
+        rowLength = (this.channels * this.bitDepth * this.width + 7) / 8;
 
         currentRow = new byte[rowLength];
         previousRow = new byte[rowLength];
@@ -166,7 +166,7 @@ internal sealed class ScanlineFilter
         up = previousRow[index];
         left = (left + up) / 2;
 
-        return (byte)(Math.Floor((double)(value - left)) % 256);
+        return (byte)((int)Math.Floor((double)(value - left)) % 256);
     }
     private byte FilterPaeth(int value, int index)
     {
