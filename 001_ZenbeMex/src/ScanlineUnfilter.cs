@@ -46,9 +46,9 @@ internal sealed class ScanlineUnfilter : FilterBase4
 
         Stream output = new MemoryStream();
 
-        // The left neighbour is taken this many bytes back: one byte per colour component, as for
-        // 8-bit samples.
-        m_iBpx = this.GetColors();
+        // The left neighbour is taken this many bytes back: the bytes of one whole pixel, at least
+        // one byte.
+        m_iBpx = Math.Max(1, (this.GetColors() * this.GetBitsPerComponent() + 7) / 8);
         m_nBPP = (int)Math.Ceiling((this.GetColors() * this.GetBitsPerComponent() * this.GetColumns() * 1.0) / 8);
 
         s.Position = 0;
