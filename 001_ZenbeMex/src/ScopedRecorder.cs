@@ -47,6 +47,8 @@ internal struct ScopedRecorder : IDisposable
     {
         if (proxy.IsEnabled())
         {
+            lock (syncRoot)
+            {
             List<nte> tokens = tokensByProxy[proxy];
             // The list is cleared first so each check sees only the tokens read in this call.
             tokens.Clear();
@@ -78,6 +80,7 @@ internal struct ScopedRecorder : IDisposable
                 // assumes the separator looked up above is two characters long.
                 buf.Remove(buf.Length - 2, 2);
                 throw new DebugException(buf.ToString());
+            }
             }
         }
     }
