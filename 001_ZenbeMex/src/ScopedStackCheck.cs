@@ -64,7 +64,11 @@ internal struct ScopedStackCheck : IDisposable
         if (clock.HasState())
         {
             // The list is cleared and reused on each check instead of allocating.
-            List<ClipState> states = stacks[clock];
+            List<ClipState> states;
+            lock (stacksLock)
+            {
+                states = stacks[clock];
+            }
             states.Clear();
             ClipState state;
             do
