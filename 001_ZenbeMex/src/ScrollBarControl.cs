@@ -29,7 +29,7 @@ internal sealed partial class ScrollBarControl : RangeControl {
         x.ReadIfSet(4096u, 4, 31186);
         x.ReadIfSet(8192u, 4, 31190);
         x.ReadIfSet(16384u, 2, 31490);
-        x.ReadIfSet(32768u, 2, 31195);
+        x.ReadIfSet(32768u, 4, 31195);
         x.ReadIfSet(65536u, 2, 31070);
         // Bit 8 carries an 8-byte value read after the fixed properties, matching the aligned
         // write in WriteBody.
@@ -64,8 +64,8 @@ internal sealed partial class ScrollBarControl : RangeControl {
         mask |= (uint)(x.WriteProperty(31186, 4) ? 4096 : 0);
         mask |= (uint)(x.WriteProperty(31190, 4) ? 8192 : 0);
         mask |= (uint)(x.WriteProperty(31490, 2) ? 16384 : 0);
-        // Width here is 4 while ReadBody reads 2 bytes for this bit, so a change on either side
-        // must keep the pair consistent.
+        // Width here is 4, matching the 4 bytes ReadBody reads for this bit, so a change on either
+        // side must keep the pair consistent.
         mask |= (uint)(x.WriteProperty(31195, 4) ? 32768 : 0);
         mask |= (uint)(x.WriteProperty(31070, 2) ? 65536 : 0);
         // Alignment to 4 bytes precedes the 8-byte value so its offset matches what ReadBody
