@@ -64,7 +64,8 @@ internal sealed class SdtTracker
                 // upper-cased; the old id is mapped to it before the warning is sent.
                 part.Id = Guid.NewGuid().ToString(StringTable.cgza(1247024545)).ToUpper();
 
-                replacedIds.Add(oldId, part.Id);
+                if (!replacedIds.ContainsKey(oldId))
+                    replacedIds.Add(oldId, part.Id);
                 Warn(WarningType.MinorFormattingLoss, WarningSource.Validator,
                     string.Format(StringTable.cgza(1247351878), oldId, part.Id));
             }
