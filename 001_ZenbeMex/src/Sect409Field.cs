@@ -125,7 +125,7 @@ internal static class Sect409Field {
 	}
 
 	public static void MultiplyInto(ulong[] a, ulong[] b, ulong[] ext) {
-		System.Array.Clear(ext, 0, 10);
+		System.Array.Clear(ext, 0, 14);
 		MultiplyExtended(a, b, ext);
 	}
 
