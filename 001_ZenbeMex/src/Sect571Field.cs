@@ -79,7 +79,7 @@ internal static class Sect571Field {
 			Reduce(temp, result);
 			ImplSquare(result, temp);
 			Reduce(temp, result);
-			CopyElement(value, result);
+			Add(result, value, result);
 		}
 	}
 
