@@ -242,6 +242,10 @@ internal sealed class SectionLayout : ListInfo
                     member.SetFirstInRow((ColumnNode)null);
                 }
             }
+            else
+            {
+                base.RemoveChild(d);
+            }
         }
     }
 
