@@ -336,7 +336,7 @@ sealed class SectionLayoutApplier2
 		// range.
 		for (int index1 = values.cgbh(); index1 < columnCount * 2; ++index1)
 		{
-			double num = lastPair[(index1 + 1) % 2];
+			double num = lastPair[index1 % 2];
 			values.cgbb(num);
 		}
 		for (int index1 = 0; index1 < columnCount; ++index1)
