@@ -521,7 +521,7 @@ internal static class SectionLayoutFactory
         gradient.SetBounds(GetRotatedSize(gradientBounds, metrics.GetPageWidth()));
         TransformMatrix transform = CreateGradientTransform(gradientBounds, metrics.GetPageWidth(), metrics.GetHidden(), settings);
         gradient.SetTransform(null);
-        if (!transform.IsIdentity())
+        if (!transform.IsIdentity() || settings.Unlocked())
         {
             gradient.SetTransform(transform);
         }
@@ -843,9 +843,9 @@ internal static class SectionLayoutFactory
         }
         else if (lineCap == StringTable2.Lookup(-2076720526))
         {
-            // A square cap sets only the start cap to square; the end and dash caps are left flat.
+            // A square cap sets the start and end caps to square; the dash cap is left flat.
             shape.GetStroke().SetStartCap(LineCap.Square);
-            shape.GetStroke().SetEndCap(LineCap.Flat);
+            shape.GetStroke().SetEndCap(LineCap.Square);
             shape.GetStroke().SetDashCap(DashCap.Flat);
         }
     }
