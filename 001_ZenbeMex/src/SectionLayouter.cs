@@ -608,7 +608,7 @@ internal sealed partial class SectionLayouter
         var x = d.Text[d.Text.Length - 1];
         if (x == '-' || x == '–' || x == '\u2014') { return false; }
         // The element before must also be breakable or punctuation, and not suppressed.
-        LayoutNode11 y = ElementCursor.SkipHidden(d.PreviousNode()); var previousPunctuation = y.IsText() && y.IsPunctuation(); if (!NodeTypes.IsBreakable(y.StoryTypeCode) && !previousPunctuation) { return false; } 
+        LayoutNode11 y = ElementCursor.SkipHidden(d.PreviousNode()); if (y == null) { return false; } var previousPunctuation = y.IsText() && y.IsPunctuation(); if (!NodeTypes.IsBreakable(y.StoryTypeCode) && !previousPunctuation) { return false; } 
         return !y.IsSuppressed();
     }
 
