@@ -97,7 +97,7 @@ internal sealed class SectionMerger
                 for (index = section.HeadersFooters.Count - 1; index >= 0; index--)
                 {
                     headerFooter = section.HeadersFooters[index];
-                    if (headerFooter.IsLinkedToPrevious && unlinkedTypes.eiea(headerFooter.HeaderFooterType))
+                    if (headerFooter.IsLinkedToPrevious && unlinkedTypes != null && unlinkedTypes.eiea(headerFooter.HeaderFooterType))
                     {
                         unlinkedTypes.eieb(headerFooter.HeaderFooterType);
                         section.HeadersFooters.RemoveAt(index);
