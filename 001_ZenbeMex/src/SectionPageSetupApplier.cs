@@ -26,7 +26,7 @@ internal sealed class SectionPageSetupApplier : SectionLayoutApplier
         if (item == null)
             return;
         hor table = ParsePageSize(item.dosx());
-        if (!((object)item.dosx() is hor))
+        if (table == null)
             return;
         double width = FontSizeCalculator.bkhp((ValueKind3)table.bqxy());
         double height = FontSizeCalculator.bkhp((ValueKind3)table.bqxz());
