@@ -413,9 +413,8 @@ internal static class SectionValueConverter
             case SectionStart.NewPage:
                 return isOoxml ? YFP.O(-746532322) : YFP.O(-746531860);
             case SectionStart.OddPage:
-                // The ternary order for OddPage is reversed from the other cases, but the reader
-                // accepts both tokens, so either still reads back as OddPage.
-                return isOoxml ? YFP.O(-746531890) : YFP.O(-746532339);
+                // The reader accepts both tokens, so either reads back as OddPage.
+                return isOoxml ? YFP.O(-746532339) : YFP.O(-746531890);
         }
         return string.Empty;
     }
