@@ -318,7 +318,7 @@ internal sealed class SecureMessage
         {
             // In header-only mode nothing is written unless both certificate lists are present and
             // ceco holds for each.
-            if (!Certificates().ceco() || !OtherCertificates().ceco())
+            if (Certificates() == null || OtherCertificates() == null || !Certificates().ceco() || !OtherCertificates().ceco())
                 return;
         }
         Writer writer = Writer.eepy(stream);
@@ -373,6 +373,6 @@ internal sealed class SecureMessage
         Certificate[] combined = merged.ToArray();
         // Every field except the merged certificate list comes from the first block. The result
         // has no trailer.
-        return new SecureMessage(new Channel(first.Kind(), first.Size(), first.Group(), first.Extent(), first.Certificates().cecz(), combined, first.Payload(), first.header.exbu()));
+        return new SecureMessage(new Channel(first.Kind(), first.Size(), first.Group(), first.Extent(), first.Certificates()?.cecz(), combined, first.Payload(), first.header.exbu()));
     }
 }
