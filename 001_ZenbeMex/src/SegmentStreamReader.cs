@@ -184,6 +184,12 @@ internal sealed class SegmentStreamReader {
                 case 51:
                     endOfFile = true;
                     continue;
+                default:
+                    if (!this.randomAccess) {
+                        this.reader.SkipBytes(dataLength);
+                    }
+
+                    continue;
             }
 
             if (!this.randomAccess) {
