@@ -67,7 +67,7 @@ internal sealed class SelectionSpecParser : SelectionGrid, ISelectionSpec
 					levels[i] = cells[0][0].GetLevel();
 				}
 				bool mixed = false;
-				for (int i = 1; i < columns; i++)
+				for (int i = 1; i < 3; i++)
 				{
 					if (levels[i] != levels[0])
 					{
@@ -190,13 +190,13 @@ internal sealed class SelectionSpecParser : SelectionGrid, ISelectionSpec
 				if (!HasFormula(row))
 				{
 					int[] levels = new int[columns];
-					for (int i = 0; i < 3; i++)
+					for (int i = 0; i < Math.Min(3, columns); i++)
 					{
 						GridCell[][] cells = (GridCell[][])values.GetNamedValue(row, i);
 						levels[i] = cells[0][0].GetLevel();
 					}
 					bool mixed = false;
-					for (int i = 1; i < columns; i++)
+					for (int i = 1; i < Math.Min(3, columns); i++)
 					{
 						if (levels[i] != levels[0])
 						{
