@@ -978,7 +978,7 @@ internal sealed class SelectorParser2 : TemplateParserBase
         {
             // Fires once when input ends or the reader leaves the container recorded by
             // ProcessItemsTag. Afterwards mLastContainer is cleared.
-            if (!hasMore || mLastContainer != GetReader().GetContainer())
+            if (mLastContainer != null && (!hasMore || mLastContainer != GetReader().GetContainer()))
             {
                 FlushPending();
                 GetHandler().Apply();
@@ -1041,7 +1041,7 @@ internal sealed class SelectorParser2 : TemplateParserBase
         if (!asSegment)
             return node;
 
-        return new BlendSegment(node, GetNodeFactory().Create(source, startNode));
+        return new BlendSegment(node, GetNodeFactory().Create(source, endNode));
     }
 
     #endregion
