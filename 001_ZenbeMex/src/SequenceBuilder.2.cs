@@ -1,12 +1,10 @@
 using System;
 
-internal sealed class SequenceBuilder
+internal sealed partial class SequenceBuilder
 {
     private readonly ItemList5 primaries = new ItemList5();
     private readonly ItemList5 secondaries = new ItemList5();
     private readonly ItemList5 trailing = new ItemList5();
-
-    public SequenceBuilder() { }
 
     public SequenceBuilder AddPrimary(ContainerWrapper item) { primaries.Add(item); return this; }
     public SequenceBuilder AddPrimaryWithSecondary(ContainerWrapper item, ObjectPair2 secondary)
