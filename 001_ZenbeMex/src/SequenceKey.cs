@@ -55,6 +55,11 @@ internal sealed class SequenceKey : EquatableBase, IEquatable<SequenceKey>
 
     public override int GetHashCode()
     {
-        return HashHelper.Combine<ValueKind2, KeyElement[]>(GetKind(), GetItems());
+        int itemsHash = 17;
+        foreach (KeyElement item in GetItems())
+        {
+            itemsHash = unchecked(itemsHash * 31 + EqualityComparer<KeyElement>.Default.GetHashCode(item));
+        }
+        return HashHelper.Combine<ValueKind2, int>(GetKind(), itemsHash);
     }
 }
