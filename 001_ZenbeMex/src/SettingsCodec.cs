@@ -723,7 +723,8 @@ internal sealed class SettingsCodec
         bits |= !settings.ForceRtlUserDefined ? 8192 : 0;
         writer.Write((ushort)bits);
         bits = 0;
-        // Unconvertible graphics only raise a data-loss warning. The flag word is still written as
+        bits |= settings.UseLegacyBookmarks ? 1 : 0;
+        // Unconvertible graphics only raise a data-loss warning. Their bit is still written as
         // 0, so the flag is not round-tripped.
         if (settings.HasUnconvertibleGraphics)
         {
