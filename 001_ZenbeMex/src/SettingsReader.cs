@@ -69,7 +69,7 @@ internal static class SettingsReader {
                 item.SetIndex(index);
                 // The item is completed and added to the document only after all of its children
                 // are parsed, so the settings and attributes are in place before Complete runs.
-                ParseItem(writer, item);
+                ParseItem(writer, item, index);
                 item.Complete();
                 writer.GetDocument().GetItems().Add(item);
             } else {
@@ -98,7 +98,7 @@ internal static class SettingsReader {
         }
     }
 
-    private static void ParseItem(DocumentWriter3 writer, ItemNode2 item) {
+    private static void ParseItem(DocumentWriter3 writer, ItemNode2 item, int index) {
         ReaderBase2 reader = writer.GetReader();
         ParseState3 parseState = writer.GetParseState();
         while (reader.ReadUntilElement(StringTable2.Lookup(-2076874210))) {
@@ -108,7 +108,7 @@ internal static class SettingsReader {
             } else if (name == StringTable2.Lookup(-2076275127)) {
                 item.SetMode(ModeFlag.Secondary);
             } else if (name == StringTable2.Lookup(-2076275083)) {
-                ParseMultiplePages(writer, item.GetSettings());
+                ParsePages(writer, index + 1);
             } else if (name == StringTable2.Lookup(-2076275153)) {
                 ParseBorders(writer, item);
             } else if (name == StringTable2.Lookup(-2076275077)) {
