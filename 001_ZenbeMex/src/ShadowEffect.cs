@@ -104,7 +104,8 @@ internal class ShadowEffect : ItemBase2
         get
         {
             // Color, alignment and the rotation flag are not part of this test.
-            return MathUtil.adye(new[] {distance, angle.bpac(), blur, horizontalOffset.bpac(), verticalOffset.bpac(), scaleX, scaleY});
+            return MathUtil.adye(new[] {distance, angle.bpac(), blur, horizontalOffset.bpac(), verticalOffset.bpac()})
+                   && MathUtil.adye(scaleX, 1) && MathUtil.adye(scaleY, 1);
         }
     }
 
