@@ -158,6 +158,7 @@ internal sealed class ShadowFormat2 : ChildShapeData
             case ShadowType.Shadow35:
                 SetDistance(63500d);
                 SetOffset(50800.0);
+                SetBlur(new Angle(0.0));
                 break;
             case ShadowType.Shadow36:
                 SetDistance(63500d);
