@@ -481,7 +481,6 @@ internal abstract class ShapeAdapter : ShapeFormatBase, ChartElement
         if (create)
         {
             ArgumentGuard.byjl((object)sink, StringTable.cgza(1247251287));
-            ArgumentGuard.byjl((object)sink.agnl(), StringTable.cgza(1247251287));
         }
 
         if (sink != null && sink.agnl() != null)
