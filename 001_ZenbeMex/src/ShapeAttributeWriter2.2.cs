@@ -85,10 +85,11 @@ internal sealed class ShapeAttributeWriter2
                 this.bodyAttributeCount--;
                 return;
 
-            // The extra value is kept counted, while its color part at 0x1d9 is not; a lone value
-            // therefore still makes the body element appear.
+            // The extra value goes to the header like its color part at 0x1d9, so it is not
+            // counted either.
             case 0x1db:
                 this.lineColorExtraValue = UnitFormatter.FormatSignedInt(value);
+                this.bodyAttributeCount--;
                 return;
 
             case 0x1c3:
