@@ -167,7 +167,10 @@ internal sealed class ShapeBuilder
 	{
 		foreach (Definition equation in this.equations)
 		{
-			this.EvaluateEquation(equation);
+			if (equation.Value == null)
+			{
+				this.EvaluateEquation(equation);
+			}
 		}
 	}
 
@@ -1291,7 +1294,7 @@ internal sealed class ShapeBuilder
 			return;
 		}
 		ProtectionKey[] areas = new ProtectionKey[this.textAreas.Length / 4];
-		for (int i = 0; i < this.textAreas.Length; i += 4)
+		for (int i = 0; i + 3 < this.textAreas.Length; i += 4)
 		{
 			areas[i / 4] = new ProtectionKey
 			{
@@ -1371,10 +1374,11 @@ internal sealed class ShapeBuilder
 
 	private PathCommand ReadArguments(bool afterCommand, global::System.Collections.Generic.List<PathSegment3> segments, global::System.Collections.Generic.List<CoordinatePair> vertices, PathCommand previous, PathCommand command, ref PathSegment3 segment, ref int index)
 	{
-		// Arguments that come before any command are ignored. index is not advanced here, so the
-		// caller loops on.
-		if (command == PathCommand.None)
+		// Arguments that come before any command, or after a command that takes no points, are
+		// ignored. index is advanced past the ignored token.
+		if (command == PathCommand.None || ShapeBuilder.GetPointCount(command) == 0)
 		{
+			index++;
 			return command;
 		}
 		ShapeBuilder.AddSegment(afterCommand, segments, previous, ref command, ref segment);
