@@ -33,7 +33,10 @@ internal sealed class ShapeColorResolver
 				result = ((shape.Stroked && shape.Stroke != null && shape.Stroke.fezf() != null) ? shape.Stroke.fezf() : shape.fevh().ajsn());
 				break;
 			case 242:
-				result = shape.Stroke.fezf();
+				if (shape.Stroke != null && shape.Stroke.fezf() != null)
+				{
+					result = shape.Stroke.fezf();
+				}
 				break;
 			case 243:
 				result = shape.fenz();
