@@ -27,7 +27,7 @@ internal static class ShapeComparer
 		}
 		// Charts with the override flag force ThemeOverride2 compatibility, which can change the
 		// output bytes.
-		if (shape.Chart.fdem().cgkh())
+		if (shape.Chart != null && shape.Chart.fdem().cgkh())
 		{
 			state.evfu(CompatVersion.ThemeOverride2);
 		}
