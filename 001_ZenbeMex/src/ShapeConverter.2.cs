@@ -539,9 +539,10 @@ internal static class ShapeConverter
         result.SetStops(MapGradientStops(result.GetStops(), area, geometry));
         result.SetBounds(GetRotatedSize(area, geometry.GetAngle()));
         TransformMatrix matrix = BuildGradientMatrix(area, geometry.GetAngle(), geometry.IsFlipped(), style);
-        // The transform is cleared first and set only when it is not identity.
+        // The transform is cleared first and set only when it is not identity or a view box
+        // matrix is appended below.
         result.SetTransform(null);
-        if (!matrix.IsIdentity())
+        if (!matrix.IsIdentity() || style.IsVisible())
         {
             result.SetTransform(matrix);
         }
@@ -877,7 +878,7 @@ internal static class ShapeConverter
         if (result == StringTable.GetString(1247208862))
         {
             shape.GetStroke().SetStartCap(LineCap.Square);
-            shape.GetStroke().SetEndCap(LineCap.Flat);
+            shape.GetStroke().SetEndCap(LineCap.Square);
             shape.GetStroke().SetDashCap(DashCap.Flat);
         }
     }
@@ -1034,12 +1035,12 @@ internal static class ShapeConverter
     }
 
     /// <summary>
-    /// An even-length pattern is written twice. [1,2] becomes [1,2,1,2]. Any other array, or null,
-    /// is returned as it is.
+    /// An odd-length pattern is written twice. [1] becomes [1,1]. Any other array, or null, is
+    /// returned as it is.
     /// </summary>
     private static float[] DoubleOddPattern(float[] pattern)
     {
-        if (pattern != null && MathUtil.IsEven(pattern.Length))
+        if (pattern != null && !MathUtil.IsEven(pattern.Length))
         {
             float[] doubled = new float[pattern.Length * 2];
             for (int i = 0; i < pattern.Length; i++)
