@@ -148,10 +148,19 @@ internal sealed partial class ShapeDescriptor : KeyBase, System.IEquatable<Shape
 		hash.Add(GetMatrixTransform());
 		hash.Add(GetVectorOffset());
 		hash.Add(GetExtraData());
-		hash.Add(GetPrimaryArray());
-		hash.Add(GetSecondaryArray());
-		hash.Add(GetTertiaryArray());
+		AddElements(ref hash, GetPrimaryArray());
+		AddElements(ref hash, GetSecondaryArray());
+		AddElements(ref hash, GetTertiaryArray());
 		return hash.ToHashCode();
+	}
+
+	private static void AddElements(ref HashCombiner3 hash, KeyBase[] items) {
+		if (items == null) {
+			return;
+		}
+		foreach (KeyBase item in items) {
+			hash.Add(item);
+		}
 	}
 
 	/// <summary>
