@@ -484,7 +484,7 @@ internal sealed class ShapeExportVisitor
 		{
 			storage = source.GetContainer();
 			// A class ID already on the storage is kept. Only an empty one is filled in.
-			if (storage.GetClassId() == Guid.Empty)
+			if (storage != null && storage.GetClassId() == Guid.Empty)
 			{
 				storage.SetClassId(guid);
 			}
