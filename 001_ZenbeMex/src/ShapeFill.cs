@@ -95,7 +95,7 @@ internal sealed class ShapeFill : IFill
 
     bool IFill.aqfv()
     {
-        return !this.fill.IsZero();
+        return this.fill != null && !this.fill.IsZero();
     }
 
     private Margins fill;
