@@ -91,6 +91,7 @@ internal sealed class ShapeFormatWriter
 
             case 475:
                 this.lineColorSecond = ShapeTypeChecker.erpy(value);
+                --this.propertyCount;
                 break;
 
             case 451:
