@@ -66,9 +66,9 @@ internal static class ShapeFormatter
 	            properties.bedi(4132);
 	        if (secondValue <= 0d)
 	            properties.bedi(4131);
-	        // firstValue is stored only when 4132 is still unset and a value was read. Property
+	        // firstValue is stored only when 4132 is still unset and a positive value was read. Property
 	        // 190 is then set alongside it.
-	        if (properties.eekw(4132) == null && !double.IsNaN(firstValue))
+	        if (properties.eekw(4132) == null && firstValue > 0d)
 	        {
 	            properties.eekw(4132, firstValue);
 	            properties.eekw(190, true);
