@@ -44,8 +44,8 @@ internal sealed class ShapeFormatter2
 		if (shapeFormat.IsBehindText() || shapeFormat.IsAllowOverlap())
 		{
 			DefaultShape geometry = new DefaultShape();
-			geometry.SetWidth(UnitConverter4.ToDrawingUnits(shapeFormat.GetLeft()));
-			geometry.SetHeight(UnitConverter4.ToDrawingUnits(shapeFormat.GetTop()));
+			geometry.SetWidth(UnitConverter4.ToDrawingUnits(shapeFormat.GetShape().Width));
+			geometry.SetHeight(UnitConverter4.ToDrawingUnits(shapeFormat.GetShape().Height));
 			// Y and X are set only when the shape's property table holds keys 4130 and 4129
 			// respectively; otherwise they keep the DefaultShape's own values.
 			if (shapeFormat.GetShape().GetShapeProperties().ContainsKey(4130))
