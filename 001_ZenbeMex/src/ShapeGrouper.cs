@@ -243,7 +243,7 @@ internal sealed partial class ShapeGrouper : INodeVisitor2
     /// </summary>
     private void SetPending(ShapeNode2 shape)
     {
-        if (pendingShape != null)
+        if (pendingShape != null && groups.Count > 0)
             Current().Add(pendingShape);
 
         pendingShape = shape;
@@ -253,6 +253,8 @@ internal sealed partial class ShapeGrouper : INodeVisitor2
     {
         // Any other drawable ends the pending run, so runs never merge across it.
         SetPending(null);
+        if (groups.Count == 0)
+            return;
         Drawable copy = drawable.Clone(cloneMap);
         Current().Add(copy);
     }
