@@ -58,11 +58,11 @@ internal sealed partial class ShapeImage : ImageBase
 		{
 			// BMP data is written without its 14-byte file header, so imageData must hold at least
 			// 14 bytes here.
-			d.Write(imageData, 14, imageData.Length - 14);
+			d.Write(Data, 14, Data.Length - 14);
 		}
 		else
 		{
-			d.Write(imageData);
+			d.Write(Data);
 		}
 	}
 
