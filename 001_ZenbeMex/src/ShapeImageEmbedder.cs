@@ -33,7 +33,7 @@ internal sealed class ShapeImageEmbedder
             return;
         }
         if (shape.ImageData.IsLink)
-            WriteImageElement(StringTable.Get(1247750974), WordValueConverter.ResolveRelativePath(shape.ImageData.SourceFullName, fWriter.GetDocument().GetOriginalPath(), true));
+            WriteImageElement(elementName, WordValueConverter.ResolveRelativePath(shape.ImageData.SourceFullName, fWriter.GetDocument().GetOriginalPath(), true));
     }
 
     private void EmbedImageBytes(string elementName, byte[] bytes)
