@@ -99,7 +99,7 @@ internal sealed class ShapeImageExporter
          return new ShapeImageInfo(shape.ImageData.SourceFullName, shape.ImageData.GetImageKind(), bounds, model);
       }
 
-      result = BuildImage(original, renderer, settings);
+      result = BuildImage(original, shape, renderer, settings);
       return new ShapeImageInfo(result.GetSource(), result.GetKind(), bounds, model);
    }
 
@@ -119,7 +119,7 @@ internal sealed class ShapeImageExporter
    /// child nodes, appearance-changing attributes, non-image shapes and unsupported formats. For
    /// Mobi it is forced unless the image is already JPEG.
    /// </summary>
-   private ImageExportResult BuildImage(Shape shape, ShapeRenderer renderer, ImageSaveSettings settings)
+   private ImageExportResult BuildImage(Shape shape, Shape renderSource, ShapeRenderer renderer, ImageSaveSettings settings)
    {
       ImageExportState state = new ImageExportState();
 
@@ -166,7 +166,7 @@ internal sealed class ShapeImageExporter
       // attribute and a new renderer is taken from that clone, leaving the source shape untouched.
       if (state.bytes != null)
       {
-         renderedShape = (Shape)shape.Clone(false);
+         renderedShape = (Shape)renderSource.Clone(false);
          renderedShape.SetAttr(4102, state.bytes);
          renderer = renderedShape.GetShapeRenderer();
       }
