@@ -211,8 +211,8 @@ internal sealed class ShapeImageWriter
     /// </summary>
     private void WriteScaledSize(double percentX, double percentY)
     {
-        int width = MathUtil.efpo(percentX * imageInfo.bezf());
-        int height = MathUtil.efpo(percentY * imageInfo.bezg());
+        int width = MathUtil.efpo(percentX * (imageInfo.bezf() > 0 ? imageInfo.bezf() : shapeWidth));
+        int height = MathUtil.efpo(percentY * (imageInfo.bezg() > 0 ? imageInfo.bezg() : shapeHeight));
 
         this.WritePictureSize(width, height, 100, 100);
         this.WriteScaledCrop(percentX, percentY);
