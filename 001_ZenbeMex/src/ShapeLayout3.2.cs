@@ -103,7 +103,7 @@ internal sealed class ShapeLayout3 : LayoutRenderer, IBuilder
 	/// </summary>
 	private ShapeGroup CompensateRotation(ShapeGroup group)
 	{
-		if (IsQuarterRotated() && HasFormField() && textFrame.dqgz().fepw())
+		if (originalTransform != null && IsQuarterRotated() && HasFormField() && textFrame.dqgz().fepw())
 		{
 			ShapeGroup wrapper = new ShapeGroup(null);
 			wrapper.bcgj(group.bcgj());
