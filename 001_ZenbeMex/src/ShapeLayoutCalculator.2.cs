@@ -83,12 +83,12 @@ internal sealed class ShapeLayoutCalculator {
         if (adjustValue < middle) {
             from = ResolveRectangle(rectangles[start], values, transformer);
             to = ResolveRectangle(rectangles[start + 1], values, transformer);
-            ratio = GetRatio(minimum, middle, (float)adjustValue);
+            ratio = GetRatio(minimum, middle, adjustValue - minimum);
         } else {
             from = ResolveRectangle(rectangles[start + 1], values, transformer);
             to = ResolveRectangle(rectangles[start + 2], values, transformer);
             // The ratio here is the value less the midpoint over the range, while the lower branch
-            // uses the raw value. Example: range 0 to 100, value 75 gives 25 over 50, so 0.5.
+            // uses the value less the minimum. Example: range 0 to 100, value 75 gives 25 over 50, so 0.5.
             ratio = GetRatio(middle, maximum, adjustValue - middle);
         }
         return Lerp(from, to, ratio);
