@@ -120,7 +120,7 @@ internal class PieSeriesLayout : ChartRendererBase
         if (rectangleF.X + dx < 0f || rectangleF.Right + dx > canvasSize.Width)
         {
             dx = ((rectangleF.X + dx >= 0f) ? (canvasSize.Width - rectangleF.Right) : (0f - rectangleF.X));
-            dy = (0f - dx) / (float)System.Math.Tan(num);
+            dy = MathUtil.adyp(System.Math.Tan(num)) ? dy : (0f - dx) / (float)System.Math.Tan(num);
         }
         TransformMatrix obj = new TransformMatrix();
         obj.cdov(dx, dy, System.Drawing.Drawing2D.MatrixOrder.Prepend);
@@ -302,23 +302,33 @@ internal class PieSeriesLayout : ChartRendererBase
         num5 = MathUtil.adye(num5, startPoint.Y, endPoint.Y);
         num6 = MathUtil.adyf(num6, startPoint.X, endPoint.X);
         num7 = MathUtil.adyf(num7, startPoint.Y, endPoint.Y);
-        if ((MathUtil.adyf(startAngle, 0.0) && num3 > 0.0) || (MathUtil.adyf(startAngle, 360.0) && num3 > 360.0))
+        if (CrossesAngle(startAngle, num3, 0.0))
         {
             num5 = bounds.Y;
         }
-        if (MathUtil.adyf(startAngle, 90.0) && num3 > 90.0)
+        if (CrossesAngle(startAngle, num3, 90.0))
         {
             num6 = bounds.Right;
         }
-        if (MathUtil.adyf(startAngle, 180.0) && num3 > 180.0)
+        if (CrossesAngle(startAngle, num3, 180.0))
         {
             num7 = bounds.Bottom;
         }
-        if (MathUtil.adyf(startAngle, 270.0) && num3 > 270.0)
+        if (CrossesAngle(startAngle, num3, 270.0))
         {
             num4 = bounds.X;
         }
         return new System.Drawing.RectangleF(num4, num5, num6 - num4, num7 - num5);
+    }
+
+    private static bool CrossesAngle(double startAngle, double endAngle, double axisAngle)
+    {
+        double offset = ((axisAngle - startAngle) % 360.0 + 360.0) % 360.0;
+        if (MathUtil.adyf(offset, 360.0))
+        {
+            offset = 0.0;
+        }
+        return startAngle + offset < endAngle;
     }
 
     private static float MaxAbs(float first, float second)
