@@ -228,8 +228,6 @@ internal class PieChartLayout2 : ChartLayoutBase
         int dataIndex;
         int explosionCount = 1; // Count of explosions, 1 if an explosion, 0 if not.
 
-        startAngle = GetStartAngle();
-
         // Exploded pies draw every series as a ring; growFactor splits the gap between the radius
         // and the explosion box among them.
         if (IsExploded())
@@ -241,6 +239,7 @@ internal class PieChartLayout2 : ChartLayoutBase
         for (seriesIndex = 0; seriesIndex < explosionCount; seriesIndex++)
         {
             current = chartType.GetSeries()[seriesIndex];
+            startAngle = GetStartAngle();
             DataPoint[] points;
             float grow, shrink;
 
