@@ -23,6 +23,7 @@ internal sealed class PieChartRenderer : exa
 
         if (bcka() == null)
         {
+            context.bmej();
             return;
         }
 
