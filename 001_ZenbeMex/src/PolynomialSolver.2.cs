@@ -298,7 +298,7 @@ internal sealed class PolynomialSolver
     }
 
     private const double NumericEps = 1e-6f;
-    private const double OneThird = 1f / 3f;
+    private const double OneThird = 1.0 / 3.0;
 
     private readonly double[] coefficients; // Polynomial coefficients, indexed by power. 
 }
