@@ -134,20 +134,20 @@ internal sealed class PolynomialSolver
       {
         // Math.Pow returns NaN for a negative base with a fractional exponent, so the sign is
         // taken out and put back.
-        t1 = System.Math.Pow(t2, 0.3333333432674408);
+        t1 = System.Math.Pow(t2, 1.0 / 3.0);
       }
       else
       {
-        t1 = -System.Math.Pow(-t2, 0.3333333432674408);
+        t1 = -System.Math.Pow(-t2, 1.0 / 3.0);
       }
       t2 = -e - sq;
       if (t2 >= 0.0)
       {
-        t1 += System.Math.Pow(t2, 0.3333333432674408);
+        t1 += System.Math.Pow(t2, 1.0 / 3.0);
       }
       else
       {
-        t1 -= System.Math.Pow(-t2, 0.3333333432674408);
+        t1 -= System.Math.Pow(-t2, 1.0 / 3.0);
       }
       roots = new[] { t1 - b_2 };
     }
@@ -166,11 +166,11 @@ internal sealed class PolynomialSolver
       // Repeated root: two values are returned and the double root is listed once.
       if (e >= 0)
       {
-        t1 = -System.Math.Pow(e, 0.3333333432674408);
+        t1 = -System.Math.Pow(e, 1.0 / 3.0);
       }
       else
       {
-        t1 = System.Math.Pow(-e, 0.3333333432674408);
+        t1 = System.Math.Pow(-e, 1.0 / 3.0);
       }
       roots = new[] { 2.0 * t1 - b_2, -t1 - b_2 };
     }
@@ -225,18 +225,18 @@ internal sealed class PolynomialSolver
       }
       x = 2.0 * System.Math.Sqrt(x);
       double y = 3.0 * a * a / 4.0 - 2.0 * b;
-      // Sized to the roots found, e.g. both branches at or above Tolerance give four.
-      roots = new double[(y + x >= Tolerance ? 2 : 0) + (y - x >= Tolerance ? 2 : 0)];
+      // Sized to the roots found, e.g. both branches at or above -Tolerance give four.
+      roots = new double[(y + x >= -Tolerance ? 2 : 0) + (y - x >= -Tolerance ? 2 : 0)];
       int i = 0;
-      if (y + x >= Tolerance)
+      if (y + x >= -Tolerance)
       {
-        double s1 = System.Math.Sqrt(y + x);
+        double s1 = System.Math.Sqrt(System.Math.Max(0.0, y + x));
         roots[i++] = -a / 4.0 + s1 / 2;
         roots[i++] = -a / 4.0 - s1 / 2;
       }
-      if (y - x >= Tolerance)
+      if (y - x >= -Tolerance)
       {
-        double s2 = System.Math.Sqrt(y - x);
+        double s2 = System.Math.Sqrt(System.Math.Max(0.0, y - x));
         roots[i++] = -a / 4.0 + s2 / 2;
         roots[i++] = -a / 4.0 - s2 / 2;
       }
