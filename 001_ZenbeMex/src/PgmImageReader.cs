@@ -42,15 +42,24 @@ internal class PgmImageReader : ITileSource
     public PgmImageReader(System.IO.Stream stream)
     {
         this.stream = stream;
-        ReadMagic();
-        SkipWhitespace();
-        czgv = ReadNumber();
-        SkipWhitespace();
-        czgw = ReadNumber();
-        SkipWhitespace();
-        // The third header number is parsed only to move past it; the sample depth stays fixed at
-        // 8 bits whatever its value.
-        ReadNumber();
+        try
+        {
+            ReadMagic();
+            SkipWhitespace();
+            czgv = ReadNumber();
+            SkipWhitespace();
+            czgw = ReadNumber();
+            SkipWhitespace();
+            // The third header number is parsed only to move past it; the sample depth stays fixed
+            // at 8 bits whatever its value.
+            ReadNumber();
+        }
+        catch
+        {
+            stream.Dispose();
+            this.stream = null;
+            throw;
+        }
         czgx = 1;
         bitsPerSample = 8;
     }
