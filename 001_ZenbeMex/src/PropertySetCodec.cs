@@ -70,6 +70,7 @@ internal sealed class PropertySetCodec
 	{
 		this.m_opbuiltin = opbuiltin;
 		this.m_opCustom = opCustom;
+		this.m_hyperlinksChanged = false;
 		// The summary stream must load first. The title fallback below reads a Title loaded from
 		// it.
 		LoadSummaryInformation(stmSummaryInfo);
