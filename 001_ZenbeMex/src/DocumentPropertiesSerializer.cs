@@ -76,6 +76,7 @@ internal sealed class DocumentPropertiesSerializer
     {
         mBuiltInProps = builtInProps;
         mCustomProps = customProps;
+        mHyperlinksChanged = false;
 
         ReadSummaryInformation(summaryStream);
         ReadDocSummaryInformation(docSummaryStream);
