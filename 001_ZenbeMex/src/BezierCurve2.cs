@@ -90,7 +90,7 @@ internal struct BezierCurve2
         Vector2 previous = SamplePoint(points, 0f, size);
         for (float num2 = step; num2 < 1f + step; num2 += step)
         {
-            Vector2 current = SamplePoint(points, num2, size);
+            Vector2 current = SamplePoint(points, Math.Min(num2, 1f), size);
             num += (current - previous).Length();
             previous = current;
         }
