@@ -418,7 +418,7 @@ internal struct BezierCurve {
         float length = 0f;
         Vector2 previous = PointOnCurveWithOffset(points, 0f, offset);
         for (float t = step; t < 1f + step; t += step) {
-            Vector2 current = PointOnCurveWithOffset(points, t, offset);
+            Vector2 current = PointOnCurveWithOffset(points, System.Math.Min(t, 1f), offset);
             length += (current - previous).Length();
             previous = current;
         }
