@@ -76,7 +76,7 @@ internal struct CubicBezier
     Point2D2 point1 = this.PointAt(0.0f);
     for (float index = step; index < 1f + step; index += step)
     {
-      Point2D2 point2 = this.PointAt(index);
+      Point2D2 point2 = this.PointAt(Math.Min(index, 1f));
       num += (point2 - point1).ektl();
       point1 = point2;
     }
