@@ -81,7 +81,7 @@ internal struct BezierCurve3
 	}
 
 	/// <summary>
-	/// Sums chord lengths; the loop runs until t reaches 1+step, so its last sample may go past 1.
+	/// Sums chord lengths; the loop runs until t reaches 1+step, and a sample past 1 is clamped to 1.
 	/// </summary>
 	public float ArcLength(float step)
 	{
@@ -90,7 +90,7 @@ internal struct BezierCurve3
 		// Step must be positive, or the loop never ends.
 		for (float t = step; t < 1f + step; t += step)
 		{
-			Vector2 point = PointAt(t);
+			Vector2 point = PointAt(System.Math.Min(t, 1f));
 			length += (point - previous).Length();
 			previous = point;
 		}
