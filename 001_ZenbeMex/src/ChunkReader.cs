@@ -90,6 +90,8 @@ internal sealed class ChunkReader
 						extendedLength = _stream.GetSecondLongValue();
 						throw new IOException(StringTable.GetString(1247531052));
 					}
+					if (boxLength < 8)
+						throw new InvalidOperationException();
 					extendedLength = 0L;
 				}
 
