@@ -199,6 +199,8 @@ internal sealed class BinaryRecordTable : RecordTableBase
 
   internal override void Write(BinaryWriter sw)
   {
+    if (this.bqhf() == 0)
+      return;
     // The header is written as signed 16-bit values. Read takes them back as UInt16, so a count
     // such as 40000 keeps its bits and reads back as 40000.
     sw.Write((short) this.itemCount);
