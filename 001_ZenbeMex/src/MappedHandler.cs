@@ -79,7 +79,7 @@ internal sealed class MappedHandler<T0, T1> : ConverterBase<T0> where T0 : struc
         if (dom.amzv() == ValueKind.Null)
             return default(T0);
 
-        T1 nativeValue = converter.ReadValue2(ref dom, type, ptype);
+        T1 nativeValue = converter.ReadValue2(ref dom, typeof (T1), ptype);
         return fromNative(nativeValue);
     }
 
