@@ -68,7 +68,7 @@ internal sealed class RtfFontTableWriter
     {
         if (font.IsThemeFont() || TextUtilities.HasContent(font.GetFontName()))
         {
-            FontInfo fontInfo = font.IsThemeFont() ? mThemeFonts[(int)font.GetThemeFont()] : mContext.Document.FontInfos[font.GetFontName()];
+            FontInfo fontInfo = font.IsThemeFont() && mThemeFontSlots.Count != 0 ? mThemeFonts[(int)font.GetThemeFont()] : mContext.Document.FontInfos[font.IsThemeFont() ? FlagValue.ResolveFontName(font, GetDocument().GetThemeOrDefault(), RunFormat.GetDefaultFontName()) : font.GetFontName()];
             // A font name not found in the document's collection falls back to code page 1252.
             int codePage = fontInfo != null ? CharsetMapper.GetCodePage(fontInfo.Charset, 1252) : 1252;
             // The encoding is replaced only when the code page actually changes. A run of fonts
