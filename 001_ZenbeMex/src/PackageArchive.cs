@@ -60,6 +60,12 @@ internal sealed class PackageArchive : ArchiveBase
         PackageWriter2 writer = new PackageWriter2(stream, level, nameMapper);
         foreach (ArchiveEntry entry in Entries())
         {
+            // Entries that kept no stream have no data to write.
+            if (entry.GetStream() == null)
+            {
+                continue;
+            }
+
             // The entry stream is rewound because earlier readers may have left it at the end.
             entry.GetStream().Position = 0L;
             Stream content = PayloadCodec.UnwrapStream(entry.GetStream());
