@@ -78,11 +78,11 @@ internal static class DocumentElementWriter
 
     private static void WriteAmount(AmountRecord record, IDocumentContext2 context)
     {
-        context.GetLoader().WriteAttribute(StringTable2.Lookup(-2076341645), new object[]
-        {
-            StringTable2.Lookup(-2076907123), 
-            record.Amount()
-        });
+        ElementWriter3 writer = context.GetLoader();
+        string elementName = StringTable2.Lookup(-2076341645);
+        writer.StartElement(elementName);
+        writer.WriteAttribute(StringTable2.Lookup(-2076907123), record.Amount());
+        writer.EndElement(elementName);
     }
 
     /// <summary>
