@@ -70,12 +70,12 @@ internal sealed class ServiceHub
     internal void MergeFrom(ServiceHub other)
     {
         // Null repositories on this hub are skipped, but other must not be null, since each of its
-        // getters is called directly. The items repository is never merged here, so only layouts,
-        // menus, theme, lists and localization carry over.
+        // getters is called directly.
         GetLayouts()?.MergeFrom(other.GetLayouts());
         GetMenus()?.MergeFrom(other.GetMenus());
         GetTheme()?.MergeFrom(other.GetTheme());
         GetLists()?.MergeFrom(other.GetLists());
+        GetItems()?.MergeFrom(other.GetItems());
         GetLocalization()?.MergeFrom(other.GetLocalization());
     }
 }
