@@ -30,10 +30,9 @@ internal sealed class ToneCurveMapper : ConverterBase
 		maximumCurve = header.bvhp().endc(Index.Second);
 		minimumRange = header.bvhp().endd(Index.First);
 		maximumRange = header.bvhp().endd(Index.Second);
-		// A negative index makes Zoom return 1. Index 0 leaves zoomScale at 0, so Zoom gives (0 +
-		// 170) / 680 = 0.25.
+		// A negative index makes Zoom return 1. Any other index, 0 included, sets zoomScale.
 		zoomIndex = header.bvhp().endb(Index.Fourth);
-		if (zoomIndex > 0)
+		if (zoomIndex >= 0)
 		{
 			float num = (float)((ArrayEntry)(object)header.bvhp().endc()[zoomIndex]).edea();
 			// With an entry of 1023 the scale is 1.
