@@ -179,7 +179,7 @@ internal sealed class FixedPointDecimal
 		Hzb hzb = this.Floor();
 		// The fraction is the stored value minus the floored whole part shifted back.
 		Hzb hzb2 = this.value.X(hzb.Ea(this.scale));
-		if (this.value.ea() < 0)
+		if (this.value.ea() < 0 && !hzb2.Equals(Hzb.f))
 		{
 			// For negative values the fraction is taken as its complement, so the digits describe
 			// the distance from the whole part that is closer to zero.
