@@ -142,7 +142,7 @@ internal sealed class ScaledDecimal
     BigNumber other2 = this.bigInt.Subtract(other1.ShiftLeft(this.scale));
     // For negative values the fraction is complemented against 2^scale, and a nonzero fraction
     // moves the integer part up by one.
-    if (this.bigInt.SignValue() < 0)
+    if (this.bigInt.SignValue() < 0 && !other2.Equals(BigNumber.Zero))
       other2 = BigNumber.One.ShiftLeft(this.scale).Subtract(other2);
     if (other1.SignValue() == -1 && !other2.Equals(BigNumber.Zero))
       other1 = other1.Add(BigNumber.One);
