@@ -45,6 +45,8 @@ internal struct DebugTokenScope2 : System.IDisposable
   {
     if (!this.proxy.IsEnabled())
       return;
+    lock (DebugTokenScope2.syncRoot)
+    {
     // The list is cleared and reused, and it ends with the terminating zero token.
     System.Collections.Generic.List<ResultCode2> tokens = DebugTokenScope2.tokensByProxy[this.proxy];
     tokens.Clear();
@@ -70,6 +72,7 @@ internal struct DebugTokenScope2 : System.IDisposable
     // separator being exactly two characters.
     stringBuilder.Remove(stringBuilder.Length - 2, 2);
     throw new DebugException(stringBuilder.ToString());
+    }
   }
 
   public void Dispose()
