@@ -318,6 +318,8 @@ internal struct DebugTokenScope : System.IDisposable
     {
         if (connection.IsEnabled())
         {
+            lock (syncRoot)
+            {
             System.Text.StringBuilder builder;
             System.Collections.Generic.List<PacketKind> list = tokens[connection];
             list.Clear();
@@ -349,6 +351,7 @@ internal struct DebugTokenScope : System.IDisposable
                 // than the terminating zero, so at least one separator exists.
                 builder.Remove(builder.Length - 2, 2);
                 throw new DebugException(builder.ToString());
+            }
             }
         }
     }
