@@ -657,6 +657,8 @@ internal struct ErrorChannelScope : IDisposable
 		{
 			return;
 		}
+		lock (syncRoot)
+		{
 		// Throws KeyNotFoundException if no scope registered this connection.
 		List<StatusCode> list = pendingErrors[connection];
 		list.Clear();
@@ -686,6 +688,7 @@ internal struct ErrorChannelScope : IDisposable
 		// so Length is at least 2.
 		stringBuilder.Remove(stringBuilder.Length - 2, 2);
 		throw new DebugException(stringBuilder.ToString());
+		}
 	}
 
 	public void Dispose()
