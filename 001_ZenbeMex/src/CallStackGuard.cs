@@ -76,6 +76,7 @@ internal struct CallStackGuard : IDisposable
 		{
 			List<ChannelItem> stack;
 			lock (syncRoot)
+			{
 				stack = entries[session];
 			// The list is reused as scratch space for each check.
 			stack.Clear();
@@ -103,6 +104,7 @@ internal struct CallStackGuard : IDisposable
 				// Removes the trailing two-character separator added after the last entry.
 				buf.Remove(buf.Length - 2, 2);
 				throw new DebugException(buf.ToString());
+			}
 			}
 		}
 	}
