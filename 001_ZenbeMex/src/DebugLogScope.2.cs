@@ -67,7 +67,6 @@ internal struct DebugLogScope : IDisposable
             lock (syncRoot)
             {
                 events = pendingEvents[this.session];
-            }
             events.Clear();
 
             ErrorCode5 code;
@@ -94,6 +93,7 @@ internal struct DebugLogScope : IDisposable
 
                 builder.Remove(builder.Length - 2, 2);
                 throw new DebugException(builder.ToString());
+            }
             }
         }
     }
