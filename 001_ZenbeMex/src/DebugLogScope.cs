@@ -46,6 +46,7 @@ internal struct DebugLogScope : IDisposable
 
         List<gqq> entries;
         lock (SyncRoot)
+        {
             entries = Traces[clock];
         entries.Clear();
 
@@ -73,6 +74,7 @@ internal struct DebugLogScope : IDisposable
             // Trims the separator appended after the last entry.
             message.Remove(message.Length - 2, 2);
             throw new ParserException(message.ToString());
+        }
         }
     }
 
