@@ -48,7 +48,11 @@ internal struct DebugTokenScope : IDisposable
     {
         if (mClock.HasState())
         {
-            List<Token> tokens = mTokens[mClock];
+            List<Token> tokens;
+            lock (mTokensLock)
+            {
+                tokens = mTokens[mClock];
+            }
             tokens.Clear();
             Token token;
             do
