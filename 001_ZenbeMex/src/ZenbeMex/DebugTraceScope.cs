@@ -63,7 +63,11 @@ namespace ZenbeMex
         {
             if (clock.bbeq())
             {
-                List<TraceValue> opCodes = eventsByClock[clock];
+                List<TraceValue> opCodes;
+                lock (syncRoot)
+                {
+                    opCodes = eventsByClock[clock];
+                }
                 opCodes.Clear();
                 // The terminating default value is stored too, so a count of 1 means no events
                 // were left.
