@@ -36,7 +36,8 @@ internal sealed class CustomXmlValidator
 			if (GetCompatMode() != CompatMode.None)
 			{
 				item.Id = System.Guid.NewGuid().ToString(StringTable2.Lookup(-2076887890)).ToUpper();
-				idMap.Add(id, item.Id);
+				if (!idMap.ContainsKey(id))
+					idMap.Add(id, item.Id);
 				Warn(WarningType.MinorFormattingLoss, WarningSource.Validator, string.Format(StringTable2.Lookup(-2076688756), id, item.Id));
 			}
 			else
