@@ -130,7 +130,7 @@ internal sealed class ShadowFormat : AbstractElement {
 
 	/// <summary>
 	/// Unlisted values return false and change nothing. Shadow34 sets only DistanceX and clears the
-	/// layout through cajk(null). Shadow35 leaves blur as it was.
+	/// layout through cajk(null).
 	/// </summary>
 	internal override bool HasShadow(ShadowType value) {
 		switch (value) {
@@ -161,6 +161,7 @@ internal sealed class ShadowFormat : AbstractElement {
 			case ShadowType.Shadow35:
 				DistanceX(63500.0);
 				DistanceY(50800.0);
+				DistanceX(new LiteralValue(0.0));
 				break;
 			case ShadowType.Shadow36:
 				DistanceX(63500.0);
