@@ -146,10 +146,19 @@ internal sealed partial class GeometryTransform2 : KeyBase, System.IEquatable<Ge
         hash.Add(MatrixValue());
         hash.Add(VectorValue());
         hash.Add(Options());
-        hash.Add(SourceItems());
-        hash.Add(TargetItems());
-        hash.Add(WeightItems());
+        AddElements(ref hash, SourceItems());
+        AddElements(ref hash, TargetItems());
+        AddElements(ref hash, WeightItems());
         return hash.ToHashCode();
+    }
+
+    private static void AddElements(ref HashHelper2 hash, KeyBase[] items)
+    {
+        if (items == null) return;
+        foreach (KeyBase item in items)
+        {
+            hash.Add(item);
+        }
     }
 
     /// <summary>
