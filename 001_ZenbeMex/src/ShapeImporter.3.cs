@@ -49,7 +49,7 @@ internal static class ShapeImporter {
             properties.EgiFM(4131);
         }
         // Key 190 is set to true only when the first value is actually stored under 4132.
-        if (properties.n(4132) == null && !double.IsNaN(firstValue)) {
+        if (properties.n(4132) == null && firstValue > 0.0) {
             properties.m(4132, firstValue);
             properties.m(190, true);
         }
