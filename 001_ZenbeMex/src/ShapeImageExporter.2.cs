@@ -55,8 +55,8 @@ internal sealed class ShapeImageExporter
 
 	private TextLayoutEntry ExportPicture(Shape shape, ImageExportSettings settings)
 	{
-		// The original is kept because rendering below uses it, while the clone without its own
-		// borders only supplies bounds and the renderer.
+		// The original is kept because the checks and the stored image below use it, while the clone
+		// without its own borders supplies bounds and the renderers.
 		Shape originalShape = shape;
 		if (ShapeInspector.HasOwnBorders(shape))
 		{
@@ -81,7 +81,7 @@ internal sealed class ShapeImageExporter
 		{
 			return new TextLayoutEntry(shape.ImageData.SourceFullName, shape.ImageData.GetLinkedImageFormat(), boundsInPoints, shapeGroup);
 		}
-		ExportedImage exportedImage = RenderPicture(originalShape, shapeRenderer, settings);
+		ExportedImage exportedImage = RenderPicture(originalShape, shape, shapeRenderer, settings);
 		return new TextLayoutEntry(exportedImage.GetName(), exportedImage.GetFormat(), boundsInPoints, shapeGroup);
 	}
 
@@ -96,7 +96,7 @@ internal sealed class ShapeImageExporter
 	/// shape to a new image (active); each later step can only force rendering or change the
 	/// format.
 	/// </summary>
-	private ExportedImage RenderPicture(Shape shape, ShapeRenderer renderer, ImageExportSettings settings)
+	private ExportedImage RenderPicture(Shape shape, Shape renderSource, ShapeRenderer renderer, ImageExportSettings settings)
 	{
 		RandomKeyHolder state = new RandomKeyHolder();
 		if (shape.HasChildNodes || HasFormattingToRender(shape))
@@ -134,7 +134,7 @@ internal sealed class ShapeImageExporter
 		// of the original image data.
 		if (state.data != null)
 		{
-			renderShape = (Shape)shape.Clone(false);
+			renderShape = (Shape)renderSource.Clone(false);
 			renderShape.SetShapeAttr(4102, state.data);
 			renderer = renderShape.GetShapeRenderer();
 		}
