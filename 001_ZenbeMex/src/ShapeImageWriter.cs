@@ -239,8 +239,8 @@ internal sealed class ShapeImageWriter
 
 	private void WriteScaledSize(double scaleX, double scaleY)
 	{
-		int width = MathUtil.adym(scaleX * imageInfo.evvn());
-		int height = MathUtil.adym(scaleY * imageInfo.evvo());
+		int width = MathUtil.adym(scaleX * (imageInfo.evvn() > 0 ? imageInfo.evvn() : goalWidth));
+		int height = MathUtil.adym(scaleY * (imageInfo.evvo() > 0 ? imageInfo.evvo() : goalHeight));
 
 		WriteSize(width, height, 100, 100);
 		WriteScaledCrop(scaleX, scaleY);
