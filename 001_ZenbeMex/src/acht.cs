@@ -157,13 +157,22 @@ internal sealed class PpmImageReader : nty
     {
         m_imageStream = stream;
 
-        ReadHeader();
-        SkipWhitespaces();
-        czgv = ReadNumber();
-        SkipWhitespaces();
-        czgw = ReadNumber();
-        SkipWhitespaces();
-        ReadNumber(); // Skip MaxColor
+        try
+        {
+            ReadHeader();
+            SkipWhitespaces();
+            czgv = ReadNumber();
+            SkipWhitespaces();
+            czgw = ReadNumber();
+            SkipWhitespaces();
+            ReadNumber(); // Skip MaxColor
+        }
+        catch
+        {
+            stream.Dispose();
+            m_imageStream = null;
+            throw;
+        }
         czgx = 3; // Only available for RGB
         m_bitsPerSample = 8;
     }
@@ -354,13 +363,16 @@ internal sealed class PpmImageReader : nty
     }
 
     /// <summary>
-    /// m_position mirrors the stream position. At end of stream ReadByte yields -1, which this cast
-    /// turns into 255.
+    /// m_position mirrors the stream position. End of stream inside the header is reported as a bad
+    /// image.
     /// </summary>
     private byte ReadByte()
     {
         m_position++;
-        return (byte)m_imageStream.ReadByte();
+        int value = m_imageStream.ReadByte();
+        if (value < 0)
+            throw new ArgumentException();
+        return (byte)value;
     }
 
     /// <summary>
