@@ -129,7 +129,7 @@ internal sealed class PointCodec : IByteEncoder
     public BigNumber[] SplitFrom(BigNumber limit, byte[] encoded)
     {
         ArgumentList sequence = ArgumentList.amml((object) encoded);
-        if (sequence.Count == 2)
+        if (sequence.Count == 2 && sequence[0] is HeaderBlock && sequence[1] is HeaderBlock)
         {
             BigNumber first = GetCheckedPoint(limit, sequence, 0);
             BigNumber second = GetCheckedPoint(limit, sequence, 1);
