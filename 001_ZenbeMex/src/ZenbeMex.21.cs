@@ -53,13 +53,11 @@ internal static class PageSetupReader
             lastColumn.SetSpanTwips(lastColumn.GetCurrentSpanTwips() - lastSpacing);
         }
 
-        // Integer division: totalWidth and the text-area width are both whole twips, so the ratio
-        // truncates; any total below the text width yields 0, which the next line turns into 1 so
-        // widths are kept unscaled.
-        double scale = totalWidth / (properties.GetPageWidth() - properties.GetLeftMargin() - properties.GetRightMargin());
-        // A zero or negative scale would divide by zero or flip widths below, so anything not
-        // positive falls back to 1.
-        scale = scale > 0 ? scale : 1;
+        // The ratio is taken in floating point, so fractional ratios are kept.
+        double scale = (double)totalWidth / (properties.GetPageWidth() - properties.GetLeftMargin() - properties.GetRightMargin());
+        // A zero, negative or not finite scale (no widths, or no text area) would flip widths or
+        // break the division below, so it falls back to 1.
+        scale = scale > 0 && !double.IsInfinity(scale) ? scale : 1;
         for (int i = 0; i < count; i++)
         {
             ZenbeMex.TextColumn column = columns[i];
