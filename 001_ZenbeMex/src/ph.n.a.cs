@@ -88,9 +88,10 @@ internal static class SectionImporter
         }
         // Ratio of the summed column widths to the available width. Example: columns summing to
         // 12000 with 6000 available give 2, so every width is halved.
-        double scale = totalWidth / (pageSetup.GetPageWidth() - pageSetup.GetTopMarginTwips() - pageSetup.GetBottomMarginTwips());
-        // A zero or negative ratio falls back to 1, which leaves widths unscaled.
-        scale = scale > 0.0 ? scale : 1.0;
+        double scale = (double)totalWidth / (pageSetup.GetPageWidth() - pageSetup.GetTopMarginTwips() - pageSetup.GetBottomMarginTwips());
+        // A zero, negative or not finite ratio (no widths, or no text area) falls back to 1, which
+        // leaves widths unscaled.
+        scale = scale > 0.0 && !double.IsInfinity(scale) ? scale : 1.0;
         for (int i = 0; i < count; i++)
         {
             TextColumn column = columns[i];
