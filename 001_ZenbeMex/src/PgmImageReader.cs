@@ -131,14 +131,7 @@ internal class PgmImageReader : ITileSource
                     // Each row starts at position plus row times czgv plus Channels; with position
                     // 15, czgv 640, row 2 and Channels 10 that is byte 1305.
                     stream.Seek(position + row * czgv + vector.Channels, SeekOrigin.Begin);
-                    int read = 0;
-                    while (read < vector.Rank)
-                    {
-                        int count = stream.Read(rowBuffer, read, vector.Rank - read);
-                        if (count <= 0)
-                            throw new EndOfStreamException();
-                        read += count;
-                    }
+                    StreamHelper2.ReadExactly(stream, rowBuffer, 0, vector.Rank);
                     // The row is filled from its last column backwards, starting at index (row -
                     // Precision) * Rank + Rank - 1.
                     index = (row - vector.Precision) * vector.Rank + vector.Rank - 1;
