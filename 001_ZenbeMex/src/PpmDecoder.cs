@@ -163,14 +163,7 @@ internal sealed class PpmDecoder : SequenceBase2
                     // Row i starts at the header end plus i*3*width bytes; the block's first
                     // column adds 3*Width.
                     input.Seek(position + i*3*startIndex + 3*block.Width, SeekOrigin.Begin);
-                    int read = 0;
-                    while (read < 3*block.Stride)
-                    {
-                        int count = input.Read(lineBuffer, read, 3*block.Stride - read);
-                        if (count <= 0)
-                            throw new EndOfStreamException();
-                        read += count;
-                    }
+                    StreamHelper2.ReadExactly(input, lineBuffer, 0, 3*block.Stride);
 
                     // Each row is filled right to left from its last pixel, e.g. with Stride 4,
                     // row 0 sets j from 3 down to 0.
