@@ -207,7 +207,7 @@ internal class PieSeriesLayout : ChartRendererBase
             double num3 = GetStartAngle();
             wqk sliceRenderer = new wqk(chartSeries, options);
             // Every ring is weighted against the full pieBounds and the base start angle.
-            double[] array = ComputeSeriesAngles(GetStartAngle(), chartSeries, pieBounds);
+            double[] array = ComputeSeriesAngles(num3, chartSeries, pieBounds);
             DataPoint[] array2 = chartSeries.fedx().cflj().desd();
             float num4 = (float)i * num;
             float num5 = num4;
