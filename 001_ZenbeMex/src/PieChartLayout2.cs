@@ -248,7 +248,7 @@ internal class PieChartLayout2 : ChartLayoutBase
             System.Drawing.RectangleF outer;
             SliceContext slicer = new SliceContext(current, context);
 
-            angles = ComputeSeriesAngles(GetStartAngle(), current, pieBounds);
+            angles = ComputeSeriesAngles(startAngle, current, pieBounds);
             points = current.GetData().GetValues().GetPoints();
 
             grow = seriesIndex * growFactor;
