@@ -74,10 +74,9 @@ internal struct CallStackGuard : IDisposable
 	{
 		if (session.IsEnabled())
 		{
-			List<ChannelItem> stack;
 			lock (syncRoot)
 			{
-				stack = entries[session];
+			List<ChannelItem> stack = entries[session];
 			// The list is reused as scratch space for each check.
 			stack.Clear();
 
