@@ -44,10 +44,9 @@ internal struct DebugLogScope : IDisposable
         if (!clock.HasState())
             return;
 
-        List<gqq> entries;
         lock (SyncRoot)
         {
-            entries = Traces[clock];
+        List<gqq> entries = Traces[clock];
         entries.Clear();
 
         // The terminating None is stored too, so a count of 1 means no entries were pending.
