@@ -63,10 +63,9 @@ internal struct DebugLogScope : IDisposable
         if (this.session.IsEnabled())
         {
             // Read under syncRoot, like the insert in the constructor.
-            List<ErrorCode5> events;
             lock (syncRoot)
             {
-                events = pendingEvents[this.session];
+            List<ErrorCode5> events = pendingEvents[this.session];
             events.Clear();
 
             ErrorCode5 code;
