@@ -752,14 +752,14 @@ internal abstract class PropertyMap : IntObjectMap
         for (int i = 0; i < Count(); i++)
         {
             int id = KeyAt(i);
+            object val = ValueAt(i);
 
-            if (ArrayUtil2.IndexOf(ignoreKeys, 0, ignoreKeys.Length, id) < 0 && !IsFixedValue(ValueAt(i)))
+            if (ArrayUtil2.IndexOf(ignoreKeys, 0, ignoreKeys.Length, id) < 0 && !IsFixedValue(val))
             {
                 // 397 mixing: keys and values are hashed, entries with fixed values are skipped to
                 // match ContentsEqual.
                 hashCode = (hashCode * 397) ^ id.GetHashCode();
 
-                object val = ValueAt(i);
                 if (val != null)
                     hashCode = (hashCode * 397) ^ val.GetHashCode();
             }
