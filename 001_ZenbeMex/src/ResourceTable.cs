@@ -76,7 +76,6 @@ internal sealed class ResourceTable : System.Collections.Generic.Dictionary<int,
 
     public void Save(System.IO.Stream stream)
     {
-        TagRecord record;
         int dataPosition, entryPosition;
         int count = Count;
         int countPosition = Constants.aypm;
@@ -90,8 +89,7 @@ internal sealed class ResourceTable : System.Collections.Generic.Dictionary<int,
         new System.IO.BinaryWriter(stream).Write(count);
         entryPosition = entriesStart;
         dataPosition = dataStart;
-        foreach (TagRecord current in Values) {
-            record = current;
+        foreach (TagRecord record in Values) {
             // Seeking back and forth lets the entry slot and its data be written in one pass. The
             // stream must be seekable.
             stream.Seek(entryPosition, System.IO.SeekOrigin.Begin);
