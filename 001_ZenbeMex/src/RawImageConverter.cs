@@ -14,12 +14,11 @@ internal sealed class RawImageConverter : RawBitmapSource<Bitmap2>
         System.Drawing.Imaging.BitmapData bitmapData = null;
         System.Drawing.Bitmap bitmap = null;
         System.Int32 row;
-        // Bytes per pixel are inferred from the buffer size, e.g. 40 bytes for a 2x5 image give 4.
-        // Any result other than 4 is treated as one byte per pixel.
-        System.Int32 bytesPerPixel;
         try
         {
-            bytesPerPixel = bxyt().Length / (bxyr() * bxys());
+            // Bytes per pixel are inferred from the buffer size, e.g. 40 bytes for a 2x5 image
+            // give 4. Any result other than 4 is treated as one byte per pixel.
+            var bytesPerPixel = bxyt().Length / (bxyr() * bxys());
             if (bytesPerPixel == 4)
             {
                 return new Bitmap2(bxyr(), bxys(), PixelFormat.Format32bppArgb,
