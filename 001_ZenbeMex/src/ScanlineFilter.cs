@@ -166,7 +166,7 @@ internal sealed class ScanlineFilter
         up = previousRow[index];
         left = (left + up) / 2;
 
-        return (byte)((int)Math.Floor((double)(value - left)) % 256);
+        return (byte)((value - left) % 256);
     }
     private byte FilterPaeth(int value, int index)
     {
