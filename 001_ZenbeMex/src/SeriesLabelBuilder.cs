@@ -75,7 +75,7 @@ internal sealed class SeriesLabelBuilder {
                 // With continueUntilNextPacket set and nothing gathered yet at packetIndex, the
                 // scan moves forward one time to the next index it finds and collects that
                 // category.
-                if (!continueUntilNextPacket || currentPointIndex > packetIndex || pointsWithIndices.Count > 0)
+                if (!continueUntilNextPacket || pointsWithIndices.Count > 0)
                     break;
                 currentPointIndex = point.dtbw();
             }
