@@ -318,7 +318,9 @@ internal sealed class SecureMessage
         {
             // In header-only mode nothing is written unless both certificate lists are present and
             // ceco holds for each.
-            if (Certificates() == null || OtherCertificates() == null || !Certificates().ceco() || !OtherCertificates().ceco())
+            CertificateList certificates = Certificates();
+            CertificateList otherCertificates = OtherCertificates();
+            if (certificates == null || otherCertificates == null || !certificates.ceco() || !otherCertificates.ceco())
                 return;
         }
         Writer writer = Writer.eepy(stream);
