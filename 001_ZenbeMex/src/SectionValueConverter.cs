@@ -413,7 +413,6 @@ internal static class SectionValueConverter
             case SectionStart.NewPage:
                 return isOoxml ? YFP.O(-746532322) : YFP.O(-746531860);
             case SectionStart.OddPage:
-                // The reader accepts both tokens, so either reads back as OddPage.
                 return isOoxml ? YFP.O(-746532339) : YFP.O(-746531890);
         }
         return string.Empty;
