@@ -60,36 +60,7 @@ internal sealed class SelectionSpecParser : SelectionGrid, ISelectionSpec
 			}
 			for (int row = 0; row < rowCount; row++)
 			{
-				int[] levels = new int[columns];
-				for (int i = 0; i < 3; i++)
-				{
-					GridCell[][] cells = (GridCell[][])values.GetNamedValue(row, i);
-					levels[i] = cells[0][0].GetLevel();
-				}
-				bool mixed = false;
-				for (int i = 1; i < 3; i++)
-				{
-					if (levels[i] != levels[0])
-					{
-						mixed = true;
-					}
-				}
-				if (mixed)
-				{
-					SetFormula(row, StringTable.Get(1247103498));
-				}
-				else
-				{
-					GridCell[][] cells = (GridCell[][])values.GetNamedValue(row, 0);
-					if (cells[0][0].GetLevel() == 0)
-					{
-						SetFormula(row, StringTable.Get(1247530950));
-					}
-					else
-					{
-						SetFormula(row, StringTable.Get(1247530952));
-					}
-				}
+				SetFormulaFromLevels(row, values);
 			}
 			return;
 		}
@@ -189,36 +160,7 @@ internal sealed class SelectionSpecParser : SelectionGrid, ISelectionSpec
 			{
 				if (!HasFormula(row))
 				{
-					int[] levels = new int[columns];
-					for (int i = 0; i < Math.Min(3, columns); i++)
-					{
-						GridCell[][] cells = (GridCell[][])values.GetNamedValue(row, i);
-						levels[i] = cells[0][0].GetLevel();
-					}
-					bool mixed = false;
-					for (int i = 1; i < Math.Min(3, columns); i++)
-					{
-						if (levels[i] != levels[0])
-						{
-							mixed = true;
-						}
-					}
-					if (mixed)
-					{
-						SetFormula(row, StringTable.Get(1247103498));
-					}
-					else
-					{
-						GridCell[][] cells = (GridCell[][])values.GetNamedValue(row, 0);
-						if (cells[0][0].GetLevel() == 0)
-						{
-							SetFormula(row, StringTable.Get(1247530950));
-						}
-						else
-						{
-							SetFormula(row, StringTable.Get(1247530952));
-						}
-					}
+					SetFormulaFromLevels(row, values);
 				}
 			}
 		}
@@ -266,6 +208,45 @@ internal sealed class SelectionSpecParser : SelectionGrid, ISelectionSpec
 				{
 					throw new ArgumentException(StringTable.Get(1247530632));
 				}
+			}
+		}
+	}
+
+	/// <summary>
+	/// Sets the row's value from the levels of the first cell of its first three channels, or of
+	/// all channels when there are fewer: the mixed value when they differ, otherwise the level-0
+	/// value for level 0 and the level-1 value for any other level.
+	/// </summary>
+	private void SetFormulaFromLevels(int row, ValueGrid values)
+	{
+		int[] levels = new int[columns];
+		for (int i = 0; i < Math.Min(3, columns); i++)
+		{
+			GridCell[][] cells = (GridCell[][])values.GetNamedValue(row, i);
+			levels[i] = cells[0][0].GetLevel();
+		}
+		bool mixed = false;
+		for (int i = 1; i < Math.Min(3, columns); i++)
+		{
+			if (levels[i] != levels[0])
+			{
+				mixed = true;
+			}
+		}
+		if (mixed)
+		{
+			SetFormula(row, StringTable.Get(1247103498));
+		}
+		else
+		{
+			GridCell[][] cells = (GridCell[][])values.GetNamedValue(row, 0);
+			if (cells[0][0].GetLevel() == 0)
+			{
+				SetFormula(row, StringTable.Get(1247530950));
+			}
+			else
+			{
+				SetFormula(row, StringTable.Get(1247530952));
 			}
 		}
 	}
