@@ -98,8 +98,8 @@ internal sealed class ShapeLayout3 : LayoutRenderer, IBuilder
 	}
 	/// <summary>
 	/// When a quarter-rotated box has been resized, this moves content by the difference between
-	/// the rotated bounds' origins before and after the resize. It relies on originalTransform
-	/// having been set by ResizeToText.
+	/// the rotated bounds' origins before and after the resize. Without an originalTransform from
+	/// ResizeToText the group is returned as it is.
 	/// </summary>
 	private ShapeGroup CompensateRotation(ShapeGroup group)
 	{
