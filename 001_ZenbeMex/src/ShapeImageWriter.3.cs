@@ -130,7 +130,7 @@ internal sealed class ShapeImageWriter
                 double scaleX = (double)shapeWidth / (width - cropLeft - cropRight);
                 double scaleY = (double)shapeHeight / (height - cropTop - cropBottom);
 
-                this.WriteScaledSize(scaleX, scaleY);
+                this.WriteScaledSize(scaleX, scaleY, width, height);
             }
             else
             {
@@ -207,12 +207,13 @@ internal sealed class ShapeImageWriter
 
     /// <summary>
     /// The ratios are plain ratios, not percentages; the scaled size is written with 100 percent
-    /// factors, so the crop must be scaled by the same ratios.
+    /// factors, so the crop must be scaled by the same ratios. The source size is the caller's,
+    /// with the shape's size standing in when the image reports none.
     /// </summary>
-    private void WriteScaledSize(double percentX, double percentY)
+    private void WriteScaledSize(double percentX, double percentY, int sourceWidth, int sourceHeight)
     {
-        int width = MathUtil.efpo(percentX * (imageInfo.bezf() > 0 ? imageInfo.bezf() : shapeWidth));
-        int height = MathUtil.efpo(percentY * (imageInfo.bezg() > 0 ? imageInfo.bezg() : shapeHeight));
+        int width = MathUtil.efpo(percentX * sourceWidth);
+        int height = MathUtil.efpo(percentY * sourceHeight);
 
         this.WritePictureSize(width, height, 100, 100);
         this.WriteScaledCrop(percentX, percentY);
