@@ -159,7 +159,7 @@ internal sealed class ShapeImageWriter
 				double scaleX = (double)goalWidth / (width - cropLeft - cropRight);
 				double scaleY = (double)goalHeight / (height - cropTop - cropBottom);
 
-				WriteScaledSize(scaleX, scaleY);
+				WriteScaledSize(scaleX, scaleY, width, height);
 			}
 			else
 			{
@@ -237,10 +237,10 @@ internal sealed class ShapeImageWriter
 		return new System.Drawing.Size(scaleX, scaleY);
 	}
 
-	private void WriteScaledSize(double scaleX, double scaleY)
+	private void WriteScaledSize(double scaleX, double scaleY, int sourceWidth, int sourceHeight)
 	{
-		int width = MathUtil.adym(scaleX * (imageInfo.evvn() > 0 ? imageInfo.evvn() : goalWidth));
-		int height = MathUtil.adym(scaleY * (imageInfo.evvo() > 0 ? imageInfo.evvo() : goalHeight));
+		int width = MathUtil.adym(scaleX * sourceWidth);
+		int height = MathUtil.adym(scaleY * sourceHeight);
 
 		WriteSize(width, height, 100, 100);
 		WriteScaledCrop(scaleX, scaleY);
