@@ -288,14 +288,7 @@ internal sealed class PpmImageReader : nty
                     // Channels. With m_position 15, czgv 100, y 2 and Channels 10, the row starts
                     // at 15 + 600 + 30 = 645. The stream must be seekable.
                     m_imageStream.Seek(m_position + y * 3 * czgv + 3 * rectangle.Channels, SeekOrigin.Begin);
-                    int read = 0;
-                    while (read < 3 * rectangle.Rank)
-                    {
-                        int count = m_imageStream.Read(m_lineBytes, read, 3 * rectangle.Rank - read);
-                        if (count <= 0)
-                            throw new EndOfStreamException();
-                        read += count;
-                    }
+                    StreamHelper2.ReadExactly(m_imageStream, m_lineBytes, 0, 3 * rectangle.Rank);
 
                     // Each row is unpacked from its last pixel backwards. Of every three bytes,
                     // the first goes to plane0 and the last to plane2.
