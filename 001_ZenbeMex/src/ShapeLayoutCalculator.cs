@@ -226,9 +226,9 @@ internal sealed class ShapeLayoutCalculator : ShapeTrackerBase
         float marginLeft = (float)shape.TextBox.InternalMarginLeft, marginTop = (float)shape.TextBox.InternalMarginTop;
         float marginRight = (float)shape.TextBox.InternalMarginRight, marginBottom = (float)shape.TextBox.InternalMarginBottom;
 
-        // The left margin counts twice, both here and in the returned width. Width 100, left 10,
-        // right 5 gives a width of 75.
-        bool marginsFit = marginTop + marginBottom < shape.Height && marginLeft * 2 + marginRight < shape.Width;
+        // Each margin counts once, both here and in the returned width. Width 100, left 10,
+        // right 5 gives a width of 85.
+        bool marginsFit = marginTop + marginBottom < shape.Height && marginLeft + marginRight < shape.Width;
         if (isTextContainer & marginsFit)
         {
             float spaceBefore = shape.FirstParagraph == null ? 
@@ -239,7 +239,7 @@ internal sealed class ShapeLayoutCalculator : ShapeTrackerBase
             float contentHeight = textBounds.Height + spaceBefore + spaceAfter, availableHeight = (float)(shape.Height - marginTop - marginBottom);
 
             return new RectangleF(
-                (float)shape.feuk() + marginLeft, textBounds.Y - marginTop - spaceBefore, (float)(shape.Width - marginRight - marginLeft * 2), 
+                (float)shape.feuk() + marginLeft, textBounds.Y - marginTop - spaceBefore, (float)(shape.Width - marginRight - marginLeft), 
                 MathUtil.adye(contentHeight, availableHeight));
         }
 
