@@ -300,7 +300,7 @@ internal sealed class ShapeLayoutEngine : LayoutBase4
 
         // Auto-fit sizing applies only when shading options are present and the text box is either
         // top-level or unrotated. The renderer is rebuilt with the fitted size.
-        if ((MathUtil.IsZero(shape.Rotation) || shape.IsTopLevel) && shape.HasTextBox() && !shadingOptions.IsEmpty())
+        if ((MathUtil.IsZero(shape.Rotation) || shape.IsTopLevel) && shape.HasTextBox() && shadingOptions != null && !shadingOptions.IsEmpty())
         {
             bool noWrap = TextBoxLayout.IsTextBoxNoWrap(shape, shadingOptions);
             bool wrapping = TextBoxLayout.HasWrapping(shape, shadingOptions);
