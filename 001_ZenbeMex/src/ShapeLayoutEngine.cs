@@ -429,7 +429,7 @@ internal sealed partial class ShapeLayoutEngine : IItemLister
             {
                 if (strokeWidth > 0f && (shape.eezx().Height > 5f || shape.eezx().Width > 5f))
                 {
-                    this.AddThinRectangle(shape.eezx(), fillColor, shape);
+                    this.AddThinRectangle(shape.eezx(), strokeColor, shape);
                 }
                 continue;
             }
