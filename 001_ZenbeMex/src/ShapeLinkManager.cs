@@ -329,13 +329,17 @@ internal sealed partial class ShapeLinkManager
 					{
 						// The loop steps to the next box before splicing, and then tests that box
 						// again without advancing.
+						TextboxNode removed = textbox;
 						textbox = textbox.GetNextLinked();
-						// prev.prev is read while the removed box is still linked; the next two
-						// lines reach the removed box through its old previous link.
-						textbox.SetPreviousLinked(textbox.GetPreviousLinked().GetPreviousLinked());
-						textbox.GetPreviousLinked().GetNextLinked().SetPreviousLinked(null);
-						textbox.GetPreviousLinked().GetNextLinked().SetNextLinked(null);
-						textbox.GetPreviousLinked().SetNextLinked(textbox);
+						// The next box is joined to the removed box's previous box, if it has one,
+						// and the removed box loses both links.
+						textbox.SetPreviousLinked(removed.GetPreviousLinked());
+						removed.SetPreviousLinked(null);
+						removed.SetNextLinked(null);
+						if (textbox.GetPreviousLinked() != null)
+						{
+							textbox.GetPreviousLinked().SetNextLinked(textbox);
+						}
 					}
 					else
 					{
