@@ -1,4 +1,5 @@
 using System;
+using System.Security.Cryptography;
 using ZenbeMex;
 using ZenbeMex.Lists;
 
@@ -84,21 +85,22 @@ internal sealed class StreamEncryptor2
 
     public LockedRandom CreateEncryptingStream(IHashSource key, KeyParameter parameters, bool ignoreErrors)
     {
-        if (iv == null)
+        byte[] vector = iv;
+        if (vector == null)
         {
-            // Without a preset vector, one sized to the hash is made with the current Unix time in
-            // milliseconds stored big-endian in the first 8 bytes, so the hash size must be at
-            // least 8.
-            iv = new byte[key.GetHashSize()];
+            // Without a preset vector, a fresh one sized to the hash is filled with random bytes
+            // for this stream only.
+            vector = new byte[key.GetHashSize()];
 
-            EndianBitConverter.WriteUInt64BigEndianAt((ulong)UnixTime.NowUnixMilliseconds(), iv, 0);
+            using (RandomNumberGenerator rng = RandomNumberGenerator.Create())
+                rng.GetBytes(vector);
         }
 
         // The key is set up for encryption before the stream is built, and the row size is passed
         // in bits: a 16-byte size asks for 128.
         key.Initialize(true, parameters);
 
-        return new LockedRandom(this.random, new CipherOutput(key, iv, this.rowSource.GetRow(key.GetHashSize() * 8)), ignoreErrors);
+        return new LockedRandom(this.random, new CipherOutput(key, vector, this.rowSource.GetRow(key.GetHashSize() * 8)), ignoreErrors);
     }
 }
 
