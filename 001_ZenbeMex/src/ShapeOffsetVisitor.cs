@@ -37,7 +37,7 @@ internal sealed class ShapeOffsetVisitor : LayoutElement
 			{
 				entity.SetPageStart(false);
 			}
-			else if (!ShapeOffsetVisitor.TryLayoutStructuredTag(visitor, entity) && !ShapeOffsetVisitor.TryLayoutDropDown(visitor, entity) && !this.TryLayoutFormFieldText(visitor, entity) && !ShapeOffsetVisitor.TryLayoutCheckBox(visitor, entity))
+			else if (!ShapeOffsetVisitor.TryLayoutStructuredTag(visitor, entity) && !ShapeOffsetVisitor.TryLayoutDropDown(visitor, entity) && !ShapeOffsetVisitor.TryLayoutCheckBox(visitor, entity) && !this.TryLayoutFormFieldText(visitor, entity))
 			{
 				FieldRun run = ShapeOffsetVisitor.CreateRun(entity);
 				if (run != null && run.CanMerge)
@@ -299,6 +299,7 @@ internal sealed class ShapeOffsetVisitor : LayoutElement
 				else
 				{
 					this.FlushPendingSpaces(visitor);
+					return false;
 				}
 				return true;
 			}
