@@ -121,6 +121,7 @@ internal sealed class ShapeOptionsCollector
                 return;
             case 416:
                 fillColorExtK = ValueFormatter.FormatSignedDelta(value);
+                propertyCount--;
                 return;
             case 405:
                 sizeMode = EnumTextCodec.FormatTextKind((ShapeGeometry5)value);
