@@ -74,7 +74,7 @@ internal sealed class ShapeOutlineRenderer : ShadowRendererBase
 				holder.AddChild(shape);
 				ValueList values = new ValueList();
 				values.Add((double)Scale(shadow.DistanceX()));
-				values.Add(new ColorValue(1, color));
+				values.Add(new ColorValue(255, color));
 				shadowShape = ((IStyleResolver)new StrokeStyleResolver(values, GetSettings())).Resolve(holder);
 			}
 			clipped = new GradientBrush(null);
