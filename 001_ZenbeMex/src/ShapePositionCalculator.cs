@@ -109,8 +109,8 @@ internal sealed class ShapePositionCalculator
         }
         else
         {
-            widthOnPage = ps.RightMargin - offsetX;
-            heightOnPage = ps.BottomMargin - offsetY;
+            widthOnPage = ps.PageWidth - ps.RightMargin - offsetX;
+            heightOnPage = ps.PageHeight - ps.BottomMargin - offsetY;
         }
 
         // The width must not exceed the narrowest text column of the section.
@@ -149,7 +149,7 @@ internal sealed class ShapePositionCalculator
                 return shape.Left + ps.LeftMargin;
             case RelativeHorizontalPosition.RightMargin:
             case RelativeHorizontalPosition.OutsideMargin:
-                return shape.Left + ps.RightMargin;
+                return shape.Left + ps.PageWidth - ps.RightMargin;
             default:
                 return shape.Left + ps.LeftMargin;
         }
