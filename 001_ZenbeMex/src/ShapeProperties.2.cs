@@ -383,10 +383,10 @@ internal sealed class ShapeProperties : PropertyHolderBase
 
     internal bool IsEmpty()
     {
-        // Counts as empty only when nothing is stored directly, no fallback is set, no inset is
-        // present and no lazy member has been created.
+        // Counts as empty only when nothing is stored directly, no fallback other than the shared
+        // defaults is set, no inset is present and no lazy member has been created.
         return properties.Count() == 0
-            && properties.GetFallback() == null
+            && (properties.GetFallback() == null || ReferenceEquals(properties.GetFallback(), Defaults))
             && borders == null
             && fill == null
             && !HasInsets()
