@@ -1382,7 +1382,7 @@ internal sealed class ShapePropertyWriter {
         WriteProperty(name, value ? StringTable.Get(1247029289) : StringTable.Get(1247081335));
     }
     private void WriteProperty(string name, int value) {
-        WriteProperty(name, value.ToString());
+        WriteProperty(name, value.ToString(System.Globalization.CultureInfo.InvariantCulture));
     }
     /// <summary>
     /// Each segment is encoded to one int under an element size of 2. Between items the writer
