@@ -12,6 +12,7 @@ internal sealed class ShapeReader
         mReader = loader.CurrentContext();
         mAttributes = new ShapeAttributes();
         mShape = null;
+        mExtensions = null;
 
         // Each recognised child element starts a drawing object with its own initial wrap type.
         // The first starts with None, which a later wrap element may replace. The second is Inline
@@ -311,13 +312,16 @@ internal sealed class ShapeReader
         }
 
         // Drop the closing point when it repeats the starting point.
-        var _startPoint = _polygons[0];
-        // Both indexes read the same list, so a single-point outline compares the point with
-        // itself. That point is then removed.
-        var _endPoint = _polygons[_polygons.GetCount() - 1];
-        if (_startPoint == _endPoint)
+        if (_polygons.GetCount() > 0)
         {
-            _polygons.RemoveAt(_polygons.GetCount() - 1);
+            var _startPoint = _polygons[0];
+            // Both indexes read the same list, so a single-point outline compares the point with
+            // itself. That point is then removed.
+            var _endPoint = _polygons[_polygons.GetCount() - 1];
+            if (_startPoint == _endPoint)
+            {
+                _polygons.RemoveAt(_polygons.GetCount() - 1);
+            }
         }
                 
         // Each remaining point becomes one PointPair. For example, (0,0),(10,0),(10,10),(0,0)
