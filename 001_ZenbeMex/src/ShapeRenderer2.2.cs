@@ -661,6 +661,10 @@ internal sealed class ShapeRenderer2
         // it.
         RenderTextEffects(run, point, text, transform, clusters);
         ShapeNode2 shape = DrawText(run, fillColor, outlineColor, point, 0f, text, transform, run.GetRunNode().clco(), clusters);
+        if (shape == null)
+        {
+            return;
+        }
         shape.ebpl(CreateHyperlink(run));
         FloatPair pair = BorderBuilder.cpfs(run.GetRunNode(), shape.ebpy(), shape.ebpu().Width);
         // The clip is applied only when the computed clip width is positive.
