@@ -88,6 +88,7 @@ internal sealed class ShapeRenderer6 {
     internal void Reset() {
         drawingShape = null;
         strokeBrush = null;
+        geometry = null;
         // The cached width is cleared here so that GetStrokeWidth reads the line width again.
         strokeWidth = null;
         ResetState();
