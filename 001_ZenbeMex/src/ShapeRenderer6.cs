@@ -342,8 +342,8 @@ internal sealed class ShapeRenderer6 {
 		}
 		// The cast applies before the division, so this is integer division. For a centre of (400,
 		// 300) with divisor 187, scale is 2 and width is 1200. A centre below the divisor gives
-		// scale 0 and a zero-sized image.
-		int scale = (int)Math.Max(center.X, center.Y) / scaleDivisor;
+		// scale 1, the captured image size.
+		int scale = Math.Max(1, (int)Math.Max(center.X, center.Y) / scaleDivisor);
 		var bitmap = new Bitmap(imageSize, imageSize);
 		byte[] data;
 		int width;
