@@ -125,8 +125,8 @@ internal sealed class ShapeRenderer8
   }
 
   /// <summary>
-  /// Start faces are drawn twice. The first pass writes the stencil. After the sides and table
-  /// nodes, a second pass draws them only where the stencil test passes.
+  /// Start faces are drawn twice. The first pass counts their coverage in the stencil. After the
+  /// sides and table nodes, a second pass draws them only where the count is exactly 1.
   /// </summary>
   private void RenderWithStencil(CategorizedNodeList nodes)
   {
@@ -136,7 +136,7 @@ internal sealed class ShapeRenderer8
     SharedResourceState.ClearStencil(0);
     SharedResourceState.Clear(GlClearMask.Color | GlClearMask.Depth | GlClearMask.Stencil);
     SharedResourceState.StencilFunc(GlStencilFunction.Always, 0, 0);
-    SharedResourceState.StencilOp(GlStencilOp.Keep, GlStencilOp.Replace, GlStencilOp.Replace);
+    SharedResourceState.StencilOp(GlStencilOp.Keep, GlStencilOp.Incr, GlStencilOp.Incr);
     this.RenderWithBrush(startNodes, brush);
     SharedResourceState.Disable(GlTarget.StencilTest);
     // Clearing colour and depth but not stencil discards the first pass's pixels and keeps its
