@@ -34,13 +34,14 @@ internal sealed class ShapeResizer
     }
 
     /// <summary>
-    /// The early return compares only the width, so a call that changes just the height is ignored.
+    /// The early return compares the width, and also the height in the modes that scale the whole
+    /// group, so a call there that changes just the height is applied.
     /// </summary>
     internal void SetDimensions(float newWidth, float newHeight)
     {
         // Early-out check done before any matrix is created, so no-op calls leave the group
         // untouched.
-        if (MathUtil.efpg(width, newWidth))
+        if (MathUtil.efpg(width, newWidth) && (MathUtil.efpg(height, newHeight) || mode == LayoutMode.rtlStart || mode == LayoutMode.leftEnd))
         {
             return;
         }
