@@ -142,9 +142,8 @@ internal sealed class ShapeTransform
 
         if (reverseAtStart || autoOrient)
         {
-            // At the start point the direction runs from end to start, so the shape faces away
-            // from the line.
-            angle = atStart ? Math.Atan2(start.Y - end.Y, start.X - end.X) : Math.Atan2(end.Y - start.Y, end.X - start.X);
+            // At both points the direction runs from start to end, following the line.
+            angle = Math.Atan2(end.Y - start.Y, end.X - start.X);
             angle = MathUtil.ToDegrees(angle);
         }
 
