@@ -173,6 +173,7 @@ internal class ShapeTransform2
         r.width = width;
         r.left = left;
         r.top = top;
+        r.center = center;
     }
 
     /// <summary>
