@@ -89,7 +89,7 @@ internal sealed class ShapeTransformer : NodeVisitor2, IAccessChecker
         int direction = offset < 0.999f ? 1 : -1;
         PointF origin = PointAtLengthFinder.PointAtLength(figure, offset * pathLength);
         PointF next = PointAtLengthFinder.PointAtLength(figure, (offset + direction * 0.001f) * pathLength);
-        float angle = (float)MathUtil.ToDegrees(System.Math.Atan(direction * (origin.Y - next.Y) / (origin.X - next.X)));
+        float angle = (float)MathUtil.ToDegrees(System.Math.Atan((origin.Y - next.Y) / (origin.X - next.X)));
         // Atan gives only -90..90 degrees, so a tangent that points the other way is turned by
         // 180.
         if (direction * (origin.X - next.X) > 0.0)
