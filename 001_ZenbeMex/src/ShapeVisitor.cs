@@ -123,8 +123,10 @@ internal sealed class ShapeVisitor
 		}
 		if (d.ShapeType == ZenbeMex.Drawing.ShapeType.Image)
 			WriteImage(d);
-		else
+		else if (d.ShapeType == ZenbeMex.Drawing.ShapeType.OleObject)
 			WriteObjectField(d);
+		else
+			WriteInlineShapeData(d);
 		if (d.feoz())
 			writer.cwgc(ZenbeMex.Fields.FieldType.FieldHyperlink, defaultFontProperties, true);
 	}
