@@ -433,7 +433,7 @@ internal sealed class ShapeWrapChecker
         // to three of the largest font sizes past the box top.
         maxFontSize = 11d;
         double available = shape.Top - pageSetup.TopMargin;
-        double pageWidth = pageSetup.PageWidth;
+        double pageWidth = pageSetup.GetTextWidth();
         for (node = story.GetFirstCompositeChild(); node != null; node = node.GetNextCompositeSibling())
         {
             if (node.NodeType != ZenbeMex.NodeType.Paragraph)
