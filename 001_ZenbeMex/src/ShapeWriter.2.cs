@@ -252,6 +252,7 @@ internal sealed class ShapeWriter
         // Booleans defaulting to true count as custom when false, those defaulting to false when
         // true.
         return m_allowOverlap || !m_allowInCell || !m_edited || !m_filled || !m_stroked || m_hr || m_hrStd ||
+            m_pptRefX != 0 || m_pptRefY != 0 ||
             HasRelation() || HasVertices() || HasSegments() || HasTextRect();
     }
 
