@@ -1383,7 +1383,7 @@ internal sealed class ShapeWriter
             if (stops[i] != null)
             {
                 sorted.Add(new CellInfo(stops[i]));
-                sorted[i].cfef(i);
+                sorted[sorted.Count - 1].cfef(i);
             }
         }
         sorted.Sort( indexComparer);
