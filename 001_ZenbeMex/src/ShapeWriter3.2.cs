@@ -122,6 +122,7 @@ internal sealed class ShapeWriter3
                 break;
             case 416:
                 primaryColorValueB = UnitFormatter.FormatSignedInt(value);
+                propertyCount--;
                 break;
             case 405:
                 choiceText = EnumTextMapper2.ToText((ChoiceSetTwo)value);
