@@ -285,7 +285,7 @@ internal sealed class ShapeWriter6
     /// </summary>
     private bool HasNonDefaultValues()
     {
-        if (!insetPenOk && fillOk && strokeOk && shadowOk && extrusionOk && !gradientShapeOk && !textPathOk && !HasCustomConnectType() && !HasConnectionSites() && !HasConnectionSiteAngles())
+        if (!insetPenOk && fillOk && strokeOk && shadowOk && extrusionOk && !gradientShapeOk && !textPathOk && limoX == 0 && limoY == 0 && !HasCustomConnectType() && !HasConnectionSites() && !HasConnectionSiteAngles())
         {
             return HasTextBoxRects();
         }
