@@ -71,7 +71,7 @@ internal static class ShapeWriter9
 
         // Property 4132 is set, with flag 190, only when it is still missing and a positive value
         // was read.
-        if (props.GetValue(4132) == null && !double.IsNaN(primaryValue))
+        if (props.GetValue(4132) == null && primaryValue > 0d)
         {
             props.SetValue(4132, primaryValue);
             props.SetValue(190, true);
