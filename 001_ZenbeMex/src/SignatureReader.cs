@@ -207,9 +207,9 @@ internal sealed class SignatureReader
             return false;
 
         byte[] publicKey = BlobHasher.ComputeHash(CryptoFactory2.CreateHashAlgorithm(hashAlgorithm), expectedHash);
-        // Only signature.Length bytes are compared, so the stored digest decides how many bytes
-        // must match.
-        return ArrayUtil2.AreEqual(signature, publicKey, signature.Length);
+        // The stored digest must have the same length as the computed hash, and every byte must
+        // match.
+        return signature.Length == publicKey.Length && ArrayUtil2.AreEqual(signature, publicKey, signature.Length);
     }
 
     private bool VerifyPackageReference(EntryKey signedInfo, IStreamFactory2 provider)
