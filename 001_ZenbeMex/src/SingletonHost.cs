@@ -78,7 +78,7 @@ internal sealed class SingletonHost : IDisposable
 			{
 				// Clearing the flag here lets the next GetInstanceFor build a new host and set the
 				// platform again.
-				if (SingletonHost.initialized)
+				if (SingletonHost.initialized && SingletonHost.instance == this)
 				{
 					this.pool.Dispose();
 					this.pool = null;
