@@ -19,11 +19,11 @@ internal sealed class SizeScaler
     public SizeF ScaleSize(SizeF origSize)
     {
         // Throws on a zero divisor instead of letting float division return infinity or NaN.
-        if ((this.BaseWidth() == 0) || (this.ScaleWidth() == 0))
+        if ((this.BaseWidth() == 0) || (this.BaseHeight() == 0))
         {
             throw new InvalidOperationException("Divisior shuld be a non zero");
         }
-        return new SizeF((origSize.Width * this.ScaleHeight()) / ((float) this.ScaleWidth()), (origSize.Height * this.BaseHeight()) / ((float) this.BaseWidth()));
+        return new SizeF((origSize.Width * this.ScaleWidth()) / ((float) this.BaseWidth()), (origSize.Height * this.ScaleHeight()) / ((float) this.BaseHeight()));
     }
 
     public int BaseWidth() => 
