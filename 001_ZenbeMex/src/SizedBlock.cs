@@ -20,7 +20,7 @@ internal abstract class SizedBlock : ArrayBase
     {
         System.Text.StringBuilder builder = new System.Text.StringBuilder(StringTable.GetString(1247432957));
         builder.Append(StringTable.GetString(1247433132) + blockType.ToString());
-        builder.Append(StringTable.GetString(1247433112) + blockType.ToString());
+        builder.Append(StringTable.GetString(1247433112) + Length.ToString());
         return builder.Append(']').ToString();
     }
     public virtual string FormatDetails()
