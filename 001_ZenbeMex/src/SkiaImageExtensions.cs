@@ -47,6 +47,7 @@ internal static class SkiaImageExtensions
 
             if ((orientation & FlipOrientation.Vertical) == FlipOrientation.Vertical)
             {
+                canvas.ResetMatrix();
                 canvas.Translate(0f, (float)bitmap.Height);
                 canvas.Scale(1f, -1f);
                 canvas.DrawBitmap(bitmap, 0f, 0f, SKSamplingOptions.Default);
