@@ -78,10 +78,16 @@ internal sealed class SliceContext
             ArcGeometry shape = new ArcGeometry(startBounds, angle.X, angle.Y);
             ArcGeometry shape1 = new ArcGeometry(endBounds, angle.X + angle.Y, -angle.Y);
             this.BuildSectorGeometry(angle, shape, shape1, sectorIndex);
-            // Only pieces starting in [0, 180) feed the outer wall. pre keeps the first such start
-            // and sector sums their sweeps.
+            // Only pieces starting in [0, 180) feed the outer wall. pre keeps the first start of a
+            // contiguous run and sector sums its sweeps; a gap emits the run as its own wall.
             if (MathUtil.IsGreaterOrEqual(angle.X, 0d) && (angle.X < 180d))
             {
+                if (!double.IsNaN(pre) && !MathUtil.IsZero(pre + sector - angle.X))
+                {
+                    this.BuildSectorGeometry(bounds, matrix, sectorIndex, pre, sector);
+                    pre = double.NaN;
+                    sector = 0d;
+                }
                 sector += angle.Y;
                 if (double.IsNaN(pre))
                     pre = angle.X;
@@ -434,6 +440,11 @@ internal sealed class SliceContext
         {
             startAngle += sweepAngle;
             sweepAngle = Math.Abs(sweepAngle);
+        }
+
+        if (MathUtil.IsGreaterOrEqual(sweepAngle, 360d))
+        {
+            return true;
         }
 
         double normalizedStart = MathUtil.NormalizeAngle(startAngle);
