@@ -121,7 +121,7 @@ internal sealed class Source
 
     internal bool IsNotAtEnd()
     {
-        return !_stream.HasBufferedChars();
+        return _stream.HasBufferedChars();
     }
 
     internal UniqueSet<EndKind> GetCurrentSentences()
