@@ -34,9 +34,9 @@ internal sealed class SourceKindResolver : IResolver
             var alignment = provider.GetAlignment(layout);
             alignments.Add(alignment);
 
-            // Collection stops as soon as two distinct alignments are seen, so at most two are
-            // checked by Combine.
-            if (alignments.Count > 1)
+            // Collection stops once two distinct alignments including Right or Center are seen,
+            // since Combine then returns Center whatever follows.
+            if (alignments.Count > 1 && (alignments.Contains(TextAlignment.Right) || alignments.Contains(TextAlignment.Center)))
                 return alignments;
         }
 
