@@ -22,7 +22,7 @@ internal sealed class SpanComparer : IComparer<Segment3>
 			return Math.Sign(x.cskk() - y.cskk());
 
 		if (x.csks() != y.csks())
-			return Math.Sign(x.cskk() - y.cskk());
+			return x.csks().CompareTo(y.csks());
 
 		// Note the reversed operands here: larger values come first.
 		if (!FloatComparer.ztq(x.cskn(), y.cskn(), 0.05f))
