@@ -18,12 +18,15 @@ internal sealed class SpanCoverageMap : SegmentWalker
 
     private SpanCache[] caches;
 
+    private bool[] layerHasItems;
+
     public SpanCoverageMap(LayerItem[] d, int e)
         : base(d, e)
     {
         int num = d.Length;
         layerCounts = new int[e];
         caches = new SpanCache[e];
+        layerHasItems = new bool[e];
         // Counts the items of each layer so MarkRange can size its arrays exactly.
         for (int num2 = num - 1; num2 >= 0; num2--)
         {
@@ -51,7 +54,7 @@ internal sealed class SpanCoverageMap : SegmentWalker
             celq[y] = true;
         }
         // A layer with no rectangle inside the block draws nothing.
-        if (!celr)
+        if (!layerHasItems[y])
         {
             return false;
         }
@@ -172,6 +175,7 @@ internal sealed class SpanCoverageMap : SegmentWalker
             }
         }
         celr = num != 0;
+        layerHasItems[x] = celr;
         caches[x] = new SpanCache(d, lefts, tops, rights, bottoms, num);
     }
 }
