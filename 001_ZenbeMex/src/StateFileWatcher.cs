@@ -52,6 +52,8 @@ internal sealed class StateFileWatcher : IIndexLookup
         {
             foreach (string fileName in Directory.GetFiles(path))
             {
+                if (m_fontEntries.Find(ExtractFontIdFromFileName(Path.GetFileName(fileName))) != null)
+                    continue;
                 RequestContext fontEntry = LoadFontEntry(fileName);
                 if (fontEntry != null)
                     m_fontEntries.Add(fontEntry.TimeoutSeconds, fontEntry);
@@ -73,6 +75,8 @@ internal sealed class StateFileWatcher : IIndexLookup
     {
         lock (m_fontsSync)
         {
+            if (m_fontEntries.Find(ExtractFontIdFromFileName(Path.GetFileName(e.FullPath))) != null)
+                return;
             RequestContext fontEntry = LoadFontEntry(e.FullPath);
             if (fontEntry != null)
                 m_fontEntries.Add(fontEntry.TimeoutSeconds, fontEntry);
@@ -279,7 +283,7 @@ internal sealed class StateFileWatcher : IIndexLookup
     /// </summary>
     private void CloseFontEntry(RequestContext fontEntry)
     {
-        m_fontEntries.Remove(fontEntry.RetryCount);
+        m_fontEntries.Remove(fontEntry.TimeoutSeconds);
         DeviceDriver.Close(fontEntry.RetryCount);
 
         // -1 marks the entry as closed.
@@ -387,7 +391,7 @@ internal sealed class StateFileWatcher : IIndexLookup
             // entries are closed.
             m_fontFilesWatcher.Dispose();
 
-            foreach (RequestContext fontEntry in m_fontEntries)
+            foreach (RequestContext fontEntry in new List<RequestContext>(m_fontEntries))
             {
                 CloseFontEntry(fontEntry);
             }
@@ -411,14 +415,17 @@ internal sealed class StateFileWatcher : IIndexLookup
     /// </summary>
     SessionConfig IIndexLookup.GetTable(int id)
     {
-        RequestContext fontEntry = m_fontEntries.Get(id);
-        if (fontEntry == null)
-            return default(SessionConfig);
+        lock (m_fontsSync)
+        {
+            RequestContext fontEntry = m_fontEntries.Get(id);
+            if (fontEntry == null)
+                return default(SessionConfig);
 
-        // Pending events are applied before the configuration is returned, so each call reflects
-        // the latest state.
-        ProcessEvents(fontEntry);
-        return fontEntry.Config;
+            // Pending events are applied before the configuration is returned, so each call
+            // reflects the latest state.
+            ProcessEvents(fontEntry);
+            return fontEntry.Config;
+        }
     }
 
     /// <summary>
