@@ -448,6 +448,10 @@ internal sealed partial class StoryWriter
         context.GetBuilder().EndBody();
         context.GetBuilder().EndSection();
 
+        if (section == null)
+        {
+            section = new PageSetup2();
+        }
         context.GetBuilder().ApplySection(section);
         HeaderFooterFlags headerFooters = this.context.GetFileInfo().HasStoryFlags()
             ? (HeaderFooterFlags) section.GetProperty(2650)
