@@ -34,15 +34,14 @@ internal sealed class StreamAccessor
     /// <exception cref="ArgumentException"><paramref name="objStream"/> is not a stream.</exception>
     public long SeekStream(object objStream, long offset, SeekOrigin origin)
     {
-        // An offset of -1 returns -1 before the type check, so nothing is sought and a non-stream
-        // is not rejected.
-        if (offset == -1)
-            return -1;
-
         Stream stream = objStream as Stream;
 
         if (!(objStream is Stream))
             throw new ArgumentException("Unsupported type for read stream");
+
+        // An offset of -1 from the beginning returns -1 without seeking.
+        if (offset == -1 && origin == SeekOrigin.Begin)
+            return -1;
 
         return stream.Seek(offset, origin);
     }
