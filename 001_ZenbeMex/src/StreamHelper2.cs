@@ -95,7 +95,7 @@ internal static class StreamHelper2
         // returns an empty array without reading.
         while (num < count)
         {
-            int num2 = srcStream.Read(buffer, 0, buffer.Length);
+            int num2 = srcStream.Read(buffer, 0, count - num);
             num += num2;
             if (num2 <= 0)
             {
