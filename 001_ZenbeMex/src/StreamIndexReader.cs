@@ -15,6 +15,7 @@ internal sealed partial class StreamIndexReader
     private readonly System.IServiceProvider serviceProvider;
     private ReferenceResolver resolver;
     private pmg reader;
+    private readonly HashSet<long> visitedSections = new HashSet<long>();
 
     public StreamIndexReader(hwq source, skg security, pmg reader, System.IServiceProvider serviceProvider)
     {
@@ -199,6 +200,7 @@ internal sealed partial class StreamIndexReader
                 long num = this.trailers[i].dcki();
                 if (num != -1L)
                 {
+                    this.visitedSections.Clear();
                     this.ReadCrossReferenceStream(num, true);
                 }
             }
@@ -206,6 +208,7 @@ internal sealed partial class StreamIndexReader
             return;
         }
 
+        this.visitedSections.Clear();
         this.ReadCrossReferenceStream(position, true);
     }
 
@@ -215,6 +218,11 @@ internal sealed partial class StreamIndexReader
     /// </summary>
     private void ReadCrossReferenceStream(long offset, bool followPrevious)
     {
+        if (followPrevious && !this.visitedSections.Add(offset))
+        {
+            throw new System.InvalidOperationException();
+        }
+
         sgw section = this.GetReader().djvu(offset);
         this.xrefTable.clkg(section.dxmm());
         this.xrefTable.clkg(section.dxml());
@@ -244,8 +252,14 @@ internal sealed partial class StreamIndexReader
             this.trailers.Add(entry);
         }
 
+        HashSet<long> seenOffsets = new HashSet<long>();
         while (entry != null && entry.dckd() != -1L)
         {
+            if (!seenOffsets.Add(entry.dckd()))
+            {
+                throw new System.InvalidOperationException();
+            }
+
             if (!this.GetReader().djvr(entry.dckd(), this.xrefTable))
             {
                 throw new System.InvalidOperationException(StringTable.cgza(1246904265));
