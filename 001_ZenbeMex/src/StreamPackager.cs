@@ -111,7 +111,7 @@ internal static class StreamPackager
 			for (int index = 0; index < count; index++)
 			{
 				PointRecord point = PointRecord.Read(c.GetDataReader(), types[index]);
-				GlyphEntry2 item = new GlyphEntry2(point.X, point.Y, point.Type, offsets.Get(index));
+				GlyphEntry2 item = new GlyphEntry2(point.X, point.Y, point.Type, offsets.Contains(index));
 				chartObj.GetGlyphs()[index] = item;
 			}
 			if (!extended)
