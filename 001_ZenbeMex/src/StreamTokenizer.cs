@@ -55,17 +55,19 @@ internal class StreamTokenizer {
                 escaped = false;
                 break;
             case 92:
-                escaped = true;
+                escaped = !escaped;
                 break;
             case 123:
                 if (!escaped) {
                     depth++;
                 }
+                escaped = false;
                 break;
             case 125:
                 if (!escaped) {
                     depth--;
                 }
+                escaped = false;
                 // The zero check also runs for an escaped brace, so an escaped closing brace can
                 // end the group while the depth is still zero.
                 if (depth == 0) {
