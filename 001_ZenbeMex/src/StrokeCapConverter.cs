@@ -52,6 +52,7 @@ internal sealed class StrokeCapConverter : wb
 				offsetter.Execute(stroke, capLength * strokeWidth);
 				capLength -= 2;
 			}
+			capLength += 2;
 		}
 		else
 		{
@@ -62,7 +63,10 @@ internal sealed class StrokeCapConverter : wb
 
 		// Nothing to cap
 		if (stroke.dvpm() == 0)
+		{
+			offsetter.ClearLoops();
 			return null;
+		}
 
 		// Get backward compatible geometry path
 		Path2 strokeg = stroke[0];
