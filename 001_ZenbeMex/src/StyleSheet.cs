@@ -93,10 +93,10 @@ internal sealed class StyleSheet
     internal void SetMaxPriority(int value) { mMaxPriority = value; }
     internal bool IsDefault()
     {
-        return !IsDefaultForStandard() &&
-               !IsDefaultForLegacy() &&
-               !IsDefaultForAllStyles() &&
-               !IsDefaultForCompletelySameStyles();
+        return IsDefaultForStandard() ||
+               IsDefaultForLegacy() ||
+               IsDefaultForAllStyles() ||
+               IsDefaultForCompletelySameStyles();
     }
 
     /// <summary>
