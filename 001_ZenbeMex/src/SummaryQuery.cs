@@ -27,7 +27,7 @@ internal sealed class SummaryQuery : NamedRecordReaderBase
 			MatcherFactory.dhvj(StringTable.cgza(1247619045)),
 			MatcherFactory.dhvj(StringTable.cgza(1247618859)),
 			MatcherFactory.dhvj(StringTable.cgza(1247618695)),
-			remaining, matchCase, false);
+			remaining, matchCase, allowMultiple);
 		if (second.byxy() != 0) fields.SetAll(second);
 		var third = MatchGroup(
 			MatcherFactory.dhvj(StringTable.cgza(1247617128)),
