@@ -195,7 +195,7 @@ internal sealed class SupportClass {
                 text += ((char)c).ToString();
             }
             reader.Dispose();
-            backStringReader = new BackStringReader(text);
+            backStringReader = new BackStringReader(text, 2);
             Init();
         }
 
@@ -847,6 +847,11 @@ internal sealed class SupportClass {
             buffer = new char[position];
         }
 
+        public BackStringReader(string text, int size) : base(text) {
+            buffer = new char[size];
+            position = size;
+        }
+
         public override int Read() {
             if ((position >= 0) && (position < buffer.Length)) {
                 return buffer[position++];
@@ -882,7 +887,7 @@ internal sealed class SupportClass {
         }
 
         /// <summary>
-        /// A second unread before a read moves position to -1 and throws IndexOutOfRangeException.
+        /// Pushing back more than the buffer size throws IndexOutOfRangeException.
         /// </summary>
         public void Unread(int c) {
             position--;
@@ -979,7 +984,8 @@ internal sealed class SupportClass {
         }
 
         public long Skip(long count) {
-            return (BaseStream.Seek(count, SeekOrigin.Current) - BaseStream.Position);
+            long start = BaseStream.Position;
+            return (BaseStream.Seek(count, SeekOrigin.Current) - start);
         }
 
         private void PushBackBytes(byte[] data, int offset, int length) {
