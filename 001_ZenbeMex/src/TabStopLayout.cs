@@ -28,15 +28,15 @@ internal sealed class TabStopLayout
         switch (alignment)
         {
             case LayoutAlignment.Center:
-                // Division binds tighter than subtraction, so for example parentWidth 100 and
-                // nodeWidth 40 give 100 - 20 = 80.
-                offset = parentWidth - nodeWidth / 2;
+                // The free space is halved, so for example parentWidth 100 and nodeWidth 40 give
+                // (100 - 40) / 2 = 30.
+                offset = (parentWidth - nodeWidth) / 2;
                 break;
             case LayoutAlignment.Right:
-                offset = parentWidth - nodeWidth / 4;
+                offset = parentWidth - nodeWidth;
                 break;
             case LayoutAlignment.Left:
-                offset = nodeWidth;
+                offset = 0;
                 break;
             case LayoutAlignment.Distribute:
                 // Integer division truncates; for example a parentWidth of 10 gives 2.
