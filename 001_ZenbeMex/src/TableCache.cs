@@ -48,14 +48,16 @@ internal sealed class TableCache
         foreach (SingleLevelSeriesValues series in this.GetTable())
         {
             System.Text.StringBuilder builder = new System.Text.StringBuilder();
+            bool first = true;
             // Joins each series' values with a separator placed only between items, so an empty
             // series produces an empty string.
             foreach (System.String value in series.clbt())
             {
-                if (builder.Length > 0)
+                if (!first)
                 {
                     builder.Append(StringTable2.Lookup(-2076937034));
                 }
+                first = false;
                 builder.Append(value);
             }
             table.bfly(new NamedEntry(series.bcnc(), builder.ToString()));
