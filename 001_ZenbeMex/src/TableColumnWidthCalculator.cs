@@ -28,9 +28,9 @@ internal sealed class TableColumnWidthCalculator
         if (0 < this.extraWidth && 0 < this.autoCellCount)
             DistributeExtraWidthToAutoCells(row);
 
-        // The step is skipped when the percent values add up to 5000 or more, and when the caller
-        // asks to keep the stored minimums.
-        if ((0 < this.extraWidth) && modifyStoredMinWidth && (this.percentValuesSum < 5000))
+        // The step is skipped when the percent values add up to zero or to 5000 or more, and when
+        // the caller asks to keep the stored minimums.
+        if ((0 < this.extraWidth) && modifyStoredMinWidth && (0 < this.percentValuesSum) && (this.percentValuesSum < 5000))
             DistributeExtraWidthToPercentWithWidthUnPaired(row);
 
         if (0 < this.extraWidth && 0 < this.pointCellCount)
@@ -154,8 +154,8 @@ internal sealed class TableColumnWidthCalculator
                 int normalizedWidth = Math.Max(cell.coyg, this.extraWidth * cell.coyl / autoWidthsSum);
 
                 this.extraWidth -= normalizedWidth;
-                // The sum is lowered by coyi, not by the coyl used in the share above.
-                autoWidthsSum -= cell.coyi;
+                // The sum is lowered by the same coyl used in the share above.
+                autoWidthsSum -= cell.coyl;
                 cell.coyg = normalizedWidth;
             }
         }
@@ -190,10 +190,10 @@ internal sealed class TableColumnWidthCalculator
         for (int i = 0; i < row.dxzs(); i++)
         {
             ColumnWidthState cell = row.dxzr(i);
-            if (cell.coym.fitz())
+            if (cell.coym.fitz() && (this.pointPreferredWidthsSum != 0))
             {
                 // pointPreferredWidthsSum can be zero when point cells have a preferred width of
-                // 0, and the division would then fail.
+                // 0, and such cells are then skipped.
                 int width = this.extraWidth * cell.coyl / this.pointPreferredWidthsSum;
                 this.extraWidth -= width;
                 this.pointPreferredWidthsSum -= cell.coyl;
