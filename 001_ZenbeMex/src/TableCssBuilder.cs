@@ -101,7 +101,7 @@ internal static class TableCssBuilder
 			if (tableContext.l() != null && !tableContext.l().AllowCellSpacing && !skipOuterBorders && !tableContext.o() && tableContext.l().FirstRow != null)
 			{
 				borderOptions.Y(true);
-				Border insideBorder = (Border)((aX)row).aXiFv(4090);
+				Border insideBorder = row != null ? (Border)((aX)row).aXiFv(4090) : null;
 				Border ownTopBorder = cellContext.u(3110);
 				Border ownBottomBorder = cellContext.u(3130);
 				// When the row has an inside border flagged by s() and this cell lacks its own top
