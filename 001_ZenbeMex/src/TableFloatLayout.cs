@@ -37,9 +37,9 @@ internal sealed partial class TableFloatLayout : FloatingLayoutBase
     internal override void LayoutChildren()
     {
         TableLayouter layouter = new TableLayouter();
-        // Walks backwards through siblings from the first element and stops once the last element
-        // has been laid out; a null sibling ends the walk early.
-        for (StyledNode node = (StyledNode)FirstElement(); node != null; node = node.GetPreviousSibling())
+        // Walks forwards through rows from the first element and stops once the last element
+        // has been laid out; a null row ends the walk early.
+        for (StyledNode node = (StyledNode)FirstElement(); node != null; node = (StyledNode)((ParagraphNode3)node).NextRow())
         {
             node.AttachTo(FirstElement().GetContainer());
             ParagraphNode3 row = (ParagraphNode3)node;
@@ -609,10 +609,10 @@ internal sealed partial class TableFloatLayout : FloatingLayoutBase
         if (alignment == HorizontalAlignment.Center)
         {
             // A centred table is indented by half the available width. For example, 1000 units
-            // gives 500, and a right-aligned table gets 0.
+            // gives 500, and a left-aligned table gets 0.
             indent /= 2;
         }
-        else if (alignment == HorizontalAlignment.Right)
+        else if (alignment != HorizontalAlignment.Right)
         {
             indent = 0;
         }
@@ -637,7 +637,7 @@ internal sealed partial class TableFloatLayout : FloatingLayoutBase
         {
             // An exact row height pushes the table up so that its bottom fits, but never above the
             // cell's content offset.
-            top = Math.Max(GetAnchor().ContentOffset, props.GetHeight() + offset - height);
+            top = Math.Max(GetAnchor().ContentOffset, props.GetHeight() - offset - height);
         }
 
         return top;
