@@ -33,7 +33,7 @@ internal static class TableImporter
 
         // This break goes after the table, so it always follows at least the table and is never
         // skipped as empty.
-        InsertBreak(node, tableContext.GetOptions().Description);
+        InsertBreak(node, tableContext.GetOptions().BreakAfter);
         // Headers and footers are copied only into a Body whose section has none yet, so existing
         // headers and footers are never replaced.
         CopyHeadersFooters(context, node, tableContext.GetOptions());
