@@ -421,14 +421,14 @@ internal sealed class TableLayoutBuilder
         {
             RowLayout layout = mRows[rowIndex];
 
-            // This walks inward from the left edge while slots are present, then from the right
+            // This walks inward from the left edge while slots are empty, then from the right
             // edge. It stops at the first present slot, so only the leftmost and rightmost present
             // cells on each row are updated.
-            for (int colIndex = 0; ProcessBorderCell(layout.GetCells()[colIndex], rowIndex, colIndex); colIndex++)
+            for (int colIndex = 0; colIndex < GetColumnCount() && !ProcessBorderCell(layout.GetCells()[colIndex], rowIndex, colIndex); colIndex++)
             {
             }
 
-            for (int colIndex = GetColumnCount() - 1; ProcessBorderCell(layout.GetCells()[colIndex], rowIndex, colIndex); colIndex--)
+            for (int colIndex = GetColumnCount() - 1; colIndex >= 0 && !ProcessBorderCell(layout.GetCells()[colIndex], rowIndex, colIndex); colIndex--)
             {
             }
         }
