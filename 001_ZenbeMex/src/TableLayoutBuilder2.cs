@@ -721,7 +721,7 @@ internal sealed partial class TableLayoutBuilder2
 
         // A border is cleared only when the table's own border won the resolution. The
         // ReferenceEquals test depends on GetTableBorder returning the model's instance unchanged.
-        if (ReferenceEquals(this.GetEffectiveBorder(borderType, column, row, currentCell.GetRowSpan(), currentCell.GetColSpan()), model.amah()[borderType]))
+        if (ReferenceEquals(this.GetEffectiveBorder(borderType, column, row, currentCell.GetColSpan(), currentCell.GetRowSpan()), model.amah()[borderType]))
         {
             ZenbeMex.Tables.Cell cell = currentCell.GetCell();
             cell.fisv().Remove(key);
@@ -759,7 +759,7 @@ internal sealed partial class TableLayoutBuilder2
         {
             currentCell = currentRow[column];
 
-            if (ReferenceEquals(this.GetEffectiveBorder(borderType, column, row, currentCell.GetRowSpan(), currentCell.GetColSpan()), model.amah()[borderType]))
+            if (ReferenceEquals(this.GetEffectiveBorder(borderType, column, row, currentCell.GetColSpan(), currentCell.GetRowSpan()), model.amah()[borderType]))
             {
                 ZenbeMex.Tables.Cell cell = currentCell.GetCell();
                 cell.fisv().Remove(key);
