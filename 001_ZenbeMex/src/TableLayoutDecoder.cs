@@ -237,7 +237,7 @@ internal sealed class TableLayoutDecoder : ContextReaderBase
 						if (l == bytesPerRow - 1)
 						{
 							short lastByte = rowData[k][l];
-							for (int bit = 7; bit >= remainingBits; bit--)
+							for (int bit = 7; bit >= (remainingBits == 0 ? 0 : 8 - remainingBits); bit--)
 							{
 								short mask = (short)(1 << bit);
 								int pixel = (lastByte & mask) >> bit;
