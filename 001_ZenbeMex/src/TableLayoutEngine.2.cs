@@ -780,7 +780,7 @@ internal sealed class TableLayoutEngine
             RowSizing row = GetRows()[i];
             // An end cell over a horizontally merged column becomes auto. So does a start indent
             // over such a column.
-            this.ResetIfMerged(row.GetEndWidth(), row.GetTotalWidth(), GetCurrentColumnSet().GetCount() - 1);
+            this.ResetIfMerged(row.GetEndWidth(), row.GetTotalWidth(), GetCurrentColumnSet().GetCount());
             this.ResetIfMerged(row.GetStartWidth(), 0, row.GetStartWidth().GetColumnIndex());
         }
     }
@@ -1460,7 +1460,7 @@ internal sealed class TableLayoutEngine
             LayoutBounds limits = columnInfo.GetLimits();
             int minimum = 1;
 
-            if (!columnInfo.IsPaused() && !columnInfo.HasActive())
+            if (!columnInfo.IsPaused() && columnInfo.HasActive())
             {
                 minimum += GetCellMargin() * 2;
             }
@@ -1641,7 +1641,7 @@ internal sealed class TableLayoutEngine
                     int before = remaining;
 
                     // adjust by one until the space runs out
-                    for (int i = 0; i < cell.GetColumnIndex(); i++)
+                    for (int i = 0; i < cell.GetColumnIndex() && remaining > 0; i++)
                     {
                         int index = column + i;
                         LoadGovernor columnInfo = GetCurrentColumnSet()[index];
