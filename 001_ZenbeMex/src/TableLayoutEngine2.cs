@@ -270,7 +270,7 @@ internal sealed class TableLayoutEngine2
             CellPosition position = cellsToBeSetFinalWidthsLater[i];
             Cell cell = position.GetCell();
 
-            span.bkwi(position.GetRowIndex());
+            span.bkwi(TableGeometry2.fasy(cell));
             span.bkwg(position.GetColumnIndex());
             span.bkwh(span.bkwg());
             span.bkwg(cell.CellFormat.PreferredWidth);
@@ -573,7 +573,7 @@ internal sealed class TableLayoutEngine2
             PreferredWidth currentPreferredWidth = current.PreferredWidth;
             if (!currentPreferredWidth.fitz())
             {
-                Node node = table.ParentNode;
+                Node node = current.ParentNode;
                 while (node != null && node.NodeType != NodeType.Cell)
                     node = node.ParentNode;
 
@@ -789,6 +789,13 @@ internal sealed class TableLayoutEngine2
         // The extra width is the target width, minus the table overhead, minus the sum of all
         // column minimums. A negative value means the columns do not fit.
         extraWidth = minimumWidth - TableGeometry2.fatb(table);
+        noOfColumnsWithAutoSpecified = 0;
+        noOfColumnsWithFixedSpecified = 0;
+        noOfColumnsWithPercentSpecified = 0;
+        sumOfColumnOptimalWidth = 0;
+        sumOfColumnMaximumWidth = 0;
+        sumOfFixedColumnMaximumWidth = 0;
+        sumOfWidthBasedOnPercent = 0;
 
         for (int i = 0; i < columnWidths.Length; i++)
         {
