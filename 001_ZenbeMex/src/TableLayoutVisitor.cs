@@ -195,7 +195,7 @@ internal sealed class TableLayoutVisitor : global::ZenbeMex.DocumentVisitor
 
 			if (shapeRight <= this.pageSetup.PageWidth)
 			{
-				rightEdge += shapeRight;
+				rightEdge += this.pageSetup.fhki() - shapeRight;
 			}
 		}
 
