@@ -231,6 +231,7 @@ internal sealed class TableLoader : ItemCollectionBase
 		NativeStatRecord* ptr2 = GetStatRecord(deviceId, ptr);
 		if ((IntPtr)(void*)ptr2 == IntPtr.Zero)
 		{
+			NativeMethods3.FreeRecord((IntPtr)(void*)ptr);
 			return false;
 		}
 		record = new NativeRecord2(deviceId, (IntPtr)settings, (IntPtr)ptr, (IntPtr)ptr2);
