@@ -123,7 +123,7 @@ internal sealed class TableMerger2
                     continue;
                 }
 
-                if (index2 > table2.Rows.Count)
+                if (index2 >= table2.Rows.Count)
                 {
                     FieldContentMerger.ProcessNodeSafe(row1, comparerOptions);
                     index1++;
