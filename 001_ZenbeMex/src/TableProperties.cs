@@ -326,7 +326,7 @@ internal sealed class TableProperties : PropertyCollection, RowNode
     internal int Height
     {
         get { return ((LineSpacing)eeky(4120)).bcnp(); }
-        set { ((LineSpacing)aqxl(4120)).bcno(value); }
+        set { ((LineSpacing)aqxl(4120)).bcnp(value); }
     }
 
     internal bool AllowBreakAcrossPages
