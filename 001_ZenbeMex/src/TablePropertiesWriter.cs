@@ -276,7 +276,7 @@ internal static partial class TablePropertiesWriter
 		});
 		writer.WriteShading(info.Shading);
 		// A fixed layout is written only outside styles when auto-fit is off.
-		if (!isStyle && !(bool)info.AllowAutoFit)
+		if (!isStyle && info.AllowAutoFit != null && !(bool)info.AllowAutoFit)
 		{
 			writer.WriteValue(StringTable.Get(1247773972), new object[2]
 			{
