@@ -288,10 +288,11 @@ internal sealed class TablePropsDirectBuilder : IRangeWriter
     {
         int rowCode = PageSizeConverter.GetSprmSet(sprm);
 
-        int start = rowCode * MaxCellsPerSprm;
-        // Checks only the cells the newer sprm for this set would cover, even when the older sprm,
-        // which covers the whole row, is requested.
-        int end = Math.Min(mTable.GetCount(), (rowCode + 1) * MaxCellsPerSprm);
+        bool is2000 = sprm != SprmCode.TDefTableShd80;
+        int start = is2000 ? rowCode * MaxCellsPerSprm : 0;
+        // Checks the cells the newer sprm for this set would cover, or the whole row for the older
+        // sprm.
+        int end = is2000 ? Math.Min(mTable.GetCount(), (rowCode + 1) * MaxCellsPerSprm) : mTable.GetCount();
 
         for (int cell = start; cell < end; cell++)
         {
