@@ -124,7 +124,7 @@ internal static class TableStyleWriter
             {
                 options.SetCollapsed(true);
 
-                Border tableBorder = (Border)((RowNode)row).GetAttribute(4090);
+                Border tableBorder = row != null ? (Border)((RowNode)row).GetAttribute(4090) : null;
                 Border insideTopBorder = cellContext.GetBorder(3110);
                 Border insideBottomBorder = cellContext.GetBorder(3130);
 
