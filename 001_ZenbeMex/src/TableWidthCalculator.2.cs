@@ -198,6 +198,9 @@ internal sealed class TableWidthCalculator
 		{
 			return true;
 		}
+		SetHasSpannedCells(false);
+		SetHasLineBreak(false);
+		SetHasComplexShaping(false);
 		bool unsupported = HasUnsupportedContent(table) || table.IsAutoFit();
 		if (HasSpannedCells())
 		{
