@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using ZenbeMex;
 using ZenbeMex.Drawing;
 using ZenbeMex.Tables;
@@ -111,7 +112,7 @@ internal sealed class TableWriter3
         Xml.WriteAttribute("style:width", mFileConverter.FormatTwips(CurrentTableInfo.GetTableWidth()));
 
         if (tbl.PreferredWidth.IsPercent())
-            Xml.WriteAttribute("style:rel-width", mFileConverter.FormatPoints(tbl.PreferredWidth.Value));
+            Xml.WriteAttribute("style:rel-width", string.Format(CultureInfo.InvariantCulture, "{0}%", tbl.PreferredWidth.Value));
 
         Xml.WriteAttribute("fo:margin-left", ToMarginLengthString());
 
@@ -327,9 +328,9 @@ internal sealed class TableWriter3
                 Xml.WriteAttribute("table:style-name", mPropertyGenerator.GetNextId());
 
                 if (cellRun.GetHorizontalSpan() > 1)
-                    Xml.WriteAttribute("table:number-columns-repeated", cellRun.GetHorizontalSpan());
+                    Xml.WriteAttribute("table:number-columns-spanned", cellRun.GetHorizontalSpan());
                 if (cellRun.GetVerticalSpan() > 1)
-                    Xml.WriteAttribute("table:number-columns-spanned", cellRun.GetVerticalSpan());
+                    Xml.WriteAttribute("table:number-rows-spanned", cellRun.GetVerticalSpan());
             }
             else
             {
