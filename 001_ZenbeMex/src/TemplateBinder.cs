@@ -187,7 +187,7 @@ internal sealed class TemplateBinder
             int start = json.IndexOf("ASPOSE_START_OBJECT_" + name + ":{", StringComparison.Ordinal);
             if (start >= 0)
             {
-                int index = start + name.Length + 3;
+                int index = start + "ASPOSE_START_OBJECT_".Length + name.Length + 1;
                 int depth = 0;
                 for (; index < json.Length; index++)
                 {
@@ -230,7 +230,7 @@ internal sealed class TemplateBinder
             int start = json.IndexOf("ASPOSE_START_OBJECT_" + name + ":[", StringComparison.Ordinal);
             if (start >= 0)
             {
-                int index = start + name.Length + 3;
+                int index = start + "ASPOSE_START_OBJECT_".Length + name.Length + 1;
                 int braceDepth = 0;
                 int bracketDepth = 0;
                 StringBuilder value = new StringBuilder();
