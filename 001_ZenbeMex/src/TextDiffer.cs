@@ -126,7 +126,7 @@ internal static class TextDiffer
 				posA = 0;
 				posB++;
 			}
-			if (posB >= codesB.Length)
+			if (posB >= codesB.Length || codesA.Length == 0)
 			{
 				break;
 			}
