@@ -59,10 +59,13 @@ internal sealed class TextDumpWriter
 		if (value == null)
 			return;
 
-		// Only a boxed double gets the invariant separator. float and decimal values use the
-		// current culture.
+		// Boxed double, float and decimal values get the invariant separator.
 		string text = value is double
 			? ((double) value).ToString(sNumberFormat)
+			: value is float
+			? ((float) value).ToString(sNumberFormat)
+			: value is decimal
+			? ((decimal) value).ToString(sNumberFormat)
 			: value.ToString();
 
 		if (text.Length == 0)
@@ -74,15 +77,14 @@ internal sealed class TextDumpWriter
 
 	internal void AppendStringField(string name, string value)
 	{
-		// The name and value are written without escaping, so quotes or backslashes inside them
-		// pass through raw.
+		// The value is escaped, so quotes, backslashes or line breaks inside it stay valid JSON.
 		if (!StringHelper.IsValid(value))
 			return;
 
 		AppendSeparator();
 		AppendQuoted(name);
 		mStringBuilder.Append(':');
-		AppendQuoted(value);
+		AppendQuoted(Escape(value));
 	}
 
 	internal void AppendUIntField(string name, uint value)
@@ -178,6 +180,29 @@ internal sealed class TextDumpWriter
 		mStringBuilder.Append('"');
 		mStringBuilder.Append(text);
 		mStringBuilder.Append('"');
+	}
+
+	private static string Escape(string text)
+	{
+		StringBuilder builder = new StringBuilder(text.Length);
+		foreach (char c in text)
+		{
+			switch (c)
+			{
+				case '"': builder.Append("\\\""); break;
+				case '\\': builder.Append("\\\\"); break;
+				case '\n': builder.Append("\\n"); break;
+				case '\r': builder.Append("\\r"); break;
+				case '\t': builder.Append("\\t"); break;
+				default:
+					if (c < ' ')
+						builder.Append("\\u").Append(((int) c).ToString("x4", CultureInfo.InvariantCulture));
+					else
+						builder.Append(c);
+					break;
+			}
+		}
+		return builder.ToString();
 	}
 
 	/// <summary>
