@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.Text;
 
 /// <summary>
@@ -89,6 +90,11 @@ internal sealed class TextElementEnumerator : IEnumerator<string>, IDisposable, 
 
 	private static bool IsNonSpacingMark(int charCode)
 	{
+		if (charCode > 0xFFFF)
+		{
+			UnicodeCategory category = CharUnicodeInfo.GetUnicodeCategory(char.ConvertFromUtf32(charCode), 0);
+			return category == UnicodeCategory.NonSpacingMark || category == UnicodeCategory.EnclosingMark;
+		}
 		return CharacterProperties.GetCharCategory((char)charCode) == CharCategory.NSM;
 	}
 }
