@@ -580,7 +580,7 @@ internal sealed partial class TextExportVisitor : MathVisitorBase
 
     [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
     private static readonly Regex TextSplitRegex =
-new Regex(@"(\u000B)|(\u0007)|(\u000C)|(\([^\s()]\)|[^\s()])+", RegexOptions.Singleline | RegexOptions.Compiled);
+new Regex(@"(\u000B)|(\u0007)|(\u000C)|([^\u000B\u0007\u000C]+)", RegexOptions.Singleline | RegexOptions.Compiled);
     [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
     private static readonly char[] SimplifiedBulletChars = { '*', '>', '+', '-', 'o', '>', '+', '-', 'o' };
     [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
