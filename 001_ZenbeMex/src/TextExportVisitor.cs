@@ -501,7 +501,7 @@ internal sealed partial class TextExportVisitor : BaseTextVisitor
         if (UnicodeNormalizationData.IsNeutralOrRightToLeft(edgeChar))
             return false;
 
-        Run backwardPrevRun = (isForward) ? (Run)run.GetNextSibling(NodeType.Run) : (Run)run.GetPreviousSibling(NodeType.Run);
+        Run backwardPrevRun = (isForward) ? (Run)run.GetPreviousSibling(NodeType.Run) : (Run)run.GetNextSibling(NodeType.Run);
         // A run with no neighbouring run on that side is always marked.
         if (backwardPrevRun == null)
             return true;
