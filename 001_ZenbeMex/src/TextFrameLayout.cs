@@ -151,6 +151,12 @@ internal abstract class TextFrameLayout : NodeVisitor
 			// Needs both Right and Width; Width 100 and Right 20 give 80.
 			this.SetLeftIndent((!properties.Contains(PropertyKey.Right) || !properties.Contains(PropertyKey.Width)) ? null : new float?(((float)properties[PropertyKey.Width] - (float)properties[PropertyKey.Right])));
 		}
+		else
+		{
+			this.SetSpaceAfter(null);
+			this.SetLeftIndent(null);
+			this.SetRightIndent(null);
+		}
 		// The result is whatever the subclass returns, so if it is a deferred iterator it reads
 		// the fields stored above when enumerated.
 		return this.EnumerateBlocks(layoutContext);
