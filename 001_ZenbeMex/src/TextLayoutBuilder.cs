@@ -150,7 +150,7 @@ internal sealed partial class TextLayoutBuilder : IGroupBuilder
 		List<RectangleF> previousGaps = records[0].bbgi();
 		for (int i = 1; i < records.Count; i++)
 		{
-			List<RectangleF> gaps = records[i].bbgi();
+			List<RectangleF> gaps = records[i].bbgi() ?? new List<RectangleF>();
 			// Only a row with fewer gaps than the row above, whose gaps all line up with gaps
 			// above, counts as a row that lost columns and may inherit them.
 			if (previousGaps != null && previousGaps.Count > gaps.Count && gaps.TrueForAll((RectangleF gap) => previousGaps.FindIndex((RectangleF other) => GeometryHelpers.OverlapsHorizontally(gap, other)) >= 0))
@@ -166,6 +166,7 @@ internal sealed partial class TextLayoutBuilder : IGroupBuilder
 				// spacing limit is 12.
 				if (flag || num < num2)
 				{
+					record.bbgj(gaps);
 					List<RectangleF> newSeparators = separators.FindAll((RectangleF r) => GeometryHelpers.Overlaps(records[i].bbgg(), r, false));
 					// Only previous gaps that have no counterpart here and do not cross any
 					// separator overlapping this row are copied, stretched to this row's height.
@@ -389,7 +390,7 @@ internal sealed partial class TextLayoutBuilder : IGroupBuilder
 	{
 		// Two rows with no gaps match, whether the lists are null or empty. Otherwise gap counts
 		// must be equal and each pair must overlap horizontally.
-		if ((second.bbgi() == null && first.bbgi() == null) || (second.bbgi()?.Count == 0 && first.bbgi()?.Count == 0))
+		if ((second.bbgi()?.Count ?? 0) == 0 && (first.bbgi()?.Count ?? 0) == 0)
 		{
 			return true;
 		}
