@@ -188,9 +188,8 @@ internal sealed class TextPathLayout
 
         if (!clockwise)
         {
-            // Reverses the whole result, including slots the later sections fill, before they are
-            // written.
-            Array.Reverse(result);
+            // Reverses the top section's slots only.
+            Array.Reverse(result, first, count);
         }
     }
 
