@@ -194,9 +194,9 @@ internal sealed class TextPathLayout
 			}
 		}
 
-		// The height is the largest line offset plus the font size. The width keeps the layout
-		// width.
-		TextBlockSize = new SizeF(GetLayoutSize().Width, maxHeight + mFont.GetSize());
+		// The height is the largest line offset plus the font size, or zero when there are no
+		// lines. The width keeps the layout width.
+		TextBlockSize = new SizeF(GetLayoutSize().Width, mTextLines.Length == 0 ? 0 : maxHeight + mFont.GetSize());
 	}
 
 	/// <summary>
