@@ -132,11 +132,12 @@ internal sealed class TextRenderer2
     }
     // This cache already depends on the glyph size, so the same font at 26 and at 70 never shares
     // entries.
-    NodeList2<NodeList2<NodeList2<byte[]>>> byFont = cache[font.Describe()];
+    string fontKey = font.Describe() + (this.invertColors ? "\u0001i" : "");
+    NodeList2<NodeList2<NodeList2<byte[]>>> byFont = cache[fontKey];
     if (byFont == null)
     {
       byFont = new NodeList2<NodeList2<NodeList2<byte[]>>>();
-      cache[font.Describe()] = byFont;
+      cache[fontKey] = byFont;
     }
     NodeList2<NodeList2<byte[]>> bySize = byFont[effectSize];
     if (bySize == null)
@@ -192,17 +193,18 @@ internal sealed class TextRenderer2
   }
 
   /// <summary>
-  /// Plain glyph images are keyed by font description and code point only. They are shared by every
-  /// effect kind and effect size.
+  /// Plain glyph images are keyed by font description, render size, color inversion and code point.
+  /// They are shared by every effect size.
   /// </summary>
   private byte[] GetBaseGlyphImage(FontRun font, int codePoint, EffectKindEnum kind)
   {
     StringKeyedDictionary<NodeList2<byte[]>> cache = this.GetGlyphCache();
-    NodeList2<byte[]> byCodePoint = cache[font.Describe()];
+    string fontKey = font.Describe() + (kind == EffectKindEnum.ala ? "\u0001x" : "") + (this.invertColors ? "\u0001i" : "");
+    NodeList2<byte[]> byCodePoint = cache[fontKey];
     if (byCodePoint == null)
     {
       byCodePoint = new NodeList2<byte[]>();
-      this.GetGlyphCache()[font.Describe()] = byCodePoint;
+      this.GetGlyphCache()[fontKey] = byCodePoint;
     }
     if (byCodePoint[codePoint] == null)
       byCodePoint[codePoint] = this.RenderGlyphImage(font, codePoint, kind);
