@@ -63,12 +63,14 @@ internal sealed class TextRunBuilder {
     }
 
     /// <summary>
-    /// Keeps the builders for reuse and only empties them; text and runs are always created
-    /// together, so both are non-null here.
+    /// Keeps the builders for reuse and only empties them; text and runs are created
+    /// independently, so either may be null here.
     /// </summary>
     internal void Clear() {
         if (text != null) {
             text.Length = 0;
+        }
+        if (runs != null) {
             runs.Clear();
         }
         startFormat = FieldFormat2.Empty;
@@ -139,7 +141,7 @@ internal sealed class TextRunBuilder {
     /// Removes the first character and its run style together so text and styles stay aligned.
     /// </summary>
     internal void RemoveLeadingBackslash() {
-        if (!HasContent()) {
+        if (GetLength() == 0) {
             return;
         }
         if (GetText()[0] != '\\') {
