@@ -907,7 +907,10 @@ internal static class TextureHelper2
 		if (mDefaultTheme == null)
 		{
 			lock (mDefaultThemeLock)
-				mDefaultTheme = DocumentLoaderFactory.CreateOwkWriter().CreateTheme();
+			{
+				if (mDefaultTheme == null)
+					mDefaultTheme = DocumentLoaderFactory.CreateOwkWriter().CreateTheme();
+			}
 		}
 		return mDefaultTheme;
 	}
