@@ -34,6 +34,7 @@ internal static class ThemeColorNames
             case "light2":
                 return ThemeColor.Light2;
             case "dk2":
+            case "dark2":
                 return ThemeColor.Dark2;
             case "accent1":
                 return ThemeColor.Accent1;
