@@ -230,8 +230,9 @@ internal sealed class TileRenderer
         }
         // Maps the content bounds onto a 185-unit square starting at -30, so the image overhangs
         // the 128-pixel bitmap on each side.
+        TransformMatrix original = image.GetTransform();
         TransformMatrix transform = TransformMatrix.FromRectangles(BoundsMeasurer.Measure(image.GetContent()), new RectangleF(-30f, -30f, 185f, 185f));
-        transform.Multiply(image.GetTransform(), MatrixOrder.Prepend);
+        transform.Multiply(original, MatrixOrder.Prepend);
         image.SetTransform(transform);
         using (Bitmap2 bitmap = new Bitmap2(128, 128))
         {
@@ -240,6 +241,7 @@ internal sealed class TileRenderer
                 canvas.FillRectangle(image, new Rectangle(0, 0, bitmap.GetWidth(),
                     bitmap.GetHeight()));
             }
+            image.SetTransform(original);
             return UploadBitmap(bitmap, WrapMode.Clamp);
         }
     }
