@@ -21,9 +21,9 @@ internal sealed class TransformApplier : IConsumer<Pair3<PrintSession, ResultVal
 	{
 		RenderTarget2 bounds = result.GetSource().GetBounds();
 		System.Drawing.PointF origin = new System.Drawing.PointF((float)bounds.GetLeft(), (float)bounds.GetTop());
-		// Width and height are kept when rotated and swapped otherwise, e.g. bounds 600x800 give
-		// 800x600 unrotated.
-		result.Set(result.IsRotated() ? new System.Drawing.SizeF((float)bounds.GetWidth(), (float)bounds.GetHeight()) : new System.Drawing.SizeF((float)bounds.GetHeight(), (float)bounds.GetWidth()));
+		// Width and height are swapped when rotated and kept otherwise, e.g. bounds 600x800 give
+		// 800x600 rotated.
+		result.Set(result.IsRotated() ? new System.Drawing.SizeF((float)bounds.GetHeight(), (float)bounds.GetWidth()) : new System.Drawing.SizeF((float)bounds.GetWidth(), (float)bounds.GetHeight()));
 		// Pure translation that moves the bounds' top-left corner to the origin.
 		result.Set(new TransformMatrix(1f, 0f, 0f, 1f, -origin.X, -origin.Y));
 	}
