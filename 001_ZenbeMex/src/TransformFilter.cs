@@ -46,8 +46,8 @@ internal sealed class TransformFilter : sug
         if (outputRanges == null)
             return;
 
-        // div is 2^precisionBits. For 8 bits, values in [0, 256] map onto the output pair.
-        float div = Convert.ToSingle(Math.Pow(2, precisionBits));
+        // div is 2^precisionBits - 1. For 8 bits, values in [0, 255] map onto the output pair.
+        float div = Convert.ToSingle(Math.Pow(2, precisionBits) - 1);
         for (int i = 0; i < values.enem(); i++)
             values[i] = bfx.aiin(values[i], 0f, div, outputRanges[2*i], outputRanges[2*i + 1]);
     }
