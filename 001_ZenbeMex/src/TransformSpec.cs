@@ -117,7 +117,7 @@ internal sealed class TransformSpec : KeyBase, IEquatable<TransformSpec> {
 		}
 		// Nullable equality compares HasValue first, so null matrix or offset equals only another
 		// null.
-		if (base.Equals(other) && PrimaryCount() == other.PrimaryCount() && SecondaryCount() == other.SecondaryCount() && GetMatrix().Equals(other.GetMatrix()) && GetOffset().Equals(other.GetOffset()) && GetExtent().Equals(other.GetExtent()) && ItemsEqual(GetPrimaryItems(), other.GetPrimaryItems()) && ItemsEqual(GetSecondaryItems(), other.GetSecondaryItems()) && ItemsEqual(GetTertiaryItems(), other.GetTertiaryItems())) {
+		if (base.Equals(other) && PrimaryCount() == other.PrimaryCount() && SecondaryCount() == other.SecondaryCount() && GetMatrix().Equals(other.GetMatrix()) && GetOffset().Equals(other.GetOffset()) && object.Equals(GetExtent(), other.GetExtent()) && ItemsEqual(GetPrimaryItems(), other.GetPrimaryItems()) && ItemsEqual(GetSecondaryItems(), other.GetSecondaryItems()) && ItemsEqual(GetTertiaryItems(), other.GetTertiaryItems())) {
 			return true;
 		}
 		return false;
