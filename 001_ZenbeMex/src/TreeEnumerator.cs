@@ -270,9 +270,13 @@ internal sealed class TreeEnumerator
             throw new InvalidOperationException(StringTable2.Lookup(-2076978926));
 
         // This node is the first node inserted into the tree.
-        if (current == null)
+        if (IsTreeEmpty())
         {
             InsertFirstNode(d);
+        }
+        else if (current == null)
+        {
+            return false;
         }
         else
         {
