@@ -205,6 +205,7 @@ internal static class TreeSerializer
 
 		if (line.Length > 0)
 		{
+			result.Append('\t', spaces / 4).Append(' ', spaces % 4);
 			result.Append(line);
 		}
 
