@@ -45,7 +45,7 @@ internal sealed class TripleDesKey : DesKeyBase
 	public static bool HasWeakKeyRange(byte[] key, int offset, int length)
 	{
 		// Steps through the key one 8-byte block at a time.
-		for (int i = offset; i < length; i += 8)
+		for (int i = offset; i < offset + length; i += 8)
 		{
 			if (DesKeyBase.IsWeakKey(key, i))
 			{
