@@ -37,7 +37,7 @@ internal sealed class TripleDesKey : xha {
 
 	public static bool ContainsWeakBlock(byte[] key, int offset, int length) {
 		// Checks 8-byte blocks, stepping 8 bytes at a time, through ezdz().
-		for (int i = offset; i < length; i += 8) {
+		for (int i = offset; i < offset + length; i += 8) {
 			if (ezdz(key, i)) {
 				return true;
 			}
