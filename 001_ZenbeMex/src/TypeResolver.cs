@@ -234,7 +234,8 @@ internal sealed partial class TypeResolver
 			baseType = baseType.BaseType;
 		}
 		// With an interface root, registered derived interfaces also match. A second match, from a
-		// base class or another interface, is reported as ambiguous.
+		// base class or another interface, replaces the first when more specific, is skipped when
+		// less specific, and is otherwise reported as ambiguous.
 		if (this.GetRootType().IsInterface)
 		{
 			System.Type[] interfaces = type.GetInterfaces();
@@ -246,11 +247,11 @@ internal sealed partial class TypeResolver
 					TypeResolver.TypeEntry interfaceEntry;
 					if (this.typeEntries.TryGetValue(interfaceType, out interfaceEntry) && interfaceEntry != null)
 					{
-						if (entry == null)
+						if (entry == null || entry.GetDerivedType().IsAssignableFrom(interfaceType))
 						{
 							entry = interfaceEntry;
 						}
-						else
+						else if (!interfaceType.IsAssignableFrom(entry.GetDerivedType()))
 						{
 							ErrorReporter3.epis(this.GetRootType(), type, entry.GetDerivedType(), interfaceEntry.GetDerivedType());
 						}
