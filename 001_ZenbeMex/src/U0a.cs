@@ -439,16 +439,12 @@ internal static class U0a
 
 	private static jbb CreateRunFormatting(jbb parentFormatting, RZa styleData)
 	{
-		jbb runFormatting = new jbb();
+		jbb runFormatting = (parentFormatting != null) ? sY.a(parentFormatting) : new jbb();
 		if (styleData != null)
 		{
 			if (styleData.g() != null)
 			{
 				runFormatting = styleData.f(parentFormatting);
-			}
-			else if (parentFormatting != null)
-			{
-				runFormatting = sY.a(parentFormatting);
 			}
 		}
 		return runFormatting;
