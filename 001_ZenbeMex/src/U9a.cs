@@ -86,9 +86,9 @@ internal sealed class U9a : ska
 		int depth = this.reader.Depth;
 		if (depth > 0)
 		{
-			// Indent is 360 per depth level, capped at depth 10; depth 3 gives 1080, depth 12
+			// Indent is 360 per depth level, capped at depth 12; depth 3 gives 1080, depth 12
 			// gives 4320.
-			int indentValue = (depth <= 10) ? (depth * 360) : 4320;
+			int indentValue = (depth <= 12) ? (depth * 360) : 4320;
 			this.builder.CurrentParagraph.K().H(indentValue);
 			return;
 		}
