@@ -204,7 +204,7 @@ if ( d == null )
 {
 return false;
 }
-if ( 25604 != d.c )
+if ( 25604 != d.n )
 {
 return false;
 }
@@ -392,6 +392,10 @@ if ( fr != null && fr.MarkupLanguage == default( ShapeMarkupLanguage ) )
 ar = true;
 }
 var ir = d.SUJiFqK( ar );
+if ( ir == null )
+{
+return false;
+}
 ir.X().t();
 while ( ir.X().g() && !ir.X().T() )
 {
