@@ -50,6 +50,11 @@ internal sealed class Umb : lib
 			bool flag7 = lib2 is Glb;
 			if (flag7)
 			{
+				bool flag11 = this.policyText != null || this.policyQualifiers != null;
+				if (flag11)
+				{
+					throw new ArgumentException("Bad tag in PolicyInformation: " + lib2.GetType().Name);
+				}
 				this.policyText = Glb.b(lib2).Ajb1RIa();
 			}
 			else
