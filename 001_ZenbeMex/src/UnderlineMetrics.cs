@@ -48,10 +48,10 @@ internal sealed class UnderlineMetrics
         underlineMode = info.ajlg().Underline;
         bool hidden = info.ajlg().Hidden;
         thicknessSum += GetThickness(metrics, underlineMode, hidden) * length;
-        // Styles classified by erzn feed the two-part sums instead of the offset.
+        // Visible runs whose style erzn classifies feed the two-part sums instead of the offset.
         // GetDoubleThickness throws for anything but Double and WavyDouble, so erzn must be true
         // only for those two.
-        if (!UnderlineClassifier.erzn(info.ajlg().Underline))
+        if (hidden || !UnderlineClassifier.erzn(info.ajlg().Underline))
         {
             offsetSum += GetOffset(metrics, underlineMode, hidden) * length;
         }
