@@ -200,7 +200,7 @@ internal sealed class UnderlineRenderer
 		float amplitude = this.line.Layout().ajtj();
 		for (int i = 0; i < pointCount - 1; i++)
 		{
-			coordinates[i * 2 + 2] = start.X + (float)(i * 2);
+			coordinates[i * 2 + 2] = start.X + (float)((i + 1) * 2);
 			// Y alternates half the amplitude above or below the baseline, chosen by adye on the
 			// index.
 			if (MathUtil.adye((long)i))
