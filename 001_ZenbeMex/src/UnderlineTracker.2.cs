@@ -60,7 +60,7 @@ internal sealed class UnderlineTracker
 
         // An underlined run that spans a break point closes the span at once, so no underline
         // carries across the break.
-        if (kn.HasUnderline() && kn.SpansBreakPoint())
+        if (currentSpan != null && kn.HasUnderline() && kn.SpansBreakPoint())
         {
             currentSpan.cgtb(kn, true, fontProvider);
             currentSpan = null;
