@@ -15,6 +15,17 @@ internal static class UriBuilder
         for (int i = 0; i < unescaped.Length; i++)
         {
             char current = unescaped[i];
+            if (char.IsHighSurrogate(current) && i + 1 < unescaped.Length && char.IsLowSurrogate(unescaped[i + 1]))
+            {
+                // A surrogate pair is encoded as one character so its UTF-8 bytes stay whole.
+                byte[] pairBytes = System.Text.Encoding.UTF8.GetBytes(unescaped.Substring(i, 2));
+                foreach (byte b in pairBytes)
+                {
+                    valueStr.Append(System.Uri.HexEscape((char)b));
+                }
+                i++;
+                continue;
+            }
             // While state is above zero, the current character belongs to a sequence that has
             // already started and is not tested again.
             bool isHexEncodedChar = state > 0 || i < length && System.Uri.IsHexEncoding(unescaped, i);
