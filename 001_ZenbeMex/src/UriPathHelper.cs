@@ -525,6 +525,7 @@ internal static class UriPathHelper
 	{
 		scheme = string.Empty;
 		int i = startIndex;
+	restart:
 		// Skips to the first letter, since a scheme must start with one.
 		while (i < text.Length && !char.IsLetter(text[i]))
 			i++;
@@ -539,13 +540,12 @@ internal static class UriPathHelper
 				break;
 		}
 
-		// If the run does not end at a colon, the search restarts past the breaking character; the
-		// recursion depth grows with the number of candidate runs.
+		// If the run does not end at a colon, the search restarts past the breaking character.
 		if (ch != ':')
 		{
 			i++;
 			if (i < text.Length)
-				return FindSchemeStartFrom(text, i, out scheme);
+				goto restart;
 
 			return -1;
 		}
