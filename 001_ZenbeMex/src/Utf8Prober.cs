@@ -42,11 +42,11 @@ internal sealed class Utf8Prober : NamedItemBase
 				continue;
 			}
 			bool complete = false;
-			// A sequence cut off by the end of the buffer counts as neither valid nor invalid.
+			// A sequence cut off by the end of the data counts as neither valid nor invalid.
 			while (true)
 			{
 				i++;
-				if (i >= buffer.Length)
+				if (i >= source.GetDataLength())
 				{
 					break;
 				}
