@@ -334,9 +334,9 @@ internal abstract class Value2
         if (str[i] == '+')
             i++;
 
-        // Leading zeros are skipped before the digit check. A string of zeros alone, like "0" or
-        // "+00", runs off the end and yields null. "0.5" stops at the '.' and yields null as well.
-        while (i < str.Length && str[i] == '0')
+        // Leading zeros are skipped before the digit check, but a zero that is not followed by a
+        // digit is kept, so "0", "+00" and "0.5" still parse.
+        while (i + 1 < str.Length && str[i] == '0' && StringHelper.IsDigit(str[i + 1]))
             i++;
 
         if (i >= str.Length)
@@ -428,13 +428,12 @@ internal abstract class Value2
             return new EncodableObject(StringHelper.Normalize(str));
 
         // RGB in css value
-        if (str.Length == 4 && StringHelper.IsHexDigit(str[1]) && StringHelper.IsHexDigit(str[2]) && StringHelper.IsHexDigit(str[3]))
+        if (str.Length == 4 && str[0] == '#' && StringHelper.IsHexDigit(str[1]) && StringHelper.IsHexDigit(str[2]) && StringHelper.IsHexDigit(str[3]))
         {
             // hex values like #0f0 are supported
             int r = StringHelper.HexToInt(str[1]) * 17;
             // Multiplying by 17 repeats the hex digit, so 'f' gives 0xff (255) and '8' gives 0x88
-            // (136). The first character is not checked, so any four-character string whose last
-            // three characters are hex digits takes this path.
+            // (136). Only a '#' followed by three hex digits takes this path.
             int g = StringHelper.HexToInt(str[2]) * 17;
             int b = StringHelper.HexToInt(str[3]) * 17;
             return ColorValue4.Create(r, g, b);
