@@ -29,7 +29,7 @@ internal static class ValueFormatter
             return null;
         }
 
-        string[] values = source.Split(',');
+        string[] values = (source ?? string.Empty).Split(',');
         if (arraySize <= 0)
         {
             arraySize = values.Length;
