@@ -126,10 +126,13 @@ internal sealed class ValueFormatter2 {
         // and then the saved values are put back.
         SaveAndApplyState(store, out CultureInfo previousCulture, out ProcessingKind consumingScope, out PolicyKind outputScope, out int passNumber, out string layoutName);
 
-        XmlDocumentReader layoutSerializer = new XmlDocumentReader(this);
-        object result = layoutSerializer.ReadObject(store, type, IsEnabled());
-
-        RestoreState(store, previousCulture, consumingScope, outputScope, passNumber, layoutName);
+        object result;
+        try {
+            XmlDocumentReader layoutSerializer = new XmlDocumentReader(this);
+            result = layoutSerializer.ReadObject(store, type, IsEnabled());
+        } finally {
+            RestoreState(store, previousCulture, consumingScope, outputScope, passNumber, layoutName);
+        }
 
         return result;
     }
