@@ -85,11 +85,15 @@ internal static class ValueRangeEmitter
     /// <summary>
     /// Splits items into runs of equal value for the key; each range is [start, end) and null runs
     /// are skipped. For values A,A,B,null,B it adds (0,2,A), (2,3,B), (4,5,B). An empty sequence
-    /// throws, since the first item is read unconditionally.
+    /// adds nothing.
     /// </summary>
     private static void AddRanges<T>(IList<pDa> ranges, IEnumerable<T> items, int key) where T : qY
     {
         List<T> list = new List<T>(items);
+        if (list.Count == 0)
+        {
+            return;
+        }
         object obj = ((Df)list[0])[key];
         int num = 0;
         for (int i = 1; i < list.Count; i++)
