@@ -354,7 +354,10 @@ internal static partial class ValueWriter
                     break;
                 case 1125:
                     if (skipListFormat)
+                    {
+                        writtenCount--;
                         break;
+                    }
                     listFormat = (ListFormat2)value;
                     // A list format is kept only when epuz is true; the same test is repeated
                     // before writing.
