@@ -100,7 +100,7 @@ internal struct Vector2 : IEquatable<Vector2>
 
     public float InverseLength()
     {
-        return 1f / FastMath.InverseSqrt(this.X * this.X + this.Y * this.Y);
+        return FastMath.InverseSqrt(this.X * this.X + this.Y * this.Y);
     }
 
     public float LengthSquared()
