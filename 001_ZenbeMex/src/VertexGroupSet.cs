@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
@@ -66,7 +67,16 @@ internal sealed class VertexGroupSet : IEquatable<VertexGroupSet>
 
 	public override int GetHashCode()
 	{
-		return HashHelper2.ztj(GetHeader(), GetVertices(), GetGroups());
+		int hash = GetGroups().Length;
+		foreach (hog[] group in GetGroups())
+		{
+			foreach (hog item in group)
+			{
+				hash = unchecked(hash * 31 + EqualityComparer<hog>.Default.GetHashCode(item));
+			}
+			hash = unchecked(hash * 31 + group.Length);
+		}
+		return hash;
 	}
 
 	/// <summary>
