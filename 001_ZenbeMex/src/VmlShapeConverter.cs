@@ -1737,7 +1737,7 @@ internal sealed class VmlShapeConverter
     }
 
     /// <summary>
-    /// Kinds 2 to 4 take no points, 161 and 162 take three, 163 to 165 take four, and all others
+    /// Kinds 2 to 4 take no points, 161 and 162 take three, 163 to 166 take four, and all others
     /// take one. Each point is two value tokens.
     /// </summary>
     private static int GetPointsPerCommand(ColorIndex2 command)
@@ -1753,7 +1753,7 @@ internal sealed class VmlShapeConverter
             return 3;
         }
 
-        if (value >= 163 && value <= 165)
+        if (value >= 163 && value <= 166)
         {
             return 4;
         }
