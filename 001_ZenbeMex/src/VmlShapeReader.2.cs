@@ -17,7 +17,7 @@ internal sealed class VmlShapeReader : Q9
         {
             return null;
         }
-        Shape shape = new Shape(context.AEa1RIa(), ShapeMarkupLanguage.Dml);
+        Shape shape = new Shape(context.AEa1RIa(), ShapeMarkupLanguage.Vml);
         // The shape is registered with the context before its properties are read, so nested
         // content read during parsing can refer to it.
         context.ha(shape);
