@@ -753,8 +753,8 @@ internal sealed class ShapeLayoutBuilder : LayoutBase4
 		float marginTop = (float)shape.TextBox.InternalMarginTop;
 		float marginRight = (float)shape.TextBox.InternalMarginRight;
 		float marginBottom = (float)shape.TextBox.InternalMarginBottom;
-		// The margin check uses the left margin twice, and the width at line 686 does the same.
-		bool marginsFit = marginTop + marginBottom < (float)shape.Height && marginLeft * 2f + marginRight < (float)shape.Width;
+		// Each margin counts once, both here and in the returned width.
+		bool marginsFit = marginTop + marginBottom < (float)shape.Height && marginLeft + marginRight < (float)shape.Width;
 		if (isTextContainer & marginsFit)
 		{
 			float spaceBefore = ((shape.FirstParagraph != null) ? ((float)shape.FirstParagraph.ParagraphFormat.SpaceBefore) : 0f);
@@ -763,7 +763,7 @@ internal sealed class ShapeLayoutBuilder : LayoutBase4
 			float innerHeight = (float)((double)shape.Height - (double)marginTop - (double)marginBottom);
 			// Text height here includes the first paragraph's space before and the last
 			// paragraph's space after, and is capped at the height inside the margins.
-			return new RectangleF((float)shape.GetAbsoluteLeft() + marginLeft, textBounds.Y - marginTop - spaceBefore, (float)((double)shape.Width - (double)marginRight - (double)marginLeft * 2.0), MathUtil.Min(contentHeight, innerHeight));
+			return new RectangleF((float)shape.GetAbsoluteLeft() + marginLeft, textBounds.Y - marginTop - spaceBefore, (float)((double)shape.Width - (double)marginRight - (double)marginLeft), MathUtil.Min(contentHeight, innerHeight));
 		}
 		return new RectangleF((float)shape.GetAbsoluteLeft(), (float)shape.GetAbsoluteTop(), (float)shape.Width, (float)shape.Height);
 	}
