@@ -1473,7 +1473,7 @@ internal sealed class ShapeWriter5
 
 	private void WriteInt(string name, int value)
 	{
-		WriteProperty(name, value.ToString());
+		WriteProperty(name, value.ToString(System.Globalization.CultureInfo.InvariantCulture));
 	}
 
 	private void WritePathSegments(PathSegment3[] segments)
