@@ -97,13 +97,10 @@ internal sealed class ShapeRenderer3 {
         return shape.IsOleShape() & unlinked && attribute == null && shape.HasImageBytes();
     }
 
-    /// <summary>
-    /// The fill is not cleared here, so a fill built earlier survives a Reset unless it is an
-    /// EffectElement.
-    /// </summary>
     internal void Reset() {
         surface = null;
         stroke = null;
+        fill = null;
         strokeWidth = null;
         ResetState();
     }
