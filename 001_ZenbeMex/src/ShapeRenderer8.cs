@@ -387,8 +387,8 @@ internal sealed class ShapeRenderer8
     if (ConnectionProxy.Current() == null)
       throw new ArgumentException(StringTable2.Lookup(-2076761448));
     // Integer division, e.g. position (700, 400) with divisor 187 gives scale 3, so a 600 buffer
-    // reports 1800 by 1800. Coordinates below the divisor give scale 0 and an empty size.
-    int scale = (int) Math.Max(this.position.X, this.position.Y) / this.scaleDivisor;
+    // reports 1800 by 1800. Coordinates below the divisor give scale 1, the buffer size.
+    int scale = Math.Max(1, (int) Math.Max(this.position.X, this.position.Y) / this.scaleDivisor);
     int width;
     int height;
     byte[] data;
