@@ -113,9 +113,8 @@ internal sealed class ShapeTransform
     }
 
     /// <summary>
-    /// In follow modes the angle points from start to end, or from end to start when flipped. Start
-    /// (0,0) and end (10,0) give 0 degrees, or 180 when flipped. Horizontal follow adds another 180
-    /// when flipped, giving 360.
+    /// In follow modes the angle points from start to end, following the line. Start (0,0) and end
+    /// (10,0) give 0 degrees. Horizontal follow adds 180 when flipped, giving 180.
     /// </summary>
     private GradientBrush BuildTransform(PointF start, PointF end, float defaultThickness, bool swapStartEnd)
     {
@@ -123,7 +122,7 @@ internal sealed class ShapeTransform
 
         if (followHorizontal || followVertical)
         {
-            angle = MathUtil.ToDegrees(swapStartEnd ? System.Math.Atan2(start.Y - end.Y, start.X - end.X) : System.Math.Atan2(end.Y - start.Y, end.X - start.X));
+            angle = MathUtil.ToDegrees(System.Math.Atan2(end.Y - start.Y, end.X - start.X));
         }
 
         if (followHorizontal && swapStartEnd)
