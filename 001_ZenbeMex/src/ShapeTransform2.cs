@@ -122,9 +122,6 @@ internal class ShapeTransform2
         return IsEquivalentTo(defaultState);
     }
 
-    /// <summary>
-    /// Pivot is not copied, so a copy falls back to the half-size default pivot.
-    /// </summary>
     protected void CopyTo(ShapeTransform2 targetSize)
     {
         ShapeTransform2 cls = targetSize;
@@ -135,6 +132,7 @@ internal class ShapeTransform2
         cls.width = width;
         cls.x = x;
         cls.y = y;
+        cls.pivot = pivot;
     }
 
     /// <summary>
