@@ -98,7 +98,7 @@ internal sealed class ShapePathBuilder : INodeVisitor2, IAcceptanceRule
     int num3 = num2 < 0.9999f ? 1 : -1;
     PointF pointF1 = PathLengthLimiter.FindPointAtLength(figure, num2 * num1);
     PointF pointF2 = PathLengthLimiter.FindPointAtLength(figure, (num2 + num3 * 0.0001f) * num1);
-    float num4 = num3 * (pointF1.Y - pointF2.Y) / (pointF1.X - pointF2.X);
+    float num4 = (pointF1.Y - pointF2.Y) / (pointF1.X - pointF2.X);
     float a = (float) MathUtil.efpi(Math.Atan((double) num4));
     // Atan only yields -90..90 degrees; when the samples run right to left the angle is turned by
     // 180.
