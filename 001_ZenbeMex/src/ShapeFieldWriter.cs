@@ -156,8 +156,10 @@ internal sealed class ShapeFieldWriter
 
         if (shape.ShapeType == ShapeType.Image)
             WriteImage(shape);
-        else
+        else if (shape.ShapeType == ShapeType.OleObject)
             WriteOleField(shape);
+        else
+            WriteShapeRecord((ShapeBase) shape);
 
         if (shape.fevv())
             context.eqfg(FieldType.FieldHyperlink, defaultRunFormat, true);
