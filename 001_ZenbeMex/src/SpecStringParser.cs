@@ -30,7 +30,7 @@ internal sealed class SpecStringParser : GridBase
             {
                 rows = ParseIndexFlags(token, RowLimit);
                 // State 1 means only columns were selected, 2 only rows, and 3 both.
-                state = state == 1 ? (byte)3 : (byte)2;
+                state = state == 1 || state == 3 ? (byte)3 : (byte)2;
             }
             else if (prefix == 'c')
             {
