@@ -43,7 +43,7 @@ internal sealed class PatternRuleParser : CellPattern
                     break;
                 case 't':
                     selectedRows = CellPattern.ParseSelection(token, base.rowCount);
-                    if (scope == 1) scope = 3; else scope = 2;
+                    if (scope == 1 || scope == 3) scope = 3; else scope = 2;
                     continue;
                 default:
                     throw new ArgumentException(StringTable.GetString(1247528680) + token);
