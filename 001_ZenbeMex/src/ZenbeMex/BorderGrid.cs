@@ -37,7 +37,7 @@ namespace ZenbeMex
 
                     case 't':
                         columnFlags = lCD.y(item, this.v);
-                        mode = mode == 1 ? (byte)3 : (byte)2;
+                        mode = mode == 1 || mode == 3 ? (byte)3 : (byte)2;
                         break;
 
                     default:
