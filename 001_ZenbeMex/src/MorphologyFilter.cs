@@ -12,10 +12,12 @@ internal sealed class MorphologyFilter : SegmentWalker
     private int[] oddMax;
     private int[] lineBuffer;
     private bool hasContent;
+    private bool[] channelHasContent;
 
     public MorphologyFilter(LayerItem[] items, int channelCount, DefaultOptions6 mask) : base(items, channelCount)
     {
         channelMaps = new int[channelCount][];
+        channelHasContent = new bool[channelCount];
         this.mask = mask;
     }
 
@@ -40,7 +42,7 @@ internal sealed class MorphologyFilter : SegmentWalker
             MarkRange(block, value, channel);
             marked[channel] = true;
         }
-        if (!hasContent) return false;
+        if (!channelHasContent[channel]) return false;
         int[] map = channelMaps[channel];
 
         // Both indices start at the last pixel and walk backwards; the source is the block-wide
@@ -291,6 +293,7 @@ internal sealed class MorphologyFilter : SegmentWalker
                 Dilate(block, width, height, channel);
             }
         }
+        channelHasContent[channel] = hasContent;
     }
 
     /// <summary>
