@@ -46,9 +46,7 @@ internal sealed class FieldPairMerger : NamedRecordReaderBase
 		{
 			result.SetAll(firstGroup);
 		}
-		// The second group is always matched with extended set to false, whatever the caller
-		// passed.
-		ArgumentSet secondGroup = MatchGroup(MatcherFactory.Create(StringTable.GetString(1247617244)), MatcherFactory.Create(StringTable.GetString(1247617072)), MatcherFactory.Create(StringTable.GetString(1247618945)), MatcherFactory.Create(StringTable.GetString(1247618775)), remaining, strict, false);
+		ArgumentSet secondGroup = MatchGroup(MatcherFactory.Create(StringTable.GetString(1247617244)), MatcherFactory.Create(StringTable.GetString(1247617072)), MatcherFactory.Create(StringTable.GetString(1247618945)), MatcherFactory.Create(StringTable.GetString(1247618775)), remaining, strict, extended);
 		if (secondGroup.GetCount() != 0)
 		{
 			result.SetAll(secondGroup);
