@@ -95,7 +95,7 @@ internal static class HtmlTableStyles
 			if (layout.GetTable() != null && !layout.GetTable().AllowCellSpacing && !skipOuterBorders && !layout.IsPaddingNeeded() && layout.GetTable().FirstRow != null)
 			{
 				flags.EnableFourth(true);
-				ZenbeMex.Border rowBorder = (ZenbeMex.Border)((IIndexedAccessor)row).ctzz(4090);
+				ZenbeMex.Border rowBorder = row != null ? (ZenbeMex.Border)((IIndexedAccessor)row).ctzz(4090) : null;
 				ZenbeMex.Border slotTop = slot.borj(3110);
 				ZenbeMex.Border slotBottom = slot.borj(3130);
 				// Inner borders switch to the slot's own borders only when the row border at key
