@@ -345,8 +345,7 @@ internal sealed class CharList
 
 	public int LastIndexOf(char value)
 	{
-		// An empty list has no valid start index (size - 1 is -1), so this call throws.
-		return this.LastIndexOfFrom(
+		return this.size == 0 ? -1 : this.LastIndexOfFrom(
 		       value, 
 		       this.size - 1);
 	}
