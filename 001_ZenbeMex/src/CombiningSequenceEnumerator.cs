@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.Text;
 #nullable disable
 
@@ -65,9 +66,13 @@ internal sealed class CombiningSequenceEnumerator : IEnumerator<string>, IDispos
 
   IEnumerator IEnumerable.GetEnumerator() => this.GetEnumerator();
 
-  /// <summary>
-  /// The cast keeps only the low 16 bits, so code points above U+FFFF are classified by their
-  /// truncated value.
-  /// </summary>
-  private static bool IsNonSpacingMark(int codePoint) => BidiClassifier.chas((char) codePoint) == BidiClass.NonSpacingMark;
+  private static bool IsNonSpacingMark(int codePoint)
+  {
+    if (codePoint > 0xFFFF)
+    {
+      UnicodeCategory category = CharUnicodeInfo.GetUnicodeCategory(char.ConvertFromUtf32(codePoint), 0);
+      return category == UnicodeCategory.NonSpacingMark || category == UnicodeCategory.EnclosingMark;
+    }
+    return BidiClassifier.chas((char) codePoint) == BidiClass.NonSpacingMark;
+  }
 }
