@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.Text;
 
 /// <summary>
@@ -98,6 +99,11 @@ internal sealed class WordTokenEnumerator : IEnumerator<string>, IDisposable, IE
 
 	private static bool IsNonSpacingMark(int codePoint)
 	{
+		if (codePoint > 0xFFFF)
+		{
+			UnicodeCategory category = CharUnicodeInfo.GetUnicodeCategory(char.ConvertFromUtf32(codePoint), 0);
+			return category == UnicodeCategory.NonSpacingMark || category == UnicodeCategory.EnclosingMark;
+		}
 		return CharacterProperties.GetCategory((char)codePoint) == BidiClass.NonSpacingMark;
 	}
 }
