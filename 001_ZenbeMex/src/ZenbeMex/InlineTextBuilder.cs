@@ -87,14 +87,17 @@ namespace ZenbeMex
             GetRunsBuilder().Add(c, format);
         }
         /// <summary>
-        /// Clears the builders for reuse instead of dropping them; runs is non-null whenever text
-        /// is.
+        /// Clears the builders for reuse instead of dropping them; text and runs are created
+        /// independently, so either may be null here.
         /// </summary>
         internal void Reset()
         {
             if (text != null)
             {
                 text.Length = 0;
+            }
+            if (runs != null)
+            {
                 runs.Clear();
             }
             start = ZenbeMex.CurrentField.Empty;
@@ -173,7 +176,7 @@ namespace ZenbeMex
         /// </summary>
         internal void RemoveLeadingBackslash()
         {
-            if (!HasContent())
+            if (GetLength() == 0)
             {
                 return;
             }
