@@ -51,9 +51,9 @@ internal sealed class FloatRemapper : BoundedTransform2
         if (outputRanges == null)
             return;
 
-        // Grid outputs span 0 to 2^scaleExponent. For example, an exponent of 8 gives 256, which
-        // is mapped onto the output range.
-        float power = Convert.ToSingle(Math.Pow(2, scaleExponent));
+        // Grid outputs span 0 to 2^scaleExponent - 1. For example, an exponent of 8 gives 255,
+        // which is mapped onto the output range.
+        float power = Convert.ToSingle(Math.Pow(2, scaleExponent) - 1);
 
         // transform to the desired scale
         for (int i = 0; i < input.Length(); i++)
