@@ -182,8 +182,8 @@ namespace ZenbeMex.MarkupOutput.PrettyTextSerializer
 
         /// <summary>
         /// Each line's leading spaces become one tab per four spaces plus the rest as spaces; for
-        /// example 10 spaces give two tabs and two spaces. The last line, having no newline, keeps
-        /// no indentation.
+        /// example 10 spaces give two tabs and two spaces. The last line, having no newline, is
+        /// indented the same way.
         /// </summary>
         private static string ConvertIndentToTabs(string text)
         {
@@ -224,7 +224,7 @@ namespace ZenbeMex.MarkupOutput.PrettyTextSerializer
                 }
             }
             if (line.Length > 0)
-                result.Append(line);
+                result.Append('\t', spaceCount / 4).Append(' ', spaceCount % 4).Append(line);
             return result.ToString();
         }
 
