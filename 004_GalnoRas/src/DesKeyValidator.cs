@@ -5,7 +5,7 @@ internal sealed class DesKeyValidator : DesKeyHelper
 	/// </summary>
 	public static bool HasWeakKeyBlock(byte[] key, int offset, int length)
 	{
-		for (int i = offset; i < length; i += 8)
+		for (int i = offset; i < offset + length; i += 8)
 		{
 			if (DesKeyHelper.IsWeakKey(key, i))
 			{
