@@ -17,12 +17,11 @@ internal sealed class DesKeyValidator : KeyAdjuster
 	}
 
     /// <summary>
-    /// The end passed is key.Length - offset, so blocks within the last offset bytes are not
-    /// checked.
+    /// The end passed is key.Length, so every block from offset to the end of the key is checked.
     /// </summary>
     public static bool HasWeakBlockFrom(byte[] key, int offset)
     {
-        return (DesKeyValidator.HasWeakBlock(key, offset, key.Length - offset));
+        return (DesKeyValidator.HasWeakBlock(key, offset, key.Length));
 	}
 
 	public static bool IsWeakKey(byte[] key)
