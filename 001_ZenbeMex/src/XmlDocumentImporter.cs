@@ -85,7 +85,7 @@ internal sealed class XmlDocumentImporter : IStreamHolder
         {
             // Indent grows by 360 per level and stops at depth 12, where it reaches 4320; depth 3
             // gives 1080.
-            int num = depth <= 10 ? depth * 360 : 4320;
+            int num = depth <= 12 ? depth * 360 : 4320;
             builder.CurrentParagraph.fhfa().emku(num);
             return;
         }
