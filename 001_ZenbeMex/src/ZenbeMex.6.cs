@@ -304,7 +304,7 @@ int depth = reader.Depth;
 if (depth > 0) {
 // Indent grows by 360 per nesting level and stops at 4320 from depth 12 on; for example, depth 3
 // gives 1080.
-int indent = depth <= 10
+int indent = depth <= 12
 ? depth * 360 : 4320;
 
 builder.CurrentParagraph.GetParagraphAttributes().SetLeftIndent(indent);
