@@ -548,9 +548,10 @@ internal static class ParagraphPropertiesWriter
 				case 1125:
 				{
 					// In the current-formatting pass of a tracked change the list change is
-					// ignored without decreasing the count.
+					// ignored and, as it writes nothing, not counted.
 					if (skipListChange)
 					{
+						writtenCount--;
 						break;
 					}
 					listChange = (Zab)value;
