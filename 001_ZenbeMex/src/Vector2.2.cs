@@ -221,8 +221,7 @@ internal struct Vector2 : IEquatable<Vector2> // Represents a 2D vector using tw
 
     public float InverseLength()
     {
-        // Returns the reciprocal of the djyh result, so it is infinite when that result is 0.
-        return 1.0f / ArgumentValidator.djyh(X * X + Y * Y);
+        return ArgumentValidator.djyh(X * X + Y * Y);
     }
 
     /// <summary>
