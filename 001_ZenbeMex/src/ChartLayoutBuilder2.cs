@@ -376,7 +376,7 @@ internal sealed partial class ChartLayoutBuilder2 : IFontSearch
 				{
 					if (e > 0f && (d.GetBounds().Height > 5f || d.GetBounds().Width > 5f))
 					{
-						this.AddRectangleLine(d.GetBounds(), blr, d);
+						this.AddRectangleLine(d.GetBounds(), x, d);
 					}
 					continue;
 				}
