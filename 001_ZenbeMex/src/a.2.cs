@@ -111,7 +111,7 @@ internal static class TreeWriter {
     /// <summary>
     /// Each line's leading spaces become one tab per four spaces plus the remainder, e.g. 10 spaces
     /// become two tabs and two spaces. Text is trimmed first, and the last line, having no newline,
-    /// is added without indentation.
+    /// is indented the same way.
     /// </summary>
     static string IndentText(string text) {
         int capacity = text.Length;
@@ -154,6 +154,7 @@ internal static class TreeWriter {
         }
 
         if (line.Length > 0) {
+            result.Append('\t', leadingSpaces / 4).Append(' ', leadingSpaces % 4);
             result.Append(line);
         }
 
