@@ -47,7 +47,8 @@ internal static partial class PixelCompositor
         {
             PixelBuffer sourcePixels = source.LockPixels();
             PixelBuffer regionPixels = region.LockPixels();
-            for (int i = 0; i < Math.Min(sourcePixels.GetPixelCount(), regionPixels.GetPixelCount()); i++)
+            int pixelCount = Math.Min(sourcePixels.GetPixelCount(), regionPixels.GetPixelCount());
+            for (int i = 0; i < pixelCount; i++)
             {
                 PixelValue sourceColor = new PixelValue(sourcePixels.GetRed(i), sourcePixels.GetGreen(i), sourcePixels.GetBlue(i), sourcePixels.GetAlpha(i));
                 PixelValue targetColor = new PixelValue(regionPixels.GetRed(i), regionPixels.GetGreen(i), regionPixels.GetBlue(i), regionPixels.GetAlpha(i));
