@@ -34,9 +34,9 @@ internal sealed class SourceKindResolver : IResolver
             var alignment = provider.GetAlignment(layout);
             alignments.Add(alignment);
 
-            // Collection stops once two distinct alignments including Right or Center are seen,
-            // since Combine then returns Center whatever follows.
-            if (alignments.Count > 1 && (alignments.Contains(TextAlignment.Right) || alignments.Contains(TextAlignment.Center)))
+            // Collection stops once two distinct alignments give Center, since Combine then
+            // returns Center whatever follows.
+            if (alignments.Count > 1 && Combine(alignments) == TextAlignment.Center)
                 return alignments;
         }
 
