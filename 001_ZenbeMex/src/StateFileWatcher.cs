@@ -52,8 +52,6 @@ internal sealed class StateFileWatcher : IIndexLookup
         {
             foreach (string fileName in Directory.GetFiles(path))
             {
-                if (m_fontEntries.Find(ExtractFontIdFromFileName(Path.GetFileName(fileName))) != null)
-                    continue;
                 RequestContext fontEntry = LoadFontEntry(fileName);
                 if (fontEntry != null)
                     m_fontEntries.Add(fontEntry.TimeoutSeconds, fontEntry);
@@ -75,8 +73,6 @@ internal sealed class StateFileWatcher : IIndexLookup
     {
         lock (m_fontsSync)
         {
-            if (m_fontEntries.Find(ExtractFontIdFromFileName(Path.GetFileName(e.FullPath))) != null)
-                return;
             RequestContext fontEntry = LoadFontEntry(e.FullPath);
             if (fontEntry != null)
                 m_fontEntries.Add(fontEntry.TimeoutSeconds, fontEntry);
@@ -208,6 +204,9 @@ internal sealed class StateFileWatcher : IIndexLookup
         RequestContext result = null;
         int fontId = ExtractFontIdFromFileName(Path.GetFileName(fileName));
         if (fontId < 0)
+            return null;
+        // An id that already has an entry is not loaded again, so its file is not reopened.
+        if (m_fontEntries.Find(fontId) != null)
             return null;
 
         // -1 means "not opened". The finally block relies on it to decide whether there is a
