@@ -204,7 +204,7 @@ internal sealed class TextRenderer2
     if (byCodePoint == null)
     {
       byCodePoint = new NodeList2<byte[]>();
-      this.GetGlyphCache()[fontKey] = byCodePoint;
+      cache[fontKey] = byCodePoint;
     }
     if (byCodePoint[codePoint] == null)
       byCodePoint[codePoint] = this.RenderGlyphImage(font, codePoint, kind);
