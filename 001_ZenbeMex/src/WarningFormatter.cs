@@ -95,7 +95,7 @@ internal sealed class WarningFormatter
 				}
 				// The separator goes before every level except the first appended one, so the path
 				// has no leading separator.
-				if (node != warningSource)
+				if (stringBuilder.Length > 0)
 				{
 					stringBuilder.Append(StringTable2.Lookup(-2076844183));
 				}
