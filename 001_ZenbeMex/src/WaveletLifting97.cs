@@ -274,6 +274,6 @@ internal sealed class WaveletLifting97 : bfy
 
     public override string ToString()
     {
-        return "5x3";
+        return "9x7";
     }
 }
