@@ -40,13 +40,13 @@ internal sealed partial class WglInterop
                 {
                     foreach (string key in text.Split(' '))
                     {
-                        // Add throws if the driver lists the same name twice.
-                        extensions.Add(key, value: true);
+                        // A name the driver lists twice is stored once.
+                        extensions[key] = true;
                     }
                 }
             }
+            return extensions.Count > 0 && extensions.ContainsKey(e);
         }
-        return extensions.Count > 0 && extensions.ContainsKey(e);
     }
 
     /// <summary>
