@@ -185,16 +185,16 @@ internal sealed class WglRenderContext : BenchmarkSuiteBase
     private static ContextAttributes GetContextFlags(AccessFlags2 flags)
     {
         ContextAttributes result = ContextAttributes.None;
-        // Sets bit 1 when the Debug flag is present and bit 2 otherwise.
-        result = (ContextAttributes)((int)result | ((flags & AccessFlags2.Debug) != 0 ? 1 : 2));
+        // Sets bit 1 when the Debug flag is present and no bit otherwise.
+        result = (ContextAttributes)((int)result | ((flags & AccessFlags2.Debug) != 0 ? 1 : 0));
         return result;
     }
 
     private static ContextAttributes GetProfileMask(AccessFlags2 flags)
     {
         ContextAttributes result = ContextAttributes.None;
-        // Bit 1 is set only when CoreProfile is requested, otherwise the mask is 0.
-        int bit = (flags & AccessFlags2.CoreProfile) == 0 ? 0 : 1;
+        // Bit 1 (core) is set when CoreProfile is requested, otherwise bit 2 (compatibility).
+        int bit = (flags & AccessFlags2.CoreProfile) == 0 ? 2 : 1;
         result = (ContextAttributes)((int)result | bit);
         return result;
     }
