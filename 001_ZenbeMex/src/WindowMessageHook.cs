@@ -135,8 +135,10 @@ internal sealed class WindowMessageHook : IDocumentReader, IDisposable
                 shapeCache.Dispose();
                 // Unregistering takes the same lock as registration in the constructor.
                 lock (NativeMethods.SyncRoot)
+                {
                     NativeMethods.Unregister(callbackPtr, key);
-                instances.Remove(key);
+                    instances.Remove(key);
+                }
             }
             else
             {
