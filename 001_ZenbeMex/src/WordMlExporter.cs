@@ -579,7 +579,7 @@ internal sealed class WordMlExporter : DocumentVisitor, IPageSaver, ExportContex
 	{
 		int index;
 		if (mBufferedSaveContext.SmartTagNamespaces.TryGetValue(uri, out index))
-			return string.Format(StringTable.Get(1247377676), prefix, index, name);
+			return string.Format(StringTable.Get(1247377676), mBufferedSaveContext.IsCustomXmlNamespace[index] ? prefix : StringTable.Get(1247612592), index, name);
 
 		// A URI with no registered namespace leaves the name unqualified.
 		return name;
