@@ -64,9 +64,13 @@ internal sealed class WordSimilarityMetric : ComparerBase
             double distance = GetRawDistance(firstString, secondString);
 
             // The inserted and deleted counts come from the GetDifference call made just above, so
-            // the distance must be computed first. With both counts zero this is 0/0 and the
-            // result is NaN.
+            // the distance must be computed first. With both counts zero there are no tokens to
+            // compare, and the score is 0.
             double maxDistance = Math.Sqrt(mOverlap.GetInsertedTokens() + mOverlap.GetDeletedTokens());
+            if (maxDistance == 0)
+            {
+                return 0;
+            }
 
             return (maxDistance - distance) / maxDistance;
         }
