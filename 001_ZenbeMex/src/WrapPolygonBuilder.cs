@@ -215,7 +215,7 @@ internal sealed class WrapPolygonBuilder
     {
         for (int i = 0; i < outer.GetCount(); i++)
         {
-            int next = i < inner.GetCount() - 1 ? i + 1 : 0;
+            int next = i < outer.GetCount() - 1 ? i + 1 : 0;
             ChangeSet step = (ChangeSet)inner[i].Clone();
             ChangeSet nextStep = (ChangeSet)inner[next].Clone();
             // Flattened copies of the inner points form the foot of the step at z = 0 while the
