@@ -36,7 +36,7 @@ internal static class XPathNodeSelector
             {
                 string defaultPrefix = string.Empty;
 
-                foreach (System.Collections.Generic.KeyValuePair<string, string> kvp in prefixMappingDictionary)
+                foreach (System.Collections.Generic.KeyValuePair<string, string> kvp in prefixMappingDictionary ?? new System.Collections.Generic.Dictionary<string, string>())
                 {
                     if (YFP.O(-745681980) == kvp.Value)
                     {
@@ -180,7 +180,7 @@ internal static class XPathNodeSelector
 
     private static string GetLocalName(string nodePath)
     {
-        string nodeName = string.Empty;
+        string nodeName = nodePath;
         if (nodePath.Contains(YFP.O(-745844016)))
         {
             // The text after the first colon is kept, and any bracketed predicate is dropped, so
@@ -205,7 +205,7 @@ internal static class XPathNodeSelector
         }
 
         // An unmapped prefix yields an empty URI, so no namespace is written for that element.
-        if (dictionary.TryGetValue(prefix, out string uri))
+        if (dictionary != null && dictionary.TryGetValue(prefix, out string uri))
         {
             return uri;
         }
