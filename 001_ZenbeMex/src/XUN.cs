@@ -507,9 +507,12 @@ internal static class XUN
 				WriteDataPointProperty(properties, s6.t, context, isChartEx);
 				WriteDataPointProperty(properties, s6.v, context, isChartEx);
 				WriteDataPointProperty(properties, s6.n, context, isChartEx);
-				WriteDataPointProperty(properties, s6.b, context, isChartEx);
 			}
 			WriteDataPointProperty(properties, s6.B, context, isChartEx);
+			if (!isChartEx)
+			{
+				WriteDataPointProperty(properties, s6.b, context, isChartEx);
+			}
 			WriteDataPointProperty(properties, s6.m, context, isChartEx);
 			writer.jpiFc(e3(isChartEx ? YFP.O(-746346241) : YFP.O(-746346251), isChartEx));
 		}
@@ -926,6 +929,10 @@ internal static class XUN
 
 	private static void WriteCache(AH cache, bUV context, bool isCache, bool isChartEx)
 	{
+		if ((int)cache.Q() == 0)
+		{
+			return;
+		}
 		w(GetCacheElementName(cache, isCache, isChartEx), cache, context, isChartEx);
 	}
 
