@@ -49,7 +49,7 @@ internal sealed class XlsxDocumentWriter : IPhaseHandler, IResourceResolver, Att
     /// <summary>
     /// Order matters. The workbook part, with its shared strings and styles, is written first, and
     /// the sheets are produced while the workbook's sheets element is still open. The temporary
-    /// store is cleaned up only after the package has been saved to the output stream.
+    /// store is cleaned up after the package has been saved to the output stream, or when writing fails.
     /// </summary>
     internal void Save()
     {
@@ -57,13 +57,19 @@ internal sealed class XlsxDocumentWriter : IPhaseHandler, IResourceResolver, Att
         // Created before any part is written, so parts made through CreateWriterForPart can use
         // its folder.
         tempStore = new TempFileStore(GetSaveOptions().TempFolder);
-        WriteWorkbookPart();
-        SheetPartsWriter.Write(this);
-        WriteCoreProperties();
-        ModuleDocumentExporter.Export(package, IsPrettyFormat());
-        MetadataExporter.ExportMetadata((ResourceArchive)package, IsPrettyFormat());
-        package.SaveTo(saveContext.OutputStream);
-        tempStore.Cleanup();
+        try
+        {
+            WriteWorkbookPart();
+            SheetPartsWriter.Write(this);
+            WriteCoreProperties();
+            ModuleDocumentExporter.Export(package, IsPrettyFormat());
+            MetadataExporter.ExportMetadata((ResourceArchive)package, IsPrettyFormat());
+            package.SaveTo(saveContext.OutputStream);
+        }
+        finally
+        {
+            tempStore.Cleanup();
+        }
     }
 
     /// <summary>
@@ -740,7 +746,8 @@ internal sealed class XlsxDocumentWriter : IPhaseHandler, IResourceResolver, Att
             }
             WriteCell(cell);
         }
-        EndRow();
+        if (currentRow >= 0)
+            EndRow();
     }
 
     private void WriteCell(ListLevel4 cell)
