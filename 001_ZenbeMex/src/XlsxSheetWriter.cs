@@ -17,20 +17,24 @@ internal sealed class XlsxSheetWriter : IRenderStep, ITextSource, IDocumentConte
         archive = new PackageArchive(new StringOrderTable(), ToArchiveLevel(GetXlsxOptions().CompressionLevel), EntryNameMapper.None);
         tempOptions = new ExportOptions2(GetXlsxOptions().TempFolder);
 
-        WriteWorkbookPart();
+        try
+        {
+            WriteWorkbookPart();
 
-        SummaryInfoWriter.WriteSummary(this);
-        WriteCoreProperties();
+            SummaryInfoWriter.WriteSummary(this);
+            WriteCoreProperties();
 
-        // Layout and field updates run on the finished archive, so every part must already be
-        // written; moving them after WriteArchive would leave them out of the output.
-        LayoutUpdater.Update(archive, IsPrettyFormat());
-        FieldUpdater.Update((PackageArchive)archive, IsPrettyFormat());
-        archive.WriteArchive(saveContext.outputStream);
-
-        // Temporary files are removed only on a normal return; an exception earlier skips this
-        // cleanup.
-        tempOptions.Cleanup();
+            // Layout and field updates run on the finished archive, so every part must already be
+            // written; moving them after WriteArchive would leave them out of the output.
+            LayoutUpdater.Update(archive, IsPrettyFormat());
+            FieldUpdater.Update((PackageArchive)archive, IsPrettyFormat());
+            archive.WriteArchive(saveContext.outputStream);
+        }
+        finally
+        {
+            // Temporary files are removed whether the export succeeds or throws.
+            tempOptions.Cleanup();
+        }
     }
 
     internal void WriteFontStyle(FontKey format, string width, string space)
@@ -694,7 +698,7 @@ internal sealed class XlsxSheetWriter : IRenderStep, ITextSource, IDocumentConte
 
     /// <summary>
     /// Ranges must arrive grouped by row, since a new row element begins whenever the row changes;
-    /// an empty list still ends a row that was never started.
+    /// an empty list writes no row at all.
     /// </summary>
     private void WriteRows(System.Collections.Generic.List<LineBox> mergedRanges)
     {
@@ -715,7 +719,8 @@ internal sealed class XlsxSheetWriter : IRenderStep, ITextSource, IDocumentConte
             WriteCell(mergedRange);
         }
 
-        EndRow();
+        if (prevRow >= 0)
+            EndRow();
     }
 
     private void WriteCell(LineBox mergedRange)
