@@ -166,10 +166,10 @@ internal sealed class XmlCanonicalWriter : ItemField {
             return true;
         }
         string localName = reader.aavj();
-        bool flag = true;
+        bool flag = false;
         while (reader.aaux(localName, TraversalFlag.aavz)) {
             if (this.WriteNode(reader, writer, inherited))
-                flag = false;
+                flag = true;
         }
         return flag;
     }
