@@ -116,10 +116,11 @@ internal sealed class XmlDataLoader : ayw
 
         // The schema path leaves document null, so the XML is read again from the start, which
         // needs a seekable stream.
-        SeekTo(stream, streamStartPosition);
-
         if (document == null)
+        {
+            SeekTo(stream, streamStartPosition);
             document = XmlHelper.LoadXmlDocument(stream, false);
+        }
 
         return lls.cpbz(dataSet, document, options.ajry(), true);
     }
