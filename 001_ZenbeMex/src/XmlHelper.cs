@@ -253,9 +253,18 @@ internal static class XmlHelper
                         scope.GetDeclarations().Add(reader.LocalName, reader.Value);
                     }
                 }
-                else if (reader.Name == StringTable.GetString(1247149411) && !scope.IsDeclared(string.Empty))
+                else if (reader.Name == StringTable.GetString(1247149411))
                 {
-                    scope.GetDeclarations().Add(string.Empty, reader.Value);
+                    if (!scope.IsDeclared(string.Empty))
+                    {
+                        scope.GetDeclarations().Add(string.Empty, reader.Value);
+                    }
+                    else
+                    {
+                        // A default namespace redeclared under an ancestor's stays on this
+                        // element, and its URI is mapped like a declaration's.
+                        attributes.Add(reader.Name, mapper != null ? mapper.MapText(reader.Value) : reader.Value);
+                    }
                 }
                 else
                 {
