@@ -278,8 +278,8 @@ internal sealed class XmlPassthroughFilter : StreamConverter
             if (this.ProcessNode(myReader, writer, textAttrHolder))
                 noChildProcessed = false;
         }
-        // The result is true when no child wrote anything, and false as soon as one child did.
-        return noChildProcessed;
+        // The result is false when no child wrote anything, and true as soon as one child did.
+        return !noChildProcessed;
     }
 
     private static bool WriteText(IndentedXmlWriter writer, string text)
