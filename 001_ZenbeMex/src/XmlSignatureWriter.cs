@@ -125,7 +125,7 @@ internal sealed class XmlSignatureWriter : lhm
 
 	private static bool IsTransformedRelationshipPart(PartUri part)
 	{
-		if (!"application/vnd.openxmlformats-package.relationships+xml".Equals(Path.GetExtension(part.cxjm()), StringComparison.Ordinal))
+		if (!".rels".Equals(Path.GetExtension(part.cxjm()), StringComparison.OrdinalIgnoreCase))
 		{
 			return false;
 		}
@@ -145,6 +145,6 @@ internal sealed class XmlSignatureWriter : lhm
 	private static string GetSigningTime()
 	{
 		// The Z is a literal letter in this format; this method does no time-zone conversion.
-		return DateTimeHelper.GetNow().ToString("yyyy-MM-ddTHH:mm:ssZ", CultureInfo.CurrentCulture);
+		return DateTimeHelper.GetNow().ToString("yyyy-MM-ddTHH:mm:ssZ", CultureInfo.InvariantCulture);
 	}
 }
