@@ -187,7 +187,7 @@ internal static class XmlUtil
         builder.Append(reader.Name);
         var attributes = new @if<string>();
         // The element's own prefix is recorded if no enclosing scope declares it yet.
-        if (!string.IsNullOrEmpty(reader.Prefix) && !scope.d(reader.Prefix))
+        if (!scope.d(reader.Prefix) && (!string.IsNullOrEmpty(reader.Prefix) || !string.IsNullOrEmpty(reader.NamespaceURI)))
         {
             scope.e().Add(reader.Prefix, reader.NamespaceURI);
         }
@@ -196,15 +196,15 @@ internal static class XmlUtil
             do
             {
                 // Namespace declaration attributes go into the scope instead of the attribute
-                // list, so each prefix is emitted once, at the top, with the other namespaces.
+                // list, so they are emitted together with the other namespaces.
                 if (reader.Prefix == iEb.i(-612928125))
                 {
-                    if (!scope.d(reader.LocalName))
+                    if (!DeclaresLocally(scope, reader.LocalName))
                     {
                         scope.e().Add(reader.LocalName, reader.Value);
                     }
                 }
-                else if (reader.Name == iEb.i(-612928125) && !scope.d(string.Empty))
+                else if (reader.Name == iEb.i(-612928125) && !DeclaresLocally(scope, string.Empty))
                 {
                     scope.e().Add(string.Empty, reader.Value);
                 }
@@ -254,6 +254,18 @@ internal static class XmlUtil
         {
             builder.Append('>');
         }
+    }
+
+    private static bool DeclaresLocally(Keb scope, string prefix)
+    {
+        foreach (var item in scope.e())
+        {
+            if (item.Key == prefix)
+            {
+                return true;
+            }
+        }
+        return false;
     }
 
     public static void AppendChild(XmlNode parent, XmlNode child)
