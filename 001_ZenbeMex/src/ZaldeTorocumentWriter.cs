@@ -1035,10 +1035,10 @@ internal sealed class ZaldeTorocumentWriter : IPathBuilder
     {
         Run z = new Run(mOut, d);
 
-        // Indian script is tracked across all runs, and the result decides font embedding in
-        // ClosePath.
+        // Indian and Asian script are tracked across all runs, and the results decide font
+        // embedding in ClosePath.
         mContainsIndianScript |= e.akgb();
-        e.akfm();
+        mContainsAsian |= e.akfm();
 
         ApplyFont(z.Font, e, x, y);
 
