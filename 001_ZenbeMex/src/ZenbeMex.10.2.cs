@@ -337,7 +337,14 @@ internal sealed class YCbCrToRgbFilter : ComponentTransformBase
             ComponentTransformBase.CopyAttributes((PixelFormatBase)FloatOutputs[i], original);
             ComponentTransformBase.CopyAttributes((PixelFormatBase)IntInputs[i], original);
             ComponentTransformBase.CopyAttributes((PixelFormatBase)FloatInputs[i], original);
-            IntInputs[i] = (IntRaster)Source.Accumulate((PixelFormatBase)IntInputs[i], i);
+            if (inverted == 4)
+            {
+                FloatInputs[i] = (FloatBuffer)Source.Accumulate((PixelFormatBase)FloatInputs[i], i);
+            }
+            else
+            {
+                IntInputs[i] = (IntRaster)Source.Accumulate((PixelFormatBase)IntInputs[i], i);
+            }
         }
         if (inverted == 3)
         {
