@@ -633,6 +633,7 @@ internal sealed class ParagraphFormat3 : StyleRef2 {
         e.DropCapPosition(d.DropCapPosition());
         e.DropCapLines(d.DropCapLines());
         e.OutlineLevel(d.OutlineLevel());
+        e.TextAlignment(d.TextAlignment());
         // The flags field is assigned directly because no single setter covers every bit.
         e.flags = d.flags;
         // Borders, shading, frame, text box options and tabs are passed by reference. Their
