@@ -237,7 +237,7 @@ internal partial class RegionMerger : IFieldResolver2, IFieldResolver {
 	/// the fields stays at the edges of the merged output.
 	/// </summary>
 	private void RestoreBoundaryNodes() {
-		if (leadingNodes.Count > 0) {
+		if (leadingNodes.Count > 0 && firstInserted != null) {
 			ZenbeMex.CompositeNode target = (ZenbeMex.CompositeNode) firstInserted;
 			ZenbeMex.Node previous = null;
 			foreach (ZenbeMex.Node node in leadingNodes) {
@@ -246,7 +246,7 @@ internal partial class RegionMerger : IFieldResolver2, IFieldResolver {
 				previous = target.InsertAfter (node, previous);
 			}
 		}
-		if (trailingNodes.Count > 0) {
+		if (trailingNodes.Count > 0 && lastInserted != null) {
 			ZenbeMex.CompositeNode target = (ZenbeMex.CompositeNode) lastInserted;
 			foreach (ZenbeMex.Node node in trailingNodes) target.AppendChild (node);
 		}
@@ -367,6 +367,12 @@ internal partial class RegionMerger : IFieldResolver2, IFieldResolver {
 		if (this.skipRecord) {
 			builder.cjmb (nodes);
 			RemoveCurrentRecord ();
+			if (firstInserted.ParentNode == null) {
+				this.SetFirstInserted (null);
+				this.SetLastInserted (null);
+			} else {
+				this.SetLastInserted (beforeRecord);
+			}
 			// Counted so MERGESEQ numbers only records that were kept.
 			this.skippedCount++;
 		} else {
@@ -669,7 +675,7 @@ internal partial class RegionMerger : IFieldResolver2, IFieldResolver {
 				GetContainer ().InsertAfter (clone, GetContainer ().LastChild);
 			}
 			clones.Add (clone);
-			// firstInserted is set once, on the first record's first clone, and never reset.
+			// firstInserted is set on the first kept record's first clone; a skipped first record resets it.
 			if (firstInserted == null) {
 				this.SetFirstInserted (clone);
 			}
