@@ -244,8 +244,12 @@ internal sealed class DocumentProperties3
         }
         else
         {
-            // extraProperties is never assigned in this class, so this write depends on the field
-            // having been created elsewhere before Load runs.
+            // extraProperties is created on the first unrecognised name.
+            if (extraProperties == null)
+            {
+                extraProperties = new System.Collections.Generic.Dictionary<string, string>();
+            }
+
             extraProperties[name] = value;
         }
     }
@@ -416,7 +420,7 @@ internal sealed class ParagraphListWriter
         contentWriter.cmvb(StringTable2.Lookup(-2076587075), IsPagePositioned(frameFormat) ? StringTable2.Lookup(-2076800281) : StringTable2.Lookup(-2076734781));
         contentWriter.cmvb(StringTable2.Lookup(-2076600438), StringTable2.Lookup(-2076847721));
         contentWriter.efsg(StringTable2.Lookup(-2076600385));
-        if (!frameFormat.HasRowHeight() && frameFormat.GetHeightRule() != ZenbeMex.HeightRule.Exactly)
+        if (frameFormat.HasRowHeight() && frameFormat.GetHeightRule() == ZenbeMex.HeightRule.AtLeast)
         {
             contentWriter.cmvb(StringTable2.Lookup(-2076600413), visitor.FormatLength(frameFormat.GetRowHeight()));
         }
