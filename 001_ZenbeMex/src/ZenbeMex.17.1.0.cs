@@ -459,9 +459,8 @@ internal sealed class ShapeConverter5 {
             case ClientDataKind.Shape:
                 EscherShape shapeRecord = (EscherShape)(object)record;
                 shape.SetShapeId(shapeRecord.GetShapeId());
-                // The child flag is tested before the OLE flag, so a record with both becomes a
-                // group.
-                if (shapeRecord.IsChild()) {
+                // The group test comes before the OLE flag, so a group shape stays a group.
+                if (shape.IsGroup) {
                     shape.SetShapeTypeInternal(ZenbeMex.Drawing.ShapeType.Group);
                 } else if (shapeRecord.IsOle()) {
                     shape.SetShapeTypeInternal(ZenbeMex.Drawing.ShapeType.OleObject);
@@ -560,7 +559,7 @@ internal sealed class ShapeConverter5 {
             }
         }
         LayoutMetrics4 metrics = (LayoutMetrics4)shape.GetAttributes()[4156];
-        if (metrics != null) {
+        if (metrics != null && context.Store != null) {
             context.Store.SetAt(shape.GetShapeId(), metrics);
         }
         return container;
