@@ -966,8 +966,8 @@ internal sealed class KeyDerivedCipher : ContentFactory
 
 	/// <summary>
 	/// The encryption salt is hashed after PasswordPadding, and the first 16 bytes key 20 transform
-	/// rounds, with the rekey bytes XORed with the round number. The round output is written into
-	/// vector-sized buffers, so this relies on the vector being 16 bytes long.
+	/// rounds, with the rekey bytes XORed with the round number. The rekey buffer is 16 bytes, so
+	/// rounds 1 to 19 use only the first 16 bytes of the vector.
 	/// </summary>
 	private static byte[] CreateKey(IBinaryValue ESalt, byte[] bSalt)
 	{
@@ -983,7 +983,7 @@ internal sealed class KeyDerivedCipher : ContentFactory
 		byte[] array2 = new byte[16];
 		for (int i = 1; i < 20; i++)
 		{
-			for (int j = 0; j < bSalt.Length; j++)
+			for (int j = 0; j < array2.Length; j++)
 			{
 				array2[j] = (byte)(bSalt[j] ^ (byte)i);
 			}
