@@ -398,7 +398,7 @@ internal sealed partial class StyleApplier2
         else
         {
             // Default Normal style settings.
-            mBodyDefaults.GetFontFormat().CopyTo(mBodyDefaults.GetFontFormat(), true);
+            host.GetTargetStyles().GetDefaultFont().CopyTo(mBodyDefaults.GetFontFormat(), true);
 
             host.GetTargetStyles().GetDefaultFont().CopyTo(mScopedDefaults.GetFontFormat(), !mHost.GetSettings().IsStrict());
             host.GetTargetStyles().GetDefaultParagraph().CopyTo(mScopedDefaults.GetParaFormat(), false);
@@ -553,10 +553,10 @@ internal sealed partial class StyleApplier2
         if (mHost.GetSettings().IsStrict())
         {
             Style style;
-            int styleIndex = (int)source.GetParagraph().GetFormatValue(1000, RevisionsView.Final);
-            if (IsHeadingOrListStyle(styleIndex))
+            int styleIndex = paragraph != null ? (int)paragraph.GetFormatValue(1000, RevisionsView.Final) : 0;
+            if (paragraph != null && IsHeadingOrListStyle(styleIndex))
             {
-                int mappedIndex = MapStyleIndex(source.GetParagraph());
+                int mappedIndex = MapStyleIndex(paragraph);
                 style = mHost.GetStyles().Find(mappedIndex, false);
                 if (style != null)
                     defaults = style.ResolveFont(slot);
@@ -674,7 +674,7 @@ internal sealed partial class StyleApplier2
             int styleIndex = (int)paragraph.GetFormatValue(1000, RevisionsView.Final);
             if (IsHeadingOrListStyle(styleIndex))
             {
-                Style style = mHost.GetStyles().Find(styleIndex, false);
+                Style style = mHost.GetStyles().Find(MapStyleIndex(paragraph), false);
                 if (style != null)
                     defaults = style.ResolveFont(slot);
             }
