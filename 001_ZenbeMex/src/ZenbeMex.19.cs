@@ -308,7 +308,7 @@ internal sealed class CellRange : BlockInfo {
 
     [System.Runtime.CompilerServices.SpecialName]
     public override ILayoutMetrics cpgo() {
-        return this.startColor;
+        return this.endColor;
     }
 
     /// <summary>
@@ -504,6 +504,7 @@ internal sealed class AttributeSource {
         this.embeddedPageCounter = 0;
         this.embeddedPageSubCounter = 0;
         this.pageSubCounter = 0;
+        this.embeddedSectionSubCounter = 0;
         this.sectionSubCounter = 0;
         this.tableCounter = 0;
         this.figureCounter = 0;
@@ -515,7 +516,8 @@ internal sealed class AttributeSource {
     }
 
     internal void ResetSectionSub() {
-        this.pageSubCounter = 0;
+        this.embeddedSectionSubCounter = 0;
+        this.sectionSubCounter = 0;
     }
 
     internal int GetPageNumber() {
