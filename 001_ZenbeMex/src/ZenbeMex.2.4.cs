@@ -424,12 +424,6 @@ internal partial class Fqa : sqa
         {
             this.SetHyperlinkScreenTip(hyperlink.c);
         }
-
-        // A bookmark is kept only together with an address; without one both stay null.
-        if (this.GetHyperlinkAddress() == null)
-        {
-            this.SetHyperlinkBookmark(null);
-        }
     }
 
     private static bpa FindHyperlinkField(Qoa node, bool nested)
