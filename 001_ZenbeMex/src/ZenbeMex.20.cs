@@ -112,10 +112,11 @@ internal sealed class ZipStreamReader : IArchive, IArchiveHolder
 	/// once the stream has been consumed.
 	/// </summary>
 	internal static SegmentedBuffer ReadCompressed(RawSource source) {
-		CompressedStream input=new CompressedStream(source,false);
-		byte[] data=Guard.ReadAllBytes(input);
-		int version=input.GetVersion();
-		return new SegmentedBuffer(data,version);
+		using (CompressedStream input=new CompressedStream(source,false)) {
+			byte[] data=Guard.ReadAllBytes(input);
+			int version=input.GetVersion();
+			return new SegmentedBuffer(data,version);
+		}
 	}
 }
 internal sealed class DocumentSaveState
@@ -765,8 +766,8 @@ internal sealed class HtmlChunker
 		openIds.Add(idAttribute.Value());
 		int firstChunk=chunks.Count;
 		index=0;
-		// Non-element children are neither removed nor skipped here, so the loop advances only
-		// through element children.
+		// Non-element children are not removed here; the loop steps past them and leaves them in
+		// place.
 		while (index < element.GetChildren2().Count()) {
 			node=element.GetChildren2()[index];
 			if (node is ElementNode4) {
@@ -815,12 +816,14 @@ internal sealed class HtmlChunker
 				// whether it was emitted or split further.
 				offset+=saveOptions.Encoding.GetByteCount(html);
 			}
+			else {
+				index++;
+			}
 		}
 		// The first chunk produced under this element gets its id added and the last chunk
-		// produced anywhere gets it as a closing id, so the element can be reopened and closed
-		// around its chunks. If this element itself produced no chunks, firstChunk equals
-		// chunks.Count and the index is out of range when earlier chunks exist.
-		if (chunks.Count > 0) {
+		// produced gets it as a closing id, so the element can be reopened and closed
+		// around its chunks. If this element itself produced no chunks, neither is added.
+		if (chunks.Count > firstChunk) {
 			chunks[firstChunk].GetItems().Add(currentId);
 			chunks[chunks.Count-1].GetClosingIds().Add(currentId);
 		}
