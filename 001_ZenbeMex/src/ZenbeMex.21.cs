@@ -65,10 +65,10 @@ internal static class PageSetupReader
             int nextSpacing = 0;
             if (i < count - 1)
             {
-                // Span minus the next column's leading space is the trailing space this column
-                // carries; for a span of 3000 and a following space of 400 this gives 2600, which
-                // is then taken off the width together with this column's own leading space.
-                nextSpacing = column.GetCurrentSpanTwips() - spacings[i + 1];
+                // The next column's leading space was added onto this column's span, so it is the
+                // trailing space this column carries; for a following space of 400 this gives 400,
+                // which is then taken off the width together with this column's own leading space.
+                nextSpacing = spacings[i + 1];
             }
 
             // spacings holds one entry per column in reading order, so spacings[i] is the space
