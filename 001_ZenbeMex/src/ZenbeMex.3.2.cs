@@ -543,12 +543,12 @@ internal sealed class TwoBitStack
 
     /// <summary>
     /// Each slot is two bits and holds the value plus one, so an empty slot (00) is never confused
-    /// with a stored 0. The stack is full once the highest slot is in use, which is when bit 31 is
-    /// set.
+    /// with a stored 0. The stack is full once the highest slot is in use, which is when bit 30 or
+    /// bit 31 is set.
     /// </summary>
     internal void Push(int value)
     {
-        if (bits >> 31 != 0)
+        if (bits >> 30 != 0)
         {
             throw new global::System.InvalidOperationException(global::StringTable2.Lookup(-2076979002));
         }
@@ -578,7 +578,7 @@ internal sealed class TwoBitStack
         }
 
         int value = PeekAt(0);
-        bits >>= 2;
+        bits = (int)((uint)bits >> 2);
         return value;
     }
 
