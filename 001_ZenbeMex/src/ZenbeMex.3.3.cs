@@ -5,9 +5,9 @@ using ZenbeMex.Notes;
 internal static class PageFieldNodes
 {
   /// <summary>
-  /// The field code passed is the literal "PAGE22", not a bare PAGE.
+  /// The field code passed is a bare PAGE.
   /// </summary>
-  internal static Node[] CreatePageField(DocumentBase document, qCF formatting) => PageFieldNodes.CreateField(document, formatting, FieldType.FieldPage, "PAGE22");
+  internal static Node[] CreatePageField(DocumentBase document, qCF formatting) => PageFieldNodes.CreateField(document, formatting, FieldType.FieldPage, "PAGE");
 
   internal static Node[] CreateField(
     DocumentBase document,
