@@ -385,7 +385,7 @@ internal sealed class SlotStack {
             throw new System.InvalidOperationException(StringTable.GetString(1247036226));
 
         int result = GetSlot(0);
-        slots >>= 2;
+        slots = (int)((uint)slots >> 2);
         return result;
     }
 
