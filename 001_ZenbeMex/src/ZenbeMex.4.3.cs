@@ -222,9 +222,9 @@ internal static class qCh
 			{
 				stringBuilder.Append(value, num, match.Index - num);
 				string charset = match.Groups[1].Value.ToLowerInvariant();
-				string encoding = match.Groups[2].Value;
+				string encoding = match.Groups[3].Value;
 				bool isBase64 = encoding == "B" || encoding == "b";
-				string decoded = DecodeWord(match.Groups[3].Value, charset, isBase64);
+				string decoded = DecodeWord(match.Groups[4].Value, charset, isBase64);
 				stringBuilder.Append(decoded);
 				num = match.Index + match.Length;
 				match = match.NextMatch();
