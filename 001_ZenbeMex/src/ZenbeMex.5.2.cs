@@ -114,6 +114,10 @@ internal sealed class WaveletReconstructor : BlockDecoderBase {
         // PrepareBlock runs first so the component buffer exists and the block has the right kind.
         // The separate payload then replaces the view, with Alignment 0 and rows Stride apart.
         block = PrepareBlock(block, component);
+        object source = block.Payload();
+        for (int row = 0; row < block.Dpi; row++) {
+            System.Array.Copy((System.Array)source, block.Alignment + row * block.Offset, (System.Array)data, row * block.Stride, block.Stride);
+        }
         block.Kind(data);
         block.Alignment = 0;
         block.Offset = block.Stride;
