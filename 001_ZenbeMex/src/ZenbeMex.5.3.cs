@@ -15,7 +15,7 @@ using System.Xml.Serialization;
 /// </summary>
 internal enum IccProcessElementType : uint
 {
-    CurveSet = 1835428980u,
+    CurveSet = 1668707188u,
     Matrix = 1835103334u,
     Clut = 1668052340u,
     BRalnono = 1648444243u,
