@@ -123,7 +123,7 @@ internal sealed partial class MarkupRenderer : ShapeVisitor
 		}
 		// Inside a rasterized group only that group itself closes its element, because its
 		// children wrote nothing.
-		if (this.IsInRasterizedGroup() && !d.etjj())
+		if (this.IsInRasterizedGroup() && groupStack.Peek() != d)
 		{
 			return;
 		}
@@ -319,7 +319,7 @@ internal sealed partial class MarkupRenderer : ShapeVisitor
 		{
 			this.cxvm().brdp(StringTable.cgza(1247103030), StringTable.cgza(1247103030));
 		}
-		this.cxvm().brdp(StringTable.cgza(1247103049));
+		this.cxvm().brdq(StringTable.cgza(1247103049));
 	}
 
 	internal bool IsTopFlagged()
@@ -752,7 +752,7 @@ internal sealed partial class MarkupRenderer : ShapeVisitor
 		{
 			string x = ((!d) ? StringTable.cgza(1247037779) : StringTable.cgza(1247104951));
 			this.cxvm().brdp(x, context.doui());
-			context.douc(string.Empty);
+			context.doui(string.Empty);
 		}
 	}
 
