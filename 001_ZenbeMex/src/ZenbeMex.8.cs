@@ -516,7 +516,18 @@ internal sealed class AffineTransform : KeyBase, IEquatable<AffineTransform>
 
     public override int GetHashCode()
     {
-        return HashHelper2.ztl<KeyKind, Matrix4x4, mba[], SampleTable, mba[]>(this.bofu(), this.GetMatrix(), this.GetPrimaryItems(), this.GetMapping(), this.GetSecondaryItems());
+        return HashHelper2.ztl<KeyKind, Matrix4x4, int, SampleTable, int>(this.bofu(), this.GetMatrix(), AffineTransform.SequenceHash(this.GetPrimaryItems()), this.GetMapping(), AffineTransform.SequenceHash(this.GetSecondaryItems()));
+    }
+
+    private static int SequenceHash(mba[] items)
+    {
+        unchecked
+        {
+            int hash = 17;
+            foreach (mba item in items)
+                hash = hash * 31 + (item == null ? 0 : item.GetHashCode());
+            return hash;
+        }
     }
 
     private Matrix4x4 ToMatrix(float[,] values)
