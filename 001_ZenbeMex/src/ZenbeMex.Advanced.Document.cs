@@ -648,6 +648,6 @@ internal sealed class PageWriter
         // so 0.25 opacity writes 0.75.
         if (!MathUtil.AreEqual(fill.Opacity(), 1d))
             mContext.GetContentWriter().WriteAttribute(StringTable.Get(1247330927), WordValueConverter.FormatFractionValue(UnitConverter4.ToFixed(1d - fill.Opacity())));
-        mContext.GetContentWriter().StartElement();
+        mContext.GetContentWriter().EndElement(StringTable.Get(1247330980));
     }
 }
