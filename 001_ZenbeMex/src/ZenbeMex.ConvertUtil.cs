@@ -130,15 +130,15 @@ internal static class DictCodec
 		int num2 = OperatorOrder[P_1];
 		// An unknown key (evmc) always sorts after known keys. Two unknown keys compare as in
 		// order, so they are never swapped with each other.
-		if (ChangeList.evmc(P_0) && ChangeList.evmc(P_1))
+		if (ChangeList.evmc(num) && ChangeList.evmc(num2))
 		{
 			return true;
 		}
-		if (ChangeList.evmc(P_0))
+		if (ChangeList.evmc(num))
 		{
 			return false;
 		}
-		if (ChangeList.evmc(P_1))
+		if (ChangeList.evmc(num2))
 		{
 			return true;
 		}
@@ -555,7 +555,7 @@ internal abstract class StreamHelpers
 		while (i < P_1)
 		{
 			byte[] array2 = P_0.emtu();
-			int num = Math.Min(array.Length, P_1 - i);
+			int num = Math.Min(array2.Length, P_1 - i);
 			Array.Copy(array2, 0, array, i, num);
 			i += num;
 		}
@@ -767,7 +767,7 @@ internal sealed class PathBuilder : ioy
 		}
 		else
 		{
-			committed.bhet(current);
+			committed = committed.bhet(current);
 		}
 		current = null;
 	}
