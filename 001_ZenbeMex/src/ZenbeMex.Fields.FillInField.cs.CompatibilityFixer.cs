@@ -23,6 +23,7 @@ internal static class CompatibilityFixer
                 || text == StringTable2.Lookup(-2076301589))
             {
                 context.AddWarning(WarningType.MajorFormattingLoss, true, StringTable2.Lookup(-2076583589));
+                reader.SkipToEnd();
                 continue;
             }
 
