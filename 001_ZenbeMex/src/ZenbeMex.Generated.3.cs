@@ -238,12 +238,12 @@ internal static class MetafileCoordinateReader {
         // 16-bit fields that are not used.
         reader.ReadUInt32();
         short xInteger = reader.ReadInt16();
-        int xFraction = reader.ReadInt16();
+        int xFraction = reader.ReadUInt16();
         float x = ToFixedPoint(xInteger, xFraction);
         reader.ReadInt16();
         reader.ReadInt16();
         short yInteger = reader.ReadInt16();
-        int yFraction = reader.ReadInt16();
+        int yFraction = reader.ReadUInt16();
         float y = ToFixedPoint(yInteger, yFraction);
         reader.ReadInt16();
         reader.ReadInt16();
