@@ -393,7 +393,7 @@ internal static class XmlFieldResolver
 	/// </summary>
 	private static string GetLocalPart(string step)
 	{
-		string text = string.Empty;
+		string text = step;
 		if (step.Contains(StringTable.cgza(1247032332)))
 		{
 			text = step.Split(new char[1] { ':' })[1];
@@ -416,7 +416,7 @@ internal static class XmlFieldResolver
 		{
 			text = step.Split(new char[1] { ':' })[0];
 		}
-		if (namespaces.TryGetValue(text, out var value))
+		if (namespaces != null && namespaces.TryGetValue(text, out var value))
 		{
 			return value;
 		}
@@ -535,10 +535,10 @@ internal sealed class ReferenceTarget
 
 	public override int GetHashCode()
 	{
-		// Combines each field in the same order as Equals, multiplying by 397 and XORing in the
-		// next hash, so equal field values give equal codes. Null name, color or style name
-		// contribute 0.
-		return ((((((((((((GetFontName() != null ? GetFontName().GetHashCode() : 0) * 397 ^ localeId) * 397 ^ (int)GetFontFamily()) * 397 ^ GetBold().GetHashCode()) * 397 ^ GetItalic().GetHashCode()) * 397 ^ (int)GetUnderline()) * 397 ^ GetStrikeThrough().GetHashCode()) * 397 ^ GetOutline().GetHashCode()) * 397 ^ GetShadow().GetHashCode()) * 397 ^ ((GetColor() == null) ? 0 : GetColor().GetHashCode())) * 397 ^ GetFontSize().GetHashCode()) * 397 ^ (int)GetShading()) * 397 ^ (GetStyleName() != null ? GetStyleName().GetHashCode() : 0);
+		// Combines each field in the same order as Equals, except the font size, which Equals
+		// compares with a tolerance, multiplying by 397 and XORing in the next hash, so equal
+		// targets give equal codes. Null name, color or style name contribute 0.
+		return (((((((((((GetFontName() != null ? GetFontName().GetHashCode() : 0) * 397 ^ localeId) * 397 ^ (int)GetFontFamily()) * 397 ^ GetBold().GetHashCode()) * 397 ^ GetItalic().GetHashCode()) * 397 ^ (int)GetUnderline()) * 397 ^ GetStrikeThrough().GetHashCode()) * 397 ^ GetOutline().GetHashCode()) * 397 ^ GetShadow().GetHashCode()) * 397 ^ ((GetColor() == null) ? 0 : GetColor().GetHashCode())) * 397 ^ (int)GetShading()) * 397 ^ (GetStyleName() != null ? GetStyleName().GetHashCode() : 0);
 	}
 
 	/// <summary>
