@@ -630,6 +630,8 @@ internal sealed class ScrollPositionTracker : IPointProvider
             hasScrolled = true;
             lastScrollX = (int)x;
             lastScrollY = (int)y;
+            position.SetLeftEdge((int)x);
+            position.SetTopEdge((int)y);
             HandleUtility.ayhi(windowHandle,IntPtr.Zero,scrollContext,0,0,0u,0u,(int)x,(int)y);
         }
     }
@@ -968,11 +970,11 @@ internal sealed class ShapeImageHelper
     private static double CalculateScaleFactor(double size,double targetSize,int firstInset,int secondInset)
     {
         // The two insets are converted and summed. When the sum is positive, the size is
-        // multiplied by it rather than reduced by it.
+        // reduced by it.
         double insets = NumberFormatter2.dehz( (double) firstInset ) + NumberFormatter2.dehz( (double) secondInset );
         if (insets>0d)
         {
-            size *= insets;
+            size -= insets;
         }
         double scale = 1d;
         // A zero or negative size leaves the scale at 1, which avoids dividing by zero.
