@@ -339,7 +339,7 @@ internal sealed class Sect283Curve : ShapeBase4
 
     public bool IsKoblitz()
     {
-        return false;
+        return true;
     }
 
     public int ReductionTermA()
