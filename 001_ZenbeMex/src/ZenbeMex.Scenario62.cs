@@ -96,7 +96,11 @@ internal sealed class WaveletLevelSource : LayerSourceBase {
             break;
         }
         block = PrepareBuffer(block, component);
-        // PrepareBuffer may return a different block, so the private array is attached afterwards.
+        object data = block.GetValue();
+        for (int row = 0; row < block.Scale; row++) {
+            System.Array.Copy((System.Array)data, block.LowerBound + row * block.UpperBound, (System.Array)buffer, row * block.Rank, block.Rank);
+        }
+        // PrepareBuffer may return a different block, so the private array is filled and attached afterwards.
         // It is addressed from index 0, with the block's own width as stride.
         block.SetValue(buffer);
         block.LowerBound = 0;
