@@ -162,7 +162,7 @@ internal sealed class ShapeOrderComparer : System.Collections.Generic.IComparer<
 		}
 		if (left.GetRow() != right.GetRow())
 		{
-			return System.Math.Sign(left.GetTop() - right.GetTop());
+			return left.GetRow().CompareTo(right.GetRow());
 		}
 		if (!FloatComparer.IsWithin(left.GetHeight(), right.GetHeight(), 0.05000000074505806))
 		{
