@@ -27,8 +27,8 @@ internal sealed class ShapeLayoutMatcher : ShapeMatcherBase
         }
 
         System.Collections.Generic.List<System.Drawing.RectangleF> boundsList = System.Linq.Enumerable.ToList(bounds);
-        boundsList.Sort((System.Drawing.RectangleF r1, System.Drawing.RectangleF r2) => (!(r1.Top < r2.Top)) ? ((int)(r1.Left - r2.Left)) : ((int)(r1.Top - r2.Top)));
-        GetPendingShapes().Sort((PositionedShape s1, PositionedShape s2) => (!(s1.YMin < s2.YMin)) ? ((int)s1.XMin.CompareTo(s2.XMin)) : ((int)(s1.YMin - s2.YMin)));
+        boundsList.Sort((System.Drawing.RectangleF r1, System.Drawing.RectangleF r2) => (r1.Top.CompareTo(r2.Top) == 0) ? r1.Left.CompareTo(r2.Left) : r1.Top.CompareTo(r2.Top));
+        GetPendingShapes().Sort((PositionedShape s1, PositionedShape s2) => (s1.YMin.CompareTo(s2.YMin) == 0) ? s1.XMin.CompareTo(s2.XMin) : s1.YMin.CompareTo(s2.YMin));
         // num is where the next search starts: the previous match's index. Matches therefore only
         // move forward, and two shapes at the same point can share one rectangle.
         int i = 0;
