@@ -929,6 +929,10 @@ internal abstract class MarkdownParagraphBuilder : Inline3
                     current = (ElementNode)current.Next();
                 }
             }
+            else
+            {
+                current = (ElementNode)current.Next();
+            }
         }
     }
 
