@@ -42,8 +42,8 @@ internal class KU3 : i1, Q1, L1
 
     internal bool v()
     {
-        // Unboxing throws if Wireframe has never been set.
-        return (bool)V3().n(l1.Wireframe);
+        // An unset Wireframe is reported as false.
+        return V3().n(l1.Wireframe) as bool? ?? false;
     }
 
     internal void c(bool value)
