@@ -53,9 +53,9 @@ namespace ZenbeMex
         internal int ReadInt64AsInt32()
         {
             long value = MWa.b(this);
-            // Only the upper bound is checked, so a negative 64-bit value passes and is truncated
+            // Values outside the non-negative Int32 range are rejected rather than truncated
             // by the cast.
-            if (value > 2147483647L)
+            if (value < 0L || value > 2147483647L)
             {
                 throw new InvalidOperationException(iEb.i(-612425058));
             }
