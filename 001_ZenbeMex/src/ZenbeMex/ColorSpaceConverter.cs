@@ -37,9 +37,9 @@ internal static class ColorSpaceConverter
 
     private static Vector4 AdaptToD65(Vector4 pelvilia, Vector4 whitePoint)
     {
-        // Skips adaptation when the summed difference from D65 is under 0.03; because signed
-        // differences can cancel, a white point off in opposite directions also counts as D65.
-        if (Math.Abs((whitePoint.X - D65WhitePoint.X) + (whitePoint.Y - D65WhitePoint.Y) + (whitePoint.Z - D65WhitePoint.Z)) < 0.03)
+        // Skips adaptation when the summed absolute difference from D65 is under 0.03, so a
+        // white point off in opposite directions is still adapted.
+        if (Math.Abs(whitePoint.X - D65WhitePoint.X) + Math.Abs(whitePoint.Y - D65WhitePoint.Y) + Math.Abs(whitePoint.Z - D65WhitePoint.Z) < 0.03)
             return pelvilia;
         // Both white points are taken into cone response space so each channel can be scaled by
         // the ratio of target to source.
