@@ -101,7 +101,11 @@ namespace ZenbeMex
 
             /* Select Sign method depending on the type of file */
             if (FileFormatDetector.IsFlatOpc(srcStream))
+            {
+                // The stream is rewound because the flat OPC check has already read from it.
+                srcStream.Position = 0;
                 InternalSign(srcStream, dstStream, digitalSignature, true);
+            }
             else
             {
                 // Flat OPC is tested separately, before this detector runs, so only packaged and
@@ -367,7 +371,7 @@ namespace ZenbeMex
 
             // The destination is truncated because it may hold older, longer content.
             dstStream.SetLength(0);
-            package.Save(dstStream, "application/vnd.openxmlformats-officedocument.wordprocessingml.document");
+            package.Save(dstStream, "application/vnd.oasis.opendocument.text");
         }
 
         private static void InternalSign(OleCompoundFile compoundFile, Stream dstStream, DigitalSignature digitalSignature,
@@ -404,9 +408,8 @@ namespace ZenbeMex
 
                     PackagePart signaturePart = package.GetPart(signatureName);
 
-                    // The XML signature data is reached through a relationship of the signature
-                    // part, not through the part itself.
-                    PackagePart signature = package.GetRelatedPart(signaturePart, "package/services/digital-signature/xml-signature");
+                    // The signature part itself holds the XML signature data.
+                    PackagePart signature = signaturePart;
 
                     byte[] signBuffer = signature.GetData().ToArray();
                     XmlDom signDoc = XmlDomLoader.Load(signBuffer);
