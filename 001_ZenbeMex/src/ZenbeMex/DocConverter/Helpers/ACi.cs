@@ -11,8 +11,8 @@ namespace ZenbeMex.DocConverter.Helpers
 
             ZCQ stream = converter.q();
 
-            // Fewer than two tab stops writes nothing at all, not even the surrounding group.
-            if (tabs.t() < 2)
+            // With no tab stops nothing is written at all, not even the surrounding group.
+            if (tabs.t() == 0)
             {
                 return;
             }
