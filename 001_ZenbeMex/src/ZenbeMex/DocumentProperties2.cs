@@ -209,7 +209,7 @@ namespace ZenbeMex
 
                     // These pairs go through the same SetProperty. A key equal to a known name
                     // overwrites that field, and a later duplicate wins.
-                    foreach (System.Xml.Linq.XElement item in tmp.Elements().Where(x => x.Name == System.Xml.Linq.XName.Get("property", "http://schemas.microsoft.com/office/webextensions/webextension/2010/11")).Elements())
+                    foreach (System.Xml.Linq.XElement item in tmp.Elements().Where(x => x.Name == System.Xml.Linq.XName.Get("property", x.Parent.Name.NamespaceName)).Elements())
                     {
                         string key = item.Element(System.Xml.Linq.XName.Get(StringTable.cgza(1247146869), StringTable.cgza(1246905010)))?.Value;
                         string value = item.Element(System.Xml.Linq.XName.Get(StringTable.cgza(1247146850), StringTable.cgza(1246905010)))?.Value;
