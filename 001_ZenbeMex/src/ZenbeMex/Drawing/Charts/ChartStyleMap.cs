@@ -279,7 +279,7 @@ namespace ZenbeMex.Drawing.Charts
                 { GetKey(Acds::ChartType.BoxAndWhisker, Acds::ChartStyle.Shaded), 407 },
                 { GetKey(Acds::ChartType.BoxAndWhisker, Acds::ChartStyle.Grey), 408 },                
                 { GetKey(Acds::ChartType.BoxAndWhisker, Acds::ChartStyle.Black), 409 },
-                { GetKey(Acds::ChartType.BoxAndWhisker, Acds::ChartStyle.Saturated), 3851 },
+                { GetKey(Acds::ChartType.BoxAndWhisker, Acds::ChartStyle.Saturated), 385 },
                 { GetKey(Acds::ChartType.BoxAndWhisker, Acds::ChartStyle.Blue), 247 },
                 { GetKey(Acds::ChartType.BoxAndWhisker, Acds::ChartStyle.Shadowed), 343 },
                 { GetKey(Acds::ChartType.BoxAndWhisker, Acds::ChartStyle.Flat), 374 },
