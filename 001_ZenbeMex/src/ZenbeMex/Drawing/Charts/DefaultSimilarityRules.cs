@@ -71,15 +71,15 @@ namespace ZenbeMex.Drawing.Charts {
                     return 5;
                 }
 
-                // Lowercasing means stored entries that hold upper-case letters, such as "I" or
-                // "O", never match a lowered input.
+                // Lowercasing is applied to stored entries as well, so upper-case entries such as
+                // "I" or "O" still match a lowered input.
                 string s1Char = s1[i1].ToString().ToLowerInvariant();
                 string s2Char = s2[i2].ToString().ToLowerInvariant();
 
                 // The first group that holds both characters wins, and every shared group gives
                 // the same score of 3.
                 for (int i = 0; i < this.lookAlikeGroups.Length; i++) {
-                    if (this.lookAlikeGroups[i].Contains(s1Char) && this.lookAlikeGroups[i].Contains(s2Char)) {
+                    if (ContainsLowered(this.lookAlikeGroups[i], s1Char) && ContainsLowered(this.lookAlikeGroups[i], s2Char)) {
                         result = 3;
                         break;
                     }
@@ -87,6 +87,16 @@ namespace ZenbeMex.Drawing.Charts {
             }
 
             return result;
+        }
+
+        private static bool ContainsLowered(Collection<string> group, string value) {
+            foreach (string entry in group) {
+                if (entry.ToLowerInvariant() == value) {
+                    return true;
+                }
+            }
+
+            return false;
         }
 
         /// <summary>
