@@ -57,9 +57,8 @@ namespace ZenbeMex.Drawing
         /// </summary>
         internal static bool IsTopLevelInkShape(ShapeBase shape)
         {
-            // Tests for ChartEx markup, the same markup language that
-            // ShouldConvertShapeToGraphical converts for every format.
-            return shape.IsTopLevel && shape.GetDmlNode().GetMarkupLanguage() == MarkupLanguage.ChartEx;
+            // Tests for ContentPart markup, the markup language used by ink content parts.
+            return shape.IsTopLevel && shape.GetDmlNode().GetMarkupLanguage() == MarkupLanguage.ContentPart;
         }
 
         /// <summary>
