@@ -196,10 +196,10 @@ namespace ZenbeMex.Drawing
                 classId = classId.Substring(36);
                 byte[] buffer = Convert.FromBase64String(classId);
 
-                // Only the six-character FontSite prefix is removed from the instance id. An empty
+                // Only the FontSite: prefix is removed from the instance id. An empty
                 // id gives Guid.Empty.
                 if (instanceId.StartsWith("FontSite:", StringComparison.Ordinal))
-                    instanceId = instanceId.Substring(6);
+                    instanceId = instanceId.Substring(9);
 
                 storage = new ZG(new vN(MN.t(instanceId) ? new Guid(instanceId) : Guid.Empty));
                 storage.s().c("/package/1", new System.IO.MemoryStream(buffer));
