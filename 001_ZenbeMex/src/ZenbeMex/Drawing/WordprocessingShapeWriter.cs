@@ -95,7 +95,7 @@ namespace ZenbeMex.Drawing
                 {
                     tagName = (Svg) ? "text xmlns=\"http://www.w3.org/2000/svg\"" : "text";
                     tagAttrs.StartElement(tagName);
-                    tagAttrs.WriteAttribute("OriginalWordDocumentPart", c.TotalInstancesOfText);
+                    tagAttrs.WriteAttribute("TotalInstancesOfText", c.TotalInstancesOfText);
                     tagAttrs.WriteAttribute("CharacterIndex", c.CharacterIndex);
                     tagAttrs.EndElement(tagName);
                 }
