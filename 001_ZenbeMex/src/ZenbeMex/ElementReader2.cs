@@ -80,13 +80,13 @@ namespace ZenbeMex
 
         private static void ReadPageSettings(DocumentContext3 context)
         {
-            // Every matching child fills and registers this same settings instance.
-            PageSettings settings = new PageSettings();
+            // Every matching child fills and registers its own settings instance.
             TokenReader4 reader = context.GetCurrentToken();
             while (reader.ReadChild(StringTable.Get(1247343217)))
             {
                 if (reader.GetName() == StringTable.Get(1247343035))
                 {
+                    PageSettings settings = new PageSettings();
                     SectionImporter.ApplyPageLayout(context, settings);
                     context.GetStyles().AddPageSettings(settings);
                 }
@@ -474,6 +474,7 @@ namespace ZenbeMex
                 {
                     element.GetRunProperties().CopyTo(style.GetRunProperties());
                 }
+                context.GetDocument().Styles.AddStyle(style, null);
             }
         }
 
