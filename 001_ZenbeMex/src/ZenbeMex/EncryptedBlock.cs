@@ -49,8 +49,7 @@ namespace ZenbeMex
             byte[][] usbMasks = new byte[specFlags.GetSlot()][];
             for (var i = 0; i < usbMasks.Length; i++)
             {
-                usbMasks[i] = new byte[specFlags.GetBits()];
-                reader.Read(usbMasks[i], 0, usbMasks[i].Length);
+                usbMasks[i] = BinaryReaderHelpers.ReadExactBytes(reader, specFlags.GetBits());
             }
             return new EncryptedBlock(version, datFontSig, specFlags, usbMasks);
         }
