@@ -130,7 +130,7 @@ namespace ZenbeMex.English
             byte[] verifierHash = Pg.b(Lg.Sha1, verifier);
 
             // The 20-byte SHA-1 hash is zero-padded to 32 bytes, a multiple of the 16-byte AES
-            // block; the stored size of 32 matches this.
+            // block; the stored size is the 20-byte hash length.
             byte[] paddedHash = new byte[32];
             Array.Copy(verifierHash, paddedHash, verifierHash.Length);
 
@@ -138,7 +138,7 @@ namespace ZenbeMex.English
 
             result.b = salt;
             result.a = 16;
-            result.d = 32;
+            result.d = 20;
             result.c = Transform(cipher, verifier, 0, verifier.Length);
             result.e = Transform(cipher, paddedHash, 0, paddedHash.Length);
 
