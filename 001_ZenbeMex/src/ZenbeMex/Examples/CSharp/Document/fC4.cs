@@ -29,9 +29,8 @@ namespace ZenbeMex.Examples.CSharp.Document
                 return;
 
             zU1 pageFormat = ResolvePageFormat(dv.B());
-            // Returns before any setup when the value is not a single page format; the resolved
-            // format is not what gets checked.
-            if (!(dv.B() is zU1))
+            // Returns before any setup when the descriptors cannot be resolved to a page format.
+            if (pageFormat == null)
                 return;
 
             double pw = SC3.B(pageFormat.K());
