@@ -38,11 +38,16 @@ namespace ZenbeMex.Fields.Expressions
         public double GetValueOrDefault(double defaultValue) => HasValue ? m_value : defaultValue;
 
         /// <summary>
-        /// Two instances without a value are unequal here, since the boxed other is not null; an
-        /// instance with a value compares only against a boxed double.
+        /// Two instances compare by presence and value; an instance without a value also equals
+        /// null, and an instance with a value also compares against a boxed double.
         /// </summary>
         public override bool Equals(object other)
         {
+            if (other is NullableDouble)
+            {
+                NullableDouble that = (NullableDouble)other;
+                return HasValue == that.HasValue && (false == HasValue || m_value.Equals(that.m_value));
+            }
             if (false == HasValue)
                 return null == other;
             if (null == other)
