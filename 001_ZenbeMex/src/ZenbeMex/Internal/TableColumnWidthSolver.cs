@@ -151,7 +151,7 @@ namespace ZenbeMex.Internal
                 {
                     int width = Math.Max(y.Width, remainingWidth * y.MaxWidth / e);
                     remainingWidth -= width;
-                    e -= y.AutoWidth;
+                    e -= y.MaxWidth;
                     y.Width = width;
                 }
             }
