@@ -93,21 +93,20 @@ namespace ZenbeMex.Internal
             {
                 return 1;
             }
-            // Estimates lines by fitting height plus gap over one line plus gap; height 30,
-            // average 10 and gap 5 give round(35/15) = 2.
-            return (int)Math.Round((LineBounds().Height + MinimumGap()) / (AverageHeight() + MinimumGap()));
+            // The gap is the centre-to-centre line pitch, so the lines past the first are the
+            // height less one line over the pitch; height 40, average 10 and gap 15 give 3.
+            return (int)Math.Round((LineBounds().Height - AverageHeight()) / MinimumGap()) + 1;
         }
 
         internal void AddItem(wjs item)
         {
-            // The gap is measured only against the second item added, while the bounds still hold
-            // just the first item.
+            // The gap is measured against the first item that lies off the line of the items
+            // before it, while the bounds still hold just those items.
             if (!GapsMeasured())
             {
                 if (!LineBounds().IsEmpty)
                 {
                     MeasureGap(item);
-                    SetGapsMeasured(true);
                 }
             }
             SetLineBounds(LineBounds().IsEmpty ? item.etpf() : RectangleF.Union(LineBounds(), item.etpf()));
@@ -148,6 +147,7 @@ namespace ZenbeMex.Internal
             if (!FloatComparer.ztq(center.Y, item.etph().Y, item.etpe() / 2f))
             {
                 SetMinimumGap(Math.Abs(center.Y - item.etph().Y));
+                SetGapsMeasured(true);
             }
             return;
         }
