@@ -634,7 +634,7 @@ namespace ZenbeMex.Internal
             ArrayHelper.WriteInt32(this.GetCategory().GetHashCode(), array, 8);
             Guid guid = new Guid(array);
             string text = guid.ToString("N");
-            string str = this.GetVisible() ? "_Bold_Italic" : "_Bold";
+            string str = this.IsItalic() ? "_Bold_Italic" : "_Bold";
             return string.Format("{0}{1}_fb", text, str);
         }
 
