@@ -60,9 +60,9 @@ namespace ZenbeMex
                 this.inlineTags.j(aStructuredDocumentTag);
                 return;
             }
-            // An end with no open tag means its start had no content in between, so pending tags
+            // An end with pending tags means its start had no content in between, so pending tags
             // are opened here at the end node and remembered as started late.
-            if (this.openTags.Count == 0)
+            if (this.pendingTags.Count > 0)
             {
                 foreach (Ysa current in this.pendingTags)
                 {
