@@ -398,7 +398,7 @@ namespace ZenbeMex.Layout.Core
 		internal static int GetColumnsWidthWithoutLastSpacing(QUQ rowLayout)
 		{
 			int cellSpacingLastCell = RowPositionCalculator.GetMinCellSpacing(rowLayout);
-			return RowPositionCalculator.SumColumnWidths(rowLayout.SUZiFT().S(), 0, cellSpacingLastCell);
+			return RowPositionCalculator.SumColumnWidths(rowLayout.SUZiFT().S(), 0, 0) - cellSpacingLastCell;
 		}
 
 		internal static int GetRowColumnsWidth(QUQ rowLayout)
