@@ -62,7 +62,7 @@ namespace ZenbeMex
 
         /// <summary>
         /// Unnamed children are text runs. If the parent carries any per-character array,
-        /// SplitByParameters works on the parent's first child instead of this one. Children with
+        /// SplitByParameters splits the parent's first child once. Children with
         /// any name other than the two handled ones only produce a data-loss warning naming the
         /// parent.
         /// </summary>
@@ -73,7 +73,7 @@ namespace ZenbeMex
                 string name = child.agtx();
                 if (name == "")
                 {
-                    if (HasParameterArrays(node))
+                    if (HasParameterArrays(node) && object.ReferenceEquals(child, node.akdl()[0]))
                     {
                         SplitByParameters(node);
                         continue;
