@@ -142,11 +142,12 @@ namespace ZenbeMex
         /// </summary>
         internal MarkdownBlock FindPrecedingBlock(bool open, BlockType[] types)
         {
-            // For the direct parent only the siblings before this block are searched. For higher
-            // containers every child is searched, from last to first.
-            for (ContainerBlock container = GetParent(); container != null; container = container.GetParent())
+            // In each container only the children before this block, or before the ancestor of
+            // this block in that container, are searched, from last to first.
+            MarkdownBlock child = this;
+            for (ContainerBlock container = GetParent(); container != null; child = (MarkdownBlock)container, container = container.GetParent())
             {
-                int last = container == GetParent() ? GetIndex() - 1 : container.GetChildCount() - 1;
+                int last = child.GetIndex() - 1;
                 for (int index = last; index >= 0; index--)
                 {
                     MarkdownBlock block = container[index];
@@ -185,13 +186,6 @@ namespace ZenbeMex
                 ? ReadClosingMarker(line, contentStart, closingEnd)
                 : string.Empty;
             int contentEnd = closingEnd - closingMarker.Length;
-            // When a closing marker is found, the trailing space is dropped and the content end is
-            // set to the last character of the line.
-            if (!StringHelper.IsEmpty(closingMarker))
-            {
-                trailingSpace = string.Empty;
-                contentEnd = line.Length - 1;
-            }
 
             content = ReadContent(line, contentStart, contentEnd);
             return true;
