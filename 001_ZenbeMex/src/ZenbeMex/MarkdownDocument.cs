@@ -176,7 +176,7 @@ namespace ZenbeMex
                             pending.Length = 0;
                             if (definition.bnww())
                             {
-                                index = 0;
+                                index--;
                                 // The first definition of a label wins; later duplicates are
                                 // dropped but their lines are still removed.
                                 if (!referenceDefinitions.ContainsKey(definition.bnwx()))
@@ -185,6 +185,7 @@ namespace ZenbeMex
                                 }
 
                                 lines.RemoveRange(start, index - start + 1);
+                                index = start;
                                 definition = new Binding();
                             }
                             else
