@@ -14,7 +14,7 @@ internal sealed class FirstDayDateFormatter : CalendarDateFormatter
     {
         // All four checks must pass before anything is appended; any failure leaves the builder
         // untouched, so ordinary day formatting is unaffected.
-        if (!LanguageHelper.IsLanguage(culture.LCID, 12))
+        if (!LanguageHelper.IsLanguage(culture.LCID, 1))
         {
             return;
         }
