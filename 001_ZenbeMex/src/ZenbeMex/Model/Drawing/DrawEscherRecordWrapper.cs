@@ -8,7 +8,7 @@ namespace ZenbeMex.Model.Drawing
     /// </summary>
     internal sealed class DrawEscherRecordWrapper : EscherRecordWrapper
     {
-        internal DrawEscherRecordWrapper() : base(EscherRecordType.DggContainer)
+        internal DrawEscherRecordWrapper() : base(EscherRecordType.DgContainer)
         {
         }
 
