@@ -224,9 +224,10 @@ namespace ZenbeMex
 
                 if (current == null)
                 {
-                    // Without a Y() start, only the other cell itself is flagged; last stays null,
-                    // so the loop then continues through X() until null.
+                    // Without a Y() start, only the other cell itself is flagged; last is set to it,
+                    // so the loop stops right after flagging it.
                     current = other;
+                    last = other;
                 }
                 else
                 {
