@@ -53,10 +53,15 @@ namespace ZenbeMex
             var name = font.Name;
             var alternateName = font.AltName;
             // When the main name has non-ASCII characters but the alternate is plain ASCII, the
-            // alternate slot takes the main name instead.
+            // two swap: the alternate slot takes the main name, and the main name takes the
+            // alternate if there is one.
             if (!IsLatin1(font.Name) && IsLatin1(font.AltName))
             {
                 alternateName = font.Name;
+                if (MN.t(font.AltName))
+                {
+                    name = font.AltName;
+                }
             }
             if (MN.t(alternateName))
             {
