@@ -27,46 +27,46 @@ namespace ZenbeMex
 
         private LCb CreatePemObject(object obj)
         {
-            // Only the stored source is tested and dispatched on here; the parameter is consulted
-            // just for the ready-made object cases.
-            if (this.source == null)
+            // The parameter is tested and dispatched on here, so unwrapped objects are handled
+            // like any other.
+            if (obj == null)
                 throw new ArgumentNullException(iEb.i(-612994793));
             // Wrapped objects are unwrapped first, then encoded again.
-            if (this.source is aub)
-                return this.CreatePemObject(((aub)this.source).d());
+            if (obj is aub)
+                return this.CreatePemObject(((aub)obj).d());
             if (obj is LCb)
                 return (LCb)obj;
             if (obj is BAb)
                 return ((BAb)obj).BAb1RIa();
             string type;
             byte[] encoding;
-            if (this.source is EDb)
+            if (obj is EDb)
             {
                 type = iEb.i(-612687305);
                 try
                 {
-                    encoding = ((EDb)this.source).EDb1RIv();
+                    encoding = ((EDb)obj).EDb1RIv();
                 }
                 catch (uBb ex)
                 {
                     throw new IOException(iEb.i(-612687335) + ex.ToString());
                 }
             }
-            else if (this.source is HDb)
+            else if (obj is HDb)
             {
                 type = iEb.i(-612687356);
                 try
                 {
-                    encoding = ((HDb)this.source).HDb1RIf();
+                    encoding = ((HDb)obj).HDb1RIf();
                 }
                 catch (yBb ex)
                 {
                     throw new IOException(iEb.i(-612687335) + ex.ToString());
                 }
             }
-            else if (this.source is bub)
+            else if (obj is bub)
             {
-                bub key = (bub)this.source;
+                bub key = (bub)obj;
                 if (key.b())
                 {
                     string keyType;
@@ -80,24 +80,24 @@ namespace ZenbeMex
                     encoding = ADb.a(key).b();
                 }
             }
-            else if (this.source is nDb)
+            else if (obj is nDb)
             {
                 type = iEb.i(-612687287);
-                encoding = ((ODb)this.source).nDb1RIo();
+                encoding = ((nDb)obj).nDb1RIo();
             }
-            else if (this.source is NAb)
+            else if (obj is NAb)
             {
                 type = iEb.i(-612687435);
-                encoding = ((NAb)this.source).a();
+                encoding = ((NAb)obj).a();
             }
-            else if (this.source is hkb)
+            else if (obj is hkb)
             {
                 type = iEb.i(-612992438);
-                encoding = ((hkb)this.source).a();
+                encoding = ((hkb)obj).a();
             }
             else
             {
-                throw new JCb(iEb.i(-612687457) + this.source.GetType().FullName);
+                throw new JCb(iEb.i(-612687457) + obj.GetType().FullName);
             }
             return new LCb(type, encoding);
         }
