@@ -12,7 +12,7 @@ internal static class ShapeTransformWriter
     /// </summary>
     internal static void Write(global::bUe transform, global::bUV context)
     {
-        global::ZenbeMex.Properties.ShapeTransformWriter.WriteTransform("bodyPr", transform, context);
+        global::ZenbeMex.Properties.ShapeTransformWriter.WriteTransform("xfrm", transform, context);
     }
 
     internal static void WriteTransform(string elementName, global::bUe transform, global::bUV context)
