@@ -228,7 +228,7 @@ internal static class UCk
         writer.B((!useOoxmlNames) ? "class" : "style", style);
         writer.c("fit-text", fitText);
         writer.B("v-align", verticalAlign);
-        // hideMark is written under the same "fit-text" attribute name as fitText.
-        writer.c("fit-text", hideMark);
+        // hideMark is written under its own "hide-mark" attribute name.
+        writer.c("hide-mark", hideMark);
     }
 }
