@@ -13,7 +13,7 @@ namespace ZenbeMex.Reporting.Internal
             // A null result means the tag is "picture" or "docPartObj", which was reported as
             // unsupported; nothing else is read for this element. Any other unknown tag throws
             // before reaching here.
-            ZenbeMex.Reporting.Internal.DCk properties = VCZ.CreateProperties(context, reader.O("sdtPr", (string)null));
+            ZenbeMex.Reporting.Internal.DCk properties = VCZ.CreateProperties(context, reader.O("sdtPr", elementName));
             if (properties == null)
             {
                 return;
