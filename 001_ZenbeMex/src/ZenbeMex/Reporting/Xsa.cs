@@ -35,7 +35,7 @@ internal static class Xsa
 			if (Xsa.c(list))
 			{
 				string key = string.Empty;
-				foreach (KeyValuePair<string, string> keyValuePair in dictionary)
+				foreach (KeyValuePair<string, string> keyValuePair in dictionary ?? new Dictionary<string, string>())
 				{
 					if (iEb.i(-613172923) == keyValuePair.Value)
 					{
