@@ -51,6 +51,7 @@ namespace ZenbeMex.Revisions {
                     DmlReaderBase.SkipAttribute(reader);
                 }
             }
+            reader.MoveToElement();
             // Children may come in any order, and a missing child leaves that property unset.
             while (reader.ReadChild(StringTable.Get(-746349800))) {
                 string name = reader.GetLocalName();
