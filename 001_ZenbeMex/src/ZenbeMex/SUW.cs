@@ -13,7 +13,7 @@ using System.Diagnostics;
     internal T FirstChild() => Cast(first);
     private static T Cast(object node) => (T)node;
     protected static void Insert(LinkedNode<T> owner, LinkedNode<T> reference, LinkedNode<T> node, bool after)
-    {  if (reference == null) {  reference = owner.GetEnd(after);  }  if (reference == null) {  owner.first = node;  owner.last = node;  }   else  {  reference.RelinkNeighbor(after, node); node.SetSibling(after, reference.GetSibling(after)); node.SetSibling(!after, reference); reference.SetSibling(after, node); }  node.Owner = owner; }
+    {  if (reference == null) {  reference = owner.GetEnd(after);  }  if (reference == null) {  owner.first = node;  owner.last = node;  node.previous = null;  node.next = null;  }   else  {  reference.RelinkNeighbor(after, node); node.SetSibling(after, reference.GetSibling(after)); node.SetSibling(!after, reference); reference.SetSibling(after, node); }  node.Owner = owner; }
     protected static void Remove(LinkedNode<T> node)
     {  if (node.Owner == null) { return; }  node.OnRemoving(); node.RelinkNeighbor(false, node.next); node.RelinkNeighbor(true, node.previous); node.Owner = null; }
     [DebuggerBrowsable(DebuggerBrowsableState.Never)]
