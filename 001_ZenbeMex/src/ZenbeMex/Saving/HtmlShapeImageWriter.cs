@@ -54,8 +54,8 @@ namespace ZenbeMex.Saving
 		private yVa WriteSingleShape(Shape shape, A6a settings)
 		{
 			Shape originalShape = shape;
-			// The clone is rendered without its stroke and image borders, but the original shape
-			// is still the one that gets saved.
+			// The clone is rendered without its stroke and image borders, and any later re-clone is
+			// taken from it; the original shape is still the one that is checked and saved.
 			if (rSa.m(shape))
 			{
 				shape = (Shape)shape.Clone(false);
@@ -89,7 +89,7 @@ namespace ZenbeMex.Saving
 					}
 				}
 			}
-			zVa image = this.SaveShapeImage(originalShape, shapeRenderer, settings);
+			zVa image = this.SaveShapeImage(originalShape, shape, shapeRenderer, settings);
 			return new yVa(image.c(), image.d(), boundsInPoints, t);
 		}
 
@@ -100,7 +100,7 @@ namespace ZenbeMex.Saving
 			return new yVa(src, Sj.Png, shapeRenderer.BoundsInPoints, shapeRenderer.h());
 		}
 
-		private zVa SaveShapeImage(Shape shape, ShapeRenderer shapeRenderer, A6a settings)
+		private zVa SaveShapeImage(Shape shape, Shape renderSource, ShapeRenderer shapeRenderer, A6a settings)
 		{
 			BVa info = new BVa();
 			info.a = shape.HasChildNodes;
@@ -140,7 +140,7 @@ namespace ZenbeMex.Saving
 			Shape renderedShape = shape;
 			if (info.c != null)
 			{
-				renderedShape = (Shape)shape.Clone(false);
+				renderedShape = (Shape)renderSource.Clone(false);
 				// Fetched bytes are placed on a clone so the renderer draws them without changing
 				// the document.
 				renderedShape.SetShapeAttr(4102, info.c);
