@@ -36,6 +36,8 @@ internal abstract class JUW<T> : IEnumerable<T>, IEnumerable
         {
             parent.firstChild = node;
             parent.lastChild = node;
+            node.previousSibling = null;
+            node.nextSibling = null;
         }
         else
         {
