@@ -15,9 +15,10 @@ namespace ZenbeMex
         private static IBitReader TryCreateSecureBuffer()
         {
             IBitReader result;
+            SecurePasswordBuffer buffer = null;
             try
             {
-                SecurePasswordBuffer buffer = new SecurePasswordBuffer();
+                buffer = new SecurePasswordBuffer();
                 bool flag = !StorageFactory.PassesSelfTest(buffer);
                 if (flag)
                 {
@@ -33,6 +34,7 @@ namespace ZenbeMex
             }
             catch (Exception exception) when (!StorageFactory.IsThreadTermination(exception))
             {
+                buffer?.Dispose();
                 result = null;
             }
             return result;
