@@ -236,9 +236,9 @@ internal static class T0a
 
 	private static string ReadJustification(X0a importer, string current, string value)
 	{
-		// The warning fires unless the value held so far is the one special value that
+		// The warning fires unless the new value is the one special value that
 		// ApplyAlignment turns into Distributed.
-		if (current != iEb.i(-612482593))
+		if (value != iEb.i(-612482593))
 		{
 			importer.ja(WarningType.MajorFormattingLoss, iEb.i(-612609925), iEb.i(-612609958), value);
 		}
