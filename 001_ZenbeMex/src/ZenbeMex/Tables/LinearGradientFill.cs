@@ -48,11 +48,11 @@ internal sealed class LinearGradientFill : SFK
 			float num = x - start.n();
 			float num2 = y - start.B();
 			// Projects the point onto the line. From (0,0) to (2,2), the point (2,0) lands on
-			// (1,1), which gives √2/√8 = 0.5. The result is a distance, so it is never negative.
+			// (1,1), which gives √2/√8 = 0.5. The result is signed, so points before the start are negative.
 			float num3 = (this.deltaY * num - this.deltaX * num2) / this.lengthSquared;
 			float num4 = x - num3 * this.deltaY;
 			float num5 = y + num3 * this.deltaX;
-			return qF5.m(qF5.e(num4 - start.n(), 2f) + qF5.e(num5 - start.B(), 2f)) / this.length;
+			return ((num4 - start.n()) * this.deltaX + (num5 - start.B()) * this.deltaY) / this.lengthSquared;
 		}
 	}
 }
