@@ -84,9 +84,10 @@ namespace ZenbeMex
                     else if (text == YFP.O(-745717609))
                     {
                         x = (techniqueLiteral.v()[2] as SUp)?.SUpiFd() ?? 0.0;
-                        // This form reads y from the sixth element without a length check, so a
-                        // literal shorter than six elements throws here.
-                        y = (techniqueLiteral.v()[5] as SUp)?.SUpiFd() ?? 0.0;
+                        // This form reads y from the sixth element, and y stays 0 when the
+                        // literal is shorter than six elements.
+                        if (techniqueLiteral.v().Length > 5 && techniqueLiteral.v()[5] is SUp yValue)
+                            y = yValue.SUpiFd();
                     }
                     else if (text == YFP.O(-745717606) || text == YFP.O(-745717619))
                     {
