@@ -46,7 +46,7 @@ namespace ZenbeMex
 				{
 					return ThemeColor.Dark1;
 				}
-				if (value == StringTable2.Lookup(-2076799994))
+				if (value == StringTable2.Lookup(-2076799994) || value == StringTable2.Lookup(-2076794293))
 				{
 					return ThemeColor.Dark2;
 				}
