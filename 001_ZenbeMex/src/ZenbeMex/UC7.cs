@@ -140,13 +140,14 @@ namespace ZenbeMex
                     // Fewer than ten tokens leave the trailing panose bytes at zero.
                     byte[] panose = new byte[10];
 
-                    foreach (string o in panoseText.Split(' '))
+                    foreach (string o in panoseText.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
                     {
-                        // Each space-separated token must parse as a byte (0-255) and there may be
-                        // at most ten of them: a non-numeric token makes Byte.Parse throw, an
-                        // eleventh overruns the array, and a double space yields an empty token
-                        // that also fails to parse.
-                        panose[index++] = Byte.Parse(o);
+                        // Each space-separated token is parsed as a byte (0-255) and at most ten are
+                        // kept: empty, non-numeric or over-255 tokens and tokens past the tenth are
+                        // ignored.
+                        byte parsed;
+                        if (index < panose.Length && Byte.TryParse(o, out parsed))
+                            panose[index++] = parsed;
                     }
 
                     fontInfo.Panose = panose;
