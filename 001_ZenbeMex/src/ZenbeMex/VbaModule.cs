@@ -341,6 +341,7 @@ namespace ZenbeMex
             {
                 mHashByName.Remove(module.Name);
                 mItems.Remove(module);
+                mOwner.SetModified();
             }
         }
 
