@@ -139,7 +139,7 @@ namespace ZenbeMex {
             // replaced below to keep the copy from changing this project. The storage and sign
             // hash stay shared.
             VbaProject project = (VbaProject)base.MemberwiseClone();
-            project.modules = this.modules.cxny(project);
+            project.modules = this.Modules.cxny(project);
             project.references = this.References.Clone();
             if (null != this.originalLines) {
                 project.originalLines = new List<string>();
