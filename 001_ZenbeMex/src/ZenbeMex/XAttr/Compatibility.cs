@@ -59,7 +59,7 @@ namespace ZenbeMex.XAttr
 	/// <remarks>
 	/// When ZenbeMex decompiles .NET methods that use output parameters it marks these parameters with this attribute to allow their conversion in Java.
 	/// </remarks>
-	[AttributeUsage(AttributeTargets.Method)]
+	[AttributeUsage(AttributeTargets.Method | AttributeTargets.Parameter)]
 	[ComVisible(false)]
 	public sealed class sCp : Attribute
 	{
