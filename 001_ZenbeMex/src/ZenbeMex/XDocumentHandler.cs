@@ -47,7 +47,7 @@ namespace ZenbeMex
             FormField formField = Builder.InsertTextInput(name, type, string.Empty, value, size);
             formField.Enabled = isNameEmpty;
 
-            if (!string.IsNullOrEmpty(value))
+            if (string.IsNullOrEmpty(value))
             {
                 formField.Result = FormField.DefaultTextInputResult;
             }
