@@ -148,9 +148,10 @@ namespace ZenbeMex
                 this.sizeIndexes.Add(new System.Collections.Generic.Dictionary<CellBox, int>());
                 int[] depths = GetDepths(screenNumber);
                 int sizeIndex = 0;
-                foreach (ArgbQuad size in GetSizes(screenNumber))
+                ArgbQuad[] sizes = GetSizes(screenNumber);
+                foreach (ArgbQuad size in sizes)
                 {
-                    // A size with a zero Alpha or Red is logged and skipped, and sizeIndex is not
+                    // A size with a zero Alpha or Red is logged and skipped, and sizeIndex is still
                     // advanced for it.
                     if (size.Alpha == 0 || size.Red == 0)
                     {
@@ -159,6 +160,7 @@ namespace ZenbeMex
                                 size, 
                                 screenNumber
                             });
+                        sizeIndex++;
                     }
                     else
                     {
@@ -194,6 +196,7 @@ namespace ZenbeMex
                 float refreshRate = GetRefreshRate(screenNumber);
                 int defaultDepth = GetDefaultDepth(screenNumber);
                 nint config = NativeBuffer2.esue(ContextAllocator.cotr(), NativeBuffer2.estk(ContextAllocator.cotr(), screenNumber));
+                try
                 {
                     ushort rotation;
                     int currentSize = NativeBuffer2.estl(config, out rotation);
@@ -201,20 +204,18 @@ namespace ZenbeMex
                     // mode, with origin 0,0.
                     if (screen.aokg() == MessageHandler.enld)
                     {
-                        // Assumes one rate per size. For example, currentSize 2 with 3 depths
-                        // gives 6, and an index past the end falls back to currentSize.
-                        int modeIndex = currentSize*depths.Length;
-                        if (modeIndex >= modes.Count)
-                        {
-                            modeIndex = currentSize;
-                        }
-                        CellBox currentMode = modes[modeIndex];
-                        screen.aokh(new MessageHandler(0, 0, currentMode.dnzt(), currentMode.dnzu()));
+                        // The current size index refers to the native size table.
+                        ArgbQuad currentSizeEntry = sizes[currentSize];
+                        screen.aokh(new MessageHandler(0, 0, currentSizeEntry.Alpha, currentSizeEntry.Red));
                     }
                     screen.aokh(defaultDepth);
                     screen.aokh(refreshRate);
                     screen.aokh(modes);
                     this.currentSizeIndexes.Add(screen, currentSize);
+                }
+                finally
+                {
+                    NativeBuffer2.esuc(config);
                 }
             }
             return true;
@@ -353,6 +354,7 @@ namespace ZenbeMex
                             (neq)status
                         });
                 }
+                ZenbeMex.NativeBuffer2.esuc(config);
                 // Only a status of 0 counts as applied.
                 applied = status == 0;
             }
