@@ -134,8 +134,9 @@ namespace ZenbeMex
                     if (signature == StringTable2.Lookup(-2076320539))
                         {
                             // This signature marks a block to skip. The stream moves to the block
-                            // end, but blockIndex is left unchanged.
+                            // end, and blockIndex moves on to the block that follows.
                             reader.BaseStream.Position += context.GetBlockSize() - 4u;
+                            blockIndex++;
                         }
                     else if (signature == StringTable2.Lookup(-2076319982))
                         {
