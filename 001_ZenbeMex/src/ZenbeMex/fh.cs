@@ -646,7 +646,7 @@ namespace ZenbeMex
             {
                 target = AssemblyModel.GetRelativePath(name, target);
             }
-            CustomXmlPartRef existing = byKey[MakeKey(target, type)];
+            CustomXmlPartRef existing = byKey[MakeKey(type, target)];
             if (existing != null && !external)
             {
                 return existing.GetId();
@@ -672,7 +672,7 @@ namespace ZenbeMex
         {
             CustomXmlPartRef relationship = FindById(id);
             byId.Remove(relationship.GetId());
-            byKey.Remove(relationship.GetTypeName());
+            byKey.Remove(MakeKey(relationship.GetTypeName(), relationship.GetTarget()));
         }
 
         /// <summary>
