@@ -254,7 +254,7 @@ sealed class SessionHandle : BenchmarkSuiteBase
 
         if (style.GetRow() > 0)
         {
-            NativeApi.Functions.SetParameter(ParamId.Row, style.IsBold() ? 1 : 0);
+            NativeApi.Functions.SetParameter(ParamId.Row, style.GetRow());
         }
 
         if (style.IsBold())
@@ -449,7 +449,7 @@ sealed class ResourceStringTable
         // The header holds the number of fields, and each entry has six: four values and two
         // strings.
         int count = reader.ReadInt32() / 6;
-        int previousKey = int.MaxValue;
+        int previousKey = int.MinValue;
         int storyIndex = 0;
 
         for (int i = 0; i < count; i++)
@@ -472,9 +472,9 @@ sealed class ResourceStringTable
             {
                 // Keys rise within one story, so a key that is not larger than the previous one
                 // starts the next story. For example, keys 1, 5, 9, 2 put 1, 5 and 9 in story 0
-                // and 2 in story 1. Because previousKey starts at int.MaxValue, the first entry
-                // stays in story 0 unless its key is int.MaxValue.
-                if (key >= previousKey)
+                // and 2 in story 1. Because previousKey starts at int.MinValue, the first entry
+                // stays in story 0 unless its key is int.MinValue.
+                if (key <= previousKey)
                 {
                     storyIndex++;
                 }
