@@ -117,7 +117,7 @@ internal static class GeometryHelper2
 			// Only segments that are neither far outside nor wholly inside get here. They are
 			// split while they cross an edge or are curved, and dropped once shorter than
 			// minLength. That limit is what lets the queue drain.
-			bool isCurved = DistanceToLine(EvaluateCubicBezier(c[0], c[1], c[2], c[3], 0.5f), c[0], c[3]) > minLength;
+			bool isCurved = DistanceToLine(EvaluateCubicBezier(segment[0], segment[1], segment[2], segment[3], 0.5f), segment[0], segment[3]) > minLength;
 			if (ControlPolygonIntersectsRectangle(d, segment) | isCurved)
 			{
 				if (!(BezierLength(segment) < minLength))
@@ -705,7 +705,7 @@ internal static class GeometryHelper2
 			{
 				float ua = ((y1 - y3) * (x4 - x3) - (x1 - x3) * (y4 - y3)) / denominator;
 				float ub = ((y1 - y3) * dx - (x1 - x3) * dy) / denominator;
-				if (MathUtil.adyg(ua, 0f) && MathUtil.adyg(ub, 0f) && MathUtil.adyf(ub, 1f))
+				if (MathUtil.adyg(ua, 0f) && MathUtil.adyf(ua, 1f) && MathUtil.adyg(ub, 0f) && MathUtil.adyf(ub, 1f))
 					return new System.Drawing.PointF(x1 + ua * dx, y1 + ua * dy);
 			}
 		}
