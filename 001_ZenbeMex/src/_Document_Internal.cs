@@ -328,7 +328,7 @@ internal sealed class HeaderParser
         {
             if (FirstValue().StartsWith(StringTable2.Lookup(-2076752279), StringComparison.InvariantCultureIgnoreCase))
                 return (DecodedValue) 1;
-            if (SecondValue().Equals(StringTable2.Lookup(-2076752233), StringComparison.OrdinalIgnoreCase))
+            if (FirstValue().Equals(StringTable2.Lookup(-2076752233), StringComparison.OrdinalIgnoreCase))
                 return (DecodedValue) 2;
             if (FirstValue().StartsWith(StringTable2.Lookup(-2076752200), StringComparison.InvariantCultureIgnoreCase))
                 return (DecodedValue) 3;
