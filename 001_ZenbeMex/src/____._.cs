@@ -212,6 +212,9 @@ internal sealed class GroupWriter
     private void WriteBreaks(Inline inline)
     {
         Paragraph currentParagraph = inline.ParentParagraph;
+        Section clonedSection = (Section)currentParagraph.ParentSection.Clone(true);
+        Paragraph newParagraph = (Paragraph)currentParagraph.Clone(true);
+        clonedSection.Body.Paragraphs.Add(newParagraph);
 
         foreach (Match match in SplitterRegex.Matches(inline.GetText()))
         {
@@ -241,7 +244,10 @@ internal sealed class GroupWriter
             // VisitInline.
             if (StringHelper.IsValid(groups[4].Value) && !writerVisitor.IsFirstPass())
             {
-                documentWriter.WriteInline(inline);
+                Run newRun = (Run)inline.Clone(true);
+                newParagraph.Runs.Add(newRun);
+                newRun.Text = groups[4].Value;
+                documentWriter.WriteInline(newRun);
             }
         }
     }
