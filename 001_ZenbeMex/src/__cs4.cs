@@ -398,7 +398,7 @@ internal sealed class ArgumentMap : System.Collections.Generic.Dictionary<string
             }
             else
             {
-                char next = args[index][0];
+                char next = args[index].Length > 0 ? args[index][0] : '\0';
                 if (next == '-' || next == '+')
                 {
                     if (args[index].Length <= 1)
