@@ -885,12 +885,18 @@ internal sealed class RsaSignatureStream : IKeyHolder, IStreamBuffer
 			header = 96;
 			position -= copyLength;
 			Array.Copy(messageBuffer, 0, block, position, copyLength);
+			fullMessage = false;
+			recoveredMessage = new byte[copyLength];
+			Array.Copy(messageBuffer, 0, recoveredMessage, 0, copyLength);
 		}
 		else
 		{
 			header = 64;
 			position -= messageLength;
 			Array.Copy(messageBuffer, 0, block, position, messageLength);
+			fullMessage = true;
+			recoveredMessage = new byte[messageLength];
+			Array.Copy(messageBuffer, 0, recoveredMessage, 0, messageLength);
 		}
 		if (position - 1 > 0)
 		{
