@@ -418,7 +418,7 @@ internal sealed class ShapeRecord3 {
 
     internal void Write(global::System.IO.BinaryWriter writer) {
         writer.Write(ShapeId);
-        writer.Write((ushort) FormatVersion);
+        writer.Write((ushort) (FormatVersion == 58 ? 68 : FormatVersion));
         writer.Write((ushort) (int) ShapeKind);
         writer.Write((ushort) extentX);
         writer.Write((ushort) extentY);
