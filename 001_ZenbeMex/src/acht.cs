@@ -317,8 +317,8 @@ internal sealed class PpmImageReader : nty
         {
             // The requested array already exists in cache.
             rectangle.SetValue(m_intervals[component]);
-            rectangle.LowerBound = (rectangle.Channels - m_streamSource.Channels) * m_streamSource.Rank + rectangle.Channels - m_streamSource.Channels;
-            rectangle.UpperBound = m_streamSource.UpperBound;
+            rectangle.LowerBound = (rectangle.Precision - m_streamSource.Precision) * m_streamSource.Rank + rectangle.Channels - m_streamSource.Channels;
+            rectangle.UpperBound = m_streamSource.Rank;
         }
 
         rectangle.IsSigned = false;
