@@ -203,7 +203,7 @@ internal sealed class SortKeyComparer: System.Collections.IComparer {
 		SortKey y = second as SortKey;
 		if (x.bwln() != y.bwln()) {
 			return (int) x.bwln() - (int) y.bwln();
-		} else if ((short) x.bwlq() != 0) {
+		} else if ((short) x.bwlq() != (short) y.bwlq()) {
 			return (short) y.bwlq() - (short) x.bwlq();
 		} else {
 			return 0;
