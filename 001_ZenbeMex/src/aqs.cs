@@ -45,7 +45,9 @@ internal sealed class TextFileReader
 			// first line stays part of the text.
 			if (!flag)
 			{
-				streamReader.ReadLine();
+				while (streamReader.ReadLine() == string.Empty)
+				{
+				}
 			}
 			string item;
 			while ((item = streamReader.ReadLine()) != null)
@@ -125,6 +127,7 @@ internal sealed class TextFileReader
 		else
 		{
 			byte[] bytes = buffer.aoaq();
+			chars = new char[Math.Max(capacity, Encoding.UTF8.GetMaxCharCount(buffer.aoas()))];
 			// The name is decoded as UTF-8 whatever encoding it names. An empty file, or one
 			// holding only line breaks, yields null.
 			int count = Encoding.UTF8.GetDecoder().GetChars(bytes, 0, buffer.aoas(), chars, 0);
