@@ -930,9 +930,8 @@ internal abstract class ObservableDocumentBase : IHyperlinkInfo
         if ((int)index < values.Length())
         {
             valueArgs.SetIndex(index);
-            // The stored old value becomes the previous args value minus the new value, not the
-            // value that was actually in the slot.
-            valueArgs.SetOldValue(valueArgs.GetOldValue() - value);
+            // The stored old value is the value that was in the slot before this call.
+            valueArgs.SetOldValue(values.GetValue(index));
             FloatArrayMap map = values;
             IndexKind key = index;
             float newValue;
