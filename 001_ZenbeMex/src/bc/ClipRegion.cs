@@ -169,6 +169,10 @@ internal sealed partial class ClipRegion : MarshalByRefObject, IDisposable
 
 	private void Dispose(bool disposing)
 	{
+		if (disposing)
+		{
+			path?.Dispose();
+		}
 	}
 
 	public void MakeEmpty()
@@ -180,6 +184,7 @@ internal sealed partial class ClipRegion : MarshalByRefObject, IDisposable
 		polygons.c();
 		polygons.he1RIf(ueVar);
 		operations.Add(new Operation(c.Empty, RectangleF.Empty, ueVar));
+		path?.Dispose();
 		path = new SKPath();
 		bounds = SKRect.Empty;
 	}
@@ -192,6 +197,7 @@ internal sealed partial class ClipRegion : MarshalByRefObject, IDisposable
 		polygons.c();
 		polygons.he1RIf(ueVar);
 		operations.Add(new Operation(c.Infinite, InfiniteRectangle, ueVar));
+		path?.Dispose();
 		path = new SKPath();
 		path.AddRect(InfiniteSkRect);
 		bounds = path.Bounds;
@@ -211,6 +217,7 @@ internal sealed partial class ClipRegion : MarshalByRefObject, IDisposable
 			}
 		}
 		RebuildPath(polygons);
+		bounds = path.IsEmpty ? SKRect.Empty : path.Bounds;
 	}
 
 	public void Translate(float dx, float dy)
@@ -332,6 +339,7 @@ internal sealed partial class ClipRegion : MarshalByRefObject, IDisposable
 
 	private void RebuildPath(Le source)
 	{
+		path?.Dispose();
 		path = new SKPath();
 		foreach (ue item in source)
 		{
