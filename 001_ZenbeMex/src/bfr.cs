@@ -174,10 +174,14 @@ internal sealed class MergeFieldImageInserter : FieldCommandBase {
             ZenbeMex.DocumentBuilder builder = new ZenbeMex.DocumentBuilder(GetDocument());
             builder.MoveTo(GetField().End);
             if (imageStream != null) {
-                ZenbeMex.Drawing.Shape shape = builder.InsertImage(imageStream);
-                // The stream is closed after insertion and before resizing, so the image data is
-                // already loaded when its size is read.
-                imageStream.Close();
+                ZenbeMex.Drawing.Shape shape;
+                try {
+                    shape = builder.InsertImage(imageStream);
+                } finally {
+                    // The stream is closed after insertion and before resizing, so the image data is
+                    // already loaded when its size is read.
+                    imageStream.Close();
+                }
                 // The image is resized only when either dimension was given; the other dimension
                 // resolves against the image's own size in points.
                 if (ZenbeMex.Fields.MergeFieldImageDimension.HasValue(imageWidth) || ZenbeMex.Fields.MergeFieldImageDimension.HasValue(imageHeight)) {
