@@ -459,8 +459,11 @@ internal sealed partial class SurfaceChartRenderer : ChartSeriesRenderer
     private float[] CalculateShading(Vertex[] corners, bool firstDiagonal)
     {
         float step = 1f / chartData.GetMaxPointCount();
-        float slopeX = (corners[0].Value - corners[3].Value) / (GetMaximum() - GetMinimum());
-        float slopeY = (corners[1].Value - corners[2].Value) / (GetMaximum() - GetMinimum());
+        float range = GetMaximum() - GetMinimum();
+        if (range == 0f)
+            range = 1f;
+        float slopeX = (corners[0].Value - corners[3].Value) / range;
+        float slopeY = (corners[1].Value - corners[2].Value) / range;
         float center = firstDiagonal
             ? (corners[0].Value + corners[2].Value) / 2f
             : (corners[1].Value + corners[3].Value) / 2f;
