@@ -682,12 +682,12 @@ internal abstract class ChartSeriesRenderer
     private void UpdateRange(DataPoint point, int index)
     {
         DataPoint highValue = highSeries.fedx().cfli(index);
-        if (DataPoint.aamj(highValue) || highValue.aamt() > point.aamt())
+        if (DataPoint.aamj(highValue) || highValue.aamt() < point.aamt())
         {
             highSeries.fedx().cflj().desa(point);
         }
         DataPoint lowValue = lowSeries.fedx().cfli(index);
-        if (DataPoint.aamj(lowValue) || lowValue.aamt() < point.aamt())
+        if (DataPoint.aamj(lowValue) || lowValue.aamt() > point.aamt())
         {
             lowSeries.fedx().cflj().desa(point);
         }
@@ -966,28 +966,28 @@ internal sealed class FontCache : IFieldCatalog
             bool italic = (pair.second.alwk.dczg & gdk.Italic) != 0;
             bool created = true;
             ApiResult key = new ApiResult(pair.first.efzg);
-            if (!indexByKey.ContainsKey(key))
-            {
-                // ReloadFonts takes the same lock itself; lock is re-entrant for the calling
-                // thread.
-                ReloadFonts();
-            }
-            if (states.Count == 0)
-            {
-                return false;
-            }
-            // When the handle is still unknown after reloading, the first entry is updated
-            // instead.
-            int num = indexByKey.ContainsKey(key) ? indexByKey[key] : 0;
-            NativeState value = states[num];
-            qwq font = vnr.eoum(height, face, bold, italic, out created);
-            if (created)
-            {
-                value.dtvb(font, flag);
-                result = true;
-            }
             lock (syncRoot)
             {
+                if (!indexByKey.ContainsKey(key))
+                {
+                    // ReloadFonts takes the same lock itself; lock is re-entrant for the calling
+                    // thread.
+                    ReloadFonts();
+                }
+                if (states.Count == 0)
+                {
+                    return false;
+                }
+                // When the handle is still unknown after reloading, the first entry is updated
+                // instead.
+                int num = indexByKey.ContainsKey(key) ? indexByKey[key] : 0;
+                NativeState value = states[num];
+                qwq font = vnr.eoum(height, face, bold, italic, out created);
+                if (created)
+                {
+                    value.dtvb(font, flag);
+                    result = true;
+                }
                 // The changed struct copy is written back under the lock; result is true here even
                 // when no new font was created.
                 states[num] = value;
