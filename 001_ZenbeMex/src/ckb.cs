@@ -469,6 +469,10 @@ internal class ChartAxisLayoutCache : LayoutElement
                 ParagraphBox next = GetSection().GetNextBlock() as ParagraphBox;
                 if (next != null && next.GetFirstLine().IsEmpty())
                 {
+                    if (node == GetLastNode())
+                    {
+                        break;
+                    }
                     continue;
                 }
             }
