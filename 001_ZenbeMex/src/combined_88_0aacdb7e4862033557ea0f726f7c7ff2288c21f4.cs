@@ -38,9 +38,9 @@ internal sealed partial class RegionSplitter : IConsumer<ParseContext>
                 ItemCollection3[] parts = System.Linq.Enumerable.ToArray(SplitLevel(current, level));
                 ItemCollection3[] finished = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Where(parts, DelegateCache.TileFilter ?? (DelegateCache.TileFilter = new System.Func<ItemCollection3, bool>(DelegateCache.Instance.IsFinished))));
                 result.AddRange(finished);
-                // This assigns rather than appends, so when several collections are pending, only
-                // the leftovers of the last one carry over to the next level.
-                next = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Except(parts, finished));
+                // This appends, so when several collections are pending, the leftovers of each one
+                // carry over to the next level.
+                next.AddRange(System.Linq.Enumerable.Except(parts, finished));
             }
 
             level++;
