@@ -56,9 +56,9 @@ internal sealed class OddRowBorderApplier : IConsumer<ParseContext>
     {
         foreach (ItemCollection3 row in rows)
         {
-            // Both levels apply only to rows whose first key is odd. An odd-ending row with an
-            // even start is left untouched.
-            if (System.Linq.Enumerable.First<int>(row.GetDistinctSortedKeys()) % 2 != 0)
+            // Level 5 applies only to rows whose first key is odd. Level 6 rows were already
+            // selected by their odd last key.
+            if (level == (LevelKind)6 || System.Linq.Enumerable.First<int>(row.GetDistinctSortedKeys()) % 2 != 0)
             {
                 foreach (ILayoutItem item in row.Items())
                 {
