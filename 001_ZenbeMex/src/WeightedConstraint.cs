@@ -23,7 +23,7 @@ internal sealed class WeightedConstraint : CellPattern {
                     // Step is 0 for no selector, 2 for a t only, 1 for a c only, and 3 for both in
                     // either order. A repeated token of the same kind replaces its array.
                     nodesArray = eikq(token, eikh);
-                    if (step == 1) step = 3;
+                    if (step == 1 || step == 3) step = 3;
                     else step = 2;
                     break;
                 case 'c':
