@@ -597,7 +597,7 @@ internal sealed class WordMlWriter : DocumentVisitor, ISaveOptionsResolver, IDoc
         int index;
         if (saveContext.pageNumbers.TryGetValue(uri, out index))
         {
-            return string.Format(StringTable2.Lookup(-2076663082), prefix, index, name);
+            return string.Format(StringTable2.Lookup(-2076663082), saveContext.boolFlags[index] ? prefix : StringTable2.Lookup(-2076428668), index, name);
         }
         return name;
     }
