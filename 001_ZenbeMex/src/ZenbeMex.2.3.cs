@@ -325,9 +325,9 @@ internal sealed class P128Field
 
 	private static void AddPInvTo(uint[] z)
 	{
-		// uint plus int promotes to long, so the carry survives the shift. In SubPInvFrom the
+		// The low word is widened to long, so the carry survives the shift. In SubPInvFrom the
 		// borrow shows up as -1.
-		long num = z[0] + 1;
+		long num = (long)z[0] + 1;
 		z[0] = (uint)num;
 		num >>= 32;
 		if (num != 0L)
@@ -345,7 +345,7 @@ internal sealed class P128Field
 
 	private static void SubPInvFrom(uint[] z)
 	{
-		long num = z[0] - 1;
+		long num = (long)z[0] - 1;
 		z[0] = (uint)num;
 		num >>= 32;
 		if (num != 0L)
@@ -443,7 +443,7 @@ internal sealed class SessionDataPadding
 			int num7 = num5 - i >> 31;
 			num6 |= (b ^ paddedData[i]) & num7;
 		}
-		// Rejects lengths that are not a multiple of 8 or are below 40. All checks share one flag
+		// Rejects lengths that are not a multiple of 8 or are above 40. All checks share one flag
 		// and every byte is visited.
 		num6 |= num & 7;
 		num6 |= 40 - num >> 31;
