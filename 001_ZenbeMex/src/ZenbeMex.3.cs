@@ -365,9 +365,9 @@ internal sealed class SlotStack {
     }
 
     internal void Push(int n) {
-        // A negative value means the top bit of the highest slot is set, and shifting again would
-        // lose it.
-        if (slots < 0)
+        // A non-zero highest slot (bit 30 or bit 31 set) means the stack is full, and shifting
+        // again would lose it.
+        if (slots >> 30 != 0)
             throw new System.InvalidOperationException(StringTable.GetString(1246951145));
         // Values are stored plus one so that a slot code of 0 always means empty. Only the low two
         // bits of n are kept, so 0 to 2 are accepted, 3 becomes 4 and is rejected, and 5 is stored
