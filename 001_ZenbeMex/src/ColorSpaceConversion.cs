@@ -39,9 +39,9 @@ static class ColorSpaceConversion
 	
 	static Vector4 AdaptWhitePoint(Vector4 input, Vector4 whitePoint)
 	{
-		// Adaptation is skipped when the signed component differences from D65 sum to less than
-		// 0.03 in magnitude.
-		if (Math.Abs(whitePoint.X - D65WhitePoint.X + whitePoint.Y - D65WhitePoint.Y + whitePoint.Z - D65WhitePoint.Z) < 0.03)
+		// Adaptation is skipped when the absolute component differences from D65 sum to less
+		// than 0.03, so a white point off in opposite directions is still adapted.
+		if (Math.Abs(whitePoint.X - D65WhitePoint.X) + Math.Abs(whitePoint.Y - D65WhitePoint.Y) + Math.Abs(whitePoint.Z - D65WhitePoint.Z) < 0.03)
 			return input;
 
 		// Both white points go into cone space. Each cone channel is scaled by the D65/source
