@@ -14,6 +14,7 @@ namespace ZenbeMex
     {
         private readonly ShapeSettings settings;
         private readonly Stack<TransformMatrix> transformStack = new Stack<TransformMatrix>();
+        private readonly Stack<bool> filledSiblingsStack = new Stack<bool>();
         private System.Collections.Generic.List<PathGroup> pathGroups;
         private System.Collections.Generic.List<PathFigure> currentFigures;
         private TransformMatrix originTransform;
@@ -59,12 +60,14 @@ namespace ZenbeMex
             // The container's transform is pushed before its children are visited and popped in
             // EndContainer, so the stack stays balanced across nesting.
             PushTransform(container.GetTransform());
+            filledSiblingsStack.Push(hasFilledSiblings);
             DetectFilledChildren(container);
             base.VisitContainer(container);
         }
         public override void EndContainer(ZenbeMex.GradientBrush container)
         {
             PopTransform();
+            hasFilledSiblings = filledSiblingsStack.Pop();
             base.EndContainer(container);
         }
         /// <summary>
