@@ -31,6 +31,8 @@ internal sealed class ShapeLayouter : NodeVisitor, IAnnotationSink {
 
     private readonly Stack<TransformMatrix> transforms = new Stack<TransformMatrix>();
 
+    private readonly Stack<bool> filledChildStates = new Stack<bool>();
+
     public ShapeLayouter(MeasuredElementBase element) {
         this.element = element;
     }
@@ -59,17 +61,20 @@ internal sealed class ShapeLayouter : NodeVisitor, IAnnotationSink {
 
     public override void Visit(CloneableNode node) {
         PushTransform(node.Format());
+        filledChildStates.Push(hasFilledChild);
         DetectFilledChild(node);
         base.Visit(node);
     }
 
     public override void Leave(CloneableNode node) {
         PopTransform();
+        hasFilledChild = filledChildStates.Pop();
         base.Leave(node);
     }
 
     /// <summary>
-    /// Reset on every visited node, so the flag always reflects the node entered most recently.
+    /// Set on every visited node and restored when that node is left, so the flag reflects the
+    /// innermost node still being visited.
     /// Nodes with zero or one child never count as having a filled child.
     /// </summary>
     private void DetectFilledChild(CloneableNode node) {
