@@ -14,7 +14,7 @@ static class StreamFactory2
 	
 	static IDisposableAlt TryCreateSecureBuffer()
 	{
-		SecureByteBuffer buffer;
+		SecureByteBuffer buffer = null;
 		// Any failure falls back to the list buffer, except thread abort and interrupt, which
 		// propagate.
 		try
@@ -27,6 +27,7 @@ static class StreamFactory2
 		}
 		catch (Exception ex) when (!IsThreadStop(ex))
 		{
+			buffer?.Dispose();
 			return null;
 		}
 	}
