@@ -40,8 +40,8 @@ internal sealed class FormFieldBuilder : FormFieldBuilderBase
     this.GetFontFormatter().ApplyFont(this.GetBuilder().Font, this.GetBuilder().CurrentParagraph.GetBreakFont());
     ZenbeMex.Fields.FormField textInput = this.GetBuilder().InsertTextInput(name, type, string.Empty, defaultText, maxLength);
     textInput.Enabled = enabled;
-    // The result is replaced with the default-text placeholder only when default text exists.
-    if (StringHelper.IsNullOrEmpty(defaultText))
+    // The result is replaced with the default-text placeholder only when there is no default text.
+    if (!StringHelper.IsNullOrEmpty(defaultText))
       return;
     textInput.GetField().Result = ZenbeMex.Fields.FormField.DefaultTextResult;
   }
