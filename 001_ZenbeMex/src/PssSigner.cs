@@ -253,12 +253,18 @@ internal sealed class PssSigner : IBufferedData, IStreamBuffer2
 			header = 96;
 			delta -= index;
 			System.Array.Copy(messageBuffer, 0, block, delta, index);
+			fullMessage = false;
+			recoveredMessage = new byte[index];
+			System.Array.Copy(messageBuffer, 0, recoveredMessage, 0, index);
 		}
 		else
 		{
 			header = 64;
 			delta -= messageLength;
 			System.Array.Copy(messageBuffer, 0, block, delta, messageLength);
+			fullMessage = true;
+			recoveredMessage = new byte[messageLength];
+			System.Array.Copy(messageBuffer, 0, recoveredMessage, 0, messageLength);
 		}
 		// Padding is 187 (0xBB) bytes whose last one becomes 0xBA, the 0xA nibble that Assign and
 		// Verify scan for. Without room for padding the first byte carries 0xA itself.
