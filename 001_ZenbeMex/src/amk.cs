@@ -385,10 +385,17 @@ var
 group = new GroupShape4(null);
 group.SetTransform(transform);
 // The group transform now holds the source position, so the source is moved to the origin to avoid
-// applying the offset twice. The source keeps this zero position afterwards.
+// applying the offset twice. The source position is put back after drawing.
 this.source.SetPosition(default(System.Drawing.PointF));
 group.AddChild(this.source);
+try
+{
 group.Accept(visitor);
+}
+finally
+{
+this.source.SetPosition(position);
+}
 }
 else
 {
