@@ -806,10 +806,17 @@ internal sealed class MergeFieldImageInserter : FieldResult2{
 			// With no stream nothing is inserted; the field end is left as it is.
 			if (this.imageStream != null)
 			{
-				Shape shape = documentBuilder.InsertImage(this.imageStream);
-				// The stream is closed right after insertion, so this inserter cannot insert the
-				// image twice.
-				this.imageStream.Close();
+				Shape shape;
+				try
+				{
+					shape = documentBuilder.InsertImage(this.imageStream);
+				}
+				finally
+				{
+					// The stream is closed right after insertion, so this inserter cannot insert the
+					// image twice.
+					this.imageStream.Close();
+				}
 				// Resizing happens only when at least one dimension is specified; the image's
 				// natural size is passed for each dimension.
 				if (MergeFieldImageDimension.IsSpecified(this.imageWidth) || MergeFieldImageDimension.IsSpecified(this.imageHeight))
