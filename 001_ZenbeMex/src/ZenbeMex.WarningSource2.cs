@@ -67,8 +67,9 @@ internal sealed class WarningMessages
       {
         if (ancestor.NodeType == NodeType.Document || ancestor.NodeType == NodeType.GlossaryDocument)
           break;
-        // The starting node is written first, so the separator goes only before ancestor entries.
-        if ((object) ancestor != (object) node)
+        // The separator goes before every entry except the first one written, so the path has
+        // no leading separator.
+        if (stringBuilder.Length > 0)
           stringBuilder.Append(StringTable.cgza(1247083913));
         stringBuilder.Append(WarningMessages.DescribeNode(ancestor));
       }
