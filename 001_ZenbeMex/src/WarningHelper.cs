@@ -105,7 +105,7 @@ internal sealed class WarningHelper
                 }
 
                 // The separator goes between entries only, so a single-node path has no separator.
-                if ((object)node != start)
+                if (stringBuilder.Length > 0)
                 {
                     stringBuilder.Append(iEb.i(-612993985));
                 }
