@@ -150,6 +150,7 @@ namespace ZenbeMex {
             if (this.modules.IndexOf(module) >= 0) {
                 this.moduleIndex.Remove(module.Name);
                 this.modules.Remove(module);
+                this.project.OnModulesChanged();
             }
         }
         /// <summary>
