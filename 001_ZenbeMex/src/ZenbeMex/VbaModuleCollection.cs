@@ -75,6 +75,7 @@ namespace ZenbeMex
                 // The name index and the list must be updated together to stay in step.
                 moduleIndex.Remove(module.Name);
                 modules.Remove(module);
+                project.OnModulesChanged();
             }
         }
         internal void Clear()
