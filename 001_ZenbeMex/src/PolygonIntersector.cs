@@ -86,7 +86,6 @@ internal sealed class PolygonIntersector
         double d = coeffs[3];   // function (t^0)
                                 // ax^3 + bx^2 + cx + d
         double f, g, h, j, k, m, p, q;
-        int i;
 
         if (a == 0)
             return LowerOrderRoots(b, c, d);
@@ -134,15 +133,7 @@ internal sealed class PolygonIntersector
             roots[2] = 2 * temp * Math.Cos((theta + 4 * Math.PI) / 3) - bOver3;
         }
 
-        // Every result is a curve parameter, so anything outside [0,1] becomes the -1 sentinel
-        // that the caller rejects.
-        for (i = 0; i < 3; i++)
-        {
-            if (roots[i] < 0 || roots[i] > 1)
-                roots[i] = -1;
-        }
-        roots = SortRoots(roots);
-        return roots;
+        return UnitRoots(roots);
     }
 
     // Roots of bx^2 + cx + d when the cubic term is zero, using the same -1 sentinel
@@ -162,6 +153,13 @@ internal sealed class PolygonIntersector
         {
             roots[0] = -d / c;
         }
+        return UnitRoots(roots);
+    }
+
+    // Every result is a curve parameter, so anything outside [0,1] becomes the -1 sentinel
+    // that the caller rejects.
+    static double[] UnitRoots(double[] roots)
+    {
         for (int i = 0; i < 3; i++)
         {
             if (roots[i] < 0 || roots[i] > 1)
