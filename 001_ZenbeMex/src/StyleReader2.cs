@@ -11,15 +11,13 @@ internal sealed class StyleReader2
 
     private readonly IntList offsets = new IntList();
 
-    private int firstOffset;
-
     internal byte[] ExtractSection(BinaryReader binaryReader)
     {
         reader = binaryReader;
         // Offsets are recorded as absolute stream positions while reading, and this start is
         // subtracted later.
         int num = (int)reader.BaseStream.Position;
-        firstOffset = offsets.Count();
+        offsets.Clear();
         ReadHeader();
         int num2 = (int)reader.BaseStream.Position - num;
         // Rewinds to reread exactly the bytes the header walk covered. A record at 100 that is 60
@@ -39,7 +37,7 @@ internal sealed class StyleReader2
         }
 
         reader = new BinaryReader(new MemoryStream(data));
-        firstOffset = offsets.Count();
+        offsets.Clear();
         ReadHeader();
         // The reader parses the caller's array, so the rewrite goes to a copy and the input stays
         // as it was.
@@ -59,9 +57,8 @@ internal sealed class StyleReader2
     /// </summary>
     private void RelocateOffsets(byte[] data, int num, int num2)
     {
-        // Offsets build up across calls on the same instance; only those from the current walk
-        // are rebased.
-        if (offsets.Count() == firstOffset)
+        // Offsets are cleared before each walk, so only those from the current walk are rebased.
+        if (offsets.Count() == 0)
         {
             return;
         }
@@ -69,7 +66,7 @@ internal sealed class StyleReader2
         MemoryStream output = new MemoryStream(data);
         BinaryReader binaryReader = new BinaryReader(output);
         BinaryWriter binaryWriter = new BinaryWriter(output);
-        for (int i = firstOffset; i < offsets.Count(); i++)
+        for (int i = 0; i < offsets.Count(); i++)
         {
             int num3 = offsets[i] - num;
             binaryReader.BaseStream.Position = num3;
