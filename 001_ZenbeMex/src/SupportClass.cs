@@ -836,16 +836,11 @@ internal sealed class SupportClass {
 
     /// <summary>
     /// Pushback reader. buffer[position..] holds the characters that were put back, and position
-    /// equal to the length means the buffer is empty. The field initializer of 1 sizes the buffer
-    /// for a single character.
+    /// equal to the length means the buffer is empty. The buffer holds size characters.
     /// </summary>
     private sealed class BackStringReader : StringReader {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private char[] buffer;
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)] private int position = 1;
-
-        public BackStringReader(string text) : base(text) {
-            buffer = new char[position];
-        }
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)] private int position;
 
         public BackStringReader(string text, int size) : base(text) {
             buffer = new char[size];
