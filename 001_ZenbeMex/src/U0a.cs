@@ -439,15 +439,11 @@ internal static class U0a
 
 	private static jbb CreateRunFormatting(jbb parentFormatting, RZa styleData)
 	{
-		jbb runFormatting = (parentFormatting != null) ? sY.a(parentFormatting) : new jbb();
-		if (styleData != null)
+		if (styleData != null && styleData.g() != null)
 		{
-			if (styleData.g() != null)
-			{
-				runFormatting = styleData.f(parentFormatting);
-			}
+			return styleData.f(parentFormatting);
 		}
-		return runFormatting;
+		return (parentFormatting != null) ? sY.a(parentFormatting) : new jbb();
 	}
 
 	private static RZa FindStyleData(X0a reader, string styleName, string styleType)
