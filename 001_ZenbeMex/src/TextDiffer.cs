@@ -119,14 +119,14 @@ internal static class TextDiffer
 		TextDiffer.MatchRun last = null;
 		int posA = 0;
 		int posB = 0;
-		while (true)
+		while (codesA.Length > 0)
 		{
 			if (posA >= codesA.Length)
 			{
 				posA = 0;
 				posB++;
 			}
-			if (posB >= codesB.Length || codesA.Length == 0)
+			if (posB >= codesB.Length)
 			{
 				break;
 			}
