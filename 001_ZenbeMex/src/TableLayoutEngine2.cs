@@ -113,9 +113,6 @@ internal sealed class TableLayoutEngine2
         cellWithMaxMaximumWidth = null;
         hasPercentageCell = false;
         optimalEstimatedTableWidth = new Extent();
-        noOfColumnsWithAutoSpecified = 0;
-        noOfColumnsWithFixedSpecified = 0;
-        noOfColumnsWithPercentSpecified = 0;
 
         // One entry per column, sized from table.fivo(); rows with fewer cells leave the rest of
         // the entries unset.
