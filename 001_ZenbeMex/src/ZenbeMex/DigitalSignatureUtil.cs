@@ -409,9 +409,7 @@ namespace ZenbeMex
                     PackagePart signaturePart = package.GetPart(signatureName);
 
                     // The signature part itself holds the XML signature data.
-                    PackagePart signature = signaturePart;
-
-                    byte[] signBuffer = signature.GetData().ToArray();
+                    byte[] signBuffer = signaturePart.GetData().ToArray();
                     XmlDom signDoc = XmlDomLoader.Load(signBuffer);
 
                     // Each signature read is added to the one shared collection.
