@@ -553,8 +553,7 @@ internal sealed partial class StyleApplier2
         if (mHost.GetSettings().IsStrict())
         {
             Style style;
-            int styleIndex = paragraph != null ? (int)paragraph.GetFormatValue(1000, RevisionsView.Final) : 0;
-            if (paragraph != null && IsHeadingOrListStyle(styleIndex))
+            if (paragraph != null && IsHeadingOrListStyle((int)paragraph.GetFormatValue(1000, RevisionsView.Final)))
             {
                 int mappedIndex = MapStyleIndex(paragraph);
                 style = mHost.GetStyles().Find(mappedIndex, false);
