@@ -97,7 +97,6 @@ internal sealed class TextFileReader
 	{
 		ByteBuffer buffer = new ByteBuffer();
 		int capacity = 250;
-		char[] chars = new char[capacity];
 		// Line-break bytes before any content are skipped, so leading blank lines do not count as
 		// the first line. The line ends at the next CR or LF.
 		for (int value = stream.ReadByte(); value >= 0; value = stream.ReadByte())
@@ -127,7 +126,7 @@ internal sealed class TextFileReader
 		else
 		{
 			byte[] bytes = buffer.aoaq();
-			chars = new char[Math.Max(capacity, Encoding.UTF8.GetMaxCharCount(buffer.aoas()))];
+			char[] chars = new char[Math.Max(capacity, Encoding.UTF8.GetMaxCharCount(buffer.aoas()))];
 			// The name is decoded as UTF-8 whatever encoding it names. An empty file, or one
 			// holding only line breaks, yields null.
 			int count = Encoding.UTF8.GetDecoder().GetChars(bytes, 0, buffer.aoas(), chars, 0);
