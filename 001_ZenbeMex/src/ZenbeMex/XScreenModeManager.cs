@@ -160,7 +160,6 @@ namespace ZenbeMex
                                 size, 
                                 screenNumber
                             });
-                        sizeIndex++;
                     }
                     else
                     {
@@ -190,8 +189,8 @@ namespace ZenbeMex
                                 this.sizeIndexes[screenNumber].Add(key, sizeIndex);
                             }
                         }
-                        sizeIndex++;
                     }
+                    sizeIndex++;
                 }
                 float refreshRate = GetRefreshRate(screenNumber);
                 int defaultDepth = GetDefaultDepth(screenNumber);
