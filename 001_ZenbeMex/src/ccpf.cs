@@ -986,7 +986,6 @@ internal sealed class FontCache : IFieldCatalog
                 if (created)
                 {
                     value.dtvb(font, flag);
-                    result = true;
                 }
                 // The changed struct copy is written back under the lock; result is true here even
                 // when no new font was created.
