@@ -11,7 +11,6 @@ internal sealed class LinearGradientFill : SFK
 		private float normalX;
 		private float normalY;
 		private float lengthSquared;
-		private float length;
 
 		/// <summary>
 		/// The direction vector and its squared length are worked out once here, so ComputeOffset
@@ -27,7 +26,6 @@ internal sealed class LinearGradientFill : SFK
 			this.normalX = this.deltaY;
 			this.normalY = -this.deltaX;
 			this.lengthSquared = this.deltaX * this.deltaX + this.deltaY * this.deltaY;
-			this.length = qF5.m(this.lengthSquared);
 		}
 
 		protected override float ComputeOffset(float x, float y)
