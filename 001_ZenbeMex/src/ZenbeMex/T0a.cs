@@ -67,7 +67,7 @@ internal static class T0a
 			}
 			else if (name == iEb.i(-612609645))
 			{
-				justification = ReadJustification(importer, justification, value);
+				justification = ReadJustification(importer, value);
 			}
 			else if (name == iEb.i(-612476175))
 			{
@@ -234,7 +234,7 @@ internal static class T0a
 		format.I(GYa.a(value));
 	}
 
-	private static string ReadJustification(X0a importer, string current, string value)
+	private static string ReadJustification(X0a importer, string value)
 	{
 		// The warning fires unless the new value is the one special value that
 		// ApplyAlignment turns into Distributed.
