@@ -22,7 +22,7 @@ internal sealed class eUB : WU2
 		nUB matchingLines = n().t(firstLine.u() + tolerance * 2f, float.MaxValue, firstLine.g() - tolerance, firstLine.g() + tolerance, firstLine.e() - tolerance, firstLine.e() + tolerance, 0f);
 		// Besides the first line itself, at least two more lines at the same vertical span must
 		// lie to its right.
-		if (matchingLines.Count <= 2)
+		if (matchingLines.Count < 2)
 		{
 			return result;
 		}
