@@ -124,7 +124,6 @@ internal static class SettingsXmlWriter
         writer.cmuy(StringTable2.Lookup(-2076409879), hyphenation.HyphenationZone, 360);
         // The flag is inverted on output, so a true HyphenateCaps produces false.
         writer.cmva(StringTable2.Lookup(-2076410351), !hyphenation.HyphenateCaps);
-        writer.cmva(StringTable2.Lookup(-2076410306), settings.bybu);
         writer.cmva(StringTable2.Lookup(-2076410335), settings.SplitPageBreakAndParagraphMark);
         // At most one of the two book-fold kinds can match. The fold count is written only when
         // either one is active.
@@ -155,8 +154,6 @@ internal static class SettingsXmlWriter
         // identifier lookup.
         DocumentPropertiesExporter.WriteAttributeProperties(settings, writer, (int)settings.StyleSheetData == 0 ? StringTable2.Lookup(-2076897277) : IdentifierLookup.GetPrimaryName((int)settings.StyleSheetData));
         writer.cmva(StringTable2.Lookup(-2076413863), settings.PrintReverseOrder);
-        // The same element name and value were already written above, so this call emits the
-        // element a second time.
         writer.cmva(StringTable2.Lookup(-2076410306), settings.bybu);
         writer.cmva(StringTable2.Lookup(-2076413883), !settings.byda);
         writer.cmva(StringTable2.Lookup(-2076413798), settings.UseAutoSpaceForHan);
@@ -184,9 +181,6 @@ internal static class SettingsXmlWriter
             WriteDefaultEntries(writer);
         if (context.clnn().fhyu())
             writer.cmva(StringTable2.Lookup(-2076413036), settings.UseLegacyLineBreaks);
-        // The same element name and value were already written above, so this call emits the
-        // element a second time.
-        writer.cmva(StringTable2.Lookup(-2076413863), settings.PrintReverseOrder);
         writer.cmva(StringTable2.Lookup(-2076413015), settings.UseLegacyBorders);
         // Below Strict, writer output is produced twice, first with false and then with true.
         if (mode < CompatMode.Strict)
