@@ -184,7 +184,7 @@ internal sealed class RenderJobBuilder
 
 	public RenderJobBuilder SetFormatOptions(FormatSettings settings)
 	{
-		if ((formatOptions != null) || (bufferFactory != null) || (templateOptions != null))
+		if ((layoutOptions != null) || (formatOptions != null) || (bufferFactory != null) || (templateOptions != null))
 		{
 			throw new InvalidOperationException(StringTable2.Lookup(-2077994480));
 		}
@@ -195,7 +195,7 @@ internal sealed class RenderJobBuilder
 
 	public RenderJobBuilder SetFormatOptions(int flags, FormatSettings settings)
 	{
-		if ((formatOptions != null) || (bufferFactory != null) || (templateOptions != null))
+		if ((layoutOptions != null) || (formatOptions != null) || (bufferFactory != null) || (templateOptions != null))
 		{
 			throw new InvalidOperationException(StringTable2.Lookup(-2077994480));
 		}
