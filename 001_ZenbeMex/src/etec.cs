@@ -626,7 +626,7 @@ internal static partial class SchemaGenerator
                         writer.etdq(variants.Count.ToString(CultureInfo.InvariantCulture));
                         bool memberRequired = frame.Member != null && !frame.Member.dlqk() && !frame.Member.dlqm();
                         JsonSchema variant = BuildSchema(ref writer, candidateContract, null, null, null, frame.Contract,
-                            anyMatch, memberRequired, candidateDiscriminator, false);
+                            !anyMatch, memberRequired, candidateDiscriminator, false);
                         writer.etdt();
                         // commonKind holds the kind shared by every variant, or 0 as soon as two
                         // variants differ.
