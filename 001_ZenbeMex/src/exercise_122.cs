@@ -123,7 +123,7 @@ internal partial class FontRunBuilder : ITreeNode
         LayoutMetrics metrics = GetResultBuilder().eiqv() ?? (this.TryResolveStyle(out collection) ? this.BuildMetrics(collection) : null);
         TextRunProperties properties = GetContext().eblh(metrics?.GetFirstAvailable());
         // Returns null unless metrics, properties and a non-blank title all exist.
-        return metrics != null && properties != null && !string.IsNullOrWhiteSpace(properties.GetTitle()) ? properties.GetCategory() : null;
+        return metrics != null && properties != null && !string.IsNullOrWhiteSpace(properties.GetTitle()) ? properties.GetTitle() : null;
     }
 
     protected string GetDefaultFontName() => ResourceLookup.GetFallbackMessage(GetFormatter().dtki());
@@ -548,7 +548,7 @@ internal sealed class ElementRangeList : IIndexedCollection, System.Collections.
                 // The new range takes over range.epey() and is inserted right after the old one,
                 // which keeps the list ordered.
                 vpb tail = new vpb(position, range.epey());
-                range.epex(position - 1);
+                range.epey(position - 1);
                 ranges.Insert(index + 1, tail);
                 return;
             }
