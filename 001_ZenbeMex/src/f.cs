@@ -176,7 +176,7 @@ internal sealed class StreamRecordReader
 		int num = stream.ReadByte();
 		if (num != 40)
 		{
-			throw new IOException(StringTable.Get(1246069395) + Convert.ToChar(num).ToString());
+			throw new IOException(StringTable.Get(1246069395) + ((char)num).ToString());
 		}
 	}
 	
@@ -185,7 +185,7 @@ internal sealed class StreamRecordReader
 		int num = stream.ReadByte();
 		if (num != 41)
 		{
-			throw new IOException(StringTable.Get(1246069395) + Convert.ToChar(num).ToString());
+			throw new IOException(StringTable.Get(1246069395) + ((char)num).ToString());
 		}
 	}
 	
