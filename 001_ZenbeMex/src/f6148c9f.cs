@@ -1241,7 +1241,7 @@ internal sealed class QuotedPrintableEncoder
 					buffer[0] = 13;
 				}
 			}
-			while (more);
+			while (true);
 			if (lineLength != 0)
 			{
 				FlushLine();
