@@ -355,7 +355,7 @@ internal static class LayoutResolver {
                     }
                 } else if (e == StringTable.cgza(1246907486)) {
                     x = ((object)d.GetChildrenView()[2] as IMatrixElement)?.boys() ?? 0d;
-                    i = ((object)d.GetChildrenView()[5] as IMatrixElement)?.boys() ?? 0d;
+                    i = (d.GetChildrenView().GetLength() > 5 ? (object)d.GetChildrenView()[5] as IMatrixElement : null)?.boys() ?? 0d;
                 } else if (e == StringTable.cgza(1246907467) || e == StringTable.cgza(1246907456)) {
                     if (d.GetChildrenView().GetLength() > 2) {
                         IMatrixElement o = (object)d.GetChildrenView()[2] as IMatrixElement;
