@@ -145,7 +145,7 @@ internal sealed class BlockEncoder : BlockTransform2
     }
     protected int FrameLength(byte[] data)
     {
-        if (ProtocolVersion.dnrt(Context))
+        if (Context.cwtu().IsGrave())
         {
             return 11;
         }
@@ -201,7 +201,7 @@ internal sealed partial class LayoutProcessor : IConsumer<MessageBundle>
                 var allowed = inner.Where(DelegateCache.NonEmptyFilter ?? (DelegateCache.NonEmptyFilter = DelegateCache.Instance.bklv)).ToArray();
                 result.AddRange(allowed);
 
-                next = inner.Except(allowed).ToList();
+                next.AddRange(inner.Except(allowed));
             }
 
             iteration++;
@@ -586,10 +586,10 @@ internal sealed class MathTextExtractor : TextExporterBase
                 mathBuffer.Append(@"\sqrt");
                 break;
             case MathObjectType.SubscriptPart:
-                mathBuffer.Append('_');
+                mathBuffer.Append("_{");
                 break;
             case MathObjectType.SuperscriptPart:
-                mathBuffer.Append('^');
+                mathBuffer.Append("^{");
                 break;
             case MathObjectType.Bar:
             case MathObjectType.BorderBox:
@@ -820,6 +820,12 @@ internal sealed class MathTextExtractor : TextExporterBase
             }
         }
 
+        if (addSpace && pending.Count > 0 && value.Length - pending.Count != 0)
+        {
+            result.Append(' ');
+        }
+
+        AppendPending(pending, result);
         return result;
     }
 
