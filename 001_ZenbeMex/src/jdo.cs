@@ -723,7 +723,8 @@ internal sealed class ArchiveDirectoryWriter : ITableWriter
 		writer.Write(bytes);
 		// Flags start with every bit set. Clearing with 239 (0xEF) drops bit 0x10 when there is no
 		// optional value, and clearing with 159 (0x9F) drops 0x20 and 0x40 when there is no range.
-		// For example, an entry with neither gives 0x8F. The extra range never changes the flags.
+		// For example, an entry with neither but with an extra range gives 0x8F. Clearing with 127
+		// (0x7F) drops 0x80 when there is no extra range.
 		byte flags = 255;
 		if (entry.GetOptionalValue() == -1)
 		{
@@ -732,6 +733,10 @@ internal sealed class ArchiveDirectoryWriter : ITableWriter
 		if (entry.GetRangeStart() == -1 && entry.GetRangeEnd() == -1)
 		{
 			flags &= 159;
+		}
+		if (entry.GetExtraStart() == -1 && entry.GetExtraEnd() == -1)
+		{
+			flags &= 127;
 		}
 		writer.Write(flags);
 		writer.Write(VarIntEncoder.Encode(entry.GetKind()));
