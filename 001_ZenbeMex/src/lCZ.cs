@@ -42,7 +42,7 @@ internal static class lCZ
             }
             
             ZenbeMex.NodeCollection paragraphs = parent.GetChildNodes(ZenbeMex.NodeType.Paragraph, false);
-            (paragraphs.Count == 0 ? new ZenbeMex.Paragraph(converter.eK()) : (ZenbeMex.Paragraph)paragraphs[paragraphs.Count - 1])
+            (paragraphs.Count == 0 ? parent.AppendChild<ZenbeMex.Paragraph>(new ZenbeMex.Paragraph(converter.eK())) : (ZenbeMex.Paragraph)paragraphs[paragraphs.Count - 1])
                 .AppendChild<ZenbeMex.Fields.FieldEnd>(new ZenbeMex.Fields.FieldEnd(converter.eK(), new qCF(), field.U(), true));
         }
         else {
