@@ -230,7 +230,7 @@ internal static partial class lUQ
     private static int GetRequiredHeight(HUQ row, int availableHeight)
     {
         int result = row.GUZiFx();
-        if (row.N().h3()
+        if (!row.N().h3()
             || !((GUZ)row).L()
             ||
             row.GUZiFg().GUZiFu() != jUQ.Column)
