@@ -1013,15 +1013,15 @@ internal sealed class FootnoteArea : LayoutNodeBase
         }
 
         // Both neighbours are read before any sibling pointer is rewritten by the loop below.
-        LinkedNode outerPrevious = GetFirstElement().GetNext();
-        LinkedNode outerNext = GetLastElement().GetPrevious();
+        LinkedNode outerPrevious = GetFirstElement().GetPrevious();
+        LinkedNode outerNext = GetLastElement().GetNext();
         var changed = false;
         int i;
         for (i = 0; i < footnotes.Count - 1; i++)
         {
             var current = (TableCellInfo)footnotes[i].Section();
             var next = (TableCellInfo)footnotes[i + 1].Section();
-            var previousOfLast = current.GetLastNode().GetPrevious();
+            var previousOfLast = current.GetLastNode().GetNext();
             var firstOfNext = next.GetFirstNode();
             // Pairs already linked are skipped. If none changed, the area is left untouched.
             if ((object)previousOfLast == firstOfNext)
@@ -1060,7 +1060,6 @@ internal sealed class FootnoteArea : LayoutNodeBase
             node = node.GetPrevious();
         }
 
-        node = node.GetNext();
         node.SetNextSibling((LayoutEntity)firstNode);
         firstNode.SetPreviousSibling((LayoutEntity)node);
     }
