@@ -249,7 +249,7 @@ internal static class nCZ
     {
         // Any distribute value other than this one raises a warning; the value is returned either
         // way, so the last one read is kept.
-        if (previousValue != YFP.O(-746485843))
+        if (value != YFP.O(-746485843))
         {
             context.u3(ZenbeMex.WarningType.MajorFormattingLoss, YFP.O(-746088019), YFP.O(-746088050), value);
         }
