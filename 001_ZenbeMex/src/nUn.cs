@@ -17,7 +17,7 @@ internal sealed class nUn : tUn {
     // Direction flag flips the sign, so backward progress is always negative.
     float num2 = ((aUj) item).V() ? num1 - item.j(false) : item.j(false) - num1;
     bool related = this.B(item);
-    float num3 = this.c().HUziFv()?.Y().p(false) ?? 0.0f;
+    float num3 = this.c().HUziFv()?.Y()?.p(false) ?? 0.0f;
     float num4 = item.Y()?.p(false) ?? 0.0f;
     // A new line starts when the item itself triggers one, or when it lies more than one unit
     // behind the current position and is unrelated, either side is flagged, or their sizes differ
