@@ -43,13 +43,13 @@ namespace ns_gma
                 if (state.d.v < PFI.ReadElements)
                 {
                     // False without endOfArray means input ran out, and the caller must call again
-                    // later. At the end of the array the result is whatever list exists, which is
-                    // still null if no element was added.
+                    // later. At the end of the array the result is whatever list exists, or an
+                    // empty list if no element was added.
                     if (!kFN.O(ref reader, elementConverter.s(), out endOfArray))
                     {
                         if (endOfArray)
                         {
-                            value = list;
+                            value = list ?? new System.Collections.Generic.List<TElement>();
                             return true;
                         }
 
