@@ -415,6 +415,7 @@ internal sealed class LzwDecoder : DecoderBase
         else
         {
             maxCode = 510;
+            compatMode = false;
             compatReported = false;
         }
         codeBits = 9;
