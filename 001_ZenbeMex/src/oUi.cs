@@ -183,7 +183,7 @@ internal sealed class oUi : KUi, yd, EUJ
 		{
 			return false;
 		}
-		if (25604 != span.c)
+		if (25604 != span.n)
 		{
 			return false;
 		}
