@@ -24,7 +24,7 @@ internal abstract class pF8
             // Each call handles 16 bytes and reads from a zero-filled buffer.
             for (int i = 0; i < c; i += 16)
             {
-                eac.XFhiFt(array, i + v, d, i + v);
+                eac.XFhiFt(array, i, d, i + v);
             }
         }
         /// <summary>
