@@ -64,7 +64,7 @@ internal sealed partial class pFs : MarshalByRefObject, IDisposable
         }
 
         public ClipEntry(c kind, object source, fm polygon)
-            : this(kind, source, polygon, d.None)
+            : this(kind, source, ToPaths(polygon), d.None)
         {
         }
 
@@ -204,6 +204,7 @@ internal sealed partial class pFs : MarshalByRefObject, IDisposable
         polygons.c();
         polygons.ImiFB(polygon);
         entries.Add(new ClipEntry(c.a, RectangleF.Empty, polygon));
+        clipPath?.Dispose();
         clipPath = new SKPath();
         bounds = SKRect.Empty;
     }
@@ -247,6 +248,7 @@ internal sealed partial class pFs : MarshalByRefObject, IDisposable
             }
         }
         RebuildPath(polygons);
+        bounds = clipPath.IsEmpty ? SKRect.Empty : clipPath.Bounds;
     }
 
     public void FYEbHX3IClC51z2t5JWb(float dx, float dy)
@@ -257,7 +259,7 @@ internal sealed partial class pFs : MarshalByRefObject, IDisposable
 
     public void Q9IWNXy9dXbtZT1uZU4(RectangleF rect)
     {
-        entries.Add(new ClipEntry(c.d, rect, ToPolygon(ToSkRect(rect)), d.d));
+        entries.Add(new ClipEntry(c.d, rect, ToPaths(ToPolygon(ToSkRect(rect))), d.d));
         Combine(Vm.d);
     }
 
@@ -269,7 +271,7 @@ internal sealed partial class pFs : MarshalByRefObject, IDisposable
 
     public void b956yzzBe5ISD0hjzTP8rl(RectangleF rect)
     {
-        entries.Add(new ClipEntry(c.d, rect, ToPolygon(ToSkRect(rect)), d.t));
+        entries.Add(new ClipEntry(c.d, rect, ToPaths(ToPolygon(ToSkRect(rect))), d.t));
         Combine(Vm.t);
     }
 
@@ -287,7 +289,7 @@ internal sealed partial class pFs : MarshalByRefObject, IDisposable
 
     public void PjVQuNDCqHXqX5EN0za(RectangleF rect)
     {
-        entries.Add(new ClipEntry(c.d, rect, ToPolygon(ToSkRect(rect)), d.c));
+        entries.Add(new ClipEntry(c.d, rect, ToPaths(ToPolygon(ToSkRect(rect))), d.c));
         Combine(Vm.c);
     }
 
@@ -307,6 +309,7 @@ internal sealed partial class pFs : MarshalByRefObject, IDisposable
         pFs clone = region.u21gSWJ8eughmTsC8ndB0SfgB();
         clone.G8dnPPYqbCnYuahboSG(this);
         polygons = clone.polygons;
+        clone.Dispose();
         RebuildPath(polygons);
         if (clipPath.IsEmpty)
         {
@@ -389,6 +392,7 @@ internal sealed partial class pFs : MarshalByRefObject, IDisposable
                     sKPathBuilder.LineTo(pointF.X, pointF.Y);
                 }
             }
+            clipPath?.Dispose();
             clipPath = sKPathBuilder.Detach();
         }
         finally
@@ -411,6 +415,13 @@ internal sealed partial class pFs : MarshalByRefObject, IDisposable
         polygon.ImiFB(new im((long)(rect.Left * 10000f), (long)(rect.Bottom * 10000f)));
         polygon.ImiFB(new im((long)(rect.Left * 10000f), (long)(rect.Top * 10000f)));
         return polygon;
+    }
+
+    private static Wm ToPaths(fm polygon)
+    {
+        Wm paths = new Wm();
+        paths.ImiFB(polygon);
+        return paths;
     }
 
     private static SKRect ToSkRect(RectangleF rect)
