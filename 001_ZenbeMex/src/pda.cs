@@ -31,7 +31,7 @@ internal sealed class RoundFunction : pda
         else
         {
             // The double overload throws ArgumentOutOfRangeException when digits is above 15.
-            result = System.Math.Round(value, digits);
+            result = digits > 15 ? value : System.Math.Round(value, digits);
         }
         return Nda.k(a[0], a[1], result, digits);
     }
