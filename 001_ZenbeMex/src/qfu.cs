@@ -165,8 +165,8 @@ internal static class RadialGradientBuilder
         float ratio = fill.GetStartScale().dhgz() / fill.GetEndScale().dhgz();
         // Example: start scale 1, end scale 2 and distance 3 give ratio 0.5 and offset (0.5*(3+2)
         // - 1) / 0.5 = 3. The focus then lies 3 units past the end offset in the start-to-end
-        // direction. Equal scales make 1 - ratio zero.
-        float offset = (ratio * (distance + fill.GetEndScale().dhgz()) - fill.GetStartScale().dhgz()) / (1 - ratio);
+        // direction. Equal scales make 1 - ratio zero, so the end scale is used as the offset then.
+        float offset = MathUtil.adyg(1 - ratio) ? fill.GetEndScale().dhgz() : (ratio * (distance + fill.GetEndScale().dhgz()) - fill.GetStartScale().dhgz()) / (1 - ratio);
         float cosA = distX / distance;
         float sinA = distY / distance;
         float x = fill.GetEndOffset().bxfb().dhgz() + cosA * offset;
@@ -270,7 +270,7 @@ internal static class RadialGradientBuilder
                     float endPos = startPos - deltaPos;
                     AppendStops(newStops, stops, reversedOrder, deltaPos, startPos, endPos);
                     startPos = endPos;
-                    reversedOrder = isFlipWrapMode && !reversedOrder;
+                    reversedOrder = !isFlipWrapMode || !reversedOrder;
                 }
             }
         }
