@@ -1023,7 +1023,7 @@ internal sealed class TextureFill : INodeTree
 
     bool INodeTree.IsBalanced()
     {
-        // This reads the field directly, so it assumes a region is already set.
-        return !region.dqme();
+        // This goes through the lazy getter, so an unset region reads as the default.
+        return !GetRegion().dqme();
     }
 }
