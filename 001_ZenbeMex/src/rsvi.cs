@@ -40,7 +40,11 @@ internal sealed class DerBitString : Asn1Object
         // The bit length is written as a 16-bit prefix ahead of the bytes, so a length over 32767
         // does not fit this field.
         writer.WriteInt16((short)bits.BitLength());
-        writer.WriteBytes(bits.ToByteArray());
+        byte[] data = bits.ToByteArray();
+        int count = (bits.BitLength() + 7) / 8;
+        byte[] trimmed = new byte[count];
+        Array.Copy(data, data.Length - count, trimmed, 0, count);
+        writer.WriteBytes(trimmed);
     }
 
     internal static BigNumber ReadFrom(Expression3 stream)
