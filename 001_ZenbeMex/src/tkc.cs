@@ -314,8 +314,8 @@ internal static class MarkdownHelpers
 
     internal static string SwapEscapedMarkers(string text)
     {
-        // The two Replace calls undo each other: whatever the first produces, the second maps
-        // back, so both marker forms end up as the second one.
+        // Every marker ends up in the first (escaped) form, whether it came in plain or already
+        // escaped; RestoreEscapedMarkers maps it back when the title is read.
         if (text != null)
             return text.Replace(StringTable2.Lookup(-2076722719), StringTable2.Lookup(-2076873935))
                 .Replace(StringTable2.Lookup(-2076873935), StringTable2.Lookup(-2076722719));
@@ -381,9 +381,8 @@ internal static class MarkdownHelpers
 
     internal static int FindUnescapedChar(string text, char ch, int start, int end)
     {
-        // When start equals end the loop does not run, so a match sitting exactly at end on the
-        // first pass is not found.
-        while (start < end)
+        // The loop also runs when start equals end, so a match sitting exactly at end is found.
+        while (start <= end)
         {
             // The count is end-start+1, so end is inclusive; end must be below text.Length or
             // IndexOf throws.
