@@ -246,6 +246,7 @@ namespace twa
                     // Single-level lists ignore every level past index 0.
                     if (listType == zenrator.SingleLevel && levelIndex > 0)
                     {
+                        listElement.Lua1RIg();
                         continue;
                     }
 
@@ -549,6 +550,7 @@ namespace twa
                         b = false,
                         c = false,
                     };
+                    this.levelHasStart = false;
 
                     while (fileAccess.d(iEb.i(-613297559)))
                     {
