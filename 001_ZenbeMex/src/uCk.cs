@@ -107,7 +107,7 @@ internal static class uCk {
             } else if (localName == YFP.O(-746531831)) {
                 ReadNary(context);
             } else if (localName == YFP.O(-746340981) || localName == YFP.O(-746340985)) {
-                ReadMathObjectContent(context, mathObject, endElement, false);
+                ReadMathObjectContent(context, mathObject, localName, false);
             } else if (localName == YFP.O(-746531823)) {
                 ReadObjectWithProperties(context, new tUF(), YFP.O(-746531823));
             } else if (localName == YFP.O(-745882040)) {
