@@ -17,7 +17,7 @@ internal static class uFq {
    sequence.B(new QC1(parameters.n()));
    sequence.B(new QC1(parameters.B()));
    sequence.B(new QC1(parameters.b()));
-   TFq y = parameters.n().S3(dsaKey.v(), parameters.n());
+   TFq y = parameters.b().S3(dsaKey.v(), parameters.n());
    sequence.B(new QC1(y));
    sequence.B(new QC1(dsaKey.v()));
    try {
