@@ -562,7 +562,7 @@ internal static class TableLayout {
 	}
 
 	private static bool HasHiddenBottomBorder(ParagraphNode3 row) {
-		if (row.Table().IsFloating()) {
+		if (row.Table().IsFloating() || row.Table().GetNextCell() == null) {
 			return false;
 		}
 		bool hidden = false;
