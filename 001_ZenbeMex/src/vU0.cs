@@ -431,7 +431,7 @@ internal sealed class vU0 : KUi
 	{
 		// JUZiFv decides whether w3() or a3() supplies the neighbour.
 		KUi adjacent = XU5.A(OU5iFn3().JUZiFv() ? w3() : a3());
-		if (adjacent == null || adjacent.c != 9217)
+		if (adjacent == null || adjacent.d != 9217)
 		{
 			return null;
 		}
