@@ -77,10 +77,10 @@ internal sealed class DeltaTable
 		}
 		else
 		{
-			// Without a map, the glyph index is used directly as the outer index with inner 0, so
+			// Without a map, the glyph index is used directly as the inner index with outer 0, so
 			// indices above 65535 wrap in the cast.
-			outer = (ushort)glyph;
-			inner = 0;
+			outer = 0;
+			inner = (ushort)glyph;
 		}
 		return store.dnvb(outer, inner, options);
 	}
