@@ -82,7 +82,15 @@ internal static class wCo
         while (reader.t(YFP.O(-746127396)))
         {
             // Names are stored escaped, so they are decoded before use as the property key.
-            string name = DecodeName(reader.s());
+            string rawName = reader.s();
+            if (rawName == null)
+            {
+                // An element without a name is skipped so the loop can move past it.
+                reader.TUbiFb();
+                continue;
+            }
+
+            string name = DecodeName(rawName);
             string type = null;
             string linkSource = null;
             while (reader.I())
