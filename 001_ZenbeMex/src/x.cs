@@ -165,7 +165,13 @@ internal sealed class ShapeBuilder2 : ReaderBase
         }
         catch
         {
-            // Any failure while reading gives null rather than a partly built shape.
+            // Any failure while reading gives null rather than a partly built shape; a shape already
+            // pushed on the context is popped first so the context stays balanced.
+            if (shape != null)
+            {
+                context.dzap(NodeType.Shape);
+            }
+
             return null;
         }
     }
@@ -174,7 +180,7 @@ internal sealed class ShapeBuilder2 : ReaderBase
     {
         shape = new ZenbeMex.Drawing.Shape(context.akhs(), ZenbeMex.Drawing.ShapeMarkupLanguage.Dml);
         // The new shape is pushed on the context before its children are read, and the matching
-        // call at the end pops it by node type; an exception between the two skips that pop.
+        // call at the end pops it by node type; on an exception Build's catch pops it instead.
         context.dzap(shape);
         ShapeContainer container = new ShapeContainer();
         shape.femx(container);
