@@ -351,8 +351,14 @@ internal sealed class OleCompoundFile {
  /// </summary>
  public OleCompoundFile(string d) {
   var e = System.IO.File.OpenRead(d);
-  this.Load(e);
-  this.BuildTree();
+  try {
+   this.Load(e);
+   this.BuildTree();
+  }
+  catch {
+   e.Dispose();
+   throw;
+  }
  }
 
  public OleCompoundFile(System.IO.Stream d) {
