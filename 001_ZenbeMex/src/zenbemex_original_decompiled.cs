@@ -54,7 +54,7 @@ internal sealed class RevisionTracker
     }
     internal bool HasRevisions()
     {
-        return revisionTree.IsEmpty();
+        return !revisionTree.IsEmpty();
     }
     internal string GetAuthorName()
     {
@@ -473,7 +473,7 @@ internal sealed class FormatResolver : DataTable2
                                     // A level counts as true when its magnitude is at least 16383.
                                     // For example, 32767 and -20000 count as true, and 100 does
                                     // not.
-                                    result.epog(value.GetGttValue(), System.Math.Abs(level) >= 16383);
+                                    result.epog(value.GetGttValue(), System.Math.Abs((int)level) >= 16383);
                                     break;
                             }
                             break;
