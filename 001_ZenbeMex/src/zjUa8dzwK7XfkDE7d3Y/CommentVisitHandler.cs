@@ -44,6 +44,7 @@ internal sealed class CommentVisitHandler
         {
             if (commentRegistry.x(comment))
             {
+                context.Nb(false);
                 return VisitorAction.SkipThisNode;
             }
             commentRegistry.M(comment);
