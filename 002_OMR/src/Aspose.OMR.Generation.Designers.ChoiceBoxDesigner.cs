@@ -193,6 +193,8 @@ internal sealed class ChoiceBoxDesigner : BaseElementDesigner
         {
             DesignInlineText(splittedQuestion, ref point, pointCellSize, diConfig);
         }
+
+        textFont.Dispose();
     }
 
     private void DesignInlineText(string[] splitChoiceBox, ref Point point, Rectangle pointCellSize, TextStyle diConfig)
@@ -272,6 +274,7 @@ internal sealed class ChoiceBoxDesigner : BaseElementDesigner
         _toContinueIndex = _generatedAnswersIndex;
 
         var map = new CoordinateMap();
+        var pendingTexts = new List<Action>();
 
         var pointBeginningAnswer = point;
         var cellSize = EstimateWidth(_answerGrid[_rowIndex], out var diConfigAnswerText);
@@ -367,7 +370,7 @@ internal sealed class ChoiceBoxDesigner : BaseElementDesigner
             }
             else
             {
-                DrawingAnswerText(answerRect, question, questionFont, color);
+                pendingTexts.Add(() => DrawingAnswerText(answerRect, question, questionFont, color));
                 rowSize = MovementVector.MaxPrimaryAxis(rowSize, beginningCursor);
                 map += bubbleMap;
                 _generatedAnswersIndex++;
@@ -392,6 +395,11 @@ internal sealed class ChoiceBoxDesigner : BaseElementDesigner
             point = pointBeginningAnswer;
             _generatedAnswersIndex = _toContinueIndex;
             return DesignAnswers(ref point, initialAnswerPoint);
+        }
+
+        foreach (var drawText in pendingTexts)
+        {
+            drawText();
         }
 
         return map;
@@ -419,7 +427,7 @@ internal sealed class ChoiceBoxDesigner : BaseElementDesigner
                 return new CoordinateMap(totalMap);
             }
 
-            if (IsExceedingCell(textRect, initialPoint, cellShape))
+            if (_itemIndex > 0 && IsExceedingCell(textRect, initialPoint, cellShape))
             {
                 IncrementSplitTextDepth();
                 doContinue = false;
@@ -524,6 +532,7 @@ internal sealed class ChoiceBoxDesigner : BaseElementDesigner
 
             var answer = answers[i].Name + l;
             var answerLabelSize = MovementVector.MeasureString(Graphics, answer, font);
+            font.Dispose();
             size = MovementVector.MaxSecondaryAxis(size, answerLabelSize);
         }
         return size;
@@ -559,7 +568,12 @@ internal sealed class ChoiceBoxDesigner : BaseElementDesigner
                     rowIndex++;
                 }
 
-                // An answer with a negative RowIndex before any valid one leaves rowIndex at -1.
+                // An answer with a negative RowIndex before any valid one opens the first row.
+                if (rowIndex < 0)
+                {
+                    rowIndex = 0;
+                }
+
                 if (_answerGrid.Length <= rowIndex)
                 {
                     Array.Resize(ref _answerGrid, rowIndex + 1);
@@ -728,7 +742,7 @@ internal sealed class ChoiceBoxDesigner : BaseElementDesigner
         _answerPoints = NewAnswerPoints(_answerGrid);
 
         var appropriateTargetIndex = Math.Min(_answerPoints.Length - 1, _rowIndex + 1);
-        _answerPoints[appropriateTargetIndex] = toCopy;
+        Array.Copy(toCopy, _answerPoints[appropriateTargetIndex], Math.Min(toCopy.Length, _answerPoints[appropriateTargetIndex].Length));
 
         LoadBubblesContents();
     }
