@@ -102,9 +102,14 @@ internal sealed class BarcodeElement : IOmrElement
 
         sb.Append(this.QuestionName);
         sb.Append(delimiter);
-        // The answer is wrapped in quote marks, but quote marks inside the answer are not escaped.
+        // The answer is wrapped in quote marks, and quote marks inside the answer are doubled.
+        var answer = this.GetAnswer();
+        if (answer != null && !string.IsNullOrEmpty(quoteOption))
+        {
+            answer = answer.Replace(quoteOption, quoteOption + quoteOption);
+        }
         sb.Append(quoteOption);
-        sb.Append(this.GetAnswer());
+        sb.Append(answer);
         sb.Append(quoteOption);
 
         return sb.ToString();
