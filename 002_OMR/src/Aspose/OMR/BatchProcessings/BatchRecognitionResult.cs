@@ -4,6 +4,8 @@ namespace Aspose.OMR.BatchProcessings
     using System.Collections.Generic;
     using System.Globalization;
     using System.IO;
+    using System.Security;
+    using System.Xml;
     using Aspose.OMR.Exceptions;
     using Aspose.OMR.Model;
 
@@ -72,15 +74,29 @@ namespace Aspose.OMR.BatchProcessings
                         {
                             throw new InvalidConfigurationException($"Layout does not contain specified value {omr.QuestionName}, check params.domr file");
                         }
-                        // Values are joined without quoting, so an answer holding the separator
-                        // shifts later columns.
-                        values[index] = omr.GetAnswer();
+                        // Values holding the separator, quotes or line breaks are quoted.
+                        values[index] = EscapeCsv(omr.GetAnswer(), CultureInfo.CurrentCulture.TextInfo.ListSeparator);
                     }
 
                     var line = string.Join(CultureInfo.CurrentCulture.TextInfo.ListSeparator, values);
                     stream.WriteLine(line);
                 }
             }
+        }
+
+        private static string EscapeCsv(string value, string separator)
+        {
+            if (value == null)
+            {
+                return null;
+            }
+
+            if (value.Contains(separator) || value.IndexOfAny(new[] { '"', '\r', '\n' }) >= 0)
+            {
+                return "\"" + value.Replace("\"", "\"\"") + "\"";
+            }
+
+            return value;
         }
 
 
@@ -157,16 +173,16 @@ namespace Aspose.OMR.BatchProcessings
                     foreach (var omr in result.OmrElements)
                     {
                         var value = omr.GetAnswer();
+                        var name = XmlConvert.EncodeName(omr.QuestionName);
 
                         if (string.IsNullOrWhiteSpace(value))
                         {
-                            // Question names are written as raw tag names and answers without
-                            // escaping, so they must already be valid XML.
-                            stream.WriteLine($"\t\t<{omr.QuestionName}></{omr.QuestionName}>");
+                            // Question names are encoded as valid tag names and answers are escaped.
+                            stream.WriteLine($"\t\t<{name}></{name}>");
                         }
                         else
                         {
-                            stream.WriteLine($"\t\t<{omr.QuestionName}>{omr.GetAnswer()}</{omr.QuestionName}>");
+                            stream.WriteLine($"\t\t<{name}>{SecurityElement.Escape(value)}</{name}>");
                         }
 
                     }
