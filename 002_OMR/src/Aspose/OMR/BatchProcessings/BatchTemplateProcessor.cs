@@ -84,7 +84,8 @@ public class BatchTemplateProcessor
 		}
 
 		// The file name, without its folder, becomes the name of the loaded document.
-		var result = new[] { DetectPageResult(File.OpenRead(path), recognitionThreshold, fileInfo.Name) };
+		using var fileStream = File.OpenRead(path);
+		var result = new[] { DetectPageResult(fileStream, recognitionThreshold, fileInfo.Name) };
 		var recognitionResult = new BatchRecognitionResult();
 		recognitionResult.columnProvider = Template;
 		recognitionResult.SetRecognitions(result);
@@ -157,7 +158,8 @@ public class BatchTemplateProcessor
 				continue;
 			}
 
-			yield return DetectPageResult(File.OpenRead(path), recognitionThreshold, fileInfo.Name);
+			using var fileStream = File.OpenRead(path);
+			yield return DetectPageResult(fileStream, recognitionThreshold, fileInfo.Name);
 		}
 	}
 
