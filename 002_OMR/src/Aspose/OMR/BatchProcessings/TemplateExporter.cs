@@ -39,7 +39,7 @@ public class TemplateExporter
 	public string FormId;
 
 	/// <summary>
-	/// Stays -1 until the first form; reset to 0 for each form and advanced together with the page
+	/// Stays -1 until the first form; reset to -1 for each form and advanced together with the page
 	/// enumerator.
 	/// </summary>
 	private int _pageNumber = -1;
@@ -68,7 +68,7 @@ public class TemplateExporter
 		// The new page enumerator starts before the first page, so MoveToNextPage must be called
 		// before any page export.
 		_renderer = _variants.Current!.MultipageTemplateImages.GetEnumerator();
-		_pageNumber = 0;
+		_pageNumber = -1;
 		Warnings.Clear();
 		FormId = _variants.Current!.rawTemplate;
 
