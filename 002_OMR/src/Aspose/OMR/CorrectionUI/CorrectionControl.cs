@@ -66,10 +66,10 @@ namespace Aspose.OMR.CorrectionUI
         private void setSliderValue(int val) {
             if (val > 100 || val < 1)
                 return;
-            // Setting Value raises ValueChanger, which calls back here only when the rounded value
-            // differs, so the event does not loop.
-            SliderValueChanger.Value = val;
             SliderValueDisplay.Text = val.ToString();
+            // Setting Value raises ValueChanger, which calls back here only when the rounded value
+            // differs from the label, so the event does not loop.
+            SliderValueChanger.Value = val;
             // Redraws only after a recognition has produced bubbles; before that a threshold
             // change only updates the slider and label.
             if(getBubbles() != null)
@@ -192,6 +192,7 @@ namespace Aspose.OMR.CorrectionUI
                 // Clearing the bubbles stops a threshold change from redrawing boxes that belong
                 // to the previous image.
                 setBubbles(null); 
+                _result = null;
             }
         }
 
@@ -435,7 +436,7 @@ namespace Aspose.OMR.CorrectionUI
             if (bubble2 == null) return;
             for (int i = 0; i < bubble2.GetBubbles().Count; i++)
             {
-                Bubble bubble = (bubble2.GetBubbles()[i].GetBubbles().FirstOrDefault(a => a.Value == rectArea.getState()));
+                Bubble bubble = (bubble2.GetBubbles()[i].GetBubbles().FirstOrDefault(a => a.Value == rectArea.getState() && a.ChoiceBoxIndex == rectArea.getChoiceBoxIndex()));
                 if (bubble != null)
                 {
                     bubble.IsFilled = rectArea._state;
@@ -468,9 +469,9 @@ namespace Aspose.OMR.CorrectionUI
         /// </summary>
         private void ValueChanger(object sender, RoutedPropertyChangedEventArgs<double> e)
         {
-            // The 0.001 tolerance ignores changes that round to the current value, which stops
+            // Changes that round to the value already shown in the label are ignored, which stops
             // setSliderValue from re-entering when it sets the slider itself.
-            if (Math.Abs(getSliderValue() - e.NewValue) > 0.001)
+            if (SliderValueDisplay.Text != ((int)Math.Round(e.NewValue)).ToString())
                 setSliderValue((int)Math.Round(e.NewValue));
         }
 
