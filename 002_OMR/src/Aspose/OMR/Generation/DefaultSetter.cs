@@ -24,6 +24,7 @@ internal sealed class DefaultSetter
 
     private readonly GlobalPageSettings pageSettings;
     private readonly BaseMovementVector movementVector;
+    private bool ownsBubblePen = true;
 
     internal DefaultSetter(GlobalPageSettings settings)
     {
@@ -238,6 +239,11 @@ internal sealed class DefaultSetter
     {
         TextBrush = textBrush;
         TextFont = textFont;
+        if (ownsBubblePen && BubblePen != null && BubblePen != bubblePen)
+        {
+            BubblePen.Dispose();
+        }
+        ownsBubblePen = false;
         BubblePen = bubblePen;
         NumberFont = numberFont;
         BubbleDiameter = bubbleDiameter;
