@@ -96,13 +96,18 @@ internal sealed class DesignDirector
     /// </summary>
     internal BaseBuilder CreateBuilder(OverflowAction overflowAction, BaseConfig config, ParentElementDesigner parent)
     {
+        return CreateBuilder(overflowAction, config, parent, true);
+    }
+
+    private BaseBuilder CreateBuilder(OverflowAction overflowAction, BaseConfig config, ParentElementDesigner parent, bool applyBlockOverflow)
+    {
         BaseBuilder pluginBuilder;
-        if (TryGetPluginBuilder(overflowAction, config, out pluginBuilder, null))
+        if (TryGetPluginBuilder(overflowAction, config, out pluginBuilder, parent))
         {
             return pluginBuilder;
         }
         BlockConfig blockConfig;
-        if ((blockConfig = (config as BlockConfig)) != null && blockConfig.Overflow != null)
+        if (applyBlockOverflow && (blockConfig = (config as BlockConfig)) != null && blockConfig.Overflow != null)
         {
             overflowAction = blockConfig.Overflow;
         }
@@ -128,8 +133,8 @@ internal sealed class DesignDirector
             {
                 throw new InvalidConfigurationException(StringResolver.Lookup(-1098460238));
             }
-            // The resolved action goes through the plugin and block checks again.
-            return CreateBuilder(baseAction, config, parent);
+            // The resolved action goes through the plugin check again.
+            return CreateBuilder(baseAction, config, parent, false);
         }
         throw new NotImplementedException(StringResolver.Lookup(-1098460637) + overflowAction.GetType().Name);
     }
