@@ -257,16 +257,17 @@ internal sealed class ImageDrawer : PageRendererBase
 
     private void ClearRectangles(Rect[] rects, int pageIndex)
     {
+        using SolidBrush whiteBrush = new SolidBrush(Color.White);
         for (int i = 0; i < rects.Length; i++)
         {
             Rectangle rect = new Rectangle((int)rects[i].X, (int)rects[i].Y, (int)rects[i].Width, (int)rects[i].Height);
-            graphicsStack[pageIndex].FillRectangle(new SolidBrush(Color.White), rect);
+            graphicsStack[pageIndex].FillRectangle(whiteBrush, rect);
         }
     }
 
     private void FillRectangles(Rect[] rects, int pageIndex)
     {
-        SolidBrush brush = new SolidBrush(Color.Black);
+        using SolidBrush brush = new SolidBrush(Color.Black);
         foreach (Rect value in rects)
         {
             Rectangle rect = new Rectangle((int)value.X, (int)value.Y, (int)value.Width, (int)value.Height);
