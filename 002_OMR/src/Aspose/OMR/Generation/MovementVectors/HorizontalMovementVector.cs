@@ -330,7 +330,10 @@ internal abstract class HorizontalMovementVector : BaseMovementVector
     {
         // A fresh default StringFormat is used, and the result is rounded up to whole pixels so
         // that layout never under-allocates space.
-        return System.Drawing.Size.Ceiling(a.MeasureString(o, x, PointF.Empty, new StringFormat()));
+        using (StringFormat f = new StringFormat())
+        {
+            return System.Drawing.Size.Ceiling(a.MeasureString(o, x, PointF.Empty, f));
+        }
     }
 
     protected float GetEmSize(Font a)
@@ -410,13 +413,13 @@ internal abstract class HorizontalMovementVector : BaseMovementVector
         // allows 5 characters.
         charCount = Math.Ceiling(size.Width / (double)localText.Length);
         over = (int)Math.Floor(x.Width / charCount);
-        int removedCharCount = over;
+        int removedCharCount = Math.Max(1, Math.Min(over, localText.Length - 2));
         // Walks the estimate down until a prefix two characters longer than the cut is narrower
         // than the space. This leaves room for the hyphen and some slack. The loop stops at 1, so
         // at least one character stays in the first piece.
         for (; removedCharCount > 1; removedCharCount--)
         {
-            // This throws when the estimate plus 2 exceeds the word length.
+            // The estimate is capped so that the estimate plus 2 stays within the word length.
             string newText = localText.Substring(0, removedCharCount + 2);
             Size size2 = MeasureString(s, newText, t);
             if (size2.Width < x.Width)
