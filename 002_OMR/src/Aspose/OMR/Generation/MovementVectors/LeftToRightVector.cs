@@ -218,10 +218,11 @@ internal sealed class LeftToRightVector : HorizontalMovementVector
             list.Add(text);
             localSmallRects.Add(localSize);
             localBigRects.Add(localBigRect);
+            var advance = GetPrimaryValue(string.IsNullOrWhiteSpace(text) ? localSmallRect.Size : localSize.Size);
             text = string.Empty;
             // The next line starts below the previous one by the height of its last accepted
-            // measurement. An empty line therefore has zero height, and start does not move.
-            start = UpdatePrimaryAxis(start, GetPrimaryValue(localSize.Size));
+            // measurement. An empty line advances by the height of the rejected word instead.
+            start = UpdatePrimaryAxis(start, advance);
         }
 
         foreach (string item in list)
@@ -250,7 +251,7 @@ internal sealed class LeftToRightVector : HorizontalMovementVector
         }
         else if (x == AlignmentEnum.Right)
         {
-            result.X = y.Width - o;
+            result.X = y.Right - o;
         }
         return result;
     }
