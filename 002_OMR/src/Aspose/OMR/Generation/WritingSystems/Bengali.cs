@@ -4,8 +4,8 @@ using Aspose.OMR.Generation.Config.Enums;
 namespace Aspose.OMR.Generation.WritingSystems
 {
     /// <summary>
-    /// Bengali is left-to-right but still reports ReversesText as true, so FormatNumber reverses
-    /// its digits whenever the caller passes v as true.
+    /// Bengali is left-to-right and reports ReversesText as false, so FormatNumber keeps
+    /// its digits in order even when the caller passes v as true.
     /// </summary>
     public class Bengali : DigitReplacement
     {
@@ -100,7 +100,7 @@ namespace Aspose.OMR.Generation.WritingSystems
 
         internal override bool ReversesText()
         {
-            return true;
+            return false;
         }
     }
 }
