@@ -52,9 +52,8 @@ namespace Aspose.OMR.ImageProcessing {
         /// <param name="area"></param>
         /// <returns></returns>
         private static byte FindMostRedAndLessRedColor(Byte[] buffer, int width, Rectangle area) {
-            // Seeds both extremes from the first pixel of the whole buffer rather than of the
-            // area, so a value outside the area can widen the range.
-            byte brightnessMax = buffer[0];
+            // Seeds both extremes from the first pixel of the area, so only area values set the range.
+            byte brightnessMax = buffer[(area.X + area.Y * width) * OmrImage.BytesPerPixel];
             byte brightnessMin = brightnessMax;
             int areaBottom = area.Y + area.Height;
             int areaRight = area.X + area.Width;
