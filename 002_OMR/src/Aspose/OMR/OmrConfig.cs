@@ -36,8 +36,8 @@ namespace Aspose.OMR {
         public double FillThreshold {
             get { return m_fillThreshold; }
             set {
-                // This condition can never be true, so no value is rejected here.
-                if (value < 0 && value > 1) 
+                // Values outside the range 0 to 1 are rejected here.
+                if (value < 0 || value > 1) 
                     throw new ArgumentOutOfRangeException("Fill threshold should be between 0 and 1");
 
                 m_fillThreshold = value; 
