@@ -96,8 +96,7 @@ namespace Aspose.OMR {
             }
 
             int index = 0;
-            // Result slots follow template page order. A slot stays null for a null image or for a
-            // page that has no image.
+            // Result slots follow template page order. A slot stays null for a null image.
             Hashtable[] result = new Hashtable[Template.Pages.Count];
             foreach (OmrImage bitmap in documentImages) {
                 if (index < Template.Pages.Count) {
@@ -123,9 +122,8 @@ namespace Aspose.OMR {
                 
             }
 
-            // Only a shortfall of two or more images is rejected, so exactly one missing trailing
-            // page passes with a null slot.
-            if (index < Template.Pages.Count - 1) {
+            // Fewer images than template pages are rejected, so every page must have an image slot.
+            if (index < Template.Pages.Count) {
                 throw new ArgumentOutOfRangeException("documentImages", "OMR images count mismatch");
             }
 
