@@ -72,6 +72,7 @@ internal sealed class BarcodeDesigner : BaseElementDesigner
             {
                 Bitmap bitmap = generator.GenerateBarCodeImage();
                 double k = bitmap.Height / (double) bitmap.Width;
+                bitmap.Dispose();
                 double width = element.Height / k;
 
                 generator.Parameters.AutoSizeMode = Aspose.BarCode.Generation.AutoSizeMode.Nearest;
