@@ -95,10 +95,10 @@ internal sealed class BlockBubbleRecognizer : BaseRecognizer
                 var bubbles = Matcher.GetBubblesByCenterCorners(row.Corners, row.BubbleWidth, row.BubbleHeight, row.Name, TransformVector, -1).ToArray();
                 _matcher.GetBubblesXYFromTransform(bubbles.ToArray());
 
-                // A row's own threshold applies only when positive. Zero or negative keeps the
-                // threshold currently held.
-                threshold = row.Threshold > 0 ? row.Threshold : threshold;
-                RecognizeBubbles(bubbles, threshold);
+                // A row's own threshold applies only when positive. Zero or negative uses the
+                // threshold passed in by the caller.
+                var rowThreshold = row.Threshold > 0 ? row.Threshold : threshold;
+                RecognizeBubbles(bubbles, rowThreshold);
                 BubbleBatch.ClearWhiteSonds(bubbles);
                 rows.GetRows().Add(new BoxElement(bubbles.ToList(), row.Name, true));
             }
