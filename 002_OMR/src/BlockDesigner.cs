@@ -106,6 +106,7 @@ internal sealed class BlockDesigner : ParentElementDesigner, ICursorProvider
 		_parentRectangle = new Rectangle[1];
 		_borderAttributes = new BorderAttributes[1];
 		_cursor = new Rectangle[1];
+		_childCount = 0;
 		
 		
 		// With no container parent or no children the block takes no space and draws nothing.
@@ -197,13 +198,16 @@ internal sealed class BlockDesigner : ParentElementDesigner, ICursorProvider
 			if (GetConfig().BackgroundColor != BackgroundColorType.None)
 			{
 				var backColor = Color.FromName(GetConfig().BackgroundColor.ToString());
-				var backgroundBrush = new SolidBrush(backColor);
 
 				// Background uses layer 0 while the border uses -1, so the fill and the border
 				// land on different layers.
 				var drawable = Current.AddGraphic(StringResolver.Lookup(-1098460025), cursor, 0);
 				drawable.OnSuccessfullValidation +=
-					rect => GetGraphics().FillRectangle(backgroundBrush, rect);
+					rect =>
+					{
+						using (var backgroundBrush = new SolidBrush(backColor))
+							GetGraphics().FillRectangle(backgroundBrush, rect);
+					};
 			}
 		}
 	}
