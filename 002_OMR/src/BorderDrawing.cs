@@ -113,28 +113,28 @@ internal static class BorderDrawing
         // TopStyle
         if (IsDrawBorder(ba, ba.TopStyle))
         {
-            Pen p1 = CreatePen(ba.TopStyle, ba);
+            using Pen p1 = CreatePen(ba.TopStyle, ba);
             g.DrawLine(p1, topLeft, topRight);
         }
 
         // LeftStyle
         if (IsDrawBorder(ba, ba.LeftStyle))
         {
-            Pen p2 = CreatePen(ba.LeftStyle, ba);
+            using Pen p2 = CreatePen(ba.LeftStyle, ba);
             g.DrawLine(p2, topLeft, bottomLeft);
         }
 
         // BottomStyle
         if (IsDrawBorder(ba, ba.BottomStyle))
         {
-            Pen p3 = CreatePen(ba.BottomStyle, ba);
+            using Pen p3 = CreatePen(ba.BottomStyle, ba);
             g.DrawLine(p3, bottomLeft, bottomRight);
         }
 
         // RightStyle
         if (IsDrawBorder(ba, ba.RightStyle))
         {
-            Pen p4 = CreatePen(ba.RightStyle, ba);
+            using Pen p4 = CreatePen(ba.RightStyle, ba);
             // The right edge runs bottom to top, so a dash pattern would start from the bottom.
             g.DrawLine(p4, bottomRight, topRight);
         }
