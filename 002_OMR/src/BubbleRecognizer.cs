@@ -125,9 +125,8 @@ internal sealed class BubbleRecognizer : BaseRecognizer
 			QuestionElement question = item as QuestionElement;
 			if (question == null || question.GetBubbles() == null)
 			{
-				// The first non-question element or question without bubbles ends the whole walk,
-				// not just that item.
-				break;
+				// A non-question element or question without bubbles is skipped; the walk goes on.
+				continue;
 			}
 			for (int i = 0; i < question.GetBubbles().Count; i++)
 			{
