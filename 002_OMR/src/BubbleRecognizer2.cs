@@ -205,7 +205,7 @@ internal sealed class BubbleRecognizer2 : BaseRecognizer, IRecognizer, IBubbleEx
             Question2 answerGroup = element as Question2;
             if (answerGroup == null || answerGroup.GetOptions() == null)
             {
-                return;
+                continue;
             }
             for (int i = 0; i < answerGroup.GetOptions().Count; ++i)
             {
