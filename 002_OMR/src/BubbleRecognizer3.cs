@@ -40,9 +40,16 @@ internal sealed class BubbleRecognizer3 : BaseRecognizer, IRecognizer, IBubbleEx
         }
         foreach (var i in qs.BubbleGrid)
         {
+            if (i == null)
+            {
+                continue;
+            }
             foreach (var j in i)
             {
-                yield return j;
+                if (j != null)
+                {
+                    yield return j;
+                }
             }
         }
     }
