@@ -163,7 +163,7 @@ internal sealed class ChoiceRecognizer : BaseRecognizer, IRecognizer, IBubbleExt
         {
             if (!(child is QuestionScoreElement scoreElement) || scoreElement.GetAnswers() == null)
             {
-                return;
+                continue;
             }
 
             for (int l = 0; l < scoreElement.GetAnswers().Count; l++)
