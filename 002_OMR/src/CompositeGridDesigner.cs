@@ -95,6 +95,7 @@ internal sealed class CompositeGridDesigner : BaseElementDesigner
         // is applied.
         if (_compositeGridConfig.XPosition >= 0)
         {
+            Current.AddGraphic(StringResolver.Lookup(-1098461176), headerLineScaffold, -1);
             return Current;
         }
 
@@ -106,13 +107,13 @@ internal sealed class CompositeGridDesigner : BaseElementDesigner
 
         var secShift = MovementVector.GetSecondaryValue(contentStartPoint) - MovementVector.GetSecondaryValue(headerStartPoint);
 
-        // The primary shift subtracts the header's secondary value, not its primary value.
-        var primShift = MovementVector.GetPrimaryValue(contentStartPoint) - MovementVector.GetSecondaryValue(headerStartPoint);
+        // The primary shift subtracts the header's primary value.
+        var primShift = MovementVector.GetPrimaryValue(contentStartPoint) - MovementVector.GetPrimaryValue(headerStartPoint);
 
         // Moves every rectangle already in the child context by the alignment shift.
         Current.Update((absract) =>
         {
-            MovementVector.Offset(absract, secShift, primShift);
+            absract.Offset(secShift, primShift);
             return absract;
         }, false);
 
