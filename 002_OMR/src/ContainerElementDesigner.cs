@@ -220,9 +220,10 @@ internal sealed class ContainerElementDesigner : ParentElementDesigner, ICursorP
     /// <returns><c>True</c> if overflow succeed, else <c>False</c>.</returns>
     public bool TryGetNextCell(CoordinateMap graphic, out Rectangle refRect)
     {
-        // Each overflow moves one column further than the last one, so overflowCount is added to
-        // the index. With currentColumn 0 and one earlier overflow, the next target is column 2.
-        int next = currentColumn + 1 + overflowCount;
+        // Each overflow moves one column past the further of the current column and the column
+        // reached by earlier overflows. With currentColumn 0 and one earlier overflow, the next
+        // target is column 2.
+        int next = Math.Max(currentColumn, overflowCount) + 1;
         if (next <= columns.Length - 1)
         {
             // Every slot from the current column to the target is overwritten with the target
