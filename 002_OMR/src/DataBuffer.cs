@@ -39,7 +39,7 @@ internal sealed class DataBuffer
         if (read > 100)
             this.flag = !this.flag;
         if (memStreamCollector != null && memStreamCollector.CanWrite)
-            memStreamCollector.Write(buffer, 0, buffer.Length);
+            memStreamCollector.Write(buffer, 0, read);
         this.values = new int[buffer.Length];
         for (int index = 0; index < buffer.Length; ++index)
             this.values[index] = buffer[index];
