@@ -79,6 +79,8 @@ internal sealed class ElementRecognizer : BaseRecognizer
             a.OmrElements.Add(result);
         }
 
+        nativeImage.Dispose();
+
         // This rebuilds the whole list, including elements added by other recognizers.
         a.OmrElements = BubbleBatch.dai(a.OmrElements).ToList();
     }
