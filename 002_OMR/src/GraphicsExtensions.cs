@@ -17,7 +17,10 @@ internal static class GraphicsExtensions
 
         graphics.ResetTransform();
         graphics.RotateTransform(angle);
-        graphics.Transform.TransformPoints(points);
+        using (var rotation = graphics.Transform)
+        {
+            rotation.TransformPoints(points);
+        }
 
         var bounds = RectangleExtensions.BoundingBox(points);
         var boundsCenter = RectangleExtensions.GetCenter(bounds);
@@ -44,10 +47,12 @@ internal static class GraphicsExtensions
 
     internal static Bitmap CropAndRotate(Bitmap bitmap, Rectangle rectangle, int angle)
     {
-        // Clone throws if the rectangle is not inside the bitmap. The cloned bitmap is not
-        // disposed here.
-        Bitmap clone = bitmap.Clone(rectangle, PixelFormat.Format32bppArgb);
-        return RotateBitmap(clone, angle);
+        // Clone throws if the rectangle is not inside the bitmap. The cloned bitmap is
+        // disposed once the rotated copy is made.
+        using (Bitmap clone = bitmap.Clone(rectangle, PixelFormat.Format32bppArgb))
+        {
+            return RotateBitmap(clone, angle);
+        }
     }
 
     internal static Bitmap RotateBitmap(Bitmap bitmap, int angle)
