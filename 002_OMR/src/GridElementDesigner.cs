@@ -173,9 +173,8 @@ internal sealed class GridElementDesigner : BaseElementDesigner
 
             for (int opt = 0; opt < gridDescription.OptionsCount; opt++)
             {
-                // Indexes past 9 wrap modulo 10, so option 10 is labelled "A" again. Only the
-                // first ten letters are ever used.
-                char c = "ABCDEFGHIJKLMNOPQRSTUVWXYZ"[opt >= 10 ? opt % 10 : opt];
+                // Indexes past 25 wrap modulo 26, so every letter is used before any repeats.
+                char c = "ABCDEFGHIJKLMNOPQRSTUVWXYZ"[opt % 26];
                 Rectangle optionRect = PrecisionHelper.CeilRectangle(location.X, location.Y, dotSize, dotSize);
                 Current += dotDrawer.BuildLabelledColumns(optionRect, BubbleSpec.FromGrid(gridDescription, c), Resources().NumberFont);
                 location = MovementVector.UpdateSecondaryAxis(location, dotSize + 15);
@@ -260,7 +259,7 @@ internal sealed class GridElementDesigner : BaseElementDesigner
 
             for (int opt = 0; opt < gridDescription.OptionsCount; opt++)
             {
-                char c = "ABCDEFGHIJKLMNOPQRSTUVWXYZ"[opt >= 10 ? opt % 10 : opt];
+                char c = "ABCDEFGHIJKLMNOPQRSTUVWXYZ"[opt % 26];
                 Rectangle optionRect = PrecisionHelper.CeilRectangle(location.X, location.Y, dotSize, dotSize);
                 Current += dotDrawer.BuildLabelledColumns(optionRect, BubbleSpec.FromGrid(gridDescription, c), Resources().NumberFont);
                 // Horizontal options step along the primary axis with VerticalMargin, the same
