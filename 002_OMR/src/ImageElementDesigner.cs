@@ -82,7 +82,9 @@ internal sealed class ImageElementDesigner : BaseElementDesigner
         {
             GrayscaleConverter converter = new GrayscaleConverter(-1, -1, -1);
             // The cast assumes the loaded image is a bitmap.
+            Image original = img;
             img = converter.Resize((Bitmap)img, this.imageConfig.Width, this.imageConfig.Height);
+            original.Dispose();
         }
 
         Rectangle q = MovementVector.GetStartCursor(Current.GetMaxSize());
