@@ -247,8 +247,8 @@ internal sealed class NumericGridDesigner : BaseElementDesigner
 		{
 			return string.Empty;
 		}
-		// float.MinValue marks that the first part did not parse; in that case later parts still
-		// divide it, so the sentinel check below no longer matches.
+		// float.MinValue marks that the first part did not parse; in that case later parts are
+		// not applied, so the sentinel check below returns an empty string.
 		float num = float.MinValue;
 		checked
 		{
@@ -260,7 +260,7 @@ internal sealed class NumericGridDesigner : BaseElementDesigner
 					{
 						num = result;
 					}
-					else
+					else if (num != float.MinValue)
 					{
 						num /= result;
 					}
@@ -365,6 +365,7 @@ internal sealed class NumericGridDesigner : BaseElementDesigner
 				{
 					return font;
 				}
+				font.Dispose();
 				num -= 0.1f;
 			}
 			while (!(num < 0f));
