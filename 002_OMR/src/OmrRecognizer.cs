@@ -151,11 +151,15 @@ internal sealed class OmrRecognizer
 
 	internal void Configure(ColumnProvider provider, List<PluginContent> additionalPlugins)
 	{
-		// Extra plugins are appended only when a non-empty list was set earlier; otherwise they
-		// are dropped and the earlier list is kept.
+		// Extra plugins are appended to a non-empty list set earlier; otherwise they become the
+		// plugin list.
 		if (plugins != null && plugins.Count > 0)
 		{
 			plugins.AddRange(additionalPlugins);
+		}
+		else if (additionalPlugins != null && additionalPlugins.Count > 0)
+		{
+			plugins = new List<PluginContent>(additionalPlugins);
 		}
 		_formName = StringResolver.Lookup(-1098470769);
 		_formProcessor = new TemplatePageProvider(provider, plugins);
