@@ -72,7 +72,7 @@ internal sealed class OmrSheetRecognizer
         bool haveToCropAgain = oldStudentAnswers == null || !CompareAnswersLayer(oldStudentAnswers, studentAnswers);
         foreach (BaseRecognizer recognizer in GetRecognizers())
         {
-            recognizer.Recalculate(ref oldStudentAnswers, resultSensitivity, haveToCropAgain);
+            recognizer.Recalculate(ref studentAnswers, resultSensitivity, haveToCropAgain);
         }
 
         // The passed-in answers become the baseline for the next layout comparison.
@@ -307,11 +307,16 @@ internal sealed class OmrSheetRecognizer
         for (var i = 0; i < oldLayer.OmrElements.Count; i++)
         {
             // Only box-to-box and block-to-block pairs are compared; any other pairing counts as
-            // matching. The new layer must hold at least as many items as the old one at each
-            // position.
+            // matching. For block pairs, the new layer must hold at least as many items as the old
+            // one at each position.
             if (oldLayer.OmrElements[i] is BoxElement rectangles
                 && newLayer.OmrElements[i] is BoxElement newRectangles)
             {
+                if (rectangles.GetContent().Count != newRectangles.GetContent().Count)
+                {
+                    return false;
+                }
+
                 for (var j = 0; j < rectangles.GetContent().Count; j++)
                 {
                     if (!rectangles.GetContent()[j].BoundingBox.Compare(newRectangles.GetContent()[j].BoundingBox))
