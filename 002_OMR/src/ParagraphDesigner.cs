@@ -294,6 +294,7 @@ internal sealed class ParagraphDesigner : ParentElementDesigner
         {
             // When the image fills the whole secondary extent, text continues in the remaining
             // paragraph area below it.
+            MoveCursorAfterChild(ref paragraphRectangle, imageCoordinates);
             return paragraphRectangle;
         }
 
@@ -392,6 +393,8 @@ internal sealed class ParagraphDesigner : ParentElementDesigner
                 // The next row starts below the tallest item of the row just finished.
                 fullRectangle.Location =
                     MovementVector.UpdatePrimaryAxis(fullRectangle.Location, maxPrimaryValue);
+                fullRectangle.Size = MovementVector.SetPrimaryAxis(fullRectangle.Size,
+                    MovementVector.GetPrimaryValue(fullRectangle.Size) - maxPrimaryValue);
                 movementRectangle = fullRectangle;
                 maxPrimaryValue = 0;
 
