@@ -107,14 +107,16 @@ internal static class PdfConverter
     }
     internal static MemoryStream RenderFirstPageToJpeg(string pdfPath)
     {
-        Document pdfDocument = new Document(pdfPath);
-        MemoryStream stream = new MemoryStream();
-        Resolution res = new Resolution(300);
-        // Multiplies by 4.15 to undo the page sizing, so a 597-point width renders 2477 px wide.
-        // Pages[1] is the first page.
-        JpegDevice jpgDevice = new JpegDevice((int)(pdfDocument.PageInfo.Width * 4.15), (int)(pdfDocument.PageInfo.Height * 4.15), res);
-        jpgDevice.Process(pdfDocument.Pages[1], stream);
-        return stream;
+        using (Document pdfDocument = new Document(pdfPath))
+        {
+            MemoryStream stream = new MemoryStream();
+            Resolution res = new Resolution(300);
+            // Multiplies by 4.15 to undo the page sizing, so a 597-point width renders 2477 px wide.
+            // Pages[1] is the first page.
+            JpegDevice jpgDevice = new JpegDevice((int)(pdfDocument.PageInfo.Width * 4.15), (int)(pdfDocument.PageInfo.Height * 4.15), res);
+            jpgDevice.Process(pdfDocument.Pages[1], stream);
+            return stream;
+        }
     }
     /// <summary>
     /// Iterator: the document opens only when enumeration starts, so pdfMemoryStream must stay open
