@@ -181,8 +181,9 @@ internal sealed class PdfFormFiller : RecognitionEngine, IFormFiller
 		foreach (BubbleData choose in element.Bubbles)
 		{
 			string name = DescribeCell(choose);
-			// Single throws when no form field, or more than one, carries this bubble's name.
-			if (!IsChecked(fields.Single((Field candidate) => candidate != null && candidate.Name != null && candidate.Name.Equals(name))))
+			// The first form field carrying this bubble's name is used; with none the bubble counts as unchecked.
+			Field cell = fields.FirstOrDefault((Field candidate) => candidate != null && candidate.Name != null && candidate.Name.Equals(name));
+			if (cell == null || !IsChecked(cell))
 			{
 				// An unchecked bubble also counts as handled.
 				flag = true;
