@@ -113,7 +113,7 @@ internal sealed class QuestionElement : IOmrElement
         float suma;
         float temporalResult;
         {
-            // A fraction divides left to right from the first nonzero part: "3/4" gives 0.75,
+            // A fraction divides left to right from the first part: "3/4" gives 0.75,
             // "8/2/2" gives 2. A zero after a zero first part stays 0, and a zero divisor later
             // gives Infinity.
             string[] individual = toParse.Split('/', '\\');
@@ -125,11 +125,11 @@ internal sealed class QuestionElement : IOmrElement
                 {
                     return false;
                 }
-                if (suma == 0 && temporalResult != 0)
+                if (suma == 0 && temporalResult != 0 && item == individual[0])
                 {
                     suma = temporalResult;
                 }
-                else
+                else if (suma != 0)
                 {
                     suma /= temporalResult;
                 }
