@@ -71,7 +71,7 @@ internal class RecognitionEngine : IFormFiller
 		bool isSameScan = lastRecognitionResult == null || !IsSameScan(lastRecognitionResult, scanResult);
 		foreach (BaseRecognizer item in CreateRecognizers())
 		{
-			item.Recalculate(ref lastRecognitionResult, debug2, isSameScan);
+			item.Recalculate(ref scanResult, debug2, isSameScan);
 		}
 		// The incoming result becomes the comparison base for the next enrichment call.
 		_lastRecognitionResult = scanResult;
