@@ -212,17 +212,15 @@ internal static class RectangleExtensions
         }
         else if (alignment == AlignmentEnum.Center)
         {
-            // These "centers" subtract half the width from Left, so they are not true midpoints.
-            // The offset is still the same for equal widths.
-            int center = rectangleToAlign.Left - (rectangleToAlign.Width / 2);
-            int centre = rectangle.Left - (rectangle.Width / 2);
-            desplasamentX = center - centre;
+            // These centers are the horizontal midpoints of each rectangle.
+            int center = rectangleToAlign.Left + (rectangleToAlign.Width / 2);
+            int centre = rectangle.Left + (rectangle.Width / 2);
+            desplasamentX = centre - center;
         }
         else if (alignment == AlignmentEnum.Right)
         {
-            // Uses widths and the left edge of the aligned rectangle only, not the reference's
-            // Left, unlike AlignHorizontalByEdges.
-            desplasamentX = rectangle.Width - rectangleToAlign.Width - rectangleToAlign.Left;
+            // Aligns the right edges, like AlignHorizontalByEdges.
+            desplasamentX = rectangle.Right - rectangleToAlign.Right;
         }
         else
         {
@@ -246,9 +244,9 @@ internal static class RectangleExtensions
         }
         else if (alignment == AlignmentEnum.Center)
         {
-            int center = rectangleToAlign.Left - (rectangleToAlign.Width / 2);
-            int centre = rectangle.Left - (rectangle.Width / 2);
-            desplasamentX = center - centre;
+            int center = rectangleToAlign.Left + (rectangleToAlign.Width / 2);
+            int centre = rectangle.Left + (rectangle.Width / 2);
+            desplasamentX = centre - center;
         }
         else if (alignment == AlignmentEnum.Right)
         {
