@@ -40,12 +40,6 @@ internal sealed class ScanImageProcessor
                 }
             }
 
-            var test = imageLoader.ToBitmap(threshold);
-            test.Save(@"c:/temp/otsu1.png");
-
-            var test2 = imageLoader.ToBitmap(cleaned);
-            test2.Save(@"c:/temp/INVERT0.png");
-
             using (var dilated = filter.Dilate(cleaned))
             {
                 int[] histData = GetHistogram(dilated);
@@ -111,16 +105,15 @@ internal sealed class ScanImageProcessor
     {
         int i;
         //make cumulative histogram
-        float totalPixels = width * height;
-        double[] normalizedHistData = new double[256];
         byte[] lookupArr = new byte[256];
 
-        normalizedHistData[0] = histData[0] / totalPixels;
-        lookupArr[0] = (byte)(normalizedHistData[0] * 255);
+        long pixelCount = (long)width * height;
+        long cumulative = histData[0];
+        lookupArr[0] = (byte)(cumulative * 255 / pixelCount);
         for (i = 1; i <= 255; i++)
         {
-            normalizedHistData[i] = normalizedHistData[i - 1] + histData[i] / totalPixels;
-            lookupArr[i] = (byte)System.Math.Floor(normalizedHistData[i] * 255);
+            cumulative += histData[i];
+            lookupArr[i] = (byte)(cumulative * 255 / pixelCount);
         }
 
         var result = PooledByteMatrix.Create(width, height, this.poolFactory.bytePool, AllocationMode.Clear);
