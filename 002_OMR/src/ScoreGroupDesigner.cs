@@ -225,7 +225,7 @@ sealed class ScoreGroupDesigner : BaseElementDesigner
             }
         });
 
-        Font font = TextStyle.FromContentConfig(answerConfig).CreateFont();
+        using Font font = TextStyle.FromContentConfig(answerConfig).CreateFont();
         List<BaseConfig> items = this.BuildAnswerRow(answerConfig, configs, scoreConfig.Proportions.Count);
         this.CalcRelativeToBubbleSection(ref rectangle, items);
 
