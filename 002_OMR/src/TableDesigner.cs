@@ -256,9 +256,9 @@ internal sealed class TableDesigner : BaseElementDesigner
         titleRectangle.OnSuccessfullValidation += rectangle =>
         {
             var style = BorderAttributes.FromTableTitle(titleRow);
-            BorderDrawing.DrawBorder(GetGraphics(), rectangle, style);
-            // The fill is drawn over the border that was just drawn in the same callback.
+            // The fill is drawn first so the border drawn after it in the same callback stays visible.
             GetGraphics().FillRectangle(titleBackgroundBrush, rectangle);
+            BorderDrawing.DrawBorder(GetGraphics(), rectangle, style);
         };
 
         var startTitlePoint = MovementVector.GetStartPoint(titleRect);
@@ -360,7 +360,7 @@ internal sealed class TableDesigner : BaseElementDesigner
             // With the striped type, even indexes are shaded, so the first question row is shaded.
             if (GetTable().TableType == TableType.Striped && idx % 2 == 0)
             {
-                var backgroundBrush = new SolidBrush(Color.LightGray);
+                var backgroundBrush = Brushes.LightGray;
                 var background = Current.AddGraphic(nameof(background), question);
                 background.OnSuccessfullValidation += backRect =>
                 {
