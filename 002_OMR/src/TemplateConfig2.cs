@@ -166,8 +166,6 @@ internal sealed class TemplateConfig2 : ColumnProvider
         if (Headers.Contains(header))
             return;
 
-        if (header.Contains("'") && header.Length == 15)
-            return;
 
         Array.Resize(ref Headers, Headers.Length + 1);
         Headers[Headers.Length - 1] = header;
