@@ -184,10 +184,20 @@ internal sealed class TemplateValidator
 
             if (question.Proportions == null || question.Proportions.Count == 0)
             {
-                question.Proportions = new List<int>(allChildren.Count);
-                question.Proportions.Add(30); //. Question column 30%
-                int childrenWidth = (100 - 30) / allChildren.Count;
-                question.Proportions.AddRange(allChildren.Select((c) => childrenWidth));
+                if (allChildren.Count == 0)
+                {
+                    throw new InvalidConfigurationException(
+                        $"Block {question.Name} should contain score headers or Proportions.");
+                }
+
+                bool hasQuestionColumn = allChildren.Any(c => (c as ScoreHeaderConfig)?.HeaderType == ScoreHeaderType.Question);
+                int otherCount = allChildren.Count(c => (c as ScoreHeaderConfig)?.HeaderType != ScoreHeaderType.Question);
+                question.Proportions = new List<int>(allChildren.Count + 1);
+                if (!hasQuestionColumn)
+                    question.Proportions.Add(30); //. Question column 30%
+                int childrenWidth = otherCount > 0 ? (100 - 30) / otherCount : 0;
+                question.Proportions.AddRange(allChildren.Select((c) =>
+                    (c as ScoreHeaderConfig)?.HeaderType == ScoreHeaderType.Question ? 30 : childrenWidth));
             }
 
             int questionsCount = allChildren.Where((base1) => (base1 as ScoreHeaderConfig)?.HeaderType == ScoreHeaderType.Question).Count();
@@ -228,7 +238,7 @@ internal sealed class TemplateValidator
                     $"Container must contain either Proportions or ColumnsCount. {container.Name} belongs to neither.");
             }
 
-            if (container.Proportions != null)
+            if (lineFlag)
             {
                 int sum = container.Proportions.Aggregate((i, j) => i + j);
                 if (sum != 100)
