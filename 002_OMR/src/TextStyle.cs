@@ -22,12 +22,12 @@ internal sealed class TextStyle
     internal void SetAlignment(AlignmentEnum value) { alignment = value; }
 
     /// <summary>
-    /// Creates a new Font and FontFamily on each call, so the caller owns and disposes them; the
+    /// Creates a new Font on each call, so the caller owns and disposes it; the
     /// family name must be installed or the constructor throws.
     /// </summary>
     internal Font CreateFont()
     {
-        System.Drawing.FontFamily family = new(FontFamily);
+        using System.Drawing.FontFamily family = new(FontFamily);
         return new Font(family, FontSize, FontStyleExtensions.ToDrawingFontStyle(FontStyle));
     }
 
