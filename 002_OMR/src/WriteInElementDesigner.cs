@@ -155,7 +155,15 @@ internal sealed class WriteInElementDesigner : BaseElementDesigner
 		rect3,
 		-1
 		);
-		coordinateRectangle2.OnSuccessfullValidation += (rect) => base.MovementVector.DrawString(this.GetGraphics(), this.GetConfig().Hint, font, brush, rect, this.GetStringFormat());
+		coordinateRectangle2.OnSuccessfullValidation += (rect) =>
+		{
+			base.MovementVector.DrawString(this.GetGraphics(), this.GetConfig().Hint, font, brush, rect, this.GetStringFormat());
+			font.Dispose();
+			if (brush != this.GetDefaultSetter().TextBrush)
+			{
+				brush.Dispose();
+			}
+		};
 		Rectangle rect2 = base.MovementVector.GetNextPrimary(
 		rect3
 		);
@@ -234,7 +242,15 @@ internal sealed class WriteInElementDesigner : BaseElementDesigner
 		rectangle,
 		-1
 		);
-		coordinateRectangle.OnSuccessfullValidation += (rect) => base.MovementVector.DrawString(this.GetGraphics(), this.GetConfig().Hint, font, brush, rect, this.GetStringFormat());
+		coordinateRectangle.OnSuccessfullValidation += (rect) =>
+		{
+			base.MovementVector.DrawString(this.GetGraphics(), this.GetConfig().Hint, font, brush, rect, this.GetStringFormat());
+			font.Dispose();
+			if (brush != this.GetDefaultSetter().TextBrush)
+			{
+				brush.Dispose();
+			}
+		};
 		Rectangle base2 = base.MovementVector.SubractPrimaryFromEnd(
 		maxSize,
 		rectangle
