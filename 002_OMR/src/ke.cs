@@ -286,6 +286,7 @@ internal sealed class SectionLayouter
 		// appears twice in the list makes MeasureConfig throw on the duplicate dictionary key.
 		SetCoordinateMap(new Aspose.OMR.Generation.CoordinateMapping.CoordinateMap(area));
 		SetLinesByConfig(new Dictionary<Aspose.OMR.Generation.Config.BaseConfig, List<string>>(configs.Count));
+		DisposeContentFonts();
 		SetFontsByConfig(new Dictionary<Aspose.OMR.Generation.Config.BaseConfig, Font>(configs.Count));
 		List<Rectangle> sections;
 		if (GetSectionIndices() != null)
@@ -476,6 +477,21 @@ internal sealed class SectionLayouter
 			text = item(text);
 		}
 		return text;
+	}
+
+	private void DisposeContentFonts()
+	{
+		if (GetFontsByConfig() == null)
+		{
+			return;
+		}
+		foreach (KeyValuePair<Aspose.OMR.Generation.Config.BaseConfig, Font> entry in GetFontsByConfig())
+		{
+			if (entry.Key is Aspose.OMR.Generation.Config.Elements.ContentConfig)
+			{
+				entry.Value.Dispose();
+			}
+		}
 	}
 
 	private void DrawSectionBorder(Rectangle area)
