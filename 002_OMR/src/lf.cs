@@ -175,9 +175,8 @@ internal static class TextDrawingExtensions
 			Rectangle layoutRectangle = list[i];
 			string text = lines[i];
 			int x = graphics.MeasureHorizontalOffset(text, textFont, layoutRectangle, alignment);
-			// Every line is drawn at the area's top Y, not at its own row, so the lines share one
-			// vertical position.
-			graphics.DrawString(text, textFont, brush, x, area.Y);
+			// Every line is drawn at the top Y of its own row.
+			graphics.DrawString(text, textFont, brush, x, layoutRectangle.Y);
 		}
 	}
 
