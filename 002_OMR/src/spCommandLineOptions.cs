@@ -158,7 +158,7 @@ internal sealed class BubbleFieldRecognizer : Aspose.OMR.Recognition.Recognizers
             BubbleElement bubbleElement = element as BubbleElement;
             if (bubbleElement?.GetBubbles() == null)
             {
-                return;
+                continue;
             }
 
             for (int i = 0; i < bubbleElement.GetBubbles().Count; i++)
