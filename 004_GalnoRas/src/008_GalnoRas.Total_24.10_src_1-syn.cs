@@ -63,9 +63,9 @@ internal static partial class MatroskaPackageBuilder {
               MatroskaPackageBuilder.FillSimpleTag(simpleTag = new GalnoRas.Metadata.Formats.Video.MatroskaSimpleTag(), MatroskaTagHelper.FlattenElements(element.Children()));
               GalnoRas.Metadata.Formats.Video.MatroskaTag segment = new GalnoRas.Metadata.Formats.Video.MatroskaTag();
               segment.SetSimpleTags(simpleTag);
-              // Properties come from the enclosing Tags element, so every tag built from the same
-              // element gets the same properties.
-              MatroskaTagHelper.AddProperties((GalnoRas.Metadata.Formats.Video.MatroskaBasePackage) segment, ((ChildContainer) item).Children());
+              // Properties come from the tag's own element, so each tag gets its own
+              // properties.
+              MatroskaTagHelper.AddProperties((GalnoRas.Metadata.Formats.Video.MatroskaBasePackage) segment, element.Children());
               matroskaTagList.Add(segment);
             }
           }
