@@ -84,6 +84,7 @@ internal sealed class WorksheetHtmlWriter : HtmlViewerBase
 	{
 		string result = htmlString;
 		StringBuilder result2 = new StringBuilder(result);
+		result2.Replace("&", "&amp;");
 		result2.Replace("\r\n", string.Empty);
 		result2.Replace("\n", string.Empty);
 		result2.Replace("\"", "'");
