@@ -173,11 +173,13 @@ internal static partial class BackgroundPositionParser
         if (token.Shape() == CssTokenType.CommaToken)
         {
             errors.Add(new ParseError(token.Range(), "Comma token has occured before any Position component"));
+            reader.azuj(1);
             return null;
         }
         if (token.Shape() == CssTokenType.SemicolonToken)
         {
             errors.Add(new ParseError(token.Range(), "Semicolon token has occured before any Position component"));
+            reader.azuj(1);
             return null;
         }
         // The first token goes back to the reader so the loop below handles it like any other
