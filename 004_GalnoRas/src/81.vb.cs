@@ -205,6 +205,10 @@ internal sealed class ElementStreamReader
 				while (value < 0);
 			}
 		}
+		else
+		{
+			num += (int)num2;
+		}
 		return num - position;
 	}
 }
