@@ -498,7 +498,7 @@ internal static class ParagraphFormatConverter
         // line spacing
         if (!float.IsNaN(format.SpaceWithin))
         {
-            rv.SetDeclaration(format.SpaceWithin < 0 ? LineHeight.FromLength(CssLength2.aasg(format.SpaceWithin * -1, CssLength2.Unit.Twips)) : LineHeight.FromLength(CssLength2.aasg(format.SpaceWithin / 100, CssLength2.Unit.Point)));
+            rv.SetDeclaration(format.SpaceWithin < 0 ? LineHeight.FromLength(CssLength2.aasg(format.SpaceWithin * -1, CssLength2.Unit.Twips)) : LineHeight.FromLength(CssLength2.aasg(format.SpaceWithin / 100, CssLength2.Unit.None)));
         }
 
         return rv;
