@@ -53,8 +53,9 @@ internal static class AlignItemsParser2
         var valueComparisonType = System.StringComparison.OrdinalIgnoreCase;
         if (string.Equals(AlignSelf.Auto.Status(), keyword, valueComparisonType))
         {
-            valid = new CssPropertyValue<AlignSelf>(AlignSelf.Auto,
-            false);
+            errors.Add(new ParseError(value.Range(), string.Format("Value '{0}' of 1st Ident token is "
+            + "invalid", keyword)));
+            return null;
         }
         else
         {
