@@ -42,7 +42,10 @@ internal sealed class AnnotationBuilder
         {
             Annotation primaryAnnotation = this.CreateAnnotation(cpi, y, comparisonState.GetEndOffset());
 
-            comparisonState.GetPdfDocument().Pages[comparisonState.GetEndOffset()].Annotations.Add(primaryAnnotation);
+            if (primaryAnnotation != null)
+            {
+                comparisonState.GetPdfDocument().Pages[comparisonState.GetEndOffset()].Annotations.Add(primaryAnnotation);
+            }
 
             if (cpi.Parent() != null)
             {
@@ -55,13 +58,13 @@ internal sealed class AnnotationBuilder
                     // child is not added twice.
                     var secondaryAnnotation = this.CreateAnnotation(cpi.Parent(), y, comparisonState.GetEndOffset());
 
-                    var inReplay = FindAnnotation(secondaryAnnotation, comparisonState.GetPdfDocument().Pages[comparisonState.GetEndOffset()].Annotations);
+                    var inReplay = secondaryAnnotation != null ? FindAnnotation(secondaryAnnotation, comparisonState.GetPdfDocument().Pages[comparisonState.GetEndOffset()].Annotations) : null;
 
                     if (inReplay != null)
                     {
                         primaryTextAnnotation.InReplyTo = inReplay;
                     }
-                    else
+                    else if (secondaryAnnotation != null)
                     {
                         comparisonState.GetPdfDocument().Pages[comparisonState.GetEndOffset()].Annotations.Add(secondaryAnnotation);
 
