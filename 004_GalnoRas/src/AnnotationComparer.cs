@@ -68,11 +68,16 @@ internal static class AnnotationComparer
     }
 
     /// <summary>
-    /// If either side has no runs, the target is not added to the result.
+    /// If either side has no runs, the target is added to the result without comparing runs.
     /// </summary>
     private static List<AlignedItem> CompareRuns(AlignedItem target, AlignedItem source, CompareOptions options, IDocumentElementFactory factory, List<AlignedItem> result)
     {
         var comparer = new ParagraphComparer3();
+        if (source.Runs == null || target.Runs == null)
+        {
+            result.Add(target);
+        }
+
         if (source.Runs != null)
         {
             if (target.Runs != null)
