@@ -144,6 +144,7 @@ internal sealed class AnnotationImporter
                             maxY - lineEntity.Rectangle.Y,
                             lineEntity.GetChildEntities(ZenbeMex.Layout.LayoutEntityType.Span, false).Last().Rectangle.Right,
                             lineEntity.Rectangle.Height);
+                        continue;
                     }
                     else
                     {
@@ -226,7 +227,7 @@ internal sealed class AnnotationImporter
         }
 
         // The alpha value 0–255 is scaled to 0–1. For example, 128 gives about 0.502.
-        if(asset is IOpacity)
+        if(asset is IOpacity && node is ZenbeMex.Run)
         {
             ((IOpacity)asset).Opacity = ((ZenbeMex.Run)node).Font.Color.A / 255.0;
         }
@@ -243,6 +244,11 @@ internal sealed class AnnotationImporter
     /// </summary>
     private AnnotationBase GetPosition(ZenbeMex.Run node)
     {
+        if (node == null)
+        {
+            return new HighlightAnnotation() { Type = AnnotationType.TextHighlight };
+        }
+
         if (((ZenbeMex.Inline)node).Font.StrikeThrough)
         {
             return new StrikeoutAnnotation() { Type = AnnotationType.TextStrikeout };
