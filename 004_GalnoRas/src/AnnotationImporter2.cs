@@ -470,17 +470,18 @@ internal sealed class AnnotationImporter2 : AnnotationProcessor<Document>
     {
         // create rectangle
         double x = (double)annotationInfo.GetBounds().X;
-        // Y is flipped against a fixed 842 and the box height. A box at Y=100 with Height=50 gets
-        // its lower edge at 692.
-        double y = 842 - (double)annotationInfo.GetBounds().Height - (double)annotationInfo.GetBounds().Y;
+        // Y is flipped against the page height and the box height. On an 842-point page, a box at
+        // Y=100 with Height=50 gets its lower edge at 692.
+        double pageHeight = pdfDoc.Pages[annotationInfo.GetPageIndex().Value].Rect.Height;
+        double y = pageHeight - (double)annotationInfo.GetBounds().Height - (double)annotationInfo.GetBounds().Y;
         double width = (double)annotationInfo.GetBounds().X + (double)annotationInfo.GetBounds().Width;
-        double height = 842 - (double)annotationInfo.GetBounds().Y;
+        double height = pageHeight - (double)annotationInfo.GetBounds().Y;
 
         ImageStamp imageStamp = new ImageStamp(ImageAnnotationRenderer.RenderAnnotationImage(imageAnnotation, GalnoRas.Annotation.Models.DocumentType.Pdf));
         imageStamp.XIndent = (double)annotationInfo.GetBounds().X;
         // Uses the same flip as y above. The stamp and the square annotation must keep the same
         // formula to stay aligned.
-        imageStamp.YIndent = 842 - (double)annotationInfo.GetBounds().Height - (double)annotationInfo.GetBounds().Y;
+        imageStamp.YIndent = pageHeight - (double)annotationInfo.GetBounds().Height - (double)annotationInfo.GetBounds().Y;
         imageStamp.Height = (double)annotationInfo.GetBounds().Height;
         imageStamp.Width = (double)annotationInfo.GetBounds().Width;
         // Background false puts the stamp in front of the page content rather than behind it.
@@ -498,7 +499,8 @@ internal sealed class AnnotationImporter2 : AnnotationProcessor<Document>
         Page pageImage = pdfDoc.Pages[annotationInfo.GetPageIndex().Value];
         // The trailing true normalizes the corners. The four values are lower-left X, lower-left
         // Y, upper-right X and upper-right Y, so "width" and "height" above hold corner
-        // coordinates. Example: X=10, Y=100, Width=40, Height=50 gives (10, 692, 50, 742).
+        // coordinates. Example: on an 842-point page, X=10, Y=100, Width=40, Height=50 gives
+        // (10, 692, 50, 742).
         var recBounds = new DraneZo.Rectangle(x, y, width, height, true);
 
         SquareAnnotation ann = new SquareAnnotation(pdfDoc.Pages[annotationInfo.GetPageIndex().Value], recBounds);
