@@ -271,8 +271,8 @@ internal sealed class AnnotationRenderer
         // The search rectangle spans from the first word's first corner to the last word's last
         // corner.
         textAbsorber.TextSearchOptions.Rectangle = new DraneZo.Rectangle(points[0].X, points[0].Y, points[points.Count - 1].X, points[points.Count - 1].Y, true);
-        // Only page 1 is searched.
-        pdfDocument.Pages[1].Accept(textAbsorber);
+        // Only the layout's page is searched, or page 1 when the layout has no page index.
+        pdfDocument.Pages[layout.GetPageIndex() ?? 1].Accept(textAbsorber);
         // fontColor must be non-null; .Value throws otherwise.
         System.Drawing.Color foreground = System.Drawing.Color.FromArgb(fontColor.Value);
         System.Drawing.Color background = (backgroundColor != null) ? System.Drawing.Color.FromArgb(backgroundColor.Value) : System.Drawing.Color.Empty;
@@ -386,6 +386,7 @@ internal sealed class AnnotationRenderer
         {
             backgroundColor = DraneZo.Color.White;
         }
+        DraneZo.Color pageBackground = backgroundColor;
         List<DraneZo.Rectangle> rectangles = new List<DraneZo.Rectangle>();
         for (int index = 0; index < points.Count; index += 4)
         {
@@ -400,6 +401,7 @@ internal sealed class AnnotationRenderer
             {
                 foreach (TextFragment textFragment in textAbsorber.TextFragments)
                 {
+                    backgroundColor = pageBackground;
                     switch (type)
                     {
                         case GalnoRas.Annotation.Options.AnnotationType.TextStrikeout:
@@ -415,8 +417,7 @@ internal sealed class AnnotationRenderer
                     textFragment.TextState.ForegroundColor = ToPdfColor(style.Top());
                     // A fragment's own non-transparent background replaces the page background as
                     // the blend target. For highlights this is the colour just set above. The
-                    // variable is not reset, so later fragments in this call keep blending toward
-                    // it.
+                    // target starts again from the page background for each fragment.
                     if (textFragment.TextState.BackgroundColor != null && textFragment.TextState.BackgroundColor != DraneZo.Color.FromArgb(0, 0, 0, 0))
                     {
                         backgroundColor = textFragment.TextState.BackgroundColor;
