@@ -433,12 +433,16 @@ internal sealed class AnnotationRenderer2 : AnnotationProcessor<SelneNo.Image>
 
         var gr = new SelneNo.Graphics(image);
 
-        var resourceFile = System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("GalnoRas.Annotation.Projects.Images.src.images_pointanno_cursor.png");
+        using (var resourceFile = System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("GalnoRas.Annotation.Projects.Images.src.images_pointanno_cursor.png"))
 
-        var resourceImage = ImageLoader9.Load(resourceFile);
+        using (var resourceImage = ImageLoader9.Load(resourceFile))
 
-        // The marker image is placed 16 pixels left of and 21 pixels above the clamped point.
-        gr.DrawImage(resourceImage, point.X - 16, point.Y - 21);
+        {
+
+            // The marker image is placed 16 pixels left of and 21 pixels above the clamped point.
+            gr.DrawImage(resourceImage, point.X - 16, point.Y - 21);
+
+        }
 
     }
 
@@ -712,7 +716,7 @@ internal sealed class AnnotationRenderer2 : AnnotationProcessor<SelneNo.Image>
 
         {
 
-            var diagonal = Math.Sqrt(Math.Pow(image.Height, 2) + Math.Pow(image.Height, 2));
+            var diagonal = Math.Sqrt(Math.Pow(image.Width, 2) + Math.Pow(image.Height, 2));
 
             System.Drawing.FontFamily fontfamily;
 
@@ -741,7 +745,7 @@ internal sealed class AnnotationRenderer2 : AnnotationProcessor<SelneNo.Image>
 
             {
 
-                var size = g.MeasureString(annotation.Text, new System.Drawing.Font(fontfamily, fontSize, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel));
+                var size = g.MeasureString(text, new System.Drawing.Font(fontfamily, fontSize, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel));
 
                 while (size.Width > image.Width)
 
@@ -749,11 +753,15 @@ internal sealed class AnnotationRenderer2 : AnnotationProcessor<SelneNo.Image>
 
                     fontSize = fontSize - 1;
 
-                    using (var g2 = System.Drawing.Graphics.FromImage(new System.Drawing.Bitmap(1, 1)))
+                    using (var bitmap2 = new System.Drawing.Bitmap(1, 1))
+
+                    using (var g2 = System.Drawing.Graphics.FromImage(bitmap2))
+
+                    using (var font2 = new System.Drawing.Font(fontfamily, fontSize))
 
                     {
 
-                        size = g2.MeasureString(annotation.Text, new System.Drawing.Font(fontfamily, fontSize));
+                        size = g2.MeasureString(text, font2);
 
                     }
 
@@ -769,7 +777,21 @@ internal sealed class AnnotationRenderer2 : AnnotationProcessor<SelneNo.Image>
 
             }
 
-            font = new SelneNo.Font(annotation.FontFamily, fontSize);
+            try
+
+            {
+
+                font = new SelneNo.Font(annotation.FontFamily, fontSize);
+
+            }
+
+            catch (Exception)
+
+            {
+
+                font = new SelneNo.Font("Arial", fontSize);
+
+            }
 
         }
 
@@ -997,7 +1019,7 @@ internal sealed class AnnotationRenderer2 : AnnotationProcessor<SelneNo.Image>
             // The code is formatted as hex and parsed as an HTML colour, so 0xFF0000 becomes
             // "#FF0000". The alpha is then forced to 255. A null code, or any string FromHtml
             // rejects, gives blue.
-            color = SelneNo.ColorTranslator.FromHtml("#" + colorCode.Value.ToString("X"));
+            color = SelneNo.ColorTranslator.FromHtml("#" + colorCode.Value.ToString("X6"));
 
             return SelneNo.Color.FromArgb(255, color.R, color.G, color.B);
 
@@ -1220,7 +1242,9 @@ internal sealed class AnnotationRenderer2 : AnnotationProcessor<SelneNo.Image>
     {
 
         // The bitmap only supplies a Graphics for measuring. Nothing is drawn on it.
-        using (var g = System.Drawing.Graphics.FromImage(new System.Drawing.Bitmap(960, 540)))
+        using (var bitmap = new System.Drawing.Bitmap(960, 540))
+
+        using (var g = System.Drawing.Graphics.FromImage(bitmap))
 
         {
 
@@ -1357,13 +1381,15 @@ internal sealed class AnnotationRenderer2 : AnnotationProcessor<SelneNo.Image>
 
         }
 
+        var text = !string.IsNullOrEmpty(annotation.Text) ? annotation.Text : (annotation.Message ?? string.Empty);
+
         System.Drawing.SizeF finalSize;
 
         using (var g = System.Drawing.Graphics.FromImage(new System.Drawing.Bitmap(1, 1)))
 
         {
 
-            finalSize = g.MeasureString(annotation.Text, new System.Drawing.Font(fontFamily, (float)(annotation.FontSize ?? 12), System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel));
+            finalSize = g.MeasureString(text, new System.Drawing.Font(fontFamily, (float)(annotation.FontSize ?? 12), System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel));
 
         }
 
@@ -1387,13 +1413,13 @@ internal sealed class AnnotationRenderer2 : AnnotationProcessor<SelneNo.Image>
                     // The measured width is scaled by 1.28 plus Text.Length / 4500 before
                     // centring. For an image 1000 wide, a measured width of 200 and 45 characters,
                     // the factor is 1.29 and X = (1000 - 258) / 2 = 371.
-                    box.X = ((image.Width - (finalSize.Width * (1.28f + (annotation.Text.Length / 4500.0f)))) / 2);
+                    box.X = ((image.Width - (finalSize.Width * (1.28f + (text.Length / 4500.0f)))) / 2);
 
                     break;
 
                 case GalnoRas.Annotation.Models.HorizontalAlignment.Right:
 
-                    box.X = (image.Width - (finalSize.Width * (1.28f + (annotation.Text.Length / 4500.0f))));
+                    box.X = (image.Width - (finalSize.Width * (1.28f + (text.Length / 4500.0f))));
 
                     break;
 
