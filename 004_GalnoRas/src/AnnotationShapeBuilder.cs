@@ -323,16 +323,17 @@ internal sealed class AnnotationShapeBuilder
     {
         // A 1x1 bitmap only supplies a Graphics for measuring; the sizes are truncated to whole
         // pixels.
-        Bitmap bm = new Bitmap(1, 1);
-        Graphics graphics = Graphics.FromImage(bm);
+        using (Bitmap bm = new Bitmap(1, 1))
+        using (Graphics graphics = Graphics.FromImage(bm))
+        {
+            SizeF stringSize = graphics.MeasureString(text, font);
+            int stringWidth = (int)stringSize.Width;
 
-        SizeF stringSize = graphics.MeasureString(text, font);
-        int stringWidth = (int)stringSize.Width;
+            stringSize = graphics.MeasureString(text, font);
+            int stringHeight = (int)stringSize.Height;
 
-        stringSize = graphics.MeasureString(text, font);
-        int stringHeight = (int)stringSize.Height;
-
-        return new Size(stringWidth, stringHeight);
+            return new Size(stringWidth, stringHeight);
+        }
     }
 
     internal static Color ToColor(int? hexValue, double? opacity)
