@@ -125,7 +125,7 @@ internal sealed class AnnotationWordsHelper
         {
             return Color.FromArgb(num, 0, 0, 0);
         }
-        Color color = ColorTranslator.FromHtml("#" + ca.Value.ToString("X"));
+        Color color = ColorTranslator.FromHtml("#" + ca.Value.ToString("X6"));
         return Color.FromArgb(num, (int)color.R, (int)color.G, (int)color.B);
     }
 
@@ -393,7 +393,7 @@ internal sealed class AnnotationWordsHelper
         a.Height = b.GetBounds().Height;
         if (b.GetOpacity().HasValue)
         {
-            a.FillColor = ColorTranslator.FromHtml("#" + b.GetOpacity().Value.ToString("X"));
+            a.FillColor = ColorTranslator.FromHtml("#" + b.GetOpacity().Value.ToString("X6"));
         }
         Fill fill = a.Fill;
         double? num = b.GetRotation();
@@ -489,8 +489,8 @@ internal sealed class AnnotationWordsHelper
 
     /// <summary>
     /// Puts one clone of the shape at each page change, counting pages from 1. A top-level body
-    /// paragraph that starts on the expected page gets the clone first. One that ends on the
-    /// expected page gets it last.
+    /// paragraph that starts on the expected page gets the clone first. One that ends on or after
+    /// the expected page gets it last, and counting goes on from the page after its end.
     /// </summary>
     internal static void PlaceShapeOnPages(Shape a, LayoutCollector b, int c)
     {
@@ -516,10 +516,10 @@ internal sealed class AnnotationWordsHelper
                         }
                         num++;
                     }
-                    if (b.GetEndPageIndex(val) == num)
+                    if (b.GetEndPageIndex(val) >= num)
                     {
                         val.AppendChild(a.Clone(true));
-                        num++;
+                        num = b.GetEndPageIndex(val) + 1;
                     }
                 }
             }
