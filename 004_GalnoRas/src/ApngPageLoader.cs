@@ -26,9 +26,11 @@ internal sealed class ApngPageLoader : ImageLoader5<ApngImage>
         // the extension.
         if (image.FileFormat != SelneNo.FileFormat.Apng)
         {
+            string actualFormat = image.FileFormat.ToString("G").ToUpper();
+            image.Dispose();
             throw new GalnoRas.Viewer.Exceptions.GalnoRasViewerException(
                 string.Format("Failed to load animated PNG. Actual file format is: {0}. Please change file extension and try one more time.",
-                    image.FileFormat.ToString("G").ToUpper()));
+                    actualFormat));
         }
         return image as ApngImage;
     }
