@@ -104,6 +104,7 @@ sealed partial class ArchiveProcessor : DocumentLoader7<IArchive>, IAuxDisposabl
         htmlViewOptions = viewOptions as HtmlViewOptions;
 
         // Only options that match none of the four known types are kept here.
+        nonSupportedOptions = null;
         if (pdfViewOptions == null && pngViewOptions == null &&
             jpgViewOptions == null && htmlViewOptions == null)
         {
