@@ -68,7 +68,7 @@ internal static class ArtifactParser
                 chars.Add(area);
                 // Runs accumulate until the joined text equals the current split line. Each run
                 // then becomes its own record, and matching moves on to the next line.
-                if (lineText.ToString().Equals(lines[lineNumber]))
+                if (lineNumber < lines.Length && lineText.ToString().Equals(lines[lineNumber]))
                 {
                     foreach (var item in chars)
                     {
