@@ -18,10 +18,10 @@ internal sealed class ArtifactTextItem : ComparisonOptionsBase {
   // Form content operators are indexed from 1, hence the bound of Count + 1.
   for (int index = 1; index < artifact.Form.Contents.Count + 1; index++) {
    if (artifact.Form.Contents[index] is DraneZo.Operators.SelectFont) {
-    if (Renderer().FontName != null) {
+    if (Renderer().FontName == null) {
      Renderer().FontName = ((DraneZo.Operators.SelectFont)artifact.Form.Contents[index]).Name;
     }
-    if (Renderer().FontSize != 0.0) {
+    if (Renderer().FontSize == 0.0) {
      Renderer().FontSize = (float)((DraneZo.Operators.SelectFont)artifact.Form.Contents[index]).Size;
     }
    }
