@@ -23,6 +23,11 @@ internal sealed class Asn1Sequence2 : AsnEncodable
 	/// </summary>
 	public static Asn1Sequence2 GetInstance(object obj)
 	{
+		if (obj == null)
+		{
+			return null;
+		}
+
 		if (obj is Asn1Sequence2)
 		{
 			return (Asn1Sequence2)obj;
