@@ -33,15 +33,19 @@ internal sealed class AsnReader
         var hours = 0;
         var minutes = 0;
 
+        int.TryParse(value.Substring(yearLength + 6, 2), out minute);
+        int.TryParse(value.Substring(yearLength + 8, 2), out second);
+
         if (!value.Contains("."))
         {
-            int.TryParse(value.Substring(yearLength + 6, 2), out minute);
-            int.TryParse(value.Substring(yearLength + 8, 2), out second);
-
             if (value[yearLength + 10] != 'Z')
             {
                 int.TryParse(value.Substring(yearLength + 10, 3), out hours);
                 int.TryParse(value.Substring(yearLength + 13, 2), out minutes);
+                if (value[yearLength + 10] == '-')
+                {
+                    minutes = -minutes;
+                }
             }
         }
 
@@ -53,8 +57,8 @@ internal sealed class AsnReader
         var date = new DateTime(year, month, day, hour, minute, second, DateTimeKind.Utc);
         if (hours != 0 || minutes != 0)
         {
-            date = date.AddHours(hours);
-            date = date.AddMinutes(minutes);
+            date = date.AddHours(-hours);
+            date = date.AddMinutes(-minutes);
         }
 
         return date;
@@ -65,15 +69,16 @@ internal sealed class AsnReader
         var ctx = this.stream.Position;
         ulong pos = 0;
         var sequence = new List<HierarchyNode2>();
-        while(this.stream.Position < this.stream.Length && pos + 2 < length)
+        while(this.stream.Position < this.stream.Length && pos + 2 <= length)
         {
+            var start = this.stream.Position;
             var tag = this.ReadObjectTag();
             var lengthOfLength = this.ReadLength();
             if (lengthOfLength > (ulong)(this.stream.Length - this.stream.Position))
             {
                 throw new InvalidFormatException("Object length exceeds the available data");
             }
-            pos += 1 + lengthOfLength;
+            pos += (ulong)(this.stream.Position - start) + lengthOfLength;
 
             var tagBuffer = new byte[lengthOfLength];
             Buffer.BlockCopy(this.source, (int)this.stream.Position, tagBuffer, 0, tagBuffer.Length);
@@ -94,7 +99,6 @@ internal sealed class AsnReader
                     break;
                 case Asn1Tag.Null:
                     result = new NullLiteral();
-                    pos = length;
                     break;
                 case Asn1Tag.OctetString:
                     result = this.ReadOctetString(lengthOfLength);
@@ -224,7 +228,7 @@ internal sealed class AsnReader
             {
                 if (readFirst)
                 {
-                    var first = number >= 80 ? 2U : number >= 40 ? 1U : 0U;
+                    var first = value >= 80 ? 2U : value >= 40 ? 1U : 0U;
                     var second = value - (first * 40);
                     sb.Append(first.ToString());
                     sb.Append('.');
