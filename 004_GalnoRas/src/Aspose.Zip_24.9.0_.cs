@@ -157,6 +157,7 @@ sealed class ArchiveAdapter : IArchiveContainer
 			case DocumentFormat.GZip:
 				{
 					GzipArchive providerSpecific = Archive() as GzipArchive;
+					if (providerSpecific == null) return;
 					providerSpecific.SetSource(source);
 					GetEntries().Clear();
 					GetEntries().Add(new ArchiveEntryInfo(providerSpecific, Header()));
@@ -165,6 +166,7 @@ sealed class ArchiveAdapter : IArchiveContainer
 			case DocumentFormat.Bzip2:
 				{
 					Bzip2Archive providerSpecific = Archive() as Bzip2Archive;
+					if (providerSpecific == null) return;
 					providerSpecific.SetSource(source);
 					GetEntries().Clear();
 					GetEntries().Add(new ArchiveEntryInfo(providerSpecific, Header()));
@@ -212,6 +214,7 @@ sealed class ArchiveAdapter : IArchiveContainer
 			case DocumentFormat.GZip:
 				{
 					GzipArchive providerSpecific = Archive() as GzipArchive;
+					if (providerSpecific == null) return;
 					providerSpecific.SetSource(path);
 					GetEntries().Clear();
 					GetEntries().Add(new ArchiveEntryInfo(providerSpecific, Header()));
@@ -220,6 +223,7 @@ sealed class ArchiveAdapter : IArchiveContainer
 			case DocumentFormat.Bzip2:
 				{
 					Bzip2Archive providerSpecific = Archive() as Bzip2Archive;
+					if (providerSpecific == null) return;
 					providerSpecific.SetSource(path);
 					GetEntries().Clear();
 					GetEntries().Add(new ArchiveEntryInfo(providerSpecific, Header()));
@@ -268,9 +272,9 @@ sealed class ArchiveAdapter : IArchiveContainer
 			case DocumentFormat.GZip:
 				{
 					// GZip and Bzip2 are saved from the archive held by the single entry, which
-					// SaveToStream or SaveToFile may have replaced. With no entries, indexing [0]
-					// throws.
-					GzipArchive providerSpecific = GetEntries()[0].Source() as GzipArchive;
+					// SaveToStream or SaveToFile may have replaced. With no entries, nothing
+					// is saved.
+					GzipArchive providerSpecific = GetEntries().Count > 0 ? GetEntries()[0].Source() as GzipArchive : null;
 					if (providerSpecific != null)
 					{
 						providerSpecific.Save(output);
@@ -280,7 +284,7 @@ sealed class ArchiveAdapter : IArchiveContainer
 				return;
 			case DocumentFormat.Bzip2:
 				{
-					Bzip2Archive providerSpecific = GetEntries()[0].Source() as Bzip2Archive;
+					Bzip2Archive providerSpecific = GetEntries().Count > 0 ? GetEntries()[0].Source() as Bzip2Archive : null;
 					if (providerSpecific != null)
 					{
 						providerSpecific.Save(output, null);
@@ -329,7 +333,7 @@ sealed class ArchiveAdapter : IArchiveContainer
 				return;
 			case DocumentFormat.GZip:
 				{
-					GzipArchive providerSpecific = GetEntries()[0].Source() as GzipArchive;
+					GzipArchive providerSpecific = GetEntries().Count > 0 ? GetEntries()[0].Source() as GzipArchive : null;
 					if (providerSpecific != null)
 					{
 						providerSpecific.Save(outputPath);
@@ -339,7 +343,7 @@ sealed class ArchiveAdapter : IArchiveContainer
 				return;
 			case DocumentFormat.Bzip2:
 				{
-					Bzip2Archive providerSpecific = GetEntries()[0].Source() as Bzip2Archive;
+					Bzip2Archive providerSpecific = GetEntries().Count > 0 ? GetEntries()[0].Source() as Bzip2Archive : null;
 					if (providerSpecific != null)
 					{
 						providerSpecific.Save(outputPath, null);
