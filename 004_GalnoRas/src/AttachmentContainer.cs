@@ -40,7 +40,7 @@ sealed class AttachmentContainer : IDisposable, IContainerStream
     public void Dispose()
     {
         GC.SuppressFinalize(this);
-        this.Dispose(false);
+        this.Dispose(true);
     }
 
     public ContainerContext SourceStream { get; private set; }
