@@ -64,7 +64,7 @@ internal sealed class AttributeCollection3
 		}
 		else
 		{
-			list = (IList)obj;
+			list = new ArrayList((IList)obj);
 			list.Add(A_0);
 		}
 		_attributes[key] = list;
