@@ -90,12 +90,14 @@ internal sealed class AuthenticatedCipher
 		sink.WriteBytesAt(macBuffer, 0);
 		offset += length;
 		// The plaintext is returned only when every tag byte matches; otherwise this throws.
+		int diff = 0;
 		for (int j = 0; j < macBuffer.Length; j++)
 		{
-			if (macBuffer[j] != input[offset + j])
-			{
-				throw new PaddingException2("IMac codes failed to equal.");
-			}
+			diff |= macBuffer[j] ^ input[offset + j];
+		}
+		if (diff != 0)
+		{
+			throw new PaddingException2("IMac codes failed to equal.");
 		}
 		return array;
 	}
