@@ -252,6 +252,7 @@ internal static partial class BackgroundPositionRecognizer
 	    if (startToken.ValueKind() == CssTokenKind.SemicolonToken)
 	    {
 	        errors.Report(new ErrorDetails(startToken.Source(), "Semicolon token has occured before any Position component"));
+	        parser.Rewind(1);
 	        return default(System.Nullable<BackgroundPosition>);
 	    }
 	    // Rewind so the loop reads the start token as the first component.
