@@ -94,7 +94,10 @@ internal sealed class BarcodeVerifier : TypeCache<BarcodeVerifier>, IVerifier
 											barcodeOptions.ImportSignature(signature);
 											// A header or footer match is not tied to one page, so
 											// each match removes one requested index from the end.
-											pageIndexes.RemoveAt(pageIndexes.Count - 1);
+											if (pageIndexes.Count > 0)
+											{
+												pageIndexes.RemoveAt(pageIndexes.Count - 1);
+											}
 										}
 									}
 								}
