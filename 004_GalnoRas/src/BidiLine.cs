@@ -355,6 +355,7 @@ internal sealed partial class BidiLine
 
 	private void Normalize(bool canonicalOnly)
 	{
+		workingText = originalText;
 		char[] decomposed = DecomposeText(canonicalOnly);
 		workingText = Compose(decomposed);
 	}
@@ -803,7 +804,7 @@ internal sealed partial class BidiLine
 			{
 				lam = '\uffff';
 			}
-			else if (c == '\u0644')
+			if (c == '\u0644')
 			{
 				lam = c;
 				lamIndex = i;
