@@ -373,7 +373,7 @@ internal sealed partial class BigInteger2
     public static bool operator ==(BigInteger2 value, uint number)
     {
         // Equality holds only when the value occupies exactly one word.
-        if (value.dataLength == 1) value.SimplifyData();
+        if (value.dataLength > 1) value.SimplifyData();
 
         return value.dataLength == 1 && value.data[0] == number;
     }
@@ -385,7 +385,7 @@ internal sealed partial class BigInteger2
     /// <returns></returns>
     public static bool operator !=(BigInteger2 value, uint number)
     {
-        if (value.dataLength == 1) value.SimplifyData();
+        if (value.dataLength > 1) value.SimplifyData();
 
         return value.dataLength != 1 || value.data[0] != number;
     }
@@ -506,9 +506,9 @@ internal sealed partial class BigInteger2
     {
         if (obj == null) return false;
         // Boxed ints are compared as uint, and a negative int is never equal. Any other non-null
-        // type goes through the cast below, which throws InvalidCastException.
+        // type that is not a BigInteger2 is never equal.
         if (obj is int) return (int)obj >= 0 && (this == (uint)obj);
-        return (BigInteger2.Operations.Compare(this, (BigInteger2)obj) == 0);
+        return obj is BigInteger2 && (BigInteger2.Operations.Compare(this, (BigInteger2)obj) == 0);
     }
 
     /// <summary>
