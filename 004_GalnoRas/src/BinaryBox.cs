@@ -192,7 +192,7 @@ internal class BinaryBox : IBoxHeader
 		while (stm.Position < num)
 		{
 			int num2 = stm.ReadByte();
-			if (num2 == 0)
+			if (num2 <= 0)
 			{
 				break;
 			}
