@@ -555,7 +555,7 @@ internal sealed class ImageProcessor : IDisposable
         int delta = targetAlpha - startAlpha;
         int steps = Math.Min(Math.Abs(delta), extent);
         float step = steps > 0 ? (float)delta / steps : 0f;
-        int sliceSize = (int)Math.Round((double)extent / steps);
+        int sliceSize = steps > 0 ? extent / steps : 0;
 
         try
         {
@@ -570,7 +570,7 @@ internal sealed class ImageProcessor : IDisposable
             }
 
             // Rounding can leave pixels uncovered. An extent of 250 with 100 steps gives slices of
-            // 2, because Math.Round(2.5) rounds to even, so slices end at 200 and the last 50
+            // 2, because the division rounds down, so slices end at 200 and the last 50
             // pixels get startAlpha plus the full delta.
             if (direction == SliceDirection.Vertical && offset < bitmap.GetHeight()
                 || direction == SliceDirection.Horizontal && offset < bitmap.GetWidth())
