@@ -69,7 +69,7 @@ internal static class BinarySerializer
             // 300 is written as 0xAC 0x02. Zero still writes one 0x00 byte because the do-while
             // body runs once.
             int chunk = remaining & 127;
-            remaining >>= 7;
+            remaining = (int)((uint)remaining >> 7);
             if (remaining != 0)
             {
                 chunk |= 128;
@@ -133,14 +133,14 @@ internal static class BinarySerializer
     public static long ReadLong(Stream stream)
     {
         long result = 0;
-        result |= (long)stream.ReadByte();
-        result |= (long)stream.ReadByte() << 8;
-        result |= (long)stream.ReadByte() << 16;
-        result |= (long)stream.ReadByte() << 24;
-        result |= (long)stream.ReadByte() << 32;
-        result |= (long)stream.ReadByte() << 40;
-        result |= (long)stream.ReadByte() << 48;
-        result |= (long)stream.ReadByte() << 56;
+        result |= ReadCheckedByte(stream);
+        result |= ReadCheckedByte(stream) << 8;
+        result |= ReadCheckedByte(stream) << 16;
+        result |= ReadCheckedByte(stream) << 24;
+        result |= ReadCheckedByte(stream) << 32;
+        result |= ReadCheckedByte(stream) << 40;
+        result |= ReadCheckedByte(stream) << 48;
+        result |= ReadCheckedByte(stream) << 56;
 
         return result;
     }
@@ -158,7 +158,7 @@ internal static class BinarySerializer
         do
         {
             long chunk = remaining & 127;
-            remaining >>= 7;
+            remaining = (long)((ulong)remaining >> 7);
             if (remaining != 0)
             {
                 chunk |= 128;
@@ -364,7 +364,7 @@ internal static class BinarySerializer
     {
         int count = ReadLength(stream);
         byte[] buffer = new byte[count];
-        stream.Read(buffer, 0, count);
+        ReadFully(stream, buffer, count);
         return new MemoryStream(buffer);
     }
 
@@ -385,7 +385,7 @@ internal static class BinarySerializer
     {
         int count = ReadLength(stream);
         byte[] data = new byte[count];
-        stream.Read(data, 0, count);
+        ReadFully(stream, data, count);
         return data;
     }
 
@@ -434,7 +434,7 @@ internal static class BinarySerializer
     public static Guid ReadGuid(Stream stream)
     {
         byte[] data = new byte[16];
-        stream.Read(data, 0, data.Length);
+        ReadFully(stream, data, data.Length);
         return new Guid(data);
     }
 
@@ -451,6 +451,33 @@ internal static class BinarySerializer
             ThrowUnexpectedEndOfStream();
         }
         return count;
+    }
+
+    /// <summary>
+    /// Reads one byte as a long, throwing at end of stream
+    /// </summary>
+    private static long ReadCheckedByte(Stream stream)
+    {
+        int current = stream.ReadByte();
+        EnsureNotEndOfStream(current);
+        return current;
+    }
+
+    /// <summary>
+    /// Reads exactly count bytes into the buffer, throwing at end of stream
+    /// </summary>
+    private static void ReadFully(Stream stream, byte[] buffer, int count)
+    {
+        int offset = 0;
+        while (offset < count)
+        {
+            int read = stream.Read(buffer, offset, count - offset);
+            if (read <= 0)
+            {
+                ThrowUnexpectedEndOfStream();
+            }
+            offset += read;
+        }
     }
 
     /// <summary>
