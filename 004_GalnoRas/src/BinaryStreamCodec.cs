@@ -54,6 +54,20 @@ internal sealed class BinaryStreamCodec : IDisposable
         }
     }
 
+    private void ReadFully(byte[] buffer, int count)
+    {
+        int offset = 0;
+        while (offset < count)
+        {
+            int read = baseStream.Read(buffer, offset, count - offset);
+            if (read <= 0)
+            {
+                throw new EndOfStreamException();
+            }
+            offset += read;
+        }
+    }
+
     /// <summary>
     /// Disposing the codec also disposes the stream passed to the constructor.
     /// </summary>
@@ -140,7 +154,7 @@ internal sealed class BinaryStreamCodec : IDisposable
         // carry into the result.
         byte[] bytes = num3 * 2 <= byteBuffer.Length ? byteBuffer : new byte[num3 * 2];
         char[] chars = num3 <= charBuffer.Length ? charBuffer : new char[num3];
-        baseStream.Read(bytes, 0, num3 * 2);
+        ReadFully(bytes, num3 * 2);
         int i = 0;
         while (i < num3)
         {
@@ -161,7 +175,7 @@ internal sealed class BinaryStreamCodec : IDisposable
             // The low seven bits go first, and the high bit marks that another byte follows. For
             // example, 300 is written as 0xAC 0x02.
             int num2 = num & 127;
-            int num3 = num >> 7;
+            int num3 = (int)((uint)num >> 7);
             if (num3 > 0)
             {
                 baseStream.WriteByte((byte)(num2 | 128));
@@ -274,7 +288,7 @@ internal sealed class BinaryStreamCodec : IDisposable
 
     public int ReadInt32()
     {
-        baseStream.Read(byteBuffer, 0, 4);
+        ReadFully(byteBuffer, 4);
         return byteBuffer[0] | byteBuffer[1] << 8 | byteBuffer[2] << 16 | byteBuffer[3] << 24;
     }
 
@@ -710,7 +724,7 @@ internal sealed class BinaryStreamCodec : IDisposable
         int length = this.ReadInt32();
         EnsureAvailable(length, 1);
         byte[] array = new byte[length];
-        this.baseStream.Read(array, 0, array.Length);
+        ReadFully(array, array.Length);
         return BlobFactory.cdxw(array);
     }
 
