@@ -98,7 +98,7 @@ internal sealed partial class BinaryStreamReader
     /// the position of the stream by sixteen bytes.
     /// </summary>
     /// <returns>A guid read from this stream.</returns>
-    public Guid ReadGuid() { this.stream.Read(guidBuffer, 0, 16); return new Guid(guidBuffer); }
+    public Guid ReadGuid() { int read = 0; while (read < 16) { int n = this.stream.Read(guidBuffer, read, 16 - read); if (n <= 0) throw new EndOfStreamException(); read += n; } return new Guid(guidBuffer); }
 
     /// <summary>
     /// Reads the specified number of bytes from the stream.
