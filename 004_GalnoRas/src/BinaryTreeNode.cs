@@ -53,11 +53,11 @@ internal sealed class BinaryTreeNode<T>
             }
         }
 
-        if (Left != null && Left.Parent != this && !Left.IsConsistent())
+        if (Left != null && (Left.Parent != this || !Left.IsConsistent()))
         {
             return false;
         }
-        return Right == null || Right.Parent == this || Right.IsConsistent();
+        return Right == null || (Right.Parent == this && Right.IsConsistent());
     }
 
     public override string ToString()
