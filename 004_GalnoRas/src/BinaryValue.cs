@@ -40,7 +40,7 @@ internal sealed class BinaryValue : ValueHolder3<byte[]>
             StringBuilder builder = new StringBuilder("0x", Compute.Length + 2);
             for (int i = 0; i < Compute.Length; i++)
             {
-                builder.Append(Compute[i].ToString("X"));
+                builder.Append(Compute[i].ToString("X2"));
             }
             return builder.ToString();
         }
