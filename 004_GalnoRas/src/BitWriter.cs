@@ -121,7 +121,7 @@ sealed class BitWriter
 		buffer[bytePosition + 2] = (byte)(value >> 16 - bitPosition);
 		buffer[bytePosition + 3] = (byte)(value >> 24 - bitPosition);
 		bytePosition += 4;
-		buffer[bytePosition] = (byte)(value >> 32 - bitPosition);
+		buffer[bytePosition] = (byte)((uint)value >> 32 - bitPosition);
 	}
 
 	/// <summary>
