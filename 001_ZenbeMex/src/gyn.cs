@@ -307,6 +307,8 @@ internal sealed class DecompressingStream : System.IO.MemoryStream
         // A compressed store cannot be read from the middle, so every rewind builds a new reader
         // that starts at byte 0 of the base stream. The true argument keeps the base stream open
         // when the decompressor is closed.
+        if (compressed && readStream != null)
+            readStream.Close();
         System.IO.Stream source = compressed ? new ProtectedStream(baseStream, CompressionMode.Decompress, true) : baseStream;
         readStream = new LimitedStream(source);
         bufferedCount = readStream.Read(buffer, 0, bufferSize);
@@ -384,10 +386,10 @@ internal sealed class DecompressingStream : System.IO.MemoryStream
 
         for (byteCount = 0, localOffset = offset; req > byteCount; localOffset += (int)copyChunk)
         {
-            // Maps the stream position to an offset in the buffer. This relies on each buffer fill
-            // starting at a multiple of bufferSize; for example, with bufferSize 32768, position
+            // Maps the stream position to an offset in the buffer, measured from the start of the
+            // current window; for example, with the window starting at 32768, position
             // 40000 reads buffer index 7232.
-            localRead = (int)position % bufferSize;
+            localRead = (int)(position - bufferStart);
             // Copies no more than what is left in the current window and no more than what is
             // still requested, so one call can span several refills.
             copyChunk = System.Math.Min(bufferedCount - localRead, n - byteCount);
@@ -422,7 +424,7 @@ internal sealed class DecompressingStream : System.IO.MemoryStream
         if (bufferedCount == 0)
             return -1;
 
-        byte b = buffer[position % bufferSize];
+        byte b = buffer[position - bufferStart];
         position += 1;
 
         // Refills as soon as the last byte of the window has been used, so bufferedCount always
