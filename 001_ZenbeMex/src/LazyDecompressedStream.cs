@@ -49,6 +49,10 @@ internal sealed class LazyDecompressedStream : MemoryStream
         {
             this.buffer = new byte[this.bufferSize];
         }
+        if (this.compressed && this.reader != null)
+        {
+            this.reader.Close();
+        }
         Stream stream = this.compressed ? new InflateStream(this.source, CompressionDirection.Decompress, true) : this.source;
         this.reader = new ReadAheadStream(stream);
         this.bufferedCount = this.reader.Read(this.buffer, 0, this.bufferSize);
@@ -155,9 +159,8 @@ internal sealed class LazyDecompressedStream : MemoryStream
         int target = offset;
         while (requested > total)
         {
-            // The buffer offset is position modulo bufferSize. This holds only while every block
-            // but the last fills the buffer, keeping bufferStart a multiple of bufferSize.
-            int index = (int)(this.position % (long)this.bufferSize);
+            // The buffer offset is measured from the start of the current block.
+            int index = (int)(this.position - this.bufferStart);
             long chunk = Math.Min((long)(this.bufferedCount - index), (long)count - total);
             Array.Copy(this.buffer, (long)index, array, (long)target, chunk);
             this.position += chunk;
@@ -193,7 +196,7 @@ internal sealed class LazyDecompressedStream : MemoryStream
         {
             return -1;
         }
-        byte result = this.buffer[(int)(this.position % (long)this.bufferSize)];
+        byte result = this.buffer[(int)(this.position - this.bufferStart)];
         this.position += 1L;
         if (!this.IsBuffered(this.position))
         {
