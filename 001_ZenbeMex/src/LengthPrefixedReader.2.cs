@@ -95,7 +95,7 @@ internal sealed class LengthPrefixedReader
         var value = input.ReadByte();
         if (value != 40)
         {
-            throw new IOException(StringTable2.Lookup(-2077971994) + Convert.ToChar(value));
+            throw new IOException(StringTable2.Lookup(-2077971994) + (char)value);
         }
     }
 
@@ -104,7 +104,7 @@ internal sealed class LengthPrefixedReader
         var value = input.ReadByte();
         if (value != 41)
         {
-            throw new IOException(StringTable2.Lookup(-2077971994) + Convert.ToChar(value));
+            throw new IOException(StringTable2.Lookup(-2077971994) + (char)value);
         }
     }
 
