@@ -40,7 +40,7 @@ internal static partial class FieldCodeConverter
             }
 
             ZenbeMex.NodeCollection paragraphs = container.GetChildNodes(ZenbeMex.NodeType.Paragraph, false);
-            (paragraphs.Count == 0 ? new ZenbeMex.Paragraph(context.GetDocument()) : (ZenbeMex.Paragraph)paragraphs[paragraphs.Count - 1]).AppendChild(new ZenbeMex.Fields.FieldEnd(context.GetDocument(), new FontProperties(), spec.GetFieldType(), true));
+            (paragraphs.Count == 0 ? (ZenbeMex.Paragraph)container.AppendChild(new ZenbeMex.Paragraph(context.GetDocument())) : (ZenbeMex.Paragraph)paragraphs[paragraphs.Count - 1]).AppendChild(new ZenbeMex.Fields.FieldEnd(context.GetDocument(), new FontProperties(), spec.GetFieldType(), true));
         }
         else
         {
