@@ -160,6 +160,7 @@ internal sealed partial class NumberingReader
                 int levelIndex = reader.GetAttributeInt(StringTable2.Lookup(-2076407706), 0);
                 // Single-level lists ignore every level except the first.
                 if (kind == ListTemplateKind.SingleLevel && levelIndex > 0) {
+                    reader.SkipToEnd();
                     continue;
                 }
                 // A level index of -1 after another level has been read blanks the number of level
