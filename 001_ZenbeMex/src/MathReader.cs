@@ -133,7 +133,7 @@ internal static class MathReader
             else if (name == StringTable.Get(1247783913))
                 ReadScriptObject(context, new ScriptNode(), StringTable.Get(1247783913));
             else if (name == StringTable.Get(1247595877) || name == StringTable.Get(1247595881))
-                ReadMathObject(context, mathObject, tag, false);
+                ReadMathObject(context, mathObject, name, false);
             else if (name == StringTable.Get(1247786014))
                 ReadLevel(context, mathObject);
             else if (name == StringTable.Get(1247595843))
