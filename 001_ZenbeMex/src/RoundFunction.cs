@@ -24,7 +24,7 @@ internal sealed class RoundFunction : FunctionBase
 		else
 		{
 			// Math.Round rounds midpoints to even, so 2.5 with 0 digits gives 2.
-			x = Math.Round(num, num2);
+			x = num2 > 15 ? num : Math.Round(num, num2);
 		}
 		return NumericFormat.Create(args[0], args[1], x, num2);
 	}
