@@ -158,11 +158,9 @@ internal sealed class BubbleRecognizer3 : BaseRecognizer, IRecognizer, IBubbleEx
 
         foreach (IOmrElement elementSet in elements)
         {
-            // The first element that is not a usable QuestionResult ends the whole walk, and every
-            // element after it is skipped.
             if (!(elementSet is QuestionResult qs) || qs.BubbleGrid == null)
             {
-                return;
+                continue;
             }
             for (var k = 0; k < qs.BubbleGrid.Length; k++)
             {
