@@ -24,9 +24,9 @@ internal sealed class ObjectSerializer
 
         var targetType = target.GetType();
 
-        // Any generic type is treated as a sequence. A generic type that isn't IEnumerable would
-        // make the foreach fail on a null reference.
-        if (targetType.IsGenericType)
+        // Any generic sequence is written as an array. A generic type that isn't IEnumerable, such
+        // as a key-value pair, is written as an object.
+        if (targetType.IsGenericType && target is IEnumerable)
         {
             var enumerableNodeBuilder = new StringBuilder("[");
 
@@ -90,7 +90,7 @@ internal sealed class ObjectSerializer
             return o.ToString().ToLower();
         }
 
-        if (o is int || o is long || o is float || o is double)
+        if (o is int || o is long || o is float || o is double || o is decimal)
         {
             // The invariant culture keeps a decimal point under any current culture.
             return Convert.ToString(o, CultureInfo.InvariantCulture);
@@ -102,8 +102,13 @@ internal sealed class ObjectSerializer
             return "\"" + ((DateTime)o).ToString("dd-MM-yyyy HH:mm:ss") + "\"";
         }
 
-        // Any other type, including decimal and enums, is serialized again as a nested object or
-        // sequence.
+        if (o is Enum)
+        {
+            // An enum is written as its underlying number.
+            return ((Enum)o).ToString("D");
+        }
+
+        // Any other type is serialized again as a nested object or sequence.
         return Serialize(o);
     }
 
