@@ -21,8 +21,9 @@ internal sealed class SimpleJsonSerializer
 		else
 		{
 			Type type = value.GetType();
-			bool isGenericType = type.IsGenericType;
-			// Any generic type is treated as a sequence and cast to IEnumerable.
+			bool isGenericType = type.IsGenericType && value is IEnumerable;
+			// Any generic sequence is written as an array; a generic type that isn't IEnumerable,
+			// such as a key-value pair, is written as an object.
 			if (isGenericType)
 			{
 				StringBuilder stringBuilder = new StringBuilder(StringDecoder.DecodeString(312676437));
@@ -92,9 +93,8 @@ internal sealed class SimpleJsonSerializer
 				}
 				else
 				{
-					// Other numeric types, such as decimal or short, fall through to
-					// SerializeObject.
-					bool isNumber = value is int || value is long || value is float || value is double;
+					// Other numeric types, such as short, fall through to SerializeObject.
+					bool isNumber = value is int || value is long || value is float || value is double || value is decimal;
 					if (isNumber)
 					{
 						result = Convert.ToString(value, CultureInfo.InvariantCulture);
@@ -105,6 +105,11 @@ internal sealed class SimpleJsonSerializer
 						if (isDateTime)
 						{
 							result = StringDecoder.DecodeString(312678077) + ((DateTime)value).ToString(StringDecoder.DecodeString(313146571)) + StringDecoder.DecodeString(312678077);
+						}
+						else if (value is Enum)
+						{
+							// An enum is written as its underlying number.
+							result = ((Enum)value).ToString("D");
 						}
 						else
 						{
