@@ -283,7 +283,8 @@ internal class RecognitionEngine : IFormFiller
 
 	/// <summary>
 	/// Compares elements by position and bubbles by bounding box. Elements of other types are
-	/// skipped, and both results are expected to hold the same bubble counts at each index.
+	/// skipped. Bubble questions with different bubble counts do not match; for other questions
+	/// both results are expected to hold the same bubble counts at each index.
 	/// </summary>
 	private bool IsSameScan(RecognitionResult scanResult, RecognitionResult lastRecognitionResult)
 	{
@@ -295,6 +296,10 @@ internal class RecognitionEngine : IFormFiller
 		{
 			if (scanResult.OmrElements[i] is BubbleQuestion omr1 && lastRecognitionResult.OmrElements[i] is BubbleQuestion omr3)
 			{
+				if (omr1.GetBubbles().Count != omr3.GetBubbles().Count)
+				{
+					return false;
+				}
 				for (int j = 0; j < omr1.GetBubbles().Count; j++)
 				{
 					if (!omr1.GetBubbles()[j].BoundingBox.Compare(omr3.GetBubbles()[j].BoundingBox))
