@@ -132,14 +132,16 @@ internal static class PdfConverter
 
     internal static MemoryStream RenderPdfToJpeg(string file)
     {
-        var pdf_doc = new Document(file);
-        var outputImageStream = new MemoryStream();
-        var resolution = new Resolution(300);
-        // Renders only the first page, with the size taken from the document's PageInfo and not
-        // from the page itself.
-        var jpegDevice = new JpegDevice((int)(pdf_doc.PageInfo.Width * 4.15), (int)(pdf_doc.PageInfo.Height * 4.15), resolution);
-        jpegDevice.Process(pdf_doc.Pages[1], outputImageStream);
-        return outputImageStream;
+        using (var pdf_doc = new Document(file))
+        {
+            var outputImageStream = new MemoryStream();
+            var resolution = new Resolution(300);
+            // Renders only the first page, with the size taken from the document's PageInfo and not
+            // from the page itself.
+            var jpegDevice = new JpegDevice((int)(pdf_doc.PageInfo.Width * 4.15), (int)(pdf_doc.PageInfo.Height * 4.15), resolution);
+            jpegDevice.Process(pdf_doc.Pages[1], outputImageStream);
+            return outputImageStream;
+        }
     }
 
     internal static Document LoadPdfDocument(MemoryStream file)
