@@ -535,7 +535,7 @@ internal sealed class WordAnnotator : AnnotationProcessor<Document>
         }
 
         // Only R, G and B are kept from argb. Alpha always comes from opacity.
-        var colorHtml = ColorTranslator.FromHtml("#" + argb.Value.ToString("X"));
+        var colorHtml = ColorTranslator.FromHtml("#" + argb.Value.ToString("X6"));
         return Color.FromArgb(alpha, colorHtml.R, colorHtml.G, colorHtml.B);
     }
     #endregion
