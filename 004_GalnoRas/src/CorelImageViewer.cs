@@ -99,6 +99,7 @@ internal sealed class CorelImageViewer : ImageLoader5<SelneNo.VectorMultipageIma
             if (image.FileFormat != SelneNo.FileFormat.Cmx)
             {
                 string format = image.FileFormat.ToString("G").ToUpper();
+                image.Dispose();
                 throw new GalnoRasViewerException(string.Format("Failed to load Image! Format is not Cdr/Cmx. Actual file format is: {0}. Please change file extension and try one more time.", format));
             }
         }
