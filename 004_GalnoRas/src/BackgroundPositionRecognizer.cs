@@ -247,6 +247,7 @@ internal static partial class BackgroundPositionRecognizer
 	    if (startToken.ValueKind() == CssTokenKind.CommaToken)
 	    {
 	        errors.Report(new ErrorDetails(startToken.Source(), "Comma token has occured before any Position component"));
+	        parser.Rewind(1);
 	        return default(System.Nullable<BackgroundPosition>);
 	    }
 	    if (startToken.ValueKind() == CssTokenKind.SemicolonToken)
