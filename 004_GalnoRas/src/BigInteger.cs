@@ -368,7 +368,7 @@ internal sealed partial class BigInteger
             }
             return this == (uint)(int)obj;
         }
-        return BigIntegerOps.rcb(this, (BigInteger)obj) == ComparisonResult.Equal;
+        return obj is BigInteger && BigIntegerOps.rcb(this, (BigInteger)obj) == ComparisonResult.Equal;
     }
 
     internal sealed class ReciprocalHelper
