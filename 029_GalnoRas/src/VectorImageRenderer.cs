@@ -84,7 +84,7 @@ internal sealed class VectorImageRenderer : ImageHandlerBase<VectorMultipageImag
 	protected override VectorMultipageImage LoadImage(BaseViewOptions preloadedOptions)
 	{
 		Image image = ImageLoader3.fla(this.SourceStream(), ResourceLoader.ReadFlagOne(), ContentTypeInfo.GetInstance().GetCopyrightNotice());
-		if (image.FileFormat != FileFormat.Cdr && image.FileFormat != FileFormat.Cmx) { string ffName = image.FileFormat.ToString().ToUpper(); throw new GalnoRasViewerException(String.Format("Unexpected error happened while loading vector image. File format: {0}", ffName)); }
+		if (image.FileFormat != FileFormat.Cdr && image.FileFormat != FileFormat.Cmx) { string ffName = image.FileFormat.ToString().ToUpper(); image.Dispose(); throw new GalnoRasViewerException(String.Format("Unexpected error happened while loading vector image. File format: {0}", ffName)); }
 
 		return image as VectorMultipageImage;
 	}
