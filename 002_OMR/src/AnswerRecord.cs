@@ -65,7 +65,7 @@ class AnswerRecord : IOmrElement
         builder.Append(QuestionName);
         builder.Append(separ);
         builder.Append(split);
-        builder.Append(GetAnswer());
+        builder.Append(GetAnswer()?.Replace(split, split + split));
         builder.Append(split);
 
         return builder.ToString();
