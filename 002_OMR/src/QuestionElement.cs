@@ -81,9 +81,9 @@ internal sealed class QuestionElement : IOmrElement
 
         builder.Append(QuestionName);
         builder.Append(separator);
-        // The answer is quoted, but quotes inside it are not doubled.
+        // The answer is quoted, and quotes inside it are doubled.
         builder.Append(quote);
-        builder.Append(GetAnswer());
+        builder.Append(GetAnswer()?.Replace(quote, quote + quote));
         builder.Append(quote);
 
         return builder.ToString();
