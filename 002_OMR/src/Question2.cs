@@ -73,7 +73,7 @@ internal sealed class Question2 : IOmrElement
 		stringBuilder.Append(text);
 		for (int i = 0; i < GetOptions().Count; i++)
 		{
-			stringBuilder.Append(GetOptions()[i].GetAnswer());
+			stringBuilder.Append(GetOptions()[i].GetAnswer()?.Replace(text, text + text));
 		}
 		stringBuilder.Append(text);
 		return stringBuilder.ToString();
