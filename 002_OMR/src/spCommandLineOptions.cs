@@ -442,8 +442,13 @@ internal sealed class QuestionResult : Aspose.OMR.Model.IOmrElement
         string quote = StringResolver.Lookup(-1098466941);
         csv.Append(QuestionName);
         csv.Append(separator);
+        var answer = GetAnswer();
+        if (answer != null && !string.IsNullOrEmpty(quote))
+        {
+            answer = answer.Replace(quote, quote + quote);
+        }
         csv.Append(quote);
-        csv.Append(GetAnswer());
+        csv.Append(answer);
         csv.Append(quote);
         return csv.ToString();
     }
@@ -512,8 +517,13 @@ internal class BubbleQuestion : Aspose.OMR.Model.IOmrElement
         string quote = StringResolver.Lookup(-1098466941);
         csv.Append(QuestionName);
         csv.Append(separator);
+        var answer = GetAnswer();
+        if (answer != null && !string.IsNullOrEmpty(quote))
+        {
+            answer = answer.Replace(quote, quote + quote);
+        }
         csv.Append(quote);
-        csv.Append(GetAnswer());
+        csv.Append(answer);
         csv.Append(quote);
         return csv.ToString();
     }
