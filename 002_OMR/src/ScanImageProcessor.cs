@@ -18,7 +18,6 @@ internal sealed class ScanImageProcessor
     /// </summary>
     internal PooledByteMatrix ApplyBinarization(PageResources resources)
     {
-        var imageLoader = new ImageLoader(this.poolFactory, true);
         var filter = new ConvolutionFilter(this.poolFactory);
         var thresholder = new AdaptiveThresholder(this.poolFactory);
         int _width = resources.rasterB.Width, _height = resources.rasterB.Height;
@@ -108,9 +107,8 @@ internal sealed class ScanImageProcessor
         byte[] lookupArr = new byte[256];
 
         long pixelCount = (long)width * height;
-        long cumulative = histData[0];
-        lookupArr[0] = (byte)(cumulative * 255 / pixelCount);
-        for (i = 1; i <= 255; i++)
+        long cumulative = 0;
+        for (i = 0; i <= 255; i++)
         {
             cumulative += histData[i];
             lookupArr[i] = (byte)(cumulative * 255 / pixelCount);
