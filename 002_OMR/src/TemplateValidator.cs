@@ -182,6 +182,8 @@ internal sealed class TemplateValidator
                 }
             }
 
+            int questionsCount = allChildren.Where((base1) => (base1 as ScoreHeaderConfig)?.HeaderType == ScoreHeaderType.Question).Count();
+
             if (question.Proportions == null || question.Proportions.Count == 0)
             {
                 if (allChildren.Count == 0)
@@ -190,17 +192,15 @@ internal sealed class TemplateValidator
                         $"Block {question.Name} should contain score headers or Proportions.");
                 }
 
-                bool hasQuestionColumn = allChildren.Any(c => (c as ScoreHeaderConfig)?.HeaderType == ScoreHeaderType.Question);
-                int otherCount = allChildren.Count(c => (c as ScoreHeaderConfig)?.HeaderType != ScoreHeaderType.Question);
+                int otherCount = allChildren.Count - questionsCount;
                 question.Proportions = new List<int>(allChildren.Count + 1);
-                if (!hasQuestionColumn)
+                if (questionsCount == 0)
                     question.Proportions.Add(30); //. Question column 30%
                 int childrenWidth = otherCount > 0 ? (100 - 30) / otherCount : 0;
                 question.Proportions.AddRange(allChildren.Select((c) =>
                     (c as ScoreHeaderConfig)?.HeaderType == ScoreHeaderType.Question ? 30 : childrenWidth));
             }
 
-            int questionsCount = allChildren.Where((base1) => (base1 as ScoreHeaderConfig)?.HeaderType == ScoreHeaderType.Question).Count();
             if(questionsCount > 1)
             {
                 throw new InvalidConfigurationException(
