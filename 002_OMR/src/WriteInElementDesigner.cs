@@ -155,15 +155,7 @@ internal sealed class WriteInElementDesigner : BaseElementDesigner
 		rect3,
 		-1
 		);
-		coordinateRectangle2.OnSuccessfullValidation += (rect) =>
-		{
-			base.MovementVector.DrawString(this.GetGraphics(), this.GetConfig().Hint, font, brush, rect, this.GetStringFormat());
-			font.Dispose();
-			if (brush != this.GetDefaultSetter().TextBrush)
-			{
-				brush.Dispose();
-			}
-		};
+		coordinateRectangle2.OnSuccessfullValidation += (rect) => this.DrawHint(rect, font, brush);
 		Rectangle rect2 = base.MovementVector.GetNextPrimary(
 		rect3
 		);
@@ -205,6 +197,19 @@ internal sealed class WriteInElementDesigner : BaseElementDesigner
 	}
 
 	/// <summary>
+	/// Draws the hint once, then disposes the font and any brush that is not the shared default.
+	/// </summary>
+	private void DrawHint(Rectangle rect, Font font, Brush brush)
+	{
+		base.MovementVector.DrawString(this.GetGraphics(), this.GetConfig().Hint, font, brush, rect, this.GetStringFormat());
+		font.Dispose();
+		if (brush != this.GetDefaultSetter().TextBrush)
+		{
+			brush.Dispose();
+		}
+	}
+
+	/// <summary>
 	/// In adaptive mode the whole available area is used. The hint sits at the bottom and the
 	/// border fills what remains above it, inset by 20 units.
 	/// </summary>
@@ -242,15 +247,7 @@ internal sealed class WriteInElementDesigner : BaseElementDesigner
 		rectangle,
 		-1
 		);
-		coordinateRectangle.OnSuccessfullValidation += (rect) =>
-		{
-			base.MovementVector.DrawString(this.GetGraphics(), this.GetConfig().Hint, font, brush, rect, this.GetStringFormat());
-			font.Dispose();
-			if (brush != this.GetDefaultSetter().TextBrush)
-			{
-				brush.Dispose();
-			}
-		};
+		coordinateRectangle.OnSuccessfullValidation += (rect) => this.DrawHint(rect, font, brush);
 		Rectangle base2 = base.MovementVector.SubractPrimaryFromEnd(
 		maxSize,
 		rectangle
