@@ -170,21 +170,19 @@ internal static partial class BackgroundPositionParser
             errors.Add(new ParseError(token.Range(), "Input source is EOF before any Position component has occured"));
             return null;
         }
+        // The first token goes back to the reader, so a comma or semicolon is left for the caller
+        // and otherwise the loop below handles it like any other component.
+        reader.azuj(1);
         if (token.Shape() == CssTokenType.CommaToken)
         {
             errors.Add(new ParseError(token.Range(), "Comma token has occured before any Position component"));
-            reader.azuj(1);
             return null;
         }
         if (token.Shape() == CssTokenType.SemicolonToken)
         {
             errors.Add(new ParseError(token.Range(), "Semicolon token has occured before any Position component"));
-            reader.azuj(1);
             return null;
         }
-        // The first token goes back to the reader so the loop below handles it like any other
-        // component.
-        reader.azuj(1);
         PositionAccumulator accumulator = new PositionAccumulator();
         // The loop stops at four components or at the end of input, whichever comes first.
         while (!reader.azub() && accumulator.bxyv() < 4)
