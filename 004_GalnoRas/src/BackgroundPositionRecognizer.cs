@@ -244,20 +244,19 @@ internal static partial class BackgroundPositionRecognizer
 	        errors.Report(new ErrorDetails(startToken.Source(), "Input source is EOF before any Position component has occured"));
 	        return default(System.Nullable<BackgroundPosition>);
 	    }
+	    // Rewind so a comma or semicolon is left for the caller, and otherwise the loop reads the
+	    // start token as the first component.
+	    parser.Rewind(1);
 	    if (startToken.ValueKind() == CssTokenKind.CommaToken)
 	    {
 	        errors.Report(new ErrorDetails(startToken.Source(), "Comma token has occured before any Position component"));
-	        parser.Rewind(1);
 	        return default(System.Nullable<BackgroundPosition>);
 	    }
 	    if (startToken.ValueKind() == CssTokenKind.SemicolonToken)
 	    {
 	        errors.Report(new ErrorDetails(startToken.Source(), "Semicolon token has occured before any Position component"));
-	        parser.Rewind(1);
 	        return default(System.Nullable<BackgroundPosition>);
 	    }
-	    // Rewind so the loop reads the start token as the first component.
-	    parser.Rewind(1);
 	    accumulator = new BackgroundPositionRecognizer.PositionAccumulator();
 	    BackgroundPosition position;
 	    string message;
