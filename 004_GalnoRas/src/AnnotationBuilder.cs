@@ -58,17 +58,20 @@ internal sealed class AnnotationBuilder
                     // child is not added twice.
                     var secondaryAnnotation = this.CreateAnnotation(cpi.Parent(), y, comparisonState.GetEndOffset());
 
-                    var inReplay = secondaryAnnotation != null ? FindAnnotation(secondaryAnnotation, comparisonState.GetPdfDocument().Pages[comparisonState.GetEndOffset()].Annotations) : null;
-
-                    if (inReplay != null)
+                    if (secondaryAnnotation != null)
                     {
-                        primaryTextAnnotation.InReplyTo = inReplay;
-                    }
-                    else if (secondaryAnnotation != null)
-                    {
-                        comparisonState.GetPdfDocument().Pages[comparisonState.GetEndOffset()].Annotations.Add(secondaryAnnotation);
+                        var inReplay = FindAnnotation(secondaryAnnotation, comparisonState.GetPdfDocument().Pages[comparisonState.GetEndOffset()].Annotations);
 
-                        primaryTextAnnotation.InReplyTo = secondaryAnnotation;
+                        if (inReplay != null)
+                        {
+                            primaryTextAnnotation.InReplyTo = inReplay;
+                        }
+                        else
+                        {
+                            comparisonState.GetPdfDocument().Pages[comparisonState.GetEndOffset()].Annotations.Add(secondaryAnnotation);
+
+                            primaryTextAnnotation.InReplyTo = secondaryAnnotation;
+                        }
                     }
                 }
             }
