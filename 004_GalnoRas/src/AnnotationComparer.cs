@@ -76,36 +76,31 @@ internal static class AnnotationComparer
         if (source.Runs == null || target.Runs == null)
         {
             result.Add(target);
+            return result;
         }
 
-        if (source.Runs != null)
+        List<IRecordSet> runs = comparer.AlignParagraphs(source.Runs, target.Runs, options, factory, null);
+        bool changed = false;
+        foreach (IRecordSet run in runs)
         {
-            if (target.Runs != null)
+            if (run.GetChangeType() != ChangeType.NotModified)
             {
-                List<IRecordSet> runs = comparer.AlignParagraphs(source.Runs, target.Runs, options, factory, null);
-                bool changed = false;
-                foreach (IRecordSet run in runs)
-                {
-                    if (run.GetChangeType() != ChangeType.NotModified)
-                    {
-                        changed = true;
-                        break;
-                    }
-                }
-
-                // Both branches add the target. Only a change replaces its runs with the aligned
-                // ones and marks it Modified.
-                if (changed)
-                {
-                    target.Runs = runs;
-                    ((ChangeElement)target).SetChangeType(ChangeType.Modified);
-                    result.Add(target);
-                }
-                else
-                {
-                    result.Add(target);
-                }
+                changed = true;
+                break;
             }
+        }
+
+        // Both branches add the target. Only a change replaces its runs with the aligned
+        // ones and marks it Modified.
+        if (changed)
+        {
+            target.Runs = runs;
+            ((ChangeElement)target).SetChangeType(ChangeType.Modified);
+            result.Add(target);
+        }
+        else
+        {
+            result.Add(target);
         }
 
         return result;
