@@ -17,7 +17,6 @@ internal sealed class StyleReader2
         // Offsets are recorded as absolute stream positions while reading, and this start is
         // subtracted later.
         int num = (int)reader.BaseStream.Position;
-        offsets.Clear();
         ReadHeader();
         int num2 = (int)reader.BaseStream.Position - num;
         // Rewinds to reread exactly the bytes the header walk covered. A record at 100 that is 60
@@ -37,7 +36,6 @@ internal sealed class StyleReader2
         }
 
         reader = new BinaryReader(new MemoryStream(data));
-        offsets.Clear();
         ReadHeader();
         // The reader parses the caller's array, so the rewrite goes to a copy and the input stays
         // as it was.
@@ -78,6 +76,7 @@ internal sealed class StyleReader2
 
     private void ReadHeader()
     {
+        offsets.Clear();
         reader.ReadByte();
         reader.ReadInt16();
         reader.ReadByte();
