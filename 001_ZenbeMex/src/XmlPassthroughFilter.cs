@@ -272,14 +272,14 @@ internal sealed class XmlPassthroughFilter : StreamConverter
         }
 
         string localName = myReader.GetLocalName();
-        bool noChildProcessed = true;
+        bool childProcessed = false;
         while (myReader.ReadUntilElement(localName, MatchMode.EndElement))
         {
             if (this.ProcessNode(myReader, writer, textAttrHolder))
-                noChildProcessed = false;
+                childProcessed = true;
         }
         // The result is false when no child wrote anything, and true as soon as one child did.
-        return !noChildProcessed;
+        return childProcessed;
     }
 
     private static bool WriteText(IndentedXmlWriter writer, string text)
