@@ -96,7 +96,6 @@ internal sealed class TextFileReader
 	private static string ReadFirstLine(Stream stream)
 	{
 		ByteBuffer buffer = new ByteBuffer();
-		int capacity = 250;
 		// Line-break bytes before any content are skipped, so leading blank lines do not count as
 		// the first line. The line ends at the next CR or LF.
 		for (int value = stream.ReadByte(); value >= 0; value = stream.ReadByte())
@@ -126,7 +125,7 @@ internal sealed class TextFileReader
 		else
 		{
 			byte[] bytes = buffer.aoaq();
-			char[] chars = new char[Math.Max(capacity, Encoding.UTF8.GetMaxCharCount(buffer.aoas()))];
+			char[] chars = new char[Encoding.UTF8.GetMaxCharCount(buffer.aoas())];
 			// The name is decoded as UTF-8 whatever encoding it names. An empty file, or one
 			// holding only line breaks, yields null.
 			int count = Encoding.UTF8.GetDecoder().GetChars(bytes, 0, buffer.aoas(), chars, 0);
