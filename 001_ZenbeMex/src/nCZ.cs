@@ -71,7 +71,7 @@ internal static class nCZ
             }
             else if (name == YFP.O(-746087660))
             {
-                distributeValue = ReadDistributeValue(context, distributeValue, value);
+                distributeValue = ReadDistributeValue(context, value);
             }
             else if (name == YFP.O(-746425248))
             {
@@ -245,7 +245,7 @@ internal static class nCZ
         properties.w(HCk.d(value));
     }
 
-    private static string ReadDistributeValue(OCZ context, string previousValue, string value)
+    private static string ReadDistributeValue(OCZ context, string value)
     {
         // Any distribute value other than this one raises a warning; the value is returned either
         // way, so the last one read is kept.
