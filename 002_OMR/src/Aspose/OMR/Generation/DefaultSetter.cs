@@ -239,7 +239,7 @@ internal sealed class DefaultSetter
     {
         TextBrush = textBrush;
         TextFont = textFont;
-        if (ownsBubblePen && BubblePen != null && BubblePen != bubblePen)
+        if (ownsBubblePen && BubblePen != bubblePen)
         {
             BubblePen.Dispose();
         }
