@@ -118,14 +118,14 @@ internal sealed class BmpImage2 : RasterImageResourceBase2
 
     /// <summary>
     /// Width and height are read with BitConverter and cast to ushort, which keeps the low 16 bits.
-    /// Example: 70000 becomes 4464, and -100 becomes 65436.
+    /// A negative height (top-down bitmap) is taken as its absolute value. Example: 70000 becomes 4464.
     /// </summary>
     private static FrameSize ReadFrameSize(byte[] header)
     {
         var width = BitConverter.ToInt32(header, 18);
         var height = BitConverter.ToInt32(header, 22);
 
-        var size = new FrameSize((ushort)width, (ushort)height);
+        var size = new FrameSize((ushort)width, (ushort)Math.Abs((long)height));
 
         return size;
     }
