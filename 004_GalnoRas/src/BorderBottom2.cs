@@ -60,7 +60,7 @@ internal sealed class BorderBottom2 : IValueItem, ICssValue, IEquatable<IValueIt
     [SpecialName]
     public bool IsInitial()
     {
-        if (borderStyle.IsInitial() || borderWidth.IsInitial())
+        if (borderStyle.IsInitial() && borderWidth.IsInitial())
         {
             return borderColor.IsInitial();
         }
