@@ -55,6 +55,8 @@ internal static class BorderSpacingParser2
             }
 
             // A global keyword must stand alone; "inherit 2px" is rejected.
+            parser.CountWhitespace();
+
             if (parser.IsImportantAhead())
             {
                 return globalValue;
