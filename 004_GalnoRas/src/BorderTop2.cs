@@ -181,6 +181,17 @@ internal sealed class BorderTop2 : IVersionedItem, System.IEquatable<IVersionedI
         return AreEqual(this, other);
     }
 
+    public override int GetHashCode()
+    {
+        unchecked
+        {
+            int hash = System.Collections.Generic.EqualityComparer<BorderTopStyle>.Default.GetHashCode(this.style);
+            hash = hash * 31 + System.Collections.Generic.EqualityComparer<BorderWidth4>.Default.GetHashCode(this.width);
+            hash = hash * 31 + System.Collections.Generic.EqualityComparer<BorderTopColor>.Default.GetHashCode(this.color);
+            return hash;
+        }
+    }
+
     public static bool operator ==(BorderTop2 obj, BorderTop2 other)
     {
         return AreEqual(obj, other);
