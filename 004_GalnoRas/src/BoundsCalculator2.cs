@@ -134,18 +134,22 @@ internal class BoundsCalculator2 : NodeVisitor
 
     public RectangleF MeasureAll(DrawingElement2[] elements)
     {
-        bounds = RectangleF.Empty;
+        RectangleF result = RectangleF.Empty;
 
         for (int i = 0; i < elements.Length; i++)
         {
-            if (i == 0)
+            RectangleF current = Measure(elements[i]);
+            if (result == RectangleF.Empty)
             {
-                bounds = Measure(elements[i]);
+                result = current;
             }
-
-            bounds = RectangleF.Union(bounds, Measure(elements[i]));
+            else if (current != RectangleF.Empty)
+            {
+                result = RectangleF.Union(result, current);
+            }
         }
 
+        bounds = result;
         return bounds;
     }
 
