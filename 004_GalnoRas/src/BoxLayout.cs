@@ -149,7 +149,7 @@ internal sealed class BoxLayout
 			// rebuilt. All other boxes stay unchanged.
 			if (a[i].Spacing() < b.Top() && b.Top() - a[i].Spacing() < a[i].Thickness())
 			{
-				a[i] = c.CreateRectangle(a[i].Radius(), b.Top(), a[i].Opacity(), a[i].Thickness() - a[i].Spacing() + b.Top());
+				a[i] = c.CreateRectangle(a[i].Radius(), b.Top(), a[i].Opacity(), a[i].Thickness() - b.Top() + a[i].Spacing());
 			}
 		}
 	}
