@@ -90,8 +90,8 @@ internal struct BoxShadowValue2 : IEquatable<BoxShadowValue2>, ICssDataType, IEq
         if (inset)
             attrs |= 0x08;
 
-        // A unitless zero blur is stored without its flag, so it is left out of serialization and
-        // BlurRadius() throws for it.
+        // A unitless zero blur is stored without its flag, so it is serialized only when a spread
+        // radius follows it, and BlurRadius() throws for it.
         if (!blurRadius.IsUnitlessZero)
             attrs |= 0x04;
 
@@ -217,7 +217,7 @@ internal struct BoxShadowValue2 : IEquatable<BoxShadowValue2>, ICssDataType, IEq
             this.HasInset() ? "inset " : string.Empty,
             this.offsetX.SerializeDefault(),
             this.offsetY.SerializeDefault(),
-            this.HasBlurRadius() ? " " + this.blurRadius.SerializeDefault() : string.Empty,
+            (this.HasBlurRadius() || this.HasSpreadRadius()) ? " " + this.blurRadius.SerializeDefault() : string.Empty,
             this.HasSpreadRadius() ? " " + this.spreadRadius.SerializeDefault() : string.Empty,
             this.HasColor() ? " " + this.color.SerializeDefault() : string.Empty);
     }
