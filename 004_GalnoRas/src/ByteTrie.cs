@@ -66,6 +66,11 @@ internal sealed class ByteTrie
 
     public void Walk(IValueSetter2 setter)
     {
+        if (keyCount == 0)
+        {
+            return;
+        }
+
         Walk(0, rootOffset, 0, setter);
     }
 
