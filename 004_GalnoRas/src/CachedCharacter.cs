@@ -31,8 +31,9 @@ internal sealed class CachedCharacter : ICharacter
     {
         // The lock covers both the lookup and the insert, so each char gets exactly one cached
         // instance even when calls run at the same time.
+        CachedCharacter theSingleCharInstance;
         lock (ChSyncRoot)
-            if (!Chars.TryGetValue(value, out CachedCharacter theSingleCharInstance))
+            if (!Chars.TryGetValue(value, out theSingleCharInstance))
             {
                 theSingleCharInstance = new CachedCharacter(value);
                 Chars[value] = theSingleCharInstance;
