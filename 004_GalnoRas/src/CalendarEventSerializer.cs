@@ -64,7 +64,7 @@ internal sealed class CalendarEventSerializer : IDataSerializer
 		string text = string.Empty;
 		if (date.HasValue)
 		{
-			text = date.Value.ToString(DateFormat);
+			text = date.Value.ToString(DateFormat, CultureInfo.InvariantCulture);
 		}
 		if (date.HasValue)
 		{
