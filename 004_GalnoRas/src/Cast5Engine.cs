@@ -87,6 +87,10 @@ internal class Cast5Engine : ICipher
         {
             rounds = ShortRoundCount;
         }
+        else
+        {
+            rounds = FullRoundCount;
+        }
         // With sixteen slots, shorter keys are padded with zeros, and a key longer than 16 bytes
         // throws on the index.
         int[] z = new int[16];
