@@ -352,20 +352,25 @@ internal sealed class CellsAnnotationRenderer : AnnotationProcessor<Workbook>
                 var font = new System.Drawing.Font(annotation.FontFamily, (float)(diagonalLength / 2));
                 var currentSize = font.Size;
                 SizeF stringSize = new SizeF();
-                Graphics graph = Graphics.FromImage(new Bitmap(1, 1));
-                stringSize = graph.MeasureString(annotation.Text, font);
-                while (stringSize.Width > shape.Width) // resize the text until the width of it is limited to the shape depth.
+                using (var bitmap = new Bitmap(1, 1))
+                using (Graphics graph = Graphics.FromImage(bitmap))
                 {
-                    currentSize--;
-                    font = new System.Drawing.Font(annotation.FontFamily, currentSize);
                     stringSize = graph.MeasureString(annotation.Text, font);
-                    shape.TextOptions.Size = (int)currentSize;
-                    // The size is stored before this check, so the loop can end on a size just
-                    // under 10 (10 steps down to 9). Text that is still too wide at that size is
-                    // left overflowing.
-                    if (currentSize < 10) // If current shape length if lesser than 10 then we don't need to resize again
-                        break;
+                    while (stringSize.Width > shape.Width) // resize the text until the width of it is limited to the shape depth.
+                    {
+                        currentSize--;
+                        font.Dispose();
+                        font = new System.Drawing.Font(annotation.FontFamily, currentSize);
+                        stringSize = graph.MeasureString(annotation.Text, font);
+                        shape.TextOptions.Size = (int)currentSize;
+                        // The size is stored before this check, so the loop can end on a size just
+                        // under 10 (10 steps down to 9). Text that is still too wide at that size is
+                        // left overflowing.
+                        if (currentSize < 10) // If current shape length if lesser than 10 then we don't need to resize again
+                            break;
+                    }
                 }
+                font.Dispose();
             }
 
             ImageAnnotationHelpers.AlignWatermark(shape, annotation, workbook);
