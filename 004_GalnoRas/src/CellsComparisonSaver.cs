@@ -501,8 +501,8 @@ internal sealed class CellsComparisonSaver
 		float height = 0;
 
 		foreach (var subsubshape in subshape.children) {
-			width = subshape.Bounds().Width < subsubshape.Bounds().X + subsubshape.Bounds().Width ? subsubshape.Bounds().X + subsubshape.Bounds().Width : width;
-			height = subshape.Bounds().Height < (subsubshape.Bounds().Y + subsubshape.Bounds().Height) ? subsubshape.Bounds().Y + subsubshape.Bounds().Height : height;
+			width = width < subsubshape.Bounds().X + subsubshape.Bounds().Width ? subsubshape.Bounds().X + subsubshape.Bounds().Width : width;
+			height = height < (subsubshape.Bounds().Y + subsubshape.Bounds().Height) ? subsubshape.Bounds().Y + subsubshape.Bounds().Height : height;
 		}
 
 		subshape.SetBounds(new Rectangle(0, 0, width, height));
