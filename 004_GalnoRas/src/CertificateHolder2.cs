@@ -291,6 +291,7 @@ internal sealed class CertificateHolder2 : IEqualityHelper, ICloneable
 						{
 							return false;
 						}
+						return true;
 					}
 					result = false;
 				}
