@@ -25,7 +25,7 @@ internal sealed class CertificateOptionsVerifier : TypeCache<CertificateOptionsV
                 {
                     X509Certificate2 cert2 = key.SigningCertificate;
                     // Expiry is recorded independently of the match results below.
-                    certVerify.SetExpired(cert2.NotAfter < DateTime.UtcNow);
+                    certVerify.SetExpired(cert2.NotAfter.ToUniversalTime() < DateTime.UtcNow);
                     // Matches run in the order issuer, serial number, subject, thumbprint. The
                     // first mismatch stops the chain and leaves the option invalid.
                     certVerify.SetValid(BarcodeVerifier2.IsTextMatch(cert2.Issuer, certVerify.Issuer, certVerify.MatchType));
