@@ -12,6 +12,7 @@ internal sealed class CfbBlockCipher : ICipher
     private byte[] cfbOutV;
     private readonly int blockSize;
     private readonly ICipher cipher;
+    private bool encrypting;
 
     public CfbBlockCipher(ICipher cipher, int bitBlockSize)
     {
@@ -25,6 +26,7 @@ internal sealed class CfbBlockCipher : ICipher
 
     public void Initialize(bool forEncryption, ICipherParameters parameters)
     {
+        this.encrypting = forEncryption;
         if (parameters is ParametersWithIv valueWithParent)
         {
             var ivBytes = valueWithParent.GetIv();
@@ -56,12 +58,16 @@ internal sealed class CfbBlockCipher : ICipher
         if (outOff + this.blockSize > output.Length)
             throw new DataLengthException("output buffer too short");
         this.cipher.Process(this.cfbV, 0, this.cfbOutV, 0);
-        for (int index = 0; index < this.blockSize; ++index)
-            output[outOff + index] = (byte)(this.cfbOutV[index] ^ input[inOff + index]);
-        // Shift the register left by blockSize bytes and append the new output. With a 16-byte
+        // Shift the register left by blockSize bytes and append the new ciphertext. With a 16-byte
         // cipher and CFB8, one byte drops off the front each call.
         Array.Copy(this.cfbV, this.blockSize, this.cfbV, 0, this.cfbV.Length - this.blockSize);
-        Array.Copy(output, outOff, this.cfbV, this.cfbV.Length - this.blockSize, this.blockSize);
+        int tail = this.cfbV.Length - this.blockSize;
+        for (int index = 0; index < this.blockSize; ++index)
+        {
+            byte inByte = input[inOff + index];
+            output[outOff + index] = (byte)(this.cfbOutV[index] ^ inByte);
+            this.cfbV[tail + index] = this.encrypting ? output[outOff + index] : inByte;
+        }
         return this.blockSize;
     }
 
