@@ -12,6 +12,9 @@ internal sealed class ChainedStream : ReadOnlyStreamBase
 		this.sources = sources;
 	}
 	public override int Read(byte[] buffer, int offset, int count) {
+		if(count == 0) {
+			return 0;
+		}
 		// current is null both before the first read and after every source is used up; isFirst
 		// tells the two apart, so an exhausted stream keeps returning end of data.
 		if(current == null) {
