@@ -218,6 +218,6 @@ internal sealed class ChangeNode
 	/// </summary>
 	public override string ToString()
 	{
-		return string.Format("{0}{1}", this.ValueType().ToString()[0], this.Level);
+		return string.Format("{0}{1}", this.ValueType().Name[0], this.Level);
 	}
 }
