@@ -3,14 +3,16 @@ using GalnoRas.Comparison.Options;
 
 /// <summary>
 /// Appends a summary page with the deleted, inserted and changed counts. The word and symbol counts
-/// are static and only ever added to, so they carry over between reports in the same process.
+/// are kept per thread and set afresh for each report.
 /// </summary>
 internal sealed class ChangeReportBuilder
 {
     private int insertedCount;
     private int deletedCount;
     private int changedCount;
+    [System.ThreadStatic]
     private static int wordsCount;
+    [System.ThreadStatic]
     private static int symbolsCount;
     private static char[] wordSeparators;
 
@@ -211,7 +213,8 @@ internal sealed class ChangeReportBuilder
                 contantFrom += tempComp.JoinedText();
             }
         }
-        symbolsCount += contantFrom.Length;
+        symbolsCount = contantFrom.Length;
+        wordsCount = 0;
         var contantWords = contantFrom.Split(wordSeparators);
         foreach (var word in contantWords)
         {
