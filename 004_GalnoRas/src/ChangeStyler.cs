@@ -293,7 +293,7 @@ internal sealed class ChangeStyler
     public static void ApplyChartSeriesStyle(IChartSeries target, StyleSettings styleSettings)
     {
         target.Format.Line.Width = 5;
-        target.Format.Fill.FillType = FillType.Solid;
+        target.Format.Line.FillFormat.FillType = FillType.Solid;
         target.Format.Line.FillFormat.SolidFillColor.Color = styleSettings.FontColor;
     }
 
