@@ -121,9 +121,10 @@ internal sealed class ChangeStyler2
                 }
             }
             ZenbeMex.Paragraph pageBreakParagraph = node as ZenbeMex.Paragraph;
-            // Only text with two consecutive form-feed characters matches. A single one adds no
-            // page break comment.
-            if (pageBreakParagraph != null && pageBreakParagraph.GetText().Contains("\f\f"))
+            string pageBreakText = pageBreakParagraph != null ? pageBreakParagraph.GetText() : string.Empty;
+            // A form-feed character before the last one adds a page break comment. The last
+            // character is the paragraph mark, which is itself a form feed at a section's end.
+            if (pageBreakText.Length > 1 && pageBreakText.IndexOf('\f', 0, pageBreakText.Length - 1) >= 0)
             {
                 ZenbeMex.Comment pageBreakComment = new ZenbeMex.Comment(document);
                 pageBreakComment.SetText("Page break was " + changeType.ToString().ToLower() + ".");
@@ -461,12 +462,17 @@ internal sealed class ChangeStyler2
     }
     private void ApplyNestedStyle(ZenbeMex.Node node, GalnoRas.Comparison.Options.StyleSettings style, GalnoRas.Comparison.Options.ChangeType changeType)
     {
-        // The composite is styled as a whole, then each direct child goes back through
-        // ApplyNodeStyle. Composite children repeat this, so the whole subtree is styled.
-        // Non-composite nodes are ignored here.
+        // The composite is styled as a whole. Unless that already styled its children, each
+        // direct child then goes back through ApplyNodeStyle. Composite children repeat this, so
+        // the whole subtree is styled. Non-composite nodes are ignored here.
         if (node is ZenbeMex.CompositeNode composite)
         {
             ApplyStyleByType(composite, style, changeType, null);
+            if (composite is ZenbeMex.Paragraph || composite is ZenbeMex.HeaderFooter || composite is ZenbeMex.Markup.StructuredDocumentTag
+                || composite is ZenbeMex.Comment || composite is ZenbeMex.Drawing.GroupShape || composite is ZenbeMex.Math.OfficeMath)
+            {
+                return;
+            }
             foreach (ZenbeMex.Node child in composite.GetChildNodes(NodeType.Any, false))
             {
                 ApplyNodeStyle(child, style, changeType, null);
