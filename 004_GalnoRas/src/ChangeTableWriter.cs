@@ -106,12 +106,6 @@ internal sealed class ChangeTableWriter
 					// ICellBorderFormat or an InvalidCastException is thrown.
 					cell.BackgroundColor = DraneZo.Color.FromRgb(((ICellBorderFormat)((ChangeElement)cellBlock).GetFormatting()).CellFillColor);
 					cell.Border = this.CreateCellBorder(((ChangeElement)cellBlock).GetChangeType(), cellBlock, cellIndex == 0, rowIndex == 0);
-					// For a cell of change type None, continue skips the cellIndex increment, so
-					// the next cell is checked against the same visibility column.
-					if (((ChangeElement)cellBlock).GetChangeType().Equals((object)GalnoRas.Comparison.Options.ChangeType.None))
-					{
-						continue;
-					}
 				}
 				cellIndex++;
 			}
@@ -279,6 +273,10 @@ internal sealed class ChangeTableWriter
 					cellIndex++;
 					while (span > 0)
 					{
+						if (cellIndex > visibility.GetLength(0) - 1 || lineIndex > visibility.GetLength(1) - 1)
+						{
+							break;
+						}
 						visibility[cellIndex, lineIndex] = false;
 						cellIndex++;
 						span--;
