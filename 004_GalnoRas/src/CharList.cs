@@ -629,7 +629,11 @@ internal sealed class CharList
 	{
 		int result;
 
-		result = base.GetHashCode();
+		result = 1;
+		for (int i = 0; i < this.size; i++)
+		{
+			result = unchecked((31 * result) + this.items[i]);
+		}
 		return result;
 	}
 }
