@@ -190,10 +190,10 @@ internal sealed class ChartSeriesAdapter : SeriesItem
             ValueRange = Regex.Replace(_series.Values, "=(.*)!", String.Empty).Replace("$", String.Empty);
             //get the first cell of the range.
             SolvoRixell firstRangeCell = cells[ValueRange.Substring(0, ValueRange.IndexOf(':'))];
-            // The first characters of the start and end references are compared. Different column
-            // letters ("B2:E2") mean the range runs along a row, and matching ones ("B2:B5") mean
+            // The columns of the start and end cells are compared. Different columns
+            // ("B2:E2") mean the range runs along a row, and matching ones ("B2:B5") mean
             // it runs down a column.
-            if (firstRangeCell.Name[0] != ValueRange.Substring(ValueRange.IndexOf(':') + 1)[0])
+            if (firstRangeCell.Column != cells[ValueRange.Substring(ValueRange.IndexOf(':') + 1)].Column)
             {
                 // Point i maps to the i-th cell from the range start, so the count comes from the
                 // series points, not from the range end.
