@@ -168,7 +168,7 @@ internal sealed partial class ChmReader : System.IDisposable, IStreamSource3
             return;
         }
 
-        System.IO.Stream stream = this.OpenPath(this.tocPath);
+        System.IO.Stream stream = this.OpenPath(this.tocPath) ?? new System.IO.MemoryStream();
         stream.Position = 0L;
         using (System.IO.StreamReader streamReader = new System.IO.StreamReader(stream))
         {
