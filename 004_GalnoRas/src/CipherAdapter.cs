@@ -99,13 +99,18 @@ internal sealed class CipherAdapter
 	{
 		EnsureNotNull(transform);
 
-		using (var memoryStream = new MemoryStream(src, 0, src.Length))
+		int total = 0;
+		using (var memoryStream = new MemoryStream(src, num, num2))
 		using (var transformStream = new TransformStream(memoryStream, transform, null))
 		{
-			transformStream.Read(dst, 0, dst.Length);
+			int read;
+			while (total < dst.Length - num3 && (read = transformStream.Read(dst, num3 + total, dst.Length - num3 - total)) > 0)
+			{
+				total += read;
+			}
 		}
 
-		return dst.Length;
+		return total;
 	}
 
 	public int ProcessBytesAt(byte[] array, int num)
