@@ -11,9 +11,12 @@ internal sealed class CmsProcessableStream : ContentSourceBase, ContentReader2 {
     }
     public void CopyTo(Stream output) {
         EnsureSingleUse();
-        StreamUtility.CopyStream(stream, output);
-        // CopyTo closes the input after copying. A caller of OpenStream must close it itself.
-        stream.Close();
+        try {
+            StreamUtility.CopyStream(stream, output);
+        } finally {
+            // CopyTo closes the input after copying. A caller of OpenStream must close it itself.
+            stream.Close();
+        }
     }
     /// <summary>
     /// Clone returns the same stream and uses up the single use.
