@@ -18,7 +18,7 @@ internal sealed class CoefficientDecoder : IStyleMerger
         {
             if (n.getBit(0))
             {
-                BigNumber q0 = n.div(two_k);
+                BigNumber q0 = n.Mod(two_k);
 
                 if (q0.getBit(k - 1))
                     jump[l] = (sbyte)(q0.getAsByte() - (1 << k));
