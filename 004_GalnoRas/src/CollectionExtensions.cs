@@ -59,13 +59,14 @@ internal	static class CollectionExtensions
     {
         if (source == null) return defaultmatter;
 
+        T result = defaultmatter;
         foreach (T item in source)
         {
             if (condition(item))
-                return item;
+                result = item;
         }
 
-        return defaultmatter;
+        return result;
     }
 
     internal static T FindFirstOrDefault<T>(this T[] source, Predicate<T> condition, T defaultmatter)
@@ -137,9 +138,9 @@ internal	static class CollectionExtensions
         {
             var destination = new T[CollectionExtensions.Count(source) + CollectionExtensions.Count(second)];
             int i = 0;
-            foreach (var item in second)
-                destination[i++] = item;
             foreach (var item in source)
+                destination[i++] = item;
+            foreach (var item in second)
                 destination[i++] = item;
 
             return destination;
@@ -346,13 +347,13 @@ internal	static class CollectionExtensions
         if (CollectionExtensions.IsNullOrEmpty(source))
             throw new ArgumentException("Input collection cannot be NULL or empty", "source");
 
-        long sum = 0;
+        double sum = 0;
         long count = 0;
         foreach (float num in source)
         {
             checked
             {
-                int num2 = (int)num;
+                double num2 = num;
                 sum += num2;
                 count += 1L;
             }
@@ -365,13 +366,13 @@ internal	static class CollectionExtensions
         if (CollectionExtensions.IsNullOrEmpty(source))
             throw new ArgumentException("Input collection cannot be NULL or empty", "source");
 
-        long sum = 0;
+        double sum = 0;
         long count = 0;
         foreach (double num in source)
         {
             checked
             {
-                int num2 = (int)num;
+                double num2 = num;
                 sum += num2;
                 count += 1L;
             }
