@@ -39,7 +39,7 @@ internal static class ColorMath
         // The amount is moved 0.1 away from a threshold of 0.5 + (from - to) / 765. At exactly
         // that threshold Math.Sign is 0 and the amount is not moved. The result is truncated
         // toward zero.
-        return (int)(from + (to - from) * (amount + Math.Sign(amount - (0.5f + (from - to) / 765f)) * 0.1f));
+        return (int)(from + (to - from) * FloatComparer.Clamp(amount + Math.Sign(amount - (0.5f + (from - to) / 765f)) * 0.1f, 0f, 1f));
     }
 
     public static byte[] RgbToCmyk(byte r, byte g, byte b)
