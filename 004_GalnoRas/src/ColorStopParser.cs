@@ -115,10 +115,16 @@ internal static class ColorStopParser
                 outputBuilder.AddItem(ColorStop.FromColorAndPosition(color.Value, length));
                 reader.ConsumeWhitespace();
 
-                // After a position, only a comma or end of input may follow.
+                // After a position, only a comma, a semicolon or end of input may follow.
                 ComponentValue next = reader.ConsumeComponentValue();
                 if (next == null)
                     return true;
+
+                if (IsToken(next, CssTokenType.SemicolonToken))
+                {
+                    reader.StepBack(1);
+                    return true;
+                }
 
                 if (IsToken(next, CssTokenType.CommaToken))
                 {
