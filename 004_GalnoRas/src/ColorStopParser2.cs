@@ -98,7 +98,7 @@ static class ColorStopParser2
 
                     outputBuilder.WriteColor(ColorStop2.FromColorAndPosition(parsedColor.Value, position));
 
-                    // next entry must be comma
+                    // next entry must be comma or semicolon
                     input.CountWhitespace();
                     var lastEntity = input.Next();
                     if (lastEntity == null) // there are nothing after last color stop
@@ -110,6 +110,11 @@ static class ColorStopParser2
                     {
                         //all is OK, let's continue iterations
                         input.CountWhitespace();
+                    }
+                    else if (lastEntity.GetEntityType() == EntityType.Token && lastEntity.GetToken().ValueKind() == CssTokenKind.SemicolonToken)
+                    {
+                        input.Rewind(1); // step back to ';'
+                        return true;
                     }
                     else
                     {
