@@ -132,7 +132,7 @@ internal sealed class CombinedDocumentFilter : DocumentFilter, ISearchDocumentFi
 	/// </summary>
 	public override string ToString()
 	{
-		string result = _elements[0].ToString();
+		string result = _elements.Length > 0 ? _elements[0].ToString() : string.Empty;
 
 		if (_elements.Length > 1)
 		{
