@@ -223,7 +223,7 @@ internal sealed class ComparisonNode4 : IStyledNode, IComparisonContainer, IComp
     public void ApplyChanges(ComparisonAction action)
     {
         // The CSS must be moved before the action runs. RestoreOldStyles then writes old values
-        // into a map already cleared of the current declarations, and the style is erased
+        // over the current declarations already in the map, and the style is erased
         // afterwards.
         this.MoveCssToAttributes();
         this.ApplyAction(action);
@@ -231,9 +231,9 @@ internal sealed class ComparisonNode4 : IStyledNode, IComparisonContainer, IComp
 
     private void MoveCssToAttributes()
     {
-        // Each "name:value" declaration removes that name from the attribute map. Empty pieces,
-        // and values that themselves contain ':', split into a part count other than two and are
-        // skipped.
+        // Each "name:value" declaration writes that name and value into the attribute map. Empty
+        // pieces, and values that themselves contain ':', split into a part count other than two
+        // and are skipped.
         string[] array = this.Style.GetFullCss().Split(new char[]
         {
             ';'
@@ -246,7 +246,7 @@ internal sealed class ComparisonNode4 : IStyledNode, IComparisonContainer, IComp
             });
             if (parts.Length == 2)
             {
-                this.RemoveAttribute(new KeyValuePair<string, string>(parts[0], parts[1]));
+                this.UpdateStyleAttribute(new KeyValuePair<string, string>(parts[0], parts[1]));
             }
         }
         this.Style.EraseCssStyle();
