@@ -150,7 +150,7 @@ internal sealed partial class ComparisonProcessor
                             {
                                 this.CompareChildren(
                                     sequence1[i].ChildsList.ToArray(),
-                                    new[] { sequence2[i] },
+                                    PadTo(new[] { sequence2[i] }, sequence1[i].ChildsList.Count),
                                     sequence2[i],
                                     options);
                             }
@@ -158,7 +158,7 @@ internal sealed partial class ComparisonProcessor
                             {
                                 this.CompareChildren(
                                     sequence1[i].ChildsList.ToArray(),
-                                    sequence2[i].ChildsList.ToArray(),
+                                    PadTo(sequence2[i].ChildsList.ToArray(), sequence1[i].ChildsList.Count),
                                     sequence2[i],
                                     options);
                             }
@@ -210,7 +210,7 @@ internal sealed partial class ComparisonProcessor
 
                         this.CompareChildren(
                             sequence1[i].ChildsList.ToArray(),
-                            sequence2[i].ChildsList.ToArray(),
+                            PadTo(sequence2[i].ChildsList.ToArray(), sequence1[i].ChildsList.Count),
                             sequence2[i],
                             options);
                     }
@@ -222,7 +222,7 @@ internal sealed partial class ComparisonProcessor
                     CompareStyles(sequence1[i], sequence2[i]);
                     this.CompareChildren(
                         sequence1[i].ChildsList.ToArray(),
-                        sequence2[i].ChildsList.ToArray(),
+                        PadTo(sequence2[i].ChildsList.ToArray(), sequence1[i].ChildsList.Count),
                         sequence2[i],
                         options);
                 }
@@ -233,7 +233,7 @@ internal sealed partial class ComparisonProcessor
                     CompareStyles(sequence1[i], sequence2[i]);
                     this.CompareChildren(
                         sequence1[i].ChildsList.ToArray(),
-                        new[] { sequence2[i] },
+                        PadTo(new[] { sequence2[i] }, sequence1[i].ChildsList.Count),
                         sequence2[i],
                         options);
                 }
@@ -242,7 +242,7 @@ internal sealed partial class ComparisonProcessor
                     CompareStyles(sequence1[i], sequence2[i]);
                     this.CompareChildren(
                         new[] { sequence1[i] },
-                        sequence2[i].ChildsList.ToArray(),
+                        PadTo(sequence2[i].ChildsList.ToArray(), 1),
                         sequence2[i],
                         options);
                 }
@@ -279,6 +279,22 @@ internal sealed partial class ComparisonProcessor
                 }
             }
         }
+    }
+
+    /// <summary>
+    /// Returns the items extended with null entries up to count, so positions without a match are
+    /// treated as unmatched.
+    /// </summary>
+    private static IComparisonContainer[] PadTo(IComparisonContainer[] items, int count)
+    {
+        if (items.Length >= count)
+        {
+            return items;
+        }
+
+        var padded = new IComparisonContainer[count];
+        Array.Copy(items, padded, items.Length);
+        return padded;
     }
 
     /// <summary>
