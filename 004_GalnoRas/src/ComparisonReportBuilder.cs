@@ -162,14 +162,20 @@ internal sealed partial class ComparisonReportBuilder
         // The extended block reads the static statistics, so they must be collected first.
         if (options.ExtendedSummaryPage)
         {
-            ComparisonReportBuilder.CollectStatistics(changes);
-            ComparisonReportBuilder.BuildExtendedStatistics(workbook, options, cultureInfo, localizer);
+            lock (ComparisonReportBuilder.statisticsLock)
+            {
+                ComparisonReportBuilder.wordCount = 0;
+                ComparisonReportBuilder.symbolCount = 0;
+                ComparisonReportBuilder.cellCount = 0;
+                ComparisonReportBuilder.CollectStatistics(changes);
+                ComparisonReportBuilder.BuildExtendedStatistics(workbook, options, cultureInfo, localizer);
+            }
         }
     }
 
     /// <summary>
-    /// Walks workbook and container children. Each table overwrites the static cell, word and
-    /// symbol counts, so they end up describing the last table visited.
+    /// Walks workbook and container children. Each table adds to the static cell, word and
+    /// symbol counts, so they end up describing all tables visited.
     /// </summary>
     private static void CollectStatistics(System.Collections.Generic.List<ChangeStateBase> items)
     {
@@ -186,7 +192,7 @@ internal sealed partial class ComparisonReportBuilder
             if (item is TableItem)
             {
                 TableItem tableItem = item as TableItem;
-                ComparisonReportBuilder.cellCount = tableItem.children.Count<ChangeStateBase>();
+                ComparisonReportBuilder.cellCount += tableItem.children.Count<ChangeStateBase>();
                 string text = "";
                 foreach (ChangeStateBase cell in tableItem.children)
                 {
@@ -201,8 +207,8 @@ internal sealed partial class ComparisonReportBuilder
                 // callbacks.
                 string[] source = text.Split(ComparisonReportBuilder.wordSeparators);
                 // The callback delegates are created at first use and cached in static fields.
-                ComparisonReportBuilder.wordCount = source.Count(ComparisonReportBuilder.StatisticsCallbacks.CountPredicate ?? (ComparisonReportBuilder.StatisticsCallbacks.CountPredicate = new System.Func<string, bool>(ComparisonReportBuilder.StatisticsCallbacks.Instance.atxs)));
-                ComparisonReportBuilder.symbolCount = source.Sum(ComparisonReportBuilder.StatisticsCallbacks.LengthSelector ?? (ComparisonReportBuilder.StatisticsCallbacks.LengthSelector = new System.Func<string, int>(ComparisonReportBuilder.StatisticsCallbacks.Instance.atxt)));
+                ComparisonReportBuilder.wordCount += source.Count(ComparisonReportBuilder.StatisticsCallbacks.CountPredicate ?? (ComparisonReportBuilder.StatisticsCallbacks.CountPredicate = new System.Func<string, bool>(ComparisonReportBuilder.StatisticsCallbacks.Instance.atxs)));
+                ComparisonReportBuilder.symbolCount += source.Sum(ComparisonReportBuilder.StatisticsCallbacks.LengthSelector ?? (ComparisonReportBuilder.StatisticsCallbacks.LengthSelector = new System.Func<string, int>(ComparisonReportBuilder.StatisticsCallbacks.Instance.atxt)));
             }
         }
     }
@@ -379,6 +385,8 @@ internal sealed partial class ComparisonReportBuilder
     private static int symbolCount = 0;
 
     private static int cellCount = 0;
+
+    private static readonly object statisticsLock = new object();
 
     /// <summary>
     /// Punctuation, space, tab and line breaks only; ':', ';' and quotes stay inside words.
