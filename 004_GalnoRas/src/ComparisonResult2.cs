@@ -203,10 +203,10 @@ internal sealed class ComparisonResult2
                     }
                 }
 
-                if (countA > countB)
+                if (countA > countB && index1 == countB - 1)
                 {
                     int missing = countA - countB;
-                    for (int extra = countA - missing + 1; extra < countA; extra++)
+                    for (int extra = countA - missing; extra < countA; extra++)
                     {
                         ShapeStyleBase extraItem = pagesA[index][extra];
                         pagesB[index].Add(factory.CreateRectangle(extraItem.Radius(), pagesB[index][pagesB[index].Count - 1].Spacing() - extraItem.Thickness(), extraItem.Opacity(), extraItem.Thickness()));
@@ -226,7 +226,7 @@ internal sealed class ComparisonResult2
         // Only page pairs present in both documents are compared. The style results are written
         // onto B's page.
         int count = docA.GetChanges().Count > docB.GetChanges().Count ? docB.GetChanges().Count : docA.GetChanges().Count;
-        for (int i = 0; i < count - 1; i++)
+        for (int i = 0; i < count; i++)
         {
             StyleChangeInfo[] styleInfos = StyleComparer4.CompareStyles((ChangeElement)docA.GetChanges()[i], (ChangeElement)docB.GetChanges()[i]);
             docB.GetChanges()[i].SetStyleChanges(styleInfos);
@@ -339,6 +339,7 @@ internal sealed class ComparisonResult2
         if (index < docB.GetChanges().Count && docB.GetChanges()[index].GetHeader() != null)
         {
             IMetadataList inserted = factory.CreateCollection(docB.GetChanges()[index].GetHeader().Entries());
+            inserted.SetOwner(DocumentSection.Header);
             ((ChangeElement)inserted).SetLayout(docB.GetChanges()[index].GetHeader().GetLayout());
             ((ChangeElement)inserted).SetChangeType(ChangeType.Inserted);
             MarkParagraphs(inserted);
@@ -391,6 +392,7 @@ internal sealed class ComparisonResult2
         if (index < docB.GetChanges().Count && docB.GetChanges()[index].GetFooter() != null)
         {
             IMetadataList inserted = factory.CreateCollection(docB.GetChanges()[index].GetFooter().Entries());
+            inserted.SetOwner(DocumentSection.Footer);
             ((ChangeElement)inserted).SetLayout(docB.GetChanges()[index].GetFooter().GetLayout());
             ((ChangeElement)inserted).SetChangeType(ChangeType.Inserted);
             MarkParagraphs(inserted);
