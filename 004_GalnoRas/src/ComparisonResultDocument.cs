@@ -142,7 +142,10 @@ internal sealed class ComparisonResultDocument : ComparisonResultBase
                 // The report saved here is the rendered document, not the rewritten string; for
                 // "out.pdf" it lands at "out.html".
                 string tmpReportFile = ChangeExtension(filename, ".html");
-                htmlDoc.Save(tmpReportFile);
+                if (!string.Equals(tmpReportFile, filename, StringComparison.OrdinalIgnoreCase)) {
+                    htmlDoc.Save(tmpReportFile);
+                }
+                htmlDoc.Dispose();
 
                 // The stream is closed before converting because the converter writes the PDF to
                 // the same path itself. Returning skips the text write below.
@@ -154,6 +157,9 @@ internal sealed class ComparisonResultDocument : ComparisonResultBase
                     ConvertHtmlToPdf(filename, html);
                     return;
                 }
+            }
+            else {
+                htmlDoc.Dispose();
             }
         }
 
@@ -281,6 +287,7 @@ internal sealed class ComparisonResultDocument : ComparisonResultBase
 
         string destFilePath = outputFileName;
         Converter.ConvertHTML(htmlDoc, pdfSaveOptions, destFilePath);
+        htmlDoc.Dispose();
     }
 
     /// <summary>
