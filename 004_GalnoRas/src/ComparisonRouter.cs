@@ -332,7 +332,7 @@ internal sealed class EncryptedPayload : AsnEncodable
         encryptedContentInfo = EncryptedContentInfo2.FromObject(seq[1]);
         if (seq.GetCount() > 2)
         {
-            unprotectedAttributes = Asn1Collection.GetInstance(seq[2]);
+            unprotectedAttributes = Asn1Collection.GetInstance((Asn1TaggedObject)seq[2], false);
         }
     }
 
