@@ -372,6 +372,7 @@ internal sealed class ComparisonSummaryBuilder
       Element parentNode,
       string stringBuilder)
     {
+        int searchFrom = 0;
         foreach (Element element in list)
         {
             Element current = element;
@@ -379,18 +380,23 @@ internal sealed class ComparisonSummaryBuilder
             string str = "";
             if (current.Children.Length > 0)
             {
-                str = SeparateChildTexts(current.Children, current, current.TextContent);
+                str = " " + SeparateChildTexts(current.Children, current, current.TextContent) + " ";
             }
             else
             {
                 str = " " + current.TextContent + " ";
             }
-            // Empty child text is skipped because String.Replace rejects an empty search string.
+            // Empty child text is skipped because an empty search string matches at any position.
             if (current.TextContent.Length > 0)
             {
-                // Replaces every occurrence of the child text in the parent, not only the child's
-                // own span.
-                stringBuilder = stringBuilder.Replace(current.TextContent, str);
+                // Replaces only the next occurrence of the child text in the parent, after the
+                // previous child's span.
+                int pos = stringBuilder.IndexOf(current.TextContent, searchFrom, StringComparison.Ordinal);
+                if (pos >= 0)
+                {
+                    stringBuilder = stringBuilder.Remove(pos, current.TextContent.Length).Insert(pos, str);
+                    searchFrom = pos + str.Length;
+                }
             }
         }
         return stringBuilder;
