@@ -227,15 +227,14 @@ internal sealed class ComparisonTextBuilder
         {
             textState.StrikeOut = true;
         }
-        // FontStyle is assigned, not combined, so when both bold and italic are set, the italic
-        // assignment is what remains.
+        // When both bold and italic are set, the italic assignment combines them.
         if (style.IsBold)
         {
             textState.FontStyle = FontStyles.Bold;
         }
         if (style.IsItalic)
         {
-            textState.FontStyle = FontStyles.Italic;
+            textState.FontStyle = style.IsBold ? FontStyles.Bold | FontStyles.Italic : FontStyles.Italic;
         }
     }
 
