@@ -367,6 +367,11 @@ internal sealed partial class ComponentComparer2
 
     static void ApplyComments(DocumentPartBase page)
     {
+        if (page.Header() == null)
+        {
+            return;
+        }
+
         // The foreach casts every Images() entry to CellRange. An entry of any other type throws
         // InvalidCastException.
         foreach (CellRange comments in page.Images())
