@@ -151,7 +151,7 @@ sealed class CompositeSearchQuery2 : SearchQuery
                 return resultFirst;
             var resultSecond = first.FirstChild.CreateMatcher(session);
             if (session.IsCancelled())
-                return resultSecond;
+                return resultFirst;
 
             return resultFirst.Join(this, resultSecond);
         }
