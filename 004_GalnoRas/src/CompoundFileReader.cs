@@ -2,9 +2,11 @@ using System;
 using System.IO;
 using System.Text;
 
-internal sealed class CompoundFileReader
+internal sealed class CompoundFileReader : IDisposable
 {
 	private Stream stream;
+
+	private bool ownsStream;
 
 	private CompoundFileHeader header;
 
@@ -21,8 +23,25 @@ internal sealed class CompoundFileReader
 	public CompoundFileReader(string path)
 	{
 		Stream input = File.OpenRead(path);
-		Open(input);
-		LoadStorageTree();
+		try
+		{
+			Open(input);
+			LoadStorageTree();
+		}
+		catch
+		{
+			input.Dispose();
+			throw;
+		}
+		ownsStream = true;
+	}
+
+	public void Dispose()
+	{
+		if (ownsStream && stream != null)
+		{
+			stream.Dispose();
+		}
 	}
 
 	public CompoundFileReader(Stream input)
