@@ -6,7 +6,7 @@ using System;
 internal sealed class ContentHash
 {
     /// <summary>
-    /// Equals and GetHashCode look only at the 32-bit hash. AreEqual and the operators also compare
+    /// GetHashCode looks only at the 32-bit hash. Equals, AreEqual and the operators also compare
     /// the full key bytes.
     /// </summary>
     private readonly byte[] _key;
@@ -69,9 +69,8 @@ internal sealed class ContentHash
             return false;
         }
 
-        // Equal hash codes alone make two instances equal here, so different keys can compare
-        // equal.
-        return _hashCode == obj.GetHashCode();
+        // The hash codes are compared first, then the full key bytes.
+        return AreEqual(this, (ContentHash)obj);
     }
     /// <summary>
     /// Implements the operator ==.
@@ -122,9 +121,14 @@ internal sealed class ContentHash
     /// </returns>
     public static bool AreEqual(ContentHash lhs, ContentHash rhs)
     {
-        // lhs must not be null; a null rhs gives false. The cheap hash check runs before the
+        // Two nulls are equal; one null gives false. The cheap hash check runs before the
         // byte-by-byte comparison.
-        if (!lhs.Equals(rhs))
+        if (ReferenceEquals(lhs, rhs))
+        {
+            return true;
+        }
+
+        if (ReferenceEquals(lhs, null) || ReferenceEquals(rhs, null) || lhs._hashCode != rhs._hashCode)
         {
             return false;
         }
