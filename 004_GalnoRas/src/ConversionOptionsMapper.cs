@@ -84,7 +84,7 @@ internal static class ConversionOptionsMapper
         if ((orientationOptions = options as IPageOrientationQuavaLioptions) == null)
         {
             // Options without an orientation always produce IsLandscape false.
-            return new PageInfo() { Width = pageSize.GetHeight(), Height = pageSize.GetWidth(), IsLandscape = false, Margin = margin, };
+            return new PageInfo() { Width = pageSize.GetWidth(), Height = pageSize.GetHeight(), IsLandscape = false, Margin = margin, };
         }
 
         // Landscape swaps the size's width and height. Every other orientation keeps them as they
