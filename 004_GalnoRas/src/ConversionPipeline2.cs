@@ -401,6 +401,11 @@ internal sealed class DocumentVersionStore
         {
             workbook.CustomDocumentProperties.Remove("GalnoRas.Annotation_" + index++.ToString());
         }
+        index = 0;
+        while (workbook.CustomDocumentProperties.Contains("GalnoRas.Annotation_Versions" + index.ToString()))
+        {
+            workbook.CustomDocumentProperties.Remove("GalnoRas.Annotation_Versions" + index++.ToString());
+        }
 
         this.StoreVersions(workbook, versions);
     }
