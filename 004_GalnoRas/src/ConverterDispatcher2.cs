@@ -21,7 +21,7 @@ internal sealed class ConverterDispatcher2 : IConvertProcessor
             {typeof(WorkbookProcessor), new WorkbookConverter()}, {typeof(PresentationConverter6), new WatermarkConverter()},
             {typeof(WebDocumentStream), new WatermarkRenderer3()}
         };
-        var converterKvp = converterByType.FirstOrDefault(kvp => kvp.Key != null && document.GetType().IsAssignableFrom(kvp.Key));
+        var converterKvp = converterByType.FirstOrDefault(kvp => kvp.Key != null && kvp.Key.IsAssignableFrom(document.GetType()));
         if (converterKvp.Key != null)
         {
             return converterKvp.Value.Process(document, options, cancellationToken);
