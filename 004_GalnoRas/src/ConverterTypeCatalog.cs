@@ -33,7 +33,8 @@ internal static class ConverterTypeCatalog
             Assembly assembly = context.LoadFromAssemblyPath(assemblyLocation);
             Type[] types = assembly.GetTypes();
             List<Type> className = 
-                types.Where(c=> c.Name.Equals(typeFilter)).Select(c=> c.GetNestedType("Extraction")).ToList();
+                types.Where(c=> c.Name.Equals(typeFilter)).Select(c=> c.GetNestedType("Extraction"))
+                .Select(n => n == null ? null : typeof(Converter).Assembly.GetType(n.FullName)).ToList();
             return className;
         }            
     }
