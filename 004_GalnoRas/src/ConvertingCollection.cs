@@ -178,6 +178,12 @@ internal sealed partial class ConvertingCollection : IObjectHolder, ExpressionTa
                     }
                 }
 
+                public override void Reset()
+                {
+                    base.Reset();
+                    inner = null;
+                }
+
                 public override object Current
                 {
                     get
