@@ -155,7 +155,6 @@ internal sealed partial class ConvertingDocument : WordDocumentProcessor, IEnabl
 				continue;
 			}
 			fieldDate.IsLocked = true;
-			break;
 		}
 	}
 
