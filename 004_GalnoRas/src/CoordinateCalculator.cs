@@ -239,7 +239,7 @@ internal sealed class CoordinateCalculator
                 if (apr2.Caption() == apr.Caption() && !apr2.IsFlagged() && !apr.IsFlagged())
                     if (apr.GetChangeType() == ChangeType.Deleted ||
                         apr.GetChangeType() == ChangeType.Inserted)
-                        if (apr2.Caption() == string.Empty || Regex.IsMatch(apr2.Caption(), @"\s+"))
+                        if (apr2.Caption() == string.Empty || Regex.IsMatch(apr2.Caption(), @"^\s+$"))
                         {
                             StyleChangeApplier.Capture(compareTextParts, (ChangeElement)apr);
                             apr.SetChangeType(ChangeType.NotModified);
