@@ -1,6 +1,6 @@
 /// <summary>
 /// Builds one document from the change tree. The column, row and count lists form a cell cursor for
-/// each table nesting level, indexed by tableDepth. Only PrepareGroupTable adds a level.
+/// each table nesting level, indexed by tableDepth. Only PrepareGroupTable opens a nested level.
 /// </summary>
 internal sealed class DocumentConverter {
   private bool isRetry;
@@ -16,7 +16,8 @@ internal sealed class DocumentConverter {
   private readonly System.Collections.Generic.List<int> columnCounts = new System.Collections.Generic.List<int>();
   /// <summary>
   /// If the first pass throws, BuildDocument runs once more with isRetry set. A failure during the
-  /// retry surfaces as ConversionException. Fields set here carry over to the retry.
+  /// retry surfaces as ConversionException. Fields set here carry over to the retry, while recorded
+  /// nodes and the cell cursor start afresh.
   /// </summary>
   internal object Convert(System.Collections.Generic.List<IStyledChange> changes, GalnoRas.Comparison.Options.CompareOptions compareOptions, ItemCollections collections) {
     try {
@@ -34,6 +35,11 @@ internal sealed class DocumentConverter {
       if (!isRetry) {
         try {
           isRetry = true;
+          nodePairs.Clear();
+          tableDepth = 0;
+          columnIndexes.Clear();
+          rowIndexes.Clear();
+          columnCounts.Clear();
           return BuildDocument(sourceChanges);
         } catch (System.Exception retryEx) {
           LoggerHub.LogError("Fatal error in Converter: ", retryEx);
@@ -193,18 +199,18 @@ internal sealed class DocumentConverter {
       AppendCellItem(change, ref isModified);
       return ;
     }
-    // An item that is neither a cell nor both a footnote and a chart item adds nothing.
-    if (change is ComparableFootnote && change is IChartItem) {
+    // An item that is neither a cell nor a footnote or chart item adds nothing.
+    if (change is ComparableFootnote || change is IChartItem) {
       AppendInlineItem(change, ref isModified);
     }
   }
   private void AppendInlineItem(IStyledChange change, ref bool isModified) {
-    // Every inline item is placed in the body's first paragraph. Unmodified items are imported
-    // with their children and styled as one piece. Modified ones are imported shallow and filled
-    // by ProcessChildren.
+    // Every inline item is placed in its own paragraph at the end of the body. Unmodified items
+    // are imported with their children and styled as one piece. Modified ones are imported
+    // shallow and filled by ProcessChildren.
     var imported = ((ZenbeMex.DocumentBase) document).ImportNode(((StyleChangeItem) change).Target(), !isModified, ZenbeMex.ImportFormatMode.KeepSourceFormatting);
     (document.Sections[0].Body).AppendChild(new ZenbeMex.Paragraph(document));
-    (((ZenbeMex.Story) document.Sections[0].Body).Paragraphs[0]).AppendChild(imported);
+    (((ZenbeMex.Story) document.Sections[0].Body).LastParagraph).AppendChild(imported);
     if (isModified) {
       ProcessChildren(((StyleChangeItem) change).Children(), imported as ZenbeMex.CompositeNode);
     } else {
@@ -240,6 +246,7 @@ internal sealed class DocumentConverter {
     if (isModified) {
       // With a column count of 1 the cursor moves to a new row after every cell, so child n lands
       // in row n. These assignments need an entry at tableDepth in the cursor lists.
+      EnsureCursorLevel();
       columnIndexes[tableDepth] = 0;
       rowIndexes[tableDepth] = 0;
       columnCounts[tableDepth] = 1;
@@ -255,6 +262,7 @@ internal sealed class DocumentConverter {
     table.AppendChild(imported);
     (document.Sections[0].Body).AppendChild(table);
     if (isModified) {
+      EnsureCursorLevel();
       columnIndexes[tableDepth] = 0;
       rowIndexes[tableDepth] = 0;
       // The column count equals the number of children, so all children fill row 0.
@@ -274,6 +282,7 @@ internal sealed class DocumentConverter {
         // Only a group with children sets up the cursor. Rows from Extras are imported without
         // children and appended before any cell is placed.
         if (group != null && ((StyleChangeItem) group).Children().Count > 0) {
+          EnsureCursorLevel();
           columnCounts[tableDepth] = group.ColumnCount();
           foreach (ZenbeMex.Tables.Row extraRow in group.Extras()) {
             ((ZenbeMex.Tables.Table) imported).AppendChild(((ZenbeMex.DocumentBase) document).ImportNode(extraRow, false, ZenbeMex.ImportFormatMode.KeepSourceFormatting));
@@ -286,6 +295,13 @@ internal sealed class DocumentConverter {
     } else {
       RecordNode(imported, change);
       ApplyStyles(imported, change.ChangeKind(), ((StyleChangeItem) change).StyleChanges(), null, null);
+    }
+  }
+  private void EnsureCursorLevel() {
+    if (rowIndexes.Count <= tableDepth) {
+      rowIndexes.Add(0);
+      columnIndexes.Add(0);
+      columnCounts.Add(0);
     }
   }
   private void ProcessNested(ref StyleChangeItem item, ref ZenbeMex.Node node) {
@@ -482,22 +498,13 @@ internal sealed class DocumentConverter {
     // IndexOf finds the first equal item, so a duplicate takes the position of its first
     // occurrence.
     var index = siblings.IndexOf(change);
-    // A cell that is not merged and is followed by a Merged sibling starts a horizontal merge. It
-    // gets First when it is the first sibling or its previous sibling is None, and Previous
-    // otherwise. For example, with [None, None, Merged] cell 1 gets First, and with [Merged, None,
-    // Merged] cell 1 gets Previous. The last sibling is never marked here.
+    // A cell that is not merged and is followed by a Merged sibling starts a horizontal merge and
+    // gets First. The last sibling is never marked here.
     if (index < siblings.Count - 1) {
       if ((change as IChangeCollection).Items() == CellMergeKind.None && ((siblings[index + 1]) as IChangeCollection).Items() ==
         CellMergeKind.Merged) {
-        if (index > 0) {
-          (cell as ZenbeMex.Tables.Cell).CellFormat.HorizontalMerge =
-            ((siblings[index - 1]) as IChangeCollection).Items() == CellMergeKind.None ? ZenbeMex.Tables.CellMerge.First
-            : ZenbeMex.Tables.CellMerge.Previous;
-        }else
-         {
-          (cell as ZenbeMex.Tables.Cell).CellFormat.HorizontalMerge =
-            ZenbeMex.Tables.CellMerge.First;
-        }
+        (cell as ZenbeMex.Tables.Cell).CellFormat.HorizontalMerge =
+          ZenbeMex.Tables.CellMerge.First;
       }
     }
     (table as ZenbeMex.Tables.Table).Rows[rowIndexes[tableDepth]].AppendChild(cell);
