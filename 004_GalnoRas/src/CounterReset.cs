@@ -175,7 +175,15 @@ internal sealed class CounterReset : IValueItem, ICssValue, IEquatable<IValueIte
 
 	public override int GetHashCode()
 	{
-		return (int)this.state * 397 ^ ((this.counters != null) ? this.counters.GetHashCode() : 0);
+		int hash = (int)this.state * 397;
+		if (this.counters != null)
+		{
+			foreach (CssCustomIdent counter in this.counters)
+			{
+				hash = unchecked(hash * 31 + counter.GetIdent().GetHashCode());
+			}
+		}
+		return hash;
 	}
 
 	public static CounterReset FromName(string name)
