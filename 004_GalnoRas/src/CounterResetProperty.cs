@@ -259,7 +259,7 @@ internal sealed class CounterResetProperty : IVersionedItem, ITextSerializer, IE
 
     public override int GetHashCode()
     {
-        return _decl.GetHashCode() * 397 ^ (_counters != null ? _counters.GetHashCode() : 0);
+        return _decl.GetHashCode() * 397 ^ (_counters != null ? _counters.Count : 0);
     }
 
     public static bool operator ==(CounterResetProperty a, CounterResetProperty b)
