@@ -62,11 +62,11 @@ internal static class CountersParser
 		case CssValue4.ValueKind.Length:
 			return null;
 		case CssValue4.ValueKind.Inherit:
-			return CounterResetProperty.asiv;
+			return CounterResetProperty.Inherit;
 		case CssValue4.ValueKind.Initial:
 			return CounterResetProperty.Initial;
 		case CssValue4.ValueKind.Unset:
-			return CounterResetProperty.asix;
+			return CounterResetProperty.Unset;
 		case CssValue4.ValueKind.Keyword:
 			if (string.Equals("none", simple.auau(), StringComparison.OrdinalIgnoreCase))
 			{
