@@ -29,6 +29,7 @@ internal sealed class CpioToIsoConverter : ConverterBase2
                     // Each file's contents are held fully in memory before being added.
                     var stream2 = new MemoryStream();
                     newIsoEntry.Extract(stream2);
+                    stream2.Position = 0;
                     newIso.CreateEntry(newIsoEntry.Name, stream2);
                 }
 
