@@ -25,6 +25,7 @@ internal sealed class CpioToTarConverter : ConverterBase2
                     // the tar.
                     var s = new MemoryStream();
                     item.Extract(s);
+                    s.Position = 0;
                     tarInfo.CreateEntry(item.Name, s, null);
                 }
                 else
