@@ -70,10 +70,8 @@ sealed class Cr2PackageWriter : Cr2RawContainer
 
         // Each sub-block pointer is translated once here, so every sub-block writer gets a
         // modified-stream position and writes through GetStreamHandler() with no further mapping.
-        // The writers return at once on a null package, except the camera-settings writer.
+        // The writers return at once on a null package.
         exif = MapOffset(package.CameraSettings);
-        // Map(Cr2CameraSettingsPackage) has no null check, so a null package throws
-        // NullReferenceException at GetDescriptors().
         Map((int)exif, package.Cr2CameraSettingsPackage);
 
         exif = MapOffset(package.Cr2FocalLength);
@@ -298,7 +296,7 @@ sealed class Cr2PackageWriter : Cr2RawContainer
     }
     /// <summary>
     /// 4-byte stride with a RawSLongTag fallback. Unlike most writers, the walk ends early once the
-    /// running position reaches package.Size.
+    /// running position is package.Size bytes past location.
     /// </summary>
     private void Map(long location, Cr2LightingOptPackage package)
     {
@@ -313,7 +311,7 @@ sealed class Cr2PackageWriter : Cr2RawContainer
         for (int i = 0; i < tagsOrder.Length; i++, oldOffset += 4)
         {
             Cr2LightingOptIndex key = tagsOrder[i];
-            if (oldOffset >= package.Size)
+            if (oldOffset - location >= package.Size)
             {
                 return;
             }
@@ -839,7 +837,7 @@ sealed class Cr2PackageWriter : Cr2RawContainer
     }
     /// <summary>
     /// Fields have different widths: FileNumberOrShutterCount takes 4 bytes and every other listed
-    /// field takes 2. The walk ends once the position reaches package.Size.
+    /// field takes 2. The walk ends once the position is package.Size bytes past location.
     /// </summary>
     private void Map(long location, Cr2FileInfoPackage package)
     {
@@ -852,7 +850,7 @@ sealed class Cr2PackageWriter : Cr2RawContainer
 
         foreach (Cr2FileInfoIndex key in (Cr2FileInfoIndex[])Enum.GetValues(typeof(Cr2FileInfoIndex)))
         {
-            if (oldOffset >= package.Size)
+            if (oldOffset - location >= package.Size)
             {
                 return;
             }
@@ -938,6 +936,7 @@ sealed class Cr2PackageWriter : Cr2RawContainer
             }
             var value = (RawShortTag)package[(uint)key];
             Map(value.TagValue, oldOffset);
+            oldOffset += 2;
         }
     }
     /// <summary>
@@ -1870,6 +1869,10 @@ sealed class Cr2PackageWriter : Cr2RawContainer
     /// </summary>
     private void Map(long location, Cr2CameraSettingsPackage package)
     {
+        if (package == null)
+        {
+            return;
+        }
         GetModifiedStream().Position = location;
         long oldOffset = GetModifiedStream().Position;
         int count = 0;
@@ -2024,11 +2027,10 @@ sealed class Cr2PackageWriter : Cr2RawContainer
     {
         GetDataStream().Position = location;
         GetModifiedStream().Position = location;
-        // The count comes from the modified stream so that a count already lowered by
-        // Map(Cr2Package) is the one the loop uses.
-        int count = GetStreamHandler().ReadUInt16(GetModifiedStream(), 2);
-        // The data stream skips its own 2-byte count so that ReadEntry starts at the first entry.
-        GetDataStream().Position += 2L;
+        // The count comes from the data stream, so the walk covers every entry as read, including
+        // one that Map(Cr2Package) removed; MapEntry writes nothing for that entry.
+        int count = GetStreamHandler().ReadUInt16(GetDataStream(), 2);
+        // Reading the count moves the data stream past it, so ReadEntry starts at the first entry.
         for (int i = 0; i < count; i++)
         {
             MapEntry(package);
@@ -2076,7 +2078,7 @@ sealed class Cr2PackageWriter : Cr2RawContainer
             case 532: value = package.ReferenceBlackWhite; break;
             case 33432: value = package.Copyright; break;
             case 34665: value = MapOffset(package.EXIF); break;
-            case 34853: value = MapOffset(package.GpsIfd); break;
+            case 34853: if (package.GpsIfdPackage == null && package.GpsIfd != 0) { return; } value = MapOffset(package.GpsIfd); break;
             default:
                 return;
         }
@@ -2847,16 +2849,17 @@ sealed class Cr2PackageWriter : Cr2RawContainer
 
     /// <summary>
     /// Translates a data-stream position into the modified stream. Every recorded shift whose key
-    /// lies below the offset is added to it, and each comparison uses the offset as adjusted so
-    /// far. Example: with shifts {100: +4, 300: -12}, offset 200 becomes 204, offset 400 becomes
+    /// lies below the offset is added to it, and each comparison uses the offset as given, not as
+    /// adjusted. Example: with shifts {100: +4, 300: -12}, offset 200 becomes 204, offset 400 becomes
     /// 392, and offset 100 stays 100 because a shift applies only strictly after its own key. With
     /// no shifts recorded, the offset comes back unchanged.
     /// </summary>
     private long MapOffset(long offset)
     {
+        long original = offset;
         foreach (KeyValuePair<uint, long> pair in mapping)
         {
-            if (pair.Key < offset)
+            if (pair.Key < original)
             {
                 offset += pair.Value;
             }
