@@ -339,40 +339,43 @@ internal sealed class Cr2RawPackageReader : PackageReaderBase
             }
         }
 
-        // Precondition: IFD0 has an EXIF pointer, and that EXIF IFD holds tag 37500. Without them
-        // makerNote or exifInfo is still null here and these assignments throw
-        // NullReferenceException. Blocks whose tag was absent are assigned as null.
-        makerNote.Cr2AFConfigPackage = configInfo;
-        makerNote.Cr2AFInfo2Package = aFInfo2;
-        makerNote.Cr2AFInfo3Package = aFInfo3;
-        makerNote.SetAFInfoPackage(aFInfo);
-        makerNote.Cr2AFMicroAdjPackage = aFMicroAdj;
-        makerNote.Cr2AspectInfoPackage = aspectInfo;
-        makerNote.Cr2CameraSettingsPackage = cameraSettings;
-        makerNote.Cr2ColorBalancePackage = colorBalance;
-        makerNote.Cr2ColorInfoPackage = cr2ColorInfo;
-        makerNote.Cr2CropInfoPackage = cropInfo;
-        makerNote.Cr2FileInfoPackage = fileInfo;
-        makerNote.Cr2FocalLengthPackage = focalLength;
-        makerNote.Cr2Functions1DPackage = functions1D;
-        makerNote.SetFunctions2Package(functions2);
-        makerNote.Cr2LightingOptPackage = lightingOpt;
-        makerNote.Cr2LogInfoPackage = logInfo;
-        makerNote.Cr2ModifiedInfoPackage = modifiedInfo;
-        makerNote.Cr2MovieInfoPackage = movieInfo;
-        makerNote.Cr2MultiExpPackage = multiExp;
-        makerNote.Cr2PanoramaPackage = panorama;
-        makerNote.Cr2PersonalFuncValuesPackage = personalFuncValues;
-        makerNote.Cr2PersonalFuncsPackage = personalFuncs;
-        makerNote.Cr2ProcessingPackage = processingTags;
-        makerNote.Cr2SensorInfoPackage = sensorInfo;
-        makerNote.Cr2ShotInfoPackage = shotInfo;
-        makerNote.Cr2TimeInfoPackage = timeInfo;
-        makerNote.SetVignettingCorr2Package(vignettingCorr2);
-        makerNote.Cr2WBInfoPackage = wBInfo;
+        // When IFD0 has no EXIF pointer, or that EXIF IFD lacks tag 37500, makerNote or exifInfo
+        // is still null here and the matching assignments are skipped. Blocks whose tag was absent
+        // are assigned as null.
+        if (makerNote != null)
+        {
+            makerNote.Cr2AFConfigPackage = configInfo;
+            makerNote.Cr2AFInfo2Package = aFInfo2;
+            makerNote.Cr2AFInfo3Package = aFInfo3;
+            makerNote.SetAFInfoPackage(aFInfo);
+            makerNote.Cr2AFMicroAdjPackage = aFMicroAdj;
+            makerNote.Cr2AspectInfoPackage = aspectInfo;
+            makerNote.Cr2CameraSettingsPackage = cameraSettings;
+            makerNote.Cr2ColorBalancePackage = colorBalance;
+            makerNote.Cr2ColorInfoPackage = cr2ColorInfo;
+            makerNote.Cr2CropInfoPackage = cropInfo;
+            makerNote.Cr2FileInfoPackage = fileInfo;
+            makerNote.Cr2FocalLengthPackage = focalLength;
+            makerNote.Cr2Functions1DPackage = functions1D;
+            makerNote.SetFunctions2Package(functions2);
+            makerNote.Cr2LightingOptPackage = lightingOpt;
+            makerNote.Cr2LogInfoPackage = logInfo;
+            makerNote.Cr2ModifiedInfoPackage = modifiedInfo;
+            makerNote.Cr2MovieInfoPackage = movieInfo;
+            makerNote.Cr2MultiExpPackage = multiExp;
+            makerNote.Cr2PanoramaPackage = panorama;
+            makerNote.Cr2PersonalFuncValuesPackage = personalFuncValues;
+            makerNote.Cr2PersonalFuncsPackage = personalFuncs;
+            makerNote.Cr2ProcessingPackage = processingTags;
+            makerNote.Cr2SensorInfoPackage = sensorInfo;
+            makerNote.Cr2ShotInfoPackage = shotInfo;
+            makerNote.Cr2TimeInfoPackage = timeInfo;
+            makerNote.SetVignettingCorr2Package(vignettingCorr2);
+            makerNote.Cr2WBInfoPackage = wBInfo;
+        }
 
-        exifInfo.SetRawMakerNotePackage(makerNote);
-        exifInfo.SetInteroperabilityIFDPointerPackage(direct);
+        exifInfo?.SetRawMakerNotePackage(makerNote);
+        exifInfo?.SetInteroperabilityIFDPointerPackage(direct);
 
         // gps stays null when IFD0 has no 34853 tag. direct stays null when the EXIF IFD has no
         // 40965 tag.
