@@ -76,7 +76,6 @@ internal sealed class Crc32Calculator
             // unchanged.
             output.Write(array, 0, num2);
         }
-        this.totalBytesRead += (long)num2;
         // Reading stops at the first zero-length read, which is also written to the output as an
         // empty write.
         while (num2 > 0)
@@ -88,7 +87,6 @@ internal sealed class Crc32Calculator
             {
                 output.Write(array, 0, num2);
             }
-            this.totalBytesRead += (long)num2;
         }
         return (int)(~(int)this.runningCrc);
     }
