@@ -126,7 +126,7 @@ internal sealed class CssClassList2 : IEnumerable<string>, IEnumerable, IEquatab
                 this.classNames.Clear();
                 return num;
             }
-            num = this.classNames.RemoveAll(names.Contains);
+            num = this.classNames.RemoveAll(n => names.Any(x => x != null && string.Equals(x.Trim().TrimStart('.').Trim(), n, StringComparison.OrdinalIgnoreCase)));
         }
         return num;
     }
