@@ -180,10 +180,8 @@ internal static class CssComponentParser
             throw new ArgumentException("Internal error - Invalid state of the input TokenSource: <at-keyword-token> was expected");
         }
 
-        // For charset, import and namespace, a ";" ends the rule while Provider() is null. Other
-        // at-rules keep semicolons in their prelude until "{" or the end. For example, "@import
-        // url(a.css);" stops at ";", while "@media x; p {}" takes "x; p" as its prelude.
-        bool isStatementRule = atKeywordToken.GetLabel().Equals("charset", StringComparison.OrdinalIgnoreCase) || atKeywordToken.GetLabel().Equals("import", StringComparison.OrdinalIgnoreCase) || atKeywordToken.GetLabel().Equals("namespace", StringComparison.OrdinalIgnoreCase);
+        // For every at-rule, a ";" ends the rule while Provider() is null. For example, "@import
+        // url(a.css);" stops at ";", and "@media x; p {}" stops at ";" before "p {}".
         AtKeywordRule atRule = new AtKeywordRule(atKeywordToken);
         while (true)
         {
@@ -200,7 +198,7 @@ internal static class CssComponentParser
                 return atRule;
             }
 
-            if (isStatementRule && atRule.Provider() == null && token.ValueKind() == CssTokenKind.SemicolonToken)
+            if (atRule.Provider() == null && token.ValueKind() == CssTokenKind.SemicolonToken)
             {
                 return atRule;
             }
@@ -219,7 +217,6 @@ internal static class CssComponentParser
             throw new ArgumentException("Internal error - Invalid state of the input SimpleBlockSource: <at-keyword-token> was expected");
         }
 
-        bool isStatementRule = atKeywordToken.GetLabel().Equals("charset", StringComparison.OrdinalIgnoreCase) || atKeywordToken.GetLabel().Equals("import", StringComparison.OrdinalIgnoreCase) || atKeywordToken.GetLabel().Equals("namespace", StringComparison.OrdinalIgnoreCase);
         AtKeywordRule atRule = new AtKeywordRule(atKeywordToken);
         while (true)
         {
@@ -235,7 +232,7 @@ internal static class CssComponentParser
                 return atRule;
             }
 
-            if (isStatementRule && atRule.Provider() == null && value.GetContentType() == ComponentValue2.ContentType2.Token && value.GetToken().ValueKind() == CssTokenKind.SemicolonToken)
+            if (atRule.Provider() == null && value.GetContentType() == ComponentValue2.ContentType2.Token && value.GetToken().ValueKind() == CssTokenKind.SemicolonToken)
             {
                 return atRule;
             }
