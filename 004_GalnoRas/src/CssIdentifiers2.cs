@@ -92,7 +92,7 @@ using System.Text;
                 char ch = originalClassName[i];
                 // Whitespace is tested before identifier chars, so "a b" gives "a_b" and "a.b"
                 // gives "a-b".
-                if (char.IsWhiteSpace(ch))
+                if (char.IsWhiteSpace(ch) && ch != '\xA0')
                     chars[i] = '_';
                 else if (IsIdentChar(ch))
                     chars[i] = ch;
