@@ -107,8 +107,8 @@ internal static class CssMarginParser
         if (token.ValueKind == CssTokenKind.IdentToken)
         {
             IdentifierToken declaration = (IdentifierToken)token;
-            // Ordinal, case-sensitive comparison: "AUTO" is rejected.
-            if (string.Equals("auto", declaration.GetLabel()))
+            // Ordinal, case-insensitive comparison: "AUTO" is accepted.
+            if (string.Equals("auto", declaration.GetLabel(), StringComparison.OrdinalIgnoreCase))
             {
                 return new System.Nullable<LengthOrAuto>(LengthOrAuto.Auto);
             }
