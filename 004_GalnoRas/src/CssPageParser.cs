@@ -28,21 +28,21 @@ internal static class CssPageParser
 			if (componentValue.GetPreservedToken().Shape() == CssTokenType.IdentToken)
 			{
 				string text = ((IdentifierToken2)componentValue.GetPreservedToken()).GetValue();
-				// Keywords are compared ordinally, so "AUTO" is not a keyword and goes to
-				// custom-ident validation.
-				if (string.Equals("auto", text, StringComparison.Ordinal))
+				// Keywords are compared ordinally ignoring case, so "AUTO" is the same keyword as
+				// "auto".
+				if (string.Equals("auto", text, StringComparison.OrdinalIgnoreCase))
 				{
 					return ParsePageEnd(reader, errors, PageValue.Auto);
 				}
-				if (string.Equals("inherit", text, StringComparison.Ordinal))
+				if (string.Equals("inherit", text, StringComparison.OrdinalIgnoreCase))
 				{
 					return ParsePageEnd(reader, errors, PageValue.Inherit);
 				}
-				if (string.Equals("initial", text, StringComparison.Ordinal))
+				if (string.Equals("initial", text, StringComparison.OrdinalIgnoreCase))
 				{
 					return ParsePageEnd(reader, errors, PageValue.Initial);
 				}
-				if (string.Equals("unset", text, StringComparison.Ordinal))
+				if (string.Equals("unset", text, StringComparison.OrdinalIgnoreCase))
 				{
 					return ParsePageEnd(reader, errors, PageValue.Unset);
 				}
