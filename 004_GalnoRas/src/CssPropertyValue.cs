@@ -168,7 +168,7 @@ internal sealed class CssPropertyValue<T> : IVersionedItem, ITextSerializer, IEq
 
 	public bool IsDeprecated()
 	{
-		return propertyValue.Progress().IsImportant();
+		return property.IsImportant();
 	}
 
 	public ValueKind Origin()
