@@ -194,7 +194,12 @@ internal static partial class CssRuleParser
         string ruleName = rawAtRule.GetAtKeywordToken().GetName();
         if (ruleName.Equals("charset", StringComparison.OrdinalIgnoreCase) == true)
         {
-            return CharsetRule.Parse(rawAtRule, errorHandler).GetValueOrDefault();
+            CharsetRule? parsedCharset = CharsetRule.Parse(rawAtRule, errorHandler);
+            if (parsedCharset.HasValue == false)
+            {
+                return null;
+            }
+            return parsedCharset.Value;
         }
         else if (ruleName.Equals("font-face", StringComparison.OrdinalIgnoreCase) == true)
         {
@@ -361,8 +366,8 @@ internal static partial class CssRuleParser
                     if (importantValue1.GetPreservedToken().Shape() != CssTokenType.IdentToken) { throw new NotSupportedException(string.Format("Internal error - Delim Token with value '!', followed by a Whitespace token, after which the Preserved token of '{0}' type has occured, while Ident token is expecting", importantValue1.GetPreservedToken().Shape())); }
 
                     var importantValue2 = ((IdentifierToken2)importantValue1.GetPreservedToken()).GetName();
-                    // Compared ordinally, so only the lowercase spelling matches.
-                    if (String.Equals("important", importantValue2, StringComparison.Ordinal))
+                    // Compared ordinally ignoring case, so any letter case matches.
+                    if (String.Equals("important", importantValue2, StringComparison.OrdinalIgnoreCase))
                     {
                         return new CssValue4(CssValue4.ValueKind.Important);
                     }
@@ -371,7 +376,7 @@ internal static partial class CssRuleParser
                 else if (importantValue.Shape() == CssTokenType.IdentToken)
                 {
                     var importantValue3 = ((IdentifierToken2)importantValue).GetName();
-                    if (String.Equals("important", importantValue3, StringComparison.Ordinal))
+                    if (String.Equals("important", importantValue3, StringComparison.OrdinalIgnoreCase))
                     {
                         return new CssValue4(CssValue4.ValueKind.Important);
                     }
