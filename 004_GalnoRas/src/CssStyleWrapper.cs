@@ -48,12 +48,12 @@ internal sealed partial class CssStyleWrapper : IComparisonStyle, ICloneable
 	internal CssStyleWrapper(Node node)
 	{
 		cssText = "";
+		extraCss = new StringBuilder();
 		element = node as HTMLElement;
 		if (element != null)
 		{
 			nodeName = element.NodeName;
 			ParseStyles();
-			extraCss = new StringBuilder();
 			isBorderElement = borderElements.Contains(element.NodeName);
 		}
 	}
@@ -151,7 +151,7 @@ internal sealed partial class CssStyleWrapper : IComparisonStyle, ICloneable
 		}
 		try
 		{
-			if (css[end + 1] == ':' || css[end + 1] == ' ')
+			if (css[end] == ':' || css[end] == ' ')
 			{
 				result2 = true;
 			}
@@ -187,7 +187,7 @@ internal sealed partial class CssStyleWrapper : IComparisonStyle, ICloneable
 	{
 		string text = GetCssText();
 		StringBuilder stringBuilder = extraCss;
-		string text2 = stringBuilder != null ? stringBuilder.ToString() : null;
+		string text2 = stringBuilder.ToString();
 		return text + text2;
 	}
 
@@ -209,7 +209,11 @@ internal sealed partial class CssStyleWrapper : IComparisonStyle, ICloneable
 		{
 			return new CssStyleWrapper(element.CloneNode(deep: true));
 		}
-		return new CssStyleWrapper(nodeName);
+		CssStyleWrapper clone = new CssStyleWrapper(nodeName);
+		clone.cssText = cssText;
+		clone.ParseStyles();
+		clone.extraCss.Append(extraCss);
+		return clone;
 	}
 
 	private sealed partial class StyleKey
