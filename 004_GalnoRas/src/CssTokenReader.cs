@@ -193,7 +193,7 @@ internal sealed class CssTokenReader : ElementCollectionBase<ComponentValue>, Co
 			return Stopper.None;
 		}
 		// At most one whitespace token may sit between the delimiter and the identifier. The name
-		// match is ordinal, so case must be exact.
+		// match ignores case.
 		if (next.GetPreservedToken().Shape() == CssTokenType.WhitespaceToken)
 		{
 			ComponentValue afterWhitespace = this.azui(3);
@@ -210,7 +210,7 @@ internal sealed class CssTokenReader : ElementCollectionBase<ComponentValue>, Co
 				return Stopper.None;
 			}
 			string value = ((IdentifierToken2)afterWhitespace.GetPreservedToken()).GetName();
-			if (string.Equals("important", value, StringComparison.Ordinal))
+			if (string.Equals("important", value, StringComparison.OrdinalIgnoreCase))
 			{
 				return Stopper.Important;
 			}
@@ -223,7 +223,7 @@ internal sealed class CssTokenReader : ElementCollectionBase<ComponentValue>, Co
 				return Stopper.None;
 			}
 			string value2 = ((IdentifierToken2)next.GetPreservedToken()).GetName();
-			if (string.Equals("important", value2, StringComparison.Ordinal))
+			if (string.Equals("important", value2, StringComparison.OrdinalIgnoreCase))
 			{
 				return Stopper.Important;
 			}
