@@ -261,23 +261,23 @@ internal static class CssValueFormatter
 
     private static bool IsBold(FontStyle style)
     {
-        // Only exact Bold or Bold|Italic count, so Bold|Underline gives "normal".
-        if (style == FontStyle.Bold)
+        // Any style with the Bold flag counts, so Bold|Underline gives "bold".
+        if ((style & FontStyle.Bold) != 0)
         {
             return true;
         }
 
-        return style == (FontStyle.Bold | FontStyle.Italic);
+        return false;
     }
 
     private static bool IsItalic(FontStyle style)
     {
-        // Same exact matching as IsBold, so Italic|Strikeout is not italic.
-        if (style == FontStyle.Italic)
+        // Same flag matching as IsBold, so Italic|Strikeout is italic.
+        if ((style & FontStyle.Italic) != 0)
         {
             return true;
         }
 
-        return style == (FontStyle.Bold | FontStyle.Italic);
+        return false;
     }
 }
