@@ -416,10 +416,10 @@ internal static class CssValueParser2
 
             case CssValue5.ContentKind.Keyword:
 
-                // The callback is looked up by name only, so it must be a public static method
-                // taking the keyword string as its single argument. An overloaded name makes
-                // GetMethod throw.
-                var methodInfo = structDeclaringType.GetMethod(methodName, System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static);
+                // The callback is looked up by name only, so it must be a static method (public
+                // unless the flag is cleared) taking the keyword string as its single argument. An
+                // overloaded name makes GetMethod throw.
+                var methodInfo = structDeclaringType.GetMethod(methodName, System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static | (isParsingCallbackMethodPublic ? System.Reflection.BindingFlags.Default : System.Reflection.BindingFlags.NonPublic));
 
                 if (methodInfo == null)
                 {
