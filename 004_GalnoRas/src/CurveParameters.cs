@@ -19,6 +19,7 @@ internal sealed class CurveParameters : AsnEncodable
         if (!(seq[0] is OctetStringWrapper) || !((OctetStringWrapper) seq[0]).ToBigInteger().Equals(BigNumber.One))
             throw new ArgumentException("bad version in X9ECParameters");
         EcDomainParameters domainParameters;
+        this.fieldId = seq[1] as ConditionTerm ?? new ConditionTerm((EncodableSequence) seq[1]);
         // Element 2 may arrive already parsed. A raw sequence needs the field id from element 1 to
         // build the curve.
         if (seq[2] is EcDomainParameters)
