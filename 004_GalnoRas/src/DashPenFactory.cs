@@ -17,8 +17,8 @@ internal sealed class DashPenFactory
         {
             System.Drawing.Pen sysPen = new System.Drawing.Pen(brush);
             sysPen.Width = pen.Width();
-            sysPen.StartCap = pen.EndCap();
-            sysPen.EndCap = pen.StartCap();
+            sysPen.StartCap = pen.StartCap();
+            sysPen.EndCap = pen.EndCap();
             sysPen.LineJoin = pen.LineJoin();
             sysPen.MiterLimit = pen.MiterLimit();
             sysPen.DashOffset = pen.DashOffset();
@@ -73,8 +73,8 @@ internal sealed class DashPenFactory
 
     /// <summary>
     /// Drops zero and negative entries, and merges a positive entry that follows one into the
-    /// previous kept entry. Example: {4, 0, 2, 3} becomes {6, 3}. The result holds length minus
-    /// twice the dropped count, but at least one entry.
+    /// previous kept entry. Example: {4, 0, 2, 3} becomes {6, 3}. The result holds the kept
+    /// entries, but at least one entry.
     /// </summary>
     private static float[] NormalizeDashPattern(float[] a)
     {
@@ -89,7 +89,7 @@ internal sealed class DashPenFactory
             return a;
         }
 
-        float[] array = new float[Math.Max(a.Length - (num * 2), 1)];
+        float[] array = new float[Math.Max(a.Length - num, 1)];
         int num2 = 0;
         bool flag = false;
         foreach (float num3 in a)
@@ -113,6 +113,7 @@ internal sealed class DashPenFactory
             }
         }
 
+        Array.Resize(ref array, Math.Max(num2, 1));
         return array;
     }
 
