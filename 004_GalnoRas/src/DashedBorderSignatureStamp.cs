@@ -32,14 +32,16 @@ internal sealed class DashedBorderSignatureStamp : IStreamDecorator
                 {
                     using (var graphics = Graphics.FromImage(image))
                     {
-                        var borderPen = new Pen(bs.Color(), bs.Width());
-                        borderPen.DashPattern = bs.DashPattern();
-                        var points = StampLayout2.CreateBorderPoints(image.Width, image.Height, bs.Width());
-                        // Points come in pairs, each pair being the start and end of one border
-                        // segment. An odd count would index past the end.
-                        for (int i = 0; i < points.Length; i += 2)
+                        using (var borderPen = new Pen(bs.Color(), bs.Width()))
                         {
-                            graphics.DrawLine(borderPen, points[i], points[i + 1]);
+                            borderPen.DashPattern = bs.DashPattern();
+                            var points = StampLayout2.CreateBorderPoints(image.Width, image.Height, bs.Width());
+                            // Points come in pairs, each pair being the start and end of one border
+                            // segment. An odd count would index past the end.
+                            for (int i = 0; i < points.Length; i += 2)
+                            {
+                                graphics.DrawLine(borderPen, points[i], points[i + 1]);
+                            }
                         }
                         graphics.Save();
                     }
