@@ -456,6 +456,10 @@ internal class DashedPathBuilder2 : IAnnotationSink
             PointF[] array3 = ComputeVertexOffsets(path, i, index[i]);
             bool num2 = GetState().GetLocked() && GetState().GetPageIndex() == 1;
             bool num3 = Line2.TryIntersect(index[i], index[num], array2, true);
+            if (!num3)
+            {
+                ComputeFallbackPoint(path, offset, index, i, array2);
+            }
             array[num] = array2[0];
             if (i == 0)
             {
@@ -469,10 +473,6 @@ internal class DashedPathBuilder2 : IAnnotationSink
             {
                 array[count - 1] = array3[1];
                 break;
-            }
-            if (!num3)
-            {
-                ComputeFallbackPoint(path, offset, index, i, array2);
             }
         }
         return array;
