@@ -120,7 +120,7 @@ internal sealed class DateRangeQuery : SearchQuery {
           }
         }
 
-        DateTime date = startDate;
+        DateTime date = stepByDay ? startDate : startDate.Date.AddDays(1 - startDate.Day);
         // Inclusive range: a 10-day range with a day format yields 10 keys. A range inside one
         // month with a month-only format yields 1.
         while (date <= endDate) {
@@ -140,8 +140,8 @@ internal sealed class DateRangeQuery : SearchQuery {
           if (stepByDay) {
             date = date.AddDays(1d);
           } else {
-            // AddMonths clamps to the shorter month's last day, so a start on day 31 drifts to an
-            // earlier day in later months.
+            // Month steps begin on the first day of the start month, so every month up to the
+            // end date is produced.
             date = date.AddMonths(1);
           }
         }
