@@ -102,7 +102,7 @@ internal sealed class DbTocSource : DocumentParserBase
     {
         if (tables == null)
         {
-            tables = new List<TocItem>();
+            List<TocItem> loaded = new List<TocItem>();
             DbConnection conn = OpenConnection();
             try
             {
@@ -111,7 +111,7 @@ internal sealed class DbTocSource : DocumentParserBase
                     string title = Convert.ToString(row["table_name"]);
                     // Each table gets its list position as page index, so page i is the i-th row
                     // returned by the "tables" schema.
-                    tables.Add(new DatabaseTocItem(this, 0, title, tables.Count));
+                    loaded.Add(new DatabaseTocItem(this, 0, title, loaded.Count));
                 }
             }
             finally
@@ -123,6 +123,7 @@ internal sealed class DbTocSource : DocumentParserBase
                     conn.Close();
                 }
             }
+            tables = loaded;
         }
         return tables;
     }
@@ -134,9 +135,10 @@ internal sealed class DbTocSource : DocumentParserBase
     /// <returns>Text reader instance</returns>
     public override DbTextReader GetText(int? pageIndex, TextOptions options)
     {
+        IList<string> selectedItems = GetSelectedItems(pageIndex);
         DbConnection conn = OpenConnection();
         // The last argument is true only when the caller supplied the connection.
-        return new TableRowReader(conn, GetSelectedItems(pageIndex), !HasProviderFactory());
+        return new TableRowReader(conn, selectedItems, !HasProviderFactory());
     }
     /// <summary>
     /// Open DbConnection if it was opened by GalnoRas.Parser, leave connection opened if it was opened by user
