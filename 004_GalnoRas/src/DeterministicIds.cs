@@ -21,6 +21,7 @@ internal static class DeterministicIds
     public static void Disable()
     {
         DeterministicIds.enabled = false;
+        DeterministicIds.Reset();
     }
 
     public static bool IsEnabled()
@@ -67,11 +68,11 @@ internal static class DeterministicIds
         if (DeterministicIds.generator == null)
         {
             DeterministicIds.generator = GeneratorFactory.buxp(DataSource.Sha256);
-            // Only when disabled is the generator fed random bytes, and their count is set by the
-            // first request.
+            // Only when disabled is the generator fed random bytes, at least as many as a SHA-256
+            // digest holds.
             if (!DeterministicIds.enabled)
             {
-                byte[] array = RandomSource2.tbk(a);
+                byte[] array = RandomSource2.tbk(Math.Max(a, 32));
                 DeterministicIds.generator.__n91aade25548db69b71a60f84(array);
             }
         }
