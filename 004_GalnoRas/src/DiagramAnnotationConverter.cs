@@ -444,7 +444,8 @@ internal sealed class DiagramAnnotationConverter
             RemoveShapesExcept(diagramShapes, position);
 
             // Get pdf version of the current diagram
-            DraneZo.Document doc = PdfDocumentLoader4.LoadDocumentFromStream(RenderToPdfStream(diagram), string.Empty);
+            Stream pdfStream = RenderToPdfStream(diagram);
+            DraneZo.Document doc = PdfDocumentLoader4.LoadDocumentFromStream(pdfStream, string.Empty);
 
             // List of 'good' annotations converted to extended ohe
             annotationsExtended = new List<AnnotationExtended>();
@@ -472,6 +473,9 @@ internal sealed class DiagramAnnotationConverter
                 append.AddMetaInformation(doc, pageNumber + 1, annotationsExtended);
                 ApplyFragmentAnnotations(shape.Page, shape, annotationsExtended);
             }
+
+            doc.Dispose();
+            pdfStream.Dispose();
         }
 
         // And go deeper...
@@ -594,10 +598,12 @@ internal sealed class DiagramAnnotationConverter
             }
 
             System.Drawing.SizeF size;
-            using (System.Drawing.Graphics tmpGraphics = System.Drawing.Graphics.FromImage(new System.Drawing.Bitmap(1, 1)))
+            using (System.Drawing.Bitmap tmpBitmap = new System.Drawing.Bitmap(1, 1))
+            using (System.Drawing.Graphics tmpGraphics = System.Drawing.Graphics.FromImage(tmpBitmap))
+            using (System.Drawing.Font measureFont = new System.Drawing.Font(drawFontFamily, annotation.FontSize != null ? (float)annotation.FontSize.Value : 12.0f, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel))
             {
                 // The text is measured in pixels at size 12 unless a font size is given.
-                size = tmpGraphics.MeasureString(annotation.Text, new System.Drawing.Font(drawFontFamily, annotation.FontSize != null ? (float)annotation.FontSize.Value : 12.0f, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel));
+                size = tmpGraphics.MeasureString(annotation.Text, measureFont);
             }
 
             switch (annotation.HorizontalAlignment)
