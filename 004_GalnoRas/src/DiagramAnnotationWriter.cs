@@ -330,7 +330,7 @@ internal sealed class DiagramAnnotationWriter : AnnotationProcessor<Diagram>
             {
                 var width = page.Shapes.GetShape(shapeNumber).XForm.Width.Value;
                 var height = page.Shapes.GetShape(shapeNumber).XForm.Height.Value;
-                var rect = new System.Drawing.RectangleF((float)page.Shapes.GetShape(shapeNumber).XForm.LocPinX.Value, (float)page.Shapes.GetShape(shapeNumber).XForm.LocPinY.Value, (float)width, (float)height);
+                var rect = new System.Drawing.RectangleF((float)(page.Shapes.GetShape(shapeNumber).XForm.PinX.Value - page.Shapes.GetShape(shapeNumber).XForm.LocPinX.Value), (float)(page.Shapes.GetShape(shapeNumber).XForm.PinY.Value - page.Shapes.GetShape(shapeNumber).XForm.LocPinY.Value), (float)width, (float)height);
                 if (ImageAnnotationHelpers.IsMostlyOverlapping(rect, other))
                 {
                     // The background colour is applied only when one is given. Otherwise the shape
@@ -496,13 +496,14 @@ internal sealed class DiagramAnnotationWriter : AnnotationProcessor<Diagram>
                     // start from half the page diagonal.
                     charAlign.Size.Value = hype / 2;
 
-                    Font font = new Font(annotation.FontFamily, (float) (hype/2));
+                    Font font = new Font(annotation.FontFamily, (float) (hype/2), FontStyle.Regular, GraphicsUnit.Inch);
                     float fsize = (float) charAlign.Size.Value;
                     double currentSize = fsize;
                     SizeF size = new SizeF();
                     // The 1 by 1 bitmap only provides a Graphics surface for MeasureString.
                     var image = new System.Drawing.Bitmap(1, 1);
                     var graph = Graphics.FromImage(image);
+                    graph.PageUnit = GraphicsUnit.Inch;
                     size = graph.MeasureString(annotation.Text, font);
                     // The font shrinks by 0.1 per step until the measured width fits the page
                     // width or the size drops below 1. This bounds the loop even when the text
@@ -511,12 +512,16 @@ internal sealed class DiagramAnnotationWriter : AnnotationProcessor<Diagram>
                     {
                         currentSize -= 0.1;
                         fsize = (float) currentSize;
-                        font = new Font(annotation.FontFamily, fsize);
+                        font.Dispose();
+                        font = new Font(annotation.FontFamily, fsize, FontStyle.Regular, GraphicsUnit.Inch);
                         size = graph.MeasureString(annotation.Text, font);
                         charAlign.Size.Value = fsize;
                         if (currentSize < 1)
                             break;
                     }
+                    font.Dispose();
+                    graph.Dispose();
+                    image.Dispose();
                 }
 
                 shape.Chars.Add(charAlign);
