@@ -68,12 +68,12 @@ internal sealed class DiagramDocument : IComparableNode, IComparisonNode2, Galno
 
             for (int i = 0; i < GetPages().Count; i++)
             {
-                // The page width and height are cast to int before being multiplied by the dpi, so
-                // fractions are dropped first. For example, 8.5 gives 8 * 96 = 768, not 816.
+                // The page width and height are multiplied by the dpi before being cast to int, so
+                // fractions are kept. For example, 8.5 gives 8.5 * 96 = 816.
                 int dpi = 96;
                 Aspose.Diagram.Page page = diagram.Pages[i];
                 // The first argument is the total page count, and it is the same for every entry.
-                PagesInfo.Add(new PageInfo(diagram.Pages.Count, (int)page.PageSheet.PageProps.PageWidth.Value * dpi, (int)page.PageSheet.PageProps.PageHeight.Value * dpi));
+                PagesInfo.Add(new PageInfo(diagram.Pages.Count, (int)(page.PageSheet.PageProps.PageWidth.Value * dpi), (int)(page.PageSheet.PageProps.PageHeight.Value * dpi)));
             }
         }
         catch (Exception ex)
@@ -115,6 +115,10 @@ internal sealed class DiagramDocument : IComparableNode, IComparisonNode2, Galno
         }
         catch (Exception ex)
         {
+            if (stream != null)
+            {
+                stream.Dispose();
+            }
             LoggerHub.LogError(ex.Message, ex);
             throw;
         }
