@@ -69,8 +69,6 @@ internal sealed class DiagramMasterConverter
         double minY = double.MaxValue;
         double maxX = double.MinValue;
         double maxY = double.MinValue;
-        // The angle is used as radians by Math.Cos and Math.Sin.
-        double angle = shape.XForm.Angle.Value;
         bool validPoints = false;
         bool hasArc = false;
 
@@ -88,7 +86,7 @@ internal sealed class DiagramMasterConverter
                 {
                     xForArcPrev = moveTo.X.Value;
                     yForArcPrev = moveTo.Y.Value;
-                    (double xR, double yR) = RotatePoint(moveTo.X.Value, moveTo.Y.Value, angle);
+                    (double xR, double yR) = (moveTo.X.Value, moveTo.Y.Value);
                     minX = Math.Min(minX, xR);
                     minY = Math.Min(minY, yR);
                     maxX = Math.Max(maxX, xR);
@@ -96,7 +94,9 @@ internal sealed class DiagramMasterConverter
                 }
                 else if (coord is Aspose.Diagram.LineTo lineTo)
                 {
-                    (double xR, double yR) = RotatePoint(lineTo.X.Value, lineTo.Y.Value, angle);
+                    xForArcPrev = lineTo.X.Value;
+                    yForArcPrev = lineTo.Y.Value;
+                    (double xR, double yR) = (lineTo.X.Value, lineTo.Y.Value);
                     minX = Math.Min(minX, xR);
                     minY = Math.Min(minY, yR);
                     maxX = Math.Max(maxX, xR);
@@ -138,8 +138,8 @@ internal sealed class DiagramMasterConverter
             }
         }
 
-        double dx = maxX - minX;
-        double dy = maxY - minY;
+        double dx = maxX >= minX ? maxX - minX : 0;
+        double dy = maxY >= minY ? maxY - minY : 0;
 
         double angleRad = shape.XForm.Angle.Value;
         double cosValue = Math.Cos(angleRad);
