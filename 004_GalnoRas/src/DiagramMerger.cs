@@ -10,6 +10,7 @@ internal sealed class DiagramMerger : DocumentMergerBase, IStreamProvider3
         // removed and come back only if selected.
         DiagramLoader3 loader = new DiagramLoader3(sources[0].vkm(), sources[0].vkn());
         VisioDocument target = new VisioDocument(sources[0].vkk(), loader, true);
+        List<VisioDocument> openedSources = new List<VisioDocument>();
         try
         {
             // Removing from the end keeps the remaining indexes valid while the list shrinks.
@@ -24,6 +25,7 @@ internal sealed class DiagramMerger : DocumentMergerBase, IStreamProvider3
             {
                 loader = new DiagramLoader3(sources[sourceIndex].vkm(), sources[sourceIndex].vkn());
                 VisioDocument source = new VisioDocument(sources[sourceIndex].vkk(), loader, false);
+                openedSources.Add(source);
                 // Selected page numbers are 1-based and are shifted to the 0-based Pages index.
                 foreach (int pageNumber in sources[sourceIndex].vkl(source.resource.Pages.Count))
                 {
@@ -46,6 +48,10 @@ internal sealed class DiagramMerger : DocumentMergerBase, IStreamProvider3
         finally
         {
             ((IDisposable)target).Dispose();
+            foreach (VisioDocument opened in openedSources)
+            {
+                ((IDisposable)opened).Dispose();
+            }
         }
     }
 }
