@@ -94,7 +94,7 @@ internal sealed class DicomImageDocument : SignatureContainer
                 continue;
             }
 
-            operation.LogResult(signatureImage);
+            operation?.LogResult(signatureImage);
 
             new Graphics(image.DicomPages[pageNumber - 1]).DrawImage(signatureImage, 0, 0);
         }
