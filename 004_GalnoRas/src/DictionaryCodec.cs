@@ -63,18 +63,18 @@ internal sealed class DictionaryCodec
 	{
 		int firstOrder = OperatorOrder[first];
 		int secondOrder = OperatorOrder[second];
-		if (IntDictionary.IsMissingValue(first))
+		if (IntDictionary.IsMissingValue(firstOrder))
 		{
-			if (IntDictionary.IsMissingValue(second))
+			if (IntDictionary.IsMissingValue(secondOrder))
 			{
 				return true;
 			}
 		}
-		if (IntDictionary.IsMissingValue(first))
+		if (IntDictionary.IsMissingValue(firstOrder))
 		{
 			return false;
 		}
-		if (IntDictionary.IsMissingValue(second))
+		if (IntDictionary.IsMissingValue(secondOrder))
 		{
 			return true;
 		}
