@@ -147,7 +147,7 @@ internal sealed class DiffRefiner
 		}
 		for (int k = 0; k < common.Rows().Count; k++)
 		{
-			if ((source.GetChangeType() != common.Rows()[k].GetChangeType()) && (common.Rows()[k].Caption() != " "))
+			if ((source.GetChangeType() != common.Rows()[k].GetChangeType()) && (common.Rows()[k].GetChangeType() != ChangeType.NotModified) && (common.Rows()[k].Caption() != " "))
 			{
 				text2 += common.Rows()[k].Caption();
 			}
