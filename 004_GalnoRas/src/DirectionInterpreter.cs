@@ -57,7 +57,7 @@ internal sealed class DirectionInterpreter : EnumInterpreterBase, IEnumValueInte
         var rawValue = value.RawValue;
         foreach (var v in HemisphereValues)
         {
-            if (ReferenceEquals(v.Value, rawValue))
+            if (Equals(v.Value, rawValue))
             {
                 return new PropertyValue(v.Key);
             }
