@@ -155,15 +155,15 @@ internal sealed class DirectoryNode
     }
 
     /// <summary>
-    /// Looks at the files of descendant folders at any depth. The given node's own Files and every
-    /// node's Change are not checked.
+    /// Looks at the given node's own Files and Modified flag and at the files of descendant folders
+    /// at any depth.
     /// </summary>
     public bool HasChanges(ComparisonNode result)
     {
-        var hasChanges = false;
+        var hasChanges = result.Change == ChangeType.Modified || result.Files.Exists(f => f.Change != ChangeType.NotModified);
         result.Children.ForEach(c =>
         {
-            if (HasChanges(c) || c.Files.Exists(f => f.Change != ChangeType.NotModified))
+            if (HasChanges(c))
                 hasChanges = true;
         });
         return hasChanges;
