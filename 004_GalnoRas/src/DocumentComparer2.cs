@@ -232,8 +232,9 @@ internal sealed class DocumentComparer2 {
 				}
 			}
 		}
-		// Only the first matching node gets the merged children and is appended to row 0. The
-		// other nodes are dropped from the column.
+		// Only the first matching node gets the merged children and is appended to row 0; with no
+		// match, the first node is appended as it is. The other nodes are dropped from the column.
+		bool appended = false;
 		foreach (IStyledChange item2 in otherNodes)
 		{
 			if (item2 is IComparisonCollection || item2 is ComparableBreak || item2 is ComparableDrawing || item2 is IStringCollection || item2 is IChartItem || item2 is Drawing2 || item2 is ComparableFootnote || item2 is IEntryKey || item2 is CommentItem || item2 is IChangeList || item2 is IGroupCollection || item2 is ISegmentCollection || item2 is IChangeTree || item2 is IChangeCollection || item2 is BreakNode)
@@ -247,8 +248,13 @@ internal sealed class DocumentComparer2 {
 					group.GetCellGroups(num2);
 				}
 				componentRows[0].Add(item2);
+				appended = true;
 				break;
 			}
+		}
+		if (!appended)
+		{
+			componentRows[0].Add(otherNodes[0]);
 		}
 	}
 
@@ -344,8 +350,9 @@ internal sealed class DocumentComparer2 {
 	}
 
 	/// <summary>
-	/// The author name is taken from the base row's first item, and only when that item is an
-	/// IComparisonCollection. It is stamped as Key on every changed node in all rows.
+	/// Runs only when the base row's first item is an IComparisonCollection. Each row's author name
+	/// comes from its own first item when that is an IComparisonCollection, else from the base row's
+	/// first item, and is stamped as Key on every changed node in that row.
 	/// </summary>
 	private void ApplyAuthorName(IList<List<IStyledChange>> componentRows)
 	{
@@ -353,7 +360,8 @@ internal sealed class DocumentComparer2 {
 		{
 			for (int i = 0; i < componentRows.Count; i++)
 			{
-				ApplyTextRecursively(componentRows[i], (componentRows[0][0] as IComparisonCollection).GetAuthorName());
+				IComparisonCollection document = (componentRows[i].Count > 0 ? componentRows[i][0] : null) as IComparisonCollection ?? componentRows[0][0] as IComparisonCollection;
+				ApplyTextRecursively(componentRows[i], document.GetAuthorName());
 			}
 		}
 	}
@@ -558,11 +566,11 @@ internal sealed class DocumentComparer2 {
 	}
 
 	/// <summary>
-	/// An empty base list skips the merge and returns an empty list.
+	/// When every list is empty, the merge is skipped and an empty list is returned.
 	/// </summary>
 	private List<IStyledChange> CompareNodeSets(List<IStyledChange>[] node)
 	{
-		if (node[0].Count != 0)
+		if (Array.Exists(node, row => row.Count != 0))
 		{
 			return CompareDocumentSets(node);
 		}
