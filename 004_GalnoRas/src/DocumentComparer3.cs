@@ -28,8 +28,7 @@ internal sealed class DocumentComparer3
 
         List<ChangeStateBase> atoms = new List<ChangeStateBase>();
 
-        // Must return before CalculateAtomTextLengths, which reads the first child without
-        // checking the count.
+        // With no runs on either side there is nothing to split.
         if (oldParagraph.GetChildren().Count == 0 && newParagraph.GetChildren().Count == 0)
         {
             return new List<ChangeStateBase>();
@@ -82,6 +81,9 @@ internal sealed class DocumentComparer3
     {
         List<ChangeStateBase> oldAtoms = paragraph.GetChildren();
         int[] oldParagraphAtomTextLengths = new int[oldAtoms.Count];
+        // A paragraph without runs gives an empty array, so its side emits no atoms.
+        if (oldAtoms.Count == 0)
+            return oldParagraphAtomTextLengths;
         oldParagraphAtomTextLengths[0] = oldAtoms[0].ItemName.Length;
 
         for (int i = 1; i < oldAtoms.Count; ++i)
