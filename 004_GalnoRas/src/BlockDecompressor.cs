@@ -11,6 +11,7 @@ internal sealed class BlockDecompressor
     private readonly BlockDecompressor _parent;
     private readonly DecoderState _state;
     private readonly byte[] _window;
+    private readonly byte[] _output;
     private int _position;
 
     public BlockDecompressor(int windowBits, Stream stream, BlockIndex frequencies, BlockDecompressor parentDictionary)
@@ -19,6 +20,7 @@ internal sealed class BlockDecompressor
         _parent = parentDictionary;
         _reader = new BitReader3(stream);
         _window = new byte[frequencies.Limit()];
+        _output = new byte[_window.Length];
         _state = parentDictionary == null ? new DecoderState() : parentDictionary._state.Clone();
         _state.SetWindowBits(windowBits);
         DecompressAll();
@@ -49,7 +51,7 @@ internal sealed class BlockDecompressor
         int streamStart = start.HasValue ? start.Value : 0;
         int streamEnd = end.HasValue ? end.Value : GetPosition();
         for (int i = streamStart; i < streamEnd; ++i)
-            stream.WriteByte(_window[i]);
+            stream.WriteByte(_output[i]);
         stream.Flush();
     }
 
@@ -157,23 +159,27 @@ internal sealed class BlockDecompressor
     private int DecompressChunk()
     {
         int decompressedBytesCount;
+        int blockRemaining;
         if (this.GetPosition() + _state.GetBlockRemaining() > _blockIndex.Limit())
         {
             decompressedBytesCount = (int)_blockIndex.Limit();
-            _state.SetBlockRemaining(this.GetPosition() + _state.GetBlockRemaining() - (int)_blockIndex.Limit());
+            blockRemaining = this.GetPosition() + _state.GetBlockRemaining() - (int)_blockIndex.Limit();
         }
         else
         {
             decompressedBytesCount = this.GetPosition() + _state.GetBlockRemaining();
-            _state.SetBlockRemaining(0);
+            blockRemaining = 0;
         }
         var startPosition = this.GetPosition();
 
         DecompressBlock(decompressedBytesCount);
+        _state.SetBlockRemaining(blockRemaining);
+        for (var i = startPosition; i < this.GetPosition(); ++i)
+            _output[i] = _window[i];
 
         _state.SetFramesRead(_state.GetFramesRead() + 1);
         if (_state.GetFramesRead() <= 32767 && _state.GetIntelFileSize() != 0)
-            ApplyIntelTranslation();
+            ApplyIntelTranslation(startPosition);
 
         return this.GetPosition() - startPosition;
     }
@@ -357,29 +363,23 @@ internal sealed class BlockDecompressor
         return code;
     }
 
-    private void ApplyIntelTranslation()
+    private void ApplyIntelTranslation(int frameStart)
     {
-        if (_state.GetBlockLength() <= 6 || !_state.IsIntelStarted())
-            _state.SetBlockRemaining(_state.GetBlockRemaining() - _state.GetBlockLength());
-        else
-        {
-            var frameSize = _state.GetBlockRemaining();
-            _state.SetBlockRemaining(_state.GetBlockRemaining() - _state.GetBlockLength());
-
-            TranslateCallAddresses(frameSize);
-        }
+        if (_state.GetBlockLength() > 6 && _state.IsIntelStarted())
+            TranslateCallAddresses(frameStart);
     }
 
-    private void TranslateCallAddresses(long frameSize)
+    private void TranslateCallAddresses(int frameStart)
     {
-        long currentPointer = frameSize;
-        var pointerPos = 0;
-        var scanLimit = Math.Min(_state.GetBlockLength(), _window.Length) - 10;
+        long currentPointer = frameStart;
+        var pointerPos = frameStart;
+        var scanLimit = Math.Min(this.GetPosition(), _window.Length) - 10;
         while (pointerPos < scanLimit)
         {
             if (_window[pointerPos] != 0xE8)
             {
                 ++pointerPos;
+                ++currentPointer;
                 continue;
             }
 
@@ -389,10 +389,10 @@ internal sealed class BlockDecompressor
                 var convertedAddress = addressToConvert >= 0
                                            ? addressToConvert - currentPointer
                                            : addressToConvert + _state.GetIntelFileSize();
-                _window[pointerPos + 1] = (byte)convertedAddress;
-                _window[pointerPos + 2] = (byte)(convertedAddress >> 8);
-                _window[pointerPos + 3] = (byte)(convertedAddress >> 16);
-                _window[pointerPos + 4] = (byte)(convertedAddress >> 24);
+                _output[pointerPos + 1] = (byte)convertedAddress;
+                _output[pointerPos + 2] = (byte)(convertedAddress >> 8);
+                _output[pointerPos + 3] = (byte)(convertedAddress >> 16);
+                _output[pointerPos + 4] = (byte)(convertedAddress >> 24);
             }
             pointerPos += 5;
             currentPointer += 5;
