@@ -76,6 +76,7 @@ internal sealed class LzxDecompressor
     };
 
     private readonly byte[] buffer;
+    private readonly byte[] outputBuffer;
     private readonly BlockTable blockTable;
     private readonly BitReader stream;
     private readonly LzxDecompressor container;
@@ -90,6 +91,7 @@ internal sealed class LzxDecompressor
 
         this.stream = new BitReader(input);
         this.buffer = new byte[table.eqh()];
+        this.outputBuffer = new byte[this.buffer.Length];
         this.state = !(previous is null) ? previous.state.DeepCopy() : new DocumentState2();
         this.state.ColumnCount(columnCount);
 
@@ -111,7 +113,7 @@ internal sealed class LzxDecompressor
 
         for (int index = from; index < to; index++)
         {
-            output.WriteByte(this.buffer[index]);
+            output.WriteByte(this.outputBuffer[index]);
         }
         output.Flush();
     }
@@ -274,19 +276,25 @@ internal sealed class LzxDecompressor
     private int DecodeChunk()
     {
         int end;
+        int remaining;
         if (this.GetPosition() + this.state.PageCount() > this.blockTable.eqh())
         {
             end = (int)this.blockTable.eqh();
-            this.state.PageCount(this.GetPosition() + this.state.PageCount() - (int)this.blockTable.eqh());
+            remaining = this.GetPosition() + this.state.PageCount() - (int)this.blockTable.eqh();
         }
         else
         {
             end = this.GetPosition() + this.state.PageCount();
-            this.state.PageCount(0);
+            remaining = 0;
         }
 
         var start = this.GetPosition();
         this.DecodeBlock(end);
+        this.state.PageCount(remaining);
+        for (var index = start; index < this.GetPosition(); index++)
+        {
+            this.outputBuffer[index] = this.buffer[index];
+        }
 
         var current = this.state;
 
@@ -296,7 +304,7 @@ internal sealed class LzxDecompressor
 
         if (this.state.Flags() <= 32_767 && this.state.SectionCount() != 0)
         {
-            this.ApplyTranslation();
+            this.ApplyTranslation(start);
         }
 
         return this.GetPosition() - start;
@@ -519,29 +527,24 @@ internal sealed class LzxDecompressor
         return symbol;
     }
 
-    private void ApplyTranslation()
+    private void ApplyTranslation(int start)
     {
-        if (this.state.RowCount() <= 6 || !this.state.IsEncrypted())
+        if (this.state.RowCount() > 6 && this.state.IsEncrypted())
         {
-            this.state.PageCount(this.state.PageCount() - this.state.RowCount());
-        }
-        else
-        {
-            long previous = this.state.PageCount();
-            this.state.PageCount(this.state.PageCount() - this.state.RowCount());
-            this.TranslateE8(previous);
+            this.TranslateE8(start);
         }
     }
 
-    private void TranslateE8(long offset)
+    private void TranslateE8(int start)
     {
-        var current = offset;
-        var index = 0;
-        while (index < this.state.RowCount() - 10)
+        long current = start;
+        var index = start;
+        while (index < this.GetPosition() - 10)
         {
             if (this.buffer[index] != 0xE8)
             {
                 index++;
+                current++;
             }
             else
             {
@@ -549,10 +552,10 @@ internal sealed class LzxDecompressor
                 if (value >= -current && value < this.state.SectionCount())
                 {
                     long translated = value >= 0 ? value - current : value + this.state.SectionCount();
-                    this.buffer[index + 1] = (byte)translated;
-                    this.buffer[index + 2] = (byte)(translated >> 8);
-                    this.buffer[index + 3] = (byte)(translated >> 16);
-                    this.buffer[index + 4] = (byte)(translated >> 24);
+                    this.outputBuffer[index + 1] = (byte)translated;
+                    this.outputBuffer[index + 2] = (byte)(translated >> 8);
+                    this.outputBuffer[index + 3] = (byte)(translated >> 16);
+                    this.outputBuffer[index + 4] = (byte)(translated >> 24);
                 }
 
                 index += 5;
