@@ -66,6 +66,7 @@ internal static class BorderSpacingParser
                     }
                     // A keyword must stand alone. Only EOF, a semicolon or !important may follow
                     // it, and !important marks the value important.
+                    reader.ConsumeWhitespace();
                     switch (reader.PeekStopper())
                     {
                         case Stopper.Eof:
