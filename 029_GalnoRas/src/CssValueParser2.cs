@@ -65,6 +65,8 @@ using System;
                     return null;
                 }
 
+                tokens.ConsumeWhitespace();
+
                 GalnoRas.HtmlCss.Css.Parsing.Stopper stopper = tokens.PeekStopper(); switch (stopper)
                 {
                     case GalnoRas.HtmlCss.Css.Parsing.Stopper.Eof:
