@@ -207,6 +207,17 @@ internal sealed class BorderBottom : IVersionedItem, ITextSerializer, IEquatable
         return AreEqual(this, obj as BorderBottom);
     }
 
+    public override int GetHashCode()
+    {
+        unchecked
+        {
+            int hash = System.Collections.Generic.EqualityComparer<BorderBottomStyleValue>.Default.GetHashCode(this._style);
+            hash = hash * 31 + System.Collections.Generic.EqualityComparer<BorderWidth5>.Default.GetHashCode(this._width);
+            hash = hash * 31 + System.Collections.Generic.EqualityComparer<BorderBottomColor2>.Default.GetHashCode(this._color);
+            return hash;
+        }
+    }
+
     public static bool operator ==(BorderBottom first, BorderBottom second)
     {
         return AreEqual(first, second);
