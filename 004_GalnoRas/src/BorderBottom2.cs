@@ -221,6 +221,17 @@ internal sealed class BorderBottom2 : IValueItem, ICssValue, IEquatable<IValueIt
         return AreEqual(this, other);
     }
 
+    public override int GetHashCode()
+    {
+        unchecked
+        {
+            int hash = System.Collections.Generic.EqualityComparer<BorderBottomStyle>.Default.GetHashCode(this.borderStyle);
+            hash = hash * 31 + System.Collections.Generic.EqualityComparer<BorderBottomWidth>.Default.GetHashCode(this.borderWidth);
+            hash = hash * 31 + System.Collections.Generic.EqualityComparer<BorderBottomColor>.Default.GetHashCode(this.borderColor);
+            return hash;
+        }
+    }
+
     public static bool operator ==(BorderBottom2 left, BorderBottom2 right)
     {
         return AreEqual(left, right);
