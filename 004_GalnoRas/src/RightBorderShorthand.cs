@@ -184,6 +184,17 @@ internal sealed class RightBorderShorthand : IVersionedItem, ITextSerializer, IE
         return AreEqual(this, other as RightBorderShorthand);
     }
 
+    public override int GetHashCode()
+    {
+        unchecked
+        {
+            int hash = System.Collections.Generic.EqualityComparer<BorderRightStyle>.Default.GetHashCode(this.style);
+            hash = hash * 31 + System.Collections.Generic.EqualityComparer<BorderRightWidth>.Default.GetHashCode(this.width);
+            hash = hash * 31 + System.Collections.Generic.EqualityComparer<object>.Default.GetHashCode(this.color);
+            return hash;
+        }
+    }
+
     public static bool operator ==(RightBorderShorthand left, RightBorderShorthand right)
     {
         return AreEqual(left, right);
