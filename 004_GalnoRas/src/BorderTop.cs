@@ -145,6 +145,17 @@ internal sealed class BorderTop : IValueItem, ICssValue, IEquatable<IValueItem>,
         return Compare(this, objAsPart);
     }
 
+    public override int GetHashCode()
+    {
+        unchecked
+        {
+            int hash = System.Collections.Generic.EqualityComparer<object>.Default.GetHashCode(this.style);
+            hash = hash * 31 + System.Collections.Generic.EqualityComparer<object>.Default.GetHashCode(this.width);
+            hash = hash * 31 + System.Collections.Generic.EqualityComparer<object>.Default.GetHashCode(this.color);
+            return hash;
+        }
+    }
+
     /// <summary>
     /// Compares two instances of the <see cref="BorderTop" /> class for equality.
     /// </summary>
