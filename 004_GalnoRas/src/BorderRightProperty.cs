@@ -217,6 +217,17 @@ internal sealed class BorderRightProperty : IValueItem, ICssValue, IEquatable<IV
         return AreEqual(this, castCmp);
     }
 
+    public override int GetHashCode()
+    {
+        unchecked
+        {
+            int hash = System.Collections.Generic.EqualityComparer<object>.Default.GetHashCode(this.style);
+            hash = hash * 31 + System.Collections.Generic.EqualityComparer<object>.Default.GetHashCode(this.width);
+            hash = hash * 31 + System.Collections.Generic.EqualityComparer<object>.Default.GetHashCode(this.color);
+            return hash;
+        }
+    }
+
     // Operators
     public static Boolean operator ==(BorderRightProperty left, BorderRightProperty right)
     {
