@@ -153,6 +153,17 @@ internal sealed class RightBorder : ITextNode, ITextSerializer, System.IEquatabl
         return AreEqual(this, other);
     }
 
+    public override int GetHashCode()
+    {
+        unchecked
+        {
+            int hash = System.Collections.Generic.EqualityComparer<BorderRightStyle>.Default.GetHashCode(this.style);
+            hash = hash * 31 + System.Collections.Generic.EqualityComparer<BorderRightWidth>.Default.GetHashCode(this.width);
+            hash = hash * 31 + System.Collections.Generic.EqualityComparer<BorderRightColorProperty>.Default.GetHashCode(this.color);
+            return hash;
+        }
+    }
+
     public static bool operator==(RightBorder left, RightBorder right)
     {
         return AreEqual(left, right);
