@@ -191,6 +191,17 @@ internal sealed class BorderTop : ITextNode, ITextSerializer, IEquatable<ITextNo
 		return AreEqual(this, other);
 	}
 
+	public override int GetHashCode()
+	{
+		unchecked
+		{
+			int hash = System.Collections.Generic.EqualityComparer<BorderTopStyle>.Default.GetHashCode(this._style);
+			hash = hash * 31 + System.Collections.Generic.EqualityComparer<BorderTopWidth>.Default.GetHashCode(this._color);
+			hash = hash * 31 + System.Collections.Generic.EqualityComparer<BorderTopColor>.Default.GetHashCode(this._width);
+			return hash;
+		}
+	}
+
 	public static bool operator ==(BorderTop left, BorderTop right)
 	{
 		return AreEqual(left, right);
