@@ -711,7 +711,8 @@ internal sealed class SlideAnnotationExporter : AnnotationProcessor<Presentation
 
                 float fontSize = font.Size;
 
-                var graphics = Graphics.FromImage(new Bitmap(1, 1));
+                var image = new Bitmap(1, 1);
+                var graphics = Graphics.FromImage(image);
 
                 var diviationSize = graphics.MeasureString(portion.Text, font);
 
@@ -722,6 +723,7 @@ internal sealed class SlideAnnotationExporter : AnnotationProcessor<Presentation
                 {
                     fontSize--;
 
+                    font.Dispose();
                     font = new Font(annotation.FontFamily, fontSize);
 
                     diviationSize = graphics.MeasureString(portion.Text, font);
@@ -735,6 +737,9 @@ internal sealed class SlideAnnotationExporter : AnnotationProcessor<Presentation
                         break;
                     }
                 }
+                font.Dispose();
+                graphics.Dispose();
+                image.Dispose();
             }
         }
 
