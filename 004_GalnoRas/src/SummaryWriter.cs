@@ -31,11 +31,13 @@ internal sealed class SummaryWriter
     /// <summary>
     /// Count of symbols
     /// </summary>
+    [System.ThreadStatic]
     private static int _symbolsCount;
 
     /// <summary>
     /// Count of words
     /// </summary>
+    [System.ThreadStatic]
     private static int _wordsCount;
 
     /// <summary>
@@ -328,7 +330,8 @@ internal sealed class SummaryWriter
     /// <param name="content">Content</param>
     private static void CalculateCountOfWordsAndSymbols(List<IChangeInfo> content)
     {
-        // The totals are reset first because the fields are static and shared by every instance.
+        // The totals are reset first because the fields are static and shared by every instance
+        // on the thread.
         _symbolsCount = 0;
         _wordsCount = 0;
 
