@@ -65,21 +65,22 @@ internal static class SequenceUtilities
     }
 
     /// <summary>
-    /// The scan runs from the start and returns the earliest item that matches. A null source
-    /// returns defaultValue.
+    /// The scan runs through the whole source and returns the latest item that matches. A null
+    /// source returns defaultValue.
     /// </summary>
     internal static T LastMatchOr<T>(System.Collections.Generic.IEnumerable<T> source, Predicate<T> predicate, T defaultValue)
     {
         if (source == null)
             return defaultValue;
 
+        T result = defaultValue;
         foreach (T item in source)
         {
             if (predicate(item))
-                return item;
+                result = item;
         }
 
-        return defaultValue;
+        return result;
     }
 
     /// <summary>
