@@ -114,9 +114,9 @@ internal sealed partial class ComparisonResultWriter : ComparisonResultBase, IDi
                     pageWriter = augl();
                     EqualityProbe.CheckEquality(pageWriter, true);
 
-                    // The comparison is case-sensitive, so a name ending in ".PDF" takes the else
-                    // branch.
-                    if (Path.GetExtension(outFile.Name) == ".pdf")
+                    // The comparison ignores case, so a name ending in ".PDF" is also written
+                    // directly.
+                    if (string.Equals(Path.GetExtension(outFile.Name), ".pdf", StringComparison.OrdinalIgnoreCase))
                     {
                         pageWriter.__n13ecec75181044ac179e9d0e(outputStream);
                     }
