@@ -270,6 +270,9 @@ internal sealed class WordAnnotationExporter : IVersionSaver {
         for (int i = 0; document.Variables.Contains("GalnoRas.Annotation_" + i.ToString()); i++) {
             document.Variables.Remove("GalnoRas.Annotation_" + i.ToString());
         }
+        for (int i = 0; document.Variables.Contains("GalnoRas.Annotation_Versions_" + i.ToString()); i++) {
+            document.Variables.Remove("GalnoRas.Annotation_Versions_" + i.ToString());
+        }
         VersionsVariableWriter.GetInstance().WriteVersions(document, versions);
     }
     private void RemoveReplacementsAndLinks(Document document, List<AnnotationBase> annotations) {
