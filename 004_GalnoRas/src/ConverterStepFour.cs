@@ -186,7 +186,7 @@ internal sealed partial class ConverterStepFour : IConvertProcessor
 		if (bounds.Width > options.Width || bounds.Height > options.Height)
 		{
 			manualLeft = options.Left + bounds.Width / 2f - options.Width / 2f;
-			manualTop = options.Top + bounds.Height / 2f + options.Height / 2f;
+			manualTop = options.Top + bounds.Height / 2f - options.Height / 2f;
 		}
 		else
 		{
