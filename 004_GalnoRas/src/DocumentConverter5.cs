@@ -76,6 +76,12 @@ internal sealed class DocumentConverter5
 				try
 				{
 					isRetry = true;
+					resultPairs.Clear();
+					sourcePairs.Clear();
+					targetPairs.Clear();
+					sourceEntries = new NodeEntryList();
+					targetEntries = new NodeEntryList();
+					tableDepth = 0;
 					object result2 = BuildOutputDocument(items, 0);
 					resultEntries.AcceptChanges();
 					return result2;
@@ -574,14 +580,7 @@ internal sealed class DocumentConverter5
 		}
 		if (num < changes.Count - 1 && ((IChangeCollection)change).Items() == 0 && ((IChangeCollection)changes[num + 1]).Items() == CellMergeKind.ChildPostDash)
 		{
-			if (num > 0)
-			{
-				((Cell)node).CellFormat.HorizontalMerge = ((((IChangeCollection)changes[num - 1]).Items() != 0) ? CellMerge.Previous : CellMerge.First);
-			}
-			else
-			{
-				((Cell)node).CellFormat.HorizontalMerge = CellMerge.First;
-			}
+			((Cell)node).CellFormat.HorizontalMerge = CellMerge.First;
 		}
 		if (change.ChangeKind() == ChangeType.Deleted && !options.ShowDeletedContent)
 		{
