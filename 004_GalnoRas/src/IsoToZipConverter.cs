@@ -43,6 +43,7 @@ foreach (IArchiveFileEntry fileEntry in handler.GetArchive().FileEntries)
 // Each file is extracted fully into memory before it is added.
 MemoryStream content = new MemoryStream();
 fileEntry.Extract(content);
+content.Position = 0;
 archive.CreateEntry(fileEntry.Name, content, null);
 }
 archive.Save(output, null);
