@@ -41,6 +41,7 @@ internal sealed class IsoToCpioConverter : ConverterBase2
 				// Each file is extracted whole into memory before it is added.
 				var stream = new MemoryStream();
 				isoEntry.Extract(stream);
+				stream.Position = 0;
 				cpioArchive.CreateEntry(isoEntry.Name, stream);
 			}
 
