@@ -22,6 +22,7 @@ internal sealed class CabToCpioWriter : ConverterBase2
                 // entry size.
                 MemoryStream memoryStream = new MemoryStream();
                 cabEntry.Extract(memoryStream);
+                memoryStream.Position = 0;
                 cpioArchive.CreateEntry(cabEntry.Name, memoryStream);
             }
             // Output is written only after all entries are added. A cancelled run writes nothing.
