@@ -24,6 +24,7 @@ internal sealed class SevenZipWriter : ConverterBase2 {
                 cancellationToken.ThrowIfCancellationRequested();
                 var entryStream = new MemoryStream();
                 entry.Extract(entryStream);
+                entryStream.Position = 0;
                 archive.CreateEntry(entry.Name, entryStream);
             }
             archive.Save(output);
