@@ -43,6 +43,7 @@ internal sealed class SevenZipWriter2 : ConverterBase2
                     // Each file is buffered whole in memory before it is added.
                     MemoryStream buffer = new MemoryStream();
                     entry.Extract(buffer);
+                    buffer.Position = 0;
 
                     archive.CreateEntry(entry.Name, buffer, null);
                 }
