@@ -30,6 +30,7 @@ internal sealed class TarConverter : ConverterBase2
                 // Each file's whole content is extracted into memory before its entry is created.
                 MemoryStream fileStream = new MemoryStream();
                 file.Extract(fileStream);
+                fileStream.Position = 0;
                 tar.CreateEntry(file.Name, fileStream);
             }
 
