@@ -23,6 +23,7 @@ internal sealed class CabToIsoConverter : ConverterBase2
 				cancellationToken.ThrowIfCancellationRequested();
 				MemoryStream memoryStream = new MemoryStream();
 				entry.Extract(memoryStream);
+				memoryStream.Position = 0;
 				isoArchive.CreateEntry(entry.Name, memoryStream);
 			}
 			isoArchive.Save(output);
