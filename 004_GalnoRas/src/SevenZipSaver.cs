@@ -30,6 +30,7 @@ internal sealed class SevenZipSaver : ConverterBase2
                 // Each file is buffered whole in memory before it is added.
                 var tempStream = new MemoryStream();
                 fileEntry.Extract(tempStream);
+                tempStream.Position = 0;
                 _7z.CreateEntry(fileEntry.Name, tempStream, null);
             }
             _7z.Save(output);
