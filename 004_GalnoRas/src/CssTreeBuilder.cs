@@ -200,12 +200,7 @@ internal static class CssTreeBuilder
 			throw new ArgumentException("Internal error - Invalid state of the input TokenSource: <at-keyword-token> was expected");
 		}
 
-		// For charset, import and namespace a semicolon ends the rule while Header() is still
-		// null.
-		var topLevelAtKeyword = atKeywordToken.GetName().Equals("charset", StringComparison.OrdinalIgnoreCase) ||
-								atKeywordToken.GetName().Equals("import", StringComparison.OrdinalIgnoreCase) ||
-								atKeywordToken.GetName().Equals("namespace", StringComparison.OrdinalIgnoreCase);
-
+		// For every at-rule a semicolon ends the rule while Header() is still null.
 		var atRule = new CssAtRule(atKeywordToken);
 
 		while (true)
@@ -225,7 +220,7 @@ internal static class CssTreeBuilder
 				return atRule;
 			}
 
-			if (topLevelAtKeyword == true && atRule.Header() == null && token.Shape() == CssTokenType.SemicolonToken)
+			if (atRule.Header() == null && token.Shape() == CssTokenType.SemicolonToken)
 			{
 				return atRule;
 			}
@@ -247,10 +242,6 @@ internal static class CssTreeBuilder
 			throw new ArgumentException("Internal error - Invalid state of the input SimpleBlockSource: <at-keyword-token> was expected");
 		}
 
-		var topLevelAtKeyword = atKeywordToken.GetName().Equals("charset", StringComparison.OrdinalIgnoreCase) ||
-								atKeywordToken.GetName().Equals("import", StringComparison.OrdinalIgnoreCase) ||
-								atKeywordToken.GetName().Equals("namespace", StringComparison.OrdinalIgnoreCase);
-
 		var atRule = new CssAtRule(atKeywordToken);
 
 		while (true)
@@ -269,7 +260,7 @@ internal static class CssTreeBuilder
 				return atRule;
 			}
 
-			if (topLevelAtKeyword == true && atRule.Header() == null && component.ReadContentType() == ComponentValueType.Token && component.GetPreservedToken().Shape() == CssTokenType.SemicolonToken)
+			if (atRule.Header() == null && component.ReadContentType() == ComponentValueType.Token && component.GetPreservedToken().Shape() == CssTokenType.SemicolonToken)
 			{
 				return atRule;
 			}
