@@ -90,7 +90,7 @@ internal static class CssIdentifiers
         for (int i = 1; i < originalClassName.Length; i++)
         {
             char c = originalClassName[i];
-            if (char.IsWhiteSpace(c))
+            if (char.IsWhiteSpace(c) && c != '\xA0')
             {
                 result[i] = '_';
             }
