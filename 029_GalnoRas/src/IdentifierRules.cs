@@ -83,7 +83,7 @@ internal static class IdentifierRules
         for (int i = 1; i < name.Length; i++)
         {
             char c = name[i];
-            if (char.IsWhiteSpace(c))
+            if (char.IsWhiteSpace(c) && c != '\xA0')
             {
                 result[i] = '_';
             }
