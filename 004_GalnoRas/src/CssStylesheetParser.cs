@@ -160,9 +160,10 @@ internal static partial class CssStylesheetParser
         var name = input.GetAtKeywordToken().GetLabel();
         if (name.Equals("charset", System.StringComparison.OrdinalIgnoreCase))
         {
-            // GetValueOrDefault gives a default-valued rule rather than null when parsing fails,
-            // so a malformed @charset is returned, not dropped as unsupported.
-            return CharsetParameter.Parse(input).GetValueOrDefault();
+            // A malformed @charset is returned as null and dropped like an unsupported rule.
+            var parsedCharset = CharsetParameter.Parse(input);
+            if (!parsedCharset.HasValue) return null;
+            return parsedCharset.Value;
         }
         if (name.Equals("font-face", System.StringComparison.OrdinalIgnoreCase))
         {
