@@ -348,8 +348,8 @@ internal static partial class CssStylesheetParser
                                 "Internal error - Delim Token with value '!', followed by a Whitespace token, after which the Preserved token of '{0}' type has occured, while Ident token is expecting",
                                 thirdPreservedToken.qzu().ValueKind()));
                         var flagValue = ((IdentifierToken)thirdPreservedToken.qzu()).GetLabel();
-                        // The Ident token must be exactly "important" (case-sensitive)
-                        if (string.Equals("important", flagValue, System.StringComparison.Ordinal))
+                        // The Ident token must be "important" in any letter case
+                        if (string.Equals("important", flagValue, System.StringComparison.OrdinalIgnoreCase))
                         {
                             return new CssValue5(CssValue5.ContentKind.ImportantFlag);
                         }
@@ -359,7 +359,7 @@ internal static partial class CssStylesheetParser
                     if (secondPreservedToken.qzu().ValueKind() == CssTokenKind.IdentToken)
                     {
                         var flagValue = ((IdentifierToken)secondPreservedToken.qzu()).GetLabel();
-                        if (string.Equals("important", flagValue, System.StringComparison.Ordinal))
+                        if (string.Equals("important", flagValue, System.StringComparison.OrdinalIgnoreCase))
                         {
                             return new CssValue5(CssValue5.ContentKind.ImportantFlag);
                         }
