@@ -137,8 +137,7 @@ internal sealed class CssValueParser3 : SequenceCursor2<ComponentValue2>, IConte
 
 	/// <summary>
 	/// True at the end of input, before a semicolon, or before "!important" / "! important". Only
-	/// one whitespace token is allowed after the bang. The match is ordinal, so letter case must be
-	/// lowercase.
+	/// one whitespace token is allowed after the bang. The match ignores letter case.
 	/// </summary>
 	internal bool IsImportantAhead()
 	{
@@ -188,12 +187,12 @@ internal sealed class CssValueParser3 : SequenceCursor2<ComponentValue2>, IConte
 				return false;
 			}
 			string label = ((IdentifierToken)word.qzu()).GetLabel();
-			return string.Equals("important", label, StringComparison.Ordinal);
+			return string.Equals("important", label, StringComparison.OrdinalIgnoreCase);
 		}
 		if (afterBang.qzu().ValueKind() == CssTokenKind.IdentToken)
 		{
 			string text = ((IdentifierToken)afterBang.qzu()).GetLabel();
-			return string.Equals("important", text, StringComparison.Ordinal);
+			return string.Equals("important", text, StringComparison.OrdinalIgnoreCase);
 		}
 		return false;
 	}
