@@ -195,7 +195,12 @@ internal static partial class CssTreeBuilder
         string keyword = locator.GetRoot().GetName();
         if (keyword.Equals(StringTable.Lookup(678476935), StringComparison.OrdinalIgnoreCase))
         {
-            return CssCharsetRule.TryParseCharset(locator, errors).GetValueOrDefault();
+            Nullable<CssCharsetRule> charset = CssCharsetRule.TryParseCharset(locator, errors);
+            if (!charset.HasValue)
+            {
+                return null;
+            }
+            return charset.Value;
         }
         if (keyword.Equals(StringTable.Lookup(678569458), StringComparison.OrdinalIgnoreCase))
         {
