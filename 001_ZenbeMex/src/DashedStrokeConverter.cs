@@ -385,6 +385,10 @@ internal class DashedStrokeConverter : IAcceptanceRule
             PointF[] endPoints = ComputeJoinPoints(path, i, edges[i]);
             bool singleClosed = this.CurrentState().dpbk() && this.CurrentState().dpbn() == 1;
             bool intersects = LineSegment3.dbkb(edges[i], edges[next], intersection, true);
+            if (!intersects)
+            {
+                this.FixParallelEdges(path, distance, edges, i, intersection);
+            }
             points[next] = intersection[0];
             if (i == 0)
             {
@@ -394,10 +398,6 @@ internal class DashedStrokeConverter : IAcceptanceRule
             {
                 points[count - 1] = endPoints[1];
                 break;
-            }
-            if (!intersects)
-            {
-                this.FixParallelEdges(path, distance, edges, i, intersection);
             }
         }
         return points;
