@@ -231,16 +231,16 @@ internal static class StyleFormatter
     }
 
     /// <summary>
-    /// Only the exact values count. With any other flag set, such as Underline, the style is
-    /// neither bold nor italic.
+    /// Any style with the flag set counts, so Bold|Underline is bold and Italic|Strikeout is
+    /// italic.
     /// </summary>
     private static bool IsBold(FontStyle style)
     {
-        return style == FontStyle.Bold || style == (FontStyle.Bold | FontStyle.Italic);
+        return (style & FontStyle.Bold) != 0;
     }
 
     private static bool IsItalic(FontStyle style)
     {
-        return style == FontStyle.Italic || style == (FontStyle.Bold | FontStyle.Italic);
+        return (style & FontStyle.Italic) != 0;
     }
 }
