@@ -112,10 +112,10 @@ internal static class DictCodec {
 
     private static bool IsOrderedBefore(int first, int second) {
         int firstRank = operatorOrder[first], secondRank = operatorOrder[second];
-        // Operators for which evhg is true move after all others and keep their relative order.
-        if (ChangeCounter.evhg(first) && ChangeCounter.evhg(second)) return true;
-        if (ChangeCounter.evhg(first)) return false;
-        if (ChangeCounter.evhg(second)) return true;
+        // Operators with no rank (evhg true) move after all others and keep their relative order.
+        if (ChangeCounter.evhg(firstRank) && ChangeCounter.evhg(secondRank)) return true;
+        if (ChangeCounter.evhg(firstRank)) return false;
+        if (ChangeCounter.evhg(secondRank)) return true;
         return firstRank <= secondRank;
     }
 
