@@ -42,7 +42,7 @@ internal sealed class DimensionInterpreter : EnumInterpreterBase, IEnumValueInte
     }
 
     /// <summary>
-    /// Returns null unless the value passes IsNonEmptyArray, is a string and is a known code.
+    /// Returns null unless the value passes IsNonEmptyArray and its first element is a string and a known code.
     /// </summary>
     internal override PropertyValue ConvertToInterpretedValue(PropertyValue value)
     {
