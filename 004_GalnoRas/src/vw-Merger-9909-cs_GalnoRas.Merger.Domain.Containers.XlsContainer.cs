@@ -471,6 +471,7 @@ internal sealed class RarToZipConverter : ConverterBase2
 				// Each file is extracted whole into memory before it is added.
 				System.IO.MemoryStream memoryStream = new System.IO.MemoryStream();
 				item.Extract((System.IO.Stream)memoryStream, (string)null);
+				memoryStream.Position = 0;
 				archive.CreateEntry(item.Name, (System.IO.Stream)memoryStream, (Aspose.Zip.Saving.ArchiveEntrySettings)null);
 			}
 			archive.Save(stream, (Aspose.Zip.Saving.ArchiveSaveOptions)null);
