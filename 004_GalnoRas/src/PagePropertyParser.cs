@@ -34,21 +34,21 @@ internal static class PagePropertyParser
                     if (value.qzu().ValueKind() == CssTokenKind.IdentToken)
                     {
                         string ident = ((IdentifierToken)value.qzu()).GetLabel();
-                        // Keywords are compared ordinally, so "AUTO" is treated as a custom
-                        // identifier instead.
-                        if (string.Equals("auto", ident, StringComparison.Ordinal))
+                        // Keywords are compared ordinally ignoring case, so "AUTO" is the same
+                        // keyword as "auto".
+                        if (string.Equals("auto", ident, StringComparison.OrdinalIgnoreCase))
                         {
                             return CompleteValue(sequence, helper, CssKeywordValue.Auto);
                         }
-                        if (string.Equals("inherit", ident, StringComparison.Ordinal))
+                        if (string.Equals("inherit", ident, StringComparison.OrdinalIgnoreCase))
                         {
                             return CompleteValue(sequence, helper, CssKeywordValue.Inherit);
                         }
-                        if (string.Equals("initial", ident, StringComparison.Ordinal))
+                        if (string.Equals("initial", ident, StringComparison.OrdinalIgnoreCase))
                         {
                             return CompleteValue(sequence, helper, CssKeywordValue.blze);
                         }
-                        if (string.Equals("unset", ident, StringComparison.Ordinal))
+                        if (string.Equals("unset", ident, StringComparison.OrdinalIgnoreCase))
                         {
                             return CompleteValue(sequence, helper, CssKeywordValue.Unset);
                         }
