@@ -1385,11 +1385,15 @@ internal sealed class AnnotationRenderer2 : AnnotationProcessor<SelneNo.Image>
 
         System.Drawing.SizeF finalSize;
 
-        using (var g = System.Drawing.Graphics.FromImage(new System.Drawing.Bitmap(1, 1)))
+        using (var bitmap = new System.Drawing.Bitmap(1, 1))
+
+        using (var g = System.Drawing.Graphics.FromImage(bitmap))
+
+        using (var font = new System.Drawing.Font(fontFamily, (float)(annotation.FontSize ?? 12), System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel))
 
         {
 
-            finalSize = g.MeasureString(text, new System.Drawing.Font(fontFamily, (float)(annotation.FontSize ?? 12), System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel));
+            finalSize = g.MeasureString(text, font);
 
         }
 
