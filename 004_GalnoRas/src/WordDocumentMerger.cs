@@ -49,6 +49,7 @@ internal sealed class WordDocumentMerger : DocumentStreamHelper, IStreamProvider
 						sourceHolder.arfk.FirstSection.PageSetup.SectionStart = SectionStart.Continuous;
 					}
 					holder.arfk.AppendDocument(sourceHolder.arfk, ImportFormatMode.KeepSourceFormatting);
+					((System.IDisposable)sourceHolder).Dispose();
 					continue;
 				}
 				List<int> list = source.vkl(pageCount);
@@ -68,6 +69,7 @@ internal sealed class WordDocumentMerger : DocumentStreamHelper, IStreamProvider
 					}
 					holder.arfk.AppendDocument(document, ImportFormatMode.KeepSourceFormatting);
 				}
+				((System.IDisposable)sourceHolder).Dispose();
 			}
 			holder.arfk = DocumentStreamHelper.ExtractFirstPages(holder.arfk);
 			return DocumentStreamHelper.ToStreamWithFormat(format, val, holder.arfk);
