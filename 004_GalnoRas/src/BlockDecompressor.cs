@@ -371,7 +371,6 @@ internal sealed class BlockDecompressor
 
     private void TranslateCallAddresses(int frameStart)
     {
-        long currentPointer = frameStart;
         var pointerPos = frameStart;
         var scanLimit = Math.Min(this.GetPosition(), _window.Length) - 10;
         while (pointerPos < scanLimit)
@@ -379,15 +378,14 @@ internal sealed class BlockDecompressor
             if (_window[pointerPos] != 0xE8)
             {
                 ++pointerPos;
-                ++currentPointer;
                 continue;
             }
 
             long addressToConvert = BitConverter.ToInt32(_window, pointerPos + 1);
-            if (addressToConvert >= -currentPointer && addressToConvert < _state.GetIntelFileSize())
+            if (addressToConvert >= -pointerPos && addressToConvert < _state.GetIntelFileSize())
             {
                 var convertedAddress = addressToConvert >= 0
-                                           ? addressToConvert - currentPointer
+                                           ? addressToConvert - pointerPos
                                            : addressToConvert + _state.GetIntelFileSize();
                 _output[pointerPos + 1] = (byte)convertedAddress;
                 _output[pointerPos + 2] = (byte)(convertedAddress >> 8);
@@ -395,7 +393,6 @@ internal sealed class BlockDecompressor
                 _output[pointerPos + 4] = (byte)(convertedAddress >> 24);
             }
             pointerPos += 5;
-            currentPointer += 5;
         }
     }
 
