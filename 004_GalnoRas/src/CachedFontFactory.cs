@@ -28,12 +28,8 @@ internal sealed class CachedFontFactory : IFactory, IDisposable
         // share the key "c:\fonts\arial.ttf:0". Blob keys keep fontId's case.
         var key = string.Format("{0}:{1}", fontPath.ToLowerInvariant(), collectionIndex);
         IGridReader basicFont;
-        lock (mDataLock)
-            if (BasicFonts.TryGetValue(key, out basicFont))
-                if (basicFont != null)
-                    return basicFont;
-        // Rechecked under the lock so that only one caller loads a missing key. A null result is
-        // stored too, and later calls return it without asking the inner factory again.
+        // Looked up and loaded under one lock so that only one caller loads a missing key. A null
+        // result is stored too, and later calls return it without asking the inner factory again.
         lock (mDataLock)
         {
             if (!BasicFonts.TryGetValue(key, out basicFont))
@@ -54,10 +50,6 @@ internal sealed class CachedFontFactory : IFactory, IDisposable
 
         var key = string.Format("{0}:{1}", fontId, collectionIndex);
         IGridReader basicFont;
-        lock (mDataLock)
-            if (BasicFonts.TryGetValue(key, out basicFont))
-                if (basicFont != null)
-                    return basicFont;
         lock (mDataLock)
         {
             if (!BasicFonts.TryGetValue(key, out basicFont))
