@@ -79,13 +79,12 @@ internal sealed class ChangeTableWriter
 			// shortened value.
 			row.MinRowHeight = (double)matrix.RowHeights()[rowIndex] - 1.0;
 			usedHeight += row.MinRowHeight;
-			int cellIndex = 0;
 			for (int j = 0; j < cells.Count; j++)
 			{
 				IMetadataBlock cellBlock = cells[j];
-				// visibility is indexed [cellIndex, rowIndex]. Cells hidden by a neighbour's span
+				// visibility is indexed [j, rowIndex]. Cells hidden by a neighbour's span
 				// get no PDF cell.
-				if (visibility[cellIndex, rowIndex])
+				if (visibility[j, rowIndex])
 				{
 					((ChangeElement)cellBlock).SetChangeType(this.ResolveCellChangeType((ChangeElement)cellBlock, (ChangeElement)matrix));
 					DraneZo.Cell cell = row.Cells.Add();
@@ -105,9 +104,8 @@ internal sealed class ChangeTableWriter
 					// This is a direct cast, so every cell's formatting must implement
 					// ICellBorderFormat or an InvalidCastException is thrown.
 					cell.BackgroundColor = DraneZo.Color.FromRgb(((ICellBorderFormat)((ChangeElement)cellBlock).GetFormatting()).CellFillColor);
-					cell.Border = this.CreateCellBorder(((ChangeElement)cellBlock).GetChangeType(), cellBlock, cellIndex == 0, rowIndex == 0);
+					cell.Border = this.CreateCellBorder(((ChangeElement)cellBlock).GetChangeType(), cellBlock, j == 0, rowIndex == 0);
 				}
-				cellIndex++;
 			}
 			rowIndex++;
 		}
