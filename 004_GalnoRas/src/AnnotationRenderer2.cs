@@ -753,15 +753,11 @@ internal sealed class AnnotationRenderer2 : AnnotationProcessor<SelneNo.Image>
 
                     fontSize = fontSize - 1;
 
-                    using (var bitmap2 = new System.Drawing.Bitmap(1, 1))
-
-                    using (var g2 = System.Drawing.Graphics.FromImage(bitmap2))
-
                     using (var font2 = new System.Drawing.Font(fontfamily, fontSize))
 
                     {
 
-                        size = g2.MeasureString(text, font2);
+                        size = g.MeasureString(text, font2);
 
                     }
 
