@@ -793,7 +793,7 @@ internal sealed class AnnotationRenderer2 : AnnotationProcessor<SelneNo.Image>
 
 
 
-        point = GetAlignedPoint(point, annotation, image);
+        point = GetAlignedPoint(point, annotation, image, text);
 
         // Watermarks default to 0.5 opacity when none is set, while shapes and text fields default
         // to 1.
@@ -1353,9 +1353,11 @@ internal sealed class AnnotationRenderer2 : AnnotationProcessor<SelneNo.Image>
 
     /// <param name="image">Image object</param>
 
+    /// <param name="text">Watermark text, or its message when the text is empty</param>
+
     /// <returns>Aligned point</returns>
 
-    private SelneNo.PointF GetAlignedPoint(SelneNo.PointF box, Models.AnnotationModels.WatermarkAnnotation annotation, SelneNo.Image image)
+    private SelneNo.PointF GetAlignedPoint(SelneNo.PointF box, Models.AnnotationModels.WatermarkAnnotation annotation, SelneNo.Image image, string text)
 
     {
 
@@ -1376,8 +1378,6 @@ internal sealed class AnnotationRenderer2 : AnnotationProcessor<SelneNo.Image>
             fontFamily = new System.Drawing.FontFamily("Arial");
 
         }
-
-        var text = !string.IsNullOrEmpty(annotation.Text) ? annotation.Text : (annotation.Message ?? string.Empty);
 
         System.Drawing.SizeF finalSize;
 
