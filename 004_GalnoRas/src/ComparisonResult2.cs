@@ -202,15 +202,16 @@ internal sealed class ComparisonResult2
                         pagesB[index][next] = factory.CreateRectangle(nextItem.Radius(), nextItem.Spacing() - shift, nextItem.Opacity(), nextItem.Thickness());
                     }
                 }
+            }
 
-                if (countA > countB && index1 == countB - 1)
+            // A's surplus items are appended once, after the shared items; a page B with no items
+            // gets none.
+            if (countA > countB && countB > 0)
+            {
+                for (int extra = countB; extra < countA; extra++)
                 {
-                    int missing = countA - countB;
-                    for (int extra = countA - missing; extra < countA; extra++)
-                    {
-                        ShapeStyleBase extraItem = pagesA[index][extra];
-                        pagesB[index].Add(factory.CreateRectangle(extraItem.Radius(), pagesB[index][pagesB[index].Count - 1].Spacing() - extraItem.Thickness(), extraItem.Opacity(), extraItem.Thickness()));
-                    }
+                    ShapeStyleBase extraItem = pagesA[index][extra];
+                    pagesB[index].Add(factory.CreateRectangle(extraItem.Radius(), pagesB[index][pagesB[index].Count - 1].Spacing() - extraItem.Thickness(), extraItem.Opacity(), extraItem.Thickness()));
                 }
             }
         }
