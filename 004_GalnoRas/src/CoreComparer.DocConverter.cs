@@ -524,11 +524,7 @@ internal sealed class DocumentConverter {
     }
     // The lists grow by one entry only when a depth is reached for the first time. Revisited
     // depths reuse and reset their entries.
-    if (rowIndexes.Count <= tableDepth) {
-      rowIndexes.Add(0);
-      columnIndexes.Add(0);
-      columnCounts.Add(0);
-    }
+    EnsureCursorLevel();
     columnCounts[tableDepth] = (change as IGroupCollection).ColumnCount();
     // MaxIndex rows are created up front so the cursor's row indexes have rows to point at.
     for (var i = 0; i < (change as IGroupCollection).MaxIndex(); ++i) {
