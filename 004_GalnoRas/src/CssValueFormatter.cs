@@ -262,22 +262,12 @@ internal static class CssValueFormatter
     private static bool IsBold(FontStyle style)
     {
         // Any style with the Bold flag counts, so Bold|Underline gives "bold".
-        if ((style & FontStyle.Bold) != 0)
-        {
-            return true;
-        }
-
-        return false;
+        return (style & FontStyle.Bold) != 0;
     }
 
     private static bool IsItalic(FontStyle style)
     {
         // Same flag matching as IsBold, so Italic|Strikeout is italic.
-        if ((style & FontStyle.Italic) != 0)
-        {
-            return true;
-        }
-
-        return false;
+        return (style & FontStyle.Italic) != 0;
     }
 }
