@@ -186,8 +186,7 @@ internal sealed partial class CssStyleWrapper : IComparisonStyle, ICloneable
 	public string GetFullCss()
 	{
 		string text = GetCssText();
-		StringBuilder stringBuilder = extraCss;
-		string text2 = stringBuilder.ToString();
+		string text2 = extraCss.ToString();
 		return text + text2;
 	}
 
