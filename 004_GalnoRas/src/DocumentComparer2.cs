@@ -234,7 +234,6 @@ internal sealed class DocumentComparer2 {
 		}
 		// Only the first matching node gets the merged children and is appended to row 0; with no
 		// match, the first node is appended as it is. The other nodes are dropped from the column.
-		bool appended = false;
 		foreach (IStyledChange item2 in otherNodes)
 		{
 			if (item2 is IComparisonCollection || item2 is ComparableBreak || item2 is ComparableDrawing || item2 is IStringCollection || item2 is IChartItem || item2 is Drawing2 || item2 is ComparableFootnote || item2 is IEntryKey || item2 is CommentItem || item2 is IChangeList || item2 is IGroupCollection || item2 is ISegmentCollection || item2 is IChangeTree || item2 is IChangeCollection || item2 is BreakNode)
@@ -248,14 +247,10 @@ internal sealed class DocumentComparer2 {
 					group.GetCellGroups(num2);
 				}
 				componentRows[0].Add(item2);
-				appended = true;
-				break;
+				return;
 			}
 		}
-		if (!appended)
-		{
-			componentRows[0].Add(otherNodes[0]);
-		}
+		componentRows[0].Add(otherNodes[0]);
 	}
 
 	/// <summary>
