@@ -86,7 +86,8 @@ internal sealed class DiagramMasterConverter
                 {
                     xForArcPrev = moveTo.X.Value;
                     yForArcPrev = moveTo.Y.Value;
-                    (double xR, double yR) = (moveTo.X.Value, moveTo.Y.Value);
+                    double xR = moveTo.X.Value;
+                    double yR = moveTo.Y.Value;
                     minX = Math.Min(minX, xR);
                     minY = Math.Min(minY, yR);
                     maxX = Math.Max(maxX, xR);
@@ -96,7 +97,8 @@ internal sealed class DiagramMasterConverter
                 {
                     xForArcPrev = lineTo.X.Value;
                     yForArcPrev = lineTo.Y.Value;
-                    (double xR, double yR) = (lineTo.X.Value, lineTo.Y.Value);
+                    double xR = lineTo.X.Value;
+                    double yR = lineTo.Y.Value;
                     minX = Math.Min(minX, xR);
                     minY = Math.Min(minY, yR);
                     maxX = Math.Max(maxX, xR);
@@ -197,16 +199,5 @@ internal sealed class DiagramMasterConverter
                 CollectGeoms(child, geoms);
             }
         }
-    }
-
-    /// <summary>
-    /// Rotates counter-clockwise about the origin. For example, (1, 0) at π/2 becomes approximately
-    /// (0, 1).
-    /// </summary>
-    internal static (double X, double Y) RotatePoint(double x, double y, double angle)
-    {
-        var xRotated = x * Math.Cos(angle) - y * Math.Sin(angle);
-        var yRotated = x * Math.Sin(angle) + y * Math.Cos(angle);
-        return (X: xRotated, Y: yRotated);
     }
 }
