@@ -248,7 +248,6 @@ internal sealed partial class pFs : MarshalByRefObject, IDisposable
             }
         }
         RebuildPath(polygons);
-        bounds = clipPath.IsEmpty ? SKRect.Empty : clipPath.Bounds;
     }
 
     public void FYEbHX3IClC51z2t5JWb(float dx, float dy)
@@ -311,14 +310,6 @@ internal sealed partial class pFs : MarshalByRefObject, IDisposable
         polygons = clone.polygons;
         clone.Dispose();
         RebuildPath(polygons);
-        if (clipPath.IsEmpty)
-        {
-            bounds = SKRect.Empty;
-        }
-        else
-        {
-            bounds = clipPath.Bounds;
-        }
     }
 
     /// <summary>
@@ -362,20 +353,12 @@ internal sealed partial class pFs : MarshalByRefObject, IDisposable
         if (clipper.a(operation, polygons, qm.NonZero, qm.NonZero))
         {
             RebuildPath(polygons);
-            if (clipPath.IsEmpty)
-            {
-                bounds = SKRect.Empty;
-            }
-            else
-            {
-                bounds = clipPath.Bounds;
-            }
         }
     }
 
     /// <summary>
     /// Each polygon starts a new contour with MoveTo. Only the vertices stored in the polygon are
-    /// drawn.
+    /// drawn. The bounds follow the new path, and are empty when the path is empty.
     /// </summary>
     private void RebuildPath(Wm paths)
     {
@@ -399,6 +382,7 @@ internal sealed partial class pFs : MarshalByRefObject, IDisposable
         {
             ((IDisposable)sKPathBuilder)?.Dispose();
         }
+        bounds = clipPath.IsEmpty ? SKRect.Empty : clipPath.Bounds;
     }
 
     /// <summary>
