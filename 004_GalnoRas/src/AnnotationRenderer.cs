@@ -386,7 +386,6 @@ internal sealed class AnnotationRenderer
         {
             backgroundColor = DraneZo.Color.White;
         }
-        DraneZo.Color pageBackground = backgroundColor;
         List<DraneZo.Rectangle> rectangles = new List<DraneZo.Rectangle>();
         for (int index = 0; index < points.Count; index += 4)
         {
@@ -401,7 +400,7 @@ internal sealed class AnnotationRenderer
             {
                 foreach (TextFragment textFragment in textAbsorber.TextFragments)
                 {
-                    backgroundColor = pageBackground;
+                    DraneZo.Color blendTarget = backgroundColor;
                     switch (type)
                     {
                         case GalnoRas.Annotation.Options.AnnotationType.TextStrikeout:
@@ -420,7 +419,7 @@ internal sealed class AnnotationRenderer
                     // target starts again from the page background for each fragment.
                     if (textFragment.TextState.BackgroundColor != null && textFragment.TextState.BackgroundColor != DraneZo.Color.FromArgb(0, 0, 0, 0))
                     {
-                        backgroundColor = textFragment.TextState.BackgroundColor;
+                        blendTarget = textFragment.TextState.BackgroundColor;
                     }
                     double? opacityValue = style.LineWidth();
                     double opacity = opacityValue.HasValue ? opacityValue.GetValueOrDefault() : 0.5;
@@ -428,7 +427,7 @@ internal sealed class AnnotationRenderer
                     int alpha = 255;
                     byte redFrom = textFragment.TextState.ForegroundColor.ToRgb().R;
                     byte redTo = textFragment.TextState.ForegroundColor.ToRgb().R;
-                    System.Drawing.Color redBackground = backgroundColor.ToRgb();
+                    System.Drawing.Color redBackground = blendTarget.ToRgb();
                     // This blends the new foreground toward the background: fg - (fg - bg) * (1 -
                     // opacity), i.e. fg * opacity + bg * (1 - opacity). Because From and To read
                     // the same colour, they must stay equal for this to hold. Example: fg 0, bg
@@ -436,11 +435,11 @@ internal sealed class AnnotationRenderer
                     int red = redFrom - (int)((redTo - redBackground.R) * (1d - opacity));
                     byte greenFrom = textFragment.TextState.ForegroundColor.ToRgb().G;
                     byte greenTo = textFragment.TextState.ForegroundColor.ToRgb().G;
-                    System.Drawing.Color greenBackground = backgroundColor.ToRgb();
+                    System.Drawing.Color greenBackground = blendTarget.ToRgb();
                     int green = greenFrom - (int)((greenTo - greenBackground.G) * (1d - opacity));
                     byte blueFrom = textFragment.TextState.ForegroundColor.ToRgb().B;
                     byte blueTo = textFragment.TextState.ForegroundColor.ToRgb().B;
-                    System.Drawing.Color blueBackground = backgroundColor.ToRgb();
+                    System.Drawing.Color blueBackground = blendTarget.ToRgb();
                     state.ForegroundColor = DraneZo.Color.FromArgb(alpha, red, green, blueFrom - (int)((blueTo - blueBackground.B) * (1d - opacity)));
                 }
             }
