@@ -537,21 +537,19 @@ internal sealed class LzxDecompressor
 
     private void TranslateE8(int start)
     {
-        long current = start;
         var index = start;
         while (index < this.GetPosition() - 10)
         {
             if (this.buffer[index] != 0xE8)
             {
                 index++;
-                current++;
             }
             else
             {
                 long value = BitConverter.ToInt32(this.buffer, index + 1);
-                if (value >= -current && value < this.state.SectionCount())
+                if (value >= -index && value < this.state.SectionCount())
                 {
-                    long translated = value >= 0 ? value - current : value + this.state.SectionCount();
+                    long translated = value >= 0 ? value - index : value + this.state.SectionCount();
                     this.outputBuffer[index + 1] = (byte)translated;
                     this.outputBuffer[index + 2] = (byte)(translated >> 8);
                     this.outputBuffer[index + 3] = (byte)(translated >> 16);
@@ -559,7 +557,6 @@ internal sealed class LzxDecompressor
                 }
 
                 index += 5;
-                current += 5;
             }
         }
     }
