@@ -99,7 +99,7 @@ namespace GalvoNix
         private static string msAzureMaster = null;
         #endregion
         #region "Dll Imports"
-        // Used for sam.ini methods: managed GetPrivateProfileString / WritePrivateProfileString in KHData.10.cs.
+        // Used for sam.ini methods: managed GetPrivateProfileString / WritePrivateProfileString in KHData.ConnectionAndIniFile.cs.
 
         #endregion
 
