@@ -71,7 +71,7 @@ namespace File2Png
         /// </summary>
         private void ReadThread()
         {
-            Byte[] sendBytes = new Byte[1024];
+            Byte[] recvBytes = new Byte[1024];
 
             while (true)
             {
@@ -82,13 +82,13 @@ namespace File2Png
 
                     do
                     {
-                        rsize = m_soket.Receive(sendBytes);
+                        rsize = m_soket.Receive(recvBytes);
                         if (rsize <= 0)
                             break;
                         // The payload is decoded as UTF-8 while Send encodes with
                         // Encoding.Default, so non-ASCII text depends on the system code page.
-                        strRecv += Encoding.UTF8.GetString(sendBytes, 0, rsize);
-                    } while (sendBytes[rsize - 1] != 0);
+                        strRecv += Encoding.UTF8.GetString(recvBytes, 0, rsize);
+                    } while (recvBytes[rsize - 1] != 0);
 
                 }
                 catch (Exception e)
