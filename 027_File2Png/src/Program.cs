@@ -21,7 +21,7 @@ namespace File2Png
                 }else if (args.Length >= 3 && args[0] == "/file2png")
                 {
                     // Optional arguments default to 0, and an hwnd of 0 disables window messages.
-                    Message.SetWndMessage(args.Length >= 5 ? long.Parse(args[4]) : 0, args.Length >= 6 ? Convert.ToUInt32(uint.Parse(args[5])) : 0, args.Length >= 7 ? long.Parse(args[6]) : 0);
+                    Message.SetWndMessage(args.Length >= 5 ? long.Parse(args[4]) : 0, args.Length >= 6 ? uint.Parse(args[5]) : 0, args.Length >= 7 ? long.Parse(args[6]) : 0);
                     ret = ToPng(args[1], args[2], args.Length >= 4 ? int.Parse(args[3]) : 0);
 
                 }else if (args.Length >= 2 && args[0] == "/thumb")

@@ -82,7 +82,7 @@ namespace File2Png
             Graphics mGraphics = Graphics.FromImage(mBitmap);
 
             mGraphics.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
-            mGraphics.DrawImage((Image)img, 0, 0, w, h);
+            mGraphics.DrawImage(img, 0, 0, w, h);
             mGraphics.Dispose();
             img.Dispose();
             return mBitmap;
