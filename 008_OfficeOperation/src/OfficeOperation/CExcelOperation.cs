@@ -22,7 +22,7 @@ namespace OfficeOperation
         /// Holds the sheet count on success, or a negative EnumReturnCode value. It stays -1 if the
         /// worker thread never runs.
         /// </summary>
-        int intResult = -1;
+        int intResult = (int)Common.Define.EnumReturnCode.ERROR_ABNORMAL;
 
         public CExcelOperation(String strSourceFilePath, String strDesFilePath)
         {
@@ -40,7 +40,7 @@ namespace OfficeOperation
             catch
             {
                 CLog.writelog("Log.txt", "Thread start failed");
-                intResult = -1;
+                intResult = (int)Common.Define.EnumReturnCode.ERROR_ABNORMAL;
             }
         }
 
@@ -58,7 +58,7 @@ namespace OfficeOperation
             catch
             {
                 CLog.writelog("Log.txt", "SaveAsExcel failed");
-                intResult = -1;
+                intResult = (int)Common.Define.EnumReturnCode.ERROR_ABNORMAL;
             }
         }
 
@@ -71,7 +71,7 @@ namespace OfficeOperation
         {
             // This local hides the field of the same name, and Start copies it back into the
             // field.
-            int intResult = -1;
+            int intResult = (int)Common.Define.EnumReturnCode.ERROR_ABNORMAL;
             ApplicationClass _oldapplication = null;
             Workbook _oldworkbook = null;
 

@@ -14,7 +14,7 @@ namespace OfficeOperation
     {
         readonly String m_strSourcePath;
         readonly String m_strDesPath;
-        int intResult = -1;
+        int intResult = (int)Common.Define.EnumReturnCode.ERROR_ABNORMAL;
 
         public CPptOperation(String strSourceFilePath, String strDesFilePath)
         {
@@ -37,7 +37,7 @@ namespace OfficeOperation
                 int nPageCount = 0;
                 // PptToImg returns -1 only on a general failure. In that case intResult keeps its
                 // initial -1, which is ERROR_ABNORMAL.
-                if (-1 != PptToImg(strImgOutPath, strFileName, strFilterName, ref nPageCount))
+                if ((int)Common.Define.EnumReturnCode.ERROR_ABNORMAL != PptToImg(strImgOutPath, strFileName, strFilterName, ref nPageCount))
                 {
                     if (nPageCount == 0)
                     {
