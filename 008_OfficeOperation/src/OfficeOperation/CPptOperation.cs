@@ -146,7 +146,7 @@ namespace OfficeOperation
                 // If the saved copy has no slides, the result stays ERROR_ABNORMAL instead of 0.
                 if (newPPTPres.Slides.Count > 0)
                 {
-                    intResult = (int)newPPTPres.Slides.Count;
+                    intResult = newPPTPres.Slides.Count;
                 }
             }
             catch
