@@ -56,16 +56,16 @@ namespace pptxwriterdemo
             foreach (var file in txtFiles)
             {
                 // An empty text file has no line 0, so its slide gets an empty title and body.
-                var table = File.ReadAllLines(file);
+                var lines = File.ReadAllLines(file);
                 // A first line over 80 characters is taken as body text, not a title. The title is
                 // then left empty and every line, including the first, goes into the body.
-                var title = table.Length == 0 || table[0].Length > 80 ? "" : table[0];
-                var body = table.Length == 0 || table[0].Length > 80 ? string.Join("\n", table) : string.Join("\n", table.Skip(1));
+                var title = lines.Length == 0 || lines[0].Length > 80 ? "" : lines[0];
+                var body = lines.Length == 0 || lines[0].Length > 80 ? string.Join("\n", lines) : string.Join("\n", lines.Skip(1));
 
                 pptSlide = pptPresentation.Slides.AddSlide(pptPresentation.Slides.Count + 1, pptLayout);
 
                 int countTotalLongLength = 0;
-                foreach (var line in table)
+                foreach (var line in lines)
                 {
                     // Each line adds one extra count per full 100 characters. A 250-character line
                     // adds 2.
@@ -73,7 +73,7 @@ namespace pptxwriterdemo
                 }
 
                 int fontSize = 24;
-                int countLongLines = table.Count() + countTotalLongLength;
+                int countLongLines = lines.Count() + countTotalLongLength;
 
                 if (countLongLines > 11)
                 {
