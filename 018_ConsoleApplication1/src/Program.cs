@@ -50,11 +50,11 @@ namespace ConsoleApplication1
             // Folder name is the file name after the last backslash plus "image", e.g.
             // C:\in\a.docx gives "a.docximage". Paths using only forward slashes keep their full
             // text, less a root that holds a drive colon.
-            string parse = string.Format("{0}image", path.Substring(path.LastIndexOf('\\') + 1));
-            string root = Path.GetPathRoot(parse);
+            string imageFolderName = string.Format("{0}image", path.Substring(path.LastIndexOf('\\') + 1));
+            string root = Path.GetPathRoot(imageFolderName);
             if (root.IndexOf(':') >= 0)
             {
-                parse = parse.Substring(root.Length);
+                imageFolderName = imageFolderName.Substring(root.Length);
             }
 
             // Cuts at the first dot of the whole path, not the last, so a dotted folder name makes
@@ -63,7 +63,7 @@ namespace ConsoleApplication1
             string image_Format = string.Format("{0}", firstDot >= 0 ? path.Substring(firstDot) : "");
             Console.WriteLine(image_Format);
 
-            imagePath += "/" + parse;
+            imagePath += "/" + imageFolderName;
 
             if (!Directory.Exists(imagePath))
             {
