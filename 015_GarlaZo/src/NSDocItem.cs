@@ -235,9 +235,8 @@ namespace GarlaZo
             catch (Exception ex2)
             {
                 ProjectData.SetProjectError(ex2);
-                int num = 0;
                 ProjectData.ClearProjectError();
-                return num;
+                return 0;
             }
             // With blob storage the file is uploaded under a name taken from the database row, and
             // none of the local-path logic below runs. An upload failure is swallowed, so the
@@ -379,18 +378,16 @@ namespace GarlaZo
                     catch (Exception ex4)
                     {
                         ProjectData.SetProjectError(ex4);
-                        int num2 = 0;
                         ProjectData.ClearProjectError();
-                        return num2;
+                        return 0;
                     }
                 }
             }
             catch (Exception ex25)
             {
                 ProjectData.SetProjectError(ex25);
-                int num3 = 0;
                 ProjectData.ClearProjectError();
-                return num3;
+                return 0;
             }
             // The copy uses version 0 here. CopyToNewPath raises it to 1 before any blob upload.
             if (!CopyToNewPath(FullFileName, storageCaseMatterCode, str, this.TrackReference, 0, sMatter, bReadOnly))
@@ -770,9 +767,8 @@ namespace GarlaZo
                     }
                     khdBQN = (KHData)null;
                 }
-                int num = 0;
                 ProjectData.ClearProjectError();
-                return num;
+                return 0;
             }
             int num1 = sEntireFilePath.LastIndexOf("\\");
             string FileName = num1 <= -1 ? sEntireFilePath : sEntireFilePath.Substring(num1 + 1);
@@ -1056,9 +1052,8 @@ namespace GarlaZo
                     ProjectData.SetProjectError(ex2);
                     Exception exception = ex2;
                     NetworkSecurity.DoLogDebugError(exception, "DocItem.CopyToNewPath", "Copy, no update");
-                    bool flag = false;
                     ProjectData.ClearProjectError();
-                    return flag;
+                    return false;
                 }
                 return true;
             }
@@ -1377,9 +1372,8 @@ namespace GarlaZo
                             ProjectData.SetProjectError(ex4);
                             Exception original = ex4;
                             GarlaZo.NetworkSecurity.DoLogDebugError(original, "DocItem.CopyToNewPath", "Copy, no update");
-                            bool flag = false;
                             ProjectData.ClearProjectError();
-                            return flag;
+                            return false;
                         }
                     }
                     
@@ -1619,9 +1613,8 @@ namespace GarlaZo
                             ProjectData.SetProjectError(ex6);
                             Exception original = ex6;
                             GarlaZo.NetworkSecurity.DoLogDebugError(original, "DocItem.CopyToNewPath", sStep);
-                            bool flag = false;
                             ProjectData.ClearProjectError();
-                            return flag;
+                            return false;
                         }
                     }
                     
@@ -1862,9 +1855,8 @@ namespace GarlaZo
                             ProjectData.SetProjectError(ex8);
                             Exception original = ex8;
                             GarlaZo.NetworkSecurity.DoLogDebugError(original, "DocItem.CopyToNewPath", sStep);
-                            bool flag = false;
                             ProjectData.ClearProjectError();
-                            return flag;
+                            return false;
                         }
                     }
                     
@@ -1933,9 +1925,8 @@ namespace GarlaZo
                         ProjectData.SetProjectError(ex9);
                         Exception original = ex9;
                         GarlaZo.NetworkSecurity.DoLogDebugError(original, "DocItem.CopyToNewPath", sStep);
-                        bool flag = false;
                         ProjectData.ClearProjectError();
-                        return flag;
+                        return false;
                     }
                     break;
             }
