@@ -419,8 +419,8 @@ namespace GarlaZo
             string sEntireFilePath = "";
             string sFileName = "";
             bool MakeFileReadonly = false;
-            DataSet CaseDiaryDetailDataSet = (DataSet)null;
-            KHData khdBQN = (KHData)null;
+            DataSet CaseDiaryDetailDataSet = null;
+            KHData khdBQN = null;
             try
             {
                 khdBQN = GarlaZo.NetworkSecurity.GetKHD();
@@ -434,7 +434,7 @@ namespace GarlaZo
             {
                 OleDbParameter[] OleDBParameters = new OleDbParameter[1] { new OleDbParameter("ActionID", OleDbType.Integer) }; 
                 OleDBParameters[0].Value =  nActionID;
-                if ((object)khdBQN != null)
+                if (khdBQN != null)
                     CaseDiaryDetailDataSet = khdBQN.FillDataSetWithoutTransaction("[dbo].[ky_NETCCFetchAllDiary]", OleDBParameters, false);
             }
             catch (Exception ex)
@@ -445,7 +445,7 @@ namespace GarlaZo
             bool flag = false;
             if (CaseDiaryDetailDataSet == null)
             {
-                if ((object)khdBQN != null)
+                if (khdBQN != null)
                 {
                     try
                     {
@@ -456,7 +456,7 @@ namespace GarlaZo
                         ProjectData.SetProjectError(ex);
                         ProjectData.ClearProjectError();
                     }
-                    khdBQN = (KHData)null;
+                    khdBQN = null;
                 }
                 return 0;
             }
@@ -477,8 +477,8 @@ namespace GarlaZo
                     ProjectData.SetProjectError(ex);
                     ProjectData.ClearProjectError();
                 }
-                CaseDiaryDetailDataSet = (DataSet)null;
-                if ((object)khdBQN != null)
+                CaseDiaryDetailDataSet = null;
+                if (khdBQN != null)
                 {
                     try
                     {
@@ -489,7 +489,7 @@ namespace GarlaZo
                         ProjectData.SetProjectError(ex);
                         ProjectData.ClearProjectError();
                     }
-                    khdBQN = (KHData)null;
+                    khdBQN = null;
                 }
                 return 0;
             }
@@ -509,7 +509,7 @@ namespace GarlaZo
                 ProjectData.SetProjectError(ex);
                 ProjectData.ClearProjectError();
             }
-            dataTable = (DataTable)null;
+            dataTable = null;
             try
             {
                 CaseDiaryDetailDataSet.Dispose();
@@ -519,10 +519,10 @@ namespace GarlaZo
                 ProjectData.SetProjectError(ex);
                 ProjectData.ClearProjectError();
             }
-            CaseDiaryDetailDataSet = (DataSet)null;
+            CaseDiaryDetailDataSet = null;
             if (!flag)
             {
-                if ((object)khdBQN != null)
+                if (khdBQN != null)
                 {
                     try
                     {
@@ -533,7 +533,7 @@ namespace GarlaZo
                         ProjectData.SetProjectError(ex);
                         ProjectData.ClearProjectError();
                     }
-                    khdBQN = (KHData)null;
+                    khdBQN = null;
                 }
                 return 0;
             }
@@ -545,7 +545,7 @@ namespace GarlaZo
             {
                 if (string.IsNullOrEmpty(this.FilePath))
                 {
-                    if ((object)khdBQN != null)
+                    if (khdBQN != null)
                     {
                         try
                         {
@@ -556,7 +556,7 @@ namespace GarlaZo
                             ProjectData.SetProjectError(ex);
                             ProjectData.ClearProjectError();
                         }
-                        khdBQN = (KHData)null;
+                        khdBQN = null;
                     }
                     return 0;
                 }
@@ -564,7 +564,7 @@ namespace GarlaZo
                 {
                     if (!GarlaZo.NetworkSecurity.DirectoryExists(FilePath))
                     {
-                        if ((object)khdBQN != null)
+                        if (khdBQN != null)
                         {
                             try
                             {
@@ -575,13 +575,13 @@ namespace GarlaZo
                                 ProjectData.SetProjectError(ex);
                                 ProjectData.ClearProjectError();
                             }
-                            khdBQN = (KHData)null;
+                            khdBQN = null;
                         }
                         return 0;
                     }
                     else
                     {
-                        if ((object)khdBQN != null)
+                        if (khdBQN != null)
                         {
                             // A fresh track reference is taken for the link record before the XML
                             // is built. This value is what the method returns.
@@ -639,7 +639,7 @@ namespace GarlaZo
                             // folder paths are not cut off.
                             OleDbParameter[] OleDBParameters = new OleDbParameter[1] { new OleDbParameter("pXML", OleDbType.VarWChar, -1) }; 
                             OleDBParameters[0].Value =  doc_.OuterXml;
-                            DataTable dataTable1 = (DataTable)null;
+                            DataTable dataTable1 = null;
                             try
                             {
                                 dataTable1 = khdBQN.FillDataTable("[dbo].[ky_NETSPCreateDiaryAttachmentXML]", OleDBParameters, true);
@@ -677,7 +677,7 @@ namespace GarlaZo
                                             ProjectData.ClearProjectError();
                                         }
                                     }
-                                    if ((object)khdBQN != null)
+                                    if (khdBQN != null)
                                     {
                                         try
                                         {
@@ -688,7 +688,7 @@ namespace GarlaZo
                                             ProjectData.SetProjectError(ex);
                                             ProjectData.ClearProjectError();
                                         }
-                                        khdBQN = (KHData)null;
+                                        khdBQN = null;
                                     }
                                 }
                             }
@@ -701,7 +701,7 @@ namespace GarlaZo
                                 ProjectData.SetProjectError(ex);
                                 ProjectData.ClearProjectError();
                             }
-                            khdBQN = (KHData)null;
+                            khdBQN = null;
                             return checked((int)num);
                         }
                         else
@@ -716,7 +716,7 @@ namespace GarlaZo
             sEntireFilePath = GetDocument(this, true, ref sFileName);
             if (string.IsNullOrEmpty(sEntireFilePath))
             {
-                if ((object)khdBQN != null)
+                if (khdBQN != null)
                 {
                     try
                     {
@@ -727,7 +727,7 @@ namespace GarlaZo
                         ProjectData.SetProjectError(ex);
                         ProjectData.ClearProjectError();
                     }
-                    khdBQN = (KHData)null;
+                    khdBQN = null;
                 }
                 return 0;
             }
@@ -735,7 +735,7 @@ namespace GarlaZo
             {
                 if (!GarlaZo.NetworkSecurity.FileExists(sEntireFilePath))
                 {
-                    if ((object)khdBQN != null)
+                    if (khdBQN != null)
                     {
                         try
                         {
@@ -746,7 +746,7 @@ namespace GarlaZo
                             ProjectData.SetProjectError(ex);
                             ProjectData.ClearProjectError();
                         }
-                        khdBQN = (KHData)null;
+                        khdBQN = null;
                     }
                     return 0;
                 }
@@ -754,7 +754,7 @@ namespace GarlaZo
             catch (Exception ex2)
             {
                 ProjectData.SetProjectError(ex2);
-                if ((object)khdBQN != null)
+                if (khdBQN != null)
                 {
                     try
                     {
@@ -765,7 +765,7 @@ namespace GarlaZo
                         ProjectData.SetProjectError(ex);
                         ProjectData.ClearProjectError();
                     }
-                    khdBQN = (KHData)null;
+                    khdBQN = null;
                 }
                 ProjectData.ClearProjectError();
                 return 0;
@@ -860,7 +860,7 @@ namespace GarlaZo
                     
                     try
                     {
-                        if ((object)khdBQN != null)
+                        if (khdBQN != null)
                         {
                             OleDbParameter[] OleDBParameters = new OleDbParameter[6] { new OleDbParameter("TrackReference", OleDbType.Integer), new OleDbParameter("NewDiaryID", OleDbType.Integer), new OleDbParameter("NewTrackReference", OleDbType.Integer), new OleDbParameter("NewLocation", OleDbType.VarChar, 255),new OleDbParameter("Handler", OleDbType.VarChar, 10), new OleDbParameter("Status", OleDbType.VarChar, 5) }; 
                             OleDBParameters[0].Value =  TrackReference;
@@ -938,7 +938,7 @@ namespace GarlaZo
                     }
                 }
             }
-            if ((object)khdBQN != null)
+            if (khdBQN != null)
             {
                 try
                 {
@@ -949,7 +949,7 @@ namespace GarlaZo
                     ProjectData.SetProjectError(ex);
                     ProjectData.ClearProjectError();
                 }
-                khdBQN = (KHData)null;
+                khdBQN = null;
             }
             // This is 0 when all attempts failed.
             return num2;
@@ -2107,11 +2107,11 @@ namespace GarlaZo
                 ProjectData.SetProjectError(ex);
                 ProjectData.ClearProjectError();
             }
-            DataSet dataSet = (DataSet)null;
+            DataSet dataSet = null;
             bool flag = false;
             try
             {
-                if ((object)khData != null)
+                if (khData != null)
                     dataSet = khData.FillDataSetWithoutTransaction("[dbo].[ky_NETGetCaseFolders]", OleDBParameters, false);
             }
             catch (Exception ex)
@@ -2137,7 +2137,7 @@ namespace GarlaZo
                                     UNCDocumentFolder = row["UNCDocumentFolder"].ToString();
                                     StorageMethod = row["StorageMethod"].ToString();
                                     flag = true;
-                                    row = (DataRow)null;
+                                    row = null;
                                 }
                 }
                 catch (Exception ex)
@@ -2154,11 +2154,11 @@ namespace GarlaZo
                     ProjectData.SetProjectError(ex);
                     ProjectData.ClearProjectError();
                 }
-                dataSet = (DataSet)null;
+                dataSet = null;
             }
             if (!flag)
             {
-                if ((object)khData != null)
+                if (khData != null)
                 {
                     try
                     {
@@ -2169,7 +2169,7 @@ namespace GarlaZo
                         ProjectData.SetProjectError(ex);
                         ProjectData.ClearProjectError();
                     }
-                    khData = (KHData)null;
+                    khData = null;
                 }
                 return string.Empty;
             }
@@ -2193,7 +2193,7 @@ namespace GarlaZo
                 // Client storage needs a UNC client folder. Without one, no path is built.
                 if (string.IsNullOrEmpty(UNCClientFolder))
                 {
-                    if ((object)khData != null)
+                    if (khData != null)
                     {
                         try
                         {
@@ -2204,7 +2204,7 @@ namespace GarlaZo
                             ProjectData.SetProjectError(ex);
                             ProjectData.ClearProjectError();
                         }
-                        khData = (KHData)null;
+                        khData = null;
                     }
                     return "";
                 }
@@ -2212,7 +2212,7 @@ namespace GarlaZo
             }
             if (Operators.CompareString(normalStorageLocation, "", false) == 0)
             {
-                if ((object)khData != null)
+                if (khData != null)
                 {
                     try
                     {
@@ -2223,7 +2223,7 @@ namespace GarlaZo
                         ProjectData.SetProjectError(ex);
                         ProjectData.ClearProjectError();
                     }
-                    khData = (KHData)null;
+                    khData = null;
                 }
                 return "";
             }
@@ -2245,7 +2245,7 @@ namespace GarlaZo
                 // swallowed.
                 if (!GarlaZo.NetworkSecurity.DirectoryExists(normalStorageLocation))
                 {
-                    if ((object)khData != null)
+                    if (khData != null)
                     {
                         try
                         {
@@ -2256,7 +2256,7 @@ namespace GarlaZo
                             ProjectData.SetProjectError(ex);
                             ProjectData.ClearProjectError();
                         }
-                        khData = (KHData)null;
+                        khData = null;
                     }
                     return "";
                 }
@@ -2288,7 +2288,7 @@ namespace GarlaZo
                     }
                     if (!NetworkSecurity.DirectoryExists(normalStorageLocation))
                     {
-                        if ((object)khData != null)
+                        if (khData != null)
                         {
                             try
                             {
@@ -2299,7 +2299,7 @@ namespace GarlaZo
                                 ProjectData.SetProjectError(ex);
                                 ProjectData.ClearProjectError();
                             }
-                            khData = (KHData)null;
+                            khData = null;
                         }
                         return "";
                     }
@@ -2325,7 +2325,7 @@ namespace GarlaZo
                 else
                     caseMatterCodeAndClientCode += "{DocumentName}_{NewTrackRef}";
             }
-            if ((object)khData != null)
+            if (khData != null)
             {
                 try
                 {
@@ -2336,7 +2336,7 @@ namespace GarlaZo
                     ProjectData.SetProjectError(ex);
                     ProjectData.ClearProjectError();
                 }
-                khData = (KHData)null;
+                khData = null;
             }
             return caseMatterCodeAndClientCode;
         }
@@ -2350,12 +2350,12 @@ namespace GarlaZo
         private static void SaveKeyhouseProperties(object oDoc, string sSiteID, int nTrackReference, string sMatterCode, int nCurrentVersion)
         {
             string sStep = string.Empty;
-            object objCustomDocumentProperties = (object)null;
-            System.Type typeCustomDocumentProperties = (System.Type)null;
-            object objKeyhouseSiteID = (object)null;
-            object objKeyhouseTrackReference = (object)null;
-            object objKeyhouseMatterReference = (object)null;
-            object objKeyhouseVersionNumber = (object)null;
+            object objCustomDocumentProperties = null;
+            System.Type typeCustomDocumentProperties = null;
+            object objKeyhouseSiteID = null;
+            object objKeyhouseTrackReference = null;
+            object objKeyhouseMatterReference = null;
+            object objKeyhouseVersionNumber = null;
             try
             {
                 try
@@ -2577,11 +2577,11 @@ namespace GarlaZo
                     ProjectData.ClearProjectError();
                 }
             }
-            objKeyhouseMatterReference = (object)null;
-            objKeyhouseTrackReference = (object)null;
-            objKeyhouseVersionNumber = (object)null;
-            objCustomDocumentProperties = (object)null;
-            typeCustomDocumentProperties = (System.Type)null;
+            objKeyhouseMatterReference = null;
+            objKeyhouseTrackReference = null;
+            objKeyhouseVersionNumber = null;
+            objCustomDocumentProperties = null;
+            typeCustomDocumentProperties = null;
             GC.Collect();
         }
         /// <summary>
@@ -2627,7 +2627,7 @@ namespace GarlaZo
                 ProjectData.SetProjectError(ex);
                 ProjectData.ClearProjectError();
             }
-            range = (Microsoft.Office.Interop.Word.Range)null;
+            range = null;
         }
         /// <summary>
         /// Deletes the four tracking properties from an Office document if they exist. A property
@@ -2637,13 +2637,13 @@ namespace GarlaZo
         public static void RemoveKeyhouseProperties(object oDoc)
         {
             string str = string.Empty;
-            object objCustomDocumentProperties = (object)null;
-            System.Type typeCustomDocumentProperties = (System.Type)null;
-            System.Type typeKeyhouseSiteID = (System.Type)null;
-            object objKeyhouseSiteID = (object)null;
-            object objKeyhouseTrackReference = (object)null;
-            object objKeyhouseMatterReference = (object)null;
-            object objKeyhouseVersionNumber = (object)null;
+            object objCustomDocumentProperties = null;
+            System.Type typeCustomDocumentProperties = null;
+            System.Type typeKeyhouseSiteID = null;
+            object objKeyhouseSiteID = null;
+            object objKeyhouseTrackReference = null;
+            object objKeyhouseMatterReference = null;
+            object objKeyhouseVersionNumber = null;
             try
             {
                 try
@@ -2815,11 +2815,11 @@ namespace GarlaZo
                     ProjectData.ClearProjectError();
                 }
             }
-            objKeyhouseVersionNumber = (object)null;
-            objKeyhouseMatterReference = (object)null;
-            objKeyhouseTrackReference = (object)null;
-            objCustomDocumentProperties = (object)null;
-            typeCustomDocumentProperties = (System.Type)null;
+            objKeyhouseVersionNumber = null;
+            objKeyhouseMatterReference = null;
+            objKeyhouseTrackReference = null;
+            objCustomDocumentProperties = null;
+            typeCustomDocumentProperties = null;
             GC.Collect();
         }
         /// <summary>
@@ -2832,8 +2832,8 @@ namespace GarlaZo
           ref string sMatterCode,
           ref int nActionID)
         {
-            DataSet dataSet = (DataSet)null;
-            KHData khBQN = (KHData)null;
+            DataSet dataSet = null;
+            KHData khBQN = null;
             try
             {
                 khBQN = GarlaZo.NetworkSecurity.GetKHD();
@@ -2843,7 +2843,7 @@ namespace GarlaZo
                 ProjectData.SetProjectError(ex);
                 ProjectData.ClearProjectError();
             }
-            if ((object)khBQN == null)
+            if (khBQN == null)
                 return;
             // The outputs are cleared before the query, so a missing row leaves "" and 0 rather
             // than stale values.
@@ -2853,7 +2853,7 @@ namespace GarlaZo
             OleDBParameters[0].Value =  nTrackReference;
             try
             {
-                if ((object)khBQN != null)
+                if (khBQN != null)
                     dataSet = khBQN.FillDataSetWithoutTransaction("[dbo].[ky_NETSPGetDocumentContext]", OleDBParameters, false);
             }
             catch (Exception ex)
@@ -2863,7 +2863,7 @@ namespace GarlaZo
             }
             if (dataSet == null)
             {
-                if ((object)khBQN != null)
+                if (khBQN != null)
                 {
                     try
                     {
@@ -2875,7 +2875,7 @@ namespace GarlaZo
                         ProjectData.ClearProjectError();
                     }
                 }
-                khBQN = (KHData)null;
+                khBQN = null;
             }
             else
             {
@@ -2909,7 +2909,7 @@ namespace GarlaZo
                     ProjectData.SetProjectError(ex);
                     ProjectData.ClearProjectError();
                 }
-                dataSet = (DataSet)null;
+                dataSet = null;
                 try
                 {
                     khBQN.Dispose();
@@ -2919,7 +2919,7 @@ namespace GarlaZo
                     ProjectData.SetProjectError(ex);
                     ProjectData.ClearProjectError();
                 }
-                khBQN = (KHData)null;
+                khBQN = null;
             }
         }
     }
