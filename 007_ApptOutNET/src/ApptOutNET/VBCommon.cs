@@ -659,8 +659,7 @@ namespace ApptOutNET
 
             try
             {
-                var oResource = (Bitmap)rm.GetObject(sIdentifier);
-                return oResource;
+                return (Bitmap)rm.GetObject(sIdentifier);
             }
             catch (Exception ex)
             {
