@@ -95,7 +95,7 @@ namespace ApptOutNET
                 if (OpenDBConnection())
                 {
                     // The transaction has to be started before the command is built, because the
-                    // adapter's select command must be enlisted in it at line 90.
+                    // adapter's select command must be enlisted in it below.
                     oTransaction = moKHD.EvlavelConnection().BeginTransaction(IsolationLevel.ReadUncommitted);
                     var oCommand = new OleDbCommand(sql, moKHD.EvlavelConnection());
                     var oAdapter = new OleDbDataAdapter(oCommand);
