@@ -59,11 +59,11 @@ namespace Aspose.Workflow.Demos.TaskWorkflow.Repository
 			// Put user code to initialize the page here
 			if (!IsPostBack) 
 			{
-				string packageId=Request["instanceId"];
+				string instanceId=Request["instanceId"];
 				Engine.IEngine engine=EngineManager.Instance.Engine;
 				engine.Login("demouser","PASSWORD_PLACEHOLDER");
 				Engine.IInstanceAdmin instanceAdmin=engine.InstanceAdmin;
-				Engine.IProcessInstance processInstance=instanceAdmin.GetProcessInstance(packageId);
+				Engine.IProcessInstance processInstance=instanceAdmin.GetProcessInstance(instanceId);
 				hlProcesses.NavigateUrl="PackageDetail.aspx?packageId=" + processInstance.PackageId;
 				hlInstanceList.NavigateUrl="InstanceList.aspx?packageId=" + processInstance.PackageId + "&processId=" +  processInstance.ProcessId;				
 				Repeater1.DataSource = processInstance.Variables; 
