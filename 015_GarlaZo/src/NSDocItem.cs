@@ -350,8 +350,8 @@ namespace GarlaZo
             }
             // This is the file-share path. The extension is taken from the text after the last "."
             // of the file name only, so a dot in a folder name does not count.
-            int num1 = FullFileName.LastIndexOf("\\");
-            string FileName = num1 <= -1 ? FullFileName : FullFileName.Substring(num1 + 1);
+            int nLastSeparator = FullFileName.LastIndexOf("\\");
+            string FileName = nLastSeparator <= -1 ? FullFileName : FullFileName.Substring(nLastSeparator + 1);
             int startIndex = FileName.LastIndexOf(".");
             string str = startIndex <= -1 ? "" : FileName.Substring(startIndex + 1).ToUpper();
             // The storage path has no extension yet. The original file's extension, with its dot
@@ -361,9 +361,9 @@ namespace GarlaZo
                 return 0;
             if (!string.IsNullOrEmpty(str))
             {
-                int num2 = FileName.LastIndexOf(".");
-                if (num2 > -1)
-                    storageCaseMatterCode += FileName.Substring(num2);
+                int nLastDot = FileName.LastIndexOf(".");
+                if (nLastDot > -1)
+                    storageCaseMatterCode += FileName.Substring(nLastDot);
             }
             try
             {
@@ -770,23 +770,23 @@ namespace GarlaZo
                 ProjectData.ClearProjectError();
                 return 0;
             }
-            int num1 = sEntireFilePath.LastIndexOf("\\");
-            string FileName = num1 <= -1 ? sEntireFilePath : sEntireFilePath.Substring(num1 + 1);
+            int nLastSeparator = sEntireFilePath.LastIndexOf("\\");
+            string FileName = nLastSeparator <= -1 ? sEntireFilePath : sEntireFilePath.Substring(nLastSeparator + 1);
             int startIndex = FileName.LastIndexOf(".");
             string str = startIndex <= -1 ? "" : FileName.Substring(startIndex + 1).ToUpper();
-            int num2 = 0;
+            int nNewTrackReference = 0;
             // The loop allows up to 10 attempts, each failure waiting 250 ms, so the worst case is
             // about 2.5 seconds of sleeping. Every failing path decrements the counter and resets
-            // num2 to 0. A caller only sees non-zero after a successful pass.
-            int num3 = 10;
-            while (num3 > 0)
+            // nNewTrackReference to 0. A caller only sees non-zero after a successful pass.
+            int nAttemptsLeft = 10;
+            while (nAttemptsLeft > 0)
             {
-                num2 = 0;
+                nNewTrackReference = 0;
                 try
                 {
                     // Each attempt takes a new track reference, so a retry never reuses a number
                     // that an earlier failed attempt may have written to the database.
-                    num2 = checked((int)Convert.ToInt64(khdBQN.ExecuteScalar("[dbo].[spGetNextTrackReferenceInDiaryAttachments]", true).ToString()));
+                    nNewTrackReference = checked((int)Convert.ToInt64(khdBQN.ExecuteScalar("[dbo].[spGetNextTrackReferenceInDiaryAttachments]", true).ToString()));
                 }
                 catch (Exception ex)
                 {
@@ -794,29 +794,29 @@ namespace GarlaZo
                     System.Threading.Thread.Sleep(250);
                     checked
                     {
-                        --num3;
+                        --nAttemptsLeft;
                     }
-                    num2 = 0;
+                    nNewTrackReference = 0;
                     ProjectData.ClearProjectError();
                     continue;
                 }
-                string sNewPath = GetKeyhouseLocation(sMatterCode, this.DocumentName, num2);
+                string sNewPath = GetKeyhouseLocation(sMatterCode, this.DocumentName, nNewTrackReference);
                 if (sNewPath == null)
                 {
                     System.Threading.Thread.Sleep(250);
                     checked
                     {
-                        --num3;
+                        --nAttemptsLeft;
                     }
-                    num2 = 0;
+                    nNewTrackReference = 0;
                 }
                 else
                 {
                     if (!string.IsNullOrEmpty(str))
                     {
-                        num1 = FileName.LastIndexOf(".");
-                        if (num1 > -1)
-                            sNewPath += FileName.Substring(num1);
+                        nLastSeparator = FileName.LastIndexOf(".");
+                        if (nLastSeparator > -1)
+                            sNewPath += FileName.Substring(nLastSeparator);
                     }
                     // On a file share any file already at the new path is removed first. With blob
                     // storage there is no local target to clear.
@@ -836,9 +836,9 @@ namespace GarlaZo
                                     System.Threading.Thread.Sleep(250);
                                     checked
                                     {
-                                        --num3;
+                                        --nAttemptsLeft;
                                     }
-                                    num2 = 0;
+                                    nNewTrackReference = 0;
                                     ProjectData.ClearProjectError();
                                     continue;
                                 }
@@ -850,9 +850,9 @@ namespace GarlaZo
                             System.Threading.Thread.Sleep(250);
                             checked
                             {
-                                --num3;
+                                --nAttemptsLeft;
                             }
-                            num2 = 0;
+                            nNewTrackReference = 0;
                             ProjectData.ClearProjectError();
                             continue;
                         }
@@ -865,7 +865,7 @@ namespace GarlaZo
                             OleDbParameter[] OleDBParameters = new OleDbParameter[6] { new OleDbParameter("TrackReference", OleDbType.Integer), new OleDbParameter("NewDiaryID", OleDbType.Integer), new OleDbParameter("NewTrackReference", OleDbType.Integer), new OleDbParameter("NewLocation", OleDbType.VarChar, 255),new OleDbParameter("Handler", OleDbType.VarChar, 10), new OleDbParameter("Status", OleDbType.VarChar, 5) }; 
                             OleDBParameters[0].Value =  TrackReference;
                             OleDBParameters[1].Value =  nActionID;
-                            OleDBParameters[2].Value =  num2;
+                            OleDBParameters[2].Value =  nNewTrackReference;
                             OleDBParameters[3].Value =  sNewPath;
                             OleDBParameters[4].Value =  GarlaZo.NetworkSecurity.CurrentHandlerCode;
                             OleDBParameters[5].Value =  _status;
@@ -874,16 +874,16 @@ namespace GarlaZo
                             // file.
                             if (khdBQN.ExecuteNonQuery("[dbo].[ky_NETSPCopyDiaryAttachment]", OleDBParameters, true) > 0)
                             {
-                                if (!CopyToNewPath(sEntireFilePath, sNewPath, str, num2, 0, sMatterCode, MakeFileReadonly))
+                                if (!CopyToNewPath(sEntireFilePath, sNewPath, str, nNewTrackReference, 0, sMatterCode, MakeFileReadonly))
                                 {                                  
                                     System.Threading.Thread.Sleep(250);
                                     checked
                                     {
-                                        --num3;
+                                        --nAttemptsLeft;
                                     }
-                                    OleDbParameter[] OleDbParameters = new OleDbParameter[1] { new OleDbParameter("@TRACKREFERENCE", num2) }; 
+                                    OleDbParameter[] OleDbParameters = new OleDbParameter[1] { new OleDbParameter("@TRACKREFERENCE", nNewTrackReference) }; 
                                     khdBQN.ExecuteNonQuery("[dbo].[ky_NETAADeleteAttachments]", OleDbParameters, true);
-                                    num2 = 0;
+                                    nNewTrackReference = 0;
                                     continue;
                                 }
                             }
@@ -904,16 +904,16 @@ namespace GarlaZo
                                 System.Threading.Thread.Sleep(250);
                                 checked
                                 {
-                                    --num3;
+                                    --nAttemptsLeft;
                                 }
-                                num2 = 0;
+                                nNewTrackReference = 0;
                                 continue;
                             }
                             try
                             {
                                 if (NSIManageHandler.bImanageActive)
                                 {
-                                    string StoreFile = NSIManageHandler.StoreFile(Conversions.ToString(num2));
+                                    string StoreFile = NSIManageHandler.StoreFile(Conversions.ToString(nNewTrackReference));
                                 }
                             }
                             catch (Exception ex)
@@ -921,7 +921,7 @@ namespace GarlaZo
                                 ProjectData.SetProjectError(ex);
                                 ProjectData.ClearProjectError();
                             }
-                            // Success leaves the loop with num2 holding the new track reference.
+                            // Success leaves the loop with nNewTrackReference holding the new track reference.
                             break;
                         }
                     }
@@ -931,9 +931,9 @@ namespace GarlaZo
                         System.Threading.Thread.Sleep(250);
                         checked
                         {
-                            --num3;
+                            --nAttemptsLeft;
                         }
-                        num2 = 0;
+                        nNewTrackReference = 0;
                         ProjectData.ClearProjectError();
                     }
                 }
@@ -952,7 +952,7 @@ namespace GarlaZo
                 khdBQN = null;
             }
             // This is 0 when all attempts failed.
-            return num2;
+            return nNewTrackReference;
         }
         /// <summary>
         /// Copies sOldPath to sNewPath, or uploads it to blob storage when a track reference is
