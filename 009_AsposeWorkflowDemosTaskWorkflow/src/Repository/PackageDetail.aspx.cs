@@ -124,8 +124,8 @@ namespace Aspose.Workflow.Demos.TaskWorkflow.Repository
 				LinkButton1.Text=keyValue[0];
 				for(i=1;i<=controlNames.Length-1;i++)
 				{
-					Label proc1=(Label)e.Item.FindControl(controlNames[i]);					
-					proc1.Text=keyValue[i];					
+					Label label=(Label)e.Item.FindControl(controlNames[i]);					
+					label.Text=keyValue[i];					
 				}
 			}
 			else if (e.Item.ItemType==ListItemType.Item) 
@@ -152,8 +152,8 @@ namespace Aspose.Workflow.Demos.TaskWorkflow.Repository
 				LinkButton2.Text=keyValue[0];
 				for(i=1;i<=controlNames.Length-1;i++)
 				{
-					Label proc2=(Label)e.Item.FindControl(controlNames[i]  + "2");					
-					proc2.Text=keyValue[i];					
+					Label label=(Label)e.Item.FindControl(controlNames[i]  + "2");					
+					label.Text=keyValue[i];					
 				}
 			}
 		}
