@@ -78,9 +78,9 @@ namespace Aspose.Workflow.Demos.TaskWorkflow.Repository {
 			int i;
 			//针对数据属性的itemtype
 			if (e.Item.ItemType == ListItemType.AlternatingItem) {
-				Engine.IProcessInstance proc = (Engine.IProcessInstance)e.Item.DataItem;
-				string[] keyValue = new string[] { proc.Id, "stopped", proc.Variables.Count.ToString() };
-				if (proc.IsStopped) {
+				Engine.IProcessInstance instance = (Engine.IProcessInstance)e.Item.DataItem;
+				string[] keyValue = new string[] { instance.Id, "stopped", instance.Variables.Count.ToString() };
+				if (instance.IsStopped) {
 					keyValue[1] = "stopped";
 				}
 				else {
@@ -90,7 +90,7 @@ namespace Aspose.Workflow.Demos.TaskWorkflow.Repository {
 
 				//给linkbutton添加属性
 				LinkButton1.CommandName = "Instance";
-				LinkButton1.CommandArgument = proc.Id;
+				LinkButton1.CommandArgument = instance.Id;
 				LinkButton1.Text = keyValue[0];
 				for (i = 1; i <= controlNames.Length - 1; i++) {
 					Label label = (Label)e.Item.FindControl(controlNames[i]);
@@ -98,9 +98,9 @@ namespace Aspose.Workflow.Demos.TaskWorkflow.Repository {
 				}
 			}
 			else if (e.Item.ItemType == ListItemType.Item) {
-				Engine.IProcessInstance proc = (Engine.IProcessInstance)e.Item.DataItem;
-				string[] keyValue = new string[] { proc.Id, "stopped", proc.Variables.Count.ToString() };
-				if (proc.IsStopped) {
+				Engine.IProcessInstance instance = (Engine.IProcessInstance)e.Item.DataItem;
+				string[] keyValue = new string[] { instance.Id, "stopped", instance.Variables.Count.ToString() };
+				if (instance.IsStopped) {
 					keyValue[1] = "stopped";
 				}
 				else {
@@ -110,7 +110,7 @@ namespace Aspose.Workflow.Demos.TaskWorkflow.Repository {
 
 				//针对linkbutton添加属性
 				LinkButton2.CommandName = "Instance";
-				LinkButton2.CommandArgument = proc.Id;
+				LinkButton2.CommandArgument = instance.Id;
 				LinkButton2.Text = keyValue[0];
 				for (i = 1; i <= controlNames.Length - 1; i++) {
 					Label label = (Label)e.Item.FindControl(controlNames[i] + "2");
