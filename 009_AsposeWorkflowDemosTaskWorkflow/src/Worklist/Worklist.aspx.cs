@@ -155,9 +155,9 @@ namespace Aspose.Workflow.Demos.TaskWorkflow.Worklist
                       {
                         ctl3 = item.FindControl("lblInstanceId2");
                       }
-                      Label lbl2 = (Label)ctl3;
+                      Label lblInstanceId = (Label)ctl3;
                       
-                      this.Server.Transfer("TaskDetail.aspx?taskId="+taskId+"&instanceId="+lbl2.Text.Trim());
+                      this.Server.Transfer("TaskDetail.aspx?taskId="+taskId+"&instanceId="+lblInstanceId.Text.Trim());
                     }
                   }
                   catch(AsposeWorkflowException ex)
