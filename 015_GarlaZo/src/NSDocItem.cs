@@ -1069,7 +1069,7 @@ namespace GarlaZo
                     // The temp name is built from the clock ticks plus the original extension.
                     // This keeps the re-saved copy in the same format and gives it a name that is
                     // unique in practice.
-                    string str1 = Path.Combine(GarlaZo.Globals.EvlavelTempFolderPath, DateTime.Now.Ticks.ToString() + "." + sExtension);
+                    string sTempWordFile = Path.Combine(GarlaZo.Globals.EvlavelTempFolderPath, DateTime.Now.Ticks.ToString() + "." + sExtension);
                     try
                     {
                         sStep = "launch word";
@@ -1106,7 +1106,7 @@ namespace GarlaZo
                         sStep = "update document fields";
                         GarlaZo.NSDocItem.UpdateDocFields(oDocW);
                         sStep = "save to new location";
-                        object oFullFilePath = str1;
+                        object oFullFilePath = sTempWordFile;
                         object oFileFormat = Missing.Value;
                         object oLockComments = Missing.Value;
                         object oPassword = Missing.Value;
@@ -1125,7 +1125,7 @@ namespace GarlaZo
                         ((Microsoft.Office.Interop.Word._Document)oDocW).SaveAs(ref oFullFilePath, ref oFileFormat, ref oLockComments, ref oPassword, ref oAddToRecentFiles, ref oWritePassword, ref oReadOnlyRecommended, ref oEmbedTrueTypeFonts, ref oSaveNativePictureFormat, ref oSaveFormsData, ref oSaveAsAOCELetter, ref oEncoding, ref oInsertLineBreaks, ref oAllowSubstitutions, ref oLineEnding, ref oAddBiDiMarks);
                         // SaveAs may rewrite the ref path argument, so the actual saved path is
                         // read back.
-                        str1 = Conversions.ToString(oFullFilePath);
+                        sTempWordFile = Conversions.ToString(oFullFilePath);
                         sStep = "close document";
                         // The document was already saved to the temp file. Closing it without
                         // saving leaves the original file untouched.
@@ -1158,7 +1158,7 @@ namespace GarlaZo
                         // the outcome.
                         if (nTrackRef == 0)
                         {
-                            GarlaZo.NetworkSecurity.FileMove(str1, sNewPath);
+                            GarlaZo.NetworkSecurity.FileMove(sTempWordFile, sNewPath);
                             if (bReadOnly)
                             {
                                 try
@@ -1178,7 +1178,7 @@ namespace GarlaZo
                             {
                                 if (!Globals.UseAzureBlobStorage)
                                 {
-                                    NetworkSecurity.FileCopy(str1, sNewPath);
+                                    NetworkSecurity.FileCopy(sTempWordFile, sNewPath);
                                     if (bReadOnly)
                                     {
                                         try
@@ -1194,7 +1194,7 @@ namespace GarlaZo
                                     b2 = true;
                                 }
                                 else
-                                    GarlaZo.NetworkSecurity.FileCopy(str1, nTrackRef, nVersionNumber, ref b2, ref EX);
+                                    GarlaZo.NetworkSecurity.FileCopy(sTempWordFile, nTrackRef, nVersionNumber, ref b2, ref EX);
                             }
                             catch (Exception ex)
                             {
@@ -1204,8 +1204,8 @@ namespace GarlaZo
                             }
                             try
                             {
-                                if (GarlaZo.NetworkSecurity.FileExists(str1))
-                                    GarlaZo.NetworkSecurity.DeleteFileHard(str1);
+                                if (GarlaZo.NetworkSecurity.FileExists(sTempWordFile))
+                                    GarlaZo.NetworkSecurity.DeleteFileHard(sTempWordFile);
                             }
                             catch (Exception ex)
                             {
@@ -1296,8 +1296,8 @@ namespace GarlaZo
                         }
                         try
                         {
-                            if (GarlaZo.NetworkSecurity.FileExists(str1))
-                                GarlaZo.NetworkSecurity.DeleteFileHard(str1);
+                            if (GarlaZo.NetworkSecurity.FileExists(sTempWordFile))
+                                GarlaZo.NetworkSecurity.DeleteFileHard(sTempWordFile);
                         }
                         catch (Exception ex)
                         {
@@ -1384,7 +1384,7 @@ namespace GarlaZo
                     Microsoft.Office.Interop.Excel.Application oExcelApp1 = null;
                     Workbooks oExcelApp2 = null;
                     Workbook workbook = null;
-                    string str2 = Path.Combine(GarlaZo.Globals.EvlavelTempFolderPath, DateTime.Now.Ticks.ToString() + "." + sExtension);
+                    string sTempExcelFile = Path.Combine(GarlaZo.Globals.EvlavelTempFolderPath, DateTime.Now.Ticks.ToString() + "." + sExtension);
                     try
                     {
                         sStep = "Open and save Excel";
@@ -1397,7 +1397,7 @@ namespace GarlaZo
                         GarlaZo.NSDocItem.SaveKeyhouseProperties(workbook, GarlaZo.Globals.SiteGuid, nTrackRef, sMatter, 1);
                         // With xlNoChange the workbook keeps its current access mode when it is
                         // saved to the temp path.
-                        workbook.SaveAs(str2, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, XlSaveAsAccessMode.xlNoChange, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value);
+                        workbook.SaveAs(sTempExcelFile, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, XlSaveAsAccessMode.xlNoChange, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value);
                         workbook.Close(false, Missing.Value, Missing.Value);
                         Marshal.ReleaseComObject(workbook);
                         Marshal.ReleaseComObject(oExcelApp2);
@@ -1411,7 +1411,7 @@ namespace GarlaZo
                         GC.Collect();
                         if (nTrackRef == 0)
                         {
-                            GarlaZo.NetworkSecurity.FileMove(str2, sNewPath);
+                            GarlaZo.NetworkSecurity.FileMove(sTempExcelFile, sNewPath);
                             if (bReadOnly)
                             {
                                 try
@@ -1431,7 +1431,7 @@ namespace GarlaZo
                             {
                                 if (!Globals.UseAzureBlobStorage)
                                 {
-                                    NetworkSecurity.FileCopy(str2, sNewPath);
+                                    NetworkSecurity.FileCopy(sTempExcelFile, sNewPath);
                                     if (bReadOnly)
                                     {
                                         try
@@ -1447,7 +1447,7 @@ namespace GarlaZo
                                     b2 = true;
                                 }
                                 else
-                                    GarlaZo.NetworkSecurity.FileCopy(str2, nTrackRef, nVersionNumber, ref b2, ref EX);
+                                    GarlaZo.NetworkSecurity.FileCopy(sTempExcelFile, nTrackRef, nVersionNumber, ref b2, ref EX);
                             }
                             catch (Exception ex)
                             {
@@ -1457,8 +1457,8 @@ namespace GarlaZo
                             }
                             try
                             {
-                                if (GarlaZo.NetworkSecurity.FileExists(str2))
-                                    GarlaZo.NetworkSecurity.DeleteFileHard(str2);
+                                if (GarlaZo.NetworkSecurity.FileExists(sTempExcelFile))
+                                    GarlaZo.NetworkSecurity.DeleteFileHard(sTempExcelFile);
                             }
                             catch (Exception ex)
                             {
@@ -1537,8 +1537,8 @@ namespace GarlaZo
                         }
                         try
                         {
-                            if (GarlaZo.NetworkSecurity.FileExists(str2))
-                                GarlaZo.NetworkSecurity.DeleteFileHard(str2);
+                            if (GarlaZo.NetworkSecurity.FileExists(sTempExcelFile))
+                                GarlaZo.NetworkSecurity.DeleteFileHard(sTempExcelFile);
                         }
                         catch (Exception ex)
                         {
@@ -1628,7 +1628,7 @@ namespace GarlaZo
                     Microsoft.Office.Interop.PowerPoint.Application oPowerPointApp = null;
                     Presentations oPowerPointApp1 = null;
                     Presentation presentation1 = null;
-                    string str3 = Path.Combine(GarlaZo.Globals.EvlavelTempFolderPath, DateTime.Now.Ticks.ToString() + "." + sExtension);
+                    string sTempPresentationFile = Path.Combine(GarlaZo.Globals.EvlavelTempFolderPath, DateTime.Now.Ticks.ToString() + "." + sExtension);
                     try
                     {
                         oPowerPointApp = (Microsoft.Office.Interop.PowerPoint.Application)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("91493441-5A91-11CF-8700-00AA0060263B")));
@@ -1639,7 +1639,7 @@ namespace GarlaZo
                         GarlaZo.NSDocItem.SaveKeyhouseProperties(presentation1, GarlaZo.Globals.SiteGuid, nTrackRef, sMatter, 1);
                         // The presentation is saved in its default format to a temp name that
                         // keeps the original extension.
-                        presentation1.SaveAs(str3, PpSaveAsFileType.ppSaveAsDefault, MsoTriState.msoTriStateMixed);
+                        presentation1.SaveAs(sTempPresentationFile, PpSaveAsFileType.ppSaveAsDefault, MsoTriState.msoTriStateMixed);
                         presentation1.Close();
                         Marshal.ReleaseComObject(presentation1);
                         Marshal.ReleaseComObject(oPowerPointApp1);
@@ -1653,7 +1653,7 @@ namespace GarlaZo
                         GC.Collect();
                         if (nTrackRef == 0)
                         {
-                            GarlaZo.NetworkSecurity.FileMove(str3, sNewPath);
+                            GarlaZo.NetworkSecurity.FileMove(sTempPresentationFile, sNewPath);
                             if (bReadOnly)
                             {
                                 try
@@ -1673,7 +1673,7 @@ namespace GarlaZo
                             {
                                 if (!Globals.UseAzureBlobStorage)
                                 {
-                                    NetworkSecurity.FileCopy(str3, sNewPath);
+                                    NetworkSecurity.FileCopy(sTempPresentationFile, sNewPath);
                                     if (bReadOnly)
                                     {
                                         try
@@ -1689,7 +1689,7 @@ namespace GarlaZo
                                     b2 = true;
                                 }
                                 else
-                                    GarlaZo.NetworkSecurity.FileCopy(str3, nTrackRef, nVersionNumber, ref b2, ref EX);
+                                    GarlaZo.NetworkSecurity.FileCopy(sTempPresentationFile, nTrackRef, nVersionNumber, ref b2, ref EX);
                             }
                             catch (Exception ex)
                             {
@@ -1699,8 +1699,8 @@ namespace GarlaZo
                             }
                             try
                             {
-                                if (GarlaZo.NetworkSecurity.FileExists(str3))
-                                    GarlaZo.NetworkSecurity.DeleteFileHard(str3);
+                                if (GarlaZo.NetworkSecurity.FileExists(sTempPresentationFile))
+                                    GarlaZo.NetworkSecurity.DeleteFileHard(sTempPresentationFile);
                             }
                             catch (Exception ex)
                             {
@@ -1779,8 +1779,8 @@ namespace GarlaZo
                         }
                         try
                         {
-                            if (GarlaZo.NetworkSecurity.FileExists(str3))
-                                GarlaZo.NetworkSecurity.DeleteFileHard(str3);
+                            if (GarlaZo.NetworkSecurity.FileExists(sTempPresentationFile))
+                                GarlaZo.NetworkSecurity.DeleteFileHard(sTempPresentationFile);
                         }
                         catch (Exception ex)
                         {
@@ -2085,9 +2085,9 @@ namespace GarlaZo
         /// </summary>
         public static object GetKeyhouseLocation(string sMatter)
         {
-            string str1 = "";
+            string SCWPFolder = "";
             string UNCSCWPFolder = "";
-            string str2 = "";
+            string ClientFolder = "";
             string UNCClientFolder = "";
             string DocumentFolder = "";
             string UNCDocumentFolder = "";
@@ -2129,9 +2129,9 @@ namespace GarlaZo
                                 if (dataSet.Tables[0].Rows.Count > 0)
                                 {
                                     DataRow row = dataSet.Tables[0].Rows[0];
-                                    str1 = row["SCWPFolder"].ToString();
+                                    SCWPFolder = row["SCWPFolder"].ToString();
                                     UNCSCWPFolder = row["UNCSCWPFolder"].ToString();
-                                    str2 = row["ClientFolder"].ToString();
+                                    ClientFolder = row["ClientFolder"].ToString();
                                     UNCClientFolder = row["UNCClientFolder"].ToString();
                                     DocumentFolder = row["DocumentFolder"].ToString();
                                     UNCDocumentFolder = row["UNCDocumentFolder"].ToString();
@@ -2261,19 +2261,19 @@ namespace GarlaZo
                     return "";
                 }
             }
-            string str3 = "";
+            string matterFolderName = "";
             if (Operators.CompareString(StorageMethod, "C", false) == 0)
             {
                 // Client storage uses only the part of the matter code after the last "/" as the
                 // folder name. For example, "CLI01/0005" gives "0005". A code without "/" is used
                 // whole.
                 if (sMatter.LastIndexOf("/") > -1)
-                    str3 = sMatter.Substring(checked(sMatter.LastIndexOf("/") + 1)).Trim();
+                    matterFolderName = sMatter.Substring(checked(sMatter.LastIndexOf("/") + 1)).Trim();
                 else
-                    str3 = sMatter;
+                    matterFolderName = sMatter;
                 if (Operators.CompareString(Strings.Right(normalStorageLocation, 1), "\\", false) != 0)
                     normalStorageLocation += "\\";
-                normalStorageLocation += str3;
+                normalStorageLocation += matterFolderName;
                 if (!Globals.UseAzureBlobStorage && !NetworkSecurity.DirectoryExists(normalStorageLocation))
                 {
                     try
