@@ -11,7 +11,7 @@ namespace MFiles.DocUtils
 	
 	public abstract class MFDocument
 	{
-		private Vault _v = null;
+		private Vault _vault = null;
 		private ObjVer _objVer = null;
 		private ObjectFile _file = null;
 		private FileVer m_fileVerForDownload;
@@ -43,11 +43,11 @@ namespace MFiles.DocUtils
 			if(vault == null || objVer == null)
 				throw new ArgumentNullException("Arguments cannot be null.");
 			
-			_v = vault;
+			_vault = vault;
 			_objVer = objVer;
 			_file = file;
 		}
-		public Vault Vault { get { return _v; } }
+		public Vault Vault { get { return _vault; } }
 		public ObjVer ObjVer { get { return _objVer; } }
 		public ObjectFile File { get { return _file; } }
 		
@@ -59,12 +59,12 @@ namespace MFiles.DocUtils
 		{ get { assertInitialized(); return _file.Version; } }
 		
 		public ObjVer LatestObjVer
-		{ get { assertInitialized(); return _v.ObjectOperations.GetLatestObjVer(ObjVer.ObjID, true, true); } }
+		{ get { assertInitialized(); return _vault.ObjectOperations.GetLatestObjVer(ObjVer.ObjID, true, true); } }
 		public FileVer LatestFileVer
-		{ get { assertInitialized(); return _v.ObjectFileOperations.GetLatestFileVersion(ID, true); } }
+		{ get { assertInitialized(); return _vault.ObjectFileOperations.GetLatestFileVersion(ID, true); } }
 		
 		public bool Initialized
-		{ get { return (_v != null); } }
+		{ get { return (_vault != null); } }
 		public bool IsOpen { get { return _open; } }
 
 		public bool ThrowExceptions
@@ -93,7 +93,7 @@ namespace MFiles.DocUtils
 				{
 					this._download =
 						new MFBufferedDownloadStream(
-							this._v,
+							this._vault,
 							this.FileVerForDownload
 						);
 				}

@@ -9,7 +9,7 @@ namespace MFiles.DocUtils
 	/// </summary>
 	internal class MFDownloadStream : System.IO.Stream
 	{
-		private Vault _v;
+		private Vault _vault;
 		private int _download;
 		private long _pos;
 		private long _length;
@@ -17,10 +17,10 @@ namespace MFiles.DocUtils
 		public MFDownloadStream(Vault vault, FileVer file)
 		{
 			// Assign the member variables.
-			_v = vault;
+			_vault = vault;
 
 			// Begin the block download; a missing file version throws the vault's COM error here.
-			FileDownloadSession session = _v.ObjectFileOperations.DownloadFileInBlocks_Begin(file.ID, file.Version);
+			FileDownloadSession session = _vault.ObjectFileOperations.DownloadFileInBlocks_Begin(file.ID, file.Version);
 			_download = session.DownloadID;
 			_length = session.FileSize;
 		}
@@ -56,7 +56,7 @@ namespace MFiles.DocUtils
 			if (_pos >= _length || count == 0)
 				return 0;
 
-			byte[] block = _v.ObjectFileOperations.DownloadFileInBlocks_ReadBlock(_download, count, _pos);
+			byte[] block = _vault.ObjectFileOperations.DownloadFileInBlocks_ReadBlock(_download, count, _pos);
 			Array.Copy(block, 0, buffer, offset, block.Length);
 			_pos += block.Length;
 			return block.Length;

@@ -7,7 +7,7 @@ namespace MFiles.DocUtils
 {
 	internal class MFPropertyResolver
 	{
-		private Vault _v;
+		private Vault _vault;
 		private ObjVer _objVer;
 		private PropertyValues _props;
 		
@@ -25,7 +25,7 @@ namespace MFiles.DocUtils
 				{
 					// Our table needs to be populated from the vault's property definitions.
 					_propDefsByGuid = new Dictionary<string, int>();
-					foreach (var def in _v.PropertyDefOperations.GetPropertyDefs())
+					foreach (var def in _vault.PropertyDefOperations.GetPropertyDefs())
 					{
 						// GUIDs arrive as "{xxxxxxxx-xxxx-...}"; removing dashes leaves 34
 						// characters, and Substring(1, 32) drops both braces so keys match the
@@ -45,7 +45,7 @@ namespace MFiles.DocUtils
 
 		public MFPropertyResolver(Vault vault, ObjVer objVer, PropertyValues properties)
 		{
-			_v = vault;
+			_vault = vault;
 			_objVer = objVer;
 			_props = properties;
 		}
@@ -129,12 +129,12 @@ namespace MFiles.DocUtils
 				{
 					// A null here covers any failure to read the lookup, including an index out of
 					// range.
-					ObjVer nextObjVer = getObjVer(_v, propVal, valuePos);
+					ObjVer nextObjVer = getObjVer(_vault, propVal, valuePos);
 					if (nextObjVer != null)
 					{
 						// Fetches the linked object's properties so the next element is looked up
 						// on that object.
-						PropertyValues nextPropVals = _v.ObjectPropertyOperations.GetProperties(nextObjVer, true);
+						PropertyValues nextPropVals = _vault.ObjectPropertyOperations.GetProperties(nextObjVer, true);
 						value = resolveValueRecurse(nextObjVer, nextPropVals, value, pathQueue);
 					}
 					else

@@ -9,7 +9,7 @@ namespace MFiles.DocUtils
 	/// </summary>
 	internal class MFUploadStream : System.IO.Stream
 	{
-		private Vault _v;
+		private Vault _vault;
 		private FileVer _file;
 		private int _fileID;
 		private int _fileVer;
@@ -24,12 +24,12 @@ namespace MFiles.DocUtils
 		public MFUploadStream(Vault vault, int fileID, int fileVer)
 		{
 			// Assign the member variables.
-			_v = vault;
+			_vault = vault;
 			_fileID = fileID;
 			_fileVer = fileVer;
 
 			// Begin the multiple file transfer block.
-			_upload = _v.ObjectFileOperations.UploadFileBlockBegin();
+			_upload = _vault.ObjectFileOperations.UploadFileBlockBegin();
 		}
 
 		public FileVer FileVer
@@ -109,7 +109,7 @@ namespace MFiles.DocUtils
 			}
 
 			// Upload ID is kept as long but the API takes an int.
-			_v.ObjectFileOperations.UploadFileBlock((int)_upload, _length, _pos, bytes);
+			_vault.ObjectFileOperations.UploadFileBlock((int)_upload, _length, _pos, bytes);
 
 			_pos += count;
 		}
@@ -138,7 +138,7 @@ namespace MFiles.DocUtils
 
 			// Commits only once; _upload is set to -1 afterwards so a second Dispose does nothing.
 			if (_upload > 0)
-				_v.ObjectFileOperations.UploadFileCommit((int)_upload, _fileID, _fileVer, _length);
+				_vault.ObjectFileOperations.UploadFileCommit((int)_upload, _fileID, _fileVer, _length);
 
 			_upload = -1;
 		}
