@@ -970,7 +970,7 @@ namespace GarlaZo
           bool bReadOnly)
         {
             bool b1 = false;
-            bool b2 = false;
+            bool bCopied = false;
             Exception EX = null;
             sNewPath = GarlaZo.Globals.GetUNCPath(sNewPath);
             // The non-short-circuit "|" binds tighter than "&&", so the target folder is checked
@@ -1014,7 +1014,7 @@ namespace GarlaZo
                         {
                             if (!Globals.UseAzureBlobStorage)
                             {
-                                b2 = true;
+                                bCopied = true;
                                 NetworkSecurity.FileCopy(sOldPath, sNewPath);
                                 try
                                 {
@@ -1029,18 +1029,18 @@ namespace GarlaZo
                                 }
                             }
                             else
-                                GarlaZo.NetworkSecurity.FileCopy(sOldPath, nTrackRef, nVersionNumber, ref b2, ref EX);
+                                GarlaZo.NetworkSecurity.FileCopy(sOldPath, nTrackRef, nVersionNumber, ref bCopied, ref EX);
                         }
                         catch (Exception ex)
                         {
                             ProjectData.SetProjectError(ex);
-                            b2 = false;
+                            bCopied = false;
                             ProjectData.ClearProjectError();
                         }
-                        // The blob overload reports success through b2 and its error through EX.
+                        // The blob overload reports success through bCopied and its error through EX.
                         // EX is null after a plain local failure, so the log entry may carry no
                         // exception.
-                        if (!b2)
+                        if (!bCopied)
                         {
                             NetworkSecurity.DoLogDebugError(EX, "DocItem.CopyToNewPath", "Copy, no update");
                             return false;
@@ -1063,8 +1063,8 @@ namespace GarlaZo
                 case "DOC":
                 case "DOCX":
                 case "RTF":
-                    Microsoft.Office.Interop.Word.Application oWordApp1 = null;
-                    Documents oWordApp2 = null;
+                    Microsoft.Office.Interop.Word.Application oWordApp = null;
+                    Documents oWordDocuments = null;
                     Microsoft.Office.Interop.Word.Document oDocW = null;
                     // The temp name is built from the clock ticks plus the original extension.
                     // This keeps the re-saved copy in the same format and gives it a name that is
@@ -1075,9 +1075,9 @@ namespace GarlaZo
                         sStep = "launch word";
                         // Word is started as a separate COM instance, so it must be quit and
                         // released on every path. Otherwise a hidden Word process stays alive.
-                        oWordApp1 = (Microsoft.Office.Interop.Word.Application)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("000209FF-0000-0000-C000-000000000046")));
+                        oWordApp = (Microsoft.Office.Interop.Word.Application)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("000209FF-0000-0000-C000-000000000046")));
                         sStep = "get documents object";
-                        oWordApp2 = oWordApp1.Documents;
+                        oWordDocuments = oWordApp.Documents;
                         sStep = "open original document";
                         object FileName = sOldPath;
                         object ConfirmConversions = Missing.Value;
@@ -1095,7 +1095,7 @@ namespace GarlaZo
                         object DocumentDirection = Missing.Value;
                         object NoEncodingDialog = Missing.Value;
                         object XMLTransform = Missing.Value;
-                        oDocW = oWordApp2.Open(ref FileName, ref ConfirmConversions, ref ReadOnly, ref AddToRecentFiles, ref PasswordDocument, ref PasswordTemplate, ref Revert, ref WritePasswordDocument, ref WritePasswordTemplate, ref Format, ref Encoding, ref Visible, ref OpenAndRepair, ref DocumentDirection, ref NoEncodingDialog, ref XMLTransform);
+                        oDocW = oWordDocuments.Open(ref FileName, ref ConfirmConversions, ref ReadOnly, ref AddToRecentFiles, ref PasswordDocument, ref PasswordTemplate, ref Revert, ref WritePasswordDocument, ref WritePasswordTemplate, ref Format, ref Encoding, ref Visible, ref OpenAndRepair, ref DocumentDirection, ref NoEncodingDialog, ref XMLTransform);
                         // Open takes its arguments by ref, so the path is read back in case Word
                         // changed it.
                         sOldPath = Conversions.ToString(FileName);
@@ -1137,19 +1137,19 @@ namespace GarlaZo
                         // The child COM objects are released before Quit, and the application
                         // object last. The following GC.Collect clears any runtime-callable
                         // wrappers still held.
-                        Marshal.ReleaseComObject(oWordApp2);
+                        Marshal.ReleaseComObject(oWordDocuments);
                         sStep = "marshal release doc";
                         Marshal.ReleaseComObject(oDocW);
                         sStep = "quit application";
                         object SaveChanges1 = false;
                         object OriginalFormat1 = Missing.Value;
                         object RouteDocument1 = Missing.Value;
-                        ((Microsoft.Office.Interop.Word._Application)oWordApp1).Quit(ref SaveChanges1, ref OriginalFormat1, ref RouteDocument1);
+                        ((Microsoft.Office.Interop.Word._Application)oWordApp).Quit(ref SaveChanges1, ref OriginalFormat1, ref RouteDocument1);
                         sStep = "marshal release app";
-                        Marshal.ReleaseComObject(oWordApp1);
-                        oWordApp2 = null;
+                        Marshal.ReleaseComObject(oWordApp);
+                        oWordDocuments = null;
                         oDocW = null;
-                        oWordApp1 = null;
+                        oWordApp = null;
                         // The wrappers are collected before the temp file is moved, so the file is
                         // not still held by a COM reference.
                         GC.Collect();
@@ -1191,15 +1191,15 @@ namespace GarlaZo
                                             ProjectData.ClearProjectError();
                                         }
                                     }
-                                    b2 = true;
+                                    bCopied = true;
                                 }
                                 else
-                                    GarlaZo.NetworkSecurity.FileCopy(sTempWordFile, nTrackRef, nVersionNumber, ref b2, ref EX);
+                                    GarlaZo.NetworkSecurity.FileCopy(sTempWordFile, nTrackRef, nVersionNumber, ref bCopied, ref EX);
                             }
                             catch (Exception ex)
                             {
                                 ProjectData.SetProjectError(ex);
-                                b2 = false;
+                                bCopied = false;
                                 ProjectData.ClearProjectError();
                             }
                             try
@@ -1212,7 +1212,7 @@ namespace GarlaZo
                                 ProjectData.SetProjectError(ex);
                                 ProjectData.ClearProjectError();
                             }
-                            if (!b2)
+                            if (!bCopied)
                             {
                                 GC.Collect();
                                 GarlaZo.NetworkSecurity.DoLogDebugError(EX, "DocItem.CopyToNewPath", sStep);
@@ -1256,27 +1256,27 @@ namespace GarlaZo
                             }
                             oDocW = null;
                         }
-                        if (oWordApp2 != null)
+                        if (oWordDocuments != null)
                         {
                             try
                             {
-                                Marshal.ReleaseComObject(oWordApp2);
+                                Marshal.ReleaseComObject(oWordDocuments);
                             }
                             catch (Exception ex)
                             {
                                 ProjectData.SetProjectError(ex);
                                 ProjectData.ClearProjectError();
                             }
-                            oWordApp2 = null;
+                            oWordDocuments = null;
                         }
-                        if (oWordApp1 != null)
+                        if (oWordApp != null)
                         {
                             try
                             {
                                 object SaveChanges = false;
                                 object OriginalFormat = Missing.Value;
                                 object RouteDocument = Missing.Value;
-                                ((Microsoft.Office.Interop.Word._Application)oWordApp1).Quit(ref SaveChanges, ref OriginalFormat, ref RouteDocument);
+                                ((Microsoft.Office.Interop.Word._Application)oWordApp).Quit(ref SaveChanges, ref OriginalFormat, ref RouteDocument);
                             }
                             catch (Exception ex)
                             {
@@ -1285,14 +1285,14 @@ namespace GarlaZo
                             }
                             try
                             {
-                                Marshal.ReleaseComObject(oWordApp1);
+                                Marshal.ReleaseComObject(oWordApp);
                             }
                             catch (Exception ex)
                             {
                                 ProjectData.SetProjectError(ex);
                                 ProjectData.ClearProjectError();
                             }
-                            oWordApp1 = null;
+                            oWordApp = null;
                         }
                         try
                         {
@@ -1349,18 +1349,18 @@ namespace GarlaZo
                                                 ProjectData.ClearProjectError();
                                             }
                                         }
-                                        b2 = true;
+                                        bCopied = true;
                                     }
                                     else
-                                        GarlaZo.NetworkSecurity.FileCopy(sOldPath, nTrackRef, nVersionNumber, ref b2, ref EX);
+                                        GarlaZo.NetworkSecurity.FileCopy(sOldPath, nTrackRef, nVersionNumber, ref bCopied, ref EX);
                                 }
                                 catch (Exception ex)
                                 {
                                     ProjectData.SetProjectError(ex);
-                                    b2 = false;
+                                    bCopied = false;
                                     ProjectData.ClearProjectError();
                                 }
-                                if (!b2)
+                                if (!bCopied)
                                 {
                                     GarlaZo.NetworkSecurity.DoLogDebugError(EX, "DocItem.CopyToNewPath", sStep);
                                     return false;
@@ -1381,31 +1381,31 @@ namespace GarlaZo
 
                 case "XLS":
                 case "XLSX":
-                    Microsoft.Office.Interop.Excel.Application oExcelApp1 = null;
-                    Workbooks oExcelApp2 = null;
+                    Microsoft.Office.Interop.Excel.Application oExcelApp = null;
+                    Workbooks oExcelWorkbooks = null;
                     Workbook workbook = null;
                     string sTempExcelFile = Path.Combine(GarlaZo.Globals.EvlavelTempFolderPath, DateTime.Now.Ticks.ToString() + "." + sExtension);
                     try
                     {
                         sStep = "Open and save Excel";
-                        oExcelApp1 = (Microsoft.Office.Interop.Excel.Application)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("00024500-0000-0000-C000-000000000046")));
+                        oExcelApp = (Microsoft.Office.Interop.Excel.Application)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("00024500-0000-0000-C000-000000000046")));
                         sStep = "Get Workbooks";
-                        oExcelApp2 = oExcelApp1.Workbooks;
+                        oExcelWorkbooks = oExcelApp.Workbooks;
                         sStep = "Open Workbook";
                         // Excel's Open takes the path by value, unlike Word's ref-based Open.
-                        workbook = oExcelApp2.Open(sOldPath, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value);
+                        workbook = oExcelWorkbooks.Open(sOldPath, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value);
                         GarlaZo.NSDocItem.SaveKeyhouseProperties(workbook, GarlaZo.Globals.SiteGuid, nTrackRef, sMatter, 1);
                         // With xlNoChange the workbook keeps its current access mode when it is
                         // saved to the temp path.
                         workbook.SaveAs(sTempExcelFile, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, XlSaveAsAccessMode.xlNoChange, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value);
                         workbook.Close(false, Missing.Value, Missing.Value);
                         Marshal.ReleaseComObject(workbook);
-                        Marshal.ReleaseComObject(oExcelApp2);
-                        oExcelApp1.Quit();
-                        Marshal.ReleaseComObject(oExcelApp1);
+                        Marshal.ReleaseComObject(oExcelWorkbooks);
+                        oExcelApp.Quit();
+                        Marshal.ReleaseComObject(oExcelApp);
                         workbook = null;
-                        oExcelApp2 = null;
-                        oExcelApp1 = null;
+                        oExcelWorkbooks = null;
+                        oExcelApp = null;
                         // The Excel objects are released and collected before the file is moved,
                         // for the same reason.
                         GC.Collect();
@@ -1444,15 +1444,15 @@ namespace GarlaZo
                                             ProjectData.ClearProjectError();
                                         }
                                     }
-                                    b2 = true;
+                                    bCopied = true;
                                 }
                                 else
-                                    GarlaZo.NetworkSecurity.FileCopy(sTempExcelFile, nTrackRef, nVersionNumber, ref b2, ref EX);
+                                    GarlaZo.NetworkSecurity.FileCopy(sTempExcelFile, nTrackRef, nVersionNumber, ref bCopied, ref EX);
                             }
                             catch (Exception ex)
                             {
                                 ProjectData.SetProjectError(ex);
-                                b2 = false;
+                                bCopied = false;
                                 ProjectData.ClearProjectError();
                             }
                             try
@@ -1465,7 +1465,7 @@ namespace GarlaZo
                                 ProjectData.SetProjectError(ex);
                                 ProjectData.ClearProjectError();
                             }
-                            if (!b2)
+                            if (!bCopied)
                             {
                                 GarlaZo.NetworkSecurity.DoLogDebugError(EX, "DocItem.CopyToNewPath", sStep);
                                 return false;
@@ -1500,24 +1500,24 @@ namespace GarlaZo
                             }
                             workbook = null;
                         }
-                        if (oExcelApp2 != null)
+                        if (oExcelWorkbooks != null)
                         {
                             try
                             {
-                                Marshal.ReleaseComObject(oExcelApp2);
+                                Marshal.ReleaseComObject(oExcelWorkbooks);
                             }
                             catch (Exception ex)
                             {
                                 ProjectData.SetProjectError(ex);
                                 ProjectData.ClearProjectError();
                             }
-                            oExcelApp2 = null;
+                            oExcelWorkbooks = null;
                         }
-                        if (oExcelApp1 != null)
+                        if (oExcelApp != null)
                         {
                             try
                             {
-                                oExcelApp1.Quit();
+                                oExcelApp.Quit();
                             }
                             catch (Exception ex)
                             {
@@ -1526,14 +1526,14 @@ namespace GarlaZo
                             }
                             try
                             {
-                                Marshal.ReleaseComObject(oExcelApp1);
+                                Marshal.ReleaseComObject(oExcelApp);
                             }
                             catch (Exception ex)
                             {
                                 ProjectData.SetProjectError(ex);
                                 ProjectData.ClearProjectError();
                             }
-                            oExcelApp1 = null;
+                            oExcelApp = null;
                         }
                         try
                         {
@@ -1590,18 +1590,18 @@ namespace GarlaZo
                                                 ProjectData.ClearProjectError();
                                             }
                                         }
-                                        b2 = true;
+                                        bCopied = true;
                                     }
                                     else
-                                        GarlaZo.NetworkSecurity.FileCopy(sOldPath, nTrackRef, nVersionNumber, ref b2, ref EX);
+                                        GarlaZo.NetworkSecurity.FileCopy(sOldPath, nTrackRef, nVersionNumber, ref bCopied, ref EX);
                                 }
                                 catch (Exception ex)
                                 {
                                     ProjectData.SetProjectError(ex);
-                                    b2 = false;
+                                    bCopied = false;
                                     ProjectData.ClearProjectError();
                                 }
-                                if (!b2)
+                                if (!bCopied)
                                 {
                                     GarlaZo.NetworkSecurity.DoLogDebugError(EX, "DocItem.CopyToNewPath", sStep);
                                     return false;
@@ -1626,26 +1626,26 @@ namespace GarlaZo
                     // under this text.
                     sStep = "open and save powerpoint";
                     Microsoft.Office.Interop.PowerPoint.Application oPowerPointApp = null;
-                    Presentations oPowerPointApp1 = null;
+                    Presentations oPowerPointPresentations = null;
                     Presentation presentation1 = null;
                     string sTempPresentationFile = Path.Combine(GarlaZo.Globals.EvlavelTempFolderPath, DateTime.Now.Ticks.ToString() + "." + sExtension);
                     try
                     {
                         oPowerPointApp = (Microsoft.Office.Interop.PowerPoint.Application)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("91493441-5A91-11CF-8700-00AA0060263B")));
-                        oPowerPointApp1 = oPowerPointApp.Presentations;
+                        oPowerPointPresentations = oPowerPointApp.Presentations;
                         // The presentation is opened read-write, with no title flag, and with its
                         // window suppressed, so nothing is shown to the user.
-                        presentation1 = oPowerPointApp1.Open(sOldPath, MsoTriState.msoFalse, MsoTriState.msoFalse, MsoTriState.msoFalse);
+                        presentation1 = oPowerPointPresentations.Open(sOldPath, MsoTriState.msoFalse, MsoTriState.msoFalse, MsoTriState.msoFalse);
                         GarlaZo.NSDocItem.SaveKeyhouseProperties(presentation1, GarlaZo.Globals.SiteGuid, nTrackRef, sMatter, 1);
                         // The presentation is saved in its default format to a temp name that
                         // keeps the original extension.
                         presentation1.SaveAs(sTempPresentationFile, PpSaveAsFileType.ppSaveAsDefault, MsoTriState.msoTriStateMixed);
                         presentation1.Close();
                         Marshal.ReleaseComObject(presentation1);
-                        Marshal.ReleaseComObject(oPowerPointApp1);
+                        Marshal.ReleaseComObject(oPowerPointPresentations);
                         oPowerPointApp.Quit();
                         Marshal.ReleaseComObject(oPowerPointApp);
-                        oPowerPointApp1 = null;
+                        oPowerPointPresentations = null;
                         presentation1 = null;
                         oPowerPointApp = null;
                         // The PowerPoint objects are released and collected before the file is
@@ -1686,15 +1686,15 @@ namespace GarlaZo
                                             ProjectData.ClearProjectError();
                                         }
                                     }
-                                    b2 = true;
+                                    bCopied = true;
                                 }
                                 else
-                                    GarlaZo.NetworkSecurity.FileCopy(sTempPresentationFile, nTrackRef, nVersionNumber, ref b2, ref EX);
+                                    GarlaZo.NetworkSecurity.FileCopy(sTempPresentationFile, nTrackRef, nVersionNumber, ref bCopied, ref EX);
                             }
                             catch (Exception ex)
                             {
                                 ProjectData.SetProjectError(ex);
-                                b2 = false;
+                                bCopied = false;
                                 ProjectData.ClearProjectError();
                             }
                             try
@@ -1707,7 +1707,7 @@ namespace GarlaZo
                                 ProjectData.SetProjectError(ex);
                                 ProjectData.ClearProjectError();
                             }
-                            if (!b2)
+                            if (!bCopied)
                             {
                                 GarlaZo.NetworkSecurity.DoLogDebugError(EX, "DocItem.CopyToNewPath", sStep);
                                 return false;
@@ -1742,18 +1742,18 @@ namespace GarlaZo
                             }
                             presentation1 = null;
                         }
-                        if (oPowerPointApp1 != null)
+                        if (oPowerPointPresentations != null)
                         {
                             try
                             {
-                                Marshal.ReleaseComObject(oPowerPointApp1);
+                                Marshal.ReleaseComObject(oPowerPointPresentations);
                             }
                             catch (Exception ex)
                             {
                                 ProjectData.SetProjectError(ex);
                                 ProjectData.ClearProjectError();
                             }
-                            oPowerPointApp1 = null;
+                            oPowerPointPresentations = null;
                         }
                         if (oPowerPointApp != null)
                         {
@@ -1832,18 +1832,18 @@ namespace GarlaZo
                                                 ProjectData.ClearProjectError();
                                             }
                                         }
-                                        b2 = true;
+                                        bCopied = true;
                                     }
                                     else
-                                        GarlaZo.NetworkSecurity.FileCopy(sOldPath, nTrackRef, nVersionNumber, ref b2, ref EX);
+                                        GarlaZo.NetworkSecurity.FileCopy(sOldPath, nTrackRef, nVersionNumber, ref bCopied, ref EX);
                                 }
                                 catch (Exception ex)
                                 {
                                     ProjectData.SetProjectError(ex);
-                                    b2 = false;
+                                    bCopied = false;
                                     ProjectData.ClearProjectError();
                                 }
-                                if (!b2)
+                                if (!bCopied)
                                 {
                                     GarlaZo.NetworkSecurity.DoLogDebugError(EX, "DocItem.CopyToNewPath", sStep);
                                     return false;
@@ -1902,18 +1902,18 @@ namespace GarlaZo
                                             ProjectData.ClearProjectError();
                                         }
                                     }
-                                    b2 = true;
+                                    bCopied = true;
                                 }
                                 else
-                                    GarlaZo.NetworkSecurity.FileCopy(sOldPath, nTrackRef, nVersionNumber, ref b2, ref EX);
+                                    GarlaZo.NetworkSecurity.FileCopy(sOldPath, nTrackRef, nVersionNumber, ref bCopied, ref EX);
                             }
                             catch (Exception ex)
                             {
                                 ProjectData.SetProjectError(ex);
-                                b2 = false;
+                                bCopied = false;
                                 ProjectData.ClearProjectError();
                             }
-                            if (!b2)
+                            if (!bCopied)
                             {
                                 GarlaZo.NetworkSecurity.DoLogDebugError(EX, "DocItem.CopyToNewPath", sStep);
                                 return false;
