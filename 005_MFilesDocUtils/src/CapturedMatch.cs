@@ -47,8 +47,7 @@ namespace MFiles.DocUtils
             // A name that is not a group in the pattern yields an unsuccessful group whose value
             // is an empty string, not an exception.
             var groupMatch = this.Match.Groups[name];
-            var value = groupMatch.Value;
-            return value;
+            return groupMatch.Value;
         }
 
         /// <summary>

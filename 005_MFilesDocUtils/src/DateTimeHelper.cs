@@ -102,8 +102,7 @@ namespace MFiles.DocUtils
 					value.Ticks,
 					GetDateTimeKind(dateTimeKind)
 				);
-				var s = value.ToString(dateFormat);
-				return s;
+				return value.ToString(dateFormat);
 			}
 		}
 
@@ -111,8 +110,7 @@ namespace MFiles.DocUtils
 		{
 			using (new CultureScope(this.UICultureName, this.CultureName))
 			{
-				var s = DateTime.UtcNow.ToString(dateFormat);
-				return s;
+				return DateTime.UtcNow.ToString(dateFormat);
 			}
 		}
 

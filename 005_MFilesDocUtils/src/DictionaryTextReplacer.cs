@@ -209,8 +209,7 @@ namespace MFiles.DocUtils
 			string key
 		)
 		{
-			var success = this.Replacements.Remove(key);
-			return success;
+			return this.Replacements.Remove(key);
 		}
 	}
 }

@@ -112,19 +112,15 @@ namespace MFiles.DocUtils
         {
             // This returns a new collection holding the same annotation objects. Matching is on
             // the whole trimmed text and ignores case.
-            var matches = new PdfAnnotations(Annotations.Where(a => a.Text.Equals(text, StringComparison.InvariantCultureIgnoreCase)));
-            return matches;
+            return new PdfAnnotations(Annotations.Where(a => a.Text.Equals(text, StringComparison.InvariantCultureIgnoreCase)));
         }
 
         public IPdfAnnotation GetAnnotationByFullName(string fullName)
         {
             // This returns null when nothing matches, and throws if more than one annotation has
             // the name.
-            IPdfAnnotation annotation =
-                Annotations.SingleOrDefault(
-                    a => a.FullName.Equals(fullName, StringComparison.InvariantCultureIgnoreCase));
-
-            return annotation;
+            return Annotations.SingleOrDefault(
+                a => a.FullName.Equals(fullName, StringComparison.InvariantCultureIgnoreCase));
         }
     }
 }

@@ -156,8 +156,7 @@ namespace MFiles.DocUtils
                 matches.AddRange(pageMatches.Cast<Match>().Where(m => m.Success));
             }
 
-            var capturedMatches = new CapturedMatches(matches);
-            return capturedMatches;
+            return new CapturedMatches(matches);
         }
 
         /// <summary>

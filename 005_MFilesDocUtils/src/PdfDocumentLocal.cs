@@ -457,8 +457,7 @@ namespace MFiles.DocUtils
                 var matches = regex.Matches(allText);
                 captureMatches.AddRange((from Match m in matches where m.Success select m));
             }
-            var captures = new CapturedMatches(captureMatches);
-            return captures;
+            return new CapturedMatches(captureMatches);
         }
 
         /// <summary>
