@@ -317,7 +317,6 @@ namespace GarlaZo
                                     catch (Exception ex23)
                                     {
                                         ProjectData.SetProjectError(ex23);
-                                        Exception ex4 = ex23;
                                         ProjectData.ClearProjectError();
                                     }
                                 }
@@ -1986,7 +1985,6 @@ namespace GarlaZo
                     catch (Exception ex)
                     {
                         ProjectData.SetProjectError(ex);
-                        Exception exception = ex;
                         ImanageFileName = "";
                         ProjectData.ClearProjectError();
                     }
@@ -2002,7 +2000,6 @@ namespace GarlaZo
                     catch (Exception ex1)
                     {
                         ProjectData.SetProjectError(ex1);
-                        Exception exception = ex1;
                         try
                         {
                             ImanageFileName = NSIManageHandler.GetIMDocument(ImanageFileName, msTempFolder);
@@ -2010,7 +2007,6 @@ namespace GarlaZo
                         catch (Exception ex)
                         {
                             ProjectData.SetProjectError(ex);
-                            Exception ex2 = ex;
                             ImanageFileName = "";
                             ProjectData.ClearProjectError();
                         }
@@ -2030,7 +2026,6 @@ namespace GarlaZo
                 catch (Exception ex)
                 {
                     ProjectData.SetProjectError(ex);
-                    Exception exception = ex;
                     ProjectData.ClearProjectError();
                     return "";
                 }
@@ -2238,7 +2233,6 @@ namespace GarlaZo
                 catch (Exception ex)
                 {
                     ProjectData.SetProjectError(ex);
-                    Exception ex1 = ex;
                     ProjectData.ClearProjectError();
                 }
                 // The folder is checked again after the create attempt, because a failed create is
@@ -2283,7 +2277,6 @@ namespace GarlaZo
                     catch (Exception ex)
                     {
                         ProjectData.SetProjectError(ex);
-                        Exception ex1 = ex;
                         ProjectData.ClearProjectError();
                     }
                     if (!NetworkSecurity.DirectoryExists(normalStorageLocation))
@@ -2552,7 +2545,6 @@ namespace GarlaZo
                 catch (Exception ex)
                 {
                     ProjectData.SetProjectError(ex);
-                    Exception exception = ex;
                     ProjectData.ClearProjectError();
                 }
                 try
@@ -2896,7 +2888,6 @@ namespace GarlaZo
                                 catch (Exception ex)
                                 {
                                     ProjectData.SetProjectError(ex);
-                                    Exception exception = ex;
                                     ProjectData.ClearProjectError();
                                 }
                             }

@@ -83,7 +83,6 @@ namespace GarlaZo
                     }
                     catch (Exception excep)
                     {
-                        Exception ex = excep;
                     }
 
 
@@ -94,7 +93,6 @@ namespace GarlaZo
                 }
                 catch (Exception excep)
                 {
-                    Exception ex = excep;
                 }
 
 
@@ -106,7 +104,6 @@ namespace GarlaZo
                     }
                     catch (Exception excep)
                     {
-                        Exception ex = excep;
                     }
                     ic = null;
                 }
@@ -145,7 +142,6 @@ namespace GarlaZo
                                 }
                                 catch (Exception excep)
                                 {                           // Ignore this error - we will create a new one
-                                    Exception ex = excep;
                                 }
 
                                 if (dSecurity == null)
@@ -166,7 +162,6 @@ namespace GarlaZo
                                 // Failures while reading or writing the ACL are swallowed here, so
                                 // the caller sees no exception for them. Only errors outside this
                                 // inner block reach exError.
-                                Exception ex = excep;
                             }
                         }
                     }
@@ -191,7 +186,6 @@ namespace GarlaZo
                     }
                     catch (Exception excep)
                     {
-                        Exception ex = excep;
                     }
                     ic = null;
                 }
@@ -235,7 +229,6 @@ namespace GarlaZo
                     }
                     catch (Exception excep)
                     {
-                        Exception ex = excep;
                     }
 
 
@@ -246,7 +239,6 @@ namespace GarlaZo
                 }
                 catch (Exception excep)
                 {
-                    Exception ex = excep;
                 }
 
 
@@ -258,7 +250,6 @@ namespace GarlaZo
                     }
                     catch (Exception excep)
                     {
-                        Exception ex = excep;
                     }
                     ic = null;
                 }
@@ -293,7 +284,6 @@ namespace GarlaZo
                         }
                         catch (Exception excep)
                         {
-                            Exception ex = excep;
                         }
 
 
@@ -308,7 +298,6 @@ namespace GarlaZo
                             }
                             catch (Exception excep)
                             {
-                                Exception ex = excep;
                             }
                         }
 
@@ -334,7 +323,6 @@ namespace GarlaZo
                                     }
                                     catch (Exception excep)
                                     {
-                                        Exception ex = excep;
                                     }
 
 
@@ -368,7 +356,6 @@ namespace GarlaZo
                     }
                     catch (Exception excep)
                     {
-                        Exception ex = excep;
                     }
                     ic = null;
                 }
@@ -454,7 +441,6 @@ namespace GarlaZo
                     }
                     catch (Exception excep)
                     {
-                        Exception ex = excep;
                     }
 
 
@@ -465,7 +451,6 @@ namespace GarlaZo
                 }
                 catch (Exception excep)
                 {
-                    Exception ex = excep;
                 }
 
 
@@ -477,7 +462,6 @@ namespace GarlaZo
                     }
                     catch (Exception excep)
                     {
-                        Exception ex = excep;
                     }
                     ic = null;
                 }
@@ -512,7 +496,6 @@ namespace GarlaZo
                                 }
                                 catch (Exception excep)
                                 {                           // Ignore this error
-                                    Exception ex = excep;
                                 }
 
 
@@ -531,7 +514,6 @@ namespace GarlaZo
                                     }
                                     catch (Exception excep)
                                     {
-                                        Exception ex = excep;
                                     }
                                 }
 
@@ -556,7 +538,6 @@ namespace GarlaZo
                                             }
                                             catch (Exception excep)
                                             {
-                                                Exception ex = excep;
                                             }
 
 
@@ -572,7 +553,6 @@ namespace GarlaZo
                             {
                                 // Errors while reading or writing the folder ACL are swallowed, so
                                 // the caller gets no exception for them.
-                                Exception ex = excep;
                             }
                         }
                     }
@@ -597,7 +577,6 @@ namespace GarlaZo
                     }
                     catch (Exception excep)
                     {
-                        Exception ex = excep;
                     }
                     ic = null;
                 }

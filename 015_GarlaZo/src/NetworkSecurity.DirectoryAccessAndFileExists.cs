@@ -287,7 +287,6 @@ namespace GarlaZo
 								}
 								catch (Exception ex)
 								{
-									Exception oReturn = ex;
 								}
 							}
 
@@ -477,7 +476,6 @@ namespace GarlaZo
 								}
 								catch (Exception ex)
 								{
-									Exception oReturn = ex;
 								}
 							}
 

@@ -679,7 +679,6 @@ namespace GarlaZo
 								catch (Exception ex)
 								{
 									ProjectData.SetProjectError(ex);
-									Exception ex2 = ex;
 									ProjectData.ClearProjectError();
 								}
 							}
@@ -687,7 +686,6 @@ namespace GarlaZo
 						catch (Exception ex3)
 						{
 							ProjectData.SetProjectError(ex3);
-							Exception ex2 = ex3;
 							ProjectData.ClearProjectError();
 						}
 					}
@@ -695,7 +693,6 @@ namespace GarlaZo
 				catch (Exception ex4)
 				{
 					ProjectData.SetProjectError(ex4);
-					Exception ex2 = ex4;
 					ProjectData.ClearProjectError();
 				}
 			}
@@ -718,7 +715,6 @@ namespace GarlaZo
 						catch (Exception ex5)
 						{
 							ProjectData.SetProjectError(ex5);
-							Exception ex2 = ex5;
 							ProjectData.ClearProjectError();
 						}
 					}
@@ -727,7 +723,6 @@ namespace GarlaZo
 			catch (Exception ex6)
 			{
 				ProjectData.SetProjectError(ex6);
-				Exception ex2 = ex6;
 				ProjectData.ClearProjectError();
 			}
 			try
@@ -739,7 +734,6 @@ namespace GarlaZo
 			catch (Exception ex7)
 			{
 				ProjectData.SetProjectError(ex7);
-				Exception ex2 = ex7;
 				ProjectData.ClearProjectError();
 			}
 			if (impersonationClass != null)
