@@ -120,7 +120,6 @@ namespace GalvoNix
                     catch (Exception ex10)
                     {
                         ProjectData.SetProjectError(ex10);
-                        Exception ex11 = ex10;
                         ProjectData.ClearProjectError();
                     }
 
@@ -133,7 +132,6 @@ namespace GalvoNix
                     catch (Exception ex12)
                     {
                         ProjectData.SetProjectError(ex12);
-                        Exception ex13 = ex12;
                         ProjectData.ClearProjectError();
                     }
 
@@ -235,7 +233,6 @@ namespace GalvoNix
                         catch (Exception ex21)
                         {
                             ProjectData.SetProjectError(ex21);
-                            Exception ex22 = ex21;
                             ProjectData.ClearProjectError();
                         }
 
@@ -247,7 +244,6 @@ namespace GalvoNix
                         catch (Exception ex23)
                         {
                             ProjectData.SetProjectError(ex23);
-                            Exception ex24 = ex23;
                             ProjectData.ClearProjectError();
                         }
 
@@ -261,7 +257,6 @@ namespace GalvoNix
                         catch (Exception ex25)
                         {
                             ProjectData.SetProjectError(ex25);
-                            Exception ex26 = ex25;
                             ProjectData.ClearProjectError();
                         }
 

@@ -227,7 +227,6 @@ namespace GalvoNix
             catch (Exception exc)
             {
                 ProjectData.SetProjectError(exc);
-                Exception ex = exc;
                 s = msConnectionString;
                 ProjectData.ClearProjectError();
             }
@@ -295,7 +294,6 @@ namespace GalvoNix
             catch (Exception exc)
             {
                 ProjectData.SetProjectError(exc);
-                Exception ex = exc;
 
                 ProjectData.ClearProjectError();
             }
