@@ -669,8 +669,7 @@ namespace GarlaZo
 					{
 						try
 						{
-							string[] array2 = array;
-							foreach (string sDirectory2 in array2)
+							foreach (string sDirectory2 in array)
 							{
 								try
 								{
@@ -702,8 +701,7 @@ namespace GarlaZo
 				array = Directory.GetFiles(sDirectory);
 				if (array != null)
 				{
-					string[] array3 = array;
-					foreach (string path in array3)
+					foreach (string path in array)
 					{
 						try
 						{
