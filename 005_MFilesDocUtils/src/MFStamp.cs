@@ -387,11 +387,11 @@ namespace MFiles.DocUtils
 					break;
 				case VerticalAnchor.Center:
 					y = (float)(dimensions.Height / 2.0);
-					y += (float)Y;
+					y += Y;
 					y -= (float)(height / 2.0);
 					break;
 				case VerticalAnchor.Bottom:
-					y = (float)Y;
+					y = Y;
 					break;
 				default: throw new ArgumentException("Unspecified vertical anchor.");
 			}
