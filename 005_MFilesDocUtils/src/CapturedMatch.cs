@@ -66,7 +66,7 @@ namespace MFiles.DocUtils
             var captured = new List<Match>();
             // Only successful matches are kept; an empty group value gives an empty set rather
             // than null.
-            foreach (Match m in rx.Matches(value).Cast<Match>())
+            foreach (Match m in rx.Matches(value))
             {
                 if (m.Success)
                 {

@@ -30,7 +30,7 @@ namespace MFiles.DocUtils
         {
             // Each Match is wrapped once here; the list is then owned by this set and may be
             // edited through Add, Remove and the indexer.
-            this.Matches.AddRange(matches.Select(m => new CapturedMatch(m)).Cast<ICapturedMatch>());
+            this.Matches.AddRange(matches.Select(m => new CapturedMatch(m)));
         }
 
         /// <summary>
