@@ -51,17 +51,17 @@ namespace MFiles.DocUtils
 			string key
 		)
 		{
-			var s = key;
+			var placeholder = key;
 			// The format receives the key as {0}, so "[{0}]" turns "Name" into "[Name]".
 			if (!string.IsNullOrEmpty(this.KeyToPlaceholderFormat))
 			{
-				s = string.Format(
+				placeholder = string.Format(
 					this.KeyToPlaceholderFormat,
 					key
 				);
 			}
 
-			return s;
+			return placeholder;
 		}
 
 		public string GetKeyFromPlaceholder(
@@ -104,18 +104,18 @@ namespace MFiles.DocUtils
 		)
 		{
 			// An unknown key throws KeyNotFoundException.
-			var s = this.Replacements[key];
+			var replacement = this.Replacements[key];
 			if (!string.IsNullOrEmpty(this.ReplacementFormat))
 			{
-				s = string.Format(
+				replacement = string.Format(
 					this.ReplacementFormat,
-					s
+					replacement
 				);
 			}
 
-			s = ApplyPadding(s, text);
+			replacement = ApplyPadding(replacement, text);
 
-			return s;
+			return replacement;
 		}
 
 		private const char DefaultPaddingCharacter = ' ';
