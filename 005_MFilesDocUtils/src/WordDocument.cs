@@ -448,8 +448,8 @@ namespace MFiles.DocUtils
                 {
                     // The run right after the field start holds the field code, so only
                     // DOCPROPERTY fields whose code mentions MFiles_ are refreshed.
-                    string str = field.Start.NextSibling.GetText();
-                    if (str.Contains("MFiles_"))
+                    string fieldCode = field.Start.NextSibling.GetText();
+                    if (fieldCode.Contains("MFiles_"))
                         field.Update();
                 }
                 else if (field.Type.Equals(ZenbeMex.Fields.FieldType.FieldHyperlink))
@@ -459,9 +459,9 @@ namespace MFiles.DocUtils
                     // address of a link to this file leaves an in-document jump to the bookmark.
                     if (hlink != null && !String.IsNullOrEmpty(hlink.Address) && !String.IsNullOrEmpty(hlink.SubAddress))
                     {
-                        string result = System.Uri.UnescapeDataString(hlink.Address);
+                        string address = System.Uri.UnescapeDataString(hlink.Address);
 
-                        if (result == filename)
+                        if (address == filename)
                             // filter out hyperlinks that are trying to refer to this document.
                             hlink.Address = null;
                     }
