@@ -177,20 +177,20 @@ namespace MFiles.DocUtils
                     var removedEncryption = false;
                     // Signed inputs are rebuilt without their signatures before merging, because
                     // the signatures break concatenation.
-                    var signedPDffacade = new PdfFileSignature();
+                    var signedPdfFacade = new PdfFileSignature();
                     try
                     {
-                        signedPDffacade.BindPdf(input);
-                        if (signedPDffacade.ContainsSignature())
+                        signedPdfFacade.BindPdf(input);
+                        if (signedPdfFacade.ContainsSignature())
                         {
-                            var names = signedPDffacade.GetSignNames();
+                            var names = signedPdfFacade.GetSignNames();
                             foreach (var name in names)
                             {
                                 // Blank signature names are skipped. The output is only rewritten when
                                 // at least one named signature was removed.
                                 if (!string.IsNullOrWhiteSpace(name))
                                 {
-                                    signedPDffacade.RemoveSignature(name);
+                                    signedPdfFacade.RemoveSignature(name);
                                     removedEncryption = true;
                                 }
                             }
@@ -202,7 +202,7 @@ namespace MFiles.DocUtils
                             // The stripped copy goes into the slot, and the original stream is no
                             // longer needed. The MemoryStream is left at its end after Save, so the
                             // readers below must not depend on its position.
-                            signedPDffacade.Save(inputArray[i] = ms);
+                            signedPdfFacade.Save(inputArray[i] = ms);
                             input.Dispose();
                         }
                         else
@@ -214,7 +214,7 @@ namespace MFiles.DocUtils
                     {
                         // The facade is released per input, but the stream in the slot stays open for
                         // the merge.
-                        signedPDffacade.Dispose();
+                        signedPdfFacade.Dispose();
                     }
                 }
 
