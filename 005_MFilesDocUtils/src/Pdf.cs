@@ -386,11 +386,11 @@ namespace MFiles.DocUtils
                 // The file is added to the latest version, including a checked-out one, so the
                 // object must be checked out for AddFile to succeed.
                 var latestVersion = vault.ObjectOperations.GetLatestObjVer(objVer.ObjID, true, false);
-                var fileName2 = Path.GetFileNameWithoutExtension(fileName);
+                var title = Path.GetFileNameWithoutExtension(fileName);
                 // The leading dot is stripped because AddFile takes a bare extension.
                 // ConcatenatePdfs always returns a path with an extension.
                 var extension = Path.GetExtension(fileName).Substring(1);
-                return vault.ObjectFileOperations.AddFile(latestVersion, fileName2, extension, fileName);
+                return vault.ObjectFileOperations.AddFile(latestVersion, title, extension, fileName);
             }
             // null means nothing was added to the vault. The merged file is only on disk at the
             // path that was given.
