@@ -86,17 +86,17 @@ namespace MFiles.DocUtils
                 {
                     foreach (Stream stream in sourceStreams)
                     {
-                        PDFDoc result = new PDFDoc(stream);
-                        docList.Add(result);
+                        PDFDoc source = new PDFDoc(stream);
+                        docList.Add(source);
                         // Each input's pages, with their bookmarks, are appended after the current
                         // last page. PDFTron page numbers start at 1.
-                        resultant.InsertPages(resultant.GetPageCount() + 1, result, 1, result.GetPageCount(), PDFDoc.InsertFlag.e_insert_bookmark);
+                        resultant.InsertPages(resultant.GetPageCount() + 1, source, 1, source.GetPageCount(), PDFDoc.InsertFlag.e_insert_bookmark);
 
                         // copy metadata
                         if (pdfIndex == mainPdf)
                         {
                             // Update our Info
-                            PDFDocInfo docInfo = result.GetDocInfo();
+                            PDFDocInfo docInfo = source.GetDocInfo();
                             // Only these eight info fields are copied from the main input. Custom info
                             // keys are not carried over.
                             resultant.GetDocInfo().SetAuthor(docInfo.GetAuthor());
