@@ -56,14 +56,14 @@ namespace File2Png
         /// Returns the page-image result from the Words path, 0 when licensing or loading the
         /// message fails, and -1 when the HTML render fails.
         /// </summary>
-        public static int ToPng(string files, string outPath, int nPage)
+        public static int ToPng(string sourceFile, string outPath, int nPage)
         {
             if (!License())
                 return 0;
             System.IO.MemoryStream stream = null;
             try
             {
-                Aspose.Email.MailMessage message = Aspose.Email.MailMessage.Load(files);
+                Aspose.Email.MailMessage message = Aspose.Email.MailMessage.Load(sourceFile);
                 if (!Directory.Exists(outPath))
                 {
                     Directory.CreateDirectory(outPath);
@@ -91,7 +91,7 @@ namespace File2Png
         /// The thumbnail path goes through MHTML, and the LoadFormat below must stay Mhtml to
         /// match.
         /// </summary>
-        public static bool GetThumb(string files, string img, int w, int h)
+        public static bool GetThumb(string sourceFile, string img, int w, int h)
         {
             if (!License())
                 return false;
@@ -99,7 +99,7 @@ namespace File2Png
             try
             {
                 stream = new System.IO.MemoryStream();
-                Aspose.Email.MailMessage message = Aspose.Email.MailMessage.Load(files);
+                Aspose.Email.MailMessage message = Aspose.Email.MailMessage.Load(sourceFile);
                 message.Save(stream, Aspose.Email.SaveOptions.DefaultMhtml);
                 new ZenbeMex.License().SetLicense(line.LineKey());
                 ZenbeMex.LoadOptions options = new ZenbeMex.LoadOptions()

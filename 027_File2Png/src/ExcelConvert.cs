@@ -27,7 +27,7 @@ namespace File2Png
         /// Returns the total sheet count, even when nPage limits how many sheets are rendered. It
         /// returns 0 on licence or load failure.
         /// </summary>
-        public static int ToPng(string files, string outPath, int nPage)
+        public static int ToPng(string sourceFile, string outPath, int nPage)
         {
             if (!License())
                 return 0;
@@ -35,7 +35,7 @@ namespace File2Png
             Aspose.Cells.Workbook sheetcopy = null;
             try
             {
-                workbook = new Aspose.Cells.Workbook(files);
+                workbook = new Aspose.Cells.Workbook(sourceFile);
                 int nSheetCount = workbook.Worksheets.Count;
                 // The count is reported before clamping, so the host sees every sheet and
                 // paging=true marks that sheets may split into several images.
@@ -146,7 +146,7 @@ namespace File2Png
         /// Renders only the first page of the first sheet. A non-positive w or h writes the render
         /// at full size; otherwise it is scaled to fit inside w by h.
         /// </summary>
-        public static bool GetThumb(string files, string img, int w, int h)
+        public static bool GetThumb(string sourceFile, string img, int w, int h)
         {
             if (!License())
                 return false;
@@ -156,7 +156,7 @@ namespace File2Png
             System.IO.MemoryStream memoryStream = null;
             try
             {
-                workbook = new Aspose.Cells.Workbook(files);
+                workbook = new Aspose.Cells.Workbook(sourceFile);
                 // Throws when the workbook has no sheets, and the caller then gets false.
                 Aspose.Cells.Range range =  workbook.Worksheets[0].Cells.MaxDisplayRange;
                 sheetcopy = new Aspose.Cells.Workbook();

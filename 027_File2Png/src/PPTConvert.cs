@@ -55,14 +55,14 @@ namespace File2Png
             }
             return slides_count;
         }
-        public static int ToPng(string files, string outPath, int nPage)
+        public static int ToPng(string sourceFile, string outPath, int nPage)
         {
             if (!License())
                 return 0;
             Aspose.Slides.Presentation presentation = null;
             try
             {
-                presentation = new Aspose.Slides.Presentation(files);
+                presentation = new Aspose.Slides.Presentation(sourceFile);
             } catch (Exception e)
             {
             }
@@ -96,14 +96,14 @@ namespace File2Png
         /// Writes slide 0 as a JPEG. When w and h are both positive it uses the smaller scale so
         /// the aspect ratio is kept.
         /// </summary>
-        public static bool GetThumb(string files, string img, int w, int h)
+        public static bool GetThumb(string sourceFile, string img, int w, int h)
         {
             if (!License())
                 return false;
             Aspose.Slides.Presentation presentation = null;
             try
             {
-                presentation = new Aspose.Slides.Presentation(files);
+                presentation = new Aspose.Slides.Presentation(sourceFile);
 
                 int nWidth = (int)presentation.SlideSize.Size.Width;
                 int nHight = (int)presentation.SlideSize.Size.Height;

@@ -21,13 +21,13 @@ namespace File2Png
                 return false;
             }
         }
-        public static int ToPng(string files, string outPath, int nPage)
+        public static int ToPng(string sourceFile, string outPath, int nPage)
         {
             if (!License())
                 return 0;
             try
             {
-                PribeVik.Project project = new PribeVik.Project(files);
+                PribeVik.Project project = new PribeVik.Project(sourceFile);
                 // The reported count can exceed the single file that is sent as page 1.
                 Message.SendPageCount(project.GetPageCount(), false);
                 if (!Directory.Exists(outPath))
@@ -50,14 +50,14 @@ namespace File2Png
         /// A non-positive w or h saves at native size; otherwise the output is scaled to fit inside
         /// w by h.
         /// </summary>
-        public static bool GetThumb(string files, string img, int w, int h)
+        public static bool GetThumb(string sourceFile, string img, int w, int h)
         {
             if (!License())
                 return false;
             System.IO.MemoryStream stream = null;
             try
             {
-                PribeVik.Project project = new PribeVik.Project(files);
+                PribeVik.Project project = new PribeVik.Project(sourceFile);
                 if (w < 1 || h < 1)
                 {
                     project.Save(img, PribeVik.Saving.SaveFileFormat.JPEG);

@@ -22,10 +22,10 @@ namespace File2Png
         /// <summary>
         /// 转换visio图形转PNG
         /// </summary>
-        /// <param name="files"></param>
+        /// <param name="sourceFile"></param>
         /// <param name="outPath"></param>
         /// <param name="nPage"></param>
-        public static int ToPng(string files, string outPath, int nPage)
+        public static int ToPng(string sourceFile, string outPath, int nPage)
         {
             if (!License())
             {
@@ -33,7 +33,7 @@ namespace File2Png
             }
             try
             {
-                Diagram diagram = new Diagram(files);
+                Diagram diagram = new Diagram(sourceFile);
                 //图片输出配置
                 ImageSaveOptions imageSave = new ImageSaveOptions(SaveFileFormat.PNG);
                 imageSave.Resolution = 200;
@@ -94,11 +94,11 @@ namespace File2Png
         /// <summary>
         /// 转换缩略图
         /// </summary>
-        /// <param name="files"></param>
+        /// <param name="sourceFile"></param>
         /// <param name="img"></param>
         /// <param name="w"></param>
         /// <param name="h"></param>
-        public static bool GetThumb(string files, string img, int w, int h)
+        public static bool GetThumb(string sourceFile, string img, int w, int h)
         {
             if (!License())
             {
@@ -106,7 +106,7 @@ namespace File2Png
             }
             try
             {
-                Diagram diagram = new Diagram(files);
+                Diagram diagram = new Diagram(sourceFile);
                 ImageSaveOptions imageSave = new ImageSaveOptions(SaveFileFormat.JPEG);
                 imageSave.Resolution = 100;
                 imageSave.CompositingQuality = CompositingQuality.HighQuality;

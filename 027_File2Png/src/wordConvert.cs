@@ -67,10 +67,10 @@ namespace File2Png
         /// <summary>
         /// 转换word为PNG
         /// </summary>
-        /// <param name="files"></param>
+        /// <param name="sourceFile"></param>
         /// <param name="outPath"></param>
         /// <param name="nPage"></param>
-        public static int ToPng(string files, string outPath, int nPage)
+        public static int ToPng(string sourceFile, string outPath, int nPage)
         {
             if (!License())
             {
@@ -82,7 +82,7 @@ namespace File2Png
             {
                 // A document that fails to load leaves document null, and the method returns 0
                 // without sending any page-count notice.
-                document = new Document(files);
+                document = new Document(sourceFile);
             }
             catch (Exception ex) 
             {
@@ -120,11 +120,11 @@ namespace File2Png
         /// <summary>
         /// 转换缩略图
         /// </summary>
-        /// <param name="files"></param>
+        /// <param name="sourceFile"></param>
         /// <param name="img"></param>
         /// <param name="w"></param>
         /// <param name="h"></param>
-        public static bool GetThumb(string files, string img, int w, int h)
+        public static bool GetThumb(string sourceFile, string img, int w, int h)
         {
             if (!License())
             {
@@ -133,7 +133,7 @@ namespace File2Png
             System.IO.MemoryStream ms = null;
             try
             {
-                Document doc = new Document(files);
+                Document doc = new Document(sourceFile);
                 GetWordThumb(doc, img, w, h);
                 return true;
             }
