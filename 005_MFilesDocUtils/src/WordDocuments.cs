@@ -14,30 +14,30 @@ namespace MFiles.DocUtils
     {
         public WordDocuments()
         {
-            TList = new List<WordDocument>();
+            Documents = new List<WordDocument>();
         }
 
-        private List<WordDocument> TList { get; set; }
-        public int Count { get { return TList.Count; } }
+        private List<WordDocument> Documents { get; set; }
+        public int Count { get { return Documents.Count; } }
         public void Add(WordDocument item)
         {
-            TList.Add(item);
+            Documents.Add(item);
         }
         public void Remove(WordDocument item)
         {
-            TList.Remove(item);
+            Documents.Remove(item);
         }
         /// <summary>
         /// Index is 0-based, unlike the 1-based M-Files collections; an out-of-range index throws.
         /// </summary>
         public WordDocument Item(int index)
         {
-            return TList[index];
+            return Documents[index];
         }
         [DispId(-4)]
         public IEnumerator<WordDocument> GetEnumerator()
         {
-            return TList.GetEnumerator();
+            return Documents.GetEnumerator();
         }
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
         {
