@@ -98,14 +98,14 @@ namespace DesignWeb
                             dp.clearCmd();
                             // The names are read in collection order, so the designer receives
                             // them in the same order as the tabs.
-                            System.Collections.ArrayList al = new ArrayList();
-                            foreach (WebWorksheet wk in this.GridWeb1.WebWorksheets)
+                            System.Collections.ArrayList sheetNames = new ArrayList();
+                            foreach (WebWorksheet sheet in this.GridWeb1.WebWorksheets)
                             {
-                                al.Add(wk.Name);
+                                sheetNames.Add(sheet.Name);
                             }
                             // The non-generic list is converted to string[] because loadNewSheets
                             // takes an array of names.
-                            dp.loadNewSheets((string[])al.ToArray(typeof(string)));
+                            dp.loadNewSheets((string[])sheetNames.ToArray(typeof(string)));
                             break;
                         case DesignCmd.DoImport://No Use
                             dp.clearCmd();
