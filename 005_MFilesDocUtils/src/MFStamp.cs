@@ -326,15 +326,15 @@ namespace MFiles.DocUtils
 			{
 				// Bounding box width of the rotated stamp; the angle is folded into 0-90, so 135
 				// and 45 give the same box.
-				double r = Math.Abs(Rotation) % 180;
-				if (r > 90)
+				double angle = Math.Abs(Rotation) % 180;
+				if (angle > 90)
 				{
-					r = 180 - r;
+					angle = 180 - angle;
 				}
-				double r1 = (90 - r) / 360 * 2 * Math.PI;
-				double r2 = Math.Abs(r) / 360 * 2 * Math.PI;
+				double complementRadians = (90 - angle) / 360 * 2 * Math.PI;
+				double angleRadians = Math.Abs(angle) / 360 * 2 * Math.PI;
 				// At 90 degrees this gives the stamp's height; at 0 its width.
-				width = (Math.Sin(r1) * stampSize.Width + Math.Sin(r2) * stampSize.Height);
+				width = (Math.Sin(complementRadians) * stampSize.Width + Math.Sin(angleRadians) * stampSize.Height);
 			}
 
 			float x;
@@ -367,14 +367,14 @@ namespace MFiles.DocUtils
 			if (this.Rotation != 0)
 			{
 				// Same angle folding as the X calculation, with height and width swapped.
-				double r = Math.Abs(Rotation) % 180;
-				if (r > 90)
+				double angle = Math.Abs(Rotation) % 180;
+				if (angle > 90)
 				{
-					r = 180 - r;
+					angle = 180 - angle;
 				}
-				double r1 = (90 - r) / 360 * 2 * Math.PI;
-				double r2 = Math.Abs(r) / 360 * 2 * Math.PI;
-				height = (Math.Sin(r1) * stampSize.Height + Math.Sin(r2) * stampSize.Width);
+				double complementRadians = (90 - angle) / 360 * 2 * Math.PI;
+				double angleRadians = Math.Abs(angle) / 360 * 2 * Math.PI;
+				height = (Math.Sin(complementRadians) * stampSize.Height + Math.Sin(angleRadians) * stampSize.Width);
 			}
 
 			float y;
