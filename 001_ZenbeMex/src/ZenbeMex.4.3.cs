@@ -57,7 +57,7 @@ internal static class qCh
 					num2++;
 				}
 			}
-			catch (DCh ex)
+			catch (MimeHeaderException ex)
 			{
 				flag = false;
 				mSG = ex.Message;
@@ -118,7 +118,7 @@ internal static class qCh
 		System.Text.RegularExpressions.Match match = mimeTypeRegex.Match(value);
 		if (!match.Success)
 		{
-			throw new DCh("Missing MIME type");
+			throw new MimeHeaderException("Missing MIME type");
 		}
 		header.q(match.Groups[1].Value.ToLowerInvariant());
 		header.n3(GetMultipartKind(header.Q()));
@@ -147,7 +147,7 @@ internal static class qCh
 		// The header is rejected when no charset was set and t3() is nonzero.
 		if (header.a().Length == 0 && header.t3() != 0)
 		{
-			throw new DCh("Content-Type missing charset");
+			throw new MimeHeaderException("Content-Type missing charset");
 		}
 	}
 
