@@ -2,15 +2,15 @@
 /// Interning table: each distinct string is stored once and identified by the index at which it was
 /// first added.
 /// </summary>
-internal sealed class B5a
+internal sealed class StringIndexTable
 {
     private readonly System.Collections.Generic.List<string> entries = new System.Collections.Generic.List<string>();
 
-    internal B5a( bool addDefault )
+    internal StringIndexTable( bool addDefault )
     {
         if (addDefault)
         {
-            this.b(iEb.i(-612897759));
+            this.GetOrAddIndex(iEb.i(-612897759));
         }
     }
 
@@ -18,7 +18,7 @@ internal sealed class B5a
     /// A duplicate returns its existing index and a new value returns the new last index; null
     /// throws.
     /// </summary>
-    internal int b( string value )
+    internal int GetOrAddIndex( string value )
     {
         if (value == null)
         {
@@ -41,7 +41,7 @@ internal sealed class B5a
         {
             // An index at or past the count returns the default entry's string, but a negative
             // index still throws.
-            if (index >= this.d())
+            if (index >= this.GetCount())
             {
                 return iEb.i(-612897759);
             }
@@ -49,7 +49,7 @@ internal sealed class B5a
         }
     }
 
-    internal int d()
+    internal int GetCount()
     {
         return entries.Count;
     }
