@@ -6,14 +6,14 @@ namespace ns_gma
     /// Provides helpers to work with UTF32 (see https://en.wikipedia.org/wiki/UTF-32) characters
     /// packed into 32-bits.
     /// </summary>
-    internal static class nFT
+    internal static class UnicodeUtility
     {
         #region Methods
 
         /// <summary>
         /// Plane number: 0x1F600 &gt;&gt; 16 gives 1, and any value up to 0x10FFFF gives 0 to 16.
         /// </summary>
-        public static int d(uint value)
+        public static int GetPlane(uint value)
         {
             return (int) (value >> 16);
         }
@@ -21,7 +21,7 @@ namespace ns_gma
         /// <summary>
         /// Example: 0xD83D and 0xDE00 give 0x1F600.
         /// </summary>
-        public static uint t(uint highSurrogate, uint lowSurrogate)
+        public static uint GetScalarFromUtf16SurrogatePair(uint highSurrogate, uint lowSurrogate)
         {
             // Because the lead and trail surrogates don't overlap, we can use regular
             // addition and subtraction here without masking or other bit-twiddling hacks.
@@ -34,7 +34,7 @@ namespace ns_gma
         /// wraps, so the top byte becomes 0x01 and the result is 1. From 0x10000 upward it becomes
         /// 0x02, so 0x1F600 gives 2.
         /// </summary>
-        public static int v(uint value)
+        public static int GetUtf16SequenceLength(uint value)
         {
             // Based on UTF32 character encoding standard: https://en.wikipedia.org/wiki/UTF-32
 
@@ -46,7 +46,7 @@ namespace ns_gma
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public static void n(uint value, out char highSurrogate, out char lowSurrogate)
+        public static void GetUtf16SurrogatesFromSupplementaryPlaneScalar(uint value, out char highSurrogate, out char lowSurrogate)
         {
             highSurrogate = (char) ((value + HighSurrogateTranslateFactor) >> 10);
             lowSurrogate = (char) ((value & 0x3FFu) + LowSurrogateStart);
@@ -57,7 +57,7 @@ namespace ns_gma
         /// gives 3, 0x1F600 gives 4. Below 0x800 the mask is -1, which takes 2 off the otherwise 3
         /// or 4.
         /// </summary>
-        public static int c(uint value)
+        public static int GetUtf8SequenceLength(uint value)
         {
             int smallValueMask = (int) (value - 0x800) >> 31;
 
@@ -69,25 +69,25 @@ namespace ns_gma
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public static bool B(uint value)
+        public static bool IsAsciiCodePoint(uint value)
         {
             return value <= 0x7f;
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public static bool b(uint value)
+        public static bool IsBmpCodePoint(uint value)
         {
             return value <= 0xffff;
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public static bool m(uint value)
+        public static bool IsHighSurrogateCodePoint(uint value)
         {
-            return N(value, HighSurrogateStart, HighSurrogateEnd);
+            return IsInRangeInclusive(value, HighSurrogateStart, HighSurrogateEnd);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public static bool N(uint value, uint lowerBound, uint upperBound)
+        public static bool IsInRangeInclusive(uint value, uint lowerBound, uint upperBound)
         {
             // Based on Hackers' Delight 4-1: Checking value for signed/unsigned range
 
@@ -95,25 +95,25 @@ namespace ns_gma
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public static bool O(uint value)
+        public static bool IsLowSurrogateCodePoint(uint value)
         {
-            return N(value, LowSurrogateStart, LowSurrogateEnd);
+            return IsInRangeInclusive(value, LowSurrogateStart, LowSurrogateEnd);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public static bool u(uint value)
+        public static bool IsSurrogateCodePoint(uint value)
         {
-            return N(value, HighSurrogateStart, LowSurrogateEnd);
+            return IsInRangeInclusive(value, HighSurrogateStart, LowSurrogateEnd);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public static bool g(uint value)
+        public static bool IsValidCodePoint(uint value)
         {
             return value <= UTF32LastCodepoint;
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public static bool e(uint value)
+        public static bool IsValidUnicodeScalar(uint value)
         {
             return ((value - (UTF32LastCodepoint + 1)) ^ HighSurrogateStart) >= 0xFFEF0800u;
         }
