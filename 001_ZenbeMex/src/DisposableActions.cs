@@ -2,23 +2,23 @@ using System;
 using System.Diagnostics;
 using System.Threading;
 
-internal static class wFT
+internal static class DisposableActions
 {
     /// <summary>
     /// Shared token whose disposal does nothing, for callers that must return a disposable but have
     /// nothing to clean up.
     /// </summary>
-    internal static readonly IDisposable enx = new EmptyDisposable();
+    internal static readonly IDisposable Empty = new EmptyDisposable();
 
     /// <summary>
     /// The arguments are stored at creation and passed to the action on first disposal.
     /// </summary>
-    internal static IDisposable v<T1, T2>(Action<T1, T2> action, T1 first, T2 second)
+    internal static IDisposable FromAction<T1, T2>(Action<T1, T2> action, T1 first, T2 second)
     {
         return new ActionDisposable<T1, T2>(action, first, second);
     }
 
-    internal static IDisposable c<T1, T2, T3>(Action<T1, T2, T3> action, T1 first, T2 second, T3 third)
+    internal static IDisposable FromAction<T1, T2, T3>(Action<T1, T2, T3> action, T1 first, T2 second, T3 third)
     {
         return new ActionDisposable<T1, T2, T3>(action, first, second, third);
     }
