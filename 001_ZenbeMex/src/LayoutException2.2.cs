@@ -24,12 +24,12 @@ class LayoutException2 : Exception
 	}
 	public override void GetObjectData(SerializationInfo info, StreamingContext context) {
 		base.GetObjectData(info, context);
-		info.AddValue(StringTable2.Lookup(- 2076737512), (object) StartOffset(), typeof(long?));
-		info.AddValue(StringTable2.Lookup(- 2077858172), (object) EndOffset(), typeof(long?));
-		info.AddValue(StringTable2.Lookup(- 2076707926), (object) FileName(), typeof(string));
+		info.AddValue(StringTable2.Lookup(- 2076737512), StartOffset(), typeof(long?));
+		info.AddValue(StringTable2.Lookup(- 2077858172), EndOffset(), typeof(long?));
+		info.AddValue(StringTable2.Lookup(- 2076707926), FileName(), typeof(string));
 		// Message is stored under its own key, so a custom message outlives deserialization even
 		// though the base class serializes its own copy.
-		info.AddValue(StringTable2.Lookup(- 2077858141), (object) Message, typeof(string));
+		info.AddValue(StringTable2.Lookup(- 2077858141), Message, typeof(string));
 	}
 	public long? StartOffset() {
 		return startOffset;

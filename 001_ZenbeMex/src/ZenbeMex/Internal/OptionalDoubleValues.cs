@@ -18,7 +18,7 @@ internal sealed class OptionalDoubleValues
       return value;
     }
 
-    internal void SetFirstValue(double value) => this.firstValue = (object) value;
+    internal void SetFirstValue(double value) => this.firstValue = value;
 
     internal double GetSecondValue()
     {
@@ -30,7 +30,7 @@ internal sealed class OptionalDoubleValues
       return value;
     }
 
-    internal void SetSecondValue(double value) => this.secondValue = (object) value;
+    internal void SetSecondValue(double value) => this.secondValue = value;
 
     /// <summary>
     /// Setting 0.0 still counts as set, which keeps an explicit zero apart from a missing value.
