@@ -41,7 +41,6 @@ internal static class BitMath
     internal static int TimesSixteen(int exponent)
     {
         // The inverse step: exponent 2 gives 64. An exponent of 27 or more overflows int.
-        int result = 16 << exponent;
-        return result;
+        return 16 << exponent;
     }
 }

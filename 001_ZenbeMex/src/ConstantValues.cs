@@ -8,69 +8,53 @@ internal sealed class ConstantValues
     [MethodImpl (MethodImplOptions.AggressiveInlining)]
     public static unsafe byte MaxByteValue()
     {
-        byte result = 0;
         // Gives 255.
-        result = unchecked((byte)(-1));
-        return result;
+        return unchecked((byte)(-1));
     }
 
     [MethodImpl (MethodImplOptions.AggressiveInlining)]
     public static unsafe sbyte MinusOneSByte()
     {
-        sbyte result = 0;
-        result = unchecked((sbyte)(-1));
-        return result;
+        return unchecked((sbyte)(-1));
     }
 
     [MethodImpl (MethodImplOptions.AggressiveInlining)]
     public static unsafe ushort MaxUShortValue()
     {
-        ushort result = 0;
         // Gives 65535.
-        result = unchecked((ushort)(-1));
-        return result;
+        return unchecked((ushort)(-1));
     }
 
     [MethodImpl (MethodImplOptions.AggressiveInlining)]
     public static unsafe short MinusOneShort()
     {
-        short result = 0;
-        result = unchecked((short)(-1));
-        return result;
+        return unchecked((short)(-1));
     }
 
     [MethodImpl (MethodImplOptions.AggressiveInlining)]
     public static unsafe uint MaxUIntValue()
     {
-        uint result = 0;
         // Gives 4294967295.
-        result = unchecked((uint)(-1));
-        return result;
+        return unchecked((uint)(-1));
     }
 
     [MethodImpl (MethodImplOptions.AggressiveInlining)]
     public static unsafe int MinusOneInt()
     {
-        int result = 0;
-        result = unchecked((int)(-1));
-        return result;
+        return -1;
     }
 
     [MethodImpl (MethodImplOptions.AggressiveInlining)]
     public static unsafe ulong MaxULongValue()
     {
-        ulong result = 0;
         // Gives 18446744073709551615.
-        result = unchecked((ulong)(-1));
-        return result;
+        return unchecked((ulong)(-1));
     }
 
     [MethodImpl (MethodImplOptions.AggressiveInlining)]
     public static unsafe long MinusOneLong()
     {
-        long result = 0;
-        result = unchecked((long)(-1));
-        return result;
+        return unchecked((long)(-1));
     }
 
     [MethodImpl (MethodImplOptions.AggressiveInlining)]
