@@ -17,32 +17,32 @@ internal sealed class NZa
     {
     }
 
-    internal string d()
+    internal string GetAuthor()
     {
         return this.author;
     }
 
-    internal void e(string value)
+    internal void SetAuthor(string value)
     {
         this.author = value;
     }
 
-    internal DateTime f()
+    internal DateTime GetDate()
     {
         return this.date;
     }
 
-    internal void g(DateTime value)
+    internal void SetDate(DateTime value)
     {
         this.date = value;
     }
 
-    internal ParagraphCollection h()
+    internal ParagraphCollection GetParagraphs()
     {
         return this.paragraphs;
     }
 
-    internal void i(ParagraphCollection value)
+    internal void SetParagraphs(ParagraphCollection value)
     {
         this.paragraphs = value;
     }

@@ -112,7 +112,7 @@ namespace ZenbeMex
                 return false;
             }
 
-            Sab tabStop = new Sab(Tab.TabPosition, tabInfo.d(), tabInfo.f());
+            Sab tabStop = new Sab(Tab.TabPosition, tabInfo.GetAuthor(), tabInfo.GetDate());
             tabStops.v(tabStop);
             return true;
         }
