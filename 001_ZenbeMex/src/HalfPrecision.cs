@@ -149,66 +149,66 @@ internal struct HalfPrecision : ISerializable, IComparable<HalfPrecision>, IForm
     {
         // The sign moves from bit 31 to bit 15. The exponent is rebiased from 127 to 15 by
         // subtracting 0x70, which is 112.
-        int num = (value >> 16) & 0x8000;
-        int num2 = ((value >> 23) & 0xFF) - 0x70;
-        int num3 = value & 0x7FFFFF;
+        int sign = (value >> 16) & 0x8000;
+        int exponent = ((value >> 23) & 0xFF) - 0x70;
+        int mantissa = value & 0x7FFFFF;
         ushort result;
 
         // A result exponent of 0 or less is a subnormal or zero result.
-        if (num2 <= 0)
+        if (exponent <= 0)
         {
             // A value below the smallest subnormal rounds to zero and keeps its sign.
-            if (num2 < -10)
+            if (exponent < -10)
             {
-                result = (ushort)num;
+                result = (ushort)sign;
             }
             else
             {
                 // Restores the implicit leading 1 before shifting it into the subnormal range.
-                // Example: 2^-20 has float exponent 107, so num2 is -5, the shift is 19, and
+                // Example: 2^-20 has float exponent 107, so exponent is -5, the shift is 19, and
                 // 0x800000 >> 19 gives 16, which becomes bits 0x0010.
-                num3 = (num3 | 0x800000);
-                int num4 = 14 - num2;
+                mantissa = (mantissa | 0x800000);
+                int shift = 14 - exponent;
                 // Adding half minus one plus the low result bit rounds to nearest, with ties going
                 // to even.
-                int num5 = (1 << (num4 - 1)) - 1;
-                int num6 = (num3 >> num4) & 1;
+                int roundingBias = (1 << (shift - 1)) - 1;
+                int lowBit = (mantissa >> shift) & 1;
 
-                num3 = (num3 + num5 + num6) >> num4;
-                result = (ushort)(num | num3);
+                mantissa = (mantissa + roundingBias + lowBit) >> shift;
+                result = (ushort)(sign | mantissa);
             }
         }
-        else if (num2 == 0x8F)
+        else if (exponent == 0x8F)
         {
-            if (num3 == 0)
+            if (mantissa == 0)
             {
-                result = (ushort)(num | 0x7C00);
+                result = (ushort)(sign | 0x7C00);
             }
             else
             {
-                num3 >>= 13;
+                mantissa >>= 13;
                 // The top 10 NaN payload bits are kept. The payload is forced non-zero so the
                 // result stays NaN rather than becoming infinity.
-                result = (ushort)(num | 0x7C00 | num3 | (num3 == 0 ? 1 : 0));
+                result = (ushort)(sign | 0x7C00 | mantissa | (mantissa == 0 ? 1 : 0));
             }
         }
         else
         {
             // Rounds the 23-bit mantissa to 10 bits, nearest with ties to even. Example: 1.0f is
-            // 0x3F800000, which gives num2 15 and mantissa 0, so the result is 0x3C00.
-            num3 = num3 + 0xFFF + ((num3 >> 13) & 1);
+            // 0x3F800000, which gives exponent 15 and mantissa 0, so the result is 0x3C00.
+            mantissa = mantissa + 0xFFF + ((mantissa >> 13) & 1);
             // Rounding carried out of the mantissa, so the exponent goes up by one.
-            if ((num3 & 0x800000) != 0)
+            if ((mantissa & 0x800000) != 0)
             {
-                num3 = 0;
-                num2++;
+                mantissa = 0;
+                exponent++;
             }
 
             // Exponent 31 is reserved for infinity and NaN. Finite values above 65504 after
             // rounding therefore throw even without rangeCheck.
-            if (num2 > 0x1E)
+            if (exponent > 0x1E)
                 throw new ArithmeticException(StringTable2.Lookup(-2076551302));
-            result = (ushort)(num | (num2 << 10) | (num3 >> 13));
+            result = (ushort)(sign | (exponent << 10) | (mantissa >> 13));
         }
         return result;
     }
@@ -230,44 +230,44 @@ internal struct HalfPrecision : ISerializable, IComparable<HalfPrecision>, IForm
     /// <returns>The converted float number</returns>
     private int ToSingleBits(ushort value)
     {
-        int num = (ushort)(value >> 15) & 0x0001;
-        int num2 = ((value >> 10) & 0x1F);
-        int num4 = (value & 0x3FF);
+        int sign = (ushort)(value >> 15) & 0x0001;
+        int exponent = ((value >> 10) & 0x1F);
+        int mantissa = (value & 0x3FF);
 
         // Subnormal half values are renormalised by shifting left until the implicit bit at 0x400
         // appears. Example: 0x0001 takes 10 shifts, ending at float exponent 103, which is 2^-24.
-        if (num2 == 0)
+        if (exponent == 0)
         {
-            if (num4 == 0)
+            if (mantissa == 0)
             {
-                return (num << 31);
+                return (sign << 31);
             }
 
-            while ((num4 & 0x400) == 0)
+            while ((mantissa & 0x400) == 0)
             {
-                num4 <<= 1;
-                num2--;
+                mantissa <<= 1;
+                exponent--;
             }
 
-            num2++;
-            num4 &= ~0x400;
+            exponent++;
+            mantissa &= ~0x400;
         }
-        else if (num2 == 0x1F)
+        else if (exponent == 0x1F)
         {
-            if (num4 == 0)
+            if (mantissa == 0)
             {
-                return ((num << 31) | 0x7F800000);
+                return ((sign << 31) | 0x7F800000);
             }
             else
             {
-                return ((num << 31) | 0x7F800000) | (num4 << 13);
+                return ((sign << 31) | 0x7F800000) | (mantissa << 13);
             }
         }
 
         // Rebias from 15 to 127 and widen the mantissa from 10 to 23 bits.
-        num2 = (num2 + 0x70);
-        num4 <<= 13;
-        return ((num << 31) | (num2 << 23) | (num4));
+        exponent = (exponent + 0x70);
+        mantissa <<= 13;
+        return ((sign << 31) | (exponent << 23) | (mantissa));
     }
 
     /// <summary>
@@ -350,21 +350,21 @@ internal struct HalfPrecision : ISerializable, IComparable<HalfPrecision>, IForm
         // Two values count as equal when their bit patterns differ by at most one step, so 0x3C00
         // (1.0) equals 0x3C01.
         const int precision = 1;
-        short num1 = (short)value.bits;
-        short num = (short)bits;
-        if (num1 < 0)
+        short otherBits = (short)value.bits;
+        short thisBits = (short)bits;
+        if (otherBits < 0)
         {
             // Maps negative patterns onto a scale where values around zero stay adjacent. 0x8000
             // (-0) maps to 0, so it equals +0.
-            num1 = (short)(0x8000 - num1);
+            otherBits = (short)(0x8000 - otherBits);
         }
 
-        if (num < 0)
+        if (thisBits < 0)
         {
-            num = (short)(0x8000 - num);
+            thisBits = (short)(0x8000 - thisBits);
         }
 
-        int result = Math.Abs(num1 - num);
+        int result = Math.Abs(otherBits - thisBits);
         return result <= precision;
     }
 
