@@ -6,65 +6,65 @@ internal sealed class ArrayFiller
 
 	public static void FillInts(int[] array, int value)
 	{
-		int num = array.Length;
-		int num2;
+		int length = array.Length;
+		int index;
 		// Short arrays are filled one element at a time; an empty array is left untouched.
-		if (num < 8)
+		if (length < 8)
 		{
-			num2 = num - 1;
-			while (num2 >= 0)
+			index = length - 1;
+			while (index >= 0)
 			{
-				array[num2] = value;
-				num2--;
+				array[index] = value;
+				index--;
 			}
 		}
 		else
 		{
 			// Seeds four slots, then doubles the filled prefix by copying it onto itself; e.g.
 			// length 20 fills 4, 8, 16, then copies the last 4.
-			int num3 = num >> 1;
-			for (num2 = 0; num2 < 4; num2++)
+			int half = length >> 1;
+			for (index = 0; index < 4; index++)
 			{
-				array[num2] = value;
+				array[index] = value;
 			}
-			for (; num2 <= num3; num2 <<= 1)
+			for (; index <= half; index <<= 1)
 			{
-				System.Array.Copy(array, 0, array, num2, num2);
+				System.Array.Copy(array, 0, array, index, index);
 			}
-			if (num2 < num)
+			if (index < length)
 			{
-				System.Array.Copy(array, 0, array, num2, num - num2);
+				System.Array.Copy(array, 0, array, index, length - index);
 			}
 		}
 	}
 
 	public static void FillBytes(byte[] array, byte value)
 	{
-		int num = array.Length;
-		int num2;
-		if (num < 8)
+		int length = array.Length;
+		int index;
+		if (length < 8)
 		{
-			num2 = num - 1;
-			while (num2 >= 0)
+			index = length - 1;
+			while (index >= 0)
 			{
-				array[num2] = value;
-				num2--;
+				array[index] = value;
+				index--;
 			}
 		}
 		else
 		{
-			int num3 = num >> 1;
-			for (num2 = 0; num2 < 4; num2++)
+			int half = length >> 1;
+			for (index = 0; index < 4; index++)
 			{
-				array[num2] = value;
+				array[index] = value;
 			}
-			for (; num2 <= num3; num2 <<= 1)
+			for (; index <= half; index <<= 1)
 			{
-				System.Array.Copy(array, 0, array, num2, num2);
+				System.Array.Copy(array, 0, array, index, index);
 			}
-			if (num2 < num)
+			if (index < length)
 			{
-				System.Array.Copy(array, 0, array, num2, num - num2);
+				System.Array.Copy(array, 0, array, index, length - index);
 			}
 		}
 	}
