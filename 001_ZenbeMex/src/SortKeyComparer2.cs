@@ -40,24 +40,24 @@ internal sealed class SortKeyComparer2 : IComparer<string> {
 			return +1;
 		}
 
-		int num = val1.Length;
-		int num2 = val2.Length;
-		int num3 = 0;
-		int num4 = 0;
+		int length1 = val1.Length;
+		int length2 = val2.Length;
+		int index1 = 0;
+		int index2 = 0;
 		// Both indexes always advance together. On a common prefix, the shorter string sorts
 		// first, so "ab" before "abc" gives 2 - 3 = -1.
-		while (num3 < num && num4 < num2) {
-			int num5 = GetSortWeight(val1[num3]);
-			int num6 = GetSortWeight(val2[num4]);
-			if (num5 != num6) {
-				return num5 - num6;
+		while (index1 < length1 && index2 < length2) {
+			int weight1 = GetSortWeight(val1[index1]);
+			int weight2 = GetSortWeight(val2[index2]);
+			if (weight1 != weight2) {
+				return weight1 - weight2;
 			}
 
-			num3++;
-			num4++;
+			index1++;
+			index2++;
 		}
 
-		return num - num2;
+		return length1 - length2;
 	}
 	private static int GetSortWeight(char ch) {
 		if (char.IsLetterOrDigit(ch)) {
