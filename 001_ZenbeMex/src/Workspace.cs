@@ -8,62 +8,62 @@ internal sealed class Workspace
 
 	internal void FillRandomCodes(KeccakSponge reader, ushort[] zvector_internal, int startingIndex, uint logCount)
 	{
-		int num = 1 << (int)logCount;
-		while (num > 0)
+		int remaining = 1 << (int)logCount;
+		while (remaining > 0)
 		{
 			byte[] array = new byte[2];
 			reader.Squeeze(array, 0, 2);
-			uint num2 = (uint)((array[0] << 8) | array[1]);
+			uint value = (uint)((array[0] << 8) | array[1]);
 			// 61445 is 5 × 12289. Values at or above it are rejected, so every residue is equally
 			// likely. A rejected pair is redrawn and does not use up a slot.
-			if (num2 >= 61445)
+			if (value >= 61445)
 			{
 				continue;
 			}
 			// At most four subtractions bring the value into 0..12288.
-			while (num2 >= 12289)
+			while (value >= 12289)
 			{
-				num2 -= (uint)(ushort)12289;
+				value -= 12289;
 			}
-			zvector_internal[startingIndex++] = (ushort)num2;
-			num--;
+			zvector_internal[startingIndex++] = (ushort)value;
+			remaining--;
 		}
 	}
 
 	internal bool CheckEnergy(short[] vectorX, int startXIndex, short[] vectorY, int startYIndex, uint logCount)
 	{
-		uint num = 0u;
-		uint num2 = 0u;
-		int num3 = 1 << (int)logCount;
-		for (int i = 0; i < num3; i++)
+		uint norm = 0u;
+		uint overflowBits = 0u;
+		int count = 1 << (int)logCount;
+		for (int i = 0; i < count; i++)
 		{
-			int num4 = vectorX[startXIndex + i];
+			int coefficient = vectorX[startXIndex + i];
 			// Running sums may overflow 32 bits. Any partial sum with its top bit set leaves that
-			// bit in num2.
-			num += (uint)(num4 * num4);
-			num2 |= num;
-			num4 = vectorY[startYIndex + i];
-			num += (uint)(num4 * num4);
-			num2 |= num;
+			// bit in overflowBits.
+			norm += (uint)(coefficient * coefficient);
+			overflowBits |= norm;
+			coefficient = vectorY[startYIndex + i];
+			norm += (uint)(coefficient * coefficient);
+			overflowBits |= norm;
 		}
-		// If that happened, num becomes 0xFFFFFFFF, which exceeds every bound, so an overflowed
+		// If that happened, norm becomes 0xFFFFFFFF, which exceeds every bound, so an overflowed
 		// norm always fails.
-		num |= (uint)(-(num2 >> 31));
-		return num <= _normBounds[logCount];
+		norm |= (uint)(-(overflowBits >> 31));
+		return norm <= _normBounds[logCount];
 	}
 
 	internal bool CheckEnergyRunning(uint s1, short[] vectorR, int startRIndex, uint logCount)
 	{
-		int num = 1 << (int)logCount;
+		int count = 1 << (int)logCount;
 		// If s1 already has its top bit set, the result is forced to fail.
-		uint num2 = (uint)(-(s1 >> 31));
-		for (int i = 0; i < num; i++)
+		uint overflowBits = (uint)(-(s1 >> 31));
+		for (int i = 0; i < count; i++)
 		{
-			int num3 = vectorR[startRIndex + i];
-			s1 += (uint)(num3 * num3);
-			num2 |= s1;
+			int coefficient = vectorR[startRIndex + i];
+			s1 += (uint)(coefficient * coefficient);
+			overflowBits |= s1;
 		}
-		s1 |= (uint)(-(num2 >> 31));
+		s1 |= (uint)(-(overflowBits >> 31));
 		return s1 <= _normBounds[logCount];
 	}
 }
