@@ -52,13 +52,13 @@ internal sealed class IpAddressValidator
 		{
 			return false;
 		}
-		string text = address.Substring(0, separator);
-		string text2 = address.Substring(separator + 1);
-		if (IsIpv4Address(text))
+		string host = address.Substring(0, separator);
+		string mask = address.Substring(separator + 1);
+		if (IsIpv4Address(host))
 		{
-			if (!IsIpv4Address(text2))
+			if (!IsIpv4Address(mask))
 			{
-				return IsValidIpv4MaskLength(text2);
+				return IsValidIpv4MaskLength(mask);
 			}
 			return true;
 		}
@@ -77,7 +77,7 @@ internal sealed class IpAddressValidator
 		}
 		int count = 0;
 		string text = address + StringTable.Get(1247032332);
-		bool flag = false;
+		bool seenDoubleColon = false;
 		int i = 0;
 		while (i < text.Length)
 		{
@@ -92,15 +92,15 @@ internal sealed class IpAddressValidator
 			}
 			if (i != end)
 			{
-				string text2 = text.Substring(i, end - i);
+				string group = text.Substring(i, end - i);
 				// An embedded IPv4 tail counts as two groups, here and at the loop end.
-				if (end == text.Length - 1 && StringUtil.IndexOfChar(text2, '.') > 0)
+				if (end == text.Length - 1 && StringUtil.IndexOfChar(group, '.') > 0)
 				{
 					if (++count == 8)
 					{
 						return false;
 					}
-					if (!IsIpv4Address(text2))
+					if (!IsIpv4Address(group))
 					{
 						return false;
 					}
@@ -114,11 +114,11 @@ internal sealed class IpAddressValidator
 			{
 				// An empty group marks "::". A second empty group is allowed only at the very
 				// start or end, where "::" yields adjacent empties.
-				if ((end != 1 && end != text.Length - 1) & flag)
+				if ((end != 1 && end != text.Length - 1) & seenDoubleColon)
 				{
 					return false;
 				}
-				flag = true;
+				seenDoubleColon = true;
 			}
 			i = end + 1;
 			count++;
@@ -126,7 +126,7 @@ internal sealed class IpAddressValidator
 		// Fewer than eight groups is valid only when "::" was seen.
 		if (count != 8)
 		{
-			return flag;
+			return seenDoubleColon;
 		}
 		return true;
 	}
@@ -138,13 +138,13 @@ internal sealed class IpAddressValidator
 		{
 			return false;
 		}
-		string text = address.Substring(0, separator);
-		string text2 = address.Substring(separator + 1);
-		if (IsIpv6Address(text))
+		string host = address.Substring(0, separator);
+		string mask = address.Substring(separator + 1);
+		if (IsIpv6Address(host))
 		{
-			if (!IsIpv6Address(text2))
+			if (!IsIpv6Address(mask))
 			{
-				return IsValidIpv6PrefixLength(text2);
+				return IsValidIpv6PrefixLength(mask);
 			}
 			return true;
 		}
