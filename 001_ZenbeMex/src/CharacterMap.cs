@@ -215,8 +215,7 @@ internal static class CharacterMap
 		switch (fontFamily)
 		{
 		case 0:
-			bool flag = charCode < 32 || charCode >= 127;
-			if (flag)
+			if (charCode < 32 || charCode >= 127)
 			{
 				result = '�';
 			}
@@ -228,8 +227,7 @@ internal static class CharacterMap
 		case 1:
 			// Only the upper bound is checked, so a negative code would throw
 			// IndexOutOfRangeException rather than return the replacement.
-			bool flag2 = charCode >= CharacterMap.ExtendedChars.Length;
-			if (flag2)
+			if (charCode >= CharacterMap.ExtendedChars.Length)
 			{
 				result = '�';
 			}
@@ -242,8 +240,7 @@ internal static class CharacterMap
 			switch (fontFamily)
 			{
 			case 4:
-				bool flag3 = charCode >= CharacterMap.SymbolChars.Length;
-				if (flag3)
+				if (charCode >= CharacterMap.SymbolChars.Length)
 				{
 					result = '�';
 				}
@@ -253,8 +250,7 @@ internal static class CharacterMap
 				}
 				break;
 			case 5:
-				bool flag4 = charCode >= CharacterMap.DingbatChars.Length;
-				if (flag4)
+				if (charCode >= CharacterMap.DingbatChars.Length)
 				{
 					result = '�';
 				}
@@ -278,9 +274,8 @@ internal static class CharacterMap
 	/// </summary>
 	internal static char GetAccentedChar(int index)
 	{
-		bool flag = index < 1 || index > CharacterMap.AccentedChars.Length;
 		char result;
-		if (flag)
+		if (index < 1 || index > CharacterMap.AccentedChars.Length)
 		{
 			result = '�';
 		}
@@ -300,15 +295,13 @@ internal static class CharacterMap
 		symbolFontName = null;
 		fallbackChar = '\0';
 		bool result;
-		bool flag = fontFamily == 5 && charCode == 1;
-		if (flag)
+		if (fontFamily == 5 && charCode == 1)
 		{
 			symbolFontName = StringTable2.Lookup(-2076913400);
 		}
 		else
 		{
-			bool flag2 = fontFamily == 4 && charCode == 38;
-			if (flag2)
+			if (fontFamily == 4 && charCode == 38)
 			{
 				symbolFontName = StringTable2.Lookup(-2076913315);
 			}
