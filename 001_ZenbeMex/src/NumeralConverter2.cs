@@ -96,14 +96,14 @@ internal static class NumeralConverter2
 		StringBuilder stringBuilder = new StringBuilder();
 		// Pads with digits[0] up to digitCount and never truncates: digitCount 5 and a
 		// three-element list give two leading digits[0].
-		for (int num = digitCount - list.Count; num > 0; num--)
+		for (int padding = digitCount - list.Count; padding > 0; padding--)
 		{
 			stringBuilder.Append(digits[0]);
 		}
 		// The list is read from its end, so its last element is written first.
-		for (int num2 = list.Count - 1; num2 >= 0; num2--)
+		for (int index = list.Count - 1; index >= 0; index--)
 		{
-			stringBuilder.Append(digits[list[num2]]);
+			stringBuilder.Append(digits[list[index]]);
 		}
 		return stringBuilder.ToString();
 	}
@@ -118,33 +118,33 @@ internal static class NumeralConverter2
 		}
 		StringBuilder stringBuilder = new StringBuilder();
 		// From 10000 up, the first non-zero digit is always written, even when it is 1.
-		bool flag = value >= 10000;
-		List<int> list = DigitSplitter.bvcf(value, 4);
-		for (int num = list.Count - 1; num >= 0; num--)
+		bool forceDigit = value >= 10000;
+		List<int> groups = DigitSplitter.bvcf(value, 4);
+		for (int groupIndex = groups.Count - 1; groupIndex >= 0; groupIndex--)
 		{
-			List<int> list2 = DigitSplitter.bvcf(list[num], 1);
-			for (int num2 = list2.Count - 1; num2 >= 0; num2--)
+			List<int> groupDigits = DigitSplitter.bvcf(groups[groupIndex], 1);
+			for (int digitIndex = groupDigits.Count - 1; digitIndex >= 0; digitIndex--)
 			{
-				int num3 = list2[num2];
-				if (num3 == 0)
+				int digit = groupDigits[digitIndex];
+				if (digit == 0)
 				{
 					continue;
 				}
 				// A digit 1 is dropped before its unit suffix unless it is in the lowest position
 				// or forced; for 15 this gives unitSuffixes[1] then digits[5].
-				if ((num3 > 1 || num2 == 0) | flag)
+				if ((digit > 1 || digitIndex == 0) | forceDigit)
 				{
-					stringBuilder.Append(digits[num3]);
+					stringBuilder.Append(digits[digit]);
 				}
-				stringBuilder.Append(unitSuffixes[num2]);
+				stringBuilder.Append(unitSuffixes[digitIndex]);
 				// Only the first non-zero digit of the whole number can be forced.
-				flag = false;
+				forceDigit = false;
 			}
 			// Appended only when the group has a non-zero digit; groupSuffixes has three
 			// entries, so a fourth group throws IndexOutOfRangeException.
-			if (list[num] != 0)
+			if (groups[groupIndex] != 0)
 			{
-				stringBuilder.Append(groupSuffixes[num]);
+				stringBuilder.Append(groupSuffixes[groupIndex]);
 			}
 		}
 		return stringBuilder.ToString();
