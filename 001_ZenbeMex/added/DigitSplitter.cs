@@ -11,11 +11,6 @@ internal static class DigitSplitter
     /// </summary>
     internal static List<int> Split(long value, int digitsPerGroup)
     {
-        return bvcf(value, digitsPerGroup);
-    }
-
-    internal static List<int> bvcf(long value, int digitsPerGroup)
-    {
         long radix = 1;
         for (int i = 0; i < digitsPerGroup; i++)
             radix *= 10;

@@ -220,7 +220,7 @@ internal static class NumberFormatter
     {
         // Index 1 of the split gives the count of leading 'm' characters. Index 0 is split again
         // into single digits, which are written from the highest row down.
-        List<int> digitArray = DigitSplitter.bvcf(value, 3);
+        List<int> digitArray = DigitSplitter.Split(value, 3);
         System.Text.StringBuilder sb = new System.Text.StringBuilder();
         if (digitArray.Count > 1)
         {
@@ -228,7 +228,7 @@ internal static class NumberFormatter
                 sb.Append('m');
         }
 
-        List<int> lastDigitArray = DigitSplitter.bvcf(digitArray[0], 1);
+        List<int> lastDigitArray = DigitSplitter.Split(digitArray[0], 1);
         for (int i = lastDigitArray.Count - 1; i >= 0; i--)
         {
             sb.Append(RomanDigits[i, lastDigitArray[i]]);
@@ -243,7 +243,7 @@ internal static class NumberFormatter
 
     static string ToFullWidthDigits(long value)
     {
-        List<int> digitArray = DigitSplitter.bvcf(value, 1);
+        List<int> digitArray = DigitSplitter.Split(value, 1);
         System.Text.StringBuilder sb = new System.Text.StringBuilder();
         // The digit list is walked backward, so the most significant digit comes first. Digit 7
         // maps to char 65296 + 7 = 65303.

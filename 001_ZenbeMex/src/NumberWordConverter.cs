@@ -51,9 +51,9 @@ internal static class NumberWordConverter {
     internal static string ToDigitString(long number) {
         if (number < 1) return StringTable.cgza(1247114093);
 
-        // bvcf returns digits least significant first, so the loop runs backwards. For example,
+        // Split returns digits least significant first, so the loop runs backwards. For example,
         // 305 splits into [5, 0, 3] and is emitted as DigitNames[3], DigitNames[0], DigitNames[5].
-        List<int> digits = DigitSplitter.bvcf(number, 1);
+        List<int> digits = DigitSplitter.Split(number, 1);
 
         StringBuilder sb = new StringBuilder();
 
@@ -80,7 +80,7 @@ internal static class NumberWordConverter {
         StringBuilder sb = new StringBuilder();
 
         if (number < 100) {
-            List<int> digits1 = DigitSplitter.bvcf(number, 1);
+            List<int> digits1 = DigitSplitter.Split(number, 1);
             // Two-digit case. For example, 47 splits into [7, 4], giving TenNames[3] then
             // UnitNames[6]. For 40 the unit digit is 0, so no unit word is added.
             sb.Append(TenNames[digits1[1] - 1]);
@@ -90,10 +90,10 @@ internal static class NumberWordConverter {
             return sb.ToString();
         }
 
-        List<int> digits5 = DigitSplitter.bvcf(number, 5);
+        List<int> digits5 = DigitSplitter.Split(number, 5);
 
         for (int i = digits5.Count - 1; i >= 0; i--) {
-            List<int> digits = DigitSplitter.bvcf(digits5[i], 1);
+            List<int> digits = DigitSplitter.Split(digits5[i], 1);
             // When there is more than one group, '만' is written before the lowest group, but only
             // if that group has fewer than five digits.
             if (digits5.Count > 1 && i == 0 && digits.Count < 5) sb.Append('만');

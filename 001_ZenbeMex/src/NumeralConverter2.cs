@@ -92,7 +92,7 @@ internal static class NumeralConverter2
 
 	public static string ToPaddedDigits(long value, int digitCount)
 	{
-		List<int> list = DigitSplitter.bvcf(value, 1);
+		List<int> list = DigitSplitter.Split(value, 1);
 		StringBuilder stringBuilder = new StringBuilder();
 		// Pads with digits[0] up to digitCount and never truncates: digitCount 5 and a
 		// three-element list give two leading digits[0].
@@ -119,10 +119,10 @@ internal static class NumeralConverter2
 		StringBuilder stringBuilder = new StringBuilder();
 		// From 10000 up, the first non-zero digit is always written, even when it is 1.
 		bool forceDigit = value >= 10000;
-		List<int> groups = DigitSplitter.bvcf(value, 4);
+		List<int> groups = DigitSplitter.Split(value, 4);
 		for (int groupIndex = groups.Count - 1; groupIndex >= 0; groupIndex--)
 		{
-			List<int> groupDigits = DigitSplitter.bvcf(groups[groupIndex], 1);
+			List<int> groupDigits = DigitSplitter.Split(groups[groupIndex], 1);
 			for (int digitIndex = groupDigits.Count - 1; digitIndex >= 0; digitIndex--)
 			{
 				int digit = groupDigits[digitIndex];
