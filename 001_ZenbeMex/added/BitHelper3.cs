@@ -6,13 +6,13 @@ internal static class BitHelper3
     /// <summary>
     /// Exchanges the bits that mask selects with the bits shift places above them (a delta swap).
     /// </summary>
-    internal static uint emrk(uint value, uint mask, int shift)
+    internal static uint DeltaSwap(uint value, uint mask, int shift)
     {
         uint t = ((value >> shift) ^ value) & mask;
         return value ^ t ^ (t << shift);
     }
 
-    internal static ulong emrk(ulong value, ulong mask, int shift)
+    internal static ulong DeltaSwap(ulong value, ulong mask, int shift)
     {
         ulong t = ((value >> shift) ^ value) & mask;
         return value ^ t ^ (t << shift);
@@ -21,7 +21,7 @@ internal static class BitHelper3
     /// <summary>
     /// Swaps each group of bits that mask selects with the group shift places above it.
     /// </summary>
-    internal static uint emrl(uint value, uint mask, int shift)
+    internal static uint SwapBitGroups(uint value, uint mask, int shift)
     {
         return ((value >> shift) & mask) | ((value & mask) << shift);
     }
@@ -34,16 +34,16 @@ internal static class BitPermutation
 {
     internal static uint MaskedShiftMix(uint value, uint mask, int shift)
     {
-        return BitHelper3.emrk(value, mask, shift);
+        return BitHelper3.DeltaSwap(value, mask, shift);
     }
 
     internal static ulong MaskedShiftMix(ulong value, ulong mask, int shift)
     {
-        return BitHelper3.emrk(value, mask, shift);
+        return BitHelper3.DeltaSwap(value, mask, shift);
     }
 
     internal static uint MaskedRotate(uint value, uint mask, int shift)
     {
-        return BitHelper3.emrl(value, mask, shift);
+        return BitHelper3.SwapBitGroups(value, mask, shift);
     }
 }

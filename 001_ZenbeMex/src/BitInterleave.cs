@@ -1,5 +1,5 @@
 /// <summary>
-/// Bit spreading and packing for binary-field arithmetic. The shuffles delegate to BitHelper3.emrk,
+/// Bit spreading and packing for binary-field arithmetic. The shuffles delegate to BitHelper3.DeltaSwap,
 /// so each method's result depends on the order of its steps.
 /// </summary>
 internal static class BitInterleave
@@ -29,10 +29,10 @@ internal static class BitInterleave
 
 	internal static ulong SpreadUint(uint value)
 	{
-		value = BitHelper3.emrk(value, 0x0000FF00u, 8);
-		value = BitHelper3.emrk(value, 0x00F000F0u, 4);
-		value = BitHelper3.emrk(value, 0x0C0C0C0Cu, 2);
-		value = BitHelper3.emrk(value, 0x22222222u, 1);
+		value = BitHelper3.DeltaSwap(value, 0x0000FF00u, 8);
+		value = BitHelper3.DeltaSwap(value, 0x00F000F0u, 4);
+		value = BitHelper3.DeltaSwap(value, 0x0C0C0C0Cu, 2);
+		value = BitHelper3.DeltaSwap(value, 0x22222222u, 1);
 		// Bits on even positions of the shuffled word form the low half and bits on odd positions
 		// the high half, each left on even positions.
 		return (value >> 1 & 0x55555555UL) << 32 | value & 0x55555555UL;
@@ -76,38 +76,38 @@ internal static class BitInterleave
 	/// </summary>
 	internal static uint CompactUint(uint value)
 	{
-		value = BitHelper3.emrk(value, 0x0000FF00u, 8);
-		value = BitHelper3.emrk(value, 0x00F000F0u, 4);
-		value = BitHelper3.emrk(value, 0x0C0C0C0Cu, 2);
-		value = BitHelper3.emrk(value, 0x22222222u, 1);
+		value = BitHelper3.DeltaSwap(value, 0x0000FF00u, 8);
+		value = BitHelper3.DeltaSwap(value, 0x00F000F0u, 4);
+		value = BitHelper3.DeltaSwap(value, 0x0C0C0C0Cu, 2);
+		value = BitHelper3.DeltaSwap(value, 0x22222222u, 1);
 		return value;
 	}
 
 	internal static ulong SpreadUlong(ulong value)
 	{
-		value = BitHelper3.emrk(value, 0x00000000FFFF0000UL, 16);
-		value = BitHelper3.emrk(value, 0x0000FF000000FF00UL, 8);
-		value = BitHelper3.emrk(value, 0x00F000F000F000F0UL, 4);
-		value = BitHelper3.emrk(value, 0x0C0C0C0C0C0C0C0CUL, 2);
-		value = BitHelper3.emrk(value, 0x2222222222222222UL, 1);
+		value = BitHelper3.DeltaSwap(value, 0x00000000FFFF0000UL, 16);
+		value = BitHelper3.DeltaSwap(value, 0x0000FF000000FF00UL, 8);
+		value = BitHelper3.DeltaSwap(value, 0x00F000F000F000F0UL, 4);
+		value = BitHelper3.DeltaSwap(value, 0x0C0C0C0C0C0C0C0CUL, 2);
+		value = BitHelper3.DeltaSwap(value, 0x2222222222222222UL, 1);
 		return value;
 	}
 
 	internal static uint CompactUintLow(uint value)
 	{
-		value = BitHelper3.emrk(value, 0x0000F0F0u, 12);
-		value = BitHelper3.emrk(value, 0x00CC00CCu, 6);
-		value = BitHelper3.emrk(value, 0x22222222u, 1);
-		value = BitHelper3.emrk(value, 0x0C0C0C0Cu, 2);
+		value = BitHelper3.DeltaSwap(value, 0x0000F0F0u, 12);
+		value = BitHelper3.DeltaSwap(value, 0x00CC00CCu, 6);
+		value = BitHelper3.DeltaSwap(value, 0x22222222u, 1);
+		value = BitHelper3.DeltaSwap(value, 0x0C0C0C0Cu, 2);
 		return value;
 	}
 
 	internal static ulong CompactUlong(ulong value)
 	{
-		value = BitHelper3.emrk(value, 0x00000000FF00FF00UL, 24);
-		value = BitHelper3.emrk(value, 0x0000F0F00000F0F0UL, 12);
-		value = BitHelper3.emrk(value, 0x00CC00CC00CC00CCUL, 6);
-		value = BitHelper3.emrk(value, 0x0A0A0A0A0A0A0A0AUL, 3);
+		value = BitHelper3.DeltaSwap(value, 0x00000000FF00FF00UL, 24);
+		value = BitHelper3.DeltaSwap(value, 0x0000F0F00000F0F0UL, 12);
+		value = BitHelper3.DeltaSwap(value, 0x00CC00CC00CC00CCUL, 6);
+		value = BitHelper3.DeltaSwap(value, 0x0A0A0A0A0A0A0A0AUL, 3);
 		return value;
 	}
 
@@ -116,10 +116,10 @@ internal static class BitInterleave
 	/// </summary>
 	internal static uint ReverseCompactUint(uint value)
 	{
-		value = BitHelper3.emrk(value, 0x22222222u, 1);
-		value = BitHelper3.emrk(value, 0x0C0C0C0Cu, 2);
-		value = BitHelper3.emrk(value, 0x00F000F0u, 4);
-		value = BitHelper3.emrk(value, 0x0000FF00u, 8);
+		value = BitHelper3.DeltaSwap(value, 0x22222222u, 1);
+		value = BitHelper3.DeltaSwap(value, 0x0C0C0C0Cu, 2);
+		value = BitHelper3.DeltaSwap(value, 0x00F000F0u, 4);
+		value = BitHelper3.DeltaSwap(value, 0x0000FF00u, 8);
 		return value;
 	}
 
@@ -128,11 +128,11 @@ internal static class BitInterleave
 	/// </summary>
 	internal static ulong CompactUlongLow(ulong value)
 	{
-		value = BitHelper3.emrk(value, 0x2222222222222222UL, 1);
-		value = BitHelper3.emrk(value, 0x0C0C0C0C0C0C0C0CUL, 2);
-		value = BitHelper3.emrk(value, 0x00F000F000F000F0UL, 4);
-		value = BitHelper3.emrk(value, 0x0000FF000000FF00UL, 8);
-		value = BitHelper3.emrk(value, 0x00000000FFFF0000UL, 16);
+		value = BitHelper3.DeltaSwap(value, 0x2222222222222222UL, 1);
+		value = BitHelper3.DeltaSwap(value, 0x0C0C0C0C0C0C0C0CUL, 2);
+		value = BitHelper3.DeltaSwap(value, 0x00F000F000F000F0UL, 4);
+		value = BitHelper3.DeltaSwap(value, 0x0000FF000000FF00UL, 8);
+		value = BitHelper3.DeltaSwap(value, 0x00000000FFFF0000UL, 16);
 		return value;
 	}
 
@@ -160,27 +160,27 @@ internal static class BitInterleave
 
 	internal static uint CompactUintHigh(uint value)
 	{
-		value = BitHelper3.emrk(value, 0x0C0C0C0Cu, 2);
-		value = BitHelper3.emrk(value, 0x22222222u, 1);
-		value = BitHelper3.emrk(value, 0x0000F0F0u, 12);
-		value = BitHelper3.emrk(value, 0x00CC00CCu, 6);
+		value = BitHelper3.DeltaSwap(value, 0x0C0C0C0Cu, 2);
+		value = BitHelper3.DeltaSwap(value, 0x22222222u, 1);
+		value = BitHelper3.DeltaSwap(value, 0x0000F0F0u, 12);
+		value = BitHelper3.DeltaSwap(value, 0x00CC00CCu, 6);
 		return value;
 	}
 
 	internal static ulong CompactUlongHigh(ulong value)
 	{
-		value = BitHelper3.emrk(value, 0x00CC00CC00CC00CCUL, 6);
-		value = BitHelper3.emrk(value, 0x0A0A0A0A0A0A0A0AUL, 3);
-		value = BitHelper3.emrk(value, 0x00000000FF00FF00UL, 24);
-		value = BitHelper3.emrk(value, 0x0000F0F00000F0F0UL, 12);
+		value = BitHelper3.DeltaSwap(value, 0x00CC00CC00CC00CCUL, 6);
+		value = BitHelper3.DeltaSwap(value, 0x0A0A0A0A0A0A0A0AUL, 3);
+		value = BitHelper3.DeltaSwap(value, 0x00000000FF00FF00UL, 24);
+		value = BitHelper3.DeltaSwap(value, 0x0000F0F00000F0F0UL, 12);
 		return value;
 	}
 
 	internal static ulong CompactUlongMask(ulong value)
 	{
-		value = BitHelper3.emrk(value, 0x00000000F0F0F0F0UL, 28);
-		value = BitHelper3.emrk(value, 0x0000CCCC0000CCCCUL, 14);
-		value = BitHelper3.emrk(value, 0x00AA00AA00AA00AAUL, 7);
+		value = BitHelper3.DeltaSwap(value, 0x00000000F0F0F0F0UL, 28);
+		value = BitHelper3.DeltaSwap(value, 0x0000CCCC0000CCCCUL, 14);
+		value = BitHelper3.DeltaSwap(value, 0x00AA00AA00AA00AAUL, 7);
 		return value;
 	}
 }

@@ -100,9 +100,9 @@ internal static partial class BitOperations
     [CLSCompliant(false)]
     public static uint ReverseBits(uint value)
     {
-        value = BitHelper3.emrl(value, 1431655765U, 1);
-        value = BitHelper3.emrl(value, 858993459U, 2);
-        value = BitHelper3.emrl(value, 252645135U, 4);
+        value = BitHelper3.SwapBitGroups(value, 1431655765U, 1);
+        value = BitHelper3.SwapBitGroups(value, 858993459U, 2);
+        value = BitHelper3.SwapBitGroups(value, 252645135U, 4);
         return BitOperations.ReverseBytes(value);
     }
 
