@@ -32,17 +32,7 @@ internal sealed class Tensor<T> where T : struct
         return shape;
     }
 
-    internal int[] ecvn()
-    {
-        return shape;
-    }
-
     internal T GetValue(int a, int b, int c, int d)
-    {
-        return this[a, b, c, d];
-    }
-
-    internal T euzm(int a, int b, int c, int d)
     {
         return this[a, b, c, d];
     }
@@ -55,11 +45,6 @@ internal sealed class Tensor<T> where T : struct
         return copy ? (T[])data.Clone() : data;
     }
 
-    internal T[] euzo(bool copy)
-    {
-        return GetData(copy);
-    }
-
     internal T[] ToArray(bool copy)
     {
         return GetData(copy);
@@ -68,10 +53,5 @@ internal sealed class Tensor<T> where T : struct
     internal void SetData(T[] values)
     {
         data = values;
-    }
-
-    internal void euzw(T[] values)
-    {
-        SetData(values);
     }
 }

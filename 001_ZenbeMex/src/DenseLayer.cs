@@ -53,7 +53,7 @@ internal sealed class DenseLayer : ParameterBase<float>, IFloatSeries, IFloatBuf
         {
             return new float[0];
         }
-        return weights.euzo(true);
+        return weights.GetData(true);
     }
 
     /// <summary>
@@ -81,7 +81,7 @@ internal sealed class DenseLayer : ParameterBase<float>, IFloatSeries, IFloatBuf
         {
             return new float[0];
         }
-        return biases.euzo(true);
+        return biases.GetData(true);
     }
 
     protected override void abmh(IBufferFactory factory)

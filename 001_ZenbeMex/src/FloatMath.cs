@@ -8,14 +8,14 @@ internal static class FloatMath
     /// </summary>
     internal static Tensor<float> ApplyExponential(Tensor<float> d)
     {
-        Tensor<float> h = new Tensor<float>(d.ecvn());
-        Single[] rgValue = d.euzo(true);
+        Tensor<float> h = new Tensor<float>(d.GetShape());
+        Single[] rgValue = d.GetData(true);
         Single[] convertValue = new float[rgValue.Length];
         for (int i = 0; i < rgValue.Length; i++)
         {
             convertValue[i] = System.Convert.ToSingle(System.Math.Exp(rgValue[i]));
         }
-        h.euzw(convertValue);
+        h.SetData(convertValue);
         return h;
     }
 }

@@ -20,7 +20,7 @@ internal sealed class FloatVector3 : ParameterBase<float>, IFloatBuffer, INamedW
 
     public float[] Values()
     {
-        return GetDataBuffer().euzo(true);
+        return GetDataBuffer().GetData(true);
     }
 
     public void SetWeightsAndBias(float[] values)
@@ -28,7 +28,7 @@ internal sealed class FloatVector3 : ParameterBase<float>, IFloatBuffer, INamedW
         // Null is rejected, and the exception names "measurementStyles".
         if (values == null)
             throw new ArgumentNullException("measurementStyles");
-        GetDataBuffer().euzw(values);
+        GetDataBuffer().SetData(values);
     }
 
     /// <summary>

@@ -8,15 +8,15 @@ internal static class LogTransformHelper
     /// </summary>
     internal static Tensor<float> LogTransform(Tensor<float> tensor)
 	{
-        Tensor<float> result = new Tensor<float>(tensor.ecvn());
-        float[] src = tensor.euzo(true);
+        Tensor<float> result = new Tensor<float>(tensor.GetShape());
+        float[] src = tensor.GetData(true);
 		float[] indexMap = new float[src.Length];
 		for (int i = 0; i < src.Length; i++)
 		{
 			indexMap[i] = Convert.ToSingle(Math.Log(src[i]));
 		}
 
-        result.euzw(indexMap);
+        result.SetData(indexMap);
 		return result;
 	}
 }

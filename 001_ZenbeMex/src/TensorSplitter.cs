@@ -22,12 +22,12 @@ internal static class TensorSplitter
 		{
 			total += sizes[i];
 		}
-		if (total != tensor.ecvn()[axis])
+		if (total != tensor.GetShape()[axis])
 		{
 			throw new ArgumentException(StringTable2.Lookup(-2076932539));
 		}
 		List<Tensor<float>> parts = new List<Tensor<float>>();
-		int[] shape = tensor.ecvn();
+		int[] shape = tensor.GetShape();
 		int[] starts = new int[sizes.Length];
 		for (int j = 0; j < sizes.Length; j++)
 		{
@@ -54,7 +54,7 @@ internal static class TensorSplitter
 					{
 						for (int e = 0; e < extent[3]; e++)
 						{
-							parts[k][a, b, c, e] = tensor.euzm(a + origin[0], b + origin[1], c + origin[2], e + origin[3]);
+							parts[k][a, b, c, e] = tensor.GetValue(a + origin[0], b + origin[1], c + origin[2], e + origin[3]);
 						}
 					}
 				}

@@ -41,7 +41,7 @@ internal sealed class TensorTransform : ExpressionCalculator<float>, IVectorCalc
         Tensor<float> inputProjection = TensorOps.dgbg(TensorOps.dgbk(inputWeights, input), inputBias);
 
         // The hidden size is read from the third dimension of the recurrent weights.
-        int hiddenSize = recurrentWeights.ecvn()[2];
+        int hiddenSize = recurrentWeights.GetShape()[2];
         List<Tensor<float>> weightParts = TensorOps.dgbg(recurrentWeights, new int[] { 2 * hiddenSize, hiddenSize }, 1);
         Tensor<float> gateWeights = weightParts[0];
         Tensor<float> candidateWeights = weightParts[1];
@@ -49,13 +49,13 @@ internal sealed class TensorTransform : ExpressionCalculator<float>, IVectorCalc
 
         // The second dimension of the input projection must be divisible by 3, or the three parts
         // will not cover it.
-        int inputPart = inputProjection.ecvn()[1] / 3;
+        int inputPart = inputProjection.GetShape()[1] / 3;
         List<Tensor<float>> inputParts = TensorOps.dgbg(inputProjection, new int[] { inputPart, inputPart, inputPart }, 1);
         Tensor<float> updateInput = inputParts[0];
         Tensor<float> resetInput = inputParts[1];
         Tensor<float> candidateInput = inputParts[2];
 
-        int gatePart = gateProjection.ecvn()[1] / 2;
+        int gatePart = gateProjection.GetShape()[1] / 2;
         List<Tensor<float>> gateParts = TensorOps.dgbg(gateProjection, new int[] { gatePart, gatePart }, 1);
         Tensor<float> updateState = gateParts[0];
         Tensor<float> resetState = gateParts[1];

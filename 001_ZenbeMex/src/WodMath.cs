@@ -16,8 +16,8 @@ internal static class WodMath
         // first array's length.
         vui.eqcf((IDimensionSource)vector1, (IDimensionSource)vector2);
 
-        float[] array1 = vector1.euzo(true);
-        float[] array2 = vector2.euzo(true);
+        float[] array1 = vector1.GetData(true);
+        float[] array2 = vector2.GetData(true);
         float[] answerArray = new float[array1.Length];
 
         for (int index = 0; index < array1.Length; index++)
@@ -26,7 +26,7 @@ internal static class WodMath
         }
 
         // The result keeps the first vector's shape. For example, [3,5] minus [1,2] gives [2,3].
-        return new Tensor<float>(answerArray, vector1.ecvn());
+        return new Tensor<float>(answerArray, vector1.GetShape());
     }
 
     /// <summary>
@@ -36,7 +36,7 @@ internal static class WodMath
     /// <param name="value">The value to subract</param>
     internal static Tensor<float> SubtractScalar(Tensor<float> vector, float value)
     {
-        float[] array = vector.euzo(true);
+        float[] array = vector.GetData(true);
         float[] answerArray = new float[array.Length];
 
         for (int index = 0; index < array.Length; index++)
@@ -45,6 +45,6 @@ internal static class WodMath
             answerArray[index] = array[index] - value;
         }
 
-        return new Tensor<float>(answerArray, vector.ecvn());
+        return new Tensor<float>(answerArray, vector.GetShape());
     }
 }

@@ -1067,20 +1067,20 @@ internal static class ArrayAxisSwapper
 		int[] order = new int[4] { 0, 1, 2, 3 };
 		order[firstAxis] = secondAxis;
 		order[secondAxis] = firstAxis;
-		Tensor<T> result = new Tensor<T>(tensor.ecvn()[order[0]], tensor.ecvn()[order[1]], tensor.ecvn()[order[2]], tensor.ecvn()[order[3]]);
-		T[] source = tensor.euzo(false);
+		Tensor<T> result = new Tensor<T>(tensor.GetShape()[order[0]], tensor.GetShape()[order[1]], tensor.GetShape()[order[2]], tensor.GetShape()[order[3]]);
+		T[] source = tensor.GetData(false);
 		int[] indices = new int[4];
 		int sourceIndex = 0;
-		for (int i = 0; i < tensor.ecvn()[0]; i++)
+		for (int i = 0; i < tensor.GetShape()[0]; i++)
 		{
 			indices[0] = i;
-			for (int j = 0; j < tensor.ecvn()[1]; j++)
+			for (int j = 0; j < tensor.GetShape()[1]; j++)
 			{
 				indices[1] = j;
-				for (int k = 0; k < tensor.ecvn()[2]; k++)
+				for (int k = 0; k < tensor.GetShape()[2]; k++)
 				{
 					indices[2] = k;
-					for (int l = 0; l < tensor.ecvn()[3]; l++)
+					for (int l = 0; l < tensor.GetShape()[3]; l++)
 					{
 						indices[3] = l;
 						// The source is read in row-major order, and each value is written at its
