@@ -68,15 +68,15 @@ internal static class StringHelper
     /// <summary>
     /// True for a hexadecimal digit.
     /// </summary>
-    internal static bool dwlh(char c)
+    internal static bool IsHexDigit(char c)
     {
-        return dwlq(c) >= 0;
+        return HexDigitValue(c) >= 0;
     }
 
     /// <summary>
     /// The value of a hexadecimal digit, or -1 for any other character.
     /// </summary>
-    internal static int dwlq(char c)
+    internal static int HexDigitValue(char c)
     {
         if (c >= '0' && c <= '9')
             return c - '0';

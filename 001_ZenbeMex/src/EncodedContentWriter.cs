@@ -53,11 +53,11 @@ internal sealed class EncodedContentWriter
                 // "=" followed by CR LF is a soft line break and writes nothing.
                 if (high != '\r' || low != '\n')
                 {
-                    if (StringHelper.dwlh(high) && StringHelper.dwlh(low))
+                    if (StringHelper.IsHexDigit(high) && StringHelper.IsHexDigit(low))
                     {
                         // The first character gives the high four bits and the second the low four
                         // bits of one byte.
-                        int value = StringHelper.dwlq(high) * 16 + StringHelper.dwlq(low);
+                        int value = StringHelper.HexDigitValue(high) * 16 + StringHelper.HexDigitValue(low);
                         stream.WriteByte((byte)value);
                     }
                     else

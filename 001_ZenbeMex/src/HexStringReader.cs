@@ -47,6 +47,6 @@ internal sealed class HexStringReader {
         if (position == text.Length) {
             return -1;
         }
-        return StringHelper.dwlq(text[position++]);
+        return StringHelper.HexDigitValue(text[position++]);
     }
 }

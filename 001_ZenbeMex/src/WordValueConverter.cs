@@ -934,7 +934,7 @@ internal static class WordValueConverter
 		for (int i = 0; i < text.Length; i++)
 		{
 			char ch = text[i];
-			if (!StringHelper.dwlh(ch) && ch != '_')
+			if (!StringHelper.IsHexDigit(ch) && ch != '_')
 			{
 				isPlain = false;
 				break;
