@@ -7,7 +7,6 @@ internal sealed class ColorValue2
 
     internal static readonly ColorValue2 White = new ColorValue2(unchecked((int)0xFFFFFFFF));
     internal static readonly ColorValue2 Auto = new ColorValue2(0, true);
-    internal static readonly ColorValue2 dica = Auto;
 
     private readonly int argb;
     private readonly bool auto;
@@ -31,11 +30,11 @@ internal sealed class ColorValue2
         return new ColorValue2(unchecked((int)0xFF000000) | (red & 0xFF) << 16 | (green & 0xFF) << 8 | (blue & 0xFF));
     }
 
-    internal int dicg() { return (argb >> 16) & 0xFF; }
+    internal int GetRed() { return (argb >> 16) & 0xFF; }
 
-    internal int dich() { return (argb >> 8) & 0xFF; }
+    internal int GetGreen() { return (argb >> 8) & 0xFF; }
 
-    internal int dici() { return argb & 0xFF; }
+    internal int GetBlue() { return argb & 0xFF; }
 
     internal int ToArgb() { return argb; }
 

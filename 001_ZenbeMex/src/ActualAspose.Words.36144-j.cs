@@ -24,7 +24,7 @@ internal sealed class ThresholdEffect : ShapeApplierBase
         int value = MathUtil.efpq(255d * m_amount.Weight());
         // Equal to the threshold counts as white; only values strictly below it become black. The
         // first channel is carried over unchanged.
-        if (c.dicg() >= value)
+        if (c.GetRed() >= value)
             return new ColorValue2(c.dicf(), 255, 255, 255);
         else
             return new ColorValue2(c.dicf(), 0, 0, 0);

@@ -14,7 +14,7 @@ internal sealed class BorderSpec2
 	private BorderSpec2()
 	{
 		// A new spec starts with this color, so a spec that names no color keeps it.
-		Set(ColorValue2.dica);
+		Set(ColorValue2.Auto);
 	}
 
 	internal static BorderSpec2 ParseSpec(BorderSpec2 spec, string value)

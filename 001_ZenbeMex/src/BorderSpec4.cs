@@ -46,7 +46,7 @@ internal sealed class BorderSpec4
         weight = 0.0d;
         // Black is chosen here by omission, since this is the default colour and not a value read
         // from the document.
-        color = ColorValue2.dica;
+        color = ColorValue2.Auto;
         SetResolved(true);
         SetFromDocument(fromDocument);
     }
@@ -630,7 +630,7 @@ internal sealed class BorderSpec4
         ColorValue2 lineColor;
         if ((attrXXColor == null) && (attrXXFrameColor == null) && (attrXXBorderColor == null))
         {
-            lineColor = ColorValue2.dica;
+            lineColor = ColorValue2.Auto;
         }
         else
         {
@@ -642,7 +642,7 @@ internal sealed class BorderSpec4
             else if (colorValue.abbg((ValueKind3)ValueKind3.cjjm))
             {
                 PropertyItem2 controlAttr = props[StringTable2.Lookup(-2076904382)];
-                lineColor = ((controlAttr != null) ? controlAttr.dosx().abbk() : ColorValue2.dica);
+                lineColor = ((controlAttr != null) ? controlAttr.dosx().abbk() : ColorValue2.Auto);
             }
             else
             {

@@ -223,7 +223,7 @@ internal sealed class ClipHelper : iuk, IEnabled
             // Pure black pixels take the fill colour at full alpha.
             if (b == 0 && b2 == 0 && b3 == 0)
             {
-                pixels.dmjf(i, byte.MaxValue, (byte)e.dicg(), (byte)e.dich(), (byte)e.dici());
+                pixels.dmjf(i, byte.MaxValue, (byte)e.GetRed(), (byte)e.GetGreen(), (byte)e.GetBlue());
                 continue;
             }
 
@@ -305,7 +305,7 @@ internal sealed class ClipHelper : iuk, IEnabled
                     // Near-white pixels, with every channel at least 200, are replaced by a single
                     // fixed colour; for example (210, 250, 200) qualifies, (199, 255, 255) does
                     // not.
-                    if (color.dicg() >= 200 && color.dich() >= 200 && color.dici() >= 200)
+                    if (color.GetRed() >= 200 && color.GetGreen() >= 200 && color.GetBlue() >= 200)
                     {
                         target.cvfz(i, j, ColorValue2.dibz);
                     }

@@ -98,7 +98,7 @@ internal sealed class ColorNameParser
 		strClr = AxisLayoutHelper.cehh.Replace(strClr, string.Empty);
 		// The indexer returns null for unknown names rather than throwing.
 		var result = colorTable[strClr];
-		return result != null ? result : ColorValue2.dica;
+		return result != null ? result : ColorValue2.Auto;
 	}
 
 	/// <summary>

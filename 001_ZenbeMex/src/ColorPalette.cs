@@ -131,9 +131,9 @@ internal static class ColorPalette
 
 	internal static int PackColor(ColorValue2 d)
 	{
-		// The low three bytes are dicg, dich and dici, and the top byte is the inverse of dicf.
+		// The low three bytes are GetRed, GetGreen and GetBlue, and the top byte is the inverse of dicf.
 		// UnpackColor reverses this exactly.
-		return 0 | d.dicg() | d.dich() << 8 | d.dici() << 16 | ~d.dicf() << 24;
+		return 0 | d.GetRed() | d.GetGreen() << 8 | d.GetBlue() << 16 | ~d.dicf() << 24;
 	}
 
 	internal static uint PackColorUnsigned(ColorValue2 d)
@@ -142,7 +142,7 @@ internal static class ColorPalette
 		{
 			return 4278190080u;
 		}
-		return (uint)(d.dicg() | d.dich() << 8 | d.dici() << 16);
+		return (uint)(d.GetRed() | d.GetGreen() << 8 | d.GetBlue() << 16);
 	}
 
 	internal static ColorValue2 UnpackColor(int d)

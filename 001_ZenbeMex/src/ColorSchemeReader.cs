@@ -59,12 +59,12 @@ internal sealed class ColorSchemeReader : ControlWordHandler
 		int num = CountSeparators(d);
 		if (num > 0)
 		{
-			ColorValue2 fillColor = isAutoColor ? ColorValue2.dica : new ColorValue2(red,green,blue);
+			ColorValue2 fillColor = isAutoColor ? ColorValue2.Auto : new ColorValue2(red,green,blue);
 			ThemeColorInfo dlbl = hasThemeColor ? new ThemeColorInfo(themeColor,themeTint,themeShade) : null;
 			ColorProvider.cysh().bfdo(fillColor,dlbl);
 			for (int i = 1; i < num; i ++ )
 			{
-				ColorProvider.cysh().bfdp(ColorValue2.dica);
+				ColorProvider.cysh().bfdp(ColorValue2.Auto);
 			}
 			// Cleared so the next entry starts as automatic again.
 			this.ResetColor();

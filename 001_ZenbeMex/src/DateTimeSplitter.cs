@@ -20,13 +20,13 @@ SetLightness(lightness);}
 {
 // Assigns the fields directly, bypassing the setters. Hue is computed in sixths and then divided
 // by 6. Adding 6 keeps red-dominant hues positive, e.g. (255,0,128) gives about 5.5/6.
-var red=color.dicg()/255D;var green=color.dich()/255D;var blue=color.dici()/255D;var max=Math.Max(Math.Max(red,green),blue);var min=Math.Min(Math.Min(red,green),blue);var mid=(max+min)/2D; lightness=mid; hue=mid;saturation=mid;if(max==min){hue=0;saturation=0;}else{double delta=max-min;saturation=lightness>0.5?delta/(2-max-min):delta/(max+min);if(red==max)hue=(green-blue)/delta+(green<blue?6:0);else if(green==max)hue=(blue-red)/delta+2;else if(blue==max)hue=(red-green)/delta+4;}hue/=6;}
+var red=color.GetRed()/255D;var green=color.GetGreen()/255D;var blue=color.GetBlue()/255D;var max=Math.Max(Math.Max(red,green),blue);var min=Math.Min(Math.Min(red,green),blue);var mid=(max+min)/2D; lightness=mid; hue=mid;saturation=mid;if(max==min){hue=0;saturation=0;}else{double delta=max-min;saturation=lightness>0.5?delta/(2-max-min):delta/(max+min);if(red==max)hue=(green-blue)/delta+(green<blue?6:0);else if(green==max)hue=(blue-red)/delta+2;else if(blue==max)hue=(red-green)/delta+4;}hue/=6;}
 
     public static DateTimeSplitter FromRgb(ColorValue2 color)
 {
     int max,min,hue;
 
-    var red=color.dicg();var green=color.dich();var blue=color.dici();
+    var red=color.GetRed();var green=color.GetGreen();var blue=color.GetBlue();
 
     max=Math.Max(Math.Max(red,green),blue);
     min=Math.Min(Math.Min(red,green),blue);

@@ -668,7 +668,7 @@ internal static class DocumentHelpers
 
     /// <summary>
     /// A ratio of 0 returns the background and 1 returns the foreground exactly, with no rounding.
-    /// When both colors satisfy dicl, dicg values are mixed and truncated into one gray level;
+    /// When both colors satisfy dicl, GetRed values are mixed and truncated into one gray level;
     /// otherwise bes.aiuz blends them.
     /// </summary>
     internal static ColorValue2 BlendColors(ColorValue2 foreground, ColorValue2 background, double ratio)
@@ -679,7 +679,7 @@ internal static class DocumentHelpers
             return foreground;
         if (foreground.dicl() && background.dicl())
         {
-            int num = (int)(foreground.dicg() * ratio + background.dicg() * (1.0 - ratio));
+            int num = (int)(foreground.GetRed() * ratio + background.GetRed() * (1.0 - ratio));
             return new ColorValue2(num, num, num);
         }
         return bes.aiuz(foreground, background, ratio);

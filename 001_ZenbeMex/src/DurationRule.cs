@@ -15,7 +15,7 @@ internal sealed class DurationRule : AdjusterBase
             return adjusted;
 
         ColorValue2 fallback = DateTimeSplitter.dckt(parts.dckv(), cbnz() * 5d, parts.dckx());
-        return new ColorValue2(adjusted.dicf(), adjusted.dicg(), adjusted.dich(), fallback.dici());
+        return new ColorValue2(adjusted.dicf(), adjusted.GetRed(), adjusted.GetGreen(), fallback.GetBlue());
     }
 
     public override BlendMode Kind()

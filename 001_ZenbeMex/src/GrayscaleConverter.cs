@@ -24,7 +24,7 @@ internal sealed class GrayscaleConverter : ColorFormat
 	{
 		// Weighted luminance 0.3 R + 0.59 G + 0.11 B divided by 255, so white (255,255,255) gives
 		// 1.0 and black gives 0.
-		return new float[1] { (float)((0.3 * (double)color.dicg() + 0.59 * (double)color.dich() + 0.11 * (double)color.dici()) / 255.0) };
+		return new float[1] { (float)((0.3 * (double)color.GetRed() + 0.59 * (double)color.GetGreen() + 0.11 * (double)color.GetBlue()) / 255.0) };
 	}
 
 	[SpecialName]

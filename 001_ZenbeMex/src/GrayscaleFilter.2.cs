@@ -11,7 +11,7 @@ internal sealed class GrayscaleFilter : KeyedOperand
     public override ColorValue2 Transform(ColorValue2 color)
     {
         // Uses Rec. 601 luma weights; for example (255, 0, 0) gives 76.245, truncated to 76.
-        double num = 0.299 * (double)color.dicg() + 0.587 * (double)color.dich() + 0.114 * (double)color.dici();
+        double num = 0.299 * (double)color.GetRed() + 0.587 * (double)color.GetGreen() + 0.114 * (double)color.GetBlue();
         return new ColorValue2(color.dicf(), (int)num, (int)num, (int)num);
     }
 

@@ -23,7 +23,7 @@ internal sealed class ImageTransformer : ImageFilterBase
 
         ShapeGroup[] parts = NodeSplitVisitor.SplitAtMarkers(group, (LineStyle2)32768);
         // If rendering yields no image there is nothing to mask, so the original group is kept.
-        byte[] image = cops(parts[0], 200f, ColorValue2.dica);
+        byte[] image = cops(parts[0], 200f, ColorValue2.Auto);
         if (image == null)
         {
             return group;

@@ -11,7 +11,7 @@ internal sealed class InvertColorFilter : KeyedOperand {
   /// </summary>
   public override ColorValue2 Transform(ColorValue2 color) {
     // Invert R G B, preserve A.
-    return new ColorValue2(color.dicf(), 0xFF - color.dicg(), 0xFF - color.dich(), 0xFF - color.dici());
+    return new ColorValue2(color.dicf(), 0xFF - color.GetRed(), 0xFF - color.GetGreen(), 0xFF - color.GetBlue());
   }
 
   /// <summary> Factory method for pattern. </summary>

@@ -42,7 +42,7 @@ internal sealed class NoBorderStyle : FillStyle3
     internal override ColorValue2 ResolveColor(RenderContext6 context)
     {
         FillStyle3 parentFill = context.cxzb().bhdc();
-        return parentFill == null ? ColorValue2.dica : parentFill.ResolveForeColor(context);
+        return parentFill == null ? ColorValue2.Auto : parentFill.ResolveForeColor(context);
     }
 
     internal override FillKind GetFillType()

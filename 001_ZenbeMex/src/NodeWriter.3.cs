@@ -178,7 +178,7 @@ internal static class NodeWriter
 		// value copied from the holder.
 		if (d.IsEmpty() && d.Holder().abmp() != (az)3)
 		{
-			ColorConverter4 color = ColorConverter4.fbvb(ColorValue2.dica);
+			ColorConverter4 color = ColorConverter4.fbvb(ColorValue2.Auto);
 			color.fbvb(d.Holder().fbve());
 			shadingColor = color;
 		}

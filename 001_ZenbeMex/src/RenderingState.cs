@@ -10,18 +10,18 @@ using ZenbeMex.XAttr;
 /// </summary>
 internal sealed class RenderingState
 {
-    private ColorValue2 headerTextColor = ColorValue2.dica;
-    private ColorValue2 footerTextColor = ColorValue2.dica;
-    private ColorValue2 commentTextColor = ColorValue2.dica;
-    private ColorValue2 revisionBarColor = ColorValue2.dica;
-    private ColorValue2 backgroundColor = ColorValue2.dica;
-    private ColorValue2 insertionColor = ColorValue2.dica;
-    private ColorValue2 deletionColor = ColorValue2.dica;
-    private ColorValue2 tableBorderColor = ColorValue2.dica;
-    private ColorValue2 shadingColor = ColorValue2.dica;
-    private ColorValue2 highlightColor = ColorValue2.dica;
-    private ColorValue2 linkColor = ColorValue2.dica;
-    private ColorValue2 defaultColor = ColorValue2.dica;
+    private ColorValue2 headerTextColor = ColorValue2.Auto;
+    private ColorValue2 footerTextColor = ColorValue2.Auto;
+    private ColorValue2 commentTextColor = ColorValue2.Auto;
+    private ColorValue2 revisionBarColor = ColorValue2.Auto;
+    private ColorValue2 backgroundColor = ColorValue2.Auto;
+    private ColorValue2 insertionColor = ColorValue2.Auto;
+    private ColorValue2 deletionColor = ColorValue2.Auto;
+    private ColorValue2 tableBorderColor = ColorValue2.Auto;
+    private ColorValue2 shadingColor = ColorValue2.Auto;
+    private ColorValue2 highlightColor = ColorValue2.Auto;
+    private ColorValue2 linkColor = ColorValue2.Auto;
+    private ColorValue2 defaultColor = ColorValue2.Auto;
     private bool preserveFormFields;
     private bool exportFormFields;
     private bool useSdtTagAsFormFieldName;
@@ -380,11 +380,11 @@ internal sealed class RenderingState
     }
 
     /// <summary>
-    /// Always returns dica, no matter what SetDefaultColor has stored.
+    /// Always returns ColorValue2.Auto, no matter what SetDefaultColor has stored.
     /// </summary>
     internal ColorValue2 GetDefaultColor()
     {
-        return ColorValue2.dica;
+        return ColorValue2.Auto;
     }
 
     internal void SetDefaultColor(ColorValue2 d)
@@ -542,12 +542,12 @@ internal sealed class RenderingState
             });
             ColorValue2 barColor = ColorConverter3.epqv(revisionOptions.RevisionBarsColor);
             // An unset bar color or dibz falls back to epqs.
-            if (barColor == ColorValue2.dica || barColor == ColorValue2.dibz)
+            if (barColor == ColorValue2.Auto || barColor == ColorValue2.dibz)
                 barColor = ColorConverter3.epqs;
             this.GetRevisionSettings().blgj(barColor);
             ColorValue2 commentColor = ColorConverter3.epqv(revisionOptions.CommentColor);
             // An unset or null comment color falls back to epqt.
-            if (commentColor == ColorValue2.dica || commentColor == (ColorValue2) null)
+            if (commentColor == ColorValue2.Auto || commentColor == (ColorValue2) null)
                 commentColor = ColorConverter3.epqt;
             this.GetRevisionSettings().blgk(commentColor);
             this.GetRevisionSettings().blgj(revisionOptions.RevisionBarsWidth);

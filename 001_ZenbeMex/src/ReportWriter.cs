@@ -126,7 +126,7 @@ internal sealed class ReportWriter : ElementWriter3
   /// </summary>
   internal static string FormatRgb(ColorValue2 color)
   {
-    return string.Format(StringTable2.Lookup(-2076746066), (object) NumberFormatter3.dxhc(color.dicg()), (object) NumberFormatter3.dxhc(color.dich()), (object) NumberFormatter3.dxhc(color.dici()));
+    return string.Format(StringTable2.Lookup(-2076746066), (object) NumberFormatter3.dxhc(color.GetRed()), (object) NumberFormatter3.dxhc(color.GetGreen()), (object) NumberFormatter3.dxhc(color.GetBlue()));
   }
 
   internal ArchiveEntry GetSource()

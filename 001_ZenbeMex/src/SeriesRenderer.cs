@@ -199,7 +199,7 @@ internal sealed class SeriesRenderer
 				{
 					new float[]
 					{
-						(float)color.dicg() / 127f,
+						(float)color.GetRed() / 127f,
 						0f,
 						0f,
 						0f,
@@ -208,7 +208,7 @@ internal sealed class SeriesRenderer
 					new float[]
 					{
 						0f,
-						(float)color.dich() / 127f,
+						(float)color.GetGreen() / 127f,
 						0f,
 						0f,
 						0f
@@ -217,7 +217,7 @@ internal sealed class SeriesRenderer
 					{
 						0f,
 						0f,
-						(float)color.dici() / 127f,
+						(float)color.GetBlue() / 127f,
 						0f,
 						0f
 					},

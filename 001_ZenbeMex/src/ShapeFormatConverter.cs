@@ -224,7 +224,7 @@ internal sealed class ShapeFormatConverter
         ColorValue2 colorValue = (ColorValue2)shapeBase.fekn(263);
         // A colour that differs from the sentinel value adds an outline whose second colour is
         // fully transparent, with its alpha set to 0.
-        if (colorValue != ColorValue2.dica)
+        if (colorValue != ColorValue2.Auto)
         {
             LineOutline outline = new LineOutline();
             ColorConverter4 color = ColorConverter4.fbvb(colorValue);
@@ -249,7 +249,7 @@ internal sealed class ShapeFormatConverter
         ColorValue2 color = (ColorValue2)flags.GetShape().fekn(prop);
         int opacity = (int)flags.GetShape().fekn(prop2);
         // The opacity is applied as the alpha channel on top of the colour's three components.
-        shading.Holder(ColorConverter4.fbvb(UnitConverter.dpsh(opacity), color.dicg(), color.dich(), color.dici()));
+        shading.Holder(ColorConverter4.fbvb(UnitConverter.dpsh(opacity), color.GetRed(), color.GetGreen(), color.GetBlue()));
         return shading;
     }
 }

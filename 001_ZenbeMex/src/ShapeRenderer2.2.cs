@@ -806,7 +806,7 @@ internal sealed class ShapeRenderer2
     private static ColorValue2 GetFillColor(FieldRun run, ColorValue2 color)
     {
         ZenbeMex.Font font = run.GetFont();
-        ColorValue2 result = ColorValue2.dica;
+        ColorValue2 result = ColorValue2.Auto;
         // Outlined text is hollow: the fill is empty, except when a shadow is added, where it uses
         // the paragraph color or the fallback color.
         if (font.Outline)
@@ -831,7 +831,7 @@ internal sealed class ShapeRenderer2
     {
         if (!run.GetFont().Outline)
         {
-            return ColorValue2.dica;
+            return ColorValue2.Auto;
         }
         return color;
     }
@@ -959,7 +959,7 @@ internal sealed class ShapeRenderer2
     internal static ColorValue2 Darken(ColorValue2 color)
     {
         // Keeps alpha and scales each channel to 60%. Example: 200 becomes 120.
-        return ColorValue2.dicc(color.dicf(), (int)((float)color.dicg() * 0.6f), (int)((float)color.dich() * 0.6f), (int)((float)color.dici() * 0.6f));
+        return ColorValue2.dicc(color.dicf(), (int)((float)color.GetRed() * 0.6f), (int)((float)color.GetGreen() * 0.6f), (int)((float)color.GetBlue() * 0.6f));
     }
 
     internal static ColorValue2 AdjustLuminance(ColorValue2 color)
@@ -967,7 +967,7 @@ internal sealed class ShapeRenderer2
         ColorValue2 result = ColorValue2.dhwv;
         // Gray and empty colors keep the default result. Otherwise luminance is scaled by 0.8 when
         // above 0.5 and by 1.2 otherwise.
-        if (!color.dicj() && (color.dicg() != color.dich() || color.dich() != color.dici()))
+        if (!color.dicj() && (color.GetRed() != color.GetGreen() || color.GetGreen() != color.GetBlue()))
         {
             DateTimeSplitter hsl = new DateTimeSplitter(color);
             float num = (hsl.dckx() > 0.5) ? 0.8f : 1.2f;
@@ -983,7 +983,7 @@ internal sealed class ShapeRenderer2
         {
             return paragraph.GetFormat().ddef().awhh();
         }
-        return ColorValue2.dica;
+        return ColorValue2.Auto;
     }
 
     internal static ColorValue2 GetShadowColor(FieldRun run)
@@ -999,7 +999,7 @@ internal sealed class ShapeRenderer2
             }
             // If any channel of the paragraph color is below 56, the fallback color is used.
             // Otherwise the shadow is opaque light gray (192,192,192).
-            if (color.dicg() < 56 || color.dich() < 56 || color.dici() < 56)
+            if (color.GetRed() < 56 || color.GetGreen() < 56 || color.GetBlue() < 56)
             {
                 return ColorValue2.dibu;
             }
@@ -1034,7 +1034,7 @@ internal sealed class ShapeRenderer2
         // The symbol is centered horizontally in the run. Example: run width 20 and symbol width 8
         // place it 6 in.
         PointF point = new PointF(run.GetPosition().X + (float)(run.GetRunWidth() - sizeF.Width) / 2.0f, run.GetPosition().Y);
-        ShapeNode2 shape = new ShapeNode2(font, ColorValue2.dhwv, ColorValue2.dica, surface.etyh(point), symbol, sizeF, 0f);
+        ShapeNode2 shape = new ShapeNode2(font, ColorValue2.dhwv, ColorValue2.Auto, surface.etyh(point), symbol, sizeF, 0f);
         shape.ebpl(CreateHyperlink(run));
         surface.etyf((Drawable)shape);
     }
@@ -1091,7 +1091,7 @@ internal sealed class ShapeRenderer2
     private void RenderSmallSymbol(FieldRun run, string symbol, bool hidden)
     {
         FontBase font = GetFontResolver().CreateLayout(StringTable2.Lookup(-2076910145), 8f, FontStyle.Regular);
-        DrawSymbol(run, symbol, font, ColorValue2.dhwv, ColorValue2.dica, null, hidden);
+        DrawSymbol(run, symbol, font, ColorValue2.dhwv, ColorValue2.Auto, null, hidden);
     }
     /// <summary>
     /// Renders check box symbol.
@@ -1099,7 +1099,7 @@ internal sealed class ShapeRenderer2
     private void RenderCheckBoxSymbol(FieldRun run, bool isChecked, bool hidden)
     {
         FontBase font = GetFontResolver().CreateLayout(StringTable2.Lookup(-2076780263), 12f, FontStyle.Regular);
-        DrawSymbol(run, isChecked ? StringTable2.Lookup(-2076780395) : StringTable2.Lookup(-2076780386), font, ColorValue2.dhwv, ColorValue2.dica, null, hidden);
+        DrawSymbol(run, isChecked ? StringTable2.Lookup(-2076780395) : StringTable2.Lookup(-2076780386), font, ColorValue2.dhwv, ColorValue2.Auto, null, hidden);
     }
 
     private void DrawSymbol(FieldRun run, string symbol, FontBase font, ColorValue2 fillColor, ColorValue2 outlineColor, ScaleInfo scale, bool hidden)

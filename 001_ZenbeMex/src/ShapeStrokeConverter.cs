@@ -115,7 +115,7 @@ internal sealed class ShapeStrokeConverter
 			lineFormat.arhl(ToShapeLineStyle(border.LineStyle));
 			ColorValue2 c = border.fcjl();
 			// The border colour becomes a solid fill with its first argument fixed at 1.
-			ColorConverter4 fillColor = ColorConverter4.fbvb(1, c.dicg(), c.dich(), c.dici());
+			ColorConverter4 fillColor = ColorConverter4.fbvb(1, c.GetRed(), c.GetGreen(), c.GetBlue());
 			lineFormat.arhn((FillStyle3) new ShadingNode(fillColor));
 			lineFormat.arij().Owner((IShapeFill) (shapeToApply as Shape));
 			// Borders always map to miter joins with limit 8 and fresh default arrow nodes,

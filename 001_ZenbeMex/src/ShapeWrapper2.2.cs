@@ -39,8 +39,8 @@ internal abstract class ShapeWrapper2
             outlineShape.dbyc((FillSource2)null);
         }
         DrawingShape fillShape = null;
-        // A solid fill equal to ColorValue2.dica gets no separate fill fragment.
-        if (separateFill && this.shape.dbyd() != null && (!(this.shape.dbyd() is SolidFill) || ((SolidFill)this.shape.dbyd()).ezvh() != ColorValue2.dica))
+        // A solid fill equal to ColorValue2.Auto gets no separate fill fragment.
+        if (separateFill && this.shape.dbyd() != null && (!(this.shape.dbyd() is SolidFill) || ((SolidFill)this.shape.dbyd()).ezvh() != ColorValue2.Auto))
         {
             fillShape = (DrawingShape)this.shape.dwnh();
             fillShape.dbyc(default(NodeWriter2));

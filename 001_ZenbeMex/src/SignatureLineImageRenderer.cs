@@ -67,7 +67,7 @@ internal static class SignatureLineImageRenderer
         FontBase font = GetFont(renderer, 8.25f, System.Drawing.FontStyle.Regular);
         // Issuer text sits below signer and title at y 92.25, cut to 182.25 wide so it stays
         // inside the 192.75 canvas.
-        ShapeNode2 certInfoText = new ShapeNode2(font, ColorValue2.dhwv, ColorValue2.dica, new System.Drawing.PointF(7.5f, 92.25f), FitText(string.Format(StringTable2.Lookup(-2076815013), signingAuthority), 182.25f, font), 0);
+        ShapeNode2 certInfoText = new ShapeNode2(font, ColorValue2.dhwv, ColorValue2.Auto, new System.Drawing.PointF(7.5f, 92.25f), FitText(string.Format(StringTable2.Lookup(-2076815013), signingAuthority), 182.25f, font), 0);
         shapeRenderer.ahsr(certInfoText);
 
         ImageInfo2 image = ImageCodecHelper.LoadFromBytes(signatureImageBytes);
@@ -80,7 +80,7 @@ internal static class SignatureLineImageRenderer
     private static void AddSignerLine(ShapeGroup shapeRenderer, IStyledFontFactory renderer, string signer, string signerTitle)
     {
         // Large text at size 25 sits just above the rule drawn at y 56.
-        ShapeNode2 signatureText = new ShapeNode2(GetFont(renderer, 25f, System.Drawing.FontStyle.Regular), ColorValue2.dhwv, ColorValue2.dica, new System.Drawing.PointF(6.75f, 51f), StringTable2.Lookup(-2076896503), 0);
+        ShapeNode2 signatureText = new ShapeNode2(GetFont(renderer, 25f, System.Drawing.FontStyle.Regular), ColorValue2.dhwv, ColorValue2.Auto, new System.Drawing.PointF(6.75f, 51f), StringTable2.Lookup(-2076896503), 0);
         shapeRenderer.ahsr(signatureText);
 
         // Horizontal rule 192 wide and 1.5 thick across the image.
@@ -90,10 +90,10 @@ internal static class SignatureLineImageRenderer
         shapeRenderer.ahsr(line);
 
         FontBase font = GetFont(renderer, 8.25f, System.Drawing.FontStyle.Regular);
-        ShapeNode2 signatureDate = new ShapeNode2(font, ColorValue2.dhwv, ColorValue2.dica, new System.Drawing.PointF(7.5f, 68.25f), FitText(signer, 182.25f, font), 0);
+        ShapeNode2 signatureDate = new ShapeNode2(font, ColorValue2.dhwv, ColorValue2.Auto, new System.Drawing.PointF(7.5f, 68.25f), FitText(signer, 182.25f, font), 0);
         shapeRenderer.ahsr(signatureDate);
 
-        ShapeNode2 signatureReason = new ShapeNode2(font, ColorValue2.dhwv, ColorValue2.dica, new System.Drawing.PointF(7.5f, 80.25f), FitText(signerTitle, 182.25f, font), 0);
+        ShapeNode2 signatureReason = new ShapeNode2(font, ColorValue2.dhwv, ColorValue2.Auto, new System.Drawing.PointF(7.5f, 80.25f), FitText(signerTitle, 182.25f, font), 0);
         shapeRenderer.ahsr(signatureReason);
     }
 
@@ -130,7 +130,7 @@ internal static class SignatureLineImageRenderer
         {
             FontBase font = GetFont(renderer, 8.25f, System.Drawing.FontStyle.Regular);
             {
-                ShapeNode2 validSignatureText = new ShapeNode2(font, ColorValue2.diax, ColorValue2.dica, new System.Drawing.PointF(27f, 11.25f), FitText(StringTable2.Lookup(-2076814948), 182.25f, font), 0);
+                ShapeNode2 validSignatureText = new ShapeNode2(font, ColorValue2.diax, ColorValue2.Auto, new System.Drawing.PointF(27f, 11.25f), FitText(StringTable2.Lookup(-2076814948), 182.25f, font), 0);
                 shapeRenderer.ahsr(validSignatureText);
             }
         }
@@ -141,7 +141,7 @@ internal static class SignatureLineImageRenderer
         FontBase font = GetFont(renderer, 8.25f, System.Drawing.FontStyle.Regular);
         // Uses the current culture short date format.
         string signTimeText = signTime.ToShortDateString();
-        ShapeNode2 signatureText = new ShapeNode2(font, ColorValue2.dhwv, ColorValue2.dica, new System.Drawing.PointF(144f, 11.25f), FitText(signTimeText, 182.25f, font), 0);
+        ShapeNode2 signatureText = new ShapeNode2(font, ColorValue2.dhwv, ColorValue2.Auto, new System.Drawing.PointF(144f, 11.25f), FitText(signTimeText, 182.25f, font), 0);
         shapeRenderer.ahsr(signatureText);
     }
 

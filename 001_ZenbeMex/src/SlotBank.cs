@@ -1,6 +1,6 @@
 /// <summary>
 /// Holds a fixed width and height with a sparse list of color slots; an index with no stored slot
-/// reads back as ColorValue2.dica instead of null.
+/// reads back as ColorValue2.Auto instead of null.
 /// </summary>
 internal sealed class SlotBank
 {
@@ -20,7 +20,7 @@ internal sealed class SlotBank
 		{
 			return GetSlots()[index];
 		}
-		return ColorValue2.dica;
+		return ColorValue2.Auto;
 	}
 
 	internal int GetWidth()

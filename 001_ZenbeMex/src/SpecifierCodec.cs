@@ -77,7 +77,7 @@ internal static class SpecifierCodec
             if (namedPart == StringTable2.Lookup(-2076667189))
                 return ColorValue2.dhwv;
             if (namedPart == StringTable2.Lookup(-2076667142))
-                return ColorValue2.dica;
+                return ColorValue2.Auto;
             // Names other than the three special ones are resolved by bxy.aoof.
             return bxy.aoof(namedPart);
         }
@@ -129,9 +129,9 @@ internal static class SpecifierCodec
         if (value.dicf() == 239)
         {
             System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
-            if (value.dicg() >= 240)
+            if (value.GetRed() >= 240)
             {
-                switch (value.dicg())
+                switch (value.GetRed())
                 {
                     case 240:
                         stringBuilder.Append(StringTable2.Lookup(-2076667145));
@@ -148,7 +148,7 @@ internal static class SpecifierCodec
                     default:
                         return null;
                 }
-                switch (value.dich())
+                switch (value.GetGreen())
                 {
                     case 1:
                         stringBuilder.Append(StringTable2.Lookup(-2076802543));
@@ -162,13 +162,13 @@ internal static class SpecifierCodec
                     default:
                         return null;
                 }
-                stringBuilder.AppendFormat(StringTable2.Lookup(-2076896362), (object)value.dici());
+                stringBuilder.AppendFormat(StringTable2.Lookup(-2076896362), (object)value.GetBlue());
             }
             else
             {
                 // Scheme codes below 240 are valid only when they equal 17, which is written as
                 // the first named constant.
-                if (value.dicg() != 17)
+                if (value.GetRed() != 17)
                     return null;
                 stringBuilder.Append(StringTable2.Lookup(-2076901369));
             }
@@ -181,11 +181,11 @@ internal static class SpecifierCodec
             return text;
         // The short form needs kind 255 and every component to be a doubled nibble, e.g. 0xAA,
         // 0x33, 0xFF give "a3f".
-        if (allowShortForm && value.dicf() == byte.MaxValue && (SpecifierCodec.IsDoubledDigit(value.dicg()) && SpecifierCodec.IsDoubledDigit(value.dich())) && SpecifierCodec.IsDoubledDigit(value.dici()))
+        if (allowShortForm && value.dicf() == byte.MaxValue && (SpecifierCodec.IsDoubledDigit(value.GetRed()) && SpecifierCodec.IsDoubledDigit(value.GetGreen())) && SpecifierCodec.IsDoubledDigit(value.GetBlue()))
         {
-            return string.Format(StringTable2.Lookup(-2076666561), (object)SpecifierCodec.FormatDigit(value.dicg()), (object)SpecifierCodec.FormatDigit(value.dich()), (object)SpecifierCodec.FormatDigit(value.dici()));
+            return string.Format(StringTable2.Lookup(-2076666561), (object)SpecifierCodec.FormatDigit(value.GetRed()), (object)SpecifierCodec.FormatDigit(value.GetGreen()), (object)SpecifierCodec.FormatDigit(value.GetBlue()));
         }
-        string formatted = string.Format(StringTable2.Lookup(-2076666561), (object)SpecifierCodec.FormatComponent(value.dicg()), (object)SpecifierCodec.FormatComponent(value.dich()), (object)SpecifierCodec.FormatComponent(value.dici()));
+        string formatted = string.Format(StringTable2.Lookup(-2076666561), (object)SpecifierCodec.FormatComponent(value.GetRed()), (object)SpecifierCodec.FormatComponent(value.GetGreen()), (object)SpecifierCodec.FormatComponent(value.GetBlue()));
         // Only the full hex form is upper-cased. Named and short forms keep their case.
         if (!upperCase)
             return formatted;

@@ -350,7 +350,7 @@ internal sealed partial class TableRenderer : cjb
         // direction.
         while (cell.bydd())
         {
-            cell = (euh)(forward ? cell.dici() : cell.dicj());
+            cell = (euh)(forward ? cell.GetBlue() : cell.dicj());
         }
         return cell;
     }

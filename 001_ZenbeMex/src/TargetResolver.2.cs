@@ -11,9 +11,9 @@ internal sealed class TargetResolver : IInserter
     }
 
     public ColorValue2 LookupAll(TextFormat context) {
-        // With no arij value this returns ColorValue2.dica instead of failing.
+        // With no arij value this returns ColorValue2.Auto instead of failing.
         if ((context.Language().arij() == null))
-            return ColorValue2.dica;
+            return ColorValue2.Auto;
         return context.Language().arij().aquz(renderContext);
     }
 }

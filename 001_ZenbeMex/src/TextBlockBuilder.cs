@@ -93,7 +93,7 @@ internal sealed class TextBlockBuilder : IFontMeasurer
         line.cnlc(text);
         line.cnlc(0);
         line.cnle(isRightToLeft);
-        line.cnle(ColorValue2.dica);
+        line.cnle(ColorValue2.Auto);
         line.cnld(1f);
         var runFormatting = new RunFormatting(line);
         runFormatting.SetColorIndex(position);

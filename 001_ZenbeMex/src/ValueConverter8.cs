@@ -160,7 +160,7 @@ internal static class ValueConverter8
         text = text.ToLower();
         if (text == StringTable2.Lookup(-2076768867))
         {
-            return ColorValue2.dica;
+            return ColorValue2.Auto;
         }
         // Hex needs exactly six digits after the '#' is removed; anything else goes to the name
         // lookup.

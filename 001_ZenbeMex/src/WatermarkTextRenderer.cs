@@ -190,7 +190,7 @@ internal sealed partial class WatermarkTextRenderer : BlockBase
             // Moves the origin up by the internal leading so the glyph box aligns with the line
             // top; the clip rectangle applies the same shift.
             System.Drawing.PointF position = RectangleExtensions.Add(origin, new System.Drawing.PointF(0f, 0f - font.InternalLeading()));
-            ShapeNode2 shape = new ShapeNode2(font.FontOptions(), color, ColorValue2.dica, position, displayText.ToString(), sizeF, 0f, isRightToLeft);
+            ShapeNode2 shape = new ShapeNode2(font.FontOptions(), color, ColorValue2.Auto, position, displayText.ToString(), sizeF, 0f, isRightToLeft);
             // Min and Abs keep the clip rectangle non-negative when the pen moved leftward.
             System.Drawing.RectangleF clip = new System.Drawing.RectangleF(Math.Min(startX, endX), shape.ebqc().Y - font.InternalLeading(), Math.Abs(endX - startX), Math.Abs(height));
             Item2 item = new Item2(shape, font, clip, cqft().elmp());

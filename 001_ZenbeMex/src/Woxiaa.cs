@@ -321,8 +321,8 @@ internal sealed class TextSpan2 : ColorConverter4
     {
         if (theme == null)
         {
-            // With no theme to resolve against, the color falls back to ColorValue2.dica.
-            return ColorValue2.dica;
+            // With no theme to resolve against, the color falls back to ColorValue2.Auto.
+            return ColorValue2.Auto;
         }
         return theme.ResolveColor(GetThemeColor()).fbvb(theme, null);
     }

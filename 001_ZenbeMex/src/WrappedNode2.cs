@@ -6,9 +6,9 @@ internal sealed class WrappedNode2 : ColorConverter4
     }
 
     protected override ColorValue2 ProcessChild(IThemeResolver resolver) {
-        // A missing child yields ColorValue2.dica instead of throwing.
+        // A missing child yields ColorValue2.Auto instead of throwing.
         return this.GetChild() == null
-            ? ColorValue2.dica
+            ? ColorValue2.Auto
             : this.GetChild().fbvb(resolver, null);
     }
 

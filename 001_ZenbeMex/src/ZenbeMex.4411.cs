@@ -291,8 +291,8 @@ internal sealed class ColorRange
             throw new System.ArgumentNullException(StringTable2.Lookup(-2076900896));
         // Each channel is widened by the tolerance and clamped to 0..255. For example, red 250
         // with tolerance 10 gives the range 240..255.
-        this.lower = new ColorValue2(System.Math.Max(color.dicg() - tolerance, 0), System.Math.Max(color.dich() - tolerance, 0), System.Math.Max(color.dici() - tolerance, 0));
-        this.upper = new ColorValue2(System.Math.Min(color.dicg() + tolerance, (int) byte.MaxValue), System.Math.Min(color.dich() + tolerance, (int) byte.MaxValue), System.Math.Min(color.dici() + tolerance, (int) byte.MaxValue));
+        this.lower = new ColorValue2(System.Math.Max(color.GetRed() - tolerance, 0), System.Math.Max(color.GetGreen() - tolerance, 0), System.Math.Max(color.GetBlue() - tolerance, 0));
+        this.upper = new ColorValue2(System.Math.Min(color.GetRed() + tolerance, (int) byte.MaxValue), System.Math.Min(color.GetGreen() + tolerance, (int) byte.MaxValue), System.Math.Min(color.GetBlue() + tolerance, (int) byte.MaxValue));
     }
     public ColorRange(ColorValue2 lower, ColorValue2 upper)
     {
@@ -305,11 +305,11 @@ internal sealed class ColorRange
     }
     public ColorValue2 GetLower() { return this.lower; }
     public ColorValue2 GetUpper() { return this.upper; }
-    public bool Contains(ColorValue2 color) { return this.ContainsRgb(color.dicg(), color.dich(), color.dici()); }
+    public bool Contains(ColorValue2 color) { return this.ContainsRgb(color.GetRed(), color.GetGreen(), color.GetBlue()); }
     /// <summary>
     /// The bounds are inclusive on each channel, and every channel must be in range.
     /// </summary>
-    public bool ContainsRgb(int red, int green, int blue) { return red >= this.GetLower().dicg() && red <= this.GetUpper().dicg() && green >= this.GetLower().dich() && green <= this.GetUpper().dich() && blue >= this.GetLower().dici() && blue <= (int) this.GetUpper().dici(); }
+    public bool ContainsRgb(int red, int green, int blue) { return red >= this.GetLower().GetRed() && red <= this.GetUpper().GetRed() && green >= this.GetLower().GetGreen() && green <= this.GetUpper().GetGreen() && blue >= this.GetLower().GetBlue() && blue <= (int) this.GetUpper().GetBlue(); }
     public override int GetHashCode() { return this.lower.GetHashCode() * 397 ^ this.upper.GetHashCode(); }
     public override bool Equals(object obj)
     {

@@ -29,7 +29,7 @@ internal static class ShapeConverter3
         // The solid background is added to the group before the text shape, so the text is drawn
         // on top of it.
         DrawingShape background = DrawingShape.dbyc(frame);
-        background.dbyc((FillSource2)new SolidFill(ColorValue2.dica));
+        background.dbyc((FillSource2)new SolidFill(ColorValue2.Auto));
         group.ahsr((Drawable)background);
         TextFrameShape shape = new TextFrameShape(ShapeType2.None);
         // This variant also applies the bfju model before the bfjt one, which the plain
