@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// A map from int keys to int values; a key that is not present reads back as the missing value,
-/// which evmc recognises.
+/// which IsMissing recognises.
 /// </summary>
 internal sealed class ChangeList
 {
@@ -19,7 +19,7 @@ internal sealed class ChangeList
     /// <summary>
     /// Stores value under key, replacing any earlier value.
     /// </summary>
-    internal void evlw(int key, int value)
+    internal void Set(int key, int value)
     {
         values[key] = value;
     }
@@ -27,7 +27,7 @@ internal sealed class ChangeList
     /// <summary>
     /// The number of keys stored.
     /// </summary>
-    internal int evlz()
+    internal int GetCount()
     {
         return values.Count;
     }
@@ -35,7 +35,7 @@ internal sealed class ChangeList
     /// <summary>
     /// True for the value that a missing key reads back as.
     /// </summary>
-    internal static bool evmc(int value)
+    internal static bool IsMissing(int value)
     {
         return value == Missing;
     }

@@ -118,7 +118,7 @@ internal sealed class CommentPartWriter
             hashCode = writer.clmr(comment.LastParagraph.ParentStory.StoryType);
         }
         writer.clnr().dufo(comment.LastParagraph, hashCode);
-        this.paragraphIds.evlw(comment.Id, hashCode);
+        this.paragraphIds.Set(comment.Id, hashCode);
         return hashCode;
     }
 

@@ -561,9 +561,9 @@ internal sealed partial class DocumentImporter3
 								}
 								int num2 = (int) paragraph.fheq(1120, RevisionsView.Original);
 								int num3 = this.importer.fhbm().dcta().evme(num2);
-								// If evmc rejects the mapped id, the style's own list id is used
+								// If IsMissing rejects the mapped id, the style's own list id is used
 								// instead.
-								if (ChangeList.evmc(num3))
+								if (ChangeList.IsMissing(num3))
 								{
 										num3 = num;
 								}

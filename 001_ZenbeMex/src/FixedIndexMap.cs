@@ -33,7 +33,7 @@ internal sealed class FixedIndexMap : FactoryBase
 
       for (int i = 0; i < 256; i++)
       {
-         map.evlw(i, CharsetMap.GetCodePage(i));
+         map.Set(i, CharsetMap.GetCodePage(i));
       }
       return map;
    }

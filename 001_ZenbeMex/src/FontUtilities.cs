@@ -246,9 +246,9 @@ internal static class FontUtilities
     public static int GetWindowsCodePageFallback(int codePage)
     {
         // A code page that was never registered in InitCodePageCharsets ends up at the fallback 0
-        // (the same charset as 1252) when evmc reports the looked-up value.
+        // (the same charset as 1252) when IsMissing reports the looked-up value.
         int charset = codePageToCharset[codePage];
-        if (!ChangeList.evmc(charset))
+        if (!ChangeList.IsMissing(charset))
             return charset;
         return 0;
     }
@@ -269,20 +269,20 @@ internal static class FontUtilities
 
     private static void InitCodePageCharsets()
     {
-        codePageToCharset.evlw(1252, 0);
-        codePageToCharset.evlw(932, 128);
-        codePageToCharset.evlw(949, 129);
-        codePageToCharset.evlw(936, 134);
-        codePageToCharset.evlw(950, 136);
-        codePageToCharset.evlw(1253, 161);
-        codePageToCharset.evlw(1254, 162);
-        codePageToCharset.evlw(1258, 163);
-        codePageToCharset.evlw(1255, 177);
-        codePageToCharset.evlw(1256, 178);
-        codePageToCharset.evlw(1257, 186);
-        codePageToCharset.evlw(1251, 204);
-        codePageToCharset.evlw(874, 222);
-        codePageToCharset.evlw(1250, 238);
+        codePageToCharset.Set(1252, 0);
+        codePageToCharset.Set(932, 128);
+        codePageToCharset.Set(949, 129);
+        codePageToCharset.Set(936, 134);
+        codePageToCharset.Set(950, 136);
+        codePageToCharset.Set(1253, 161);
+        codePageToCharset.Set(1254, 162);
+        codePageToCharset.Set(1258, 163);
+        codePageToCharset.Set(1255, 177);
+        codePageToCharset.Set(1256, 178);
+        codePageToCharset.Set(1257, 186);
+        codePageToCharset.Set(1251, 204);
+        codePageToCharset.Set(874, 222);
+        codePageToCharset.Set(1250, 238);
     }
 
     private static readonly NameCodeTable charsetNames = new NameCodeTable();

@@ -17,7 +17,7 @@ internal sealed class InlineFlagCache
         }
         bool flag = inline.ffyi();
         // Flags are stored as 0 or 1 and turned back into a bool on a cache hit.
-        cache.evlw(key, Convert.ToInt32(flag));
+        cache.Set(key, Convert.ToInt32(flag));
         return flag;
     }
 

@@ -57,9 +57,9 @@ internal sealed class NumberingField : DrawingCommand
 		// The format is the cell's level character followed by the same suffix as the text.
 		string format = new string((char)cell.Column(), 1) + StringTable2.Lookup(-2076844885);
 		ChangeList styles = new ChangeList();
-		styles.evlw(cell.Column(), (int)style);
+		styles.Set(cell.Column(), (int)style);
 		ChangeList starts = new ChangeList();
-		starts.evlw(cell.Column(), start);
+		starts.Set(cell.Column(), start);
 		return new NumberingField(cell, (DrawingMode)1, text, format, styles, starts);
 	}
 
@@ -107,11 +107,11 @@ internal sealed class NumberingField : DrawingCommand
 			{
 				if (index < words.Length)
 				{
-					styles.evlw(i, (int)ParseStyle(words[index]));
+					styles.Set(i, (int)ParseStyle(words[index]));
 				}
 				else
 				{
-					styles.evlw(i, 0);
+					styles.Set(i, 0);
 				}
 				index++;
 			}
@@ -133,11 +133,11 @@ internal sealed class NumberingField : DrawingCommand
 			{
 				if (index < words.Length)
 				{
-					starts.evlw(i, ParseStart(words[index]));
+					starts.Set(i, ParseStart(words[index]));
 				}
 				else
 				{
-					starts.evlw(i, 1);
+					starts.Set(i, 1);
 				}
 				index++;
 			}

@@ -21,9 +21,9 @@ internal sealed class SortKeyComparer2 : IComparer<string> {
 		int[] specialSymbols = { '!', '"', '#', '$', '%', '&', '(', ')', '*', ',', '.', '/', ':', ';', '?', '@', '[', '\\', '\'', '-', ']', '^', '_', '`', '{', '|', '}', '~', '+', '<', '=', '>' };
 		symbolOrder = new ChangeList();
 		foreach (int ch in specialSymbols) {
-			// Each symbol is stored with the value of symbolOrder.evlz() at its turn, so the
+			// Each symbol is stored with the value of symbolOrder.GetCount() at its turn, so the
 			// table's order decides how symbols sort.
-			symbolOrder.evlw(ch, symbolOrder.evlz());
+			symbolOrder.Set(ch, symbolOrder.GetCount());
 		}
 	}
 	int IComparer<string>.Compare(string val1, string val2) {
@@ -62,12 +62,12 @@ internal sealed class SortKeyComparer2 : IComparer<string> {
 	private static int GetSortWeight(char ch) {
 		if (char.IsLetterOrDigit(ch)) {
 			// char.ToLower uses the current culture, so "A" and "a" get the same weight.
-			return char.ToLower(ch) - '0' + symbolOrder.evlz();
+			return char.ToLower(ch) - '0' + symbolOrder.GetCount();
 		}
 
 		int val = symbolOrder[ch];
 		// Characters missing from the table get weight 0.
-		if (ChangeList.evmc(val)) {
+		if (ChangeList.IsMissing(val)) {
 			return 0;
 		}
 

@@ -14,8 +14,8 @@ internal sealed class SymbolFontEncoding : EncodingBase
         charMap = new ChangeList();
         for (int i = 32; i <= 255; i++)
         {
-            charMap.evlw(i, i + 61440);
-            charMap.evlw(i + 61440, i);
+            charMap.Set(i, i + 61440);
+            charMap.Set(i + 61440, i);
         }
     }
 }

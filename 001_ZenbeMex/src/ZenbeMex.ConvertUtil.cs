@@ -18,58 +18,58 @@ internal static class DictCodec
 		IntegerOnlyOperators = new int[7] { 15, 16, 17, 18, 19, 1236, 1237 };
 		OperatorOrder = new ChangeList();
 		int num = 0;
-		OperatorOrder.evlw(1220, num++);
-		OperatorOrder.evlw(1230, num++);
-		OperatorOrder.evlw(0, num++);
-		OperatorOrder.evlw(1, num++);
-		OperatorOrder.evlw(1200, num++);
-		OperatorOrder.evlw(2, num++);
-		OperatorOrder.evlw(3, num++);
-		OperatorOrder.evlw(4, num++);
-		OperatorOrder.evlw(1201, num++);
-		OperatorOrder.evlw(1202, num++);
-		OperatorOrder.evlw(1203, num++);
-		OperatorOrder.evlw(1204, num++);
-		OperatorOrder.evlw(1205, num++);
-		OperatorOrder.evlw(1206, num++);
-		OperatorOrder.evlw(1207, num++);
-		OperatorOrder.evlw(13, num++);
-		OperatorOrder.evlw(5, num++);
-		OperatorOrder.evlw(1208, num++);
-		OperatorOrder.evlw(14, num++);
-		OperatorOrder.evlw(15, num++);
-		OperatorOrder.evlw(16, num++);
-		OperatorOrder.evlw(17, num++);
-		OperatorOrder.evlw(1221, num++);
-		OperatorOrder.evlw(1222, num++);
-		OperatorOrder.evlw(1223, num++);
-		OperatorOrder.evlw(1231, num++);
-		OperatorOrder.evlw(1232, num++);
-		OperatorOrder.evlw(1233, num++);
-		OperatorOrder.evlw(1234, num++);
-		OperatorOrder.evlw(1235, num++);
-		OperatorOrder.evlw(1237, num++);
-		OperatorOrder.evlw(1236, num++);
-		OperatorOrder.evlw(1238, num++);
-		OperatorOrder.evlw(18, num++);
-		OperatorOrder.evlw(6, num++);
-		OperatorOrder.evlw(7, num++);
-		OperatorOrder.evlw(8, num++);
-		OperatorOrder.evlw(9, num++);
-		OperatorOrder.evlw(1209, num++);
-		OperatorOrder.evlw(1210, num++);
-		OperatorOrder.evlw(1211, num++);
-		OperatorOrder.evlw(10, num++);
-		OperatorOrder.evlw(11, num++);
-		OperatorOrder.evlw(1212, num++);
-		OperatorOrder.evlw(1213, num++);
-		OperatorOrder.evlw(1214, num++);
-		OperatorOrder.evlw(1217, num++);
-		OperatorOrder.evlw(1218, num++);
-		OperatorOrder.evlw(1219, num++);
-		OperatorOrder.evlw(20, num++);
-		OperatorOrder.evlw(21, num++);
-		OperatorOrder.evlw(19, num);
+		OperatorOrder.Set(1220, num++);
+		OperatorOrder.Set(1230, num++);
+		OperatorOrder.Set(0, num++);
+		OperatorOrder.Set(1, num++);
+		OperatorOrder.Set(1200, num++);
+		OperatorOrder.Set(2, num++);
+		OperatorOrder.Set(3, num++);
+		OperatorOrder.Set(4, num++);
+		OperatorOrder.Set(1201, num++);
+		OperatorOrder.Set(1202, num++);
+		OperatorOrder.Set(1203, num++);
+		OperatorOrder.Set(1204, num++);
+		OperatorOrder.Set(1205, num++);
+		OperatorOrder.Set(1206, num++);
+		OperatorOrder.Set(1207, num++);
+		OperatorOrder.Set(13, num++);
+		OperatorOrder.Set(5, num++);
+		OperatorOrder.Set(1208, num++);
+		OperatorOrder.Set(14, num++);
+		OperatorOrder.Set(15, num++);
+		OperatorOrder.Set(16, num++);
+		OperatorOrder.Set(17, num++);
+		OperatorOrder.Set(1221, num++);
+		OperatorOrder.Set(1222, num++);
+		OperatorOrder.Set(1223, num++);
+		OperatorOrder.Set(1231, num++);
+		OperatorOrder.Set(1232, num++);
+		OperatorOrder.Set(1233, num++);
+		OperatorOrder.Set(1234, num++);
+		OperatorOrder.Set(1235, num++);
+		OperatorOrder.Set(1237, num++);
+		OperatorOrder.Set(1236, num++);
+		OperatorOrder.Set(1238, num++);
+		OperatorOrder.Set(18, num++);
+		OperatorOrder.Set(6, num++);
+		OperatorOrder.Set(7, num++);
+		OperatorOrder.Set(8, num++);
+		OperatorOrder.Set(9, num++);
+		OperatorOrder.Set(1209, num++);
+		OperatorOrder.Set(1210, num++);
+		OperatorOrder.Set(1211, num++);
+		OperatorOrder.Set(10, num++);
+		OperatorOrder.Set(11, num++);
+		OperatorOrder.Set(1212, num++);
+		OperatorOrder.Set(1213, num++);
+		OperatorOrder.Set(1214, num++);
+		OperatorOrder.Set(1217, num++);
+		OperatorOrder.Set(1218, num++);
+		OperatorOrder.Set(1219, num++);
+		OperatorOrder.Set(20, num++);
+		OperatorOrder.Set(21, num++);
+		OperatorOrder.Set(19, num);
 	}
 
 	/// <summary>
@@ -128,17 +128,17 @@ internal static class DictCodec
 	{
 		int num = OperatorOrder[P_0];
 		int num2 = OperatorOrder[P_1];
-		// An unknown key (evmc) always sorts after known keys. Two unknown keys compare as in
+		// An unknown key (IsMissing) always sorts after known keys. Two unknown keys compare as in
 		// order, so they are never swapped with each other.
-		if (ChangeList.evmc(num) && ChangeList.evmc(num2))
+		if (ChangeList.IsMissing(num) && ChangeList.IsMissing(num2))
 		{
 			return true;
 		}
-		if (ChangeList.evmc(num))
+		if (ChangeList.IsMissing(num))
 		{
 			return false;
 		}
-		if (ChangeList.evmc(num2))
+		if (ChangeList.IsMissing(num2))
 		{
 			return true;
 		}

@@ -445,7 +445,7 @@ internal sealed class CommentStore {
             // Every comment record's parent index must already be mapped by MapShape; an unmapped
             // one stops the save instead of writing a stale index.
             int e = writeIndexMap[GetParentIndex(d)];
-            if (ChangeList.evmc(e)) {
+            if (ChangeList.IsMissing(e)) {
                 throw new InvalidOperationException();
             }
             x.diuy = e;
@@ -518,7 +518,7 @@ internal sealed class CommentStore {
         // The stored index must have a record read from the file, otherwise
         // ArgumentOutOfRangeException is thrown.
         int e = readIndexMap[d];
-        if (ChangeList.evmc(e)) {
+        if (ChangeList.IsMissing(e)) {
             throw new ArgumentOutOfRangeException(StringTable2.Lookup(-2076343425));
         }
         return GetParentIndex(e);

@@ -15,17 +15,17 @@ internal sealed class SpaceCharacterSet : EncodingBase
     static SpaceCharacterSet()
     {
         spaceMap = new ChangeList();
-        spaceMap.evlw(8192, 32);
-        spaceMap.evlw(8193, 32);
-        spaceMap.evlw(8194, 32);
-        spaceMap.evlw(8195, 32);
-        spaceMap.evlw(8196, 32);
-        spaceMap.evlw(8197, 32);
-        spaceMap.evlw(8198, 32);
-        spaceMap.evlw(8199, 32);
-        spaceMap.evlw(8200, 32);
-        spaceMap.evlw(8201, 32);
-        spaceMap.evlw(8202, 32);
+        spaceMap.Set(8192, 32);
+        spaceMap.Set(8193, 32);
+        spaceMap.Set(8194, 32);
+        spaceMap.Set(8195, 32);
+        spaceMap.Set(8196, 32);
+        spaceMap.Set(8197, 32);
+        spaceMap.Set(8198, 32);
+        spaceMap.Set(8199, 32);
+        spaceMap.Set(8200, 32);
+        spaceMap.Set(8201, 32);
+        spaceMap.Set(8202, 32);
     }
 }
 
