@@ -10,7 +10,7 @@ internal sealed class UniqueSet<T>
     /// <summary>
     /// Adds the value; true when it was not in the set before.
     /// </summary>
-    internal bool ehtq(T value)
+    internal bool Add(T value)
     {
         return items.Add(value);
     }

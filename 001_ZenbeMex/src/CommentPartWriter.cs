@@ -154,7 +154,7 @@ internal sealed class CommentPartWriter
             num &= 0x7fffffff;
         }
         while (num == 0 || writer.aawv().paragraphIndexes.ehts(num));
-        writer.aawv().paragraphIndexes.ehtq(num);
+        writer.aawv().paragraphIndexes.Add(num);
         return num;
     }
 

@@ -80,7 +80,7 @@ internal sealed class CommentRegistry
 		}
 		else
 		{
-			this.GetDurableIds().ehtq(num);
+			this.GetDurableIds().Add(num);
 		}
 		this.GetExtensions()[d] = new nxp(d, num);
 	}
@@ -109,7 +109,7 @@ internal sealed class CommentRegistry
 		// parent link, the new one gets an empty link and its own extension.
 		if (!this.GetParaIds().ehts(d))
 		{
-			this.GetParaIds().ehtq(d);
+			this.GetParaIds().Add(d);
 			return d;
 		}
 		int num = this.NewParaId();
@@ -146,7 +146,7 @@ internal sealed class CommentRegistry
 			num = guid.GetHashCode() & int.MaxValue;
 		}
 		while (num == 0 || d.ehts(num));
-		d.ehtq(num);
+		d.Add(num);
 		return num;
 	}
 

@@ -200,7 +200,7 @@ internal sealed class DocumentMerger2
 		{
 			foreach (HeaderFooterType type in CollectHeaderFooterTypes((Section)node))
 			{
-				types.ehtq(type);
+				types.Add(type);
 			}
 		}
 		return types;
@@ -211,7 +211,7 @@ internal sealed class DocumentMerger2
 		UniqueSet<HeaderFooterType> types = new UniqueSet<HeaderFooterType>();
 		foreach (HeaderFooter item in section.HeadersFooters)
 		{
-			types.ehtq(item.HeaderFooterType);
+			types.Add(item.HeaderFooterType);
 		}
 		return types;
 	}
@@ -239,7 +239,7 @@ internal sealed class DocumentMerger2
 			if (headerFooter == null || headerFooter.IsLinkedToPrevious)
 			{
 				headersFooters.LinkToPrevious(item, false);
-				unlinkedTypes.ehtq(item);
+				unlinkedTypes.Add(item);
 				headerFooter = headersFooters[item];
 				// The new copies get two paragraph attributes set on their first paragraph.
 				headerFooter.FirstParagraph.fhfb()[190] = 0;

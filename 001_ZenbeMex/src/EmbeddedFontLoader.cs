@@ -64,7 +64,7 @@ internal sealed class EmbeddedFontLoader
                             AddEmbeddedFont(d, y.bgbk() == FieldKind.EmbeddedOpenType, fontBytes, e);
                             // The name is recorded only after a successful add, so a font that
                             // failed is attempted again next time.
-                            embeddedNames.ehtq(d);
+                            embeddedNames.Add(d);
                             return true;
                         }
                     }

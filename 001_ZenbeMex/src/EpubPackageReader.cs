@@ -122,7 +122,7 @@ internal sealed class EpubPackageReader
                         if (StringHelper.IsValid(fileName) && !loadedFiles.ehts(fileName))
                         {
                             loadedFileList.Add(fileName);
-                            loadedFiles.ehtq(fileName);
+                            loadedFiles.Add(fileName);
                         }
                     }
 

@@ -42,7 +42,7 @@ internal sealed partial class FieldRangeResolver
 		UniqueSet<Node> ancestors = new UniqueSet<Node>();
 		for (Node current = node; current != null; current = current.ParentNode)
 		{
-			ancestors.ehtq(current);
+			ancestors.Add(current);
 			if (current == stopAt)
 			{
 				break;

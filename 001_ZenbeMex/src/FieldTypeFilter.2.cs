@@ -11,7 +11,7 @@ internal sealed class FieldTypeFilter : IFieldCharCheck
         foreach (ZenbeMex.Fields.FieldType type in types)
         {
             // Repeated types are stored once.
-            fieldTypes.ehtq(type);
+            fieldTypes.Add(type);
         }
     }
 

@@ -271,7 +271,7 @@ internal sealed class FontResolver2 : IStyledFontFactory, IFontFactory
             ZenbeMex.FontSubstitutionWarningInfo warningInfo = new ZenbeMex.FontSubstitutionWarningInfo(reason, fontName, style, ZenbeMex.Fonts.PhysicalFontInfo.ffvg(match));
             if (!reportedWarnings.ehts(warningInfo.Description))
             {
-                reportedWarnings.ehtq(warningInfo.Description);
+                reportedWarnings.Add(warningInfo.Description);
                 document.WarningCallback.Warning(warningInfo);
             }
         }

@@ -119,7 +119,7 @@ internal sealed class ListNumberTracker
             {
                 if (list.fgda(i))
                 {
-                    mStartedListIds.ehtq(list.ListId);
+                    mStartedListIds.Add(list.ListId);
                     mCounts[i] = list.fgdb(i) - 1;
                 }
             }

@@ -83,7 +83,7 @@ internal static class ListStyleNormalizer
             {
                 style.finy().emks(list.ListId);
                 style.finy().emkq(listLevel.fggq());
-                updatedStyles.ehtq(style.finn());
+                updatedStyles.Add(style.finn());
             }
         }
 

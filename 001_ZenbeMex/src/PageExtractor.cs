@@ -494,7 +494,7 @@ internal sealed class PageExtractor : INodeReplacer
         // clone-to-source pair for RestoreFormatting.
         if (relation == PageRelation.Partial && source.Style != null && ((TableStyle)source.Style).fisn())
         {
-            styledTableNodes.ehtq(source);
+            styledTableNodes.Add(source);
         }
         if (relation == PageRelation.Inside)
         {
@@ -782,7 +782,7 @@ internal sealed class PageExtractor : INodeReplacer
             }
             if (original.NodeType != NodeType.Run)
             {
-                styledTableNodes.ehtq(original);
+                styledTableNodes.Add(original);
             }
         }
     }
@@ -824,7 +824,7 @@ internal sealed class PageExtractor : INodeReplacer
                 int childEnd = layoutCollector.GetEndPageIndex(composite);
                 if (this.CollectSplitNodes(composite, childStart, childEnd))
                 {
-                    splitNodes.ehtq(composite);
+                    splitNodes.Add(composite);
                     found = true;
                 }
                 // Any composite child of a note registers the note in the endnote or footnote
@@ -1125,7 +1125,7 @@ internal sealed class PageExtractor : INodeReplacer
                     levelOverride.ajnc = listLevel.StartAt;
                 }
             }
-            processedLevels.ehtq(listLevel);
+            processedLevels.Add(listLevel);
         }
     }
 

@@ -513,7 +513,7 @@ internal static partial class ParagraphImporter
             }
             if (name == StringTable2.Lookup(-2076584270))
             {
-                context.eogm().ehtq(ImportBookmarkStart(context, paragraph).Name);
+                context.eogm().Add(ImportBookmarkStart(context, paragraph).Name);
                 return null;
             }
             if (name == StringTable2.Lookup(-2076584283))

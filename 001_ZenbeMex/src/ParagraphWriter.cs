@@ -78,7 +78,7 @@ internal sealed partial class ParagraphWriter
 
     internal void TrackCurrentParagraph()
     {
-        mTrackedParagraphs.ehtq(mBuilder.CurrentParagraph);
+        mTrackedParagraphs.Add(mBuilder.CurrentParagraph);
     }
 
     internal void InsertParagraphIfNeeded()

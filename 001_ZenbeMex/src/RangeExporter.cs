@@ -148,7 +148,7 @@ internal sealed class RangeExporter
                 node.IsComposite &&
                 !compositeTypes.ehts(node.NodeType))
             {
-                compositeTypes.ehtq(node.NodeType);
+                compositeTypes.Add(node.NodeType);
             }
         }
 
@@ -193,7 +193,7 @@ internal sealed class RangeExporter
     private static void ImportAncestors(ZenbeMex.DocumentBase target, ZenbeMex.Node node)
     {
         UniqueSet<ZenbeMex.NodeType> stopTypes = new UniqueSet<ZenbeMex.NodeType>();
-        stopTypes.ehtq(ZenbeMex.NodeType.HeaderFooter);
+        stopTypes.Add(ZenbeMex.NodeType.HeaderFooter);
         System.Collections.Generic.Stack<ZenbeMex.Node> ancestors = CollectAncestors(node, stopTypes);
         // Each imported composite becomes the parent of the next ancestor. Only the node itself is
         // imported with its children.
@@ -340,7 +340,7 @@ internal sealed class RangeExporter
         System.Collections.Generic.Stack<ZenbeMex.Node> ancestors = new System.Collections.Generic.Stack<ZenbeMex.Node>();
         ZenbeMex.Node current = node;
         // Body is added to the stop types in the caller's set, so the set is changed by this call.
-        stopTypes.ehtq(ZenbeMex.NodeType.Body);
+        stopTypes.Add(ZenbeMex.NodeType.Body);
         while (current != null && current.NodeType != ZenbeMex.NodeType.Document && current.NodeType != ZenbeMex.NodeType.GlossaryDocument)
         {
             // The stack is built from the node upward, so popping it gives the outermost ancestor

@@ -392,7 +392,7 @@ internal sealed class ScalingVisitor : INodeVisitor2, IAcceptanceRule
 		if (mVisited.ehts(item))
 			return true;
 
-		mVisited.ehtq(item);
+		mVisited.Add(item);
 		return false;
 	}
 

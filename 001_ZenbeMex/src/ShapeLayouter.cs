@@ -195,7 +195,7 @@ internal sealed partial class ShapeLayouter
 	{
 		if (!paragraphWeights.GetParagraphs().ehts(paragraph))
 		{
-			paragraphWeights.GetParagraphs().ehtq(paragraph);
+			paragraphWeights.GetParagraphs().Add(paragraph);
 			if (anchor != null)
 			{
 				shapeList.MoveParagraphMarkers(paragraph, anchor);

@@ -121,7 +121,7 @@ internal sealed partial class ShapeRegistry2
 		{
 			writer.brww(writer.GetVersion() + 1);
 		}
-		this.usedVersions.ehtq(writer.GetVersion());
+		this.usedVersions.Add(writer.GetVersion());
 	}
 
 	private readonly SaveContext context;

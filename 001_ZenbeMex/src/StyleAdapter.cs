@@ -253,7 +253,7 @@ internal sealed partial class StyleAdapter : ControlWordHandler, IListFormatHost
                 xhq.ezwf(d, cbxl().Styles, false, true, false, currentStyle);
                 ColorProvider.cpzl(styleIndex, currentStyle.finn());
                 cbxl().Styles.fipv(currentStyle, e);
-                definedStyleIndices.ehtq(styleIndex);
+                definedStyleIndices.Add(styleIndex);
                 linkStates.Add(currentLinkState);
                 // Ownership of the link state passes to linkStates, which resolves it at EndStyle.
                 currentLinkState = null;

@@ -77,7 +77,7 @@ internal sealed class TableLayoutFixer2
             return false;
         }
         table.fivp();
-        resetTables.ehtq(table);
+        resetTables.Add(table);
         return true;
     }
 
@@ -199,7 +199,7 @@ internal sealed class TableLayoutFixer2
         }
         int value = (int)row.fiuj()[5015];
         row.Document.fcxy().azzz(row.fiuj(), value, !(row.ParentTable.GetAncestor(ZenbeMex.NodeType.Table) is Table));
-        pendingRows.ehtq(row);
+        pendingRows.Add(row);
         return true;
     }
 

@@ -151,7 +151,7 @@ internal sealed class TransformVisitor : INodeVisitor2
     /// </summary>
     private void IsolateGroup(ShapeGroup d)
     {
-        isolatedGroups.ehtq(d);
+        isolatedGroups.Add(d);
         PushTransform(d.GetPrimaryColor());
         d.SetPrimaryColor(CurrentTransform());
         if (recursiveTransform)

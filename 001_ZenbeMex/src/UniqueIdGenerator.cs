@@ -11,7 +11,7 @@ internal sealed class UniqueIdGenerator
 	internal int NextUnusedId(int candidate)
 	{
 		int num = candidate;
-		if (!usedIds.ehtq(candidate))
+		if (!usedIds.Add(candidate))
 		{
 			num = NextUnusedId(GenerateRawId());
 		}

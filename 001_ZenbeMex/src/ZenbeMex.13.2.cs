@@ -406,11 +406,11 @@ internal partial class RegionMerger : IFieldResolver2, IFieldResolver {
 				if (!table.fgzw ()) {
 					if (region.tableEmptied) {
 						if (!kept.ehts (table)) {
-							toRemove.ehtq (table);
+							toRemove.Add (table);
 						}
 					} else {
 						toRemove.ehtt (table);
-						kept.ehtq (table);
+						kept.Add (table);
 					}
 				}
 			}

@@ -792,7 +792,7 @@ internal static class BezierHelper
             {
                 int chainStart = chain.Count;
                 chain.Add(segments[start]);
-                used.ehtq(start);
+                used.Add(start);
                 do
                 {
                     extended = false;
@@ -801,13 +801,13 @@ internal static class BezierHelper
                     if (byStart.TryGetValue(tail, out found) && !used.ehts(found))
                     {
                         chain.Add(segments[found]);
-                        used.ehtq(found);
+                        used.Add(found);
                         extended = true;
                     }
                     else if (byEnd.TryGetValue(head, out found) && !used.ehts(found))
                     {
                         chain.Insert(chainStart, segments[found]);
-                        used.ehtq(found);
+                        used.Add(found);
                         extended = true;
                     }
                 }

@@ -767,7 +767,7 @@ internal sealed class IResourceResolver
         // Add cannot collide here because the lookup above missed. A null key throws from the
         // Dictionary.
         mappings.Add(key, text2);
-        usedNames.ehtq(text2);
+        usedNames.Add(text2);
         return text2;
     }
 

@@ -212,7 +212,7 @@ internal sealed class StyleCleaner2 {
     if (x.finn() != 11 || x.fism().Count() != 0)
      x.fism().FillMissingFrom(DefaultCellProperties);
    }
-   this.processedStyles.ehtq(d);
+   this.processedStyles.Add(d);
    return;
   }
   var y = this.styles.fiqo(e, 12287);
@@ -232,7 +232,7 @@ internal sealed class StyleCleaner2 {
    @do.fism().FillMissingFrom(by.fism());
    @do.fisi().FillMissingFrom(by.fisi());
   }
-  this.processedStyles.ehtq(d);
+  this.processedStyles.Add(d);
  }
 
  private bool IsProcessed(ZenbeMex.Style d) {
@@ -401,7 +401,7 @@ internal sealed class OleCompoundFile {
    this.stream.Position = SectorConverter.SectorToOffset(e, true);
    for (int y = 0; y < 4; y++)
     this.directory.baoe(new DirectoryEntry(d));
-   x.ehtq(e);
+   x.Add(e);
    e = this.fatTable[e];
    if (x.ehts(e))
     throw new System.InvalidOperationException(StringTable2.Lookup(-2076747564));

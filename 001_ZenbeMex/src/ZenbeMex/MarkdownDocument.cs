@@ -102,7 +102,7 @@ namespace ZenbeMex
                 offset += currentBlock.bqok();
                 if (currentBlock.GetKind() == BlockType.FootnoteDefinition)
                 {
-                    footnoteDefinitions.ehtq((FootnoteBlock)currentBlock);
+                    footnoteDefinitions.Add((FootnoteBlock)currentBlock);
                 }
 
                 if (currentBlock.GetKind() == BlockType.EndOfLine || currentBlock.GetKind() == BlockType.BlankLine)

@@ -16,7 +16,7 @@ namespace ZenbeMex.Internal
 			this.nodeTypes = new UniqueSet<NodeType>(nodeTypes.Length);
 			foreach (NodeType item in nodeTypes)
 			{
-				this.nodeTypes.ehtq(item);
+				this.nodeTypes.Add(item);
 			}
 			this.collectedNodes = new List<Node>();
 		}
