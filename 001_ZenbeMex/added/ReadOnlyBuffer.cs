@@ -82,7 +82,7 @@ internal struct ArraySlice<T>
     /// <summary>
     /// The number of elements.
     /// </summary>
-    internal int enem()
+    internal int GetLength()
     {
         return length;
     }
@@ -90,7 +90,7 @@ internal struct ArraySlice<T>
     /// <summary>
     /// A copy of the elements.
     /// </summary>
-    internal T[] enez()
+    internal T[] ToArray()
     {
         T[] copy = new T[length];
         if (length > 0)

@@ -4,7 +4,7 @@ internal sealed class ArrayHolder<T>
 
 	public ArrayHolder(ArraySlice<T> slice)
 	{
-		items = slice.enez();
+		items = slice.ToArray();
 	}
 
 	public ArrayHolder(ReadOnlyBuffer<T> buffer)

@@ -29,9 +29,9 @@ internal sealed class CamelCaseConverter : NameConverterBase
     private static void LowerLeadingCapitals(ArraySlice<char> chars)
     {
         int i = 0;
-        while (i < chars.enem() && (i != 1 || char.IsUpper(chars[i])))
+        while (i < chars.GetLength() && (i != 1 || char.IsUpper(chars[i])))
         {
-            bool hasNext = i + 1 < chars.enem();
+            bool hasNext = i + 1 < chars.GetLength();
             if (i > 0 && hasNext && !char.IsUpper(chars[i + 1]))
             {
                 if (chars[i + 1] != ' ')

@@ -63,10 +63,10 @@ internal sealed class ChunkedEncoder : IDisposable
 		switch (format)
 		{
 		case gbu.bjwx:
-			converter.WritePagesToStream((IReadOnlyCollection<EntryInput>)slice.enez(), memoryStream);
+			converter.WritePagesToStream((IReadOnlyCollection<EntryInput>)slice.ToArray(), memoryStream);
 			break;
 		case gbu.bjwz:
-			converter.WritePagesAsSvg((IReadOnlyCollection<EntryInput>)slice.enez(), memoryStream, options);
+			converter.WritePagesAsSvg((IReadOnlyCollection<EntryInput>)slice.ToArray(), memoryStream, options);
 			break;
 		default:
 			throw new NotImplementedException();

@@ -133,7 +133,7 @@ internal static class DominantColors
         long blue = (long)0;
         long alpha = (long)0;
         ArraySlice<Color> slice = colors;
-        for (int i = 0; i < slice.enem(); i++)
+        for (int i = 0; i < slice.GetLength(); i++)
         {
             Color color = slice[i];
             red += color.R;
@@ -144,6 +144,6 @@ internal static class DominantColors
 
         // Integer division truncates. For example, 255 and 0 average to 127. The mean of byte
         // values never exceeds 255, so the byte cast loses nothing.
-        return Color.FromArgb((int)(byte)(alpha / colors.enem()), (int)(byte)(red / colors.enem()), (int)(byte)(green / colors.enem()), (int)(byte)(blue / colors.enem()));
+        return Color.FromArgb((int)(byte)(alpha / colors.GetLength()), (int)(byte)(red / colors.GetLength()), (int)(byte)(green / colors.GetLength()), (int)(byte)(blue / colors.GetLength()));
     }
 }

@@ -5,7 +5,7 @@ internal static class StreamExtensions2
     /// </summary>
     public static void WriteBytes(this System.IO.Stream stream, ArraySlice<byte> bytes)
     {
-        for (int i = 0; i < bytes.enem(); i++)
+        for (int i = 0; i < bytes.GetLength(); i++)
         {
             stream.WriteByte(bytes[i]);
         }

@@ -132,9 +132,9 @@ internal abstract partial class TextEncoderBase
     public virtual OperationStatus EncodeBytes(ReadOnlyBuffer<byte> bytes, ArraySlice<byte> utf8Destination, out int bytesRead, out int bytesWritten, bool isFinalBlock)
     {
         ReadOnlyBuffer<byte> firstSequence = bytes;
-        if (utf8Destination.enem() < bytes.GetLength())
+        if (utf8Destination.GetLength() < bytes.GetLength())
         {
-            firstSequence = bytes.Slice(0, utf8Destination.enem());
+            firstSequence = bytes.Slice(0, utf8Destination.GetLength());
         }
 
         int charCountUntilFirstToEncode = FindInvalidIndex(firstSequence);
@@ -174,9 +174,9 @@ internal abstract partial class TextEncoderBase
     {
         ReadOnlyBuffer<char> firstSequence = chars;
 
-        if (destination.enem() < chars.GetLength())
+        if (destination.GetLength() < chars.GetLength())
         {
-            firstSequence = chars.Slice(0, destination.enem());
+            firstSequence = chars.Slice(0, destination.GetLength());
         }
 
         int charCountUntilFirstToEncode = FindInvalidIndex(firstSequence);
@@ -217,7 +217,7 @@ internal abstract partial class TextEncoderBase
     private protected virtual OperationStatus EncodeCore(ReadOnlyBuffer<char> chars, ArraySlice<char> destination, out int charsRead, out int charsWritten, bool isFinalBlock)
     {
         int totalCharsRead = chars.GetLength();
-        int destinationLength = destination.enem();
+        int destinationLength = destination.GetLength();
         OperationStatus result = OperationStatus.Done;
 
         while (!chars.IsEmpty())
@@ -258,7 +258,7 @@ internal abstract partial class TextEncoderBase
 
         // Counts come from what is left, so progress made before a break is still reported.
         charsRead = (totalCharsRead - chars.GetLength());
-        charsWritten = (destinationLength - destination.enem());
+        charsWritten = (destinationLength - destination.GetLength());
         return result;
     }
 
@@ -276,7 +276,7 @@ internal abstract partial class TextEncoderBase
             EncodeCore(value, encodedChars, out int valueConsumed, out int encodedCharsWritten, true);
 
             // A pass with no output would loop forever, so it throws instead.
-            if (encodedCharsWritten == 0 || encodedCharsWritten > encodedChars.enem())
+            if (encodedCharsWritten == 0 || encodedCharsWritten > encodedChars.GetLength())
             {
                 ThrowInvalidSurrogates();
             }
@@ -317,7 +317,7 @@ internal abstract partial class TextEncoderBase
     /// </summary>
     internal static bool TryCopyString(string previouslyValidated, ArraySlice<char> output, out int charsWritten)
     {
-        if (output.enem() < previouslyValidated.Length)
+        if (output.GetLength() < previouslyValidated.Length)
         {
             charsWritten = 0;
             return false;

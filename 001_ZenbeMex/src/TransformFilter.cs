@@ -30,14 +30,14 @@ internal sealed class TransformFilter : sug
             return;
 
         // Ranges are stored as pairs. Entry i uses elements 2i and 2i+1.
-        for (int i = 0; i < values.enem(); i++)
+        for (int i = 0; i < values.GetLength(); i++)
             values[i] = bfx.aiin(values[i], ebrr()[2*i], ebrr()[2*i + 1], inputRanges[2*i], inputRanges[2*i + 1]);
     }
 
     private void ClampToLevels(ArraySlice<float> values)
     {
         // Clamps to [0, levels[i] - 1], so each level count must be at least 1.
-        for (int i = 0; i < values.enem(); i++)
+        for (int i = 0; i < values.GetLength(); i++)
             values[i] = ebrt(values[i], 0f, levels[i] - 1);
     }
 
@@ -48,7 +48,7 @@ internal sealed class TransformFilter : sug
 
         // div is 2^precisionBits - 1. For 8 bits, values in [0, 255] map onto the output pair.
         float div = Convert.ToSingle(Math.Pow(2, precisionBits) - 1);
-        for (int i = 0; i < values.enem(); i++)
+        for (int i = 0; i < values.GetLength(); i++)
             values[i] = bfx.aiin(values[i], 0f, div, outputRanges[2*i], outputRanges[2*i + 1]);
     }
 }

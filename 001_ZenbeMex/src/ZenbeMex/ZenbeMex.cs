@@ -315,7 +315,7 @@ namespace ZenbeMex
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public static bool IsListIndexValid<T>(ArraySlice<T> slice, int index)
         {
-            return (uint)index < (uint)slice.enem();
+            return (uint)index < (uint)slice.GetLength();
         }
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         private static bool IsRangeValid(int length, int start, int count)
