@@ -8,7 +8,7 @@ internal static class GuidFactory
     /// <summary>
     /// A new random identifier.
     /// </summary>
-    internal static Guid bzmc()
+    internal static Guid NewGuid()
     {
         return Guid.NewGuid();
     }

@@ -41,7 +41,7 @@ internal sealed class HtmlDocumentSaver : ISaveOptionsResolver
 		saveContext.AssignZOrderWithOffsets();
 		package = new Package();
 		// The package identifier gets a fresh GUID on every save.
-		identifier = StringTable2.Lookup(-2076438275) + GuidFactory.bzmc().ToString();
+		identifier = StringTable2.Lookup(-2076438275) + GuidFactory.NewGuid().ToString();
 		title = GetTitle();
 		// Content must be prepared first, because the container, package document and table of
 		// contents read the parts, resources and navigation entries it collects.

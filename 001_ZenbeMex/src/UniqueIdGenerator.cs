@@ -27,6 +27,6 @@ internal sealed class UniqueIdGenerator
 	{
 		// Math.Abs(int.MinValue) throws OverflowException, so a hash equal to int.MinValue fails
 		// here.
-		return Math.Abs(GuidFactory.bzmc().GetHashCode());
+		return Math.Abs(GuidFactory.NewGuid().GetHashCode());
 	}
 }

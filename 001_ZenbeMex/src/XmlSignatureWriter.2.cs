@@ -14,8 +14,8 @@ internal sealed class XmlSignatureWriter : oar
     internal XmlSignatureWriter()
     {
         // Both identifiers are generated once per writer and reused for every part written by it.
-        contentTypeId = GuidFactory.bzmc();
-        namespaceId = GuidFactory.bzmc();
+        contentTypeId = GuidFactory.NewGuid();
+        namespaceId = GuidFactory.NewGuid();
     }
 
     internal override MemoryStream ComputeSignature(PackageWriter3 context, DigitalSignature signature)
