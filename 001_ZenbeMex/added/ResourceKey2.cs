@@ -25,11 +25,6 @@ internal class ResourceKey2
         return Branch(branch);
     }
 
-    internal ResourceKey2 eocl(string branch)
-    {
-        return Branch(branch);
-    }
-
     public override string ToString()
     {
         return id;

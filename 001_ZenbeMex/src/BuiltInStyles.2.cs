@@ -20,9 +20,9 @@ internal abstract class BuiltInStyles
     /// Content keys derive from ContentStyle; static fields initialise in declaration order, so
     /// moving this line below its children would leave them built on null.
     /// </summary>
-    public static readonly ResourceKey2 ContentStyle = DateTypes.aibm.eocl(StringTable2.Lookup(-2076780012));
-    public static readonly ResourceKey2 ContentTitleStyle = ContentStyle.eocl(StringTable2.Lookup(-2076934533));
-    public static readonly ResourceKey2 ContentNoteStyle = ContentStyle.eocl(StringTable2.Lookup(-2076955955));
+    public static readonly ResourceKey2 ContentStyle = DateTypes.aibm.Branch(StringTable2.Lookup(-2076780012));
+    public static readonly ResourceKey2 ContentTitleStyle = ContentStyle.Branch(StringTable2.Lookup(-2076934533));
+    public static readonly ResourceKey2 ContentNoteStyle = ContentStyle.Branch(StringTable2.Lookup(-2076955955));
     public static readonly ResourceKey2 FigureStyle = DateTypes.aibo;
     public static readonly ResourceKey2 TableCaptionStyle = DateTypes.aibp;
     public static readonly ResourceKey2 ChartStyle = DateTypes.aibq;
@@ -31,7 +31,7 @@ internal abstract class BuiltInStyles
     /// <summary>
     /// IndexEntryStyle extends this key and must stay declared after it.
     /// </summary>
-    public static readonly ResourceKey2 IndexStyle = Algorithms.aghc.eocl(StringTable2.Lookup(-2076986034));
-    public static readonly ResourceKey2 IndexEntryStyle = IndexStyle.eocl(StringTable2.Lookup(-2076955947));
-    public static readonly ResourceKey2 IndexHeadingStyle = Algorithms.aghk.eocl(StringTable2.Lookup(-2077908398));
+    public static readonly ResourceKey2 IndexStyle = Algorithms.aghc.Branch(StringTable2.Lookup(-2076986034));
+    public static readonly ResourceKey2 IndexEntryStyle = IndexStyle.Branch(StringTable2.Lookup(-2076955947));
+    public static readonly ResourceKey2 IndexHeadingStyle = Algorithms.aghk.Branch(StringTable2.Lookup(-2077908398));
 }

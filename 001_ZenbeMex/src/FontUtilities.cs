@@ -696,50 +696,50 @@ internal abstract class PropertyKeys
     }
 
     /// <summary>
-    /// Each child key is derived from its parent by eocl. Parents must therefore be declared above
+    /// Each child key is derived from its parent by Branch. Parents must therefore be declared above
     /// their children, because static fields initialise in textual order and a later parent would
     /// still be null.
     /// </summary>
     public static readonly ResourceKey2 Core = new ResourceKey2(StringTable2.Lookup(-2077943243));
-    public static readonly ResourceKey2 CoreId = Core.eocl(StringTable2.Lookup(-2076898735));
-    public static readonly ResourceKey2 CoreTitle = Core.eocl(StringTable2.Lookup(-2076934533));
-    public static readonly ResourceKey2 CoreAuthor = Core.eocl(StringTable2.Lookup(-2076955947));
-    public static readonly ResourceKey2 CoreSubject = Core.eocl(StringTable2.Lookup(-2076955955));
-    public static readonly ResourceKey2 CoreKeywords = Core.eocl(StringTable2.Lookup(-2076779135));
-    public static readonly ResourceKey2 CoreDescription = Core.eocl(StringTable2.Lookup(-2076985976));
-    public static readonly ResourceKey2 CoreCategory = Core.eocl(StringTable2.Lookup(-2076986025));
-    public static readonly ResourceKey2 CoreComments = Core.eocl(StringTable2.Lookup(-2076986034));
+    public static readonly ResourceKey2 CoreId = Core.Branch(StringTable2.Lookup(-2076898735));
+    public static readonly ResourceKey2 CoreTitle = Core.Branch(StringTable2.Lookup(-2076934533));
+    public static readonly ResourceKey2 CoreAuthor = Core.Branch(StringTable2.Lookup(-2076955947));
+    public static readonly ResourceKey2 CoreSubject = Core.Branch(StringTable2.Lookup(-2076955955));
+    public static readonly ResourceKey2 CoreKeywords = Core.Branch(StringTable2.Lookup(-2076779135));
+    public static readonly ResourceKey2 CoreDescription = Core.Branch(StringTable2.Lookup(-2076985976));
+    public static readonly ResourceKey2 CoreCategory = Core.Branch(StringTable2.Lookup(-2076986025));
+    public static readonly ResourceKey2 CoreComments = Core.Branch(StringTable2.Lookup(-2076986034));
     public static readonly ResourceKey2 Custom = new ResourceKey2(StringTable2.Lookup(-2077943213));
-    public static readonly ResourceKey2 CustomName = Custom.eocl(StringTable2.Lookup(-2077943175));
-    public static readonly ResourceKey2 CustomType = Custom.eocl(StringTable2.Lookup(-2077943177));
-    public static readonly ResourceKey2 CustomValue = Custom.eocl(StringTable2.Lookup(-2077943187));
-    public static readonly ResourceKey2 CustomLink = Custom.eocl(StringTable2.Lookup(-2077943142));
-    public static readonly ResourceKey2 CustomFlag = Custom.eocl(StringTable2.Lookup(-2077943145));
-    public static readonly ResourceKey2 CustomSource = Custom.eocl(StringTable2.Lookup(-2077943156));
+    public static readonly ResourceKey2 CustomName = Custom.Branch(StringTable2.Lookup(-2077943175));
+    public static readonly ResourceKey2 CustomType = Custom.Branch(StringTable2.Lookup(-2077943177));
+    public static readonly ResourceKey2 CustomValue = Custom.Branch(StringTable2.Lookup(-2077943187));
+    public static readonly ResourceKey2 CustomLink = Custom.Branch(StringTable2.Lookup(-2077943142));
+    public static readonly ResourceKey2 CustomFlag = Custom.Branch(StringTable2.Lookup(-2077943145));
+    public static readonly ResourceKey2 CustomSource = Custom.Branch(StringTable2.Lookup(-2077943156));
     public static readonly ResourceKey2 Extended = new ResourceKey2(StringTable2.Lookup(-2077943110));
-    public static readonly ResourceKey2 ExtendedApplication = Extended.eocl(StringTable2.Lookup(-2077943134));
+    public static readonly ResourceKey2 ExtendedApplication = Extended.Branch(StringTable2.Lookup(-2077943134));
     public static readonly ResourceKey2 Statistics = new ResourceKey2(StringTable2.Lookup(-2077943076));
-    public static readonly ResourceKey2 StatisticsPages = Statistics.eocl(StringTable2.Lookup(-2077943099));
-    public static readonly ResourceKey2 StatisticsWords = Statistics.eocl(StringTable2.Lookup(-2077943054));
+    public static readonly ResourceKey2 StatisticsPages = Statistics.Branch(StringTable2.Lookup(-2077943099));
+    public static readonly ResourceKey2 StatisticsWords = Statistics.Branch(StringTable2.Lookup(-2077943054));
     public static readonly ResourceKey2 Settings = new ResourceKey2(StringTable2.Lookup(-2077943058));
     public static readonly ResourceKey2 Security = new ResourceKey2(StringTable2.Lookup(-2077942506));
     public static readonly ResourceKey2 Layout = new ResourceKey2(StringTable2.Lookup(-2077927508));
-    public static readonly ResourceKey2 LayoutSection = Layout.eocl(StringTable2.Lookup(-2076898735));
-    public static readonly ResourceKey2 LayoutSectionStart = LayoutSection.eocl(StringTable2.Lookup(-2076717197));
-    public static readonly ResourceKey2 LayoutSectionEnd = LayoutSection.eocl(StringTable2.Lookup(-2076591968));
-    public static readonly ResourceKey2 LayoutSectionRow = LayoutSection.eocl(StringTable2.Lookup(-2077942480));
-    public static readonly ResourceKey2 LayoutSectionColumn = LayoutSection.eocl(StringTable2.Lookup(-2077942482));
+    public static readonly ResourceKey2 LayoutSection = Layout.Branch(StringTable2.Lookup(-2076898735));
+    public static readonly ResourceKey2 LayoutSectionStart = LayoutSection.Branch(StringTable2.Lookup(-2076717197));
+    public static readonly ResourceKey2 LayoutSectionEnd = LayoutSection.Branch(StringTable2.Lookup(-2076591968));
+    public static readonly ResourceKey2 LayoutSectionRow = LayoutSection.Branch(StringTable2.Lookup(-2077942480));
+    public static readonly ResourceKey2 LayoutSectionColumn = LayoutSection.Branch(StringTable2.Lookup(-2077942482));
     public static readonly ResourceKey2 Document = new ResourceKey2(StringTable2.Lookup(-2077942492));
-    public static readonly ResourceKey2 DocumentName = Document.eocl(StringTable2.Lookup(-2077927467));
-    public static readonly ResourceKey2 DocumentVersion = Document.eocl(StringTable2.Lookup(-2077942464));
-    public static readonly ResourceKey2 DocumentRevision = Document.eocl(StringTable2.Lookup(-2077942402));
-    public static readonly ResourceKey2 DocumentEdition = Document.eocl(StringTable2.Lookup(-2077942421));
-    public static readonly ResourceKey2 DocumentLanguage = Document.eocl(StringTable2.Lookup(-2077907974));
-    public static readonly ResourceKey2 DocumentStyle = Document.eocl(StringTable2.Lookup(-2077924693));
-    public static readonly ResourceKey2 DocumentTemplate = Document.eocl(StringTable2.Lookup(-2077924641));
-    public static readonly ResourceKey2 DocumentFormat = Document.eocl(StringTable2.Lookup(-2077924651));
-    public static readonly ResourceKey2 DocumentCore = Document.eocl(StringTable2.Lookup(-2076955947));
-    public static readonly ResourceKey2 DocumentCoreId = DocumentCore.eocl(StringTable2.Lookup(-2076985976));
+    public static readonly ResourceKey2 DocumentName = Document.Branch(StringTable2.Lookup(-2077927467));
+    public static readonly ResourceKey2 DocumentVersion = Document.Branch(StringTable2.Lookup(-2077942464));
+    public static readonly ResourceKey2 DocumentRevision = Document.Branch(StringTable2.Lookup(-2077942402));
+    public static readonly ResourceKey2 DocumentEdition = Document.Branch(StringTable2.Lookup(-2077942421));
+    public static readonly ResourceKey2 DocumentLanguage = Document.Branch(StringTable2.Lookup(-2077907974));
+    public static readonly ResourceKey2 DocumentStyle = Document.Branch(StringTable2.Lookup(-2077924693));
+    public static readonly ResourceKey2 DocumentTemplate = Document.Branch(StringTable2.Lookup(-2077924641));
+    public static readonly ResourceKey2 DocumentFormat = Document.Branch(StringTable2.Lookup(-2077924651));
+    public static readonly ResourceKey2 DocumentCore = Document.Branch(StringTable2.Lookup(-2076955947));
+    public static readonly ResourceKey2 DocumentCoreId = DocumentCore.Branch(StringTable2.Lookup(-2076985976));
     public static readonly ResourceKey2 Content = new ResourceKey2(StringTable2.Lookup(-2077942432));
     public static readonly ResourceKey2 Media = new ResourceKey2(StringTable2.Lookup(-2077942397));
     public static readonly ResourceKey2 Markup = new ResourceKey2(StringTable2.Lookup(-2077942353));

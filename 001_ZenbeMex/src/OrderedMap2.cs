@@ -125,17 +125,17 @@ internal sealed partial class OrderedMap2 : NodeBase2
 
     public static readonly ResourceKey2 ConstantKey23 = new ResourceKey2("color");
 
-    public static readonly ResourceKey2 ConstantKey24 = DateTypes.aibn.eocl("@cd-xaml-color");
+    public static readonly ResourceKey2 ConstantKey24 = DateTypes.aibn.Branch("@cd-xaml-color");
 
-    public static readonly ResourceKey2 ConstantKey25 = DateTypes.aibn.eocl("@cd-state");
+    public static readonly ResourceKey2 ConstantKey25 = DateTypes.aibn.Branch("@cd-state");
 
-    public static readonly ResourceKey2 ConstantKey26 = DateTypes.aibn.eocl("@cd-image-orientation");
+    public static readonly ResourceKey2 ConstantKey26 = DateTypes.aibn.Branch("@cd-image-orientation");
 
-    public static readonly ResourceKey2 ConstantKey27 = DateTypes.aibn.eocl("@cd-gamut");
+    public static readonly ResourceKey2 ConstantKey27 = DateTypes.aibn.Branch("@cd-gamut");
 
-    public static readonly ResourceKey2 ConstantKey28 = DateTypes.aibn.eocl("@cd-inverted-colors");
+    public static readonly ResourceKey2 ConstantKey28 = DateTypes.aibn.Branch("@cd-inverted-colors");
 
-    public static readonly ResourceKey2 ConstantKey29 = DateTypes.aibn.eocl("@cd-prefers-reduced-motion");
+    public static readonly ResourceKey2 ConstantKey29 = DateTypes.aibn.Branch("@cd-prefers-reduced-motion");
 
     public static readonly ResourceKey2 ConstantKey30 = new ResourceKey2("line-height");
 

@@ -702,7 +702,7 @@ internal abstract class SharedHolder
     {
     }
 
-    public static readonly ResourceKey2 Shared = DateTypes.aibn.eocl(StringTable2.Lookup(-2077908472));
+    public static readonly ResourceKey2 Shared = DateTypes.aibn.Branch(StringTable2.Lookup(-2077908472));
 }
 
 internal sealed class WeightedAccumulator : NodeVisitor
