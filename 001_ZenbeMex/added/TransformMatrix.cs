@@ -40,7 +40,7 @@ internal sealed class TransformMatrix
 
     internal float GetDy() { return dy; }
 
-    internal TransformMatrix cdpc()
+    internal TransformMatrix Clone()
     {
         return new TransformMatrix(m11, m12, m21, m22, dx, dy);
     }

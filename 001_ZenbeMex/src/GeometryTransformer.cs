@@ -148,7 +148,7 @@ internal sealed partial class GeometryTransformer : NodeVisitorBase {
 
     private static BrushPaint TransformPaint(BrushPaint brush, TransformMatrix matrix) {
         BrushPaint copy = (BrushPaint)brush.bkfa();
-        TransformMatrix combined = matrix.cdpc();
+        TransformMatrix combined = matrix.Clone();
         // Prepending makes the brush's own transform apply first, before the shape's matrix.
         if (brush.ecdp() != (TransformMatrix)null)
             combined.cdov(brush.ecdp(), MatrixOrder.Prepend);
@@ -160,7 +160,7 @@ internal sealed partial class GeometryTransformer : NodeVisitorBase {
 
     private static EffectElement TransformEffect(EffectElement brush, TransformMatrix matrix) {
         EffectElement copy = (EffectElement)brush.bkfa();
-        TransformMatrix combined = matrix.cdpc();
+        TransformMatrix combined = matrix.Clone();
         if (brush.ecdp() != (TransformMatrix)null)
             combined.cdov(brush.ecdp(), MatrixOrder.Prepend);
         // The brush's own transform is folded into the path and its centre, so the copy's

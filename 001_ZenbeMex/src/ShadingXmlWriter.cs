@@ -139,7 +139,7 @@ internal sealed class ShadingXmlWriter : ResourceWriterBase
 			cevm().enly(LogLevel2.Warning, StringTable.cgza(1247084945));
 		}
 		// The context's transform is passed on, while image resources pass none.
-		WriteImageBrush(data, context.ecdp().cdpc(), key);
+		WriteImageBrush(data, context.ecdp().Clone(), key);
 	}
 
 	private void WriteImageBrush(byte[] data, TransformMatrix transform, string key)

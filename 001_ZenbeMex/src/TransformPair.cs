@@ -12,7 +12,7 @@ internal sealed class TransformPair {
     /// second.
     /// </summary>
     internal TransformMatrix Combine() {
-        TransformMatrix result = first.cdpc();
+        TransformMatrix result = first.Clone();
         result.cdov(second, System.Drawing.Drawing2D.MatrixOrder.Append);
         return result;
     }
