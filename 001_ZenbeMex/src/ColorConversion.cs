@@ -2,32 +2,32 @@ using System.Drawing;
 
 internal static class ColorConversion
 {
-	internal static Color ToSystemColor(ColorValue2 d)
+	internal static Color ToSystemColor(ColorValue2 color)
 	{
-		if (d.IsAuto())
+		if (color.IsAuto())
 		{
 			return Color.Empty;
 		}
 
-		if (d == ColorValue2.White)
+		if (color == ColorValue2.White)
 		{
 			return SystemColors.Window;
 		}
 
-		return Color.FromArgb(d.ToArgb());
+		return Color.FromArgb(color.ToArgb());
 	}
 
-	internal static ColorValue2 FromSystemColor(Color d)
+	internal static ColorValue2 FromSystemColor(Color color)
 	{
-		return new ColorValue2(d.ToArgb());
+		return new ColorValue2(color.ToArgb());
 	}
 
-	internal static ColorValue2 FromColorName(string d)
+	internal static ColorValue2 FromColorName(string colorName)
 	{
 		// Names matching neither lookup keep Color.Empty, so the result carries ARGB zero.
 		Color c = Color.Empty;
 		// Lowercasing makes the name match case-insensitive.
-		string name = d.ToLowerInvariant();
+		string name = colorName.ToLowerInvariant();
 		if (name == StringTable2.Lookup(-2076901369))
 		{
 			c = SystemColors.Window;

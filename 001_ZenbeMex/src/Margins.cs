@@ -12,72 +12,72 @@ top=topValue;
 right=rightValue;
 bottom=bottomValue;
 }
-internal Margins(Margins d) : this (d.GetLeft(),d.GetTop(),d.GetRight(),d.GetBottom()) {
+internal Margins(Margins other) : this (other.GetLeft(),other.GetTop(),other.GetRight(),other.GetBottom()) {
 }
-public bool IsEqualTo(Margins d) {
-if(ReferenceEquals(this,d))
+public bool IsEqualTo(Margins other) {
+if(ReferenceEquals(this,other))
 return true;
-return MathUtil.adye(left,d.GetLeft())&&MathUtil.adye(top,d.GetTop())&&MathUtil.adye(right,d.GetRight())&&MathUtil.adye(bottom,d.GetBottom());
+return MathUtil.adye(left,other.GetLeft())&&MathUtil.adye(top,other.GetTop())&&MathUtil.adye(right,other.GetRight())&&MathUtil.adye(bottom,other.GetBottom());
 }
-public override bool Equals(object d) {
-if(d==null)
+public override bool Equals(object obj) {
+if(obj==null)
 return false;
-if(ReferenceEquals(this,d))
+if(ReferenceEquals(this,obj))
 return true;
 // Requires the exact type, so an instance of any other type is never equal.
-if(d.GetType()!=typeof(Margins))
+if(obj.GetType()!=typeof(Margins))
 return false;
-return IsEqualTo((Margins)d);
+return IsEqualTo((Margins)obj);
 }
 public override int GetHashCode() {
 return (((bottom.GetHashCode()*397^left.GetHashCode())*397^right.GetHashCode())*397^top.GetHashCode());
 }
 public Margins Clone() {
-var d=new Margins();
-d.SetTop(GetTop());
-d.SetBottom(GetBottom());
-d.SetLeft(GetLeft());
-d.SetRight(GetRight());
-return d;
+var copy=new Margins();
+copy.SetTop(GetTop());
+copy.SetBottom(GetBottom());
+copy.SetLeft(GetLeft());
+copy.SetRight(GetRight());
+return copy;
 }
 /// <summary>
 /// Margins are fractions of the rectangle's size. For example, left 0.1 on a width of 200 moves the
 /// left edge in by 20. When all four margins count as zero, the rectangle is returned unchanged.
 /// </summary>
-internal RectangleF ApplyTo(RectangleF d) {
+internal RectangleF ApplyTo(RectangleF rect) {
 if(IsZero())
-return d;
-var width=d.Width;
-var height=d.Height;
-var newLeft=(float)(d.Left+width*GetLeft());
-var newRight=(float)(d.Right-width*GetRight());
-var newTop=(float)(d.Top+height*GetTop());
-var newBottom=(float)(d.Bottom-height*GetBottom());
+return rect;
+var width=rect.Width;
+var height=rect.Height;
+var newLeft=(float)(rect.Left+width*GetLeft());
+var newRight=(float)(rect.Right-width*GetRight());
+var newTop=(float)(rect.Top+height*GetTop());
+var newBottom=(float)(rect.Bottom-height*GetBottom());
 return RectangleF.FromLTRB(newLeft,newTop,newRight,newBottom);
 }
 internal double GetBottom() {
 return bottom;
 }
-internal void SetBottom(double d) {
-bottom=d;
+internal void SetBottom(double value) {
+bottom=value;
 }
 internal double GetTop() {
 return top;
 }
-internal void SetTop(double d) {
-top=d;
+internal void SetTop(double value) {
+top=value;
 }
 internal double GetLeft() {
 return left;
 }
-internal void SetLeft(double d) {
-left=d;
+internal void SetLeft(double value) {
+left=value;
 }
 internal double GetRight() {
 return right;
 }
-internal void SetRight(double d) {
-right=d;
+internal void SetRight(double value) {
+right=value;
 }
 internal bool IsZero() {
 return MathUtil.adyp(GetBottom())&&MathUtil.adyp(GetTop())&&MathUtil.adyp(GetLeft())&&MathUtil.adyp(GetRight());
