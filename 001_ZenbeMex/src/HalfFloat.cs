@@ -18,44 +18,44 @@ internal struct HalfFloat : ISerializable, IComparable<HalfFloat>, IFormattable,
     // Constructors
     //
 
-    public unsafe HalfFloat(float d)
+    public unsafe HalfFloat(float value)
     {
         // The struct must be fully assigned before an instance method such as ToHalfBits can be
         // called.
         this = default(HalfFloat);
         // Reads the float's bits as an int without converting the value. Finite values that round
         // beyond 65504 throw here even without checking, but infinities and NaN do not.
-        bits = this.ToHalfBits(*(int*)(&d));
+        bits = this.ToHalfBits(*(int*)(&value));
     }
 
-    public HalfFloat(float d, bool e) : this(d)
+    public HalfFloat(float value, bool rangeCheck) : this(value)
     {
         // The checks run after conversion, so they catch infinities, NaN, and values such as 65505
         // that round down into range.
-        if (!e)
+        if (!rangeCheck)
             return;
 
-        if (d > MaxValue)
+        if (value > MaxValue)
             throw new ArithmeticException(StringTable.Get(1247505941));
 
-        if (d < -MaxValue)
+        if (value < -MaxValue)
             throw new ArithmeticException(StringTable.Get(1247505888));
 
-        if (float.IsNaN(d))
+        if (float.IsNaN(value))
             throw new ArithmeticException(StringTable.Get(1247505843));
 
-        if (float.IsPositiveInfinity(d))
+        if (float.IsPositiveInfinity(value))
             throw new ArithmeticException(StringTable.Get(1247505802));
 
-        if (float.IsNegativeInfinity(d))
+        if (float.IsNegativeInfinity(value))
             throw new ArithmeticException(StringTable.Get(1247505762));
     }
 
-    public HalfFloat(double d) : this((float) d)
+    public HalfFloat(double value) : this((float) value)
     {
     }
 
-    public HalfFloat(double d, bool e) : this((float) d, e)
+    public HalfFloat(double value, bool rangeCheck) : this((float) value, rangeCheck)
     {
     }
 
@@ -63,10 +63,10 @@ internal struct HalfFloat : ISerializable, IComparable<HalfFloat>, IFormattable,
     // Serialization methods
     //
 
-    public HalfFloat(SerializationInfo d, StreamingContext e)
+    public HalfFloat(SerializationInfo info, StreamingContext context)
     {
         // This key must match the one written in GetObjectData.
-        bits = (ushort) d.GetValue(StringTable.Get(1247505722), typeof(ushort));
+        bits = (ushort) info.GetValue(StringTable.Get(1247505722), typeof(ushort));
     }
 
     /// <summary>Binary size of Half type</summary>
@@ -112,169 +112,169 @@ internal struct HalfFloat : ISerializable, IComparable<HalfFloat>, IFormattable,
         return bits == 64512;
     }
 
-    private ushort ToHalfBits(int d)
+    private ushort ToHalfBits(int singleBits)
     {
         // Moves the sign from bit 31 to bit 15 and rebases the exponent from bias 127 to bias 15
         // (127 - 15 = 112). For 1.0f the float exponent 127 gives 15, so the result bits are
         // 15360.
-        int e = (d >> 16) & 32768;
-        int x = ((d >> 23) & 255) - 112;
-        int y = d & 8388607;
-        if (x <= 0) // Small magnitude or denormalized results
+        int sign = (singleBits >> 16) & 32768;
+        int exponent = ((singleBits >> 23) & 255) - 112;
+        int mantissa = singleBits & 8388607;
+        if (exponent <= 0) // Small magnitude or denormalized results
         {
             // Magnitudes below 2^-24 become a zero with the sign kept.
-            if (x < -10) // Too small even for denormal result
-                return (ushort) e;
+            if (exponent < -10) // Too small even for denormal result
+                return (ushort) sign;
 
-            y = y | 8388608; // There is implicit bit for binary32 value now but none for binary16 denormal
-            // This shift brings the 24-bit mantissa down to a subnormal. For 2^-24, x is -9 and
+            mantissa = mantissa | 8388608; // There is implicit bit for binary32 value now but none for binary16 denormal
+            // This shift brings the 24-bit mantissa down to a subnormal. For 2^-24, exponent is -9 and
             // the shift is 23.
-            int @as = 14 - x;
+            int shift = 14 - exponent;
 
-            int by = (1 << (@as - 1)) - 1;
+            int roundingBias = (1 << (shift - 1)) - 1;
             // Adding half minus one plus the lowest kept bit rounds half to even. The shift
             // applies to the whole sum, because + binds tighter than >>. For 2^-24 the result is
             // 1.
-            int @do = (y >> @as) & 1;
+            int lowBit = (mantissa >> shift) & 1;
 
             // Shift to actual half position
-            y = y + by + @do >> @as;
-            return (ushort) (e | y);
+            mantissa = mantissa + roundingBias + lowBit >> shift;
+            return (ushort) (sign | mantissa);
         }
 
         // 143 corresponds to float exponent 255, which means infinity or NaN.
-        if (x == 143)
+        if (exponent == 143)
         {
-            if (y == 0) // Positive or negative infinity
-                return (ushort) (e | 31744);
+            if (mantissa == 0) // Positive or negative infinity
+                return (ushort) (sign | 31744);
 
-            y >>= 13;
+            mantissa >>= 13;
             // Shifting the mantissa down can leave zero, which would read as infinity, so bit 0 is
             // set to keep the result a NaN.
-            return (ushort) ((e | 31744 | y) | (y != 0 ? 0 : 1)); // NaN; if mantissa is 0 then we have notsignaling NaN and half NaN has to have at least one bit in mantissa.
+            return (ushort) ((sign | 31744 | mantissa) | (mantissa != 0 ? 0 : 1)); // NaN; if mantissa is 0 then we have notsignaling NaN and half NaN has to have at least one bit in mantissa.
         }
 
         // Normalized result, round mantissa, see http://en.wikipedia.org/wiki/Rounding#Round_half_to_even
-        y = y + 4095 + ((y >> 13) & 1);
+        mantissa = mantissa + 4095 + ((mantissa >> 13) & 1);
         // The 4095 plus the lowest kept bit added above round the 13 dropped bits half to even. A
         // carry into bit 23 means the mantissa rounded up to the next power of two.
-        if ((y & 8388608) != 0) // Mantissa overflow
+        if ((mantissa & 8388608) != 0) // Mantissa overflow
         {
-            y = 0;
-            x++;
+            mantissa = 0;
+            exponent++;
         }
 
         // Exponent 31 is reserved for infinity and NaN. So 65520 and above throw, while 65519
         // rounds to 65504.
-        if (x > 30) // Maximum exponent
+        if (exponent > 30) // Maximum exponent
             throw new ArithmeticException(StringTable.Get(1247505719));
 
-        return (ushort) (e | x << 10 | y >> 13);
+        return (ushort) (sign | exponent << 10 | mantissa >> 13);
     }
 
     public unsafe float ToSingle()
     {
-        int d = this.ToSingleBits(bits);
-        return *(float*)(&d);
+        int singleBits = this.ToSingleBits(bits);
+        return *(float*)(&singleBits);
     }
 
     /// <summary>
     /// The inverse of ToHalfBits, and exact, because every half value fits in a float.
     /// </summary>
-    private int ToSingleBits(ushort d)
+    private int ToSingleBits(ushort halfBits)
     {
-        int e = (d >> 15) & 1;
-        int x = (d >> 10) & 31;
-        int y = d & 1023;
+        int sign = (halfBits >> 15) & 1;
+        int exponent = (halfBits >> 10) & 31;
+        int mantissa = halfBits & 1023;
 
-        if (x == 0)
+        if (exponent == 0)
         {
-            if (y == 0)
+            if (mantissa == 0)
             {
-                return e << 31;
+                return sign << 31;
             }
 
             // Normalises a subnormal by shifting until the implicit bit 10 appears. Bits 1 ends at
             // -9, which becomes float exponent 103, i.e. 2^-24.
-            while ((y & 1024) == 0)
+            while ((mantissa & 1024) == 0)
             {
-                y = y << 1;
-                x--;
+                mantissa = mantissa << 1;
+                exponent--;
             }
 
-            x++;
-            y = y & ~1024;
-        } else if (x == 31)
+            exponent++;
+            mantissa = mantissa & ~1024;
+        } else if (exponent == 31)
         {
             // 2139095040 is the float exponent mask. NaN payloads keep their bits, shifted up by
             // 13.
-            if (y == 0)
-                return (e << 31) | 2139095040;
+            if (mantissa == 0)
+                return (sign << 31) | 2139095040;
             else
-                return (e << 31) | 2139095040 | (y << 13);
+                return (sign << 31) | 2139095040 | (mantissa << 13);
         }
 
-        x = x + 112;
-        y = y << 13;
-        return (e << 31) | (x << 23) | y;
+        exponent = exponent + 112;
+        mantissa = mantissa << 13;
+        return (sign << 31) | (exponent << 23) | mantissa;
     }
 
-    public static explicit operator HalfFloat(float d)
+    public static explicit operator HalfFloat(float value)
     {
-        return new HalfFloat(d);
+        return new HalfFloat(value);
     }
 
-    public static explicit operator HalfFloat(double d)
+    public static explicit operator HalfFloat(double value)
     {
-        return new HalfFloat(d);
+        return new HalfFloat(value);
     }
 
-    public static implicit operator float(HalfFloat d)
+    public static implicit operator float(HalfFloat value)
     {
-        return d.ToSingle();
+        return value.ToSingle();
     }
 
-    public static implicit operator double(HalfFloat d)
+    public static implicit operator double(HalfFloat value)
     {
         // Converts through float, which holds every half value exactly.
-        return d.ToSingle();
+        return value.ToSingle();
     }
     
-    public void GetObjectData(SerializationInfo d, StreamingContext e)
+    public void GetObjectData(SerializationInfo info, StreamingContext context)
     {
-        d.AddValue(StringTable.Get(1247505722), bits);
+        info.AddValue(StringTable.Get(1247505722), bits);
     }
 
     /// <summary>
     /// Reads and writes the raw 16 bits.
     /// </summary>
-    public void Read(BinaryReader d)
+    public void Read(BinaryReader reader)
     {
-        bits = d.ReadUInt16();
+        bits = reader.ReadUInt16();
     }
-    public void Write(BinaryWriter d)
+    public void Write(BinaryWriter writer)
     {
-        d.Write(bits);
+        writer.Write(bits);
     }
     /// <summary>
     /// Returns true if half value is equal or almost equal to the other half value.
     /// </summary>
-    /// <param name="d">the other half value.</param>
+    /// <param name="other">the other half value.</param>
     /// <returns>true if equals, otherwise false.</returns>
-    public bool Equals(HalfFloat d)
+    public bool Equals(HalfFloat other)
     {
         // Values one unit apart in their raw bits count as equal, so this equality is not
         // transitive.
-        short e = (short) d.bits;
-        short x = (short) bits;
-        if (e < 0)
-            e = (short) (32768 - e);
+        short otherBits = (short) other.bits;
+        short thisBits = (short) bits;
+        if (otherBits < 0)
+            otherBits = (short) (32768 - otherBits);
 
-        if (x < 0)
-            x = (short) (32768 - x);
+        if (thisBits < 0)
+            thisBits = (short) (32768 - thisBits);
 
-        short y = Math.Abs((short) (e - x));
-        if (y <= 1)
+        short difference = Math.Abs((short) (otherBits - thisBits));
+        if (difference <= 1)
             return true;
 
         return false;
@@ -283,9 +283,9 @@ internal struct HalfFloat : ISerializable, IComparable<HalfFloat>, IFormattable,
     /// <summary>
     ///     Compares this object to another object, returning an integer that indicates the relationship.
     /// </summary>
-    /// <param name="d"> An object to compare, or null. </param>
+    /// <param name="other"> An object to compare, or null. </param>
     /// <returns>
-    ///     A signed number indicating the relative values of this instance and the d parameter.
+    ///     A signed number indicating the relative values of this instance and the other parameter.
     ///     <list type="table"><listheader><term> Return Value </term><description> Description </description></listheader><item>
     ///         <term> Less than zero </term>
     ///         <description> This instance is less than the value parameter. </description>
@@ -297,10 +297,10 @@ internal struct HalfFloat : ISerializable, IComparable<HalfFloat>, IFormattable,
     ///         <description> This instance is greater than the value parameter, or value is null. </description>
     ///     </item></list>
     /// </returns>
-    public int CompareTo(HalfFloat d)
+    public int CompareTo(HalfFloat other)
     {
         // Uses float ordering, so a NaN sorts before every number.
-        return ((float) this).CompareTo((float) d);
+        return ((float) this).CompareTo((float) other);
     }
 
     /// <summary>Returns a string representation of the current value.</summary>
@@ -310,80 +310,80 @@ internal struct HalfFloat : ISerializable, IComparable<HalfFloat>, IFormattable,
     }
 
     /// <summary>Formats the value of the current instance using the specified format.</summary>
-    /// <param name="d">The format to use, or null to use the default format.</param>
-    /// <param name="e">The provider to use to format the value, or null to use the formatting information of the current locale.</param>
+    /// <param name="format">The format to use, or null to use the default format.</param>
+    /// <param name="formatProvider">The provider to use to format the value, or null to use the formatting information of the current locale.</param>
     /// <returns>The value of the current instance in the specified format.</returns>
-    public string ToString(string d, IFormatProvider e)
+    public string ToString(string format, IFormatProvider formatProvider)
     {
-        return ToSingle().ToString(d, e);
+        return ToSingle().ToString(format, formatProvider);
     }
 
     /// <summary>
     ///     Parses a half floating - point value from its string representation.
     /// </summary>
-    /// <param name="d">The half floating - point value to convert, represented as a decimal string.</param>
+    /// <param name="text">The half floating - point value to convert, represented as a decimal string.</param>
     /// <returns>The half floating - point value that is equivalent to the value contained in s.</returns>.
-    public static HalfFloat Parse(string d)
+    public static HalfFloat Parse(string text)
     {
         // Values that round beyond the half range throw ArithmeticException from the conversion.
-        return (HalfFloat) float.Parse(d);
+        return (HalfFloat) float.Parse(text);
     }
 
     /// <summary>
     ///     Parses a half given a floating-point string representation encoded with a <see cref="T:System.Globalization.NumberStyles" /> value using a specified provider.
     /// </summary>
-    /// <param name="d">The string representation.</param>
-    /// <param name="e">number style</param>
-    /// <param name="x">format provider</param>
+    /// <param name="text">The string representation.</param>
+    /// <param name="style">number style</param>
+    /// <param name="provider">format provider</param>
     /// <returns>an half</returns>
-    public static HalfFloat ParseWithStyle(string d, NumberStyles e, IFormatProvider x)
+    public static HalfFloat ParseWithStyle(string text, NumberStyles style, IFormatProvider provider)
     {
-        return (HalfFloat) float.Parse(d, e, x);
+        return (HalfFloat) float.Parse(text, style, provider);
     }
 
     /// <summary>
     ///     Converts the <see cref="T:System.String" /> representation of a number to its half floating - point number equivalent.
     ///     A return value indicates whether the conversion succeeded or failed.
     /// </summary>
-    /// <param name="d">A string containing a number to convert.</param>
-    /// <param name="e">When this method returns, contains half floating - point equivalent to the d parameter, if the conversion succeeded.</param>
+    /// <param name="text">A string containing a number to convert.</param>
+    /// <param name="result">When this method returns, contains half floating - point equivalent to the text parameter, if the conversion succeeded.</param>
     /// <returns>true if s was converted successfully; otherwise, false.</returns>
-    public static bool TryParse(string d, out HalfFloat e)
+    public static bool TryParse(string text, out HalfFloat result)
     {
-        float @as;
+        float single;
         // When parsing fails, the out value is zero.
-        bool by = float.TryParse(d, out @as);
-        e = (HalfFloat) @as;
-        return by;
+        bool parsed = float.TryParse(text, out single);
+        result = (HalfFloat) single;
+        return parsed;
     }
 
     /// <summary>
     ///     Converts the <see cref="T:System.String" /> representation of a number in a specified style and culture-specific format to its half floating - point number equivalent. A return value indicates whether the conversion succeeded or failed.
     /// </summary>
-    /// <param name="d">A string containing a number to convert.</param>
-    /// <param name="e">A bitwise combination of <see cref="T:System.Globalization.NumberStyles" /> values that indicates the style elements that can be present in s for the parse operation to succeed.</param>
-    /// <param name="x"> An object that supplies culture-specific format information about s.</param>
-    /// <param name="y">When this method returns, contains half floating - point equivalent to the d parameter, if the conversion succeeded.</param>
+    /// <param name="text">A string containing a number to convert.</param>
+    /// <param name="style">A bitwise combination of <see cref="T:System.Globalization.NumberStyles" /> values that indicates the style elements that can be present in s for the parse operation to succeed.</param>
+    /// <param name="provider"> An object that supplies culture-specific format information about s.</param>
+    /// <param name="result">When this method returns, contains half floating - point equivalent to the text parameter, if the conversion succeeded.</param>
     /// <returns>true if s was converted successfully; otherwise, false.</returns>
-    public static bool TryParseWithStyle(string d, NumberStyles e, IFormatProvider x, out HalfFloat y)
+    public static bool TryParseWithStyle(string text, NumberStyles style, IFormatProvider provider, out HalfFloat result)
     {
-        float @as;
-        bool by = float.TryParse(d, e, x, out @as);
-        y = (HalfFloat) @as;
-        return by;
+        float single;
+        bool parsed = float.TryParse(text, style, provider, out single);
+        result = (HalfFloat) single;
+        return parsed;
     }
 
-    public static byte[] ToBytes(HalfFloat d)
+    public static byte[] ToBytes(HalfFloat value)
     {
-        // BitConverter uses the machine's byte order. FromBytes needs two bytes starting at offset
-        // e.
-        return BitConverter.GetBytes(d.bits);
+        // BitConverter uses the machine's byte order. FromBytes needs two bytes starting at the
+        // given offset.
+        return BitConverter.GetBytes(value.bits);
     }
 
-    public static HalfFloat FromBytes(byte[] d, int e)
+    public static HalfFloat FromBytes(byte[] bytes, int offset)
     {
-        HalfFloat x;
-        x.bits = BitConverter.ToUInt16(d, e);
-        return x;
+        HalfFloat result;
+        result.bits = BitConverter.ToUInt16(bytes, offset);
+        return result;
     }
 }
