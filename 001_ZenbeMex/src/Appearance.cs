@@ -35,9 +35,9 @@ internal sealed class Appearance : System.IEquatable<Appearance>
         return this.alpha;
     }
 
-    public void Alpha(int d)
+    public void Alpha(int value)
     {
-        this.alpha = d;
+        this.alpha = value;
     }
 
     public int Spacing()
@@ -45,9 +45,9 @@ internal sealed class Appearance : System.IEquatable<Appearance>
         return this.spacing;
     }
 
-    public void Spacing(int d)
+    public void Spacing(int value)
     {
-        this.spacing = d;
+        this.spacing = value;
     }
 
     public int Radius()
@@ -55,9 +55,9 @@ internal sealed class Appearance : System.IEquatable<Appearance>
         return this.radius;
     }
 
-    public void Radius(int d)
+    public void Radius(int value)
     {
-        this.radius = d;
+        this.radius = value;
     }
 
     public int Margin()
@@ -65,9 +65,9 @@ internal sealed class Appearance : System.IEquatable<Appearance>
         return this.margin;
     }
 
-    public void Margin(int d)
+    public void Margin(int value)
     {
-        this.margin = d;
+        this.margin = value;
     }
 
     public int Padding()
@@ -75,9 +75,9 @@ internal sealed class Appearance : System.IEquatable<Appearance>
         return this.padding;
     }
 
-    public void Padding(int d)
+    public void Padding(int value)
     {
-        this.padding = d;
+        this.padding = value;
     }
 
     public static Appearance GetDefault()

@@ -32,9 +32,9 @@ internal sealed class BorderSpacing
         return leftMargin;
     }
 
-    internal void SetLeftMargin(float d)
+    internal void SetLeftMargin(float value)
     {
-        leftMargin = d;
+        leftMargin = value;
     }
 
     internal float GetTopMargin()
@@ -42,9 +42,9 @@ internal sealed class BorderSpacing
         return topMargin;
     }
 
-    internal void SetTopMargin(float d)
+    internal void SetTopMargin(float value)
     {
-        topMargin = d;
+        topMargin = value;
     }
 
     internal float GetRightMargin()
@@ -52,9 +52,9 @@ internal sealed class BorderSpacing
         return rightMargin;
     }
 
-    internal void SetRightMargin(float d)
+    internal void SetRightMargin(float value)
     {
-        rightMargin = d;
+        rightMargin = value;
     }
 
     internal float GetBottomMargin()
@@ -62,9 +62,9 @@ internal sealed class BorderSpacing
         return bottomMargin;
     }
 
-    internal void SetBottomMargin(float d)
+    internal void SetBottomMargin(float value)
     {
-        bottomMargin = d;
+        bottomMargin = value;
     }
 
     internal float GetLeftPadding()
@@ -72,9 +72,9 @@ internal sealed class BorderSpacing
         return leftPadding;
     }
 
-    internal void SetLeftPadding(float d)
+    internal void SetLeftPadding(float value)
     {
-        leftPadding = d;
+        leftPadding = value;
     }
 
     internal float GetTopPadding()
@@ -82,9 +82,9 @@ internal sealed class BorderSpacing
         return topPadding;
     }
 
-    internal void SetTopPadding(float d)
+    internal void SetTopPadding(float value)
     {
-        topPadding = d;
+        topPadding = value;
     }
 
     internal float GetRightPadding()
@@ -92,9 +92,9 @@ internal sealed class BorderSpacing
         return rightPadding;
     }
 
-    internal void SetRightPadding(float d)
+    internal void SetRightPadding(float value)
     {
-        rightPadding = d;
+        rightPadding = value;
     }
 
     internal float GetBottomPadding()
@@ -102,9 +102,9 @@ internal sealed class BorderSpacing
         return bottomPadding;
     }
 
-    internal void SetBottomPadding(float d)
+    internal void SetBottomPadding(float value)
     {
-        bottomPadding = d;
+        bottomPadding = value;
     }
 
     public bool IsStartEnabled()
@@ -112,9 +112,9 @@ internal sealed class BorderSpacing
         return startEnabled;
     }
 
-    public void SetStartEnabled(bool d)
+    public void SetStartEnabled(bool value)
     {
-        startEnabled = d;
+        startEnabled = value;
     }
 
     public bool IsEndEnabled()
@@ -122,8 +122,8 @@ internal sealed class BorderSpacing
         return endEnabled;
     }
 
-    public void SetEndEnabled(bool d)
+    public void SetEndEnabled(bool value)
     {
-        endEnabled = d;
+        endEnabled = value;
     }
 }

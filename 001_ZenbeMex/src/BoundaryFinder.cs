@@ -111,9 +111,9 @@ internal sealed class BoundaryFinder
     return this.startIndex;
   }
 
-  private void SetStartIndex(int d)
+  private void SetStartIndex(int value)
   {
-    this.startIndex = d;
+    this.startIndex = value;
   }
 
   public int EndIndex()
@@ -121,9 +121,9 @@ internal sealed class BoundaryFinder
     return this.endIndex;
   }
 
-  private void SetEndIndex(int d)
+  private void SetEndIndex(int value)
   {
-    this.endIndex = d;
+    this.endIndex = value;
   }
 
   /// <summary>

@@ -65,32 +65,32 @@ internal sealed class BoundsAccumulator
 	{
 		return minX;
 	}
-	private void SetMinX(int d)
+	private void SetMinX(int value)
 	{
-		minX = d;
+		minX = value;
 	}
 	public int GetMinY()
 	{
 		return minY;
 	}
-	private void SetMinY(int d)
+	private void SetMinY(int value)
 	{
-		minY = d;
+		minY = value;
 	}
 	public int GetMaxX()
 	{
 		return maxX;
 	}
-	private void SetMaxX(int d)
+	private void SetMaxX(int value)
 	{
-		maxX = d;
+		maxX = value;
 	}
 	public int GetMaxY()
 	{
 		return maxY;
 	}
-	private void SetMaxY(int d)
+	private void SetMaxY(int value)
 	{
-		maxY = d;
+		maxY = value;
 	}
 }

@@ -27,9 +27,9 @@ internal sealed class HandleNode : INativeHandleHolder, IDisposable
         return handle;
     }
 
-    public void SetHandle(nint d)
+    public void SetHandle(nint value)
     {
-        handle = d;
+        handle = value;
     }
 
     public HandleNode GetNext()
@@ -37,9 +37,9 @@ internal sealed class HandleNode : INativeHandleHolder, IDisposable
         return next;
     }
 
-    public void SetNext(HandleNode d)
+    public void SetNext(HandleNode value)
     {
-        next = d;
+        next = value;
     }
 
     public nint ReadHandle()

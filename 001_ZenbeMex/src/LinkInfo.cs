@@ -22,9 +22,9 @@ internal sealed class LinkInfo
         return this.anchor;
     }
 
-    internal void SetAnchor(string d)
+    internal void SetAnchor(string value)
     {
-        this.anchor = d;
+        this.anchor = value;
     }
 
     /// <summary>

@@ -61,9 +61,9 @@ internal sealed class RenderSettings3
         return label;
     }
 
-    internal void Label(string d)
+    internal void Label(string value)
     {
-        label = d;
+        label = value;
     }
 
     internal bool Enabled()
@@ -71,9 +71,9 @@ internal sealed class RenderSettings3
         return enabled;
     }
 
-    internal void Enabled(bool d)
+    internal void Enabled(bool value)
     {
-        enabled = d;
+        enabled = value;
     }
 
     internal bool Locked()
@@ -81,9 +81,9 @@ internal sealed class RenderSettings3
         return locked;
     }
 
-    internal void Locked(bool d)
+    internal void Locked(bool value)
     {
-        locked = d;
+        locked = value;
     }
 
     /// <summary>
@@ -99,9 +99,9 @@ internal sealed class RenderSettings3
         return wrapMode;
     }
 
-    internal void WrapMode(WrapMode d)
+    internal void WrapMode(WrapMode value)
     {
-        wrapMode = d;
+        wrapMode = value;
     }
 
     internal TransformMatrix Transform()
@@ -109,9 +109,9 @@ internal sealed class RenderSettings3
         return transform;
     }
 
-    internal void Transform(TransformMatrix d)
+    internal void Transform(TransformMatrix value)
     {
-        transform = d;
+        transform = value;
     }
 
     internal float Scale()
@@ -119,9 +119,9 @@ internal sealed class RenderSettings3
         return scale;
     }
 
-    internal void Scale(float d)
+    internal void Scale(float value)
     {
-        scale = d;
+        scale = value;
     }
 
     internal float Offset()
@@ -129,9 +129,9 @@ internal sealed class RenderSettings3
         return offset;
     }
 
-    internal void Offset(float d)
+    internal void Offset(float value)
     {
-        offset = d;
+        offset = value;
     }
 
     internal float Angle()
@@ -139,9 +139,9 @@ internal sealed class RenderSettings3
         return angle;
     }
 
-    internal void Angle(float d)
+    internal void Angle(float value)
     {
-        angle = d;
+        angle = value;
     }
 
     internal float Spacing()
@@ -149,9 +149,9 @@ internal sealed class RenderSettings3
         return spacing;
     }
 
-    internal void Spacing(float d)
+    internal void Spacing(float value)
     {
-        spacing = d;
+        spacing = value;
     }
 
     internal float Tension()
@@ -159,9 +159,9 @@ internal sealed class RenderSettings3
         return tension;
     }
 
-    internal void Tension(float d)
+    internal void Tension(float value)
     {
-        tension = d;
+        tension = value;
     }
 
     internal float Bias()
@@ -169,9 +169,9 @@ internal sealed class RenderSettings3
         return bias;
     }
 
-    internal void Bias(float d)
+    internal void Bias(float value)
     {
-        bias = d;
+        bias = value;
     }
 
     internal string Tag()
@@ -179,9 +179,9 @@ internal sealed class RenderSettings3
         return tag;
     }
 
-    internal void Tag(string d)
+    internal void Tag(string value)
     {
-        tag = d;
+        tag = value;
     }
 
     internal bool Smoothing()
@@ -189,9 +189,9 @@ internal sealed class RenderSettings3
         return smoothing;
     }
 
-    internal void Smoothing(bool d)
+    internal void Smoothing(bool value)
     {
-        smoothing = d;
+        smoothing = value;
     }
 
     internal bool Visible()
@@ -199,9 +199,9 @@ internal sealed class RenderSettings3
         return visible;
     }
 
-    internal void Visible(bool d)
+    internal void Visible(bool value)
     {
-        visible = d;
+        visible = value;
     }
 
     internal bool Dirty()
@@ -209,9 +209,9 @@ internal sealed class RenderSettings3
         return dirty;
     }
 
-    internal void Dirty(bool d)
+    internal void Dirty(bool value)
     {
-        dirty = d;
+        dirty = value;
     }
 
     internal bool Cached()
@@ -219,9 +219,9 @@ internal sealed class RenderSettings3
         return cached;
     }
 
-    internal void Cached(bool d)
+    internal void Cached(bool value)
     {
-        cached = d;
+        cached = value;
     }
 
     /// <summary>
@@ -232,9 +232,9 @@ internal sealed class RenderSettings3
         return ready;
     }
 
-    internal void Ready(bool d)
+    internal void Ready(bool value)
     {
-        ready = d;
+        ready = value;
     }
 
     public bool Active()
@@ -242,8 +242,8 @@ internal sealed class RenderSettings3
         return active;
     }
 
-    internal void Active(bool d)
+    internal void Active(bool value)
     {
-        active = d;
+        active = value;
     }
 }

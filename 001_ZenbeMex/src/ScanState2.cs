@@ -16,9 +16,9 @@ internal struct ScanState2
         return kind;
     }
 
-    internal void SetKind(char d)
+    internal void SetKind(char value)
     {
-        kind = d;
+        kind = value;
     }
 
     internal readonly BidiClass GetValue()
@@ -26,9 +26,9 @@ internal struct ScanState2
         return bidiClass;
     }
 
-    internal void SetValue(BidiClass d)
+    internal void SetValue(BidiClass value)
     {
-        bidiClass = d;
+        bidiClass = value;
     }
 
     internal readonly int GetStart()
@@ -36,9 +36,9 @@ internal struct ScanState2
         return start;
     }
 
-    internal void SetStart(int d)
+    internal void SetStart(int value)
     {
-        start = d;
+        start = value;
     }
 
     internal readonly int GetLength()
@@ -46,9 +46,9 @@ internal struct ScanState2
         return length;
     }
 
-    internal void SetLength(int d)
+    internal void SetLength(int value)
     {
-        length = d;
+        length = value;
     }
 
     internal readonly bool IsEscaped()
@@ -56,9 +56,9 @@ internal struct ScanState2
         return escaped;
     }
 
-    internal void SetEscaped(bool d)
+    internal void SetEscaped(bool value)
     {
-        escaped = d;
+        escaped = value;
     }
 
     internal readonly bool IsComplete()
@@ -66,9 +66,9 @@ internal struct ScanState2
         return complete;
     }
 
-    internal void SetComplete(bool d)
+    internal void SetComplete(bool value)
     {
-        complete = d;
+        complete = value;
     }
 
     public override string ToString()

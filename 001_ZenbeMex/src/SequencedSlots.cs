@@ -37,9 +37,9 @@ internal sealed class SequencedSlots
     /// <summary>
     /// Sets the first value.
     /// </summary>
-    internal void SetFirst(IVersionable d)
+    internal void SetFirst(IVersionable value)
     {
-        this.first = d;
+        this.first = value;
     }
 
     /// <summary>
@@ -53,9 +53,9 @@ internal sealed class SequencedSlots
     /// <summary>
     /// Sets the second value.
     /// </summary>
-    internal void SetSecond(IVersionable d)
+    internal void SetSecond(IVersionable value)
     {
-        this.second = d;
+        this.second = value;
     }
 
     /// <summary>

@@ -12,9 +12,9 @@ internal sealed class ShapeMargins
 		return leftMargin;
 	}
 
-	public void SetLeftMargin(double d)
+	public void SetLeftMargin(double value)
 	{
-		leftMargin = d;
+		leftMargin = value;
 	}
 
 	public double GetTopMargin()
@@ -22,9 +22,9 @@ internal sealed class ShapeMargins
 		return topMargin;
 	}
 
-	public void SetTopMargin(double d)
+	public void SetTopMargin(double value)
 	{
-		topMargin = d;
+		topMargin = value;
 	}
 
 	public double GetRightMargin()
@@ -32,9 +32,9 @@ internal sealed class ShapeMargins
 		return rightMargin;
 	}
 
-	public void SetRightMargin(double d)
+	public void SetRightMargin(double value)
 	{
-		rightMargin = d;
+		rightMargin = value;
 	}
 
 	public double GetBottomMargin()
@@ -42,9 +42,9 @@ internal sealed class ShapeMargins
 		return bottomMargin;
 	}
 
-	public void SetBottomMargin(double d)
+	public void SetBottomMargin(double value)
 	{
-		bottomMargin = d;
+		bottomMargin = value;
 	}
 
 	private double leftMargin;

@@ -38,9 +38,9 @@ internal sealed class SizeAccumulator
         return width;
     }
 
-    internal void SetWidth(double d)
+    internal void SetWidth(double value)
     {
-        width = d;
+        width = value;
     }
 
     internal double GetHeight()
@@ -48,8 +48,8 @@ internal sealed class SizeAccumulator
         return height;
     }
 
-    internal void SetHeight(double d)
+    internal void SetHeight(double value)
     {
-        height = d;
+        height = value;
     }
 }

@@ -21,9 +21,9 @@ internal sealed class StateTable
         return this.enabled;
     }
 
-    public void SetEnabled(Boolean d)
+    public void SetEnabled(Boolean value)
     {
-        this.enabled = d;
+        this.enabled = value;
     }
 
     private Boolean enabled;
