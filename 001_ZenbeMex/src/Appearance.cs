@@ -85,14 +85,14 @@ internal sealed class Appearance : System.IEquatable<Appearance>
         return Appearance.defaultInstance;
     }
 
-    public override bool Equals(object d)
+    public override bool Equals(object obj)
     {
-        return Appearance.AreEqual(this, d as Appearance);
+        return Appearance.AreEqual(this, obj as Appearance);
     }
 
-    public bool Equals(Appearance d)
+    public bool Equals(Appearance other)
     {
-        return Appearance.AreEqual(this, d);
+        return Appearance.AreEqual(this, other);
     }
 
     /// <summary>

@@ -54,17 +54,17 @@ internal struct NullableSByte
         return d;
     }
 
-    public override bool Equals(object d)
+    public override bool Equals(object obj)
     {
-        return d is NullableSByte && this.IsEqualTo((NullableSByte)d);
+        return obj is NullableSByte && this.IsEqualTo((NullableSByte)obj);
     }
 
     /// <summary>
     /// Two unset instances are equal because both of their value fields are zero.
     /// </summary>
-    public bool IsEqualTo(NullableSByte d)
+    public bool IsEqualTo(NullableSByte other)
     {
-        return this.IsSet() == d.IsSet() && this.value == d.value;
+        return this.IsSet() == other.IsSet() && this.value == other.value;
     }
 
     public bool HasSameValue(sbyte d)

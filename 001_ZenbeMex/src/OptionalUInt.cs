@@ -54,15 +54,15 @@ internal struct OptionalUInt
 		return d;
 	}
 
-	public override bool Equals(object d)
+	public override bool Equals(object obj)
 	{
-		return d is OptionalUInt && this.Equals((OptionalUInt)d);
+		return obj is OptionalUInt && this.Equals((OptionalUInt)obj);
 	}
 
-	public bool Equals(OptionalUInt d)
+	public bool Equals(OptionalUInt other)
 	{
 		// Two None values are equal because both hold a value of 0.
-		return this.HasValue() == d.HasValue() && this.value == d.value;
+		return this.HasValue() == other.HasValue() && this.value == other.value;
 	}
 
 	public bool ContainsValue(uint d)

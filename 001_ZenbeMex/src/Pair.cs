@@ -30,11 +30,11 @@ internal sealed class Pair<T0, T1>
     }
 
     [System.Diagnostics.DebuggerHidden]
-    public override bool Equals(object d)
+    public override bool Equals(object obj)
     {
-        Pair<T0, T1> e = d as Pair<T0, T1>;
+        Pair<T0, T1> other = obj as Pair<T0, T1>;
         // The as cast makes null or a different type compare unequal.
-        return (object)this == (object)e || e != null && System.Collections.Generic.EqualityComparer<T0>.Default.Equals(first, e.first) && System.Collections.Generic.EqualityComparer<T1>.Default.Equals(second, e.second);
+        return (object)this == (object)other || other != null && System.Collections.Generic.EqualityComparer<T0>.Default.Equals(first, other.first) && System.Collections.Generic.EqualityComparer<T1>.Default.Equals(second, other.second);
     }
 
     [System.Diagnostics.DebuggerHidden]
