@@ -13,18 +13,18 @@ internal sealed class DocumentIoException : IOException
     {
     }
 
-    public DocumentIoException(string d)
-        : base(d)
+    public DocumentIoException(string message)
+        : base(message)
     {
     }
 
-    public DocumentIoException(string d, Exception e)
-        : base(d, e)
+    public DocumentIoException(string message, Exception innerException)
+        : base(message, innerException)
     {
     }
 
-    protected DocumentIoException(SerializationInfo d, StreamingContext e)
-        : base(d, e)
+    protected DocumentIoException(SerializationInfo info, StreamingContext context)
+        : base(info, context)
     {
     }
 }

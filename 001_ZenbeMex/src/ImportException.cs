@@ -9,8 +9,8 @@ internal class ImportException : Exception
     {
     }
 
-    public ImportException(string i)
-        : base(i)
+    public ImportException(string message)
+        : base(message)
     {
     }
 }

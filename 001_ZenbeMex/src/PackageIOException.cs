@@ -5,13 +5,13 @@ using System.Runtime.Serialization;
 internal sealed class PackageIOException : IOException {
 public PackageIOException() {
 }
-public PackageIOException(string d) : base (d) {
+public PackageIOException(string message) : base (message) {
 }
-public PackageIOException(string d,Exception e) : base (d,e) {
+public PackageIOException(string message,Exception innerException) : base (message,innerException) {
 }
 /// <summary>
 /// Deserialization constructor required by the Serializable attribute.
 /// </summary>
-protected PackageIOException(SerializationInfo d,StreamingContext e) : base (d,e) {
+protected PackageIOException(SerializationInfo info,StreamingContext context) : base (info,context) {
 }
 }

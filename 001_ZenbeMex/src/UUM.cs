@@ -9,11 +9,11 @@ internal sealed class UUM : InvalidOperationException
     // Constructors
     // --------------------------------------------------------
 
-    internal UUM(string d) : base(d)
+    internal UUM(string message) : base(message)
     {
     }
 
-    internal UUM(string d, System.Exception v) : base(d, v)
+    internal UUM(string message, System.Exception innerException) : base(message, innerException)
     {
     }
 }

@@ -13,8 +13,8 @@ internal sealed class UnexpectedEndOfStreamException : EndOfStreamException
 	/// <summary>
 	/// Lets the [Serializable] exception be rebuilt during deserialization.
 	/// </summary>
-	protected UnexpectedEndOfStreamException(SerializationInfo d, StreamingContext e)
-		: base(d, e)
+	protected UnexpectedEndOfStreamException(SerializationInfo info, StreamingContext context)
+		: base(info, context)
 	{
 	}
 }
