@@ -8,8 +8,8 @@ internal sealed class CountingStream : System.IO.Stream {
     [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
     private long bytesRead;
 
-    public CountingStream(System.IO.Stream d) {
-        inner = d;
+    public CountingStream(System.IO.Stream stream) {
+        inner = stream;
     }
 
     public long GetBytesWritten() {
@@ -21,27 +21,27 @@ internal sealed class CountingStream : System.IO.Stream {
     /// the totals stay in step down the chain. Rolling back past zero throws, after this count has
     /// already been lowered.
     /// </summary>
-    public void RollbackWritten(long d) {
-        bytesWritten -= d;
+    public void RollbackWritten(long count) {
+        bytesWritten -= count;
         if (bytesWritten < 0L) {
             throw new System.InvalidOperationException();
         }
         if (inner is CountingStream counting) {
-            counting.RollbackWritten(d);
+            counting.RollbackWritten(count);
         }
     }
 
-    public override int Read(byte[] d, int e, int x) {
-        var y = inner.Read(d, e, x);
-        bytesRead += y;
-        return y;
+    public override int Read(byte[] buffer, int offset, int count) {
+        var read = inner.Read(buffer, offset, count);
+        bytesRead += read;
+        return read;
     }
 
-    public override void Write(byte[] d, int e, int x) {
-        inner.Write(d, e, x);
+    public override void Write(byte[] buffer, int offset, int count) {
+        inner.Write(buffer, offset, count);
         // Adds the requested length, not a count from the inner stream, and only once the inner
         // write has returned without throwing.
-        bytesWritten += x;
+        bytesWritten += count;
     }
 
     public override bool CanRead => inner.CanRead;
@@ -63,11 +63,11 @@ internal sealed class CountingStream : System.IO.Stream {
         set => inner.Seek(value, System.IO.SeekOrigin.Begin);
     }
 
-    public override long Seek(long d, System.IO.SeekOrigin e) {
-        return inner.Seek(d, e);
+    public override long Seek(long offset, System.IO.SeekOrigin origin) {
+        return inner.Seek(offset, origin);
     }
 
-    public override void SetLength(long d) {
-        inner.SetLength(d);
+    public override void SetLength(long value) {
+        inner.SetLength(value);
     }
 }
