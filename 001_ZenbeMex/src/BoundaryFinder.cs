@@ -6,15 +6,15 @@ internal sealed class BoundaryFinder
 {
   private int startIndex;
   private int endIndex;
-  public BoundaryFinder(string d, string e, string[] x = null)
+  public BoundaryFinder(string start, string end, string[] required = null)
   {
-    this.startMarker = Encoding.UTF8.GetBytes(d);
-    this.endMarker = Encoding.UTF8.GetBytes(e);
-    if (x != null)
+    this.startMarker = Encoding.UTF8.GetBytes(start);
+    this.endMarker = Encoding.UTF8.GetBytes(end);
+    if (required != null)
     {
-      foreach (var f in x)
+      foreach (var marker in required)
       {
-        this.requiredMarkers.Add(Encoding.UTF8.GetBytes(f));
+        this.requiredMarkers.Add(Encoding.UTF8.GetBytes(marker));
       }
     }
     SetStartIndex(-1);
@@ -24,35 +24,35 @@ internal sealed class BoundaryFinder
   /// Clears EndIndex first, so a failed call leaves it at -1. Every required marker must follow the
   /// start marker, with no end marker between them.
   /// </summary>
-  public bool Find(byte[] d, int e)
+  public bool Find(byte[] data, int offset)
   {
     SetEndIndex(-1);
-    SetStartIndex(IndexOf(d, this.startMarker, e));
+    SetStartIndex(IndexOf(data, this.startMarker, offset));
     if (StartIndex() == -1)
     {
       return false;
     }
 
-    foreach (byte[] y in this.requiredMarkers)
+    foreach (byte[] marker in this.requiredMarkers)
     {
-      int z = IndexOf(d, y, StartIndex() + this.startMarker.Length);
-      if (z == -1)
+      int markerIndex = IndexOf(data, marker, StartIndex() + this.startMarker.Length);
+      if (markerIndex == -1)
       {
         return false;
       }
       // A required marker found only past an end marker rejects the whole match.
-      if (IndexOf(d, this.endMarker, StartIndex() + this.startMarker.Length, z) != -1)
+      if (IndexOf(data, this.endMarker, StartIndex() + this.startMarker.Length, markerIndex) != -1)
       {
         return false;
       }
     }
-    SetEndIndex(IndexOf(d, this.endMarker, StartIndex() + this.startMarker.Length));
+    SetEndIndex(IndexOf(data, this.endMarker, StartIndex() + this.startMarker.Length));
     return true;
   }
 
-  public bool FindEnd(byte[] d, int e)
+  public bool FindEnd(byte[] data, int offset)
   {
-    SetEndIndex(IndexOf(d, this.endMarker, e));
+    SetEndIndex(IndexOf(data, this.endMarker, offset));
     return (EndIndex() != -1);
   }
 
@@ -60,9 +60,9 @@ internal sealed class BoundaryFinder
   /// A finder with a match counts as earlier than one without a match. Two unmatched finders give
   /// false.
   /// </summary>
-  public bool IsBefore(BoundaryFinder d)
+  public bool IsBefore(BoundaryFinder other)
   {
-    if (d == null || d.StartIndex() == -1)
+    if (other == null || other.StartIndex() == -1)
     {
       return (StartIndex() != -1);
     }
@@ -70,40 +70,40 @@ internal sealed class BoundaryFinder
     {
       return false;
     }
-    return (StartIndex() < d.StartIndex());
+    return (StartIndex() < other.StartIndex());
   }
 
-  private static int IndexOf(byte[] d, byte[] e, int x)
+  private static int IndexOf(byte[] data, byte[] pattern, int start)
   {
-    return IndexOf(d, e, x, d.Length);
+    return IndexOf(data, pattern, start, data.Length);
   }
 
-  private static int IndexOf(byte[] d, byte[] e, int x, int y)
+  private static int IndexOf(byte[] data, byte[] pattern, int start, int limit)
   {
     // Last candidate is where the marker still fits: 10 bytes and a 3-byte marker allow starts 0
     // to 7.
-    int f = Math.Min(d.Length - e.Length + 1, y);
-    for (int g = x; g < f; ++g)
+    int last = Math.Min(data.Length - pattern.Length + 1, limit);
+    for (int position = start; position < last; ++position)
     {
-      int h = 0;
-      while (h < e.Length && EqualsIgnoreCase(d[g + h], e[h]))
+      int matched = 0;
+      while (matched < pattern.Length && EqualsIgnoreCase(data[position + matched], pattern[matched]))
       {
-        ++h;
+        ++matched;
       }
 
-      if (h == e.Length)
+      if (matched == pattern.Length)
       {
-        return g;
+        return position;
       }
     }
     return -1;
   }
 
-  private static bool EqualsIgnoreCase(byte d, byte e)
+  private static bool EqualsIgnoreCase(byte first, byte second)
   {
     // Only ASCII letters compare case-insensitively, so 'A' (65) matches 'a' (97). All other bytes
     // must be equal.
-    return d == e || d >= 65 && d <= 90 && d + 32 == e || d >= 97 && d <= 122 && (d - 32) == e;
+    return first == second || first >= 65 && first <= 90 && first + 32 == second || first >= 97 && first <= 122 && (first - 32) == second;
   }
 
   public int StartIndex()
