@@ -99,19 +99,19 @@ internal sealed class Appearance : System.IEquatable<Appearance>
     /// Null-aware comparison: two nulls are equal, one null is not, otherwise all five values must
     /// match.
     /// </summary>
-    public static bool AreEqual(Appearance d, Appearance e)
+    public static bool AreEqual(Appearance first, Appearance second)
     {
-        if ((object)d == (object)e)
+        if ((object)first == (object)second)
         {
             return true;
         }
 
-        if ((object)d == null || (object)e == null)
+        if ((object)first == null || (object)second == null)
         {
             return false;
         }
 
-        return d.Alpha() == e.Alpha() && d.Spacing() == e.Spacing() && d.Radius() == e.Radius() && d.Margin() == e.Margin() && d.Padding() == e.Padding();
+        return first.Alpha() == second.Alpha() && first.Spacing() == second.Spacing() && first.Radius() == second.Radius() && first.Margin() == second.Margin() && first.Padding() == second.Padding();
     }
 
     /// <summary>

@@ -2,32 +2,32 @@ using ZenbeMex;
 using ZenbeMex.Fields;
 
 /// <summary>
-/// Represents step*n+offset. Matches tests the 1-based position, index d+1.
+/// Represents step*n+offset. Matches tests the 1-based position, index + 1.
 /// </summary>
 internal sealed class ArithmeticProgression
 {
-	internal ArithmeticProgression(int d, int e)
+	internal ArithmeticProgression(int stepValue, int offsetValue)
 	{
-		step = d;
-		offset = e;
+		step = stepValue;
+		offset = offsetValue;
 	}
 
 	/// <summary>
 	/// Example: step 2, offset 1 matches indices 0, 2, 4 (positions 1, 3, 5). A negative step
 	/// matches only positions up to offset. Step 0 matches only position equal to offset.
 	/// </summary>
-	internal bool Matches(int d)
+	internal bool Matches(int index)
 	{
-		int num = d + 1 - offset;
+		int distance = index + 1 - offset;
 		if (step > 0)
 		{
-			return num >= 0 && num % step == 0;
+			return distance >= 0 && distance % step == 0;
 		}
 		if (step < 0)
 		{
-			return num <= 0 && num % step == 0;
+			return distance <= 0 && distance % step == 0;
 		}
-		return num == 0;
+		return distance == 0;
 	}
 
 	internal string ToExpression()

@@ -1,45 +1,45 @@
 internal sealed class BitPacking
 {
-    public static int CombineBigEndian4(short[] d)
+    public static int CombineBigEndian4(short[] values)
     {
         // No masking is applied, so each element must lie in 0..255 to act as one byte. Example:
         // {0x12,0x34,0x56,0x78} gives 0x12345678.
-        return (int)d[0] << 24 | (int)d[1] << 16 | (int)d[2] << 8 | (int)d[3];
+        return (int)values[0] << 24 | (int)values[1] << 16 | (int)values[2] << 8 | (int)values[3];
     }
 
-    public static int CombineBigEndian2(short[] d)
+    public static int CombineBigEndian2(short[] values)
     {
-        return (int)d[0] << 8 | (int)d[1];
+        return (int)values[0] << 8 | (int)values[1];
     }
 
-    public static long ShiftLeft64(long d, int e)
+    public static long ShiftLeft64(long value, int count)
     {
-        return d << e;
+        return value << count;
     }
 
-    public static long ShiftRight64(long d, int e)
+    public static long ShiftRight64(long value, int count)
     {
-        return d >> e;
+        return value >> count;
     }
 
-    public static int ShiftAndMask(int d, int e, int x)
+    public static int ShiftAndMask(int value, int count, int direction)
     {
-        // x == 0 shifts left, and any other x shifts right arithmetically. Only the low 8 bits are
+        // direction == 0 shifts left, and any other direction shifts right arithmetically. Only the low 8 bits are
         // returned. Example: (0x1234, 4, 1) gives 0x23.
-        if (x == 0)
+        if (direction == 0)
         {
-            d <<= e;
+            value <<= count;
         }
         else
         {
-            d >>= e;
+            value >>= count;
         }
-        return d & 255;
+        return value & 255;
     }
 
-    public static int CombineBytes4(byte[] d)
+    public static int CombineBytes4(byte[] bytes)
     {
         // Needs at least four bytes. A first byte of 0x80 or more gives a negative int.
-        return (int)d[0] << 24 | (int)d[1] << 16 | (int)d[2] << 8 | (int)d[3];
+        return (int)bytes[0] << 24 | (int)bytes[1] << 16 | (int)bytes[2] << 8 | (int)bytes[3];
     }
 }
