@@ -19,38 +19,38 @@ internal sealed class BoundsAccumulator
 		SetMinY(int.MaxValue);
 		SetMaxY(int.MinValue);
 	}
-	public CursorState4 this[int d] {
+	public CursorState4 this[int index] {
 		get {
 			// Out-of-range indices return null rather than throwing, which also lets GetLast work
 			// on an empty list.
-			if (d < 0 || d >= items.Count) {
+			if (index < 0 || index >= items.Count) {
 				return null;
 			}
-			return items[d];
+			return items[index];
 		}
 	}
-	public void AddItem(int d, int e, bool x, bool y)
+	public void AddItem(int x, int y, bool isLocked, bool isHidden)
 	{
-		CursorState4 item = new CursorState4(d, e, x, y);
+		CursorState4 item = new CursorState4(x, y, isLocked, isHidden);
 		// A run of hidden points keeps only its first; later ones are dropped and do not affect
 		// the bounds.
 		if (GetLast() != null && GetLast().IsHidden() && item.IsHidden()) {
 			return;
 		}
 		items.Add(item);
-		SetMinX(System.Math.Min(d, GetMinX()));
-		SetMaxX(System.Math.Max(d, GetMaxX()));
-		SetMinY(System.Math.Min(e, GetMinY()));
-		SetMaxY(System.Math.Max(e, GetMaxY()));
+		SetMinX(System.Math.Min(x, GetMinX()));
+		SetMaxX(System.Math.Max(x, GetMaxX()));
+		SetMinY(System.Math.Min(y, GetMinY()));
+		SetMaxY(System.Math.Max(y, GetMaxY()));
 	}
 	/// <summary>
 	/// Moves the stored points only; the min and max values are not shifted, so they no longer
 	/// match the points afterwards.
 	/// </summary>
-	public void OffsetAll(int d, int e)
+	public void OffsetAll(int dx, int dy)
 	{
-		foreach (CursorState4 y in items) {
-			y.Move(d, e);
+		foreach (CursorState4 item in items) {
+			item.Move(dx, dy);
 		}
 	}
 	public int GetCount()

@@ -11,11 +11,11 @@ internal sealed class CompositeInvoker
     private readonly List<ErrorCallback> callbacks;
     private readonly Exception error;
 
-    public CompositeInvoker(List<ErrorCallback> d, ExceptionDispatchInfo e)
+    public CompositeInvoker(List<ErrorCallback> callbackList, ExceptionDispatchInfo dispatchInfo)
     {
-        callbacks = d;
+        callbacks = callbackList;
         // A null dispatch info passes a null error to every handler.
-        error = e?.SourceException;
+        error = dispatchInfo?.SourceException;
     }
 
     public void InvokeAll()
@@ -30,8 +30,8 @@ internal sealed class CompositeInvoker
         List<Exception> list = null;
         for (int index = 0; index < count; index++)
         {
-            ErrorCallback d = callbacks[index];
-            InvokeSafely(d, ref list);
+            ErrorCallback callback = callbacks[index];
+            InvokeSafely(callback, ref list);
         }
         if (list != null)
         {
@@ -39,19 +39,19 @@ internal sealed class CompositeInvoker
         }
     }
 
-    private void InvokeSafely(ErrorCallback d, ref List<Exception> e)
+    private void InvokeSafely(ErrorCallback callback, ref List<Exception> failures)
     {
         try
         {
-            d.Handler(error, d.State);
+            callback.Handler(error, callback.State);
         }
         catch (Exception item)
         {
-            if (e == null)
+            if (failures == null)
             {
-                e = new List<Exception>();
+                failures = new List<Exception>();
             }
-            e.Add(item);
+            failures.Add(item);
         }
     }
 }
