@@ -6,26 +6,26 @@ internal static class MathHelpers
     /// <summary>
     /// Returns the greatest.
     /// </summary>
-    public static double Max(double d, double e, double x)
-    { return System.Math.Max(d, System.Math.Max(e, x)); }
+    public static double Max(double first, double second, double third)
+    { return System.Math.Max(first, System.Math.Max(second, third)); }
     /// <summary>
     /// Returns the greatest.
     /// </summary>
-    public static int Max(int d, int e, int x)
-    { return System.Math.Max(d, System.Math.Max(e, x)); }
+    public static int Max(int first, int second, int third)
+    { return System.Math.Max(first, System.Math.Max(second, third)); }
     /// <summary>
     /// Pairs are compared first: Max(1, 5, 3, 2) is Max(5, 3) = 5.
     /// </summary>
-    public static double Max(double d, double e, double x, double y)
-    { return System.Math.Max(System.Math.Max(d, e), System.Math.Max(x, y)); }
+    public static double Max(double first, double second, double third, double fourth)
+    { return System.Math.Max(System.Math.Max(first, second), System.Math.Max(third, fourth)); }
     /// <summary>
     /// Returns the lowest.
     /// </summary>
-    public static double Min(double d, double e, double x)
-    { return System.Math.Min(d, System.Math.Min(e, x)); }
+    public static double Min(double first, double second, double third)
+    { return System.Math.Min(first, System.Math.Min(second, third)); }
     /// <summary>
     /// Returns the lowest.
     /// </summary>
-    public static int Min(int d, int e, int x)
-    { return System.Math.Min(d, System.Math.Min(e, x)); }
+    public static int Min(int first, int second, int third)
+    { return System.Math.Min(first, System.Math.Min(second, third)); }
 }

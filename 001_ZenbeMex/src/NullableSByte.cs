@@ -17,9 +17,9 @@ internal struct NullableSByte
     [global::System.Diagnostics.DebuggerBrowsable(global::System.Diagnostics.DebuggerBrowsableState.Never)]
     public static readonly NullableSByte Null;
 
-    public NullableSByte(sbyte d)
+    public NullableSByte(sbyte value)
     {
-        this.value = d;
+        this.value = value;
         this.hasValue = true;
     }
 
@@ -45,13 +45,13 @@ internal struct NullableSByte
         return this.value;
     }
 
-    public sbyte GetValueOrDefault(sbyte d)
+    public sbyte GetValueOrDefault(sbyte defaultValue)
     {
         if (this.IsSet())
         {
             return this.value;
         }
-        return d;
+        return defaultValue;
     }
 
     public override bool Equals(object obj)
@@ -67,9 +67,9 @@ internal struct NullableSByte
         return this.IsSet() == other.IsSet() && this.value == other.value;
     }
 
-    public bool HasSameValue(sbyte d)
+    public bool HasSameValue(sbyte other)
     {
-        return this.IsSet() && this.value.Equals(d);
+        return this.IsSet() && this.value.Equals(other);
     }
 
     /// <summary>

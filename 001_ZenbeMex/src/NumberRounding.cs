@@ -2,28 +2,28 @@ using System;
 
 internal static class NumberRounding
 {
-	public static int ToInt(double d)
+	public static int ToInt(double value)
 	{
 		// Truncates toward zero; values outside the int range give an unspecified result.
-		return (int)d;
+		return (int)value;
 	}
 
-	public static int RoundToInt(double d)
+	public static int RoundToInt(double value)
 	{
 		// Halves round away from zero: 2.5 gives 3, -2.5 gives -3.
-		return (int)Math.Round(d, MidpointRounding.AwayFromZero);
+		return (int)Math.Round(value, MidpointRounding.AwayFromZero);
 	}
 
-	public static double TruncateDecimals(double d, int e)
+	public static double TruncateDecimals(double value, int decimals)
 	{
-		double num = Math.Pow(10.0, e);
-		// Truncates toward zero at e decimals, e.g. 1.239 with 2 gives 1.23, subject to floating
+		double scale = Math.Pow(10.0, decimals);
+		// Truncates toward zero at the given decimals, e.g. 1.239 with 2 gives 1.23, subject to floating
 		// error.
-		return Math.Truncate(d * num) / num;
+		return Math.Truncate(value * scale) / scale;
 	}
 
-	public static int GetDoubleHash(double d)
+	public static int GetDoubleHash(double value)
 	{
-		return d.GetHashCode();
+		return value.GetHashCode();
 	}
 }

@@ -3,16 +3,16 @@ using math = global::System.Math;
 internal sealed class OctalConverter
 {
     /// <summary>
-    /// Reads the decimal digits of d as octal digits. Example: 17 gives 7 + 1×8 = 15, and 0 gives
+    /// Reads the decimal digits of value as octal digits. Example: 17 gives 7 + 1×8 = 15, and 0 gives
     /// 0. Negative input gives a negative result, since % keeps the sign.
     /// </summary>
-    internal static int OctalToDecimal(int d)
+    internal static int OctalToDecimal(int value)
     {
         int total = 0;
         int octalBase = 8;
         int decimalBase = 10;
         int position = 1;
-        int remaining = d;
+        int remaining = value;
         int term;
         while (remaining != 0)
         {

@@ -17,9 +17,9 @@ internal struct OptionalUInt
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 	public static readonly OptionalUInt None = default(OptionalUInt);
 
-	public OptionalUInt(uint d)
+	public OptionalUInt(uint value)
 	{
-		this.value = d;
+		this.value = value;
 		this.hasValue = true;
 	}
 
@@ -45,13 +45,13 @@ internal struct OptionalUInt
 		return this.value;
 	}
 
-	public uint GetValueOrDefault(uint d)
+	public uint GetValueOrDefault(uint defaultValue)
 	{
 		if (this.HasValue())
 		{
 			return this.value;
 		}
-		return d;
+		return defaultValue;
 	}
 
 	public override bool Equals(object obj)
@@ -65,9 +65,9 @@ internal struct OptionalUInt
 		return this.HasValue() == other.HasValue() && this.value == other.value;
 	}
 
-	public bool ContainsValue(uint d)
+	public bool ContainsValue(uint other)
 	{
-		return this.HasValue() && this.value.Equals(d);
+		return this.HasValue() && this.value.Equals(other);
 	}
 
 	public override int GetHashCode()

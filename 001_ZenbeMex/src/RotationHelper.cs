@@ -4,8 +4,8 @@ internal static class RotationHelper
     /// True only for exactly 90 or 270; negative or unnormalised angles such as -90 or 450 return
     /// false.
     /// </summary>
-    internal static bool IsQuarterTurn(int d)
+    internal static bool IsQuarterTurn(int angle)
     {
-        return d == 90 || d == 270;
+        return angle == 90 || angle == 270;
     }
 }

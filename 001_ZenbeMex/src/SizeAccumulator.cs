@@ -9,20 +9,20 @@ internal sealed class SizeAccumulator
     /// <summary>
     /// Adds the same amount to both sides, so 10×4 grown by 2 becomes 12×6.
     /// </summary>
-    internal void Grow(double d)
+    internal void Grow(double amount)
     {
-        width += d;
-        height += d;
+        width += amount;
+        height += amount;
     }
 
     /// <summary>
     /// Each side takes its own maximum, so the result may match neither input. For example, 10×4
     /// and 6×8 give 10×8.
     /// </summary>
-    internal void MaxWith(SizeAccumulator d)
+    internal void MaxWith(SizeAccumulator other)
     {
-        width = Math.Max(width, d.GetWidth());
-        height = Math.Max(height, d.GetHeight());
+        width = Math.Max(width, other.GetWidth());
+        height = Math.Max(height, other.GetHeight());
     }
 
     internal SizeAccumulator Clone()

@@ -7,9 +7,9 @@ internal abstract class ToggleValueFormatter
     /// <summary>
     /// Zero and one have their own names; every other value gets one shared name.
     /// </summary>
-    public static string ToggleName(short d)
+    public static string ToggleName(short value)
     {
-        switch (d)
+        switch (value)
         {
             case 0:
                 return StringTable2.Lookup(-2077819587);
@@ -20,18 +20,18 @@ internal abstract class ToggleValueFormatter
         }
     }
 
-    public static string ToggleDisplay(short d)
+    public static string ToggleDisplay(short value)
     {
         // The raw number follows the name, so values outside 0 and 1 can still be told apart.
-        return ToggleName(d) + StringTable2.Lookup(-2076844192) + d + StringTable2.Lookup(-2076844136);
+        return ToggleName(value) + StringTable2.Lookup(-2076844192) + value + StringTable2.Lookup(-2076844136);
     }
 
     /// <summary>
     /// Only 0 and 1 are valid toggle values.
     /// </summary>
-    public static bool IsToggleValid(short d)
+    public static bool IsToggleValid(short value)
     {
-        return d >= 0 && d <= 1;
+        return value >= 0 && value <= 1;
     }
 
 }
