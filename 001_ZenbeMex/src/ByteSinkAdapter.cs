@@ -4,19 +4,19 @@
 /// </summary>
 internal sealed class ByteSinkAdapter : IBufferTransformer
 {
-    internal ByteSinkAdapter(IBufferWriter3 d)
+    internal ByteSinkAdapter(IBufferWriter3 bufferWriter)
     {
-        this.writer = d;
+        this.writer = bufferWriter;
     }
 
-    public void Encrypt(byte[] d)
+    public void Encrypt(byte[] data)
     {
-        this.writer.WriteRaw(d);
+        this.writer.WriteRaw(data);
     }
 
-    void IBufferTransformer.Decrypt(byte[] d)
+    void IBufferTransformer.Decrypt(byte[] data)
     {
-        this.writer.WriteBuffer(d);
+        this.writer.WriteBuffer(data);
     }
 
     private readonly IBufferWriter3 writer;

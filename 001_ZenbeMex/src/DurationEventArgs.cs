@@ -14,9 +14,9 @@ internal sealed class DurationEventArgs : EventArgs
 	{
 	}
 
-	public DurationEventArgs(double d)
+	public DurationEventArgs(double value)
 	{
-		SetDuration(d);
+		SetDuration(value);
 	}
 
 	public double GetDuration() => duration;
@@ -24,10 +24,10 @@ internal sealed class DurationEventArgs : EventArgs
 	/// <summary>
 	/// Zero and negative durations throw; the parameterless constructor leaves the duration at 0.
 	/// </summary>
-	internal void SetDuration(double d)
+	internal void SetDuration(double value)
 	{
-		if (d <= 0)
+		if (value <= 0)
 			throw new System.ArgumentOutOfRangeException();
-		duration = d;
+		duration = value;
 	}
 }

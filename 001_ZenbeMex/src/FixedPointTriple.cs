@@ -3,35 +3,35 @@ using System.IO;
 
 internal sealed class FixedPointTriple
 {
-	public FixedPointTriple(int d, int e, int x)
+	public FixedPointTriple(int first, int second, int third)
 	{
-		this.First = d;
-		this.Second = e;
-		this.Third = x;
+		this.First = first;
+		this.Second = second;
+		this.Third = third;
 	}
 
 	/// <summary>
 	/// Converts to 16.16 fixed point with rounding to nearest; for example 1.5 becomes 98304, and
 	/// 0.00001 becomes 1.
 	/// </summary>
-	public static int ToFixed(double d)
+	public static int ToFixed(double value)
 	{
-		return (int)Math.Floor(d * 65536.0 + 0.5);
+		return (int)Math.Floor(value * 65536.0 + 0.5);
 	}
 
-	public static double FromFixed(int d)
+	public static double FromFixed(int value)
 	{
-		return d / 65536.0;
+		return value / 65536.0;
 	}
 
 	/// <summary>
 	/// Writes three 32-bit integers in the order First, Second, Third, giving SerializedSize bytes.
 	/// </summary>
-	public void WriteTo(Stream d)
+	public void WriteTo(Stream stream)
 	{
-		new BinaryWriter(d).Write(this.First);
-		new BinaryWriter(d).Write(this.Second);
-		new BinaryWriter(d).Write(this.Third);
+		new BinaryWriter(stream).Write(this.First);
+		new BinaryWriter(stream).Write(this.Second);
+		new BinaryWriter(stream).Write(this.Third);
 	}
 
 	public override string ToString()

@@ -8,15 +8,15 @@ internal sealed class GridCell
     private readonly Int32 row;
     private readonly Int32 column;
 
-    private GridCell(Int32 d, Int32 e)
+    private GridCell(Int32 rowIndex, Int32 columnIndex)
     {
-        row = d;
-        column = e;
+        row = rowIndex;
+        column = columnIndex;
     }
 
-    internal static GridCell Of(Int32 d, Int32 e)
+    internal static GridCell Of(Int32 rowIndex, Int32 columnIndex)
     {
-        return new GridCell(d, e);
+        return new GridCell(rowIndex, columnIndex);
     }
 
     internal Int32 GetRow()

@@ -15,10 +15,10 @@ internal sealed class HandleNode : INativeHandleHolder, IDisposable
     {
     }
 
-    public HandleNode(nint d, HandleNode e)
+    public HandleNode(nint handle, HandleNode next)
     {
-        SetHandle(d);
-        SetNext(e);
+        SetHandle(handle);
+        SetNext(next);
     }
 
     [System.Runtime.CompilerServices.SpecialName]
@@ -47,9 +47,9 @@ internal sealed class HandleNode : INativeHandleHolder, IDisposable
         return this.GetHandle();
     }
 
-    public void WriteHandle(nint d)
+    public void WriteHandle(nint value)
     {
-        this.SetHandle(d);
+        this.SetHandle(value);
     }
 
     /// <summary>

@@ -1,10 +1,10 @@
 internal sealed class LinkInfo
 {
-    internal LinkInfo(string d, string e, string x)
+    internal LinkInfo(string url, string title, string anchor)
     {
-        this.url = d;
-        this.title = e;
-        this.anchor = x;
+        this.url = url;
+        this.title = title;
+        this.anchor = anchor;
     }
 
     internal string GetUrl()
