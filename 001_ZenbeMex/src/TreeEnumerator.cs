@@ -12,13 +12,13 @@ internal sealed class TreeEnumerator
     }
 
     /// <summary>Clone the tree.</summary>
-    private TreeEnumerator(TreeEnumerator d)
+    private TreeEnumerator(TreeEnumerator source)
     {
         // The clone shares the same slots, so inserts and removals through either enumerator
         // affect both.
-        slots = d.slots;
-        current = d.current;
-        currentNext = d.currentNext;
+        slots = source.slots;
+        current = source.current;
+        currentNext = source.currentNext;
     }
 
     internal void Reset()
@@ -134,19 +134,19 @@ internal sealed class TreeEnumerator
         return true;
     }
 
-    internal void SetCurrent(IVersionable d)
+    internal void SetCurrent(IVersionable node)
     {
-        if (!TrySetCurrent(d))
+        if (!TrySetCurrent(node))
             throw new InvalidOperationException(StringTable2.Lookup(-2076975484));
     }
 
-    internal bool TrySetCurrent(IVersionable d)
+    internal bool TrySetCurrent(IVersionable node)
     {
         // A node with the default order is treated as removed and cannot become current.
-        if (d.HasDefaultOrder())
+        if (node.HasDefaultOrder())
             return false; // An attempt to set a rule that has been deleted.
 
-        current = d;
+        current = node;
         currentNext = current.GetNextNode();
         return true;
     }
@@ -187,42 +187,42 @@ internal sealed class TreeEnumerator
         return !IsTreeEmpty() && slots.GetFirst().GetPreviousNode() != null;
     }
 
-    internal static bool CompareNodes(IVersionable d, IVersionable e)
+    internal static bool CompareNodes(IVersionable first, IVersionable second)
     {
-        // Return true when d has a higher priority than e.
-        if (d == e)
+        // Return true when first has a higher priority than second.
+        if (first == second)
             return false; // Same rule in ruleset.
 
         // Lower order wins; sequence breaks ties only among equal orders, and two distinct nodes
         // equal on both violate the ordering rule and throw.
-        if (d.GetOrder() != e.GetOrder())
-            return d.GetOrder() < e.GetOrder();
+        if (first.GetOrder() != second.GetOrder())
+            return first.GetOrder() < second.GetOrder();
 
-        if (d.GetSequence() != e.GetSequence())
-            return d.GetSequence() < e.GetSequence();
+        if (first.GetSequence() != second.GetSequence())
+            return first.GetSequence() < second.GetSequence();
 
         throw new InvalidOperationException(StringTable2.Lookup(-2076975367));
     }
 
     /// <summary>Sets the specified node as the head of the tree.</summary>
-    private void InsertFirstNode(IVersionable d)
+    private void InsertFirstNode(IVersionable node)
     {
-        d.SetOrder(slots.NextNumber());
-        slots.SetFirst(d);
-        slots.SetSecond(d);
-        currentNext = d;
+        node.SetOrder(slots.NextNumber());
+        slots.SetFirst(node);
+        slots.SetSecond(node);
+        currentNext = node;
     }
 
-    internal void InsertAfter(IVersionable d)
+    internal void InsertAfter(IVersionable node)
     {
         // Only a node with the default order, that is not currently linked, may be inserted.
-        if (!d.HasDefaultOrder())
+        if (!node.HasDefaultOrder())
             throw new InvalidOperationException(StringTable2.Lookup(-2076978926));
 
         // This node is the first node inserted into the tree.
         if (IsTreeEmpty())
         {
-            InsertFirstNode(d);
+            InsertFirstNode(node);
             return;
         }
 
@@ -230,33 +230,33 @@ internal sealed class TreeEnumerator
             throw new InvalidOperationException(StringTable2.Lookup(-2076975397));
 
         // Set the nodes Right as the current Next and the next nodes Left as the current node.
-        d.SetNextNode(current.GetNextNode());
-        current.SetNextNode(d);
+        node.SetNextNode(current.GetNextNode());
+        current.SetNextNode(node);
 
         // Set the new node's parent as the current node
-        d.SetPreviousNode(current);
+        node.SetPreviousNode(current);
 
         // And if the new node is at the end of the tree.
-        if (d.GetNextNode() == null)
+        if (node.GetNextNode() == null)
         {
             // A new head takes an order one below its previous node, so order values fall toward
             // the head end.
-            d.SetOrder(d.GetPreviousNode().GetOrder() - 1);
-            slots.SetFirst(d);
+            node.SetOrder(node.GetPreviousNode().GetOrder() - 1);
+            slots.SetFirst(node);
         }
         else
         {
-            d.GetNextNode().SetPreviousNode(d);
+            node.GetNextNode().SetPreviousNode(node);
 
             // Balance the nodes one more if necessary.
-            if (d.GetPreviousNode().GetOrder() > d.GetNextNode().GetOrder() + 1)
+            if (node.GetPreviousNode().GetOrder() > node.GetNextNode().GetOrder() + 1)
             {
-                d.SetOrder(d.GetNextNode().GetOrder() + 1);
+                node.SetOrder(node.GetNextNode().GetOrder() + 1);
             }
             else
             {
-                d.SetOrder(d.GetNextNode().GetOrder());
-                RebalanceSequence(d);
+                node.SetOrder(node.GetNextNode().GetOrder());
+                RebalanceSequence(node);
             }
         }
 
@@ -264,15 +264,15 @@ internal sealed class TreeEnumerator
         currentNext = current.GetNextNode();
     }
 
-    internal bool InsertBefore(IVersionable d)
+    internal bool InsertBefore(IVersionable node)
     {
-        if (!d.HasDefaultOrder())
+        if (!node.HasDefaultOrder())
             throw new InvalidOperationException(StringTable2.Lookup(-2076978926));
 
         // This node is the first node inserted into the tree.
         if (IsTreeEmpty())
         {
-            InsertFirstNode(d);
+            InsertFirstNode(node);
         }
         else if (current == null)
         {
@@ -281,31 +281,31 @@ internal sealed class TreeEnumerator
         else
         {
             IVersionable previous = current.GetPreviousNode();
-            current.SetPreviousNode(d);
-            d.SetNextNode(current);
-            d.SetPreviousNode(previous);
+            current.SetPreviousNode(node);
+            node.SetNextNode(current);
+            node.SetPreviousNode(previous);
 
             // Add it to the position before the current node but after the previous.
             if (previous == null)
             {
                 // A node with no previous neighbour becomes the tail and takes a fresh number from
                 // the slots counter.
-                slots.SetSecond(d);
-                d.SetOrder(slots.NextNumber());
+                slots.SetSecond(node);
+                node.SetOrder(slots.NextNumber());
             }
             else
             {
-                previous.SetNextNode(d);
+                previous.SetNextNode(node);
 
                 // Balance the nodes one more if necessary.
                 if (previous.GetOrder() > current.GetOrder() + 1)
                 {
-                    d.SetOrder(current.GetOrder() + 1);
+                    node.SetOrder(current.GetOrder() + 1);
                 }
                 else
                 {
-                    d.SetOrder(current.GetOrder());
-                    RebalanceSequence(d);
+                    node.SetOrder(current.GetOrder());
+                    RebalanceSequence(node);
                 }
             }
         }
@@ -348,33 +348,33 @@ internal sealed class TreeEnumerator
     /// <summary>
     /// Worker method to recompute the sequence of the specified node and shift the following nodes when needed.
     /// </summary>
-    private static void RebalanceSequence(IVersionable d)
+    private static void RebalanceSequence(IVersionable target)
     {
-        // When d shares no order value with its previous neighbour, it only has to sort after the
+        // When target shares no order value with its previous neighbour, it only has to sort after the
         // next node, so its sequence is the next node's plus a wide gap of 1000000000, leaving
         // room for later inserts.
-        if (d.GetPreviousNode().GetOrder() != d.GetOrder())
+        if (target.GetPreviousNode().GetOrder() != target.GetOrder())
         {
-            d.SetSequence(d.GetNextNode().GetSequence() + 1000000000L);
+            target.SetSequence(target.GetNextNode().GetSequence() + 1000000000L);
         }
         else
         {
-            // Next sequence + 1 keeps d after its next neighbour; it is used only if it still
-            // stays below the previous node's sequence, so d falls strictly between the two.
-            long priority = d.GetNextNode().GetSequence() + 1;
-            if (priority < d.GetPreviousNode().GetSequence())
+            // Next sequence + 1 keeps target after its next neighbour; it is used only if it still
+            // stays below the previous node's sequence, so target falls strictly between the two.
+            long priority = target.GetNextNode().GetSequence() + 1;
+            if (priority < target.GetPreviousNode().GetSequence())
             {
-                d.SetSequence(priority);
+                target.SetSequence(priority);
             }
             else
             {
-                // No room left between the neighbours: d takes next + 100000, then each previous
-                // node with the same order whose sequence is not above d is pushed up by another
+                // No room left between the neighbours: target takes next + 100000, then each previous
+                // node with the same order whose sequence is not above target is pushed up by another
                 // 100000 until the order changes or a larger sequence is reached. Example: next =
-                // 5, d gets 100005, a previous node at 3 becomes 200005.
-                priority = d.GetNextNode().GetSequence() + 100000;
-                d.SetSequence(priority);
-                for (IVersionable node = d.GetPreviousNode(); node != null && node.GetOrder() == d.GetOrder() && node.GetSequence() <= priority; node = node.GetPreviousNode())
+                // 5, target gets 100005, a previous node at 3 becomes 200005.
+                priority = target.GetNextNode().GetSequence() + 100000;
+                target.SetSequence(priority);
+                for (IVersionable node = target.GetPreviousNode(); node != null && node.GetOrder() == target.GetOrder() && node.GetSequence() <= priority; node = node.GetPreviousNode())
                 {
                     priority += 100000;
                     node.SetSequence(priority);
