@@ -7,22 +7,22 @@ using System.Diagnostics;
 [AttributeUsage(AttributeTargets.Method | AttributeTargets.Property, Inherited = false, AllowMultiple = true)]
 internal sealed class FeatureFlagAttribute : Attribute
 {
-	public FeatureFlagAttribute(bool d, string e)
+	public FeatureFlagAttribute(bool enabled, string name)
 	{
-		this.enabled = d;
+		this.enabled = enabled;
 		this.names = new string[]
 		{
-			e
+			name
 		};
 	}
 
 	/// <summary>
 	/// The given array is stored as is and returned by GetNames without a copy.
 	/// </summary>
-	public FeatureFlagAttribute(bool d, params string[] e)
+	public FeatureFlagAttribute(bool enabled, params string[] names)
 	{
-		this.enabled = d;
-		this.names = e;
+		this.enabled = enabled;
+		this.names = names;
 	}
 
 	public bool IsEnabled()

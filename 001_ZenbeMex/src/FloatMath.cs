@@ -6,16 +6,16 @@ internal static class FloatMath
     /// Applies Exp to each element; large inputs overflow to positive infinity once narrowed to
     /// float.
     /// </summary>
-    internal static Tensor<float> ApplyExponential(Tensor<float> d)
+    internal static Tensor<float> ApplyExponential(Tensor<float> tensor)
     {
-        Tensor<float> h = new Tensor<float>(d.GetShape());
-        Single[] rgValue = d.GetData(true);
-        Single[] convertValue = new float[rgValue.Length];
-        for (int i = 0; i < rgValue.Length; i++)
+        Tensor<float> result = new Tensor<float>(tensor.GetShape());
+        Single[] values = tensor.GetData(true);
+        Single[] converted = new float[values.Length];
+        for (int i = 0; i < values.Length; i++)
         {
-            convertValue[i] = System.Convert.ToSingle(System.Math.Exp(rgValue[i]));
+            converted[i] = System.Convert.ToSingle(System.Math.Exp(values[i]));
         }
-        h.SetData(convertValue);
-        return h;
+        result.SetData(converted);
+        return result;
     }
 }

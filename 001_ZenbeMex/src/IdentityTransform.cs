@@ -8,8 +8,8 @@ internal sealed class IdentityTransform : IScaler
     {
     }
 
-    public double PassThrough(double d)
+    public double PassThrough(double value)
     {
-        return d;
+        return value;
     }
 }

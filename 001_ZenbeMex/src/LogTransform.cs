@@ -6,16 +6,16 @@ internal static class LogTransform
     /// Natural log per element, computed in double and narrowed to float; the shape is kept. Zero
     /// gives negative infinity and negatives give NaN.
     /// </summary>
-    internal static Tensor<float> ApplyLog(Tensor<float> d)
+    internal static Tensor<float> ApplyLog(Tensor<float> tensor)
     {
-        Tensor<float> e = new Tensor<float>(d.GetShape());
-        float[] x = d.ToArray(true);
-        float[] y = new float[x.Length];
-        for (Int32 @as = 0; @as < x.Length; @as++)
+        Tensor<float> result = new Tensor<float>(tensor.GetShape());
+        float[] values = tensor.ToArray(true);
+        float[] logs = new float[values.Length];
+        for (Int32 i = 0; i < values.Length; i++)
         {
-            y[@as] = System.Convert.ToSingle(System.Math.Log((Double) x[@as]));
+            logs[i] = System.Convert.ToSingle(System.Math.Log((Double) values[i]));
         }
-        e.SetData(y);
-        return e;
+        result.SetData(logs);
+        return result;
     }
 }

@@ -10,8 +10,8 @@ internal sealed class MathHelper : IScaler
     /// <summary>
     /// The absolute value keeps negative input from giving NaN, e.g. -9 gives 3.
     /// </summary>
-    public double PassThrough(double d)
+    public double PassThrough(double value)
     {
-        return System.Math.Sqrt(System.Math.Abs(d));
+        return System.Math.Sqrt(System.Math.Abs(value));
     }
 }

@@ -11,17 +11,17 @@ internal sealed class NameAliasAttribute : Attribute
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 	private readonly string[] aliases;
 
-	public NameAliasAttribute(string d)
+	public NameAliasAttribute(string alias)
 	{
-		aliases = new string[1] { d };
+		aliases = new string[1] { alias };
 	}
 
 	/// <summary>
 	/// Keeps the caller's array itself, so later changes to it show through GetAliases.
 	/// </summary>
-	public NameAliasAttribute(params string[] d)
+	public NameAliasAttribute(params string[] aliasList)
 	{
-		aliases = d;
+		aliases = aliasList;
 	}
 
 	public string[] GetAliases()

@@ -10,19 +10,19 @@ internal sealed class NamedValueAttribute2 : Attribute
 	/// <summary>
 	/// Single-value form stores the value as a one-element array.
 	/// </summary>
-	public NamedValueAttribute2(bool d, string e)
+	public NamedValueAttribute2(bool exclusive, string value)
 	{
-		this.exclusive = d;
+		this.exclusive = exclusive;
 		this.values = new string[]
 		{
-			e
+			value
 		};
 	}
 
-	public NamedValueAttribute2(bool d, params string[] e)
+	public NamedValueAttribute2(bool exclusive, params string[] valueList)
 	{
-		this.exclusive = d;
-		this.values = e;
+		this.exclusive = exclusive;
+		this.values = valueList;
 	}
 
 	public bool IsExclusive()

@@ -16,107 +16,107 @@ internal static class NumberFormatParser
     /// <summary>
     /// Creates a value object out of a FormatString that contains information about how to write the number that it is given.
     /// </summary>
-    /// <param name="d">The format string.</param>
-    public static ParseOptions ParseFormat(string d)
+    /// <param name="format">The format string.</param>
+    public static ParseOptions ParseFormat(string format)
     {
         // An invalid format string gives default options.
-        if (!StringHelper.IsValid(d))
+        if (!StringHelper.IsValid(format))
             return new ParseOptions(false, 0, 1, 0, string.Empty, false);
 
         // There can be multiple formatting strings separated by semicolons. First take the
         // format string that defines how to output positive numbers.
-        string[] parts = d.Split(';');
-        string e = parts[0];
+        string[] parts = format.Split(';');
+        string positiveFormat = parts[0];
 
         // Value 2 is flagged when the negative section contains the lookup text; otherwise 0.
-        int f = (parts.Length > 1 ? parts[1] : string.Empty).Contains(StringTable2.Lookup(-2076844192)) ? 2 : 0;
+        int negativeStyle = (parts.Length > 1 ? parts[1] : string.Empty).Contains(StringTable2.Lookup(-2076844192)) ? 2 : 0;
 
         // Classify the percentage style.
-        bool h = e.IndexOf('%') >= 0;
+        bool isPercent = positiveFormat.IndexOf('%') >= 0;
 
         // Classify the fractional type.
-        int g = 0;
-        char j = '.';
-        bool k = false;
-        int l = -1; // will be set if a decimal
+        int decimalDigits = 0;
+        char decimalChar = '.';
+        bool hasDecimal = false;
+        int decimalIndex = -1; // will be set if a decimal
 
         // check for the decimal format
-        MatchCollection above = decimalPattern.Matches(e);
-        if (above.Count > 0)
+        MatchCollection decimalMatches = decimalPattern.Matches(positiveFormat);
+        if (decimalMatches.Count > 0)
         {
             // The last decimal match wins.
-            Match decimalMatch = above[above.Count - 1];
+            Match decimalMatch = decimalMatches[decimalMatches.Count - 1];
 
             // found a decimal, handle it
-            k = true;
-            j = decimalMatch.Groups[StringTable2.Lookup(-2076955848)].Value[0];
-            l = decimalMatch.Groups[StringTable2.Lookup(-2076955848)].Index;
-            g = decimalMatch.Groups[StringTable2.Lookup(-2076955850)].Value.Length;
+            hasDecimal = true;
+            decimalChar = decimalMatch.Groups[StringTable2.Lookup(-2076955848)].Value[0];
+            decimalIndex = decimalMatch.Groups[StringTable2.Lookup(-2076955848)].Index;
+            decimalDigits = decimalMatch.Groups[StringTable2.Lookup(-2076955850)].Value.Length;
         }
 
         // Classify the grouping style. Make sure to avoid matching against the decimal part
         // of the string, if we've got one.
-        int m = 0;
+        int groupingStyle = 0;
         // Only the text before the decimal separator is searched for grouping.
-        string s = k ? e.Substring(0, l) : e;
-        Match above3 = groupPattern.Match(s);
-        if (above3.Success)
+        string integerPart = hasDecimal ? positiveFormat.Substring(0, decimalIndex) : positiveFormat;
+        Match groupMatch = groupPattern.Match(integerPart);
+        if (groupMatch.Success)
         {
-            char groupChar = above3.Groups[StringTable2.Lookup(-2076955848)].Value[0];
-            m = ClassifyGrouping(j, groupChar);
+            char groupChar = groupMatch.Groups[StringTable2.Lookup(-2076955848)].Value[0];
+            groupingStyle = ClassifyGrouping(decimalChar, groupChar);
         }
         else
         {
-            m = ClassifyGrouping(j);
+            groupingStyle = ClassifyGrouping(decimalChar);
         }
 
         // Determine suffix and prefix.
-        string r;
-        bool n;
+        string affix;
+        bool isPrefix;
 
-        if (h)
+        if (isPercent)
         {
             // Output percentages have no relevance to prefixes or suffixes.
-            r = string.Empty;
-            n = false;
+            affix = string.Empty;
+            isPrefix = false;
         }
         else
         {
             // Get the prefix. Stop when we've found a character that usually represents the start of the numeric section.
-            string t = GetPrefix(e);
-            string u = GetSuffix(e);
+            string prefix = GetPrefix(positiveFormat);
+            string suffix = GetSuffix(positiveFormat);
 
-            if (StringHelper.IsValid(t))
+            if (StringHelper.IsValid(prefix))
             {
                 // We found a prefix
-                r = t;
-                n = true;
+                affix = prefix;
+                isPrefix = true;
             }
-            else if (StringHelper.IsValid(u))
+            else if (StringHelper.IsValid(suffix))
             {
                 // We found a suffix
-                r = u;
-                n = false;
+                affix = suffix;
+                isPrefix = false;
             }
             else
             {
                 // We found neither
-                r = string.Empty;
-                n = false;
+                affix = string.Empty;
+                isPrefix = false;
             }
         }
 
-        return new ParseOptions(h, g, m, f, r, n);
+        return new ParseOptions(isPercent, decimalDigits, groupingStyle, negativeStyle, affix, isPrefix);
     }
 
     /// <summary>
     /// Classifies the grouping style using only the decimal character.
     /// </summary>
-    /// <param name="d">The decimal character.</param>
-    private static int ClassifyGrouping(char d)
+    /// <param name="decimalChar">The decimal character.</param>
+    private static int ClassifyGrouping(char decimalChar)
     {
         // With no group match, a comma decimal gives style 3; anything else gives 1.
-        if (d == ',')
+        if (decimalChar == ',')
         {
             return 3;
         }
@@ -127,16 +127,16 @@ internal static class NumberFormatParser
     /// <summary>
     /// Classifies the grouping style using a decimal character and a group character as input.
     /// </summary>
-    private static int ClassifyGrouping(char d, char e)
+    private static int ClassifyGrouping(char decimalChar, char groupChar)
     {
         // Style 4 needs a '.' decimal with an apostrophe group, style 2 a ',' decimal, and
         // everything else gives 0.
-        if (d == '.')
+        if (decimalChar == '.')
         {
-            if (e == '\'')
+            if (groupChar == '\'')
                 return 4;
         }
-        else if (d == ',')
+        else if (decimalChar == ',')
         {
             return 2;
         }
@@ -144,22 +144,22 @@ internal static class NumberFormatParser
         return 0;
     }
 
-    private static string GetPrefix(string d)
+    private static string GetPrefix(string format)
     {
         // The prefix is the text before the first 0, # or ?, and empty when none is present.
-        int e = d.IndexOfAny(numericChars);
-        if (e < 0)
+        int index = format.IndexOfAny(numericChars);
+        if (index < 0)
             return string.Empty;
 
-        return d.Substring(0, e);
+        return format.Substring(0, index);
     }
 
-    private static string GetSuffix(string d)
+    private static string GetSuffix(string format)
     {
-        int e = d.LastIndexOfAny(numericChars);
-        if (e < 0)
+        int index = format.LastIndexOfAny(numericChars);
+        if (index < 0)
             return string.Empty;
 
-        return d.Substring(e + 1);
+        return format.Substring(index + 1);
     }
 }

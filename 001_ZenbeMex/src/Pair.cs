@@ -13,10 +13,10 @@ internal sealed class Pair<T0, T1>
     private readonly T1 second;
 
     [System.Diagnostics.DebuggerHidden]
-    public Pair(T0 d, T1 e)
+    public Pair(T0 firstValue, T1 secondValue)
     {
-        first = d;
-        second = e;
+        first = firstValue;
+        second = secondValue;
     }
 
     public T0 First()

@@ -47,24 +47,24 @@ internal sealed class ResourceAttribute : Attribute
     /// <summary>
     /// Initializes a new instance of the ResourceAttribute class.
     /// </summary>
-    /// <param name="d">The name.</param>
-    public ResourceAttribute(string d)
+    /// <param name="resourceName">The name.</param>
+    public ResourceAttribute(string resourceName)
     {
         // Only the name is set here; the flag stays false.
-        name = d;
+        name = resourceName;
     }
 
     /// <summary>
     /// Initializes a new instance of the ResourceAttribute class.
     /// </summary>
-    /// <param name="d">The name.</param>
-    /// <param name="e">The flag.</param>
-    public ResourceAttribute(string d, bool e)
+    /// <param name="resourceName">The name.</param>
+    /// <param name="isEnabled">The flag.</param>
+    public ResourceAttribute(string resourceName, bool isEnabled)
     {
         // Notes and Label are not set by any constructor and can only be given as named arguments
         // on the attribute.
-        name = d;
-        enabled = e;
+        name = resourceName;
+        enabled = isEnabled;
     }
 
     /// <summary>

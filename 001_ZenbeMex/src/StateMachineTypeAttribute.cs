@@ -7,7 +7,7 @@ using System.Runtime.CompilerServices;
 [AttributeUsage(AttributeTargets.Method, Inherited = false, AllowMultiple = false)]
 internal sealed class StateMachineTypeAttribute : StateMachineAttribute
 {
-    public StateMachineTypeAttribute(Type d) : base(d)
+    public StateMachineTypeAttribute(Type stateMachineType) : base(stateMachineType)
     {
     }
 }
