@@ -1,8 +1,8 @@
 #nullable disable
 /// <summary>
-/// This maps one double to another; the method name alone suggests the value comes back unchanged.
+/// This maps one double to another.
 /// </summary>
 internal interface IScaler
 {
-  double PassThrough(double value);
+  double Scale(double value);
 }

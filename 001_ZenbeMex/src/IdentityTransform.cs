@@ -8,7 +8,7 @@ internal sealed class IdentityTransform : IScaler
     {
     }
 
-    public double PassThrough(double value)
+    public double Scale(double value)
     {
         return value;
     }

@@ -10,7 +10,7 @@ internal sealed class MathHelper : IScaler
     /// <summary>
     /// The absolute value keeps negative input from giving NaN, e.g. -9 gives 3.
     /// </summary>
-    public double PassThrough(double value)
+    public double Scale(double value)
     {
         return System.Math.Sqrt(System.Math.Abs(value));
     }

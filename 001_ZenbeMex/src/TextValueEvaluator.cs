@@ -29,7 +29,7 @@ internal sealed class TextValueEvaluator : ExpressionBase2
 	public override double Measure(ITextMeasurer2 measurer)
 	{
 		double value = NumberParser.ParseOrEvaluate(GetVariableName(), measurer);
-		return scaler.PassThrough(value);
+		return scaler.Scale(value);
 	}
 
 	internal string GetVariableName()
