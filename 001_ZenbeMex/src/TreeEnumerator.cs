@@ -393,14 +393,14 @@ internal sealed class TreeEnumerator
         return slots.GetSecond();
     }
 
-    internal IVersionable FindByName(string d)
+    internal IVersionable FindByName(string name)
     {
-        IVersionable b = slots.GetFirst();
-        for (; b != null; b = b.GetPreviousNode())
-            if (b.ToString() == d)
-                return b;
+        IVersionable node = slots.GetFirst();
+        for (; node != null; node = node.GetPreviousNode())
+            if (node.ToString() == name)
+                return node;
 
-        // Reaching here b is null, so a missing name returns null.
-        return b;
+        // Reaching here node is null, so a missing name returns null.
+        return node;
     }
 }

@@ -5,8 +5,8 @@ internal sealed class ValueHolder4<T0>
 {
     public readonly T0 Value;
 
-    public ValueHolder4(T0 d)
+    public ValueHolder4(T0 value)
     {
-        Value = d;
+        Value = value;
     }
 }

@@ -14,11 +14,11 @@ namespace ZenbeMex
 		{
 		}
 
-		internal void PushByte(byte d)
+		internal void PushByte(byte value)
 		{
 			// Wraps from slot 3 back to 0, so a fifth push overwrites the oldest byte.
 			position = ((position >= 3) ? 0 : (position + 1));
-			buffer[position] = d;
+			buffer[position] = value;
 		}
 
 		/// <summary>
@@ -27,14 +27,14 @@ namespace ZenbeMex
 		/// </summary>
 		internal int AssembleValue()
 		{
-			int num = position;
-			int num2 = 0;
+			int index = position;
+			int result = 0;
 			for (int i = 0; i < 32; i += 8)
 			{
-				num2 |= buffer[num] << i;
-				num = ((num != 0) ? (num - 1) : 3);
+				result |= buffer[index] << i;
+				index = ((index != 0) ? (index - 1) : 3);
 			}
-			return num2;
+			return result;
 		}
 	}
 }
