@@ -368,8 +368,8 @@ internal sealed class AesEngine : IStreamTransform
 		}
 		// Both buffers must hold 16 bytes from their offsets, and these guards run before any
 		// state is touched.
-		ArgumentGuard.sen(input, inOffset, 16, StringPool.Lookup(-188386451));
-		ArgumentGuard.seo(output, outOffset, 16, StringPool.Lookup(-188389629));
+		ArgumentGuard.CheckInputLength(input, inOffset, 16, StringPool.Lookup(-188386451));
+		ArgumentGuard.CheckOutputLength(output, outOffset, 16, StringPool.Lookup(-188389629));
 		UnpackBlock(input, inOffset);
 		if (forEncryption)
 		{

@@ -370,8 +370,8 @@
                 throw new System.InvalidOperationException(StringPool.Lookup(-188387198));
             }
 
-            ArgumentGuard.sen(input, inOff, 16, StringPool.Lookup(-188386451));
-            ArgumentGuard.seo(output, outOff, 16, StringPool.Lookup(-188389629));
+            ArgumentGuard.CheckInputLength(input, inOff, 16, StringPool.Lookup(-188386451));
+            ArgumentGuard.CheckOutputLength(output, outOff, 16, StringPool.Lookup(-188389629));
             UnpackBlock(input, inOff);
             if (forEncryption)
             {

@@ -409,8 +409,8 @@ internal class KeyStreamCipher2 : IStreamCipher
 		{
 			throw new System.InvalidOperationException(this.GetText() + (StringPool.Lookup(-188386748)));
 		}
-		ArgumentGuard.sen(input, inOff, length, (StringPool.Lookup(-188386451)));
-		ArgumentGuard.seo(output, outOff, length, (StringPool.Lookup(-188389629)));
+		ArgumentGuard.CheckInputLength(input, inOff, length, (StringPool.Lookup(-188386451)));
+		ArgumentGuard.CheckOutputLength(output, outOff, length, (StringPool.Lookup(-188389629)));
 		// The whole length is counted before any byte is written, so an over-limit call fails
 		// without changing the output.
 		if (this.LimitExceeded((uint)length))

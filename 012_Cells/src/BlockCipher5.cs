@@ -485,8 +485,8 @@ internal sealed class BlockCipher5 : IStreamTransform {
             throw new System.InvalidOperationException(StringPool.Lookup(-188386388));
         }
 
-        ArgumentGuard.sen(input, inOff, 0x10, StringPool.Lookup(-188386451));
-        ArgumentGuard.seo(output, outOff, 0x10, StringPool.Lookup(-188389629));
+        ArgumentGuard.CheckInputLength(input, inOff, 0x10, StringPool.Lookup(-188386451));
+        ArgumentGuard.CheckOutputLength(output, outOff, 0x10, StringPool.Lookup(-188389629));
 
         // The round count was fixed by the key length given to SetKey.
         if (is128BitKey) {

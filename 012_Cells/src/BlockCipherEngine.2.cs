@@ -51,8 +51,8 @@ internal sealed class BlockCipherEngine : IStreamTransform
 		{
 			throw new InvalidOperationException(StringPool.Lookup(-188398184));
 		}
-		ArgumentGuard.sen(A_0, A_1, BlockSize, StringPool.Lookup(-188386451));
-		ArgumentGuard.seo(A_2, A_3, BlockSize, StringPool.Lookup(-188389629));
+		ArgumentGuard.CheckInputLength(A_0, A_1, BlockSize, StringPool.Lookup(-188386451));
+		ArgumentGuard.CheckOutputLength(A_2, A_3, BlockSize, StringPool.Lookup(-188389629));
 		// Bytes are read big-endian, so the first eight input bytes form the left half.
 		long num = ReadLong(A_0, A_1);
 		long num2 = ReadLong(A_0, A_1 + 8);

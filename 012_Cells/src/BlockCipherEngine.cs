@@ -53,8 +53,8 @@ internal sealed class BlockCipherEngine : Cipher
 		{
 			throw new InvalidOperationException(StringTable.buhs(-1669879775));
 		}
-		ArgumentGuard.arye(input, inOffset, 16, StringTable.buhs(-1669888726));
-		ArgumentGuard.aryf(output, outOffset, 16, StringTable.buhs(-1669886328));
+		ArgumentGuard.CheckInputLength(input, inOffset, 16, StringTable.buhs(-1669888726));
+		ArgumentGuard.CheckOutputLength(output, outOffset, 16, StringTable.buhs(-1669886328));
 		long left = ReadHalf(input, inOffset);
 		long right = ReadHalf(input, inOffset + 8);
 		if (encrypting)

@@ -430,8 +430,8 @@ internal sealed class BlockCipherEngine3 : IStreamTransform
 		{
 			throw new InvalidOperationException(StringPool.Lookup(-188399367));
 		}
-		ArgumentGuard.sen(input, inputOffset, blockBits / 2, StringPool.Lookup(-188386451));
-		ArgumentGuard.seo(output, outputOffset, blockBits / 2, StringPool.Lookup(-188389629));
+		ArgumentGuard.CheckInputLength(input, inputOffset, blockBits / 2, StringPool.Lookup(-188386451));
+		ArgumentGuard.CheckOutputLength(output, outputOffset, blockBits / 2, StringPool.Lookup(-188389629));
 		UnpackBlock(input, inputOffset);
 		if (forEncryption)
 		{

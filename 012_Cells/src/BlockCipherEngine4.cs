@@ -522,8 +522,8 @@ internal sealed class BlockCipherEngine4 : IStreamTransform
         {
             throw new System.InvalidOperationException(StringPool.Lookup(-188386388));
         }
-        ArgumentGuard.sen(input, inputOffset, 16, StringPool.Lookup(-188386451));
-        ArgumentGuard.seo(output, outputOffset, 16, StringPool.Lookup(-188389629));
+        ArgumentGuard.CheckInputLength(input, inputOffset, 16, StringPool.Lookup(-188386451));
+        ArgumentGuard.CheckOutputLength(output, outputOffset, 16, StringPool.Lookup(-188389629));
         if (this.is128BitKey)
         {
             return this.ProcessBlock128(input, inputOffset, output, outputOffset);

@@ -226,7 +226,7 @@ internal sealed class EaxCipher : BlockBase, IBlockTransform
 
     public int BufferCipherBytes(byte[] input, int inOff, int len, byte[] output, int outOff)
     {
-        ArgumentGuard.sen(input, inOff, len, StringPool.Lookup(-188386451));
+        ArgumentGuard.CheckInputLength(input, inOff, len, StringPool.Lookup(-188386451));
 
         data.Write(input, inOff, len);
 
@@ -235,8 +235,8 @@ internal sealed class EaxCipher : BlockBase, IBlockTransform
 
     public int ProcessFinal(byte[] input, int inOff, int len, byte[] output, int outOff)
     {
-        ArgumentGuard.sen(input, inOff, len, StringPool.Lookup(-188386451));
-        ArgumentGuard.seo(output, outOff, len, StringPool.Lookup(-188389629));
+        ArgumentGuard.CheckInputLength(input, inOff, len, StringPool.Lookup(-188386451));
+        ArgumentGuard.CheckOutputLength(output, outOff, len, StringPool.Lookup(-188389629));
 
         // Associated data is absorbed before the payload. When there is none, macBlock starts from
         // the zeros left by Reset.
@@ -253,7 +253,7 @@ internal sealed class EaxCipher : BlockBase, IBlockTransform
 
         if (forEncryption)
         {
-            ArgumentGuard.sen(len % cipher.GetPosition() != 0, StringPool.Lookup(-188374671));
+            ArgumentGuard.ThrowIf(len % cipher.GetPosition() != 0, StringPool.Lookup(-188374671));
 
             // The MAC covers the plaintext and is computed before any block is encrypted.
             CalculateMac(input, inOff, len);
@@ -295,7 +295,7 @@ internal sealed class EaxCipher : BlockBase, IBlockTransform
 
         // Decryption input is the ciphertext followed by the masked tag, and the ciphertext part
         // must be whole blocks.
-        ArgumentGuard.sen((len - macSize) % cipher.GetPosition() != 0, StringPool.Lookup(-188374671));
+        ArgumentGuard.ThrowIf((len - macSize) % cipher.GetPosition() != 0, StringPool.Lookup(-188374671));
 
         cipher.TransformBlock(nonce, 0, s, 0);
 

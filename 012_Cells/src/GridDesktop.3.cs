@@ -250,8 +250,8 @@ internal sealed class BlockCipher7 : IStreamTransform
             throw new System.InvalidOperationException(StringPool.Lookup(-188397568));
         }
 
-        ArgumentGuard.CheckInputBuffer(a, b, 8, StringPool.Lookup(-188386451));
-        ArgumentGuard.CheckOutputBuffer(c, d, 8, StringPool.Lookup(-188389629));
+        ArgumentGuard.CheckInputLength(a, b, 8, StringPool.Lookup(-188386451));
+        ArgumentGuard.CheckOutputLength(c, d, 8, StringPool.Lookup(-188389629));
         this.ProcessBlock(this.workingKey, a, b, c, d);
 
         // Every call consumes and produces exactly one 8-byte block.

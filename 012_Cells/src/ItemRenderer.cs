@@ -854,8 +854,8 @@ internal sealed class BlockCipherEngine2 : IStreamTransform
 			throw new InvalidOperationException(GetText() + StringPool.Lookup(-188386748));
 		}
 		// Both buffers are checked for 16 bytes at their offsets before state is touched.
-		ArgumentGuard.sen(input, inOff, 16, StringPool.Lookup(-188386451));
-		ArgumentGuard.seo(output, outOff, 16, StringPool.Lookup(-188389629));
+		ArgumentGuard.CheckInputLength(input, inOff, 16, StringPool.Lookup(-188386451));
+		ArgumentGuard.CheckOutputLength(output, outOff, 16, StringPool.Lookup(-188389629));
 		if (!forEncryption)
 		{
 			return DecryptBlock(input, inOff, output, outOff);

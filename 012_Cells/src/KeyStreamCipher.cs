@@ -59,8 +59,8 @@ internal sealed class KeyStreamCipher : IStreamCipher
         {
             throw new System.InvalidOperationException(GetText() + StringPool.Lookup(-188386748));
         }
-        ArgumentGuard.sen(input, inOffset, length, StringPool.Lookup(-188386451));
-        ArgumentGuard.seo(output, outOffset, length, StringPool.Lookup(-188389629));
+        ArgumentGuard.CheckInputLength(input, inOffset, length, StringPool.Lookup(-188386451));
+        ArgumentGuard.CheckOutputLength(output, outOffset, length, StringPool.Lookup(-188389629));
         for (int i = 0; i < length; i++)
         {
             if (index == 0)

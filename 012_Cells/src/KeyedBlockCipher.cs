@@ -114,8 +114,8 @@ internal sealed class KeyedBlockCipher : IStreamTransform
             throw new InvalidOperationException(StringPool.Lookup(-188397935));
         }
 
-        ArgumentGuard.CheckInputBuffer(inBytes, inOffset, 16, StringPool.Lookup(-188386451));
-        ArgumentGuard.CheckOutputBuffer(outBytes, outOff, 16, StringPool.Lookup(-188389629));
+        ArgumentGuard.CheckInputLength(inBytes, inOffset, 16, StringPool.Lookup(-188386451));
+        ArgumentGuard.CheckOutputLength(outBytes, outOff, 16, StringPool.Lookup(-188389629));
 
         if (encrypting)
         {

@@ -100,8 +100,8 @@ internal sealed class Rc2BlockCipher : IStreamTransform
 		{
 			throw new InvalidOperationException(StringPool.Lookup(-188395748));
 		}
-		ArgumentGuard.sen(input, inputOffset, 8, StringPool.Lookup(-188386451));
-		ArgumentGuard.seo(output, outputOffset, 8, StringPool.Lookup(-188389629));
+		ArgumentGuard.CheckInputLength(input, inputOffset, 8, StringPool.Lookup(-188386451));
+		ArgumentGuard.CheckOutputLength(output, outputOffset, 8, StringPool.Lookup(-188389629));
 		if (encrypting)
 		{
 			EncryptBlock(input, inputOffset, output, outputOffset);

@@ -58,8 +58,8 @@ internal abstract class SerpentCore : IStreamTransform
 			throw new InvalidOperationException(GetText() + StringPool.Lookup(-188386748));
 		}
 		// Both buffers must hold a full 16-byte block starting at their offsets.
-		ArgumentGuard.sen(input, inputOffset, BlockSize, StringPool.Lookup(-188386451));
-		ArgumentGuard.seo(output, outputOffset, BlockSize, StringPool.Lookup(-188389629));
+		ArgumentGuard.CheckInputLength(input, inputOffset, BlockSize, StringPool.Lookup(-188386451));
+		ArgumentGuard.CheckOutputLength(output, outputOffset, BlockSize, StringPool.Lookup(-188389629));
 		if (Encrypting)
 		{
 			EncryptBlock(input, inputOffset, output, outputOffset);

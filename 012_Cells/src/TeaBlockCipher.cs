@@ -57,8 +57,8 @@ internal sealed class TeaBlockCipher:IStreamTransform
         {
             throw new System.InvalidOperationException(StringPool.Lookup(-188395782));
         }
-        ArgumentGuard.sen(instr, inOff, num, StringPool.Lookup(-188386451));
-        ArgumentGuard.seo(outputs, outOff, num, StringPool.Lookup(-188389629));
+        ArgumentGuard.CheckInputLength(instr, inOff, num, StringPool.Lookup(-188386451));
+        ArgumentGuard.CheckOutputLength(outputs, outOff, num, StringPool.Lookup(-188389629));
         if (!this.forEncryption)
         {
             return this.DecryptBlock(instr, inOff, outputs, outOff);

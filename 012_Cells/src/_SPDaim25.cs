@@ -761,8 +761,8 @@ internal sealed class IdentityTransform : IStreamTransform {
         if (!initialized) {
             throw new System.InvalidOperationException(StringPool.Lookup(-188395700));
         }
-        ArgumentGuard.CheckInput(input, inOffset, 1, StringPool.Lookup(-188386451));
-        ArgumentGuard.CheckOutput(output, outOffset, 1, StringPool.Lookup(-188389629));
+        ArgumentGuard.CheckInputLength(input, inOffset, 1, StringPool.Lookup(-188386451));
+        ArgumentGuard.CheckOutputLength(output, outOffset, 1, StringPool.Lookup(-188389629));
         // The block size is 1, so each call copies exactly one byte and returns 1.
         for (int i = 0; i < 1; i++) {
             output[outOffset + i] = input[inOffset + i];
