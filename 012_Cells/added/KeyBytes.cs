@@ -20,9 +20,4 @@ internal class KeyBytes : CipherParameters
     {
         return (byte[])key.Clone();
     }
-
-    internal byte[] arut()
-    {
-        return GetKey();
-    }
 }

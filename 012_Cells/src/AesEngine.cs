@@ -337,7 +337,7 @@ internal sealed class AesEngine : IStreamTransform
 		{
 			throw new ArgumentException(StringPool.Lookup(-188387108) + StreamUtil.GetTypeName(parameters));
 		}
-		workingKey = GenerateWorkingKey(keyBytes.arut(), encrypting);
+		workingKey = GenerateWorkingKey(keyBytes.GetKey(), encrypting);
 		forEncryption = encrypting;
 		// The substitution table is chosen by direction and used in the final round of each block.
 		activeSBox = ByteUtil.mhb(encrypting ? SBox : InverseSBox);

@@ -335,7 +335,7 @@
                 throw new System.ArgumentException(StringPool.Lookup(-188387108) + StreamUtil.GetTypeName((object)parameters));
             }
 
-            workingKey = GenerateWorkingKey(key.arut(), forEncryption);
+            workingKey = GenerateWorkingKey(key.GetKey(), forEncryption);
             this.forEncryption = forEncryption;
         }
 

@@ -352,7 +352,7 @@ internal class KeyStreamCipher2 : IStreamCipher
 			{
 				throw new System.ArgumentException(this.GetText() + (StringPool.Lookup(-188398303)));
 			}
-            SetKey(((KeyBytes)keyParameters).arut(), nonce);
+            SetKey(((KeyBytes)keyParameters).GetKey(), nonce);
 		}
         // Reset clears the block counter and the limit counter. Re-initialising with the same key
         // and nonce therefore replays the same keystream.

@@ -523,7 +523,7 @@ return (Algorithm)store.mcg();
 }
 protected override byte[] LoadEntryBytes(KeyBytes key)
 {
-return store.mch(key.arut()).aogi();
+return store.mch(key.GetKey()).aogi();
 }
 }
 internal abstract class PngChunkReader

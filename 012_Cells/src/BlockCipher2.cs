@@ -51,7 +51,7 @@ internal sealed class BlockCipher2 : IStreamTransform
 			// A TaggedBlob supplies the round count; it must be set before SetKey, because the
 			// table size depends on it.
 			rounds = obj.GetTag();
-			SetKey(obj.arut());
+			SetKey(obj.GetKey());
 		}
 		else
 		{
@@ -60,7 +60,7 @@ internal sealed class BlockCipher2 : IStreamTransform
 				throw new ArgumentException(StringPool.Lookup(-188395617) + StreamUtil.GetTypeName(parameters));
 			}
 			KeyBytes obj2 = (KeyBytes)parameters;
-			SetKey(obj2.arut());
+			SetKey(obj2.GetKey());
 		}
 		forEncryption = forEnc;
 	}

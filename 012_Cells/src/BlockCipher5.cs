@@ -458,7 +458,7 @@ internal sealed class BlockCipher5 : IStreamTransform {
             throw new System.ArgumentException(StringPool.Lookup(-188386363));
         }
 
-        this.SetKey(forEncryption, ((KeyBytes)(object)parameters).arut());
+        this.SetKey(forEncryption, ((KeyBytes)(object)parameters).GetKey());
 
         // Set only after SetKey returns. A rejected key throws first, so any earlier key stays in
         // effect.

@@ -27,7 +27,7 @@ internal sealed class BlockCipherEngine : IStreamTransform
 		forEncryption = A_0;
 		// Rebuilding the working key here is what enables TransformBlock; before Initialize it
 		// throws.
-		workingKey = CreateWorkingKey(((KeyBytes)A_1).arut());
+		workingKey = CreateWorkingKey(((KeyBytes)A_1).GetKey());
 	}
 
 	public string GetText()

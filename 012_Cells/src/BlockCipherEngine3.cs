@@ -397,7 +397,7 @@ internal sealed class BlockCipherEngine3 : IStreamTransform
 		{
 			throw new ArgumentException(StringPool.Lookup(-188399553) + StreamUtil.GetTypeName(parameters));
 		}
-		workingKey = GenerateWorkingKey(((KeyBytes)parameters).arut());
+		workingKey = GenerateWorkingKey(((KeyBytes)parameters).GetKey());
 		forEncryption = encrypting;
 	}
 

@@ -508,7 +508,7 @@ internal sealed class BlockCipherEngine4 : IStreamTransform
         {
             throw new System.ArgumentException(StringPool.Lookup(-188386363));
         }
-        this.SetKey(forEncryption, ((KeyBytes)parameters).arut());
+        this.SetKey(forEncryption, ((KeyBytes)parameters).GetKey());
         this.initialised = true;
     }
 

@@ -7,7 +7,7 @@ internal sealed class CcmCipher
     {
         Context = context;
         KeyBytes k = new KeyBytes(keyData, offset, length);
-        Key = ByteUtil.mhb(k.arut());
+        Key = ByteUtil.mhb(k.GetKey());
 
         // The larger digest uses a 128-byte block and a 16-byte tag; every other cipher uses 64
         // and 8.

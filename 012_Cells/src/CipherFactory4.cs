@@ -34,7 +34,7 @@ internal sealed class CipherFactory4
     public Algorithm CreateKey(ObjectIdentifier algorithmId, KeyBytes key, RandomSource3 random)
     {
         // The key length is passed in bits. Example: a 16-byte key gives 128.
-        return HashOids.bidt(algorithmId, key.arut().Length * 8, random);
+        return HashOids.bidt(algorithmId, key.GetKey().Length * 8, random);
     }
 
     public BlockStreamBase2 CreateParameters(ObjectIdentifier algorithmId, RandomSource3 random)

@@ -844,7 +844,7 @@ internal sealed class BlockCipherEngine2 : IStreamTransform
 		forEncryption = encrypting;
 		initialised = true;
 		KeyBytes key = (KeyBytes)keyParameters;
-		SetKey(key.arut());
+		SetKey(key.GetKey());
 	}
 
 	public int TransformBlock(byte[] input, int inOff, byte[] output, int outOff)

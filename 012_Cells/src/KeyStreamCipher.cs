@@ -35,7 +35,7 @@ internal sealed class KeyStreamCipher : IStreamCipher
             throw new ArgumentException(StringPool.Lookup(-188396188) + StreamUtil.GetTypeName(parameters), StringPool.Lookup(-188396204));
         }
         KeyBytes key = (KeyBytes)parameters;
-        SetKey(key.arut());
+        SetKey(key.GetKey());
     }
 
     public byte Transform(byte input)

@@ -59,12 +59,12 @@ internal sealed class Rc2BlockCipher : IStreamTransform
 		if (parameters is aab)
 		{
 			aab keyParameters = (aab)parameters;
-			workingKey = GenerateWorkingKey(keyParameters.arut(), keyParameters.qva());
+			workingKey = GenerateWorkingKey(keyParameters.GetKey(), keyParameters.qva());
 			return;
 		}
 		if (parameters is KeyBytes)
 		{
-			byte[] key = ((KeyBytes)parameters).arut();
+			byte[] key = ((KeyBytes)parameters).GetKey();
 			workingKey = GenerateWorkingKey(key, key.Length * 8);
 			return;
 		}

@@ -63,7 +63,7 @@ internal sealed class Rc5Cipher : IStreamTransform
 		TaggedBlob blob = (TaggedBlob)(object)parameters;
 		forEncryption = encrypting;
 		rounds = blob.GetTag();
-		SetKey(blob.arut());
+		SetKey(blob.GetKey());
 	}
 
 	public int TransformBlock(byte[] input, int inOffset, byte[] output, int outOffset)

@@ -46,7 +46,7 @@ internal sealed class ScryptKernel {
             );
         // CreateStream takes a length in bits, hence the factor of 8.
         return ((KeyBytes) (object) deriver.CreateStream(length * 8)
-            ).arut();
+            ).GetKey();
     }
     private static void SMix(uint[] x, int xOff, int N, int r) {
         // This counts uints, not bytes: 32*r words equal 128*r bytes.

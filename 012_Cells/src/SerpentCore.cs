@@ -31,7 +31,7 @@ internal abstract class SerpentCore : IStreamTransform
 			throw new ArgumentException(StringPool.Lookup(-188398558) + GetText() + StringPool.Lookup(-188386697) + StreamUtil.GetTypeName(parameters));
 		}
 		Encrypting = forEncryption;
-		Subkeys = ExpandKey(((KeyBytes)parameters).arut());
+		Subkeys = ExpandKey(((KeyBytes)parameters).GetKey());
 	}
 
 	public virtual string GetText()

@@ -43,7 +43,7 @@ internal sealed class ShareDataSource : EncryptorBase
 	/// </summary>
 	public MemberWrapper OpenStream(KeyBytes content, RandomSource3 random)
 	{
-		byte[] plainBytes = content.arut();
+		byte[] plainBytes = content.GetKey();
 		chf originator = default(chf);
 		FlaggedEquatable firstKey = provider.GetFirstKey();
 		CipherParameters cipherParams = provider.GetSecondKey();

@@ -106,7 +106,7 @@ internal sealed class SipHasher : BlockCipher3 {
             throw new ArgumentException("使用 SipHash需要一个键", "parameters");
         }
 
-        byte[] key = ((KeyBytes)cgu).arut();
+        byte[] key = ((KeyBytes)cgu).GetKey();
         if (key.Length != 16)
         {
             throw new ArgumentException("需要SipHash的128位的键", "parameters");

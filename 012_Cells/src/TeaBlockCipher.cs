@@ -44,7 +44,7 @@ internal sealed class TeaBlockCipher:IStreamTransform
 
     	this.forEncryption = forEncryption;
     	KeyBytes p = (KeyBytes)par;
-        SetKey(p.arut());
+        SetKey(p.GetKey());
     }
 
     /// <summary>

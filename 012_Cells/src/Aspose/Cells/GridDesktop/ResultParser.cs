@@ -43,7 +43,7 @@ namespace Aspose.Cells.GridDesktop
 			try
 			{
 				PayloadHolder payload = decryptor.bwjj(provider);
-				DerBitString key = new DerBitString(store.mch(((KeyBytes) provider.mxe()).arut()).aogi());
+				DerBitString key = new DerBitString(store.mch(((KeyBytes) provider.mxe()).GetKey()).aogi());
 				Algorithm storeAlgorithm = (Algorithm) store.mcg();
 				return new QueryOptions2(issuer, algorithm, key, storeAlgorithm, null, new DerBitString(payload.ToBytes()));
 			}
@@ -73,7 +73,7 @@ namespace Aspose.Cells.GridDesktop
 			DerBitString key;
 			try
 			{
-				key = new DerBitString(store.mch(((KeyBytes) provider.mxe()).arut()).aogi());
+				key = new DerBitString(store.mch(((KeyBytes) provider.mxe()).GetKey()).aogi());
 			}
 			catch (System.Exception ex)
 			{
