@@ -4,8 +4,8 @@ using System.IO;
 // A binary workbook record: its type and body bytes, written as a 7-bit-encoded type, a 7-bit-encoded body length, then the body.
 internal class RecordBase3
 {
-    protected internal int cagp;
-    protected internal byte[] cago;
+    protected internal int typeCode;
+    protected internal byte[] bodyBytes;
 
     internal RecordBase3()
     {
@@ -13,34 +13,34 @@ internal class RecordBase3
 
     internal RecordBase3(int type)
     {
-        cagp = type;
+        typeCode = type;
     }
 
     internal RecordBase3(int type, int count)
     {
-        cagp = type;
-        cago = BitConverter.GetBytes(count);
+        typeCode = type;
+        bodyBytes = BitConverter.GetBytes(count);
     }
 
     // The files name the type and body under these names too.
-    protected internal int RecordType { get { return cagp; } set { cagp = value; } }
-    protected internal int recordType { get { return cagp; } set { cagp = value; } }
-    protected internal int MessageType { get { return cagp; } set { cagp = value; } }
-    protected internal byte[] Data { get { return cago; } set { cago = value; } }
-    protected internal byte[] data { get { return cago; } set { cago = value; } }
+    protected internal int RecordType { get { return typeCode; } set { typeCode = value; } }
+    protected internal int recordType { get { return typeCode; } set { typeCode = value; } }
+    protected internal int MessageType { get { return typeCode; } set { typeCode = value; } }
+    protected internal byte[] Data { get { return bodyBytes; } set { bodyBytes = value; } }
+    protected internal byte[] data { get { return bodyBytes; } set { bodyBytes = value; } }
 
     internal void CopyFrom(RecordBase3 source)
     {
-        cagp = source.cagp;
-        cago = source.cago == null ? null : (byte[])source.cago.Clone();
+        typeCode = source.typeCode;
+        bodyBytes = source.bodyBytes == null ? null : (byte[])source.bodyBytes.Clone();
     }
 
     internal void Write(Stream stream)
     {
-        int length = cago == null ? 0 : cago.Length;
-        WriteHeader(cagp, length, stream);
+        int length = bodyBytes == null ? 0 : bodyBytes.Length;
+        WriteHeader(typeCode, length, stream);
         if (length > 0)
-            stream.Write(cago, 0, length);
+            stream.Write(bodyBytes, 0, length);
     }
 
     internal void cagq(Stream stream)

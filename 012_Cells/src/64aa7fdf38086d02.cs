@@ -374,15 +374,15 @@ internal class LayoutSettings2 : ShapeElement3 {
 }
 internal sealed class EntryAttributeBlock : RecordBase3 {
   internal EntryAttributeBlock(HeaderSource2 a) {
-    cagp=0x81d;
-    cago=new byte[13];
-    Array.Copy(BitConverter.GetBytes(a.bxxq),0,this.cago,4,4);
-    Array.Copy(BitConverter.GetBytes(a.bxxp),0,this.cago,8,4);
+    typeCode=0x81d;
+    bodyBytes=new byte[13];
+    Array.Copy(BitConverter.GetBytes(a.bxxq),0,this.bodyBytes,4,4);
+    Array.Copy(BitConverter.GetBytes(a.bxxp),0,this.bodyBytes,8,4);
     // Byte 12 is a flag set: bits 1 and 2 come from bxxt, bits 4 and 8 from the checksum kind, and
     // bit 16 from bxxu.
-    if ((int)a.bxxt==0) { cago[12]|=1; } else if (a.bxxt==(Kind)1) { cago[12]|=2; }
-    if (a.bxyg()==(ChecksumKind)2) {cago[12]|=8;}else if (a.bxyg()==(ChecksumKind)1) {cago[12]|=4;}
-    if (a.bxxu) { cago[12]|=16; }
+    if ((int)a.bxxt==0) { bodyBytes[12]|=1; } else if (a.bxxt==(Kind)1) { bodyBytes[12]|=2; }
+    if (a.bxyg()==(ChecksumKind)2) {bodyBytes[12]|=8;}else if (a.bxyg()==(ChecksumKind)1) {bodyBytes[12]|=4;}
+    if (a.bxxu) { bodyBytes[12]|=16; }
   }
 }
 internal sealed class CellTextSnapshot : WorksheetViewState {

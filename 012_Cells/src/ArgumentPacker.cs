@@ -2,12 +2,12 @@ using System;
 
 internal sealed class ArgumentPacker : RecordBase3 {
 	/// <summary>
-	/// Packs values into cago in two passes. The size per type in the first pass must match the
+	/// Packs values into the record body in two passes. The size per type in the first pass must match the
 	/// bytes written in the second, or the writes overrun or leave a gap.
 	/// </summary>
 	internal ArgumentPacker(object[] values) {
 		{
-			cagp = 0x21;
+			typeCode = 0x21;
 			int size = 0;
 			object value = null;
 			int i;
@@ -47,7 +47,7 @@ internal sealed class ArgumentPacker : RecordBase3 {
 					}
 				}
 			}
-			cago = new byte[size];
+			bodyBytes = new byte[size];
 			int offset = 0;
 			for (int j = 0; j < values.Length; j++) {
 				{
@@ -55,12 +55,12 @@ internal sealed class ArgumentPacker : RecordBase3 {
 					if (value is int) {
 						{
 							// BitConverter uses the machine's byte order.
-							Array.Copy(BitConverter.GetBytes((int)value), 0, cago, offset, 4);
+							Array.Copy(BitConverter.GetBytes((int)value), 0, bodyBytes, offset, 4);
 							offset += 4;
 						}
 					} else if (value is double) {
 						{
-							Array.Copy(BitConverter.GetBytes((double)value), 0, cago, offset, 8);
+							Array.Copy(BitConverter.GetBytes((double)value), 0, bodyBytes, offset, 8);
 							offset += 8;
 						}
 					} else if (value is DateTime) {
@@ -68,37 +68,37 @@ internal sealed class ArgumentPacker : RecordBase3 {
 							// Eight bytes in total: year (2), month (2), then day, hour, minute
 							// and second (1 each). Seconds are kept, milliseconds are dropped.
 							DateTime date = (DateTime)value;
-							Array.Copy(BitConverter.GetBytes(date.Year), 0, cago, offset, 2);
+							Array.Copy(BitConverter.GetBytes(date.Year), 0, bodyBytes, offset, 2);
 							offset += 2;
-							Array.Copy(BitConverter.GetBytes(date.Month), 0, cago, offset, 2);
+							Array.Copy(BitConverter.GetBytes(date.Month), 0, bodyBytes, offset, 2);
 							offset += 2;
-							Array.Copy(BitConverter.GetBytes(date.Day), 0, cago, offset, 1);
+							Array.Copy(BitConverter.GetBytes(date.Day), 0, bodyBytes, offset, 1);
 							offset++;
-							Array.Copy(BitConverter.GetBytes(date.Hour), 0, cago, offset, 1);
+							Array.Copy(BitConverter.GetBytes(date.Hour), 0, bodyBytes, offset, 1);
 							offset++;
-							Array.Copy(BitConverter.GetBytes(date.Minute), 0, cago, offset, 1);
+							Array.Copy(BitConverter.GetBytes(date.Minute), 0, bodyBytes, offset, 1);
 							offset++;
-							Array.Copy(BitConverter.GetBytes(date.Second), 0, cago, offset, 1);
+							Array.Copy(BitConverter.GetBytes(date.Second), 0, bodyBytes, offset, 1);
 							offset++;
 						}
 					} else if (value is string) {
-						offset = BinaryCodec.WriteString(cago, offset, (string)value);
+						offset = BinaryCodec.WriteString(bodyBytes, offset, (string)value);
 					} else if (value is short) {
 						{
-							Array.Copy(BitConverter.GetBytes((short)value), 0, cago, offset, 2);
+							Array.Copy(BitConverter.GetBytes((short)value), 0, bodyBytes, offset, 2);
 							offset += 2;
 						}
 					} else if (value is bool) {
 						{
 							// A false value leaves the zero-initialised byte as it is.
 							if ((bool)value) {
-								cago[offset] = 1;
+								bodyBytes[offset] = 1;
 							}
 							offset++;
 						}
 					} else if (value != null) {
 						{
-							Array.Copy(BitConverter.GetBytes((int)value), 0, cago, offset, 4);
+							Array.Copy(BitConverter.GetBytes((int)value), 0, bodyBytes, offset, 4);
 							offset += 4;
 						}
 					}

@@ -653,7 +653,7 @@ internal sealed class HeaderBuilder3 : RecordBase3
 {
     internal HeaderBuilder3()
     {
-        this.cagp = 156;
+        this.typeCode = 156;
     }
 
     internal void WriteHeader(ReportBuilder builder, int value)
@@ -667,18 +667,18 @@ internal sealed class HeaderBuilder3 : RecordBase3
             size += name.Length * 2;
         }
         size += 4 + (builder.agof.opo().Length * 2);
-        this.cago = new byte[size];
+        this.bodyBytes = new byte[size];
         if (!builder.agof.oqv())
         {
-            this.cago[0] = 1;
+            this.bodyBytes[0] = 1;
             if (builder.agof.oqw())
             {
-                this.cago[0] = 2;
+                this.bodyBytes[0] = 2;
             }
         }
-        Array.Copy(BitConverter.GetBytes(value), 0, this.cago, 4, 4);
+        Array.Copy(BitConverter.GetBytes(value), 0, this.bodyBytes, 4, 4);
         int offset = 8;
-        offset = BinaryCodec.WriteNullableString(this.cago, offset, name);
-        offset = BinaryCodec.WriteString(this.cago, offset, builder.agof.opo());
+        offset = BinaryCodec.WriteNullableString(this.bodyBytes, offset, name);
+        offset = BinaryCodec.WriteString(this.bodyBytes, offset, builder.agof.opo());
     }
 }

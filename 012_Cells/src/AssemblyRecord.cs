@@ -5,7 +5,7 @@ internal sealed class AssemblyRecord : RecordBase3
 {
 	internal AssemblyRecord()
 	{
-		cagp = 43;
+		typeCode = 43;
 	}
 
 	internal void WriteFields(FontSpec font, Workbook workbook)
@@ -13,9 +13,9 @@ internal sealed class AssemblyRecord : RecordBase3
 		// The size is 25 bytes plus two per name character; for example, a 5-character name gives
 		// 35 bytes. The name starts at offset 21.
 		int num = 25 + font.tjc().Length * 2;
-		this.cago = new byte[num];
+		this.bodyBytes = new byte[num];
 
-		Array.Copy(BitConverter.GetBytes((ushort)font.tjg()), 0, this.cago, 0, 2);
+		Array.Copy(BitConverter.GetBytes((ushort)font.tjg()), 0, this.bodyBytes, 0, 2);
 		int num2 = 0;
 		if (font.tin())
 		{
@@ -26,18 +26,18 @@ internal sealed class AssemblyRecord : RecordBase3
 		{
 			num2 |= 8;
 		}
-		Array.Copy(BitConverter.GetBytes((ushort)num2), 0, this.cago, 2, 2);
-		Array.Copy(BitConverter.GetBytes((ushort)font.tix()), 0, this.cago, 4, 2);
+		Array.Copy(BitConverter.GetBytes((ushort)num2), 0, this.bodyBytes, 2, 2);
+		Array.Copy(BitConverter.GetBytes((ushort)font.tix()), 0, this.bodyBytes, 4, 2);
 		// Bytes 7 and 11 stay zero.
-		this.cago[6] = font.tiu();
-		this.cago[8] = (byte)BitCodec.camj(font.tja());
-		this.cago[9] = font.tjb();
-		this.cago[10] = (byte)font.tih();
+		this.bodyBytes[6] = font.tiu();
+		this.bodyBytes[8] = (byte)BitCodec.camj(font.tja());
+		this.bodyBytes[9] = font.tjb();
+		this.bodyBytes[10] = (byte)font.tih();
 
-		RecordBase3.cagq(this.cago, 12, font.tii(), 64, workbook);
-		this.cago[20] = BitCodec.camk(font.tig());
+		RecordBase3.cagq(this.bodyBytes, 12, font.tii(), 64, workbook);
+		this.bodyBytes[20] = BitCodec.camk(font.tig());
 
 		int index = 21;
-		index = BinaryCodec.WriteString(this.cago, index, font.tjc());
+		index = BinaryCodec.WriteString(this.bodyBytes, index, font.tjc());
 	}
 }

@@ -13,7 +13,7 @@ internal sealed class BinaryHeaderWriter : RecordBase3
         this.settings = settings;
         this.workbook = workbook;
         // Record type 404.
-        this.cagp = 404;
+        this.typeCode = 404;
         this.BuildData();
     }
 
@@ -26,11 +26,11 @@ internal sealed class BinaryHeaderWriter : RecordBase3
         {
             num += 4 + this.settings.zlq.Length * 2;
         }
-        this.cago = new byte[num];
+        this.bodyBytes = new byte[num];
         int num2 = 0;
-        Array.Copy(BitConverter.GetBytes(this.settings.zlt), 0, this.cago, num2, 2);
+        Array.Copy(BitConverter.GetBytes(this.settings.zlt), 0, this.bodyBytes, num2, 2);
         num2 += 2;
-        this.cago[num2] = this.settings.zlp;
+        this.bodyBytes[num2] = this.settings.zlp;
         num2++;
         int num3 = 0;
         if (this.settings.zlu)
@@ -41,21 +41,21 @@ internal sealed class BinaryHeaderWriter : RecordBase3
         {
             num3 |= 2;
         }
-        this.cago[num2] = (byte)num3;
+        this.bodyBytes[num2] = (byte)num3;
         // After the option byte, 4 more bytes stay zero, so the bounds start at offset 8.
         num2 += 5;
-        BinaryCodec.WriteBounds(this.settings.zls, this.cago, num2);
+        BinaryCodec.WriteBounds(this.settings.zls, this.bodyBytes, num2);
         num2 += 16;
-        Array.Copy(BitConverter.GetBytes(this.settings.zlw), 0, this.cago, num2, 4);
+        Array.Copy(BitConverter.GetBytes(this.settings.zlw), 0, this.bodyBytes, num2, 4);
         num2 += 4;
-        Array.Copy(BitConverter.GetBytes(this.settings.zlx), 0, this.cago, num2, 4);
+        Array.Copy(BitConverter.GetBytes(this.settings.zlx), 0, this.bodyBytes, num2, 4);
         num2 += 4;
-        Array.Copy(BitConverter.GetBytes(this.settings.zly), 0, this.cago, num2, 2);
+        Array.Copy(BitConverter.GetBytes(this.settings.zly), 0, this.bodyBytes, num2, 2);
         num2 += 2;
         // Only write the string when zlu is set, which matches the size counted above.
         if (this.settings.zlu)
         {
-            BinaryCodec.WriteString(this.cago, num2, this.settings.zlq);
+            BinaryCodec.WriteString(this.bodyBytes, num2, this.settings.zlq);
         }
     }
 }

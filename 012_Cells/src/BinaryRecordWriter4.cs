@@ -20,11 +20,11 @@ internal sealed class BinaryRecordWriter4 : RecordBase2
 			return;
 		}
 		RecordBase3 header = new RecordBase3(37);
-		header.cago = new byte[6];
-		header.cago[0] = 1;
-		header.cago[2] = 5;
-		header.cago[3] = 17;
-		header.cago[5] = 128;
+		header.bodyBytes = new byte[6];
+		header.bodyBytes[0] = 1;
+		header.bodyBytes[2] = 5;
+		header.bodyBytes[3] = 17;
+		header.bodyBytes[5] = 128;
 		header.cagq(stream);
 		link.awge.cagq(stream);
 		new RecordBase3(38).cagq(stream);

@@ -7,8 +7,8 @@ internal sealed class BufferCopy : RecordBase3
 {
 	internal BufferCopy(EntryBase entry)
 	{
-		this.cagp = 187;
-		this.cago = new byte[entry.Checksum.Length];
-		Array.Copy(entry.Checksum, 0, this.cago, 0, entry.Checksum.Length);
+		this.typeCode = 187;
+		this.bodyBytes = new byte[entry.Checksum.Length];
+		Array.Copy(entry.Checksum, 0, this.bodyBytes, 0, entry.Checksum.Length);
 	}
 }

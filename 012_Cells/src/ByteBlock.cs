@@ -4,10 +4,10 @@ internal sealed class ByteBlock : RecordBase3
 	{
 		// Record type 1043 holds the serialized ExtendedData, sized exactly to its serialized
 		// length.
-		cagp = 1043;
+		typeCode = 1043;
 		ExtendedData data = new ExtendedData(renderer);
 		byte[] array = new byte[data.GetSerializedSize()];
 		data.Serialize(array, 0);
-		cago = array;
+		bodyBytes = array;
 	}
 }

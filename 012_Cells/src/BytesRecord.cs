@@ -9,7 +9,7 @@ internal sealed class BytesRecord : RecordBase3
 	{
 		this.workbook = workbook;
 		this.textRun = textRun;
-		this.cagp = 414;
+		this.typeCode = 414;
 		this.BuildData();
 	}
 
@@ -18,12 +18,12 @@ internal sealed class BytesRecord : RecordBase3
 		// Twenty bytes for the header and the two-byte field, plus two bytes per character. A
 		// 5-character text gives 30 bytes.
 		var num = 20 + this.textRun.Text.Length * 2;
-		this.cago = new byte[num];
+		this.bodyBytes = new byte[num];
 		var writer = new HeaderWriter4(this.textRun);
-		var num2 = writer.xex(this.cago);
-		System.Array.Copy(System.BitConverter.GetBytes(this.textRun.acoa), 0, this.cago, num2, 2);
+		var num2 = writer.xex(this.bodyBytes);
+		System.Array.Copy(System.BitConverter.GetBytes(this.textRun.acoa), 0, this.bodyBytes, num2, 2);
 		num2 += 2;
-		BinaryCodec.WriteString(this.cago, num2, this.textRun.Text);
+		BinaryCodec.WriteString(this.bodyBytes, num2, this.textRun.Text);
 	}
 
 	[TrackedAttribute]

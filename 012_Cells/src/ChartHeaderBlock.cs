@@ -4,8 +4,8 @@ internal sealed class ChartHeaderBlock : RecordBase3
 {
 	internal ChartHeaderBlock(Worksheet3 sheet)
 	{
-		cagp = 485;
-		cago = new byte[12];
+		typeCode = 485;
+		bodyBytes = new byte[12];
 		// The first field scales the value by 256 plus an offset and rounds to nearest, e.g. value
 		// 2 and offset 5 give 517.
 		double value = sheet.opj().aihl().bxnq();
@@ -22,9 +22,9 @@ internal sealed class ChartHeaderBlock : RecordBase3
 		}
 
 		// num is cut to 16 bits first, so bytes 2 and 3 are always zero.
-		Array.Copy(BitConverter.GetBytes(num), 0, cago, 0, 4);
-		Array.Copy(BitConverter.GetBytes((int)value), 0, cago, 4, 2);
-		Array.Copy(BitConverter.GetBytes(sheet.opj().aifq()), 0, cago, 6, 2);
+		Array.Copy(BitConverter.GetBytes(num), 0, bodyBytes, 0, 4);
+		Array.Copy(BitConverter.GetBytes((int)value), 0, bodyBytes, 4, 2);
+		Array.Copy(BitConverter.GetBytes(sheet.opj().aifq()), 0, bodyBytes, 6, 2);
 		byte flags = 0;
 		if (sheet.opj().aifq() == 0)
 		{
@@ -32,8 +32,8 @@ internal sealed class ChartHeaderBlock : RecordBase3
 			flags = (byte)(flags | 2);
 		}
 
-		cago[8] = flags;
-		cago[10] = sheet.opj().aihn();
-		cago[11] = sheet.opj().aihm();
+		bodyBytes[8] = flags;
+		bodyBytes[10] = sheet.opj().aihn();
+		bodyBytes[11] = sheet.opj().aihm();
 	}
 }

@@ -7,16 +7,16 @@ internal sealed class ChunkHeaderRecord : RecordBase3
 		// The length is an optional 4-byte id, two 4-byte fields, and 2 bytes per name char. For
 		// example, an id with a 3-char name gives 4+4+4+6 = 18.
 		int length = ((!hasId) ? 0 : 4) + 4 + 4 + ((name == null) ? 0 : (name.Length * 2));
-		this.cago = new byte[length];
+		this.bodyBytes = new byte[length];
 		// The record kind depends on whether an id is present: 6 with an id, 17 without.
-		this.cagp = hasId ? 6 : 17;
+		this.typeCode = hasId ? 6 : 17;
 		int offset = 0;
 		if (hasId)
 		{
-			offset += ValueConverter.WriteInt32(this.cago, offset, id);
+			offset += ValueConverter.WriteInt32(this.bodyBytes, offset, id);
 		}
-		offset += ValueConverter.WriteInt32(this.cago, offset, size);
-		BinaryCodec.WriteString(this.cago, offset, name);
+		offset += ValueConverter.WriteInt32(this.bodyBytes, offset, size);
+		BinaryCodec.WriteString(this.bodyBytes, offset, name);
 	}
 
 	internal static void WriteHeader(Stream output, bool hasId, int id, int first, int second)

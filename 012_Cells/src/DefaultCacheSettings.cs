@@ -1,10 +1,10 @@
 /// <summary>
-/// Record whose only setup is fixing its cagp code to 252.
+/// Record whose only setup is fixing its type code to 252.
 /// </summary>
 internal sealed class DefaultCacheSettings : RecordBase3
 {
 	internal DefaultCacheSettings()
 	{
-		this.cagp = 252;
+		this.typeCode = 252;
 	}
 }

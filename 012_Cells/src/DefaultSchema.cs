@@ -5,7 +5,7 @@ internal sealed class DefaultSchema : RecordBase3
 {
 	internal DefaultSchema()
 	{
-		base.cagp = 35;
-		base.cago = new byte[4] { 3, 15, 0, 0 };
+		base.typeCode = 35;
+		base.bodyBytes = new byte[4] { 3, 15, 0, 0 };
 	}
 }

@@ -2,7 +2,7 @@ internal sealed class ElementHeader : RecordBase3
 {
 	internal ElementHeader(SheetBinding binding)
 	{
-		this.cagp = 2093;
+		this.typeCode = 2093;
 		int size = 4;
 		string name = binding.GetName();
 		if (name != null)
@@ -11,11 +11,11 @@ internal sealed class ElementHeader : RecordBase3
 			// + 12 + 4 = 20 bytes, and a null name needs 4.
 			size += name.Length * 2 + 4;
 		}
-		this.cago = new byte[size];
+		this.bodyBytes = new byte[size];
 		int offset = 4;
 		if (name != null)
 		{
-			offset = BinaryCodec.WriteString(this.cago, offset, name);
+			offset = BinaryCodec.WriteString(this.bodyBytes, offset, name);
 		}
 	}
 }

@@ -9,7 +9,7 @@ internal sealed class EncodedRecord : RecordBase3
 	/// </summary>
 	public EncodedRecord(RecordSource filter)
 	{
-		cagp = 56;
+		typeCode = 56;
 		int num = 18;
 		if (filter.bthc())
 		{
@@ -18,24 +18,24 @@ internal sealed class EncodedRecord : RecordBase3
 				num += filter.btgv.Length * 2;
 			}
 		}
-		cago = new byte[num];
+		bodyBytes = new byte[num];
 		int destinationIndex = 0;
-		Array.Copy(BitConverter.GetBytes(filter.btgu), 0, cago, destinationIndex, 4);
+		Array.Copy(BitConverter.GetBytes(filter.btgu), 0, bodyBytes, destinationIndex, 4);
 		destinationIndex += 4;
-		Array.Copy(BitConverter.GetBytes(filter.btgx), 0, cago, destinationIndex, 4);
+		Array.Copy(BitConverter.GetBytes(filter.btgx), 0, bodyBytes, destinationIndex, 4);
 		destinationIndex += 4;
-		Array.Copy(BitConverter.GetBytes(filter.btgy), 0, cago, destinationIndex, 4);
+		Array.Copy(BitConverter.GetBytes(filter.btgy), 0, bodyBytes, destinationIndex, 4);
 		destinationIndex += 4;
 		// Only the low two bytes of btgz are copied.
-		Array.Copy(BitConverter.GetBytes(filter.btgz), 0, cago, destinationIndex, 2);
+		Array.Copy(BitConverter.GetBytes(filter.btgz), 0, bodyBytes, destinationIndex, 2);
 		destinationIndex += 2;
 		if (filter.bthc())
 		{
-			BinaryCodec.WriteNullableString(cago, destinationIndex, filter.btgv);
+			BinaryCodec.WriteNullableString(bodyBytes, destinationIndex, filter.btgv);
 		}
 		else
 		{
-			Array.Copy(BitConverter.GetBytes(filter.btgw), 0, cago, destinationIndex, 4);
+			Array.Copy(BitConverter.GetBytes(filter.btgw), 0, bodyBytes, destinationIndex, 4);
 		}
 	}
 }

@@ -5,7 +5,7 @@ internal sealed class ExportedKeyBlob : RecordBase3
 {
     internal ExportedKeyBlob()
     {
-        cagp = 169;
+        typeCode = 169;
     }
 
     /// <summary>
@@ -14,8 +14,8 @@ internal sealed class ExportedKeyBlob : RecordBase3
     /// </summary>
     internal void WriteKeyBlob(EcParameters parameters)
     {
-        cago = new byte[8];
-        Array.Copy(BitConverter.GetBytes(BitCodec.camj(parameters.arhd())), 0, cago, 0, 4);
-        Array.Copy(BitConverter.GetBytes(parameters.arhe()), 0, cago, 4, 4);
+        bodyBytes = new byte[8];
+        Array.Copy(BitConverter.GetBytes(BitCodec.camj(parameters.arhd())), 0, bodyBytes, 0, 4);
+        Array.Copy(BitConverter.GetBytes(parameters.arhe()), 0, bodyBytes, 4, 4);
     }
 }

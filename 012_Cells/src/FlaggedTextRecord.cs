@@ -4,7 +4,7 @@ internal sealed class FlaggedTextRecord : RecordBase3
 {
 	internal FlaggedTextRecord(ChartEntry entry)
 	{
-		cagp = 457;
+		typeCode = 457;
 		int size = 12;
 		// Flag bit 16 records whether the trailing string is present; cleared first so a stale bit
 		// never survives.
@@ -16,17 +16,17 @@ internal sealed class FlaggedTextRecord : RecordBase3
 			// 4 + 6 = 22.
 			size += 4 + entry.bpdw.Length * 2;
 		}
-		cago = new byte[size];
+		bodyBytes = new byte[size];
 		int offset = 0;
-		Array.Copy(BitConverter.GetBytes(entry.bpdy), 0, cago, offset, 4);
+		Array.Copy(BitConverter.GetBytes(entry.bpdy), 0, bodyBytes, offset, 4);
 		offset += 4;
-		Array.Copy(BitConverter.GetBytes(entry.bpdv), 0, cago, offset, 4);
+		Array.Copy(BitConverter.GetBytes(entry.bpdv), 0, bodyBytes, offset, 4);
 		offset += 4;
-		Array.Copy(BitConverter.GetBytes(entry.bpdx), 0, cago, offset, 4);
+		Array.Copy(BitConverter.GetBytes(entry.bpdx), 0, bodyBytes, offset, 4);
 		offset += 4;
 		if (entry.bpdw != null)
 		{
-			BinaryCodec.WriteString(cago, offset, entry.bpdw);
+			BinaryCodec.WriteString(bodyBytes, offset, entry.bpdw);
 		}
 	}
 }

@@ -5,12 +5,12 @@ internal sealed class FormatRecordHeader : RecordBase3
 {
 	internal FormatRecordHeader(SheetGraphic Options)
 	{
-		base.cagp = 1062;
+		base.typeCode = 1062;
 		int num = 9;
 
 		num += 12;
 
-		base.cago = new byte[num];
+		base.bodyBytes = new byte[num];
 		byte flag = 0;
 		// Bit 16 marks not drawn, bit 4 the amqm option, bit 32 a non-empty ammy list.
 		if (Options.IsDrawn == false)
@@ -19,9 +19,9 @@ internal sealed class FormatRecordHeader : RecordBase3
 			flag |= 4;
 		if (Options.ammy != null && Options.ammy.Count > 0)
 			flag |= 32;
-		base.cago[4] = flag;
+		base.bodyBytes[4] = flag;
 
 		for (int i = 9; i < num; i++)
-			base.cago[i] = 255;
+			base.bodyBytes[i] = 255;
 	}
 }

@@ -275,29 +275,29 @@ internal sealed class PacketHeader9 : RecordBase3
 	/// </summary>
 	internal PacketHeader9(SourceInfo2 source, bool skipIds)
 	{
-		cagp = 534;
-		cago = new byte[6];
+		typeCode = 534;
+		bodyBytes = new byte[6];
 		if (!skipIds)
 		{
-			Array.Copy(BitConverter.GetBytes(source.aeqi()), 0, cago, 0, 2);
+			Array.Copy(BitConverter.GetBytes(source.aeqi()), 0, bodyBytes, 0, 2);
 			// Checks aeqe but then reads aeqf, so this copy depends on aeqf being non-null
 			// whenever aeqe is.
 			if (source.aeqe != null && source.aeqf.bnli != null)
 			{
-				Array.Copy(source.aeqf.bnli, 0, cago, 2, 2);
+				Array.Copy(source.aeqf.bnli, 0, bodyBytes, 2, 2);
 			}
 		}
 		if (source.aeqa)
 		{
-			cago[4] |= 1;
+			bodyBytes[4] |= 1;
 		}
 		if (source.aepz)
 		{
-			cago[4] |= 2;
+			bodyBytes[4] |= 2;
 		}
 		if (source.aeqb)
 		{
-			cago[4] |= 4;
+			bodyBytes[4] |= 4;
 		}
 	}
 }
@@ -773,7 +773,7 @@ internal sealed class ExtendedHeader : RecordBase3
 
 	internal ExtendedHeader(ValueItem valueItem, Workbook workbook)
 	{
-		cagp = 405;
+		typeCode = 405;
 		this.valueItem = valueItem;
 		this.workbook = workbook;
 		BuildData();
@@ -785,15 +785,15 @@ internal sealed class ExtendedHeader : RecordBase3
 	/// </summary>
 	private void BuildData()
 	{
-		cago = new byte[31];
+		bodyBytes = new byte[31];
 		HeaderWriter4 writer = new HeaderWriter4(valueItem, false);
-		int num = writer.xex(cago);
+		int num = writer.xex(bodyBytes);
 		if (valueItem.UseLongForm)
 		{
-			cago[num] = 1;
+			bodyBytes[num] = 1;
 		}
 		num++;
-		ChunkWriter.bwvs(valueItem.Range, cago, num);
+		ChunkWriter.bwvs(valueItem.Range, bodyBytes, num);
 	}
 }
 

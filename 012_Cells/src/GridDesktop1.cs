@@ -10,24 +10,24 @@ internal sealed class OleLinkRecord : RecordBase3
 {
 	internal OleLinkRecord(NameDefinition name, CellReference3 reference)
 	{
-		cagp = 586;
-		cago = new byte[7];
+		typeCode = 586;
+		bodyBytes = new byte[7];
 		if (name.aofs() == 0)
 		{
 			// Only the first two bytes of each value are copied, which is its low 16 bits on a
 			// little-endian machine.
-			System.Array.Copy(System.BitConverter.GetBytes(reference.apdt()), 0, cago, 0, 2);
-			System.Array.Copy(System.BitConverter.GetBytes(reference.apdq()), 0, cago, 2, 2);
+			System.Array.Copy(System.BitConverter.GetBytes(reference.apdt()), 0, bodyBytes, 0, 2);
+			System.Array.Copy(System.BitConverter.GetBytes(reference.apdq()), 0, bodyBytes, 2, 2);
 		}
 		else if (name.aofs() == LinkKind.OLELink)
 		{
-			System.Array.Copy(System.BitConverter.GetBytes(reference.apdt()), 0, cago, 0, 2);
-			cago[6] = 1;
+			System.Array.Copy(System.BitConverter.GetBytes(reference.apdt()), 0, bodyBytes, 0, 2);
+			bodyBytes[6] = 1;
 		}
 		else
 		{
-			System.Array.Copy(System.BitConverter.GetBytes(reference.apdt()), 0, cago, 0, 2);
-			cago[6] = 1;
+			System.Array.Copy(System.BitConverter.GetBytes(reference.apdt()), 0, bodyBytes, 0, 2);
+			bodyBytes[6] = 1;
 		}
 	}
 }

@@ -243,10 +243,10 @@ internal sealed class JarReference : SerializableBase {
 }
 internal sealed class ChunkHeader : RecordBase3 {
     internal ChunkHeader() {
-        cagp = 35;
-        cago = new byte[4];
-        cago[0] = 3;
-        cago[1] = 15;
+        typeCode = 35;
+        bodyBytes = new byte[4];
+        bodyBytes[0] = 3;
+        bodyBytes[1] = 15;
     }
 }
 internal sealed class UriPathEncoder {

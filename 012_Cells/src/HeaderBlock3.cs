@@ -13,28 +13,28 @@ internal sealed class HeaderBlock3 : RecordBase3
 		{
 			if (column.anhw || column.anhx)
 			{
-				cagp = 28;
+				typeCode = 28;
 			}
 			else
 			{
-				cagp = 21;
+				typeCode = 21;
 			}
 			short num = 8;
 			if (column.anhw || column.anhx)
 			{
 				num += 6;
 			}
-			cago = new byte[num];
+			bodyBytes = new byte[num];
 			// The first 8 bytes hold the 64-bit value from syn in platform byte order.
-			Array.Copy(BitConverter.GetBytes(column.syn()), 0, cago, 0, 8);
+			Array.Copy(BitConverter.GetBytes(column.syn()), 0, bodyBytes, 0, 8);
 			if (column.anhw)
 			{
 				// Byte 8 packs both flags: anhw gives 2, anhx gives 1, both give 3.
-				cago[8] = 2;
+				bodyBytes[8] = 2;
 			}
 			if (column.anhx)
 			{
-				cago[8] |= 1;
+				bodyBytes[8] |= 1;
 			}
 		}
 	}

@@ -10,7 +10,7 @@ internal sealed class HeaderBuilder5 : RecordBase3
 
 	internal HeaderBuilder5(SourceInfo sourceInfo, Workbook book)
 	{
-		cagp = 419;
+		typeCode = 419;
 		workbook = book;
 		source = sourceInfo;
 		Build();
@@ -24,9 +24,9 @@ internal sealed class HeaderBuilder5 : RecordBase3
 		{
 			size += 16 * source.scf.Count;
 		}
-		cago = new byte[size];
+		bodyBytes = new byte[size];
 		HeaderWriter4 writer = new HeaderWriter4(source);
-		int position = writer.xex(cago);
+		int position = writer.xex(bodyBytes);
 		int flags = 0;
 		// Bit 2 is set only together with bit 1; bit 4 does not depend on either.
 		if (source.sch)
@@ -41,13 +41,13 @@ internal sealed class HeaderBuilder5 : RecordBase3
 		{
 			flags |= 4;
 		}
-		cago[position] = (byte)flags;
+		bodyBytes[position] = (byte)flags;
 		position++;
 		// The two 4-byte fields are written in machine byte order through BitConverter.
-		Array.Copy(BitConverter.GetBytes(source.scg), 0, cago, position, 4);
+		Array.Copy(BitConverter.GetBytes(source.scg), 0, bodyBytes, position, 4);
 		position += 4;
-		Array.Copy(BitConverter.GetBytes(source.scd), 0, cago, position, 4);
+		Array.Copy(BitConverter.GetBytes(source.scd), 0, bodyBytes, position, 4);
 		position += 4;
-		ChunkWriter.bwvs(source.scf, cago, position);
+		ChunkWriter.bwvs(source.scf, bodyBytes, position);
 	}
 }

@@ -4,7 +4,7 @@ internal sealed class HeaderEncoder : RecordBase3
 {
 	internal HeaderEncoder()
 	{
-		cagp = 47;
+		typeCode = 47;
 	}
 	/// <summary>
 	/// Writes a 16-byte header. A disabled format stores 0xFFFF in bytes 0-1 instead of Layer and

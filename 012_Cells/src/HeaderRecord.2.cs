@@ -8,10 +8,10 @@ internal sealed class HeaderRecord : RecordBase3
 	/// </summary>
 	public HeaderRecord(HeaderSource source)
 	{
-		cagp = 378;
-		cago = new byte[12];
-		Array.Copy(BitConverter.GetBytes(source.aflw), 0, cago, 0, 4);
-		cago[4] = (byte)source.aflx;
-		Array.Copy(BitConverter.GetBytes(source.aflv), 0, cago, 8, 4);
+		typeCode = 378;
+		bodyBytes = new byte[12];
+		Array.Copy(BitConverter.GetBytes(source.aflw), 0, bodyBytes, 0, 4);
+		bodyBytes[4] = (byte)source.aflx;
+		Array.Copy(BitConverter.GetBytes(source.aflv), 0, bodyBytes, 8, 4);
 	}
 }

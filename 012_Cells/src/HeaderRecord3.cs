@@ -7,9 +7,9 @@ internal sealed class HeaderRecord3 : RecordBase3
 {
 	internal HeaderRecord3(RangeCollection ranges)
 	{
-		cagp = 392;
-		cago = new byte[8];
-		Array.Copy(BitConverter.GetBytes(ranges.Count), 0, cago, 0, 4);
-		Array.Copy(BitConverter.GetBytes(ranges.Count), 0, cago, 4, 4);
+		typeCode = 392;
+		bodyBytes = new byte[8];
+		Array.Copy(BitConverter.GetBytes(ranges.Count), 0, bodyBytes, 0, 4);
+		Array.Copy(BitConverter.GetBytes(ranges.Count), 0, bodyBytes, 4, 4);
 	}
 }

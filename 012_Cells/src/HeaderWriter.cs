@@ -4,7 +4,7 @@ sealed internal class HeaderWriter : RecordBase3
 {
     internal HeaderWriter()
     {
-        cagp = 158;
+        typeCode = 158;
     }
     /// <summary>
     /// Builds a 29-byte body: seven little-endian 4-byte integers at offsets 0 through 24, then one
@@ -12,14 +12,14 @@ sealed internal class HeaderWriter : RecordBase3
     /// </summary>
     internal void WriteHeader(ExtendedRecord2 record)
     {
-        this.cago = new byte[29];
-        Array.Copy(BitConverter.GetBytes(record.cbwz), 0, this.cago, 0, 4);
-        Array.Copy(BitConverter.GetBytes(record.cbwy), 0, this.cago, 4, 4);
-        Array.Copy(BitConverter.GetBytes(record.cbwx), 0, this.cago, 8, 4);
-        Array.Copy(BitConverter.GetBytes(record.cbww), 0, this.cago, 12, 4);
-        Array.Copy(BitConverter.GetBytes(record.cbxb), 0, this.cago, 16, 4);
-        Array.Copy(BitConverter.GetBytes(record.cbwv), 0, this.cago, 20, 4);
-        Array.Copy(BitConverter.GetBytes(record.cbwu), 0, this.cago, 24, 4);
+        this.bodyBytes = new byte[29];
+        Array.Copy(BitConverter.GetBytes(record.cbwz), 0, this.bodyBytes, 0, 4);
+        Array.Copy(BitConverter.GetBytes(record.cbwy), 0, this.bodyBytes, 4, 4);
+        Array.Copy(BitConverter.GetBytes(record.cbwx), 0, this.bodyBytes, 8, 4);
+        Array.Copy(BitConverter.GetBytes(record.cbww), 0, this.bodyBytes, 12, 4);
+        Array.Copy(BitConverter.GetBytes(record.cbxb), 0, this.bodyBytes, 16, 4);
+        Array.Copy(BitConverter.GetBytes(record.cbwv), 0, this.bodyBytes, 20, 4);
+        Array.Copy(BitConverter.GetBytes(record.cbwu), 0, this.bodyBytes, 24, 4);
         // Bit 0x40 is always set; for example a Png fill with cbxc set gives 64 | 1 | 4 = 69.
         int num = 64;
         if (record.cbwt == FillStyle2.Png)
@@ -42,6 +42,6 @@ sealed internal class HeaderWriter : RecordBase3
         {
             num |= 32;
         }
-        this.cago[28] = (byte)num;
+        this.bodyBytes[28] = (byte)num;
     }
 }

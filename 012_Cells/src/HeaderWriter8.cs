@@ -8,7 +8,7 @@ internal sealed class HeaderWriter8 : RecordBase3
 {
 	internal HeaderWriter8(PivotField p)
 	{
-		cagp = 189;
+		typeCode = 189;
 		bool flag = p.Bounds != null;
 		if (flag)
 		{
@@ -35,7 +35,7 @@ internal sealed class HeaderWriter8 : RecordBase3
 		{
 			num += 16;
 		}
-		cago = new byte[num];
+		bodyBytes = new byte[num];
 		short num2 = 0;
 		bool flag2 = p.IsRemovable();
 		if (p.IsDisabled())
@@ -86,18 +86,18 @@ internal sealed class HeaderWriter8 : RecordBase3
 		{
 			num2 = (short)(num2 | 0x200u);
 		}
-		Array.Copy(BitConverter.GetBytes(num2), 0, cago, 0, 2);
+		Array.Copy(BitConverter.GetBytes(num2), 0, bodyBytes, 0, 2);
 		if (p.Points != null)
 		{
 			// With no Points, the count stays zero.
-			Array.Copy(BitConverter.GetBytes(p.Points.Count), 0, cago, 2, 4);
+			Array.Copy(BitConverter.GetBytes(p.Points.Count), 0, bodyBytes, 2, 4);
 		}
 		if (flag)
 		{
 			int num3 = 6;
 			for (int i = 0; i < 2; i++)
 			{
-				Array.Copy(BitConverter.GetBytes(p.Bounds[i]), 0, cago, num3, 8);
+				Array.Copy(BitConverter.GetBytes(p.Bounds[i]), 0, bodyBytes, num3, 8);
 				num3 += 8;
 			}
 		}

@@ -9,17 +9,17 @@ internal sealed class IndexListRecord : RecordBase3
 {
     public IndexListRecord(List<IndexPair> pairs)
     {
-        cagp = 51;
+        typeCode = 51;
         int length = 4 + pairs.Count * 8;
-        cago = new byte[length];
+        bodyBytes = new byte[length];
         int offset = 0;
-        Array.Copy(BitConverter.GetBytes(pairs.Count), 0, cago, offset, 4);
+        Array.Copy(BitConverter.GetBytes(pairs.Count), 0, bodyBytes, offset, 4);
         offset += 4;
         foreach (IndexPair pair in pairs)
         {
-            Array.Copy(BitConverter.GetBytes(pair.First), 0, cago, offset, 4);
+            Array.Copy(BitConverter.GetBytes(pair.First), 0, bodyBytes, offset, 4);
             offset += 4;
-            Array.Copy(BitConverter.GetBytes(pair.Second), 0, cago, offset, 4);
+            Array.Copy(BitConverter.GetBytes(pair.Second), 0, bodyBytes, offset, 4);
             offset += 4;
         }
     }

@@ -4,8 +4,8 @@ internal sealed class Int32Token : RecordBase3
 {
     internal Int32Token(int algId)
     {
-        cagp = 382;
-        cago = new byte[4];
-        Array.Copy(BitConverter.GetBytes(algId), 0, cago, 0, 4);
+        typeCode = 382;
+        bodyBytes = new byte[4];
+        Array.Copy(BitConverter.GetBytes(algId), 0, bodyBytes, 0, 4);
     }
 }

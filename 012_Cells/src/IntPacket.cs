@@ -5,8 +5,8 @@ internal sealed class IntPacket : RecordBase3
     /// bytes 0 to 3 stay zero.
     /// </summary>
     internal IntPacket(int a) {
-        cagp = 1159;
-        cago = new byte[8];
-        System.Array.Copy((System.Array)System.BitConverter.GetBytes(a), 0, (System.Array)this.cago, 4, 4);
+        typeCode = 1159;
+        bodyBytes = new byte[8];
+        System.Array.Copy((System.Array)System.BitConverter.GetBytes(a), 0, (System.Array)this.bodyBytes, 4, 4);
     }
 }

@@ -1,10 +1,10 @@
 internal sealed class IntegerPacket : RecordBase3 {
     internal IntegerPacket(int value)
     {
-        cagp = 1163;
+        typeCode = 1163;
         // Eight-byte payload: the first four bytes stay zero, and the int goes into bytes 4..7 in
         // the machine's byte order.
-        cago = new byte[8];
-        System.Array.Copy((System.Array)System.BitConverter.GetBytes(value), 0, (System.Array)cago, 4, 4);
+        bodyBytes = new byte[8];
+        System.Array.Copy((System.Array)System.BitConverter.GetBytes(value), 0, (System.Array)bodyBytes, 4, 4);
     }
 }

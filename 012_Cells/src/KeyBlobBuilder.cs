@@ -8,7 +8,7 @@ internal sealed class KeyBlobBuilder : RecordBase3
 {
 	internal KeyBlobBuilder()
 	{
-		cagp = 463;
+		typeCode = 463;
 	}
 
 	internal void BuildBlob(Cell4 p)
@@ -47,163 +47,163 @@ internal sealed class KeyBlobBuilder : RecordBase3
 			num += 4;
 		}
 		// Every byte not written below stays zero.
-		cago = new byte[num];
+		bodyBytes = new byte[num];
 		switch (valueType)
 		{
 		case CellKind7.日期:
-			cago[0] = 5;
-			cago[4] = 5;
-			cago[16] = (byte)p.arrf().npp();
+			bodyBytes[0] = 5;
+			bodyBytes[4] = 5;
+			bodyBytes[16] = (byte)p.arrf().npp();
 			break;
 		case CellKind7.文本:
-			cago[0] = 2;
-			cago[4] = 0;
+			bodyBytes[0] = 2;
+			bodyBytes[4] = 0;
 			break;
 		case CellKind7.布尔型:
-			cago[0] = 1;
-			cago[4] = 0;
-			cago[16] = (byte)BitCodec.camj(p.arqt());
+			bodyBytes[0] = 1;
+			bodyBytes[4] = 0;
+			bodyBytes[16] = (byte)BitCodec.camj(p.arqt());
 			break;
 		case CellKind7.十二位精度的实数:
-			cago[0] = 3;
-			cago[4] = 2;
+			bodyBytes[0] = 3;
+			bodyBytes[4] = 2;
 			break;
 		case CellKind7.十五位精度的实数:
-			cago[0] = 4;
-			cago[4] = 3;
+			bodyBytes[0] = 4;
+			bodyBytes[4] = 3;
 			break;
 		case CellKind7.十七位精度的实数:
-			cago[0] = 6;
-			cago[4] = 4;
+			bodyBytes[0] = 6;
+			bodyBytes[4] = 4;
 			break;
 		// Writes the four bytes of cabc() at offset 16; the two flags then select sub-kind 25, 26,
 		// 29 or 30.
 		case CellKind7.错误:
 		{
 			CheckState3 checkState = p.arrh();
-			Array.Copy(BitConverter.GetBytes(checkState.cabc()), 0, cago, 16, 4);
+			Array.Copy(BitConverter.GetBytes(checkState.cabc()), 0, bodyBytes, 16, 4);
 			if (checkState.caba())
 			{
 				if (checkState.cabb())
 				{
-					cago[0] = 2;
-					cago[4] = 29;
+					bodyBytes[0] = 2;
+					bodyBytes[4] = 29;
 				}
 				else
 				{
-					cago[0] = 2;
-					cago[4] = 25;
+					bodyBytes[0] = 2;
+					bodyBytes[4] = 25;
 				}
 			}
 			else if (checkState.cabb())
 			{
-				cago[0] = 2;
-				cago[4] = 30;
+				bodyBytes[0] = 2;
+				bodyBytes[4] = 30;
 			}
 			else
 			{
-				cago[0] = 2;
-				cago[4] = 26;
+				bodyBytes[0] = 2;
+				bodyBytes[4] = 26;
 			}
 			break;
 		}
 		case CellKind7.空白:
-			cago[0] = 2;
-			cago[4] = 7;
+			bodyBytes[0] = 2;
+			bodyBytes[4] = 7;
 			break;
 		case CellKind7.下边框:
-			cago[0] = 2;
-			cago[4] = 8;
-			cago[16] = 0;
+			bodyBytes[0] = 2;
+			bodyBytes[4] = 8;
+			bodyBytes[16] = 0;
 			break;
 		case CellKind7.左边框:
-			cago[0] = 2;
-			cago[4] = 8;
-			cago[16] = 1;
+			bodyBytes[0] = 2;
+			bodyBytes[4] = 8;
+			bodyBytes[16] = 1;
 			break;
 		case CellKind7.背景色:
-			cago[0] = 2;
-			cago[4] = 8;
-			cago[16] = 2;
+			bodyBytes[0] = 2;
+			bodyBytes[4] = 8;
+			bodyBytes[16] = 2;
 			break;
 		case CellKind7.下边框颜色:
-			cago[0] = 2;
-			cago[4] = 8;
-			cago[16] = 3;
+			bodyBytes[0] = 2;
+			bodyBytes[4] = 8;
+			bodyBytes[16] = 3;
 			break;
 		case CellKind7.左边框颜色:
-			cago[0] = 2;
-			cago[4] = 9;
+			bodyBytes[0] = 2;
+			bodyBytes[4] = 9;
 			break;
 		case CellKind7.右边框颜色:
-			cago[0] = 2;
-			cago[4] = 11;
+			bodyBytes[0] = 2;
+			bodyBytes[4] = 11;
 			break;
 		case CellKind7.上边框颜色:
-			cago[0] = 2;
-			cago[4] = 10;
+			bodyBytes[0] = 2;
+			bodyBytes[4] = 10;
 			break;
 		case CellKind7.背景色图案:
-			cago[0] = 2;
-			cago[4] = 12;
+			bodyBytes[0] = 2;
+			bodyBytes[4] = 12;
 			break;
 		case CellKind7.超链接:
-			cago[0] = 2;
-			cago[4] = 27;
+			bodyBytes[0] = 2;
+			bodyBytes[4] = 27;
 			break;
 		case CellKind7.格式设定:
 			switch (p.arrj())
 			{
 			case FunctionKind.Sum:
-				cago[0] = 2;
-				cago[4] = 15;
+				bodyBytes[0] = 2;
+				bodyBytes[4] = 15;
 				break;
 			case FunctionKind.Average:
-				cago[0] = 2;
-				cago[4] = 16;
+				bodyBytes[0] = 2;
+				bodyBytes[4] = 16;
 				break;
 			case FunctionKind.Count:
-				cago[0] = 2;
-				cago[4] = 17;
+				bodyBytes[0] = 2;
+				bodyBytes[4] = 17;
 				break;
 			case FunctionKind.Max:
-				cago[0] = 2;
-				cago[4] = 18;
+				bodyBytes[0] = 2;
+				bodyBytes[4] = 18;
 				break;
 			case FunctionKind.Product:
-				cago[0] = 2;
-				cago[4] = 19;
+				bodyBytes[0] = 2;
+				bodyBytes[4] = 19;
 				break;
 			case FunctionKind.CountNums:
-				cago[0] = 2;
-				cago[4] = 20;
+				bodyBytes[0] = 2;
+				bodyBytes[4] = 20;
 				break;
 			case FunctionKind.StdDev:
-				cago[0] = 2;
-				cago[4] = 21;
+				bodyBytes[0] = 2;
+				bodyBytes[4] = 21;
 				break;
 			case FunctionKind.Var:
-				cago[0] = 2;
-				cago[4] = 22;
+				bodyBytes[0] = 2;
+				bodyBytes[4] = 22;
 				break;
 			case FunctionKind.StdDevp:
-				cago[0] = 2;
-				cago[4] = 23;
+				bodyBytes[0] = 2;
+				bodyBytes[4] = 23;
 				break;
 			case FunctionKind.Min:
-				cago[0] = 2;
-				cago[4] = 24;
+				bodyBytes[0] = 2;
+				bodyBytes[4] = 24;
 				break;
 			// Unlisted function kinds fall back to the same code as Sum (15).
 			default:
-				cago[0] = 2;
-				cago[4] = 15;
+				bodyBytes[0] = 2;
+				bodyBytes[4] = 15;
 				break;
 			}
 			break;
 		}
-		Array.Copy(BitConverter.GetBytes(p.arqw()), 0, cago, 8, 4);
-		Array.Copy(BitConverter.GetBytes(p.arqb), 0, cago, 12, 4);
+		Array.Copy(BitConverter.GetBytes(p.arqw()), 0, bodyBytes, 8, 4);
+		Array.Copy(BitConverter.GetBytes(p.arqb), 0, bodyBytes, 12, 4);
 		byte b = 0;
 		if (p.arqu())
 		{
@@ -217,38 +217,38 @@ internal sealed class KeyBlobBuilder : RecordBase3
 		{
 			b = (byte)(b | 0x10u);
 		}
-		cago[28] = b;
+		bodyBytes[28] = b;
 		if (ascii != null)
 		{
 			// Only the first four bytes of each block go into the header at 30 and 34, so each
 			// block must be at least 4 bytes long.
-			Array.Copy(ascii, 0, cago, 30, 4);
+			Array.Copy(ascii, 0, bodyBytes, 30, 4);
 		}
 		if (unicode != null)
 		{
-			Array.Copy(unicode, 0, cago, 34, 4);
+			Array.Copy(unicode, 0, bodyBytes, 34, 4);
 		}
 		if (rtf != null)
 		{
-			Array.Copy(rtf, 0, cago, 38, 4);
+			Array.Copy(rtf, 0, bodyBytes, 38, 4);
 		}
 		int num2 = 42;
 		// The string goes right after the header, and the raw blocks follow it in the same order
 		// their sizes were counted.
-		num2 = BinaryCodec.WriteNullableString(cago, num2, text);
+		num2 = BinaryCodec.WriteNullableString(bodyBytes, num2, text);
 		if (ascii != null)
 		{
-			Array.Copy(ascii, 0, cago, num2, ascii.Length);
+			Array.Copy(ascii, 0, bodyBytes, num2, ascii.Length);
 			num2 += ascii.Length;
 		}
 		if (unicode != null)
 		{
-			Array.Copy(unicode, 0, cago, num2, unicode.Length);
+			Array.Copy(unicode, 0, bodyBytes, num2, unicode.Length);
 			num2 += unicode.Length;
 		}
 		if (rtf != null)
 		{
-			Array.Copy(rtf, 0, cago, num2, rtf.Length);
+			Array.Copy(rtf, 0, bodyBytes, num2, rtf.Length);
 			_ = rtf.Length;
 		}
 	}

@@ -7,9 +7,9 @@ internal sealed class LengthPrefixedKey : RecordBase3
 {
     internal LengthPrefixedKey(CountSource source)
     {
-        cagp = 394;
-        cago = new byte[8];
-        Array.Copy(BitConverter.GetBytes(source.Count), 0, cago, 0, 4);
-        Array.Copy(BitConverter.GetBytes(source.Count), 0, cago, 4, 4);
+        typeCode = 394;
+        bodyBytes = new byte[8];
+        Array.Copy(BitConverter.GetBytes(source.Count), 0, bodyBytes, 0, 4);
+        Array.Copy(BitConverter.GetBytes(source.Count), 0, bodyBytes, 4, 4);
     }
 }

@@ -16,7 +16,7 @@ internal sealed class MessageWriter : RecordBase3
         workbook = owner;
         record = styleRecord;
         BuildData();
-        cagp = 415;
+        typeCode = 415;
     }
     private void BuildData()
     {
@@ -39,18 +39,18 @@ internal sealed class MessageWriter : RecordBase3
         size += GetStringSize(record.bujx);
         size += GetStringSize(record.bukm);
         size += GetStringSize(record.bujr);
-        cago = new byte[size];
+        bodyBytes = new byte[size];
         HeaderWriter4 header = new HeaderWriter4(record);
-        int offset = header.xex(cago);
-        Array.Copy(BitConverter.GetBytes(record.bukh), 0, cago, offset, 2);
+        int offset = header.xex(bodyBytes);
+        Array.Copy(BitConverter.GetBytes(record.bukh), 0, bodyBytes, offset, 2);
         offset += 2;
         int flags = 0;
         if (record.bujy) flags |= 1;
         if (record.bujz) flags |= 2;
-        cago[offset] = (byte)flags;
+        bodyBytes[offset] = (byte)flags;
         offset++;
         // The skipped byte after this one is left zero.
-        cago[offset] = 9;
+        bodyBytes[offset] = 9;
         offset += 2;
         flags = 0;
         if (record.bukb) flags |= 2;
@@ -85,9 +85,9 @@ internal sealed class MessageWriter : RecordBase3
             mask |= 32;
             flags |= 1;
         }
-        Array.Copy(BitConverter.GetBytes(flags), 0, cago, offset, 2);
+        Array.Copy(BitConverter.GetBytes(flags), 0, bodyBytes, offset, 2);
         offset += 2;
-        Array.Copy(BitConverter.GetBytes(mask), 0, cago, offset, 2);
+        Array.Copy(BitConverter.GetBytes(mask), 0, bodyBytes, offset, 2);
         offset += 2;
         // Two reserved bytes stay zero.
         offset += 2;
@@ -122,50 +122,50 @@ internal sealed class MessageWriter : RecordBase3
             mask |= 32;
             flags |= 1;
         }
-        Array.Copy(BitConverter.GetBytes(flags), 0, cago, offset, 2);
+        Array.Copy(BitConverter.GetBytes(flags), 0, bodyBytes, offset, 2);
         offset += 2;
-        Array.Copy(BitConverter.GetBytes(mask), 0, cago, offset, 2);
+        Array.Copy(BitConverter.GetBytes(mask), 0, bodyBytes, offset, 2);
         offset += 2;
-        cago[offset] = record.bukr();
+        bodyBytes[offset] = record.bukr();
         // Each of these single bytes occupies a 4-byte slot; the other three stay zero.
         offset += 4;
-        cago[offset] = record.buks();
+        bodyBytes[offset] = record.buks();
         offset += 4;
-        BinaryCodec.WriteString(cago, offset, record.buki);
+        BinaryCodec.WriteString(bodyBytes, offset, record.buki);
         offset += 4 + record.buki.Length * 2;
         if (record.bujm != null)
         {
-            Array.Copy(record.bujm, 0, cago, offset, record.bujm.Length);
+            Array.Copy(record.bujm, 0, bodyBytes, offset, record.bujm.Length);
             offset += record.bujm.Length;
         }
         else
             offset += 8;
-        BinaryCodec.WriteNullableString(cago, offset, record.bujs);
+        BinaryCodec.WriteNullableString(bodyBytes, offset, record.bujs);
         offset += 4 + (record.bujs == null ? 0 : record.bujs.Length * 2);
-        BinaryCodec.WriteNullableString(cago, offset, record.buju);
+        BinaryCodec.WriteNullableString(bodyBytes, offset, record.buju);
         offset += 4 + (record.buju == null ? 0 : record.buju.Length * 2);
-        BinaryCodec.WriteNullableString(cago, offset, record.bujw);
+        BinaryCodec.WriteNullableString(bodyBytes, offset, record.bujw);
         offset += 4 + (record.bujw == null ? 0 : record.bujw.Length * 2);
-        BinaryCodec.WriteNullableString(cago, offset, record.bukl);
+        BinaryCodec.WriteNullableString(bodyBytes, offset, record.bukl);
         offset += 4 + (record.bukl == null ? 0 : record.bukl.Length * 2);
-        BinaryCodec.WriteNullableString(cago, offset, record.bujq);
+        BinaryCodec.WriteNullableString(bodyBytes, offset, record.bujq);
         offset += 4 + (record.bujq == null ? 0 : record.bujq.Length * 2);
         if (record.bujl != null)
         {
-            Array.Copy(record.bujl, 0, cago, offset, record.bujl.Length);
+            Array.Copy(record.bujl, 0, bodyBytes, offset, record.bujl.Length);
             offset += record.bujl.Length;
         }
         else
             offset += 8;
-        BinaryCodec.WriteNullableString(cago, offset, record.bujt);
+        BinaryCodec.WriteNullableString(bodyBytes, offset, record.bujt);
         offset += 4 + (record.bujt == null ? 0 : record.bujt.Length * 2);
-        BinaryCodec.WriteNullableString(cago, offset, record.bujv);
+        BinaryCodec.WriteNullableString(bodyBytes, offset, record.bujv);
         offset += 4 + (record.bujv == null ? 0 : record.bujv.Length * 2);
-        BinaryCodec.WriteNullableString(cago, offset, record.bujx);
+        BinaryCodec.WriteNullableString(bodyBytes, offset, record.bujx);
         offset += 4 + (record.bujx == null ? 0 : record.bujx.Length * 2);
-        BinaryCodec.WriteNullableString(cago, offset, record.bukm);
+        BinaryCodec.WriteNullableString(bodyBytes, offset, record.bukm);
         offset += 4 + (record.bukm == null ? 0 : record.bukm.Length * 2);
-        BinaryCodec.WriteNullableString(cago, offset, record.bujr);
+        BinaryCodec.WriteNullableString(bodyBytes, offset, record.bujr);
         offset += 4 + (record.bujr == null ? 0 : record.bujr.Length * 2);
     }
     /// <summary>

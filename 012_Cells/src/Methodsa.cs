@@ -517,13 +517,13 @@ internal sealed class EncodedString : RecordBase3
 {
 	internal EncodedString(CellReference3 reference)
 	{
-		cagp = 577;
+		typeCode = 577;
 		int offset = 0;
 		string text = reference.apdr();
 		// The buffer holds two bytes per UTF-16 character plus four bytes, which leaves room for
 		// what WriteString adds around the text.
-		cago = new byte[text.Length * 2 + 4];
-		offset = BinaryCodec.WriteString(cago, offset, text);
+		bodyBytes = new byte[text.Length * 2 + 4];
+		offset = BinaryCodec.WriteString(bodyBytes, offset, text);
 	}
 }
 internal sealed class RecordBase : BaseCodecContext

@@ -10,10 +10,10 @@ internal sealed class ProtocolHeader2 : RecordBase3
 {
     internal ProtocolHeader2(byte[] id)
     {
-        this.cagp = 0x47a;
-        this.cago = new byte[20];
+        this.typeCode = 0x47a;
+        this.bodyBytes = new byte[20];
         // Throws if id holds fewer than 16 bytes; extra bytes beyond 16 are ignored.
-        Array.Copy(id, 0, this.cago, 4, 0x10);
+        Array.Copy(id, 0, this.bodyBytes, 4, 0x10);
     }
 }
 

@@ -5,7 +5,7 @@ internal sealed class PacketHeader13 : RecordBase3
     internal PacketHeader13(ConditionalRule rule, bool extended)
     {
         // The record type is 1050 for the extended form and 471 otherwise.
-        cagp = extended ? 1050 : 471;
+        typeCode = extended ? 1050 : 471;
 
         ExtendedData extData = null;
         byte[] data = null;
@@ -23,8 +23,8 @@ internal sealed class PacketHeader13 : RecordBase3
             s += extData.GetSerializedSize();
             // The extended header comes first, and p points just past it. Tokens are not appended,
             // only their length.
-            cago = new byte[s];
-            p = extData.Serialize(cago, 0);
+            bodyBytes = new byte[s];
+            p = extData.Serialize(bodyBytes, 0);
         }
         else
         {
@@ -33,22 +33,22 @@ internal sealed class PacketHeader13 : RecordBase3
                 // Tokens follow at offset 24. For example, 10 token bytes give a 34-byte record.
                 s += data.Length;
             }
-            cago = new byte[s];
+            bodyBytes = new byte[s];
         }
 
-        Array.Copy(BitConverter.GetBytes(BitCodec.camj(rule.GetResultType())), 0, cago, p, 4);
-        Array.Copy(BitConverter.GetBytes((double)rule.GetNumber()), 0, cago, p + 4, 8);
+        Array.Copy(BitConverter.GetBytes(BitCodec.camj(rule.GetResultType())), 0, bodyBytes, p, 4);
+        Array.Copy(BitConverter.GetBytes((double)rule.GetNumber()), 0, bodyBytes, p + 4, 8);
         if (rule.IsRecalcPending())
         {
-            cago[p + 12] = 1;
-            cago[p + 16] = 1;
+            bodyBytes[p + 12] = 1;
+            bodyBytes[p + 16] = 1;
         }
         if (data != null)
         {
-            Array.Copy(BitConverter.GetBytes(data.Length), 0, cago, p + 20, 4);
+            Array.Copy(BitConverter.GetBytes(data.Length), 0, bodyBytes, p + 20, 4);
             if (!extended)
             {
-                Array.Copy(data, 0, cago, 24, data.Length);
+                Array.Copy(data, 0, bodyBytes, 24, data.Length);
             }
         }
     }

@@ -6,7 +6,7 @@ sealed class PacketHeader8 : RecordBase3
 {
 	internal PacketHeader8(NavigationItem item)
 	{
-		this.cagp = (ushort)282;
+		this.typeCode = (ushort)282;
 		short flags;
 		string name;
 		int size = 7;
@@ -19,7 +19,7 @@ sealed class PacketHeader8 : RecordBase3
 			// BinaryCodec.WriteString.
 			size += name.Length * 2 + 4;
 		}
-		this.cago = new byte[size];
+		this.bodyBytes = new byte[size];
 		flags = 0;
 		if (item.IsOpen())
 		{
@@ -56,17 +56,17 @@ sealed class PacketHeader8 : RecordBase3
 		// The host value is only stored when the index is -1, and only its low byte is kept.
 		if (item.GetItemIndex() == -1)
 		{
-			System.Array.Copy((System.Array)System.BitConverter.GetBytes(hostValue), 0, (System.Array)this.cago, 0, 1);
+			System.Array.Copy((System.Array)System.BitConverter.GetBytes(hostValue), 0, (System.Array)this.bodyBytes, 0, 1);
 		}
 		// BitConverter writes in the machine's byte order, which is little-endian on the usual
 		// platforms.
-		System.Array.Copy((System.Array)System.BitConverter.GetBytes(flags), 0, (System.Array)this.cago, 1, 2);
-		System.Array.Copy((System.Array)System.BitConverter.GetBytes(item.GetItemIndex()), 0, (System.Array)this.cago, 3, 4);
+		System.Array.Copy((System.Array)System.BitConverter.GetBytes(flags), 0, (System.Array)this.bodyBytes, 1, 2);
+		System.Array.Copy((System.Array)System.BitConverter.GetBytes(item.GetItemIndex()), 0, (System.Array)this.bodyBytes, 3, 4);
 		offset = 7;
 		name = item.CachedName;
 		if (name != null)
 		{
-			offset = BinaryCodec.WriteString(this.cago, offset, name);
+			offset = BinaryCodec.WriteString(this.bodyBytes, offset, name);
 		}
 	}
 	/// <summary>
@@ -75,16 +75,16 @@ sealed class PacketHeader8 : RecordBase3
 	/// </summary>
 	internal PacketHeader8(bool value)
 	{
-		this.cagp = (ushort)282;
-		this.cago = new byte[7];
-		this.cago[0] = 1;
-		System.Array.Copy((System.Array)System.BitConverter.GetBytes(-1), 0, (System.Array)this.cago, 3, 4);
+		this.typeCode = (ushort)282;
+		this.bodyBytes = new byte[7];
+		this.bodyBytes[0] = 1;
+		System.Array.Copy((System.Array)System.BitConverter.GetBytes(-1), 0, (System.Array)this.bodyBytes, 3, 4);
 	}
 	internal PacketHeader8(byte value)
 	{
-		this.cagp = (ushort)282;
-		this.cago = new byte[7];
-		this.cago[0] = value;
-		System.Array.Copy((System.Array)System.BitConverter.GetBytes(-1), 0, (System.Array)this.cago, 3, 4);
+		this.typeCode = (ushort)282;
+		this.bodyBytes = new byte[7];
+		this.bodyBytes[0] = value;
+		System.Array.Copy((System.Array)System.BitConverter.GetBytes(-1), 0, (System.Array)this.bodyBytes, 3, 4);
 	}
 }

@@ -6,10 +6,10 @@ internal sealed class PayloadWithHeader : RecordBase3
 	{
 		// Record type 427; the buffer is a 16-byte bounds header followed by the raw formula
 		// tokens.
-		this.cagp = 427;
+		this.typeCode = 427;
 		int num = formula.GetTokens().Length;
-		this.cago = new byte[16 + num];
-		BinaryCodec.WriteBounds(formula.bnmh(), this.cago, 0);
-		Array.Copy(formula.GetTokens(), 0, this.cago, 16, num);
+		this.bodyBytes = new byte[16 + num];
+		BinaryCodec.WriteBounds(formula.bnmh(), this.bodyBytes, 0);
+		Array.Copy(formula.GetTokens(), 0, this.bodyBytes, 16, num);
 	}
 }

@@ -7,22 +7,22 @@ internal sealed class PrivateKeyBlob : RecordBase3
 {
 	internal PrivateKeyBlob(ObjectRecord record)
 	{
-		this.cagp = 343;
-		this.cago = new byte[88];
+		this.typeCode = 343;
+		this.bodyBytes = new byte[88];
 		int offset = 0;
-		BinaryCodec.WriteBounds(record.avgg, this.cago, offset);
+		BinaryCodec.WriteBounds(record.avgg, this.bodyBytes, offset);
 		// Bounds fill the first 16 bytes; each later field sits at a fixed offset that the format
 		// depends on.
 		offset += 16;
-		this.cago[offset] = 2;
+		this.bodyBytes[offset] = 2;
 		offset += 4;
-		Array.Copy(BitConverter.GetBytes(record.avgk()), 0, this.cago, offset, 4);
+		Array.Copy(BitConverter.GetBytes(record.avgk()), 0, this.bodyBytes, offset, 4);
 		offset += 12;
-		this.cago[offset] = 2;
+		this.bodyBytes[offset] = 2;
 		offset += 4;
 		this.cagq(offset, 24, 255);
 		offset += 24;
-		this.cago[offset] = 2;
+		this.bodyBytes[offset] = 2;
 		offset += 4;
 		this.cagq(offset, 24, 255);
 	}

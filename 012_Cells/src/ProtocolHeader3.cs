@@ -3,11 +3,11 @@ internal sealed class ProtocolHeader3 : RecordBase3
 	internal ProtocolHeader3(ConsolidatedView view)
 	{
 		// Record type 207 with a two-byte body; only the first byte reflects the flag.
-		cagp = 207;
-		cago = new byte[2];
+		typeCode = 207;
+		bodyBytes = new byte[2];
 		if (view.zle)
 		{
-			cago[0] = 1;
+			bodyBytes[0] = 1;
 		}
 	}
 }

@@ -4,10 +4,10 @@ internal sealed class RecordItem : RecordBase3
 {
 	internal RecordItem(ListenerHub hub)
 	{
-		cagp = 411;
+		typeCode = 411;
 		// Sized as 64 bytes plus two bytes per element of each array, and four per element of Offsets.
 		byte[] array = new byte[64 + hub.items.bget.Length * 2 + hub.items.bgex.Length * 2 + hub.items.Indices.Length * 2 + ((hub.items.Offsets != null) ? (hub.items.Offsets.Length * 4) : 0)];
-		cago = array;
+		bodyBytes = array;
 		HeaderWriter4 writer = new HeaderWriter4(hub);
 		int offset = writer.xex(array);
 		// Fixed fields follow the header in this order: 16-byte block, 8-byte timestamp, then 2, 4

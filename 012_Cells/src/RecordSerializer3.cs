@@ -7,7 +7,7 @@ using System.Windows.Forms;
 internal sealed class RecordSerializer3 : RecordBase3 {
     internal RecordSerializer3()
     {
-        cagp = 39;
+        typeCode = 39;
     }
 
     /// <summary>
@@ -89,29 +89,29 @@ internal sealed class RecordSerializer3 : RecordBase3 {
                 num += 4;
             }
         }
-        cago = new byte[num];
-        Array.Copy(BitConverter.GetBytes((int)a.bjdr()), 0, cago, 0, 4);
-        cago[4] = a.bjdz();
+        bodyBytes = new byte[num];
+        Array.Copy(BitConverter.GetBytes((int)a.bjdr()), 0, bodyBytes, 0, 4);
+        bodyBytes[4] = a.bjdz();
         // Stored as one less than bjep returns, so 1 becomes 0.
-        Array.Copy(BitConverter.GetBytes(a.bjep() - 1), 0, cago, 5, 4);
+        Array.Copy(BitConverter.GetBytes(a.bjep() - 1), 0, bodyBytes, 5, 4);
         int num2 = 9;
-        num2 = BinaryCodec.WriteString(cago, num2, text);
+        num2 = BinaryCodec.WriteString(bodyBytes, num2, text);
         if (array2 != null)
         {
-            Array.Copy(array2, 0, cago, num2, array2.Length);
+            Array.Copy(array2, 0, bodyBytes, num2, array2.Length);
             num2 += array2.Length;
         }
         else
         {
             num2 += 8;
         }
-        num2 = BinaryCodec.WriteNullableString(cago, num2, a.bjdy());
+        num2 = BinaryCodec.WriteNullableString(bodyBytes, num2, a.bjdy());
         if (a.bjem() && !a.bjel())
         {
-            num2 = BinaryCodec.WriteNullableString(cago, num2, a.bjdt());
-            num2 = BinaryCodec.WriteNullableString(cago, num2, a.bjdu());
-            num2 = BinaryCodec.WriteNullableString(cago, num2, a.bjdv());
-            num2 = BinaryCodec.WriteNullableString(cago, num2, a.bjdw());
+            num2 = BinaryCodec.WriteNullableString(bodyBytes, num2, a.bjdt());
+            num2 = BinaryCodec.WriteNullableString(bodyBytes, num2, a.bjdu());
+            num2 = BinaryCodec.WriteNullableString(bodyBytes, num2, a.bjdv());
+            num2 = BinaryCodec.WriteNullableString(bodyBytes, num2, a.bjdw());
         }
     }
 }

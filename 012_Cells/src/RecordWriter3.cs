@@ -5,7 +5,7 @@ internal sealed class RecordWriter3 : RecordBase3
 
 	internal RecordWriter3(Workbook workbook)
 	{
-		cagp = 46;
+		typeCode = 46;
 		output = workbook;
 	}
 
@@ -13,7 +13,7 @@ internal sealed class RecordWriter3 : RecordBase3
 	{
 		// The header is 51 bytes: one flag byte, then four 10-byte slots starting at 1, 11, 21 and
 		// 31, plus an optional slot at 41.
-		cago = new byte[51];
+		bodyBytes = new byte[51];
 		int num = 0;
 		if (entry.bxsu)
 		{
@@ -23,7 +23,7 @@ internal sealed class RecordWriter3 : RecordBase3
 		{
 			num |= 1;
 		}
-		cago[0] = (byte)num;
+		bodyBytes[0] = (byte)num;
 		WriteEntry(1, entry.bxsm);
 		WriteEntry(11, entry.bxso);
 		WriteEntry(21, entry.bxsn);
@@ -37,7 +37,7 @@ internal sealed class RecordWriter3 : RecordBase3
 
 	private void WriteEntry(int offset, hd sb)
 	{
-		cago[offset] = (byte)BitCodec.camj(sb.llb);
-		RecordBase3.cagq(cago, offset + 2, sb.lla, 64, output);
+		bodyBytes[offset] = (byte)BitCodec.camj(sb.llb);
+		RecordBase3.cagq(bodyBytes, offset + 2, sb.lla, 64, output);
 	}
 }

@@ -11,7 +11,7 @@ internal sealed class SeedBuffer : RecordBase3
     {
         this.workbook = workbook;
         this.target = target;
-        this.cagp = 412;
+        this.typeCode = 412;
         Initialize();
     }
 
@@ -19,9 +19,9 @@ internal sealed class SeedBuffer : RecordBase3
     {
         // The header is written first. The target's 16 bytes follow at the returned offset, so the
         // header may use at most 14 bytes.
-        this.cago = new System.Byte[30];
+        this.bodyBytes = new System.Byte[30];
         HeaderWriter4 writer = new HeaderWriter4(target);
-        System.Int32 offset = writer.xex(this.cago);
-        System.Array.Copy(target.bkad, 0, this.cago, offset, 16);
+        System.Int32 offset = writer.xex(this.bodyBytes);
+        System.Array.Copy(target.bkad, 0, this.bodyBytes, offset, 16);
     }
 }

@@ -9,7 +9,7 @@ internal sealed class SelectionRecordWriter : RecordBase3
 {
     internal SelectionRecordWriter()
     {
-        this.cagp = 637;
+        this.typeCode = 637;
     }
 
     internal void WriteRecord(StyledText A_0, Workbook A_1)
@@ -32,12 +32,12 @@ internal sealed class SelectionRecordWriter : RecordBase3
             // Size is 1 flag byte plus the string (4 bytes assumed ahead of two bytes per char),
             // the 4-byte count and 4 bytes per entry; with a 3-char string and 2 entries that is
             // 5+6+4+8 = 23. When the string is null the buffer is not reallocated here.
-            this.cago = new byte[5 + (A_0.bico().Length * 2) + 4 + (num2 * 4)];
+            this.bodyBytes = new byte[5 + (A_0.bico().Length * 2) + 4 + (num2 * 4)];
         }
-        this.cago[0] = 1;
+        this.bodyBytes[0] = 1;
         num = 1;
-        num = BinaryCodec.WriteString(this.cago, num, A_0.bico());
-        Array.Copy(BitConverter.GetBytes(num2), 0, this.cago, num, 4);
+        num = BinaryCodec.WriteString(this.bodyBytes, num, A_0.bico());
+        Array.Copy(BitConverter.GetBytes(num2), 0, this.bodyBytes, num, 4);
         num += 4;
         int num3;
         // A single entry always writes 0 as its first value, even when the list held exactly one
@@ -46,11 +46,11 @@ internal sealed class SelectionRecordWriter : RecordBase3
         {
             int num5 = 0;
             int num6 = A_0.bick();
-            Array.Copy(BitConverter.GetBytes(num5), 0, this.cago, num, 2);
+            Array.Copy(BitConverter.GetBytes(num5), 0, this.bodyBytes, num, 2);
             num += 2;
             // FindIndex returns -1 when nothing matches, and its low two bytes are written as
             // 0xFFFF.
-            Array.Copy(BitConverter.GetBytes(this.FindIndex(num6, A_1.GetWorksheets())), 0, this.cago, num, 2);
+            Array.Copy(BitConverter.GetBytes(this.FindIndex(num6, A_1.GetWorksheets())), 0, this.bodyBytes, num, 2);
             num += 2;
         }
         else if (txtData != null)
@@ -62,9 +62,9 @@ internal sealed class SelectionRecordWriter : RecordBase3
                 int erow = uE.GetFormatter().tjo();
                 int num7 = this.FindIndex(erow, A_1.GetWorksheets());
                 // Only the low two bytes of each int are kept, so rows above 65535 wrap.
-                Array.Copy(BitConverter.GetBytes(num4), 0, this.cago, num, 2);
+                Array.Copy(BitConverter.GetBytes(num4), 0, this.bodyBytes, num, 2);
                 num += 2;
-                Array.Copy(BitConverter.GetBytes(num7), 0, this.cago, num, 2);
+                Array.Copy(BitConverter.GetBytes(num7), 0, this.bodyBytes, num, 2);
                 num += 2;
             }
         }

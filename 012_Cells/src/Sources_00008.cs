@@ -8,29 +8,29 @@ internal sealed class CryptoHeader : RecordBase3
 {
 	internal CryptoHeader(SectionCollection sections)
 	{
-		cagp = 398;
-		cago = new byte[46];
+		typeCode = 398;
+		bodyBytes = new byte[46];
 		int offset = 0;
-		cago[offset] = 13;
+		bodyBytes[offset] = 13;
 		if (sections.isCompressed)
 		{
-			cago[offset] |= 2;
+			bodyBytes[offset] |= 2;
 		}
 		// Skips a two-byte field of which only the low byte is written.
 		offset += 2;
 		byte[] key = sections.sectionId;
-		Array.Copy(sections.sectionId, 0, cago, offset, 16);
+		Array.Copy(sections.sectionId, 0, bodyBytes, offset, 16);
 		offset += 16;
 		key = sections.sectionKey;
 		if (key == null)
 		{
 			key = sections.sectionId;
 		}
-		Array.Copy(key, 0, cago, offset, 16);
+		Array.Copy(key, 0, bodyBytes, offset, 16);
 		offset += 16;
-		Array.Copy(BitConverter.GetBytes(sections.sectionCount), 0, cago, offset, 4);
+		Array.Copy(BitConverter.GetBytes(sections.sectionCount), 0, bodyBytes, offset, 4);
 		offset += 4;
-		Array.Copy(BitConverter.GetBytes(2), 0, cago, offset, 4);
+		Array.Copy(BitConverter.GetBytes(2), 0, bodyBytes, offset, 4);
 		offset += 4;
 		int flags = 0;
 		if (!sections.isReadable)
@@ -41,10 +41,10 @@ internal sealed class CryptoHeader : RecordBase3
 		{
 			flags |= 2;
 		}
-		cago[offset] = (byte)flags;
+		bodyBytes[offset] = (byte)flags;
 		offset += 2;
 		// Copies only the first 2 bytes of the BitConverter output.
-		Array.Copy(BitConverter.GetBytes(sections.timeoutSeconds), 0, cago, offset, 2);
+		Array.Copy(BitConverter.GetBytes(sections.timeoutSeconds), 0, bodyBytes, offset, 2);
 		offset += 2;
 	}
 }

@@ -2,9 +2,9 @@ internal sealed class StringBlob : RecordBase3
 {
     internal StringBlob(string text)
     {
-        cagp = 167;
+        typeCode = 167;
         // Two bytes per character plus four more, so "abc" needs 10.
-        cago = new byte[text.Length * 2 + 4];
-        BinaryCodec.WriteString(cago, 0, text);
+        bodyBytes = new byte[text.Length * 2 + 4];
+        BinaryCodec.WriteString(bodyBytes, 0, text);
     }
 }

@@ -9,15 +9,15 @@ internal sealed class StringRecord3 : RecordBase3
 	/// </summary>
 	internal StringRecord3(string text)
 	{
-		cagp = 1133;
+		typeCode = 1133;
 		int num = 4 + text.Length * 2 + 2 + 4;
-		cago = new byte[num];
-		cago[0] = 8;
+		bodyBytes = new byte[num];
+		bodyBytes[0] = 8;
 		int num2 = 4;
 		// Only the low two bytes of the length are kept.
-		Array.Copy(BitConverter.GetBytes(text.Length), 0, cago, num2, 2);
+		Array.Copy(BitConverter.GetBytes(text.Length), 0, bodyBytes, num2, 2);
 		num2 += 2;
 		byte[] bytes = Encoding.Unicode.GetBytes(text);
-		Array.Copy(bytes, 0, cago, num2, bytes.Length);
+		Array.Copy(bytes, 0, bodyBytes, num2, bytes.Length);
 	}
 }

@@ -4,7 +4,7 @@ internal sealed class StringRecord6 : RecordBase3
 {
 	internal StringRecord6(eli str)
 	{
-		cagp = 676;
+		typeCode = 676;
 		string text = str.atll;
 		if (text == null)
 		{
@@ -17,24 +17,24 @@ internal sealed class StringRecord6 : RecordBase3
 		size += 4 + value.Hash.Length;
 		size += 4 + value.Salt.Length;
 		size += 4 + (value.Password.Length << 1);
-		cago = new byte[size];
+		bodyBytes = new byte[size];
 		int offset = 0;
-		Array.Copy(BitConverter.GetBytes(value.SpinCount), 0, cago, offset, 4);
+		Array.Copy(BitConverter.GetBytes(value.SpinCount), 0, bodyBytes, offset, 4);
 		offset += 4;
 		if (str.atlq())
 		{
-			cago[offset] = 1;
+			bodyBytes[offset] = 1;
 		}
 		offset += 2;
-		offset = BinaryCodec.WriteNullableString(cago, offset, text);
-		Array.Copy(BitConverter.GetBytes(value.Hash.Length), 0, cago, offset, 4);
+		offset = BinaryCodec.WriteNullableString(bodyBytes, offset, text);
+		Array.Copy(BitConverter.GetBytes(value.Hash.Length), 0, bodyBytes, offset, 4);
 		offset += 4;
-		Array.Copy(value.Hash, 0, cago, offset, value.Hash.Length);
+		Array.Copy(value.Hash, 0, bodyBytes, offset, value.Hash.Length);
 		offset += value.Hash.Length;
-		Array.Copy(BitConverter.GetBytes(value.Salt.Length), 0, cago, offset, 4);
+		Array.Copy(BitConverter.GetBytes(value.Salt.Length), 0, bodyBytes, offset, 4);
 		offset += 4;
-		Array.Copy(value.Salt, 0, cago, offset, value.Salt.Length);
+		Array.Copy(value.Salt, 0, bodyBytes, offset, value.Salt.Length);
 		offset += value.Salt.Length;
-		offset = BinaryCodec.WriteNullableString(cago, offset, value.Password);
+		offset = BinaryCodec.WriteNullableString(bodyBytes, offset, value.Password);
 	}
 }

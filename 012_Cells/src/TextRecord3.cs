@@ -9,14 +9,14 @@ internal sealed class TextRecord3 : RecordBase3
 	/// </summary>
 	internal TextRecord3(string text)
 	{
-		cagp = 1072;
+		typeCode = 1072;
 		int num = 4 + text.Length * 2 + 2;
-		cago = new byte[num];
-		cago[0] = 8;
+		bodyBytes = new byte[num];
+		bodyBytes[0] = 8;
 		int num2 = 4;
-		Array.Copy(BitConverter.GetBytes(text.Length), 0, cago, num2, 2);
+		Array.Copy(BitConverter.GetBytes(text.Length), 0, bodyBytes, num2, 2);
 		num2 += 2;
 		byte[] bytes = Encoding.Unicode.GetBytes(text);
-		Array.Copy(bytes, 0, cago, num2, bytes.Length);
+		Array.Copy(bytes, 0, bodyBytes, num2, bytes.Length);
 	}
 }

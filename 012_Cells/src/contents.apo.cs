@@ -418,7 +418,7 @@ internal sealed class EntryCollection : CollectionBase {
 
 internal sealed class OptionsBlock : RecordBase3 {
     internal OptionsBlock(Table a) {
-        cagp = 513;
+        typeCode = 513;
         int b = 6;
         // The record is a six-byte header plus two bytes per style-name character; for a
         // five-character name that makes 6 + 10 = 16 bytes.
@@ -426,7 +426,7 @@ internal sealed class OptionsBlock : RecordBase3 {
             b += a.GetTableStyleName().Length * 2;
         }
 
-        cago = new byte[b];
+        bodyBytes = new byte[b];
         byte c = 0;
         if (a.IsExpanded()) {
             // Flag bits in the first byte are 1 expanded, 2 auto filter, 4 calculated, 8 sorted.
@@ -445,11 +445,11 @@ internal sealed class OptionsBlock : RecordBase3 {
             c |= 8;
         }
 
-        cago[0] = c;
+        bodyBytes[0] = c;
         // The style name is written from offset 2, after the flag byte and one more byte.
         int d = 2;
         if (a.GetTableStyleName() != null) {
-            d = BinaryCodec.WriteNullableString(cago, d, a.GetTableStyleName());
+            d = BinaryCodec.WriteNullableString(bodyBytes, d, a.GetTableStyleName());
         }
     }
 }

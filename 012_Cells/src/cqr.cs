@@ -690,7 +690,7 @@ internal sealed class EntryHeaderWriter : RecordBase3
 {
 	internal EntryHeaderWriter()
 	{
-		cagp = 147;
+		typeCode = 147;
 	}
 
 	/// <summary>
@@ -704,7 +704,7 @@ internal sealed class EntryHeaderWriter : RecordBase3
 		{
 			size += codeName.Length * 2;
 		}
-		cago = new byte[size];
+		bodyBytes = new byte[size];
 		// Bits 0 and 3 are always set; dialog state and the two outline flags add 0x10, 0x40 and
 		// 0x80.
 		int flags = 9;
@@ -720,7 +720,7 @@ internal sealed class EntryHeaderWriter : RecordBase3
 		{
 			flags |= 0x80;
 		}
-		cago[0] = (byte)flags;
+		bodyBytes[0] = (byte)flags;
 		flags = 0;
 		if (!sheet.oqm().bmok())
 		{
@@ -730,14 +730,14 @@ internal sealed class EntryHeaderWriter : RecordBase3
 		{
 			flags |= 4;
 		}
-		cago[1] = (byte)flags;
-		RecordBase3.cagq(cago, 3, sheet.tabColor, 64, sheet.oph());
+		bodyBytes[1] = (byte)flags;
+		RecordBase3.cagq(bodyBytes, 3, sheet.tabColor, 64, sheet.oph());
 		// Bytes 11 through 18 are filled with 0xFF.
 		for (int i = 11; i <= 18; i++)
 		{
-			cago[i] = byte.MaxValue;
+			bodyBytes[i] = byte.MaxValue;
 		}
-		int end = BinaryCodec.WriteString(cago, 19, codeName);
+		int end = BinaryCodec.WriteString(bodyBytes, 19, codeName);
 	}
 }
 internal abstract class KeyHelper

@@ -890,17 +890,17 @@ internal sealed class CountedHeader : RecordBase3
     internal CountedHeader()
     {
 
-        cagp = 573;
+        typeCode = 573;
     }
 
     internal void WriteCount(ColumnList columns)
     {
 
-        cago = new byte[18];
+        bodyBytes = new byte[18];
 
         // The column count goes into the last four bytes of the 18-byte payload, at offsets 14 to
         // 17.
-        Array.Copy(BitConverter.GetBytes(columns.Count), 0, cago, 14, 4);
+        Array.Copy(BitConverter.GetBytes(columns.Count), 0, bodyBytes, 14, 4);
     }
 }
 

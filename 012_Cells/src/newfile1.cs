@@ -161,7 +161,7 @@ internal sealed class AuthMessage : RecordBase3
 {
     internal AuthMessage(CellStyle3 style)
     {
-        cagp = 510;
+        typeCode = 510;
         // The layout is 6 bytes of header, then the string written by WriteNullableString, which
         // takes 4 bytes of length plus 2 bytes per UTF-16 char. With a 5-char string that is 6 + 4
         // + 10 = 20 bytes. A null string still takes its 4 bytes.
@@ -175,13 +175,13 @@ internal sealed class AuthMessage : RecordBase3
             size += 4;
         }
 
-        cago = new byte[size];
+        bodyBytes = new byte[size];
         // Bit 1 and bit 2 of the first byte are flags. Byte 1 stays zero.
-        cago[0] = (byte)(((!style.bqzp()) ? 0 : 2) | ((!style.bqzq()) ? 0 : 4));
+        bodyBytes[0] = (byte)(((!style.bqzp()) ? 0 : 2) | ((!style.bqzq()) ? 0 : 4));
         // The count goes at offset 2 as 4 bytes in machine byte order, filling offsets 2 to 5
         // before the string that starts at 6.
-        System.Array.Copy(System.BitConverter.GetBytes(style.bqzo().Count), 0, cago, 2, 4);
-        BinaryCodec.WriteNullableString(cago, 6, style.bqzn());
+        System.Array.Copy(System.BitConverter.GetBytes(style.bqzo().Count), 0, bodyBytes, 2, 4);
+        BinaryCodec.WriteNullableString(bodyBytes, 6, style.bqzn());
     }
 }
 

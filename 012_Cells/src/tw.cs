@@ -483,21 +483,21 @@ internal sealed class PackedHeader : RecordBase3
 {
     internal PackedHeader(ClassDefinition definition)
     {
-        cagp = 538;
+        typeCode = 538;
         int size = 16 + definition.aqrc.Length * 2;
-        cago = new byte[size];
+        bodyBytes = new byte[size];
         int offset = 0;
-        Array.Copy(BitConverter.GetBytes(definition.aqre & -4093 | ClassDefinition.aqrh(definition.aqrb) << 2), 0, cago, offset, 4);
+        Array.Copy(BitConverter.GetBytes(definition.aqre & -4093 | ClassDefinition.aqrh(definition.aqrb) << 2), 0, bodyBytes, offset, 4);
         offset += 4;
-        Array.Copy(BitConverter.GetBytes((int)definition.aqrr()), 0, cago, offset, 2);
+        Array.Copy(BitConverter.GetBytes((int)definition.aqrr()), 0, bodyBytes, offset, 2);
         offset += 2;
-        Array.Copy(BitConverter.GetBytes(definition.aqrf), 0, cago, offset, 4);
+        Array.Copy(BitConverter.GetBytes(definition.aqrf), 0, bodyBytes, offset, 4);
         offset += 4;
-        cago[offset] = (byte)definition.aqqy;
+        bodyBytes[offset] = (byte)definition.aqqy;
         offset++;
-        cago[offset] = (byte)definition.aqqz;
+        bodyBytes[offset] = (byte)definition.aqqz;
         offset++;
-        BinaryCodec.WriteString(cago, offset, definition.aqrc);
+        BinaryCodec.WriteString(bodyBytes, offset, definition.aqrc);
     }
 }
 
