@@ -27,7 +27,7 @@ internal partial struct BlockRegion
     }
 
     /// <summary>The empty region.</summary>
-    public static BlockRegion nor()
+    public static BlockRegion Empty()
     {
         return new BlockRegion();
     }
@@ -35,12 +35,6 @@ internal partial struct BlockRegion
     public bool IsEmpty
     {
         get { return this.x == 0 && this.y == 0 && this.width == 0 && this.height == 0; }
-    }
-
-    /// <summary>Whether the region is empty.</summary>
-    public bool bs_
-    {
-        get { return this.IsEmpty; }
     }
 
     /// <summary>Whether the region is empty, that is, spans whole rows of the image.</summary>
@@ -78,13 +72,7 @@ internal partial struct BlockRegion
     public int Bottom() => this.GetBottom();
 
     /// <summary>The left edge.</summary>
-    public int nov() => this.x;
-
-    /// <summary>The left edge.</summary>
     public int n() => this.x;
-
-    /// <summary>The top edge.</summary>
-    public int noy() => this.y;
 
     /// <summary>The top edge.</summary>
     public int B() => this.y;
@@ -107,16 +95,10 @@ internal partial struct BlockRegion
 
     public ColorBuffer GetOrigin() => this.GetLocation();
 
-    /// <summary>The top-left corner.</summary>
-    public ColorBuffer nos() => this.GetLocation();
-
     /// <summary>The bottom-right corner.</summary>
-    public ColorBuffer noz() => new ColorBuffer(this.GetRight(), this.GetBottom());
+    public ColorBuffer GetBottomRight() => new ColorBuffer(this.GetRight(), this.GetBottom());
 
     public Bitmap3 GetSize() => new Bitmap3(this.width, this.height);
-
-    /// <summary>The size.</summary>
-    public Bitmap3 nou() => this.GetSize();
 
     public void SetX(int value) => this.x = value;
 
@@ -185,9 +167,6 @@ internal partial struct BlockRegion
     public static BlockRegion d(BlockRegion a, BlockRegion b) => Intersect(a, b);
 
     public void Intersect(BlockRegion other) => this = Intersect(this, other);
-
-    /// <summary>Keeps only the part shared with the other region.</summary>
-    public void npd(BlockRegion other) => this.Intersect(other);
 
     public static bool operator ==(BlockRegion left, BlockRegion right)
     {

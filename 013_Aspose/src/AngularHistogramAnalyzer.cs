@@ -81,7 +81,7 @@ internal sealed class AngularHistogramAnalyzer : RegionProcessor
 
     protected override void ProcessDeferred(Factory<IEnumerable<EdgeSource>> edgesFactory)
     {
-        Bitmap3 size = GetShape().nou();
+        Bitmap3 size = GetShape().GetSize();
         // Each angle gets a row of 2 × (the two size values) distance bins. This leaves room for
         // projections in both directions.
         int angCount = 2 * (size.mak() + size.v());
@@ -246,10 +246,10 @@ internal sealed class AngularHistogramAnalyzer : RegionProcessor
         int i, j, anglesCount;
         bool isLastLine, isFirstLine;
         BlockRegion segm = GetShape();
-        ColorBuffer tb = segm.nos();
+        ColorBuffer tb = segm.GetLocation();
         foreach (EdgeSource m in edges)
         {
-            ColorBuffer hub = m.lpf().nos();
+            ColorBuffer hub = m.lpf().GetLocation();
             segm = m.lpf();
             anglesCount = segm.c();
             segm = m.lpf();

@@ -70,13 +70,13 @@ internal static partial class ArrayChunking
     // Only the overlap of the two rectangles is copied.
     BlockRegion region = BlockRegion.d(srcRect, rect);
     long count = region.c() * pixelSize;
-    for (int beginy = region.noy(); beginy < region.m(); ++beginy)
+    for (int beginy = region.GetTop(); beginy < region.m(); ++beginy)
     {
-      long position = (beginy - srcRect.noy()) * srcStride + (region.nov() - srcRect.nov()) * pixelSize;
+      long position = (beginy - srcRect.GetTop()) * srcStride + (region.GetLeft() - srcRect.GetLeft()) * pixelSize;
       // Position is reset on every row because the overlap can be narrower than srcRect, which
       // leaves gaps between its rows.
       src.Position = position;
-      long buffOffset = (beginy - rect.noy()) * dstStride + (region.nov() - rect.nov()) * pixelSize;
+      long buffOffset = (beginy - rect.GetTop()) * dstStride + (region.GetLeft() - rect.GetLeft()) * pixelSize;
       src.mItWzDMnXYNIguNeCY(buffer, buffOffset, count);
     }
   }
@@ -97,12 +97,12 @@ internal static partial class ArrayChunking
     if (src.Length < srcRect.c() * srcRect.t() || dst.Length < rect.c() * rect.t())
       throw new ArgumentException(StringTable.d(2013459270));
     BlockRegion region = BlockRegion.d(srcRect, rect);
-    for (int row = region.noy(); row < region.m(); ++row)
+    for (int row = region.GetTop(); row < region.m(); ++row)
     {
       // With srcRect.c() = 10, a row 3 past srcRect's first row and a column 2 past its left edge
       // gives srcIndex 32.
-      int srcIndex = (row - srcRect.noy()) * srcRect.c() + (region.nov() - srcRect.nov());
-      int dstIndex = (row - rect.noy()) * rect.c() + (region.nov() - rect.nov());
+      int srcIndex = (row - srcRect.GetTop()) * srcRect.c() + (region.GetLeft() - srcRect.GetLeft());
+      int dstIndex = (row - rect.GetTop()) * rect.c() + (region.GetLeft() - rect.GetLeft());
       Array.Copy(src, srcIndex, dst, dstIndex, region.c());
     }
     return region;

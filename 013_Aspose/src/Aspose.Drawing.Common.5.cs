@@ -557,7 +557,7 @@ internal abstract partial class RasterImage2 : BitmapProvider, IIntProvider, IPr
         base.LoadFromFile(path);
     }
     public virtual void SaveToFile(string path, ImageBase options) {
-        SaveToFileWithOptions(path, options, BlockRegion.nor());
+        SaveToFileWithOptions(path, options, BlockRegion.Empty());
     }
     public virtual void SaveToFileWithOptions(string path, ImageBase options, BlockRegion region) {
         ((DisposableBase)this).c();
@@ -578,7 +578,7 @@ internal abstract partial class RasterImage2 : BitmapProvider, IIntProvider, IPr
         }
     }
     public void SaveToStreamSimple(Stream stream, ImageBase options) {
-        SaveToStream(stream, options, BlockRegion.nor());
+        SaveToStream(stream, options, BlockRegion.Empty());
     }
     /// <summary>
     /// Saves under base.m. The B counter tracks saves in progress: the first one resets gzv, and
@@ -590,9 +590,9 @@ internal abstract partial class RasterImage2 : BitmapProvider, IIntProvider, IPr
         if (options == null) {
             throw new ArgumentNullException(StringTable.d(2013414158));
         }
-        // A region flagged bs_ is treated as the whole image. Any other region must have a
+        // A region flagged IsEmpty is treated as the whole image. Any other region must have a
         // positive width and height.
-        if (!region.bs_) {
+        if (!region.IsEmpty) {
             if (region.c() <= 0 || region.t() <= 0) {
                 throw new ArgumentOutOfRangeException(StringTable.d(2013414389), StringTable.d(2013414392));
             }

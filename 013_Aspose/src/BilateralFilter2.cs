@@ -79,9 +79,9 @@ internal sealed class BilateralFilter2 : ProcessorBase, IKernelFilter, IKernelSo
 		// about the centre pixel.
 		foreach (BlockRegion tile in ImageTileFilter.SplitIntoTiles(region, kernel))
 		{
-			for (int m = tile.noy(); m < tile.m(); m++)
+			for (int m = tile.GetTop(); m < tile.m(); m++)
 			{
-				for (int n = tile.nov(); n < tile.b(); n++)
+				for (int n = tile.GetLeft(); n < tile.b(); n++)
 				{
 					double red = 0.0;
 					double green = 0.0;

@@ -81,7 +81,7 @@ internal sealed class BilinearResampler : ResamplerBase, IRowWriter, IIndexWrite
                 }
             });
             BlockRegion block = new BlockRegion(baseX + offsetX, baseY + offsetY, stepWidth, stepHeight);
-            nextWriter.WriteRow(block, outputBuffer.c(), block.nos(), new ColorBuffer(block.b(), block.m()));
+            nextWriter.WriteRow(block, outputBuffer.c(), block.GetLocation(), new ColorBuffer(block.b(), block.m()));
             written += stepWidth * stepHeight;
             if (stepHeight > 1) {
                 offsetY += stepHeight;

@@ -25,7 +25,7 @@ internal static class BitmapPixelAccess
         // Only this rectangle is locked, so Scan0 points at its top-left corner. The region is
         // then rebuilt at the origin with the same size, so every offset below is relative to the
         // locked area.
-        Rectangle rectangle = new Rectangle(region.nov(), region.noy(), region.c(), region.t());
+        Rectangle rectangle = new Rectangle(region.GetLeft(), region.GetTop(), region.c(), region.t());
         region = new BlockRegion(0, 0, rectangle.Width, rectangle.Height);
         int leftMask = 0;
         int rightMask = 0;
@@ -545,7 +545,7 @@ internal static class BitmapPixelAccess
     /// </summary>
     internal unsafe static void ReadPixels(Bitmap bitmap, int[] pixels, BlockRegion region)
     {
-        Rectangle rectangle = new Rectangle(region.nov(), region.noy(), region.c(), region.t());
+        Rectangle rectangle = new Rectangle(region.GetLeft(), region.GetTop(), region.c(), region.t());
         region = new BlockRegion(0, 0, rectangle.Width, rectangle.Height);
         BitmapData bitmapData = bitmap.LockBits(rectangle, ImageLockMode.ReadOnly, bitmap.PixelFormat);
         int[] palette = null;
@@ -905,7 +905,7 @@ internal static class BitmapPixelAccess
     [MarkerAttribute3("Remove this attribute when this method in use.")]
     internal unsafe static void ReadPixels(Bitmap bitmap, Color[] pixels, BlockRegion region)
     {
-        Rectangle rectangle = new Rectangle(region.nov(), region.noy(), region.c(), region.t());
+        Rectangle rectangle = new Rectangle(region.GetLeft(), region.GetTop(), region.c(), region.t());
         region = new BlockRegion(0, 0, rectangle.Width, rectangle.Height);
         BitmapData bitmapData = bitmap.LockBits(rectangle, ImageLockMode.ReadOnly, bitmap.PixelFormat);
         Color[] palette = null;
@@ -1212,7 +1212,7 @@ internal static class BitmapPixelAccess
     [MarkerAttribute3("Remove this attribute when this method in use.")]
     internal unsafe static void WritePixels(Bitmap bitmap, Color[] pixels, BlockRegion region, ColorProfile2 profile)
     {
-        Rectangle rectangle = new Rectangle(region.nov(), region.noy(), region.c(), region.t());
+        Rectangle rectangle = new Rectangle(region.GetLeft(), region.GetTop(), region.c(), region.t());
         region = new BlockRegion(0, 0, rectangle.Width, rectangle.Height);
         int leftMask = 0;
         int rightMask = 0;

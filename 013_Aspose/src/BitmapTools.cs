@@ -28,7 +28,7 @@ internal static class BitmapTools
     [MarkerAttribute2]
     public static void ClearCanvas(GroupLayer layer)
     {
-        ClipAll(layer, BlockRegion.nor());
+        ClipAll(layer, BlockRegion.Empty());
     }
 
     [MarkerAttribute2]
@@ -39,12 +39,12 @@ internal static class BitmapTools
         // The region is first grown by 7.5% of its width and height, then scaled and rounded to
         // the nearest pixel.
         region.npb((int) (region.c() * 0.075), (int) (region.t() * 0.075));
-        left = (int) (region.nov() * scaleX + 0.5);
-        top = (int) (region.noy() * scaleY + 0.5);
+        left = (int) (region.GetLeft() * scaleX + 0.5);
+        top = (int) (region.GetTop() * scaleY + 0.5);
         width = (int) (region.c() * scaleX + 0.5);
         height = (int) (region.t() * scaleY + 0.5);
         var result = new BlockRegion(left, top, width, height);
-        result.npd(clip);
+        result.Intersect(clip);
         return result;
     }
 
@@ -57,8 +57,8 @@ internal static class BitmapTools
         if (current != bounds)
         {
             var composite = new BlockFactory((ushort) bounds.c(), (ushort) bounds.t());
-            composite.CompositeWith(current.nos(), (RasterImageBase) item, 0xff);
-            item.SetHost((IStreamProcessor) composite, new Bitmap3?(bounds.nou()));
+            composite.CompositeWith(current.GetLocation(), (RasterImageBase) item, 0xff);
+            item.SetHost((IStreamProcessor) composite, new Bitmap3?(bounds.GetSize()));
             item.ReadPixels(bounds);
         }
     }

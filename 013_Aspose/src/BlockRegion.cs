@@ -13,9 +13,9 @@ internal partial struct BlockRegion
         var width = Math.Min(this.c(), maxWidth);
         var height = Math.Min(this.t(), maxHeight);
 
-        for (var y = this.noy(); y < this.m(); y += height)
+        for (var y = this.GetTop(); y < this.m(); y += height)
         {
-            for (var x = this.nov(); x < this.b(); x += width)
+            for (var x = this.GetLeft(); x < this.b(); x += width)
             {
                 // Edge tiles are trimmed: a width of 10 with a maximum of 4 gives tile widths 4, 4
                 // and 2.

@@ -66,6 +66,6 @@ internal static class BuildFlags
 				divisor <<= 1;
 			}
 		}
-		return new ProcessedTile(new BlockRegion(sizeRectangle.nos(), new Bitmap3(height, width)), array);
+		return new ProcessedTile(new BlockRegion(sizeRectangle.GetLocation(), new Bitmap3(height, width)), array);
 	}
 }

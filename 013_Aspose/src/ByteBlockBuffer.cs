@@ -48,7 +48,7 @@ internal class ByteBlockBuffer : BlockBuffer<byte[]>, IBufferEncoder
     {
         // Blocks must arrive in row order: the input must start exactly at the current buffered
         // offset, otherwise copying would misplace rows.
-        if (GetOffset() != input.noy())
+        if (GetOffset() != input.GetTop())
         {
             throw new CodecException2(StringTable.d(2013409661));
         }
@@ -65,20 +65,20 @@ internal class ByteBlockBuffer : BlockBuffer<byte[]>, IBufferEncoder
         // Only the overlap of the input and output regions is copied.
         BlockRegion inflatedBounds = BlockRegion.d(input, output);
 
-        for (var row = inflatedBounds.noy(); row < inflatedBounds.m(); row++)
+        for (var row = inflatedBounds.GetTop(); row < inflatedBounds.m(); row++)
         {
             // Source offset is the row within the input plus the horizontal shift of the overlap,
             // in pixelSize units.
-            long position = (row - input.noy()) * rowSpan
-                            + (inflatedBounds.nov() - input.nov())
+            long position = (row - input.GetTop()) * rowSpan
+                            + (inflatedBounds.GetLeft() - input.GetLeft())
                             * pixelSize;
 
             outputStream.Position = position;
 
             // Destination offset uses the same layout relative to the output region and its wider
             // stride.
-            long destinationPosition = (row - output.noy()) * bytesPerRow
-                                      + (inflatedBounds.nov() - output.nov())
+            long destinationPosition = (row - output.GetTop()) * bytesPerRow
+                                      + (inflatedBounds.GetLeft() - output.GetLeft())
                                       * pixelSize;
 
             outputStream.mItWzDMnXYNIguNeCY(outputData, destinationPosition, inflatedBounds.c() * pixelSize);
@@ -86,7 +86,7 @@ internal class ByteBlockBuffer : BlockBuffer<byte[]>, IBufferEncoder
     }
 
     /// <summary> Builds byte[] frame for the rectangle received.</summary>
-    protected override void WriteBuffer(BlockRegion bnd, byte[] data) => outputDataStream.Encode(bnd, data, bnd.nos(), bnd.noz());
+    protected override void WriteBuffer(BlockRegion bnd, byte[] data) => outputDataStream.Encode(bnd, data, bnd.GetLocation(), bnd.GetBottomRight());
 
     /// <summary>
     /// Rows use the same rounded stride as CopyBlock, times the block height.

@@ -52,9 +52,9 @@ internal sealed partial class ImageTileFilter : ImageFilterBase, IKernelFilter, 
 
 		internal bool IsValidRegion(BlockRegion region)
 		{
-			if (region.nov() >= 0)
+			if (region.GetLeft() >= 0)
 			{
-				return !(region.noy() < 0);
+				return !(region.GetTop() < 0);
 			}
 			return false;
 		}
@@ -84,9 +84,9 @@ internal sealed partial class ImageTileFilter : ImageFilterBase, IKernelFilter, 
 		{
 			// The kernel is read about its own centre, even when the radius is capped.
 			Bitmap3 halfSize = ComputeHalfSize(kernel);
-			for (int y = tile.noy(); y < tile.m(); y++)
+			for (int y = tile.GetTop(); y < tile.m(); y++)
 			{
-				for (int x = tile.nov(); x < tile.b(); x++)
+				for (int x = tile.GetLeft(); x < tile.b(); x++)
 				{
 					double red = 0.0;
 					double green = 0.0;
@@ -137,7 +137,7 @@ internal sealed partial class ImageTileFilter : ImageFilterBase, IKernelFilter, 
 
 		internal BlockRegion IntersectWith(BlockRegion tile)
 		{
-			tile.npd(region);
+			tile.Intersect(region);
 			return tile;
 		}
 	}
@@ -171,8 +171,8 @@ internal sealed partial class ImageTileFilter : ImageFilterBase, IKernelFilter, 
 	{
 		RegionClipper clipper = new RegionClipper();
 		clipper.region = bounds;
-		int left = clipper.region.nov();
-		int top = clipper.region.noy();
+		int left = clipper.region.GetLeft();
+		int top = clipper.region.GetTop();
 		int width = clipper.region.c();
 		int height = clipper.region.t();
 		Bitmap3 halfSize = ComputeHalfSize(kernel);

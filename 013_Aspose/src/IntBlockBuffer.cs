@@ -72,7 +72,7 @@ internal class IntBlockBuffer : BlockBuffer<int[]>, IIndexWriter, ILongTransform
 	/// <summary> Writes given part of data into stream.</summary>
 	protected override void WriteBuffer(BlockRegion bnd, int[] data)
 	{
-		this.outputDataStream.WriteIndices(bnd, data, bnd.nos(), bnd.noz());
+		this.outputDataStream.WriteIndices(bnd, data, bnd.GetLocation(), bnd.GetBottomRight());
 	}
 
     /// <summary>

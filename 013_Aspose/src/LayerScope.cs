@@ -21,7 +21,7 @@ internal sealed class LayerScope : IIndexWriter, IDisposable
         this.image = image;
         this.filterRectangle = filterRectangle;
         this.grayFilter = grayFilter;
-        this.expandedFilterRectangle = new BlockRegion(graphicsBounds, filterRectangle.nou());
+        this.expandedFilterRectangle = new BlockRegion(graphicsBounds, filterRectangle.GetSize());
 
         // The renderer is created eagerly; Render disposes it through using, and Dispose disposes
         // it again.
@@ -55,9 +55,9 @@ internal sealed class LayerScope : IIndexWriter, IDisposable
         BlockRegion expandedGrayFilter = this.expandedFilterRectangle;
         // The incoming rectangle is changed in place, so the caller sees the shifted and clipped
         // region.
-        rectangle.d(expandedGrayFilter.nos());
-        rectangle.npd(expandedGrayFilter);
+        rectangle.d(expandedGrayFilter.GetLocation());
+        rectangle.Intersect(expandedGrayFilter);
 
-        this.grayFilterBackup.WriteIndices(rectangle, pixels, rectangle.nos(), rectangle.noz());
+        this.grayFilterBackup.WriteIndices(rectangle, pixels, rectangle.GetLocation(), rectangle.GetBottomRight());
     }
 }

@@ -80,6 +80,6 @@ internal sealed class LongBlockBuffer : BlockBuffer<long[]>, IRowWriter, IIndexW
 
     protected override void WriteBuffer(BlockRegion bnd, long[] data)
     {
-        this.outputDataStream.WriteRow(bnd, data, bnd.nos(), bnd.noz());
+        this.outputDataStream.WriteRow(bnd, data, bnd.GetLocation(), bnd.GetBottomRight());
     }
 }

@@ -181,7 +181,7 @@ internal abstract class OffsetBase : Jt
 	                row = (int)(this.position / this.rowBits);
 	                column = (int)((this.position % this.rowBits) / (long)this.BitsPerPixel());
 	                pixels = (int)(this.pendingBits / (long)this.BitsPerPixel());
-	                if (this.region.bs_)
+	                if (this.region.IsEmpty)
 	                {
 	                    pixels = System.Math.Min(this.width - column, pixels);
 	                }
@@ -259,7 +259,7 @@ internal abstract class OffsetBase : Jt
 	        while ((available >= (long)this.BitsPerPixel()) && (count < maxPixels) && (row < this.height))
 	        {
 	            pixels = 0;
-	            if (this.region.bs_)
+	            if (this.region.IsEmpty)
 	            {
 	                pixels = System.Math.Min(this.width - column, (int)(available / (long)this.BitsPerPixel()));
 	            }
@@ -395,7 +395,7 @@ internal abstract class OffsetBase : Jt
 	    }
 	    if (available < this.BitsPerPixel())
 	    {
-	        if ((!this.region.bs_) && (!this.region.d(column, row)) && ((row < this.region.B()) || (row >= this.region.m()) || (column >= this.region.b())))
+	        if ((!this.region.IsEmpty) && (!this.region.d(column, row)) && ((row < this.region.B()) || (row >= this.region.m()) || (column >= this.region.b())))
 	        {
 	            this.position += available;
 	            this.skipBytes = (int)((this.rowBits - (this.position % this.rowBits)) / 8);

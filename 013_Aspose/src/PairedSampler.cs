@@ -50,8 +50,8 @@ internal sealed class PairedSampler : RowBoundsBase
         {
             // The second stage runs only if the first stage's offsets have not yet reached the
             // last row or column of the frame.
-            if (this.PrimaryOffsetX() < frame.noy() + frame.t() - 1
-                || this.PrimaryOffsetY() < frame.nov() + frame.c() - 1)
+            if (this.PrimaryOffsetX() < frame.GetTop() + frame.t() - 1
+                || this.PrimaryOffsetY() < frame.GetLeft() + frame.c() - 1)
             {
                 WorkPartitioner.RunWhole(frame, this.blockBuilder, ScanlineHelper);
             }

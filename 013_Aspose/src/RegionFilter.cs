@@ -30,7 +30,7 @@ internal sealed class RegionFilter : ScaledResampler, IRowWriter, IIndexWriter
         }
         IRowWriter inner = (IRowWriter)GetInnerResampler();
         long[] array = new ResizerFactory().QMiFd(ResampleFilter.Adaptive).JqiFd(pixels, sourceWidth, width, height);
-        inner.WriteRow(scaled, array, scaled.nos(), new ColorBuffer(scaled.b(), scaled.m()));
+        inner.WriteRow(scaled, array, scaled.GetLocation(), new ColorBuffer(scaled.b(), scaled.m()));
         GetOptions().jlv();
     }
 }

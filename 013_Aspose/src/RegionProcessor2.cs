@@ -14,7 +14,7 @@ internal abstract partial class RegionProcessor2 : ProcessorBase3
     {
         this.expectedWidth = -1;
         // This negated offset moves source bounds into coordinates relative to the area.
-        this.shift = new ColorBuffer(-area.nov(), -area.noy());
+        this.shift = new ColorBuffer(-area.GetLeft(), -area.GetTop());
         this.area = area;
         BlockRegion visible = BlockRegion.d(((RasterImage2)image).Bounds(), area);
         // Padding is needed only when the visible part is smaller than the area in width or
@@ -74,9 +74,9 @@ internal abstract partial class RegionProcessor2 : ProcessorBase3
 
         // If a region starts below the current offset, the skipped rows are processed first, as a
         // full-width gap.
-        if (this.GetOffset() < rectangle.noy())
+        if (this.GetOffset() < rectangle.GetTop())
         {
-            BlockRegion gap = new BlockRegion(0, this.GetOffset(), area.c(), rectangle.noy() - this.GetOffset());
+            BlockRegion gap = new BlockRegion(0, this.GetOffset(), area.c(), rectangle.GetTop() - this.GetOffset());
             ProcessRegion(gap);
         }
     }

@@ -5,15 +5,15 @@ using System.IO;
 internal static class StreamHelpers
 {
     /// <summary>
-    /// Copies transform, applies npd with region, then shifts by the negated nov/noy of the
+    /// Copies transform, applies Intersect with region, then shifts by the negated GetLeft/GetTop of the
     /// transform. This appears to express the result relative to the transform's origin.
     /// </summary>
     [MarkerAttribute2]
     public static BlockRegion ApplyTransform(BlockRegion region, BlockRegion transform)
     {
         var result = transform;
-        result.npd(region);
-        result.v(-transform.nov(), -transform.noy());
+        result.Intersect(region);
+        result.v(-transform.GetLeft(), -transform.GetTop());
         return result;
     }
 

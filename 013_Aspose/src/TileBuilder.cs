@@ -233,7 +233,7 @@ internal sealed class TileBuilder
                     }
 
                     // The buffer is written back whether or not it was remapped.
-                    image.WritePixels(new BlockRegion(0, 0, bounds.nou(), bounds.qou()), pixels);
+                    image.WritePixels(new BlockRegion(0, 0, bounds.GetSize(), bounds.qou()), pixels);
 
                     // A palette from this path is returned without the region pass.
                     return palette;

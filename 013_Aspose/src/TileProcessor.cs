@@ -66,7 +66,7 @@ internal sealed class TileProcessor : ScaledResampler, IRowWriter, IIndexWriter
             });
 
             BlockRegion tileRegion = new BlockRegion(left + x, top + y, pixelBytesCount, rowBytesCount);
-            writer.WriteRow(tileRegion, tile.c(), tileRegion.nos(), new ColorBuffer(tileRegion.b(), tileRegion.m()));
+            writer.WriteRow(tileRegion, tile.c(), tileRegion.GetLocation(), new ColorBuffer(tileRegion.b(), tileRegion.m()));
             processed += pixelBytesCount * rowBytesCount;
             // When a tile covers several rows the loop steps down by the full tile height and x is
             // left unchanged.

@@ -19,7 +19,7 @@ internal sealed class RowColumnRange : RowBoundsBase
     {
         // Both scans look only for smaller coordinates. If this block starts at or after the
         // recorded row and column, it cannot improve the result.
-        if (this.HasRange() && region.nov() >= columnStart && region.noy() >= rowStart)
+        if (this.HasRange() && region.GetLeft() >= columnStart && region.GetTop() >= rowStart)
         {
             return;
         }
@@ -37,7 +37,7 @@ internal sealed class RowColumnRange : RowBoundsBase
         row = 0;
         // Rows from the recorded start onward cannot give a smaller row, so the scan height is
         // cut to stop there.
-        if (this.HasRange() && region.nov() >= columnStart && region.m() > rowStart)
+        if (this.HasRange() && region.GetLeft() >= columnStart && region.m() > rowStart)
         {
             height -= region.m() - rowStart;
         }
@@ -68,9 +68,9 @@ internal sealed class RowColumnRange : RowBoundsBase
         // content. Only columns left of the current candidate are searched.
         if (firstColumn != -1 && firstRow < height - 1)
         {
-            if (this.HasRange() == false || region.nov() < columnStart)
+            if (this.HasRange() == false || region.GetLeft() < columnStart)
             {
-                int columnEdge = firstColumn + region.nov();
+                int columnEdge = firstColumn + region.GetLeft();
                 // This limits the column search to the part left of the already recorded column
                 // start.
                 if (this.HasRange() && columnEdge > columnStart)
@@ -100,14 +100,14 @@ internal sealed class RowColumnRange : RowBoundsBase
         }
         if (firstColumn >= 0 && firstRow >= 0)
         {
-            var newRow = firstRow + region.noy();
+            var newRow = firstRow + region.GetTop();
             // Starts only ever move toward the origin, so after several blocks each value is the
             // minimum over all of them.
             if (rowStart == -1 || rowStart > newRow)
             {
                 rowStart = newRow;
             }
-            var newColumn = firstColumn + region.nov();
+            var newColumn = firstColumn + region.GetLeft();
             if (columnStart == -1 || columnStart > newColumn)
             {
                 columnStart = newColumn;
