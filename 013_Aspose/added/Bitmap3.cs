@@ -26,12 +26,6 @@ internal struct Bitmap3
         return this.height;
     }
 
-    /// <summary>The width.</summary>
-    public int mak()
-    {
-        return this.width;
-    }
-
     /// <summary>The height.</summary>
     public int v()
     {

@@ -28,12 +28,6 @@ internal struct ColorBuffer
         return new ColorBuffer();
     }
 
-    /// <summary>The position (0, 0).</summary>
-    public static ColorBuffer irp()
-    {
-        return new ColorBuffer();
-    }
-
     public int GetX()
     {
         return this.x;
@@ -52,12 +46,6 @@ internal struct ColorBuffer
     public void SetY(int value)
     {
         this.y = value;
-    }
-
-    /// <summary>The x coordinate.</summary>
-    public int irq()
-    {
-        return this.x;
     }
 
     /// <summary>The y coordinate.</summary>

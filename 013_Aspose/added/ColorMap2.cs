@@ -50,32 +50,26 @@ internal struct ColorMap2
         return this.argb;
     }
 
-    /// <summary>The packed value.</summary>
-    public int igj()
-    {
-        return this.argb;
-    }
-
     /// <summary>The alpha component.</summary>
-    public byte igs()
+    public byte GetAlpha()
     {
         return (byte)(this.argb >> 24);
     }
 
     /// <summary>The red component.</summary>
-    public byte igf()
+    public byte GetRed()
     {
         return (byte)(this.argb >> 16);
     }
 
     /// <summary>The green component.</summary>
-    public byte igm()
+    public byte GetGreen()
     {
         return (byte)(this.argb >> 8);
     }
 
     /// <summary>The blue component.</summary>
-    public byte igp()
+    public byte GetBlue()
     {
         return (byte)this.argb;
     }

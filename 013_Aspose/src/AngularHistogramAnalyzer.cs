@@ -84,7 +84,7 @@ internal sealed class AngularHistogramAnalyzer : RegionProcessor
         Bitmap3 size = GetShape().GetSize();
         // Each angle gets a row of 2 × (the two size values) distance bins. This leaves room for
         // projections in both directions.
-        int angCount = 2 * (size.mak() + size.v());
+        int angCount = 2 * (size.GetWidth() + size.v());
         var bufferPool = base.GetStore().GetBufferPool();
         BufferSegment<int> skewHistogramHolder = bufferPool.c<int>(angCount * _anglesCount);
         try
@@ -275,9 +275,9 @@ internal sealed class AngularHistogramAnalyzer : RegionProcessor
                     {
                         // Checks whether the previous strip's last row had black at this column
                         // and the current pixel below is not black.
-                        if (orderedMapBounds.ContainsColumn(i + (int)hub.irq()) && !IsBlack(m.d()[j * anglesCount + i]))
+                        if (orderedMapBounds.ContainsColumn(i + (int)hub.GetX()) && !IsBlack(m.d()[j * anglesCount + i]))
                         {
-                            AddVotes(i + (int)hub.irq() - tb.irq(), j - 1 + (int)hub.v() - tb.v(), histogram);
+                            AddVotes(i + (int)hub.GetX() - tb.GetX(), j - 1 + (int)hub.v() - tb.v(), histogram);
                         }
                     }
                 }
@@ -289,7 +289,7 @@ internal sealed class AngularHistogramAnalyzer : RegionProcessor
                     {
                         if (IsBlack(m.d()[j * anglesCount + i]))
                         {
-                            orderedMapBounds.AddColumn(i + (int)hub.irq());
+                            orderedMapBounds.AddColumn(i + (int)hub.GetX());
                         }
                     }
                 }
@@ -299,7 +299,7 @@ internal sealed class AngularHistogramAnalyzer : RegionProcessor
                     {
                         if (IsBlack(m.d()[j * anglesCount + i]) && !IsBlack(m.d()[(j + 1) * anglesCount + i]))
                         {
-                            AddVotes(i + (int)hub.irq() - tb.irq(), j + (int)hub.v() - tb.v(), histogram);
+                            AddVotes(i + (int)hub.GetX() - tb.GetX(), j + (int)hub.v() - tb.v(), histogram);
                         }
                     }
                 }

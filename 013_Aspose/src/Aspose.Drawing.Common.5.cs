@@ -132,7 +132,7 @@ internal abstract partial class RasterImage2 : BitmapProvider, IIntProvider, IPr
     public BlockRegion Bounds {
         get {
             ((DisposableBase)this).c();
-            return new BlockRegion(ColorBuffer.irp(), Size);
+            return new BlockRegion(ColorBuffer.Empty(), Size);
         }
     }
     public RasterImage2 GetOwner() {

@@ -30,13 +30,13 @@ internal sealed class BilateralFilter2 : ProcessorBase, IKernelFilter, IKernelSo
 		double factor = settings.d();
 		int bias = settings.idl();
 		BlockRegion region = ((ContextSource)this).d();
-		region.d(ColorBuffer.irp());
+		region.d(ColorBuffer.Empty());
 		int width = region.c();
 		int height = region.t();
 		double[,] kernel = GetKernel();
 		Bitmap3 halfSize = ImageTileFilter.ComputeHalfSize(kernel);
 		int halfRows = halfSize.v();
-		int halfCols = halfSize.mak();
+		int halfCols = halfSize.GetWidth();
 		// Interior pass: a border of halfRows rows and halfCols columns is skipped, so every
 		// neighbour index stays inside the image.
 		for (int i = halfRows; i < height - halfRows; i++)

@@ -61,16 +61,16 @@ internal sealed class BoundingBoxRecord : BlockSerializerBase
         byte[] data = new byte[36];
         ByteWriter.d(0x6348524Du, data, 0);
         // The coordinates are cast to uint, so negative values wrap around.
-        ByteWriter.d((uint)(_left.irq()), data, 4);
+        ByteWriter.d((uint)(_left.GetX()), data, 4);
         ByteWriter.d((uint)(_left.v()), data, 8);
 
-        ByteWriter.d((uint)(_top.irq()), data, 12);
+        ByteWriter.d((uint)(_top.GetX()), data, 12);
         ByteWriter.d((uint)(_top.v()), data, 16);
 
-        ByteWriter.d((uint)(_right.irq()), data, 20);
+        ByteWriter.d((uint)(_right.GetX()), data, 20);
         ByteWriter.d((uint)(_right.v()), data, 24);
 
-        ByteWriter.d((uint)(_bottom.irq()), data, 28);
+        ByteWriter.d((uint)(_bottom.GetX()), data, 28);
         ByteWriter.d((uint)(_bottom.v()), data, 32);
 
         return data;

@@ -103,7 +103,7 @@ internal sealed partial class ComponentResampler : ResamplerBase2
         }
 
         created = true;
-        var result = lEiFd().m<byte>(new BlockRegion(ColorBuffer.irp(), new Bitmap3(region.c() * layout.jvs(), region.t())));
+        var result = lEiFd().m<byte>(new BlockRegion(ColorBuffer.Empty(), new Bitmap3(region.c() * layout.jvs(), region.t())));
         var target = result.d();
         var componentCount = layout.B();
         var horizontalRatios = new int[componentCount];

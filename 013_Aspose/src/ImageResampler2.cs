@@ -229,7 +229,7 @@ internal static class ImageResampler2
             sumWeights[y, x] += value;
 
             // The packed value is read as ARGB with alpha in the top byte.
-            int argb = pixels[oldX + (oldY * origWidth)].igj();
+            int argb = pixels[oldX + (oldY * origWidth)].ToArgb();
             var alpha = (byte)(argb >> 24);
             var red = (byte)(argb >> 16);
             var green = (byte)(argb >> 8);

@@ -111,7 +111,7 @@ internal sealed partial class ImageTileFilter : ImageFilterBase, IKernelFilter, 
 							int pixelRed = (pixel >> 16) & 0xFF;
 							int pixelGreen = (pixel >> 8) & 0xFF;
 							int pixelBlue = pixel & 0xFF;
-							double weight = kernel[ky + halfSize.v(), kx + halfSize.mak()];
+							double weight = kernel[ky + halfSize.v(), kx + halfSize.GetWidth()];
 							red += (double)pixelRed * weight;
 							green += (double)pixelGreen * weight;
 							blue += (double)pixelBlue * weight;
@@ -176,7 +176,7 @@ internal sealed partial class ImageTileFilter : ImageFilterBase, IKernelFilter, 
 		int width = clipper.region.c();
 		int height = clipper.region.t();
 		Bitmap3 halfSize = ComputeHalfSize(kernel);
-		int halfWidth = halfSize.mak();
+		int halfWidth = halfSize.GetWidth();
 		int halfHeight = halfSize.v();
 		BlockRegion topTile = new BlockRegion(left, top, width, halfHeight);
 		BlockRegion bottomTile = new BlockRegion(left, clipper.region.m() - halfHeight, width, halfHeight);
@@ -216,7 +216,7 @@ internal sealed partial class ImageTileFilter : ImageFilterBase, IKernelFilter, 
 		// The radius is capped below half the image size, so a 5-pixel-high image allows at most
 		// radius 1.
 		state.radiusY = System.Math.Min(halfSize.v(), (int)((float)state.height / 2f) - 1);
-		state.radiusX = System.Math.Min(halfSize.mak(), (int)((float)state.width / 2f) - 1);
+		state.radiusX = System.Math.Min(halfSize.GetWidth(), (int)((float)state.width / 2f) - 1);
 		int rowCount = state.radiusY * 2 + 1;
 		// Only the first 2 * radiusY + 1 rows are converted up front; later rows are loaded as the
 		// window moves down.
@@ -257,7 +257,7 @@ internal sealed partial class ImageTileFilter : ImageFilterBase, IKernelFilter, 
 		// The vertical radius is stored in kernelRadiusX, and the tile worker also uses
 		// kernelRadiusX for rows.
 		worker.kernelRadiusX = System.Math.Min(halfSize.v(), (int)((float)worker.sourceHeight / 2f) - 1);
-		worker.kernelRadiusY = System.Math.Min(halfSize.mak(), (int)((float)worker.sourceWidth / 2f) - 1);
+		worker.kernelRadiusY = System.Math.Min(halfSize.GetWidth(), (int)((float)worker.sourceWidth / 2f) - 1);
 		Parallel.ForEach<BlockRegion>(SplitIntoTiles(region, worker.kernel), worker.ApplyKernel);
 	}
 

@@ -25,7 +25,7 @@ internal sealed class LayerScope : IIndexWriter, IDisposable
 
         // The renderer is created eagerly; Render disposes it through using, and Dispose disposes
         // it again.
-        this.grayFilterBackup = RenderSession.d(image, grayFilter.mak(), grayFilter.v());
+        this.grayFilterBackup = RenderSession.d(image, grayFilter.GetWidth(), grayFilter.v());
     }
 
     public void Render()

@@ -18,7 +18,7 @@ internal sealed class LongPixelWriter : BlockWriterBase
         state.Source = values;
         state.Owner = this;
         state.ImageHeight = kut().v();
-        state.Stride = kut().mak();
+        state.Stride = kut().GetWidth();
         state.RowCount = region.c();
         state.ColumnCount = region.t();
         state.Left = region.B();

@@ -22,7 +22,7 @@ internal sealed class MatrixFill : BlockOperation
     MatrixFill.ParallelFillState state = new MatrixFill.ParallelFillState();
     state.Owner = this;
     this.iwc().v();
-    state.RowStride = this.iwc().mak();
+    state.RowStride = this.iwc().GetWidth();
     state.Stride = sourceRectangle.c();
     state.Width = sourceRectangle.t();
     state.ColumnOffset = sourceRectangle.B();

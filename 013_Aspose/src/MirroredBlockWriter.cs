@@ -19,7 +19,7 @@ internal sealed class MirroredBlockWriter : BlockWriterBase
 		MirroredBlockWriter.RowWriter writer = new MirroredBlockWriter.RowWriter();
 		writer.source = v;
 		writer.owner = this;
-		writer.stride = this.kut().mak();
+		writer.stride = this.kut().GetWidth();
 		writer.width = d.c();
 		writer.height = d.t();
 		writer.offsetY = d.B();

@@ -27,7 +27,7 @@ internal sealed class ParallelBitmapWriter : BlockOperation
         ParallelContext argumentsHolder = new ParallelContext();
         argumentsHolder.Owner = this;
         argumentsHolder.Rows = iwc().v();
-        argumentsHolder.RowStride = iwc().mak();
+        argumentsHolder.RowStride = iwc().GetWidth();
 
         argumentsHolder.Columns = cObject1.c();
         int numRowsToConvert = cObject1.t();

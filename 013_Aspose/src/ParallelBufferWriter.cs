@@ -51,7 +51,7 @@ sealed class ParallelBufferWriter : BlockWriterBase
 		BlockRegion props, long[] input, ColorBuffer options, ColorBuffer config) {
 		// The geometry is read once, before the parallel loop, so every iteration works with the
 		// same values.
-		int		rowStride = kut().mak(),
+		int		rowStride = kut().GetWidth(),
 				blockWidth = props.c(),
 				blockHeight = props.t(),
 				columnOffset = props.B(),

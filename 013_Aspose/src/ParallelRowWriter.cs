@@ -14,7 +14,7 @@ internal sealed class ParallelRowWriter : BlockOperation
     public override unsafe void WriteRows(BlockRegion workingBlockPixelFormat, int[] data, ColorBuffer channels, ColorBuffer reserve)
     {
         var originalStride = workingBlockPixelFormat.c();
-        var blockWidth = iwc().mak();
+        var blockWidth = iwc().GetWidth();
         var width = workingBlockPixelFormat.t();
         var x = workingBlockPixelFormat.n();
         var y = workingBlockPixelFormat.B();

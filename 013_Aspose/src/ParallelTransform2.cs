@@ -10,7 +10,7 @@ internal sealed class ParallelTransform2 : BlockOperation
 
     public override unsafe void sEiFd(BlockRegion region, System.Int32[] data, ColorBuffer sourceColors, ColorBuffer targetColors)
     {
-        int rowStride = iwc().mak();
+        int rowStride = iwc().GetWidth();
         int sourceWidth = region.c();
         int sourceHeight = region.t();
         int columnOffset = region.B();

@@ -107,7 +107,7 @@ internal static class PngWriter
                 var trans = new lj();
                 byte[] transparency = null;
                 var cg = options.GetBackground();
-                int cInt = cg.igj();
+                int cInt = cg.ToArgb();
                 byte R = (byte)(cInt >> 16);
                 byte G = (byte)(cInt >> 8);
                 byte B = (byte)cInt;
@@ -149,7 +149,7 @@ internal static class PngWriter
                 case PixelFormat2.GrayscaleWithAlpha:
                     var bkgd = new mj();
                     var rad = options.GetChromaticity();
-                    int rad1 = rad.igj();
+                    int rad1 = rad.ToArgb();
                     // The grey background is the integer mean of the three channels.
                     bkgd.d((ushort)((((rad1 >> 16) & 0xFF) + ((rad1 >> 8) & 0xFF) + (rad1 & 0xFF)) / 3));
                     ((BlockSerializerBase)bkgd).d(writeStrat);
@@ -159,7 +159,7 @@ internal static class PngWriter
                 case PixelFormat2.TruecolorWithAlpha:
                     var bkgdC = new cj();
                     var rad5 = options.GetChromaticity();
-                    bkgdC.d(rad5.igj());
+                    bkgdC.d(rad5.ToArgb());
                     ((BlockSerializerBase)bkgdC).d(writeStrat);
                     break;
 
@@ -172,7 +172,7 @@ internal static class PngWriter
                     }
 
                     // An indexed background is stored as a palette index, so a palette must exist.
-                    bkgdI.d(wP2.eoiFd(options.GetChromaticity().igj()));
+                    bkgdI.d(wP2.eoiFd(options.GetChromaticity().ToArgb()));
                     ((BlockSerializerBase)bkgdI).d(writeStrat);
                     break;
 
@@ -268,7 +268,7 @@ internal static class PngWriter
                             // a replacer before encoding.
                             if (rawImage.IsPremultiplied() && options.IsPacked())
                             {
-                                var translatedConvertingStrategy = new ValueReplacer(rawImage.GetDefaultFormat().igj(), rawImage.GetDefaultFormat().igj(), convertingStrategy);
+                                var translatedConvertingStrategy = new ValueReplacer(rawImage.GetDefaultFormat().ToArgb(), rawImage.GetDefaultFormat().ToArgb(), convertingStrategy);
                                 rawImage.ExportTo(lrect, translatedConvertingStrategy);
                             }
                             else
@@ -282,7 +282,7 @@ internal static class PngWriter
 
                             if (rawImage.IsPremultiplied() && options.IsPacked())
                             {
-                                var translatedFilterStrategy = new ValueRemapper(rawImage.GetDefaultFormat().igj(), rawImage.GetDefaultFormat().igj(), filtStrategy);
+                                var translatedFilterStrategy = new ValueRemapper(rawImage.GetDefaultFormat().ToArgb(), rawImage.GetDefaultFormat().ToArgb(), filtStrategy);
                                 rawImage.ProcessInternal(lrect, translatedFilterStrategy);
                             }
                             else

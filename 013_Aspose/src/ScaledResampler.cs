@@ -154,7 +154,7 @@ internal abstract class ScaledResampler : DisposableBase, IIndexWriter
 		case InterpolationMode2.RightBottomToRightBottom:
 		case InterpolationMode2.LeftBottomToLeftBottom:
 		case InterpolationMode2.CenterToCenter:
-			result = new PI(mode, sourceWidth, sourceHeight, maxX, maxY, cQ.d(background.igj()), writer, options);
+			result = new PI(mode, sourceWidth, sourceHeight, maxX, maxY, cQ.d(background.ToArgb()), writer, options);
 			break;
 		case InterpolationMode2.LanczosResample:
 			result = new ImageResampler(sourceWidth, sourceHeight, maxX, maxY, writer, options);
