@@ -1,8 +1,8 @@
 using System;
 
 /// <summary>
-/// Floating-point point: lhp() and GetX() give x, v() and GetY() give y, as its callers read them;
-/// lho() is the zero point.
+/// Floating-point point: GetX() gives x, v() and GetY() give y, as its callers read them;
+/// Empty() is the zero point.
 /// </summary>
 [Serializable]
 internal struct ControlPoint
@@ -16,14 +16,9 @@ internal struct ControlPoint
         this.y = y;
     }
 
-    public static ControlPoint lho()
+    public static ControlPoint Empty()
     {
         return default(ControlPoint);
-    }
-
-    public float lhp()
-    {
-        return this.x;
     }
 
     public float v()

@@ -1,7 +1,7 @@
 using System;
 
 /// <summary>
-/// Integer size: kyp() and GetWidth() give the width, v() and GetHeight() the height, as its callers
+/// Integer size: GetWidth() gives the width, v() and GetHeight() the height, as its callers
 /// read them.
 /// </summary>
 [Serializable]
@@ -22,11 +22,6 @@ internal struct DataSource2
     public static DataSource2 v(FloatPoint size)
     {
         return new DataSource2((int)size.GetX(), (int)size.GetY());
-    }
-
-    public int kyp()
-    {
-        return this.width;
     }
 
     public int v()

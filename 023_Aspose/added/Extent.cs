@@ -1,8 +1,8 @@
 using System;
 
 /// <summary>
-/// Integer point: mqv() is the first (column) value and v() the second (row) value, as its callers
-/// index pixels with them; mqu() is the zero point.
+/// Integer point: GetX() is the first (column) value and v() the second (row) value, as its callers
+/// index pixels with them; Empty() is the zero point.
 /// </summary>
 [Serializable]
 internal struct Extent
@@ -16,12 +16,12 @@ internal struct Extent
         this.second = second;
     }
 
-    public static Extent mqu()
+    public static Extent Empty()
     {
         return default(Extent);
     }
 
-    public int mqv()
+    public int GetX()
     {
         return this.first;
     }

@@ -2,8 +2,8 @@ using System;
 
 /// <summary>
 /// Integer rectangle (left, top, width, height). Its callers read it under several names: c()/GetWidth()
-/// width, t()/GetHeight() height, n()/iwb()/GetLeft()/GetX() left, B()/iwe()/GetTop()/GetY() top,
-/// b()/GetRight() right, m()/GetBottom() bottom, ivz()/GetLocation() the top-left point and iwf() the
+/// width, t()/GetHeight() height, n()/GetLeft()/GetX() left, B()/GetTop()/GetY() top,
+/// b()/GetRight() right, m()/GetBottom() bottom, GetLocation() the top-left point and GetBottomRight() the
 /// bottom-right point.
 /// </summary>
 internal partial struct ImageRegion
@@ -24,7 +24,7 @@ internal partial struct ImageRegion
     /// <summary>
     /// The rectangle with all four values zero.
     /// </summary>
-    public static ImageRegion ivy()
+    public static ImageRegion Empty()
     {
         return default(ImageRegion);
     }
@@ -124,16 +124,6 @@ internal partial struct ImageRegion
         this.y = top;
     }
 
-    public int iwb()
-    {
-        return this.x;
-    }
-
-    public int iwe()
-    {
-        return this.y;
-    }
-
     public int b()
     {
         return this.x + this.width;
@@ -144,12 +134,12 @@ internal partial struct ImageRegion
         return this.y + this.height;
     }
 
-    public Extent ivz()
+    public Extent GetLocation()
     {
         return new Extent(this.x, this.y);
     }
 
-    public Extent iwf()
+    public Extent GetBottomRight()
     {
         return new Extent(this.b(), this.m());
     }
@@ -244,17 +234,12 @@ internal partial struct ImageRegion
         return this.m();
     }
 
-    public Extent GetLocation()
-    {
-        return this.ivz();
-    }
-
     /// <summary>
     /// Moves the top-left corner to the point.
     /// </summary>
     public void v(Extent location)
     {
-        this.x = location.mqv();
+        this.x = location.GetX();
         this.y = location.v();
     }
 
@@ -272,14 +257,14 @@ internal partial struct ImageRegion
     /// </summary>
     public void d(Extent offset)
     {
-        this.x += offset.mqv();
+        this.x += offset.GetX();
         this.y += offset.v();
     }
 
     /// <summary>
     /// Keeps only the part that lies inside the other rectangle.
     /// </summary>
-    public void iwj(ImageRegion other)
+    public void Intersect(ImageRegion other)
     {
         this = d(this, other);
     }
@@ -310,9 +295,9 @@ internal partial struct ImageRegion
         return this.Contains(pointX, pointY);
     }
 
-    public bool iwd(Extent point)
+    public bool Contains(Extent point)
     {
-        return this.Contains(point.mqv(), point.v());
+        return this.Contains(point.GetX(), point.v());
     }
 
     public static bool operator ==(ImageRegion left, ImageRegion right)

@@ -1,6 +1,6 @@
 /// <summary>
 /// Base of the WMF records: the record's function (its type) and its size in 16-bit words, the
-/// 6-byte record header included, as the readers that skip jpw() * 2 - 6 bytes read it. A record
+/// 6-byte record header included, as the readers that skip GetSize() * 2 - 6 bytes read it. A record
 /// built from another takes over both.
 /// </summary>
 internal abstract class ParentState
@@ -28,7 +28,7 @@ internal abstract class ParentState
         this.recordType = value;
     }
 
-    internal uint jpw()
+    internal uint GetSize()
     {
         return this.size;
     }

@@ -1,6 +1,6 @@
 /// <summary>
 /// Base of the EMF entries as the archive reader and writer keep them: the entry's offset in the stream
-/// and its size in bytes, its 8-byte header included, as the readers that skip ncn() - 8 bytes read it.
+/// and its size in bytes, its 8-byte header included, as the readers that skip GetSize() - 8 bytes read it.
 /// An entry built from another takes over both; d(other) and Matches(other) are the equality of that base
 /// state, which the entries' own equality builds on.
 /// </summary>
@@ -19,12 +19,12 @@ internal class ReadContext
         this.size = source.size;
     }
 
-    internal long nco()
+    internal long GetOffset()
     {
         return this.offset;
     }
 
-    internal int ncn()
+    internal int GetSize()
     {
         return this.size;
     }

@@ -1,6 +1,6 @@
 /// <summary>
 /// Base of the EMF records that take over another record's state: the record's size in bytes, its 8-byte
-/// header included, as the writers that pad jvf() - 8 bytes read it. d(other) is the equality of that
+/// header included, as the writers that pad GetSize() - 8 bytes read it. d(other) is the equality of that
 /// base state, which the records' own equality builds on.
 /// </summary>
 internal class Record2
@@ -16,7 +16,7 @@ internal class Record2
         this.size = source.size;
     }
 
-    internal int jvf()
+    internal int GetSize()
     {
         return this.size;
     }

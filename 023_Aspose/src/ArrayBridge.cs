@@ -15,11 +15,11 @@ internal sealed class ArrayBridge<T> : LockingCursor<T> {
     protected override ArraySlice<T> CreateResult(BufferView<T> view) {
         if (!MappingOptions.n || view.IsWhole()) {
             this.copy = null;
-            return new ArraySlice<T>(view.ToArray(), view.Offset, view.Count, ImageRegion.ivy());
+            return new ArraySlice<T>(view.ToArray(), view.Offset, view.Count, ImageRegion.Empty());
         } else {
             this.copy = new T[view.Count];
             IntArrayChunker.d(view.ToArray(), view.Offset, this.copy, 0L, view.Count);
-            return new ArraySlice<T>(this.copy, ImageRegion.ivy());
+            return new ArraySlice<T>(this.copy, ImageRegion.Empty());
         }
     }
 

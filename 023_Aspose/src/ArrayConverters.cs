@@ -26,7 +26,7 @@ internal static class ArrayConverters
 
     private static PackedPoint ToPacked(ControlPoint point)
     {
-        return new PackedPoint(PackFloat(point.v()), PackFloat(point.lhp()));
+        return new PackedPoint(PackFloat(point.v()), PackFloat(point.GetX()));
     }
 
     private static ControlPoint ToPoint(PackedPoint point)

@@ -35,9 +35,9 @@ internal sealed class PaddedRecordWriter : BinaryRecord {
     internal override bool gU4iFd(Record2 record, System.IO.BinaryWriter writer) {
         BinaryRecord.d(record, writer);
 
-        // Only jvf() - 8 bytes are skipped, not written. For example, 20 skips 12. A value below 8
+        // Only GetSize() - 8 bytes are skipped, not written. For example, 20 skips 12. A value below 8
         // moves the position backward, and a position below 0 throws.
-        int padding = record.jvf() - 8;
+        int padding = record.GetSize() - 8;
         writer.BaseStream.Position += padding;
         return true;
     }

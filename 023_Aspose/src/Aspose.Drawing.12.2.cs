@@ -30,7 +30,7 @@ internal sealed class RecordWriter8 : EntryWriterBase
 		writer.Write(RasterOperationMap.GetCode(header.mjj()));
 		writer.Write(header.b());
 		writer.Write(header.m());
-		new SectionWriter(position, header.ncn(), header.mjh(), header.mjl(), header.mjm(), header.mjn(), (ImageFormat4)(ushort)(uint)header.mji()).d(writer, (Record4)header.mjk());
+		new SectionWriter(position, header.GetSize(), header.mjh(), header.mjl(), header.mjm(), header.mjn(), (ImageFormat4)(ushort)(uint)header.mji()).d(writer, (Record4)header.mjk());
 		return true;
 	}
 }

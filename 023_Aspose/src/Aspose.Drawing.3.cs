@@ -157,7 +157,7 @@ internal sealed class ParallelTransform : TileSourceBase
 		WorkState state = new WorkState();
 		state.owner = this;
 		state.rowCount = GetSource().v();
-		state.rowLength = GetSource().kyp();
+		state.rowLength = GetSource().GetWidth();
 		state.columnCount = area.GetWidth();
 		int height = area.GetHeight();
 		state.offsetY = area.Top();

@@ -344,7 +344,7 @@ internal sealed class TiffFileWriter : StreamWriterBase
 				{
 					// Entries must be written in order at their recorded offsets; a gap or overlap
 					// before an entry stops the write and reports its index.
-					if (secVar.nco() != binaryWriter.BaseStream.Position)
+					if (secVar.GetOffset() != binaryWriter.BaseStream.Position)
 					{
 						throw new Exception(ResourceStrings.GetString(-1405797400) + i);
 					}
@@ -352,7 +352,7 @@ internal sealed class TiffFileWriter : StreamWriterBase
 					// The writer may produce fewer bytes than the recorded length; the remainder
 					// is skipped so the next entry starts at its recorded position. A writer that
 					// overruns is caught by the position check on the next entry.
-					long num = secVar.nco() + secVar.ncn() - binaryWriter.BaseStream.Position;
+					long num = secVar.GetOffset() + secVar.GetSize() - binaryWriter.BaseStream.Position;
 					if (num > 0)
 					{
 						binaryWriter.BaseStream.Seek(num, SeekOrigin.Current);

@@ -383,12 +383,12 @@ internal static class PointScaler
     /// </summary>
     public static ControlPoint Scale(ControlPoint point, DataSource2 factor)
     {
-        return new ControlPoint(point.lhp() * factor.kyp(), point.v() * factor.v());
+        return new ControlPoint(point.GetX() * factor.GetWidth(), point.v() * factor.v());
     }
 
     private static ControlPoint InverseScale(ControlPoint point, DataSource2 factor)
     {
-        return new ControlPoint(point.lhp() / factor.kyp(), point.v() / factor.v());
+        return new ControlPoint(point.GetX() / factor.GetWidth(), point.v() / factor.v());
     }
 
     /// <summary>

@@ -30,7 +30,7 @@ internal sealed class BlockProcessor2 : TileRendererBase<cB> {
 		int length;
 		ImageRegion destination;
 		PixelTransform transform = CreateTransform(target, area);
-		top = area.iwe();
+		top = area.GetTop();
 		foreach (ArraySlice<byte> slice in buffer.Y(true)) {
 			byte[] pixels;
 			ImageRegion bounds = slice.Source;
@@ -50,7 +50,7 @@ internal sealed class BlockProcessor2 : TileRendererBase<cB> {
 			// count for the destination.
 			destination = new ImageRegion(target.n() + bounds.n(), target.B() + bounds.B(), bounds.c() / bytesPerPixel, bounds.t());
 			pixels = transform.d(slice.Items, destination);
-			guk.Process(destination, pixels, destination.ivz(), new Extent(destination.b(), destination.m()));
+			guk.Process(destination, pixels, destination.GetLocation(), new Extent(destination.b(), destination.m()));
 		}
 	}
 	private PixelTransform CreateTransform(ImageRegion target, ImageRegion area) {

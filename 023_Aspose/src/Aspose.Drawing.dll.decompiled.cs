@@ -73,7 +73,7 @@ internal sealed class PixelBlockWriter : LazyDataSource
 
 	public override void ReadLongValues(IntRect rect, long[] values, PackedPoint source, PackedPoint destination)
 	{
-		int stride = GetDescriptor().kyp();
+		int stride = GetDescriptor().GetWidth();
 		int width = rect.GetWidth();
 		int height = rect.GetHeight();
 		int top = rect.Top();
@@ -295,7 +295,7 @@ internal static class StreamUtility
 
 	public static string DecompressToTempFile(Stream stream)
 	{
-		string path = J0.iwe();
+		string path = J0.GetTop();
 		// Append writes after any content already at this path.
 		FileStream fileStream = new FileStream(path, FileMode.Append, FileAccess.Write);
 		try
@@ -407,7 +407,7 @@ internal struct FloatRectangle
 
 	public FloatRectangle(ControlPoint location, FloatPoint size)
 	{
-		left = location.lhp();
+		left = location.GetX();
 		top = location.v();
 		width = size.mkw();
 		height = size.v();
@@ -425,7 +425,7 @@ internal struct FloatRectangle
 
 	public void SetLocation(ControlPoint location)
 	{
-		SetLeft(location.lhp());
+		SetLeft(location.GetX());
 		SetTop(location.v());
 	}
 
@@ -579,8 +579,8 @@ internal struct FloatRectangle
 
 	public static FloatRectangle FromCorners(ControlPoint first, ControlPoint second)
 	{
-		float minX = Math.Min(first.lhp(), second.lhp());
-		float maxX = Math.Max(first.lhp(), second.lhp());
+		float minX = Math.Min(first.GetX(), second.GetX());
+		float maxX = Math.Max(first.GetX(), second.GetX());
 		float minY = Math.Min(first.v(), second.v());
 		float maxY = Math.Max(first.v(), second.v());
 		return FromLTRB(minX, minY, maxX, maxY);
@@ -653,7 +653,7 @@ internal struct FloatRectangle
 
 	public bool ContainsPoint(ControlPoint point)
 	{
-		return Contains(point.lhp(), point.v());
+		return Contains(point.GetX(), point.v());
 	}
 
 	public bool ContainsRectangle(FloatRectangle rect)
@@ -698,7 +698,7 @@ internal struct FloatRectangle
 
 	public void Offset(ControlPoint offset)
 	{
-		Offset(offset.lhp(), offset.v());
+		Offset(offset.GetX(), offset.v());
 	}
 
 	public void Offset(float x, float y)
@@ -770,7 +770,7 @@ internal sealed class ArchiveReader : RecordReaderBase2
 					// declared size so the next record starts aligned. Reading past that size
 					// aborts the whole read.
 					int consumed = (int)(d().Position - position);
-					int remaining = record.jvf() - consumed;
+					int remaining = record.GetSize() - consumed;
 					if (remaining > 0)
 					{
 						d().Seek(remaining, SeekOrigin.Current);

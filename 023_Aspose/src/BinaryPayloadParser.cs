@@ -20,9 +20,9 @@ internal sealed class BinaryPayloadParser : HeaderReaderBase
         {
             return false;
         }
-        // The extra 16-bit value is read only when jpw() exceeds 4; otherwise the stream is left
+        // The extra 16-bit value is read only when GetSize() exceeds 4; otherwise the stream is left
         // after the code.
-        if (header.jpw() > 4u)
+        if (header.GetSize() > 4u)
         {
             header.d(reader.ReadInt16());
         }

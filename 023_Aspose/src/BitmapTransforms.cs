@@ -12,7 +12,7 @@ internal static class BitmapTransforms
 
     internal unsafe static void WriteArgbPixels(Bitmap bitmap, int[] pixels, ImageRegion region, ColorPalette3 palette)
     {
-        Rectangle rect = new Rectangle(region.iwb(), region.iwe(), region.c(), region.t());
+        Rectangle rect = new Rectangle(region.GetLeft(), region.GetTop(), region.c(), region.t());
         region = new ImageRegion(0, 0, rect.Width, rect.Height);
         ImageLockMode lockMode = ImageLockMode.ReadWrite;
         if (bitmap.PixelFormat == PixelFormat.Format24bppRgb || bitmap.PixelFormat == PixelFormat.Format1bppIndexed && (region.n() % 32 != 0 || region.b() % 32 != 0 && region.b() < bitmap.Width) || bitmap.PixelFormat == PixelFormat.Format4bppIndexed && (region.n() % 8 != 0 || region.b() % 8 != 0 && region.b() < bitmap.Width))
@@ -526,7 +526,7 @@ internal static class BitmapTransforms
 
     internal unsafe static void ReadArgbPixels(Bitmap bitmap, int[] pixels, ImageRegion region)
     {
-        Rectangle rect = new Rectangle(region.iwb(), region.iwe(), region.c(), region.t());
+        Rectangle rect = new Rectangle(region.GetLeft(), region.GetTop(), region.c(), region.t());
         // After locking rect, Scan0 points at rect's top-left corner, so the loops below use
         // coordinates relative to the locked area.
         region = new ImageRegion(0, 0, rect.Width, rect.Height);
@@ -876,7 +876,7 @@ internal static class BitmapTransforms
     [MarkerAttribute("Remove this attribute when this method in use.")]
     internal unsafe static void ReadBitmapColors(Bitmap bitmap, Color[] colors, ImageRegion region)
     {
-        Rectangle rect = new Rectangle(region.iwb(), region.iwe(), region.c(), region.t());
+        Rectangle rect = new Rectangle(region.GetLeft(), region.GetTop(), region.c(), region.t());
         region = new ImageRegion(0, 0, rect.Width, rect.Height);
         BitmapData data = bitmap.LockBits(rect, ImageLockMode.ReadOnly, bitmap.PixelFormat);
         Color[] palEntries = null;
@@ -1179,7 +1179,7 @@ internal static class BitmapTransforms
     [MarkerAttribute("Remove this attribute when this method in use.")]
     internal unsafe static void WriteBitmapColors(Bitmap bitmap, Color[] colors, ImageRegion region, ColorPalette3 palette)
     {
-        Rectangle rect = new Rectangle(region.iwb(), region.iwe(), region.c(), region.t());
+        Rectangle rect = new Rectangle(region.GetLeft(), region.GetTop(), region.c(), region.t());
         region = new ImageRegion(0, 0, rect.Width, rect.Height);
         // WriteOnly suffices when every affected byte is overwritten. ReadWrite is needed where
         // old bits or bytes must be read back: 24bpp keeps the fourth byte of each 4-byte store,

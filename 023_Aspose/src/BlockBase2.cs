@@ -7,7 +7,7 @@ internal class BlockBase2 : TileBase, IRegionMapper {
         return inner;
     }
     /// <summary>
-    /// Checks run in order: indices must be non-null, extent must equal region.ivz(), size must
+    /// Checks run in order: indices must be non-null, extent must equal region.GetLocation(), size must
     /// match region.b() and region.m(), and indices must hold at least region.c() * region.t()
     /// entries (4 x 3 needs 12).
     /// </summary>
@@ -15,7 +15,7 @@ internal class BlockBase2 : TileBase, IRegionMapper {
         if (indices == null) {
             throw new System.ArgumentNullException(ResourceStrings.GetString(-1405843685));
         }
-        if (extent != region.ivz()) {
+        if (extent != region.GetLocation()) {
             throw new System.ArgumentOutOfRangeException(ResourceStrings.GetString(-1405843666), ResourceStrings.GetString(-1405843659));
         }
         if (size != new Extent(region.b(), region.m())) {

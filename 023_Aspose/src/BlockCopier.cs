@@ -21,7 +21,7 @@ internal sealed class BlockCopier : BlockBase2, BitCursor, IRegionMapper
             throw new ArgumentNullException(ResourceStrings.GetString(-1405845120));
         }
 
-        if (sourceExtent != region.ivz())
+        if (sourceExtent != region.GetLocation())
         {
             throw new ArgumentOutOfRangeException(ResourceStrings.GetString(-1405845097), ResourceStrings.GetString(-1405843659));
         }
@@ -53,7 +53,7 @@ internal sealed class BlockCopier : BlockBase2, BitCursor, IRegionMapper
             throw new ArgumentNullException(ResourceStrings.GetString(-1405843685));
         }
 
-        if (sourceExtent != region.ivz())
+        if (sourceExtent != region.GetLocation())
         {
             throw new ArgumentOutOfRangeException(ResourceStrings.GetString(-1405843666), ResourceStrings.GetString(-1405843659));
         }

@@ -77,7 +77,7 @@ internal sealed class BlockProcessor: StreamBase2<BlockStream>
                             // write starts just below.
                             region.t(chunk.Length / fbx);
                             ArrayHelpers.WriteRegionToStream(chunkStream, region, output, _decoding_parameters, this.d().b);
-                            region.v(region.iwe() + region.t());
+                            region.v(region.GetTop() + region.t());
                         }
                     }
                 }
@@ -89,7 +89,7 @@ internal sealed class BlockProcessor: StreamBase2<BlockStream>
                         cursor.ItiFd((IList<byte>)buffer, num, pixels_remainded, ref position);
                         region.t(num / fbx);
                         ArrayHelpers.WriteRegionToStream(bufferStream, region, output, _decoding_parameters, this.d().b);//Output row to stream
-                        region.v(region.iwe() + region.t());
+                        region.v(region.GetTop() + region.t());
                     }
                 }
                 // Called for every chunk, valid or not, with the row it started from.

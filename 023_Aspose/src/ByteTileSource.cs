@@ -40,7 +40,7 @@ internal class ByteTileSource : ScanlineFilterBase<byte[]>, IProcessor
     {
         // Rows must arrive in order: a source region that does not start at the current row is
         // rejected rather than copied out of place.
-        if (((TileProcessor)this).GetCurrentRow() != sourceRegion.iwe())
+        if (((TileProcessor)this).GetCurrentRow() != sourceRegion.GetTop())
         {
             throw new DataException3(ResourceStrings.GetString(-1405841572));
         }
@@ -57,18 +57,18 @@ internal class ByteTileSource : ScanlineFilterBase<byte[]>, IProcessor
         // are left untouched.
         ImageRegion rect = ImageRegion.d(sourceRegion, targetRegion);
 
-        for (int row = rect.iwe(); row < rect.m(); row++)
+        for (int row = rect.GetTop(); row < rect.m(); row++)
         {
-            long sourceOffset = (row - sourceRegion.iwe()) * sourceStride + (rect.iwb() - sourceRegion.iwb()) * bytesPerPixel;
+            long sourceOffset = (row - sourceRegion.GetTop()) * sourceStride + (rect.GetLeft() - sourceRegion.GetLeft()) * bytesPerPixel;
             source.Position = sourceOffset;
-            long destinationOffset = (row - targetRegion.iwe()) * targetStride + (rect.iwb() - targetRegion.iwb()) * bytesPerPixel;
+            long destinationOffset = (row - targetRegion.GetTop()) * targetStride + (rect.GetLeft() - targetRegion.GetLeft()) * bytesPerPixel;
             source.pjLXD75KFjZxtHmK4kbgXWTcuTOu5U(targetData, destinationOffset, rect.c() * bytesPerPixel);
         }
     }
 
     protected override void FlushTile(ImageRegion region, byte[] data)
     {
-        this.v.Process(region, data, region.ivz(), region.iwf());
+        this.v.Process(region, data, region.GetLocation(), region.GetBottomRight());
     }
 
 

@@ -44,7 +44,7 @@ internal static class ConversionHelper
     {
         // The first extent value becomes the offset's first coordinate, so the swap in ToExtent
         // does not undo itself.
-        return new Offset(ConversionHelper.UnpackFloat(extent.v()), ConversionHelper.UnpackFloat(extent.mqv()));
+        return new Offset(ConversionHelper.UnpackFloat(extent.v()), ConversionHelper.UnpackFloat(extent.GetX()));
     }
 
     internal static int PackFloat(float value)

@@ -204,7 +204,7 @@ internal sealed class TileWriter : LazyDataSource
 		CopyState state = new CopyState();
 		state.source = values;
 		state.owner = this;
-		state.rowStride = GetDescriptor().kyp();
+		state.rowStride = GetDescriptor().GetWidth();
 		state.width = area.GetWidth();
 		state.height = area.GetHeight();
 		state.colOffset = area.Top();
@@ -444,9 +444,9 @@ internal sealed class BearingCalculator
 	public static IKeyContext ComputeBearing(ControlPoint start, ControlPoint end, ControlPoint reference)
 	{
 		IKeyContext result = new IKeyContext();
-		// Skipped only when the v values are equal and start.lhp() is below end.lhp(); then result
+		// Skipped only when the v values are equal and start.GetX() is below end.GetX(); then result
 		// stays empty.
-		if (!(start.lhp() < end.lhp()) || start.v() != end.v())
+		if (!(start.GetX() < end.GetX()) || start.v() != end.v())
 		{
 			double distance = MathHelper2.d(start, end);
 			double referenceDistance = MathHelper2.d(start, reference);
@@ -454,9 +454,9 @@ internal sealed class BearingCalculator
 			if (distance > 0d && referenceDistance > 0d)
 			{
 				double angle = System.Math.Asin((end.v() - start.v()) / distance);
-				if (end.lhp() < start.lhp())
+				if (end.GetX() < start.GetX())
 				{
-					// Mirrors the angle when end lies on the lower lhp side: dv = 1 and distance =
+					// Mirrors the angle when end lies on the lower x side: dv = 1 and distance =
 					// 2 give asin(0.5) = π/6, mirrored to 5π/6.
 					angle = 3.141592653589793 - angle;
 				}

@@ -54,8 +54,8 @@ return new GridPoint((br-((br&1)==0?1:0))/2,h/2);
 public static ImageRegion[]GetBorderRegions(ImageRegion region,double[,] kernel){
 RegionTarget h=new RegionTarget();
 h.Target=region;
-int left=h.Target.iwb();
-int top=h.Target.iwe();
+int left=h.Target.GetLeft();
+int top=h.Target.GetTop();
 int width=h.Target.c();
 int height=h.Target.t();
 GridPoint overlap=ComputeRadius(kernel);
@@ -82,7 +82,7 @@ public InBoundsChecker()
 }
 internal bool IsInBounds(ImageRegion region)
 {
-return region.iwb()>=0&& !(region.iwe()<0);
+return region.GetLeft()>=0&& !(region.GetTop()<0);
 }
 }
 private sealed class RegionTarget
@@ -93,7 +93,7 @@ public RegionTarget()
 }
 internal ImageRegion ApplyTo(ImageRegion region)
 {
-region.iwj(Target);
+region.Intersect(Target);
 return region;
 }
 }
@@ -119,8 +119,8 @@ GridPoint overlap=ComputeRadius(kernel);
 int overlapWidth=System.Math.Min(overlap.GetY(),(int)(region.t()/2f)-1);
 int overlapHeight=System.Math.Min(overlap.GetX(),(int)(width/2f)-1);
 foreach(ImageRegion item in GetBorderRegions(region,kernel)){
-for(j=item.iwe();j<item.m();j++){
-for(k=item.iwb();k<item.b();k++){
+for(j=item.GetTop();j<item.m();j++){
+for(k=item.GetLeft();k<item.b();k++){
 redSum=0d;
 greenSum=0d;
 blueSum=0d;

@@ -71,7 +71,7 @@ internal sealed class ExtentTracker : qx
             // non-empty row need not hold the rightmost pixel.
             if (!HasExtent || source.b() > maxCol)
             {
-                int rightEdge = foundCol + source.iwb();
+                int rightEdge = foundCol + source.GetLeft();
                 if (HasExtent && rightEdge < maxCol)
                     foundCol += maxCol - rightEdge;
                 bool found = false;
@@ -96,11 +96,11 @@ internal sealed class ExtentTracker : qx
         {
             // Local positions are shifted by the region offsets into the tracker's coordinates;
             // the extent only ever grows until Reset.
-            int endRow = foundRow + source.iwe();
+            int endRow = foundRow + source.GetTop();
             if (maxRow == -1 || maxRow < endRow)
                 maxRow = endRow;
 
-            int endCol = foundCol + source.iwb();
+            int endCol = foundCol + source.GetLeft();
             if (maxCol == -1 || maxCol < endCol)
                 maxCol = endCol;
         }

@@ -141,7 +141,7 @@ internal sealed class FaxEncoder
                             FaxEncoder.SetOutput(source, new ArgbPixelBuffer(entries));
                         }
                     }
-                    source.AFiFd(new ImageRegion(Extent.mqu(), bounds.iwa()), pixels);
+                    source.AFiFd(new ImageRegion(Extent.Empty(), bounds.iwa()), pixels);
                     return palette;
                 }
                 catch (OutOfMemoryException)

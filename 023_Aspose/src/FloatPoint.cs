@@ -29,7 +29,7 @@ internal struct FloatPoint
 
     public FloatPoint(ControlPoint point)
     {
-        x = point.lhp();
+        x = point.GetX();
         y = point.v();
     }
 
@@ -37,11 +37,6 @@ internal struct FloatPoint
     {
         x = width;
         y = height;
-    }
-
-    public float iap()
-    {
-        return x;
     }
 
     public float v()

@@ -41,7 +41,7 @@ internal sealed class FrameRenderer : NB<eB>
             if (calcPane.IsEmpty)
             {
                 int mapLen = (int)map2.t;
-                h = mapLen / bpp / this.crd.lgz().kyp();
+                h = mapLen / bpp / this.crd.lgz().GetWidth();
                 calcPane = new IntRect(0, boundsTop, mapLen / h, h);
             }
             boundsTop += h;

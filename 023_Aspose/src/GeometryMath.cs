@@ -128,9 +128,9 @@ internal static partial class GeometryMath
     /// </returns>
     public static ImageRegion BoundingIntRect(Extent p1, Extent p2)
     {
-        var x = Math.Min(p1.mqv(), p2.mqv());
+        var x = Math.Min(p1.GetX(), p2.GetX());
         var y = Math.Min(p1.v(), p2.v());
-        var w = Math.Max(p1.mqv(), p2.mqv());
+        var w = Math.Max(p1.GetX(), p2.GetX());
         var h = Math.Max(p1.v(), p2.v());
         return ImageRegion.d(x, y, w, h);
     }
@@ -148,7 +148,7 @@ internal static partial class GeometryMath
 
     public static Extent MidpointInt(Extent p1, Extent p2)
     {
-        return new Extent((p1.mqv() + p2.mqv()) / 2, (p1.v() + p2.v()) / 2);
+        return new Extent((p1.GetX() + p2.GetX()) / 2, (p1.v() + p2.v()) / 2);
     }
 
     /// <summary>
@@ -179,9 +179,9 @@ internal static partial class GeometryMath
     public static ImageRegion UnionBounds(IList<Extent[]> pts)
     {
         if (pts == null || pts.Count == 0)
-            return ImageRegion.ivy();
+            return ImageRegion.Empty();
         var firstPoint = pts[0][0];
-        var result = new ImageRegion(firstPoint.mqv(), firstPoint.v(), 0, 0);
+        var result = new ImageRegion(firstPoint.GetX(), firstPoint.v(), 0, 0);
         foreach (var array in pts)
         {
             var rectangle = d(array);

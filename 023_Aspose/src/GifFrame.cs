@@ -667,7 +667,7 @@ internal sealed class GifFrame : ImageDecoder, FrameItem, IImageElement, VE
 
     /// <summary>
     /// Recomputes this frame's offset for the oriented canvas; the size is left alone. For a
-    /// horizontal flip the new left is source.kyp() - width - Left, for example 100 - 20 - 10 = 70.
+    /// horizontal flip the new left is source.GetWidth() - width - Left, for example 100 - 20 - 10 = 70.
     /// Rotate180FlipXY and unknown values keep the offset.
     /// </summary>
     internal void ApplyOrientation(Orientation2 transformType, DataSource2 source)
@@ -677,7 +677,7 @@ internal sealed class GifFrame : ImageDecoder, FrameItem, IImageElement, VE
         {
             case Orientation2.Rotate180FlipNone:
             case Orientation2.RotateNoneFlipXY:
-                left = source.kyp() - ((ImageBase)this).GetWidth() - this.Left;
+                left = source.GetWidth() - ((ImageBase)this).GetWidth() - this.Left;
                 top = source.v() - this.GetHeight() - this.Top;
                 break;
             case Orientation2.Rotate180FlipX:
@@ -687,18 +687,18 @@ internal sealed class GifFrame : ImageDecoder, FrameItem, IImageElement, VE
                 break;
             case Orientation2.RotateNoneFlipX:
             case Orientation2.Rotate180FlipY:
-                left = source.kyp() - ((ImageBase)this).GetWidth() - this.Left;
+                left = source.GetWidth() - ((ImageBase)this).GetWidth() - this.Left;
                 top = this.Top;
                 break;
             case Orientation2.Rotate270FlipNone:
             case Orientation2.Rotate90FlipXY:
                 left = this.Top;
-                top = source.kyp() - ((ImageBase)this).GetWidth() - this.Left;
+                top = source.GetWidth() - ((ImageBase)this).GetWidth() - this.Left;
                 break;
             case Orientation2.Rotate270FlipX:
             case Orientation2.Rotate90FlipY:
                 left = source.v() - this.GetHeight() - this.Top;
-                top = source.kyp() - ((ImageBase)this).GetWidth() - this.Left;
+                top = source.GetWidth() - ((ImageBase)this).GetWidth() - this.Left;
                 break;
             case Orientation2.Rotate90FlipNone:
             case Orientation2.Rotate270FlipXY:

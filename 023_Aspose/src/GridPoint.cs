@@ -17,11 +17,11 @@ internal struct GridPoint {
 	}
 	
 	/// <summary>
-	/// Takes mqv() as x and v() as y of the extent.
+	/// Takes GetX() as x and v() as y of the extent.
 	/// </summary>
 	public GridPoint(
 		Extent size) {
-		this.x		= size.mqv();
+		this.x		= size.GetX();
 		y		= size.v();
 	}
 	
@@ -92,7 +92,7 @@ internal struct GridPoint {
 	/// Ceiling rounds toward positive infinity, so -1.5 gives -1 and 1.2 gives 2.
 	/// </summary>
 	public static GridPoint FromFloatCeiling(FloatPoint value) {
-		return new GridPoint((int) Math.Ceiling(value.iap()), (int) Math.Ceiling(value.v()));
+		return new GridPoint((int) Math.Ceiling(value.GetX()), (int) Math.Ceiling(value.v()));
 	}
 	
 	public static GridPoint Subtract(GridPoint pt1, GridPoint pt2) {
@@ -103,14 +103,14 @@ internal struct GridPoint {
 	/// The cast drops the fraction toward zero: -1.7 gives -1, 1.7 gives 1.
 	/// </summary>
 	public static GridPoint FromFloatTruncate(FloatPoint value) {
-		return new GridPoint((int) value.iap(), (int) value.v());
+		return new GridPoint((int) value.GetX(), (int) value.v());
 	}
 	
 	/// <summary>
 	/// Math.Round defaults to banker's rounding, so 2.5 gives 2 and 3.5 gives 4.
 	/// </summary>
 	public static GridPoint FromFloatRound(FloatPoint value) {
-		return new GridPoint((int) Math.Round(value.iap()), (int) Math.Round(value.v()));
+		return new GridPoint((int) Math.Round(value.GetX()), (int) Math.Round(value.v()));
 	}
 	
 	public override bool Equals(object obj) {

@@ -12,7 +12,7 @@ internal sealed class HeaderReader7 : HeaderReaderBase
 		position.SetWidth(reader.ReadUInt16());
 		// The offset field is present only when the width read just before exceeds 4, so stream
 		// position depends on this check.
-		if (position.jpw() > 4u)
+		if (position.GetSize() > 4u)
 		{
 			position.SetOffset(reader.ReadInt16());
 		}

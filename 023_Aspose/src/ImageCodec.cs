@@ -21,7 +21,7 @@ internal sealed class ImageCodec : LazyDataSource
     public override void ReadLongValues(IntRect region, long[] values, PackedPoint origin, PackedPoint offset)
     {
         int height = GetDescriptor().v();
-        int stride = GetDescriptor().kyp();
+        int stride = GetDescriptor().GetWidth();
 
         int width = region.GetWidth();
         int rows = region.GetHeight();

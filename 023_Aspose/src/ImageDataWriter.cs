@@ -23,7 +23,7 @@ sealed class ImageDataWriter : IStreamSizer, CoverageBase, IDataSourceHolder
 	public void WriteImage(ImageRegion region)
 	{
 		byte[] data = this.source.d(region, this.context);
-		this.processor.Process(region, data, region.ivz(), new Extent(region.b(), region.m()));
+		this.processor.Process(region, data, region.GetLocation(), new Extent(region.b(), region.m()));
 	}
 
 	public ulong GetSizeFor(ImageRegion region)

@@ -43,7 +43,7 @@ internal sealed class ImageHeaderReader : ChunkHandler {
         header.b(r.ReadInt32());
         header.m(r.ReadInt32());
             
-        var palette = new sUq(originalPosition, header.jvf(), header.jim(), header.jio(), header.jip(), header.jiq(), (Extent)header.jil());
+        var palette = new sUq(originalPosition, header.GetSize(), header.jim(), header.jio(), header.jip(), header.jiq(), (Extent)header.jil());
         header.d(palette.d(r));
         record = header;
         return true;

@@ -11,8 +11,8 @@ internal sealed class ImageHeaderWriter : BinarySerializer
 		ExtendedPosition position = (ExtendedPosition)state;
 		BinaryWriter binaryWriter = new BinaryWriter(stream);
 		binaryWriter.Write(position.GetWidth());
-		// The offset is written only when jpw exceeds 4.
-		if (position.jpw() > 4u)
+		// The offset is written only when GetSize() exceeds 4.
+		if (position.GetSize() > 4u)
 		{
 			binaryWriter.Write(position.GetOffset());
 		}

@@ -55,7 +55,7 @@ internal sealed class ImageResizer2 : ResamplerBase
             // again: (28 - 20) / 2 = 4 columns on each side in the example above.
             result = ImageResizer2.MergeChannels(ImageResizer2.Resample(ImageResizer2.SplitChannels(pixels, sourceWidth, sourceHeight, padding), scaledWidth, scaledHeight, resampleFilter), targetWidth, targetHeight);
             ImageRegion outputRegion = new ImageRegion(targetX, targetY, targetWidth, targetHeight);
-            mapper.MapRegion(outputRegion, result, outputRegion.ivz(), new Extent(outputRegion.b(), outputRegion.m()));
+            mapper.MapRegion(outputRegion, result, outputRegion.GetLocation(), new Extent(outputRegion.b(), outputRegion.m()));
         }
     }
 

@@ -24,7 +24,7 @@ internal sealed class ImageRotator : LazyDataSource
         RotationState cscope = new RotationState();
         cscope.Source = data;
         cscope.Owner = this;
-        cscope.RowStride = this.GetDescriptor().kyp();
+        cscope.RowStride = this.GetDescriptor().GetWidth();
         cscope.RowLength = descriptor.GetWidth();
         cscope.Count = descriptor.GetHeight();
         cscope.ColumnOffset = descriptor.Top();

@@ -68,14 +68,14 @@ internal static class ImageSaver
 	public static void AppendFrame(Image image, MultiFrameState state)
 	{
 		Image source = image;
-		if (RequiresBilevel(state.ivy()) && image.PixelFormat != PixelFormat.Format1bppIndexed)
+		if (RequiresBilevel(state.Empty()) && image.PixelFormat != PixelFormat.Format1bppIndexed)
 		{
 			image = new ImageConverter().lfj((Bitmap)image);
 		}
 		// Param[0] holds the SaveFlag only when SaveTiff ran with multiFrame true; here its value
 		// becomes FrameDimensionPage so that SaveAdd adds a page.
-		state.ivz().Param[0] = new EncoderParameter(state.ivz().Param[0].Encoder, (long)EncoderValue.FrameDimensionPage);
-		state.d().SaveAdd(image, state.ivz());
+		state.GetLocation().Param[0] = new EncoderParameter(state.GetLocation().Param[0].Encoder, (long)EncoderValue.FrameDimensionPage);
+		state.d().SaveAdd(image, state.GetLocation());
 		if (!object.ReferenceEquals(image, source))
 		{
 			image.Dispose();
@@ -85,8 +85,8 @@ internal static class ImageSaver
 	{
 		// The Flush value ends the multi-page file, so this call belongs after the last
 		// AppendFrame.
-		state.ivz().Param[0] = new EncoderParameter(state.ivz().Param[0].Encoder, (long)EncoderValue.Flush);
-		state.d().SaveAdd(state.ivz());
+		state.GetLocation().Param[0] = new EncoderParameter(state.GetLocation().Param[0].Encoder, (long)EncoderValue.Flush);
+		state.d().SaveAdd(state.GetLocation());
 	}
 	private static EncoderParameters CreateParameters(TiffCompression compression, bool multiFrame)
 	{

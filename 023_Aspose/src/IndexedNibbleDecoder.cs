@@ -19,7 +19,7 @@ internal sealed class IndexedNibbleDecoder : BitmapCodecBase {
             throw new NotSupportedException(ResourceStrings.GetString(-1405869426));
         }
 
-        int parity = region.iwb() % 2;
+        int parity = region.GetLeft() % 2;
         for (int row = 0; row < region.t(); row++) {
             int sourceOffset = stride * row;
             int targetOffset = region.c() * row;

@@ -42,7 +42,7 @@ internal struct IntRect
 	{
 		x				= location.GetX();
 		y				= location.GetY();
-		width				= size.kyp();
+		width				= size.GetWidth();
 		height				= size.v();
 	}
 
@@ -81,7 +81,7 @@ internal struct IntRect
 	/// <param name="size"></param>
 	public void SetSize(DataSource2 size)
 	{
-		SetWidth(size.kyp());
+		SetWidth(size.GetWidth());
 		SetHeight(size.v());
 	}
 
@@ -407,7 +407,7 @@ internal struct IntRect
 	/// <param name="size"></param>
 	public void Inflate(DataSource2 size)
 	{
-		Inflate(size.kyp(), size.v());
+		Inflate(size.GetWidth(), size.v());
 	}
 
 

@@ -31,7 +31,7 @@ internal sealed class LayoutSerializer : BinaryRecord
 		writer.Write(state.GetCount());
 
 		// The flags, handle, timeout and limit repeat the values already written above.
-		ListWriter list = new ListWriter(position, state.jvf(), state.GetFlags(), state.GetHandle(), state.GetTimeout(), state.GetLimit(), (Extent)(ushort)(uint)state.GetTarget());
+		ListWriter list = new ListWriter(position, state.GetSize(), state.GetFlags(), state.GetHandle(), state.GetTimeout(), state.GetLimit(), (Extent)(ushort)(uint)state.GetTarget());
 		list.d(writer, (Record)state.GetSource());
 		return true;
 	}

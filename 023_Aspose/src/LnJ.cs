@@ -3,7 +3,7 @@ using dr = System.Drawing;
 internal sealed class RegionBuffer : IRegionMapper {
   public RegionBuffer(GridPoint sourceSize, GridPoint targetSize, Extent sourceLocation, IRegionMapper inner) {
     this.sourceRegion = new ImageRegion(sourceLocation, sourceSize);
-    this.targetRegion = new ImageRegion(Extent.mqu(), targetSize);
+    this.targetRegion = new ImageRegion(Extent.Empty(), targetSize);
     this.inner = inner;
   }
 
@@ -24,7 +24,7 @@ internal sealed class RegionBuffer : IRegionMapper {
     // One-shot path. Each source row is placed into a fresh zero-filled buffer the size of the
     // target. The parts outside the copied rows stay zero, and the whole target is forwarded in a
     // single call.
-    Extent offs = src.ivz();
+    Extent offs = src.GetLocation();
     ImageRegion dst = this.targetRegion;
     // A new array is made per call so the zero padding never carries data from an earlier call.
     // For a 100 by 50 target this is 5000 ints per call.
@@ -33,13 +33,13 @@ internal sealed class RegionBuffer : IRegionMapper {
       // The destination index is the row offset plus the current row, times the target width, plus
       // the column offset. For example, with a target width of 100, an offset row of 10, an offset
       // column of 4 and r = 2, the index is 12 * 100 + 4 = 1204.
-      int pixelsOffset = (offs.v() + r) * dst.c() + offs.mqv();
+      int pixelsOffset = (offs.v() + r) * dst.c() + offs.GetX();
       Array.Copy(pixels, r * src.c(), cPixels, pixelsOffset, src.c());
     }
     // Counts the whole source block as written, so later WriteRows calls can tell the leading band
     // has already been emitted.
     this.rowsWritten += src.t();
-    this.inner.MapRegion(dst, cPixels, dst.ivz(), dst.iwf());
+    this.inner.MapRegion(dst, cPixels, dst.GetLocation(), dst.GetBottomRight());
   }
 
   /// <summary>
@@ -53,15 +53,15 @@ internal sealed class RegionBuffer : IRegionMapper {
     // The leading band is emitted only while nothing has been written yet. Emitting it later would
     // send rows above the current position after rows below it.
     if (this.rowsWritten == 0) {
-      int beforeHeight = cleared.iwe();
+      int beforeHeight = cleared.GetTop();
       if (beforeHeight > 0) {
         // These are zero-filled rows for the area above the source, using the full target width.
         int[] cPixels = new int[beforeHeight * width];
         ImageRegion beforeRect = new ImageRegion(0, 0, width, beforeHeight);
-        this.inner.MapRegion(beforeRect, cPixels, beforeRect.ivz(), beforeRect.iwf());
+        this.inner.MapRegion(beforeRect, cPixels, beforeRect.GetLocation(), beforeRect.GetBottomRight());
       }
     }
-    Extent off = cleared.ivz();
+    Extent off = cleared.GetLocation();
     int rowWidth = rect.c();
     int rows = rect.t();
     // This buffer is shared across calls of the same size and is not cleared. Columns outside the
@@ -70,7 +70,7 @@ internal sealed class RegionBuffer : IRegionMapper {
     for (int r = 0; r < rows; ++r) {
       // Each row lands at the source's column offset inside a full-width row. For example, a width
       // of 100, a column offset of 4 and r = 3 give index 304.
-      int compositeOffset = r * width + off.mqv();
+      int compositeOffset = r * width + off.GetX();
       // The copy throws if pixels holds fewer than rows times the incoming row width ints.
       Array.Copy(pixels, r * rowWidth, cPixels2, compositeOffset, rowWidth);
     }
@@ -78,7 +78,7 @@ internal sealed class RegionBuffer : IRegionMapper {
     // these rows to start at the count before them.
     this.rowsWritten += rows;
     ImageRegion compositeRect = new ImageRegion(0, off.v() + this.rowsWritten - rows, width, rows);
-    this.inner.MapRegion(compositeRect, cPixels2, compositeRect.ivz(), compositeRect.iwf());
+    this.inner.MapRegion(compositeRect, cPixels2, compositeRect.GetLocation(), compositeRect.GetBottomRight());
     // The trailing band is sent only when the count exactly equals the source total. A count that
     // overshoots never triggers it.
     if (this.rowsWritten == cleared.t()) {
@@ -88,7 +88,7 @@ internal sealed class RegionBuffer : IRegionMapper {
       if (afterHeight > 0) {
         int[] cPixels3 = new int[afterHeight * width];
         ImageRegion afterRect = new ImageRegion(0, cleared.m(), width, afterHeight);
-        this.inner.MapRegion(afterRect, cPixels3, afterRect.ivz(), afterRect.iwf());
+        this.inner.MapRegion(afterRect, cPixels3, afterRect.GetLocation(), afterRect.GetBottomRight());
       }
     }
   }

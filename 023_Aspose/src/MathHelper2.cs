@@ -1,7 +1,7 @@
 /*
  * Static numeric and geometry helpers. They clamp, round and align values, convert between degrees
  * and radians, and work out distances, midpoints, centres, bounding rectangles and points on
- * ellipses for ControlPoint (coordinates lhp() and v()), PackedPoint, IntRect and FloatRectangle.
+ * ellipses for ControlPoint (coordinates GetX() and v()), PackedPoint, IntRect and FloatRectangle.
  * The methods share no state. PointOnEllipse and PointOnArc build on ToRadians, Distance,
  * MidPointFloat and the private ComputeAngle overload, while UnionOfRects and TransformedBounds
  * hand their work to d and jov.
@@ -111,7 +111,7 @@ internal static partial class MathHelper2
     public static double Distance(ControlPoint first, ControlPoint second)
     {
         // Euclidean distance, with each coordinate difference squared by Math.Pow.
-        return Math.Sqrt(Math.Pow(first.lhp() - second.lhp(), 2) + Math.Pow(first.v() - second.v(), 2));
+        return Math.Sqrt(Math.Pow(first.GetX() - second.GetX(), 2) + Math.Pow(first.v() - second.v(), 2));
     }
 
     /// <summary>
@@ -138,9 +138,9 @@ internal static partial class MathHelper2
     {
         // Taking the min and max on each axis makes the order of the two points irrelevant, so
         // right is never less than left and bottom never less than top.
-        float left = Math.Min(first.lhp(), second.lhp());
+        float left = Math.Min(first.GetX(), second.GetX());
         float top = Math.Min(first.v(), second.v());
-        float right = Math.Max(first.lhp(), second.lhp());
+        float right = Math.Max(first.GetX(), second.GetX());
         float bottom = Math.Max(first.v(), second.v());
 
         return FloatRectangle.FromLTRB(left, top, right, bottom);
@@ -173,7 +173,7 @@ internal static partial class MathHelper2
     /// </summary>
     public static ControlPoint MidPointFloat(ControlPoint first, ControlPoint second)
     {
-        return new ControlPoint((first.lhp() + second.lhp()) / 2, (first.v() + second.v()) / 2);
+        return new ControlPoint((first.GetX() + second.GetX()) / 2, (first.v() + second.v()) / 2);
     }
 
     /// <summary>
@@ -197,20 +197,20 @@ internal static partial class MathHelper2
     /// </summary>
     public static ControlPoint Centroid(ControlPoint[] points)
     {
-        // A null array throws. An empty array returns ControlPoint.lho() instead of dividing by a
+        // A null array throws. An empty array returns ControlPoint.Empty() instead of dividing by a
         // zero length.
         if (points == null)
             throw new ArgumentNullException(ResourceCache.Lookup(596799940));
 
         if (points.Length == 0)
-            return ControlPoint.lho();
+            return ControlPoint.Empty();
 
         float sumX = 0;
         float sumY = 0;
 
         foreach (ControlPoint point in points)
         {
-            sumX += point.lhp();
+            sumX += point.GetX();
             sumY += point.v();
         }
 
@@ -292,7 +292,7 @@ internal static partial class MathHelper2
         double radians = ToRadians(angle);
 
         // The centre is left + width/2 and top + height/2, and the angle runs from the positive
-        // lhp() direction toward increasing v(). For bounds at (0, 0) with width 10 and height 4,
+        // GetX() direction toward increasing v(). For bounds at (0, 0) with width 10 and height 4,
         // angle 0 gives (10, 2) and angle 90 gives (5, 4).
         ControlPoint point = new((float)(Math.Cos(radians) * radiusX) + bounds.GetLeftEdge() + (bounds.GetWidth() / 2),
             (float)(Math.Sin(radians) * radiusY) + bounds.GetTopEdge() + (bounds.GetHeight() / 2));
@@ -306,12 +306,12 @@ internal static partial class MathHelper2
     public static double ComputeAngle(ControlPoint start, ControlPoint end, ControlPoint other)
     {
         double angle = 0.0;
-        // The calculation is skipped only for a horizontal line pointing toward larger lhp(),
+        // The calculation is skipped only for a horizontal line pointing toward larger GetX(),
         // where 0 is already the answer. Asin of the v() difference over the length yields -pi/2
         // to pi/2, and mirroring to pi - angle when end lies to the left covers the other half;
         // for example, start (0, 0) and end (-1, 0) give pi. If either length is zero, including
         // when other coincides with start, 0 is returned.
-        if (!(start.lhp() < end.lhp()) || (start.v() != end.v()))
+        if (!(start.GetX() < end.GetX()) || (start.v() != end.v()))
         {
             // calc the lengths between points
             double length = Distance(start, end);
@@ -319,7 +319,7 @@ internal static partial class MathHelper2
             if (length > 0.0f && otherLength > 0.0f)
             {
                 angle = Math.Asin((end.v() - start.v()) / length);
-                if (end.lhp() < start.lhp())
+                if (end.GetX() < start.GetX())
                 {
                     angle = Math.PI - angle;
                 }
@@ -348,7 +348,7 @@ internal static partial class MathHelper2
 
         ControlPoint center = MidPointFloat(other, end);
 
-        ControlPoint point = new((float)(Math.Cos(radians) * radiusX + center.lhp()),
+        ControlPoint point = new((float)(Math.Cos(radians) * radiusX + center.GetX()),
             (float)(Math.Sin(radians) * radiusY + center.v()));
 
         return point;
@@ -362,12 +362,12 @@ internal static partial class MathHelper2
         // Same logic as the public ComputeAngle, but it takes lengths already computed so that
         // PointOnArc measures each distance only once.
         double angle = 0.0;
-        if (!(start.lhp() < end.lhp()) || (start.v() != end.v()))
+        if (!(start.GetX() < end.GetX()) || (start.v() != end.v()))
         {
             if (length > 0.0 && otherLength > 0.0)
             {
                 angle = Math.Asin((end.v() - start.v()) / length);
-                if (end.lhp() < start.lhp())
+                if (end.GetX() < start.GetX())
                 {
                     angle = Math.PI - angle;
                 }

@@ -103,14 +103,14 @@ internal struct Offset {
 	}
 
 	/// <summary>
-	/// FloatPoint supplies x through iap() and y through v().
+	/// FloatPoint supplies x through GetX() and y through v().
 	/// </summary>
 	public static Offset AddDi(Offset v1, FloatPoint v2) {
-		return new Offset(v1.GetX() + v2.iap(), v1.GetY() + v2.v());
+		return new Offset(v1.GetX() + v2.GetX(), v1.GetY() + v2.v());
 	}
 
 	public static Offset SubtractDi(Offset v1, FloatPoint v2) {
-		return new Offset(v1.GetX() - v2.iap(), v1.GetY() - v2.v());
+		return new Offset(v1.GetX() - v2.GetX(), v1.GetY() - v2.v());
 	}
 
 	/// <summary>

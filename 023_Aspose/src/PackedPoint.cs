@@ -37,7 +37,7 @@ internal struct PackedPoint
 
 	public PackedPoint(DataSource2 size)
 	{
-		x = size.kyp();
+		x = size.GetWidth();
 		y = size.v();
 	}
 
@@ -122,12 +122,12 @@ internal struct PackedPoint
 
 	public static PackedPoint Add(PackedPoint point, DataSource2 size)
 	{
-		return new PackedPoint(point.GetX() + size.kyp(), point.GetY() + size.v());
+		return new PackedPoint(point.GetX() + size.GetWidth(), point.GetY() + size.v());
 	}
 
 	public static PackedPoint Subtract(PackedPoint point, DataSource2 size)
 	{
-		return new PackedPoint(point.GetX() - size.kyp(), point.GetY() - size.v());
+		return new PackedPoint(point.GetX() - size.GetWidth(), point.GetY() - size.v());
 	}
 
 	/// <summary>
@@ -136,17 +136,17 @@ internal struct PackedPoint
 	/// </summary>
 	public static PackedPoint FromPointCeiling(ControlPoint point)
 	{
-		return new PackedPoint((int)Math.Ceiling(point.lhp()), (int)Math.Ceiling(point.v()));
+		return new PackedPoint((int)Math.Ceiling(point.GetX()), (int)Math.Ceiling(point.v()));
 	}
 
 	public static PackedPoint FromPointRound(ControlPoint point)
 	{
-		return new PackedPoint((int)Math.Round(point.lhp()), (int)Math.Round(point.v()));
+		return new PackedPoint((int)Math.Round(point.GetX()), (int)Math.Round(point.v()));
 	}
 
 	public static PackedPoint FromPointTruncate(ControlPoint point)
 	{
-		return new PackedPoint((int)point.lhp(), (int)point.v());
+		return new PackedPoint((int)point.GetX(), (int)point.v());
 	}
 
 	/// <summary>

@@ -7,9 +7,9 @@ internal sealed class PaddedObjectReader : HeaderReaderBase {
     internal override bool Deserialize(ref ParentState state, System.IO.Stream stream) {
         SourceWrapper wrapper = new SourceWrapper(state);
         state = wrapper;
-        // Skips jpw() * 2 - 6 bytes, so 10 skips 14. The arithmetic is unsigned, so jpw() must be
+        // Skips GetSize() * 2 - 6 bytes, so 10 skips 14. The arithmetic is unsigned, so GetSize() must be
         // at least 3.
-        stream.Seek((long)(state.jpw() * 2u - 6u), System.IO.SeekOrigin.Current);
+        stream.Seek((long)(state.GetSize() * 2u - 6u), System.IO.SeekOrigin.Current);
         return true;
     }
 }

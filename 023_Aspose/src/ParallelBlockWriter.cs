@@ -68,7 +68,7 @@ internal sealed class ParallelBlockWriter : LazyDataSource
 		state.Source = values;
 		state.Owner = this;
 		state.RowCount = GetDescriptor().v();
-		state.RowStride = GetDescriptor().kyp();
+		state.RowStride = GetDescriptor().GetWidth();
 		state.BlockCount = rect.GetWidth();
 		state.BlockWidth = rect.GetHeight();
 		state.ColumnOffset = rect.Top();

@@ -18,7 +18,7 @@ using System.Threading.Tasks;
         DataSource2 firstSource = this.GetSource();
         state.height = firstSource.v();
         DataSource2 secondSource = this.GetSource();
-        state.rowStride = secondSource.kyp();
+        state.rowStride = secondSource.GetWidth();
         state.stripWidth = area.GetWidth();
         int rows = area.GetHeight();
         state.offsetY = area.Top();

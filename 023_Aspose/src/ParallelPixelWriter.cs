@@ -18,7 +18,7 @@ internal sealed class ParallelPixelWriter : TileSourceBase
     {
         var state = new ParallelState();
         state.owner = this;
-        state.height = this.GetSource().kyp();
+        state.height = this.GetSource().GetWidth();
         state.inputStride = rect.GetWidth();
         state.count = rect.GetHeight();
         state.originY = rect.Top();

@@ -44,7 +44,7 @@ internal sealed class ParallelTileWriter : LazyDataSource
 		DataSource2 descriptor = GetDescriptor();
 		state.imageHeight = descriptor.v();
 		descriptor = GetDescriptor();
-		state.imageWidth = descriptor.kyp();
+		state.imageWidth = descriptor.GetWidth();
 		state.tileWidth = area.GetWidth();
 		int rowCount = area.GetHeight();
 		state.yOffset = area.Top();

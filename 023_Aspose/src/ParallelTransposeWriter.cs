@@ -19,7 +19,7 @@ internal unsafe sealed class ParallelTransposeWriter : TileSourceBase
     public unsafe override void Render(IntRect area, int[] pixels, PackedPoint destination, PackedPoint origin)
     {
         int totalRows = GetSource().v();
-        int count = GetSource().kyp();
+        int count = GetSource().GetWidth();
         // The area's width counts rows and its height counts columns, so the tile is transposed as
         // it is copied.
         int rowCount = area.GetWidth();

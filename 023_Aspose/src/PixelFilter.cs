@@ -58,7 +58,7 @@ internal class PixelFilter : ScanlineFilterBase<int[]>, IRegionMapper, Zq
 
     protected override void E2iFB(ImageRegion region, int[] pixels)
     {
-        mapper.MapRegion(region, pixels, region.ivz(), region.iwf());
+        mapper.MapRegion(region, pixels, region.GetLocation(), region.GetBottomRight());
     }
 
     protected override int[] E2iFm(ImageRegion region)

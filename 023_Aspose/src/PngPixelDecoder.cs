@@ -82,10 +82,10 @@ internal sealed class PngPixelDecoder {
                     foreach (Record record in rows.EnumerateFrom(passHeader.kxz(), ignoreErrors)) {
                         int row = nextRow;
                         nextRow += rowStep;
-                        if (row >= region.iwe() && row < region.m()) {
+                        if (row >= region.GetTop() && row < region.m()) {
                             PngPixelDecoder.ComputePassLayout(region, columnCount, columnStart, columnStep, out int firstColumn, out int targetOffset, out int span);
                             if (span > 0) {
-                                int bufferIndex = (row - region.iwe()) * region.c() + targetOffset, rowIndex = usesBufferDirectly ? bufferIndex : targetOffset;
+                                int bufferIndex = (row - region.GetTop()) * region.c() + targetOffset, rowIndex = usesBufferDirectly ? bufferIndex : targetOffset;
                                 // Later passes fill only some columns of a row. When staging, the
                                 // row is first read back so pixels from earlier passes are not
                                 // overwritten.
@@ -118,8 +118,8 @@ internal sealed class PngPixelDecoder {
     /// 3.
     /// </summary>
     public static ImageRegion ComputePassLayout(ImageRegion region, int columnCount, int columnStart, int columnStep, out int firstColumn, out int targetOffset, out int span) {
-        firstColumn = System.Math.Max(0, (region.iwb() - columnStart + columnStep - 1) / columnStep);
-        targetOffset = System.Math.Max(0, columnStart + firstColumn * columnStep - region.iwb());
+        firstColumn = System.Math.Max(0, (region.GetLeft() - columnStart + columnStep - 1) / columnStep);
+        targetOffset = System.Math.Max(0, columnStart + firstColumn * columnStep - region.GetLeft());
         // span is an index range in the target row, not a pixel count; callers step through it by
         // columnStep, and a value of zero or below means nothing to write.
         span = System.Math.Min(region.c(), columnCount * columnStep) - targetOffset;

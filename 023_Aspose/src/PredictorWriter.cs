@@ -32,7 +32,7 @@ internal sealed class PredictorWriter : ResamplerBase, BitCursor, IRegionMapper
             var inputData = new DefaultResamplerFactory().CreateAsyncResampler(ScalingKernel.Adaptive)
                 .jqiFd(data, sliceInputWidth, sliceOutputWidth, h);
             targetData.WriteLongRows(
-                sourceArea, inputData, sourceArea.ivz(),
+                sourceArea, inputData, sourceArea.GetLocation(),
                 new Extent(sourceArea.b(), sourceArea.m()));
             // Runs after the write so resampled data is released once consumed.
             iyj().CollectIfUsed();

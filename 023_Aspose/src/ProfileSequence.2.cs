@@ -41,7 +41,7 @@ internal sealed partial class ProfileSequence : IEnumerable<Record>, IDisposable
                     // Validation runs on the first MoveNext, not when the sequence is created, so
                     // an invalid region throws only once enumeration starts.
                     sequence.ValidateRecordKey(region);
-                    index = region.iwe();
+                    index = region.GetTop();
                     break;
                 case 1:
                     state = -1;

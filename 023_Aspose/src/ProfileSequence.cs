@@ -153,7 +153,7 @@ internal sealed partial class ProfileSequence : IEnumerable<Record>, IEnumerable
 	private bool TryGetRecord(int index, out Record record)
 	{
 		// If the requested row is the one just read, it is reused without touching the stream.
-		if (cachedRecord.HasValue && cachedRecord.Value.d().iwe() == index)
+		if (cachedRecord.HasValue && cachedRecord.Value.d().GetTop() == index)
 		{
 			record = cachedRecord.Value;
 			return true;
@@ -284,11 +284,11 @@ internal sealed partial class ProfileSequence : IEnumerable<Record>, IEnumerable
 		}
 		if (archive.kxz().d(region))
 		{
-			int? num = ((!cachedRecord.HasValue) ? ((int?)null) : new int?(cachedRecord.GetValueOrDefault().d().iwe()));
-			int num2 = region.iwe();
+			int? num = ((!cachedRecord.HasValue) ? ((int?)null) : new int?(cachedRecord.GetValueOrDefault().d().GetTop()));
+			int num2 = region.GetTop();
 			// A rewind happens only for a row behind the position that is also not the cached one.
 			// The cached row is served without reopening the stream.
-			if (!(num.GetValueOrDefault() == num2 & num.HasValue) && region.iwe() < GetPosition())
+			if (!(num.GetValueOrDefault() == num2 & num.HasValue) && region.GetTop() < GetPosition())
 			{
 				Rewind();
 			}

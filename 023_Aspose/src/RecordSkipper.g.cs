@@ -5,7 +5,7 @@ internal sealed class RecordSkipper : BinarySerializer
 
     internal override bool SkipData(ParentState state, System.IO.Stream stream)
     {
-        stream.Seek(state.jpw() * 2 - 6, System.IO.SeekOrigin.Current);
+        stream.Seek(state.GetSize() * 2 - 6, System.IO.SeekOrigin.Current);
 
         return true;
     }

@@ -4,7 +4,7 @@ internal static class RectExtensions
 {
 	public static ImageRegion CopyIntRect(ImageRegion region)
 	{
-		return new ImageRegion(region.iwb(), region.iwe(), region.c(), region.t());
+		return new ImageRegion(region.GetLeft(), region.GetTop(), region.c(), region.t());
 	}
 
 	public static FloatRect CopyFloatRect(FloatRect rect)

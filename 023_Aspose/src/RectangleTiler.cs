@@ -63,7 +63,7 @@ internal sealed class RectangleTiler
             }
 
             // Tiles are appended in row-major order, which callers receive unchanged.
-            tiles.Add(new ImageRegion(x + source.iwb(), y + source.iwe(), tileWidth, tileHeight));
+            tiles.Add(new ImageRegion(x + source.GetLeft(), y + source.GetTop(), tileWidth, tileHeight));
             bool rowDone = false;
             // Only the tile that reaches the right edge finishes a row, and only then does y
             // advance, by that tile's clipped height.
@@ -115,7 +115,7 @@ internal sealed class RectangleTiler
         int insideCount = 0;
         foreach (Extent corner in subtrahendCorners)
         {
-            if (minuend.iwd(corner))
+            if (minuend.Contains(corner))
             {
                 insideCount++;
             }
@@ -138,7 +138,7 @@ internal sealed class RectangleTiler
                     ImageRegion enlarged = new ImageRegion(subtrahend.n(), subtrahend.B(), subtrahend.c() + 1, subtrahend.t() + 1);
                     foreach (Extent corner in minuendCorners)
                     {
-                        if (enlarged.iwd(corner))
+                        if (enlarged.Contains(corner))
                         {
                             coveredCount++;
                         }
@@ -165,9 +165,9 @@ internal sealed class RectangleTiler
                         // The subtrahend covers one whole side of the minuend. The corner pair it
                         // covers shows which side, and the opposite strip is kept.
                         case 2:
-                            if (enlarged.iwd(minuendCorners[0]))
+                            if (enlarged.Contains(minuendCorners[0]))
                             {
-                                if (enlarged.iwd(minuendCorners[1]))
+                                if (enlarged.Contains(minuendCorners[1]))
                                 {
                                     collector.Add(new ImageRegion(minuend.n(), subtrahend.m(), minuend.c(), minuend.m() - subtrahend.m()));
                                 }
@@ -176,7 +176,7 @@ internal sealed class RectangleTiler
                                     collector.Add(new ImageRegion(subtrahend.b(), minuend.B(), minuend.b() - subtrahend.b(), minuend.t()));
                                 }
                             }
-                            else if (enlarged.iwd(minuendCorners[1]))
+                            else if (enlarged.Contains(minuendCorners[1]))
                             {
                                 collector.Add(new ImageRegion(minuend.n(), minuend.B(), subtrahend.n() - minuend.n(), minuend.t()));
                             }
@@ -195,17 +195,17 @@ internal sealed class RectangleTiler
             // One corner inside means the subtrahend overlaps a minuend corner. The result is an L
             // shape built from a full-width strip plus a side strip.
             case 1:
-                if (minuend.iwd(subtrahendCorners[0]))
+                if (minuend.Contains(subtrahendCorners[0]))
                 {
                     collector.Add(new ImageRegion(minuend.n(), minuend.B(), minuend.c(), subtrahend.B() - minuend.B()));
                     collector.Add(new ImageRegion(minuend.n(), subtrahend.B(), subtrahend.n() - minuend.n(), minuend.m() - subtrahend.B()));
                 }
-                else if (minuend.iwd(subtrahendCorners[1]))
+                else if (minuend.Contains(subtrahendCorners[1]))
                 {
                     collector.Add(new ImageRegion(minuend.n(), minuend.B(), minuend.c(), subtrahend.B() - minuend.B()));
                     collector.Add(new ImageRegion(subtrahend.b(), subtrahend.B(), minuend.b() - subtrahend.b(), minuend.m() - subtrahend.B()));
                 }
-                else if (minuend.iwd(subtrahendCorners[2]))
+                else if (minuend.Contains(subtrahendCorners[2]))
                 {
                     collector.Add(new ImageRegion(subtrahend.b(), minuend.B(), minuend.b() - subtrahend.b(), subtrahend.m() - minuend.B()));
                     collector.Add(new ImageRegion(minuend.n(), subtrahend.m(), minuend.c(), minuend.m() - subtrahend.m()));
@@ -220,9 +220,9 @@ internal sealed class RectangleTiler
             // Two corners inside means the subtrahend cuts into one edge. The result is three
             // strips around the notch.
             case 2:
-                if (minuend.iwd(subtrahendCorners[0]))
+                if (minuend.Contains(subtrahendCorners[0]))
                 {
-                    if (minuend.iwd(subtrahendCorners[1]))
+                    if (minuend.Contains(subtrahendCorners[1]))
                     {
                         collector.Add(new ImageRegion(minuend.n(), minuend.B(), minuend.c(), subtrahend.B() - minuend.B()));
                         collector.Add(new ImageRegion(minuend.n(), subtrahend.B(), subtrahend.n() - minuend.n(), minuend.m() - subtrahend.B()));
@@ -235,7 +235,7 @@ internal sealed class RectangleTiler
                         collector.Add(new ImageRegion(minuend.n(), subtrahend.m(), minuend.c(), minuend.m() - subtrahend.m()));
                     }
                 }
-                else if (minuend.iwd(subtrahendCorners[1]))
+                else if (minuend.Contains(subtrahendCorners[1]))
                 {
                     collector.Add(new ImageRegion(minuend.n(), minuend.B(), minuend.c(), subtrahend.B() - minuend.B()));
                     collector.Add(new ImageRegion(subtrahend.b(), subtrahend.B(), minuend.b() - subtrahend.b(), subtrahend.t()));

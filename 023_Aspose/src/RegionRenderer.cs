@@ -60,8 +60,8 @@ internal sealed class RegionRenderer : IStreamSizer, CoverageBase, IDataSourceHo
             // Position is made relative to d. For example, phantom n() = 10 and d.n() = 8 give 2.
             var lRegion = new ImageRegion(phantomRegion.n() - d.n(), phantomRegion.B() - d.B(), phantomRegion.c(), phantomRegion.t());
             var phantomData = IntArrayChunker.d(data, d.c(), d.t(), extraPixels, lRegion, false);
-            lRegion.v(d.ivz());
-            this.processor.Process(lRegion, phantomData, lRegion.ivz(), new Extent(lRegion.b(), lRegion.m()));
+            lRegion.v(d.GetLocation());
+            this.processor.Process(lRegion, phantomData, lRegion.GetLocation(), new Extent(lRegion.b(), lRegion.m()));
         }
 
     }

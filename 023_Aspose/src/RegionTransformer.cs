@@ -29,7 +29,7 @@ internal sealed class RegionTransformer : TransformBase {
 
     private ControlPoint NormalizePoint(ControlPoint point, FloatRectangle bounds) {
         return new ControlPoint(
-            this.Normalize(point.lhp(), bounds.GetLeft(), bounds.GetRight(), bounds.GetWidth()),
+            this.Normalize(point.GetX(), bounds.GetLeft(), bounds.GetRight(), bounds.GetWidth()),
             this.Normalize(point.v(), bounds.GetTop(), bounds.GetBottom(), bounds.GetHeight()));
     }
 

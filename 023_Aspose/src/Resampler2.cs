@@ -125,7 +125,7 @@ internal sealed partial class Resampler2 : LazyDataSource
     private void WriteValue(int x, int y, long value)
     {
       DataSource2 size = this.GetDescriptor();
-      int index = y * size.kyp() + x;
+      int index = y * size.GetWidth() + x;
       lock (this.GetFallbackBuffer2())
       {
         this.GetFallbackBuffer2().sziFd((long) index << 3, SeekMode.Begin);
@@ -223,9 +223,9 @@ internal sealed partial class Resampler2 : LazyDataSource
       protected RotatorBase(DataSource2 sourceSize, DataSource2 targetSize)
       {
         // On odd sizes the centre falls on .5.
-        this.sourceCenterX = (double) sourceSize.kyp() / 2.0;
+        this.sourceCenterX = (double) sourceSize.GetWidth() / 2.0;
         this.sourceCenterY = (double) sourceSize.v() / 2.0;
-        this.targetCenterX = (double) targetSize.kyp() / 2.0;
+        this.targetCenterX = (double) targetSize.GetWidth() / 2.0;
         this.targetCenterY = (double) targetSize.v() / 2.0;
       }
 

@@ -78,7 +78,7 @@ internal sealed class ResamplingTile : ResamplerBase, BitCursor, IRegionMapper
             }
 
             var targetRect = new ImageRegion(rrx, rry, rw, rh);
-            uinted.ResampleLongs(targetRect, chunk.c(), targetRect.ivz(), new Extent(targetRect.b(), targetRect.m()));
+            uinted.ResampleLongs(targetRect, chunk.c(), targetRect.GetLocation(), new Extent(targetRect.b(), targetRect.m()));
             produced += rw * rh;
 
             // A tile more than one row high advances downward; a single-row tile steps right and

@@ -143,7 +143,7 @@ internal sealed class RotationFlipper : TransformBase3
 				break;
 			case Orientation2.RotateNoneFlipNone:
 			case Orientation2.Rotate180FlipXY:
-				OutputPoint = new ControlPoint(InputPoint.lhp(), InputPoint.v());
+				OutputPoint = new ControlPoint(InputPoint.GetX(), InputPoint.v());
 				break;
 			default:
 				throw new BaseDetailException(ResourceCache.Lookup(596803521));
@@ -166,55 +166,55 @@ internal sealed class RotationFlipper : TransformBase3
 	{
 		// Moves into region-local coordinates, e.g. (15, 20) with region origin (10, 5) gives (5,
 		// 15).
-		OutputPoint = new ControlPoint(InputPoint.lhp() - regionView.Left(), InputPoint.v() - regionView.Top());
+		OutputPoint = new ControlPoint(InputPoint.GetX() - regionView.Left(), InputPoint.v() - regionView.Top());
 	}
 
 	private void Transpose(ControlPoint r)
 	{
 		// Swaps the offsets from the centre; centre (10, 10) maps (12, 15) to (15, 12).
 		OutputPoint = new ControlPoint((centerX - (centerX - centerX - (r.v() - centerY))),
-			centerY + (r.lhp() - centerX));
+			centerY + (r.GetX() - centerX));
 	}
 
 	private void Rotate90(ControlPoint r)
 	{
 		// Centre (10, 10) maps (12, 15) to (5, 12).
 		OutputPoint = new ControlPoint((centerX - (r.v() - centerY)),
-			centerY + (r.lhp() - centerX));
+			centerY + (r.GetX() - centerX));
 	}
 
 	private void Transverse(ControlPoint r)
 	{
 		// Centre (10, 10) maps (12, 15) to (5, 8).
 		OutputPoint = new ControlPoint((centerX - (r.v() - centerY)),
-			centerY + (centerY - centerY - (r.lhp() - centerX)));
+			centerY + (centerY - centerY - (r.GetX() - centerX)));
 	}
 
 	private void Rotate270(ControlPoint r)
 	{
 		// Centre (10, 10) maps (12, 15) to (15, 8).
 		OutputPoint = new ControlPoint((centerX - (centerX - centerX - (r.v() - centerY))),
-			centerY + (centerY - centerY - (r.lhp() - centerX)));
+			centerY + (centerY - centerY - (r.GetX() - centerX)));
 	}
 
 	private void FlipHorizontal(ControlPoint r)
 	{
 		// Mirrors the first coordinate about centerX; the second is kept.
-		OutputPoint = new ControlPoint((centerX + (centerX - r.lhp())),
+		OutputPoint = new ControlPoint((centerX + (centerX - r.GetX())),
 			r.v());
 	}
 
 	private void FlipVertical(ControlPoint r)
 	{
 		// Mirrors the second coordinate about centerY; the first is kept.
-		OutputPoint = new ControlPoint(r.lhp(),
+		OutputPoint = new ControlPoint(r.GetX(),
 			centerY + (centerY - r.v()));
 	}
 
 	private void Rotate180(ControlPoint r)
 	{
 		// Mirrors both; centre (10, 10) maps (12, 15) to (8, 5).
-		OutputPoint = new ControlPoint((centerX + (centerX - r.lhp())),
+		OutputPoint = new ControlPoint((centerX + (centerX - r.GetX())),
 			centerY + (centerY - r.v()));
 	}
 

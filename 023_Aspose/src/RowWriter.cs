@@ -16,9 +16,9 @@ static class RowWriter
         while (offset < values.Length)
         {
             WideArgbAdapter.PackLongsToArgb(values, offset, row, 0, region.c());
-            mapper.MapRegion(current, row, current.ivz(), current.iwf());
+            mapper.MapRegion(current, row, current.GetLocation(), current.GetBottomRight());
             offset += region.c();
-            current.v(current.iwe() + 1);
+            current.v(current.GetTop() + 1);
         }
     }
     /// <summary>

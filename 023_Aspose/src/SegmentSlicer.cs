@@ -7,20 +7,20 @@ internal sealed class SegmentSlicer {
     /// </summary>
     public static ImageRegion SliceFor(int segment, int lastSegment, int unitCount, ImageRegion region) {
         int segmentSize = 8 * unitCount;
-        int firstSegment = region.iwe() / segmentSize;
-        int start = segment == firstSegment ? region.iwe() : segment * segmentSize;
+        int firstSegment = region.GetTop() / segmentSize;
+        int start = segment == firstSegment ? region.GetTop() : segment * segmentSize;
         // With unitCount 4 the size is 32. For a region from 10 to 100, segment 0 has length 22
         // and segment 3 starts at 96 with length 4.
         int length = segmentSize;
         if (segment == lastSegment) {
             if (segment == firstSegment) {
-                length = region.m() - region.iwe();
+                length = region.m() - region.GetTop();
             } else {
                 length = region.m() - segment * segmentSize;
             }
         } else if (segment == firstSegment) {
-            length = (segment + 1) * segmentSize - region.iwe();
+            length = (segment + 1) * segmentSize - region.GetTop();
         }
-        return new ImageRegion(region.iwb(), start, region.c(), length);
+        return new ImageRegion(region.GetLeft(), start, region.c(), length);
     }
 }

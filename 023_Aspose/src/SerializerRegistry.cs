@@ -73,7 +73,7 @@ internal static class SerializerRegistry
 			(value, writer) =>
 			{
 				Extent extent = (Extent)value;
-				writer.Write(extent.mqv());
+				writer.Write(extent.GetX());
 				writer.Write(extent.v());
 			},
 			reader =>
@@ -112,7 +112,7 @@ internal static class SerializerRegistry
 			(value, writer) =>
 			{
 				FloatPoint point = (FloatPoint)value;
-				writer.Write(point.iap());
+				writer.Write(point.GetX());
 				writer.Write(point.v());
 			},
 			reader =>
@@ -125,8 +125,8 @@ internal static class SerializerRegistry
 			(value, writer) =>
 			{
 				ImageRegion region = (ImageRegion)value;
-				writer.Write(region.iwb());
-				writer.Write(region.iwe());
+				writer.Write(region.GetLeft());
+				writer.Write(region.GetTop());
 				writer.Write(region.c());
 				writer.Write(region.t());
 			},

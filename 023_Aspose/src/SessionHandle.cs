@@ -48,8 +48,8 @@ internal sealed class SessionHandle : IRegionMapper, IDisposable
     public void MapRegion(ImageRegion target, int[] values, Extent sourceExtent, Extent targetExtent)
     {
         var mapped = this.targetRegion;
-        target.d(mapped.ivz());
-        target.iwj(mapped);
-        block.MapRegion(target, values, target.ivz(), target.iwf());
+        target.d(mapped.GetLocation());
+        target.Intersect(mapped);
+        block.MapRegion(target, values, target.GetLocation(), target.GetBottomRight());
     }
 }

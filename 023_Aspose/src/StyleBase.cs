@@ -50,7 +50,7 @@ internal class StyleBase : ICloneable
   public void ApplyBounds(FloatPoint bounds)
   {
     this.SetBoundsHeight(bounds.v());
-    this.SetBoundsWidth(bounds.iap());
+    this.SetBoundsWidth(bounds.GetX());
   }
 
   public float GetBoundsWidth() => this.boundsWidth;
@@ -106,7 +106,7 @@ internal class StyleBase : ICloneable
 
   public virtual void CopyTo(StyleBase target)
   {
-    // Bounds pass through FloatPoint; ApplyBounds reads height from v() and width from iap().
+    // Bounds pass through FloatPoint; ApplyBounds reads height from v() and width from GetX().
     target.ApplyBounds(this.ToBounds());
     target.Border = this.Border;
     target.Background = this.Background;
@@ -128,10 +128,10 @@ internal class StyleBase : ICloneable
   /// </summary>
   internal static FloatPoint FitSize(FloatPoint size, FloatPoint fixedSize)
   {
-    if ((double) fixedSize.iap() <= 0.0 || (double) fixedSize.v() <= 0.0)
+    if ((double) fixedSize.GetX() <= 0.0 || (double) fixedSize.v() <= 0.0)
       throw new ArgumentOutOfRangeException("fixedSize", "Neither width or height can be lower or equal to zero.");
     FloatPoint result = size;
-    float specifiedWidth = size.iap();
+    float specifiedWidth = size.GetX();
     float specifiedHeight = size.v();
     if ((double) specifiedWidth >= 0.0 && (double) specifiedHeight >= 0.0)
     {
@@ -146,9 +146,9 @@ internal class StyleBase : ICloneable
           // Example: size (200, 0) with fixed (100, 50) gives (200, 100). If both are zero, the
           // else branch gives (0, 0).
           if ((double) specifiedWidth > (double) specifiedHeight)
-            result = new FloatPoint(specifiedWidth, specifiedWidth / fixedSize.iap() * fixedSize.v());
+            result = new FloatPoint(specifiedWidth, specifiedWidth / fixedSize.GetX() * fixedSize.v());
           else
-            result = new FloatPoint(specifiedHeight / fixedSize.v() * fixedSize.iap(), specifiedHeight);
+            result = new FloatPoint(specifiedHeight / fixedSize.v() * fixedSize.GetX(), specifiedHeight);
         }
       }
     }

@@ -141,7 +141,7 @@ internal sealed class TiffReader
         long offset = 4 ;
         ExifMetadata result = null ;
         ColorSpace3 colorSpace = null ;
-        offset = source.mqu( offset ) ;
+        offset = source.Empty( offset ) ;
         if ( offset <= 0 )
         {
             return result ;
@@ -150,7 +150,7 @@ internal sealed class TiffReader
         Chunk[] entries = ReadEntries( source, offset ) ;
 
         long nextPointerPosition = offset + entries.Length * 12 + source.aEiFv( ) ;
-        int nextOffset = ( int )source.mqu( nextPointerPosition ) ;
+        int nextOffset = ( int )source.Empty( nextPointerPosition ) ;
         if ( nextOffset != 0 )
         {
             Chunk[] nextEntries = ReadEntries( source, nextOffset ) ;

@@ -19,8 +19,8 @@ internal sealed class TileIterator
 		this.region = region;
 		this.tileWidth = tileWidth;
 		this.tileHeight = tileHeight;
-		x = region.iwb();
-		y = region.iwe();
+		x = region.GetLeft();
+		y = region.GetTop();
 	}
 
 	/// <summary>
@@ -40,7 +40,7 @@ internal sealed class TileIterator
 	{
 		if (x >= region.b())
 		{
-			x = region.iwb();
+			x = region.GetLeft();
 			// The row step uses the clipped height, so y never passes the region's end before the
 			// check below.
 			int val = Math.Min(region.m() - y, tileHeight);

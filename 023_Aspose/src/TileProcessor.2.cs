@@ -17,7 +17,7 @@ internal abstract class TileProcessor : TileBase
 		tileWidth = -1;
 		// The offset is the negated origin of the bounds, so reader regions are shifted back into
 		// coordinates relative to this region.
-		offset = new Extent(-bounds.iwb(), -bounds.iwe());
+		offset = new Extent(-bounds.GetLeft(), -bounds.GetTop());
 		region = bounds;
 		ImageRegion clipped = ImageRegion.d(((BindingSource)source).jFiFd(), bounds);
 		// A remainder is needed only when the clipped source is narrower or shorter than the
@@ -67,9 +67,9 @@ internal abstract class TileProcessor : TileBase
 
 		// Rows between the current row and the top of this tile are processed first, so the output
 		// has no gap.
-		if (GetCurrentRow() < area.iwe())
+		if (GetCurrentRow() < area.GetTop())
 		{
-			var top = new ImageRegion(0, GetCurrentRow(), region.c(), area.iwe() - GetCurrentRow());
+			var top = new ImageRegion(0, GetCurrentRow(), region.c(), area.GetTop() - GetCurrentRow());
 			ProcessRegion(top);
 		}
 	}

@@ -273,7 +273,7 @@ internal sealed class TileRenderer : TileRendererBase<o2>
         // Estimate this temporarily buffer by the (up to) two block lines needed for encoding.
         ImageRegion rect = SegmentSlicer.SliceFor(minLine, lineSpan, options.kvd().t(), buffer);
         ImageRegion bottomRect = SegmentSlicer.SliceFor(maxLine, lineSpan, options.kvd().t(), buffer);
-        ImageRegion allRect = new ImageRegion(rect.iwb(), rect.iwe(), bottomRect.c(), bottomRect.m() - rect.B());
+        ImageRegion allRect = new ImageRegion(rect.GetLeft(), rect.GetTop(), bottomRect.c(), bottomRect.m() - rect.B());
         long temporarilyMemory = (long)allRect.c() * allRect.t() * sampleCount;
 
         // Read buffers calculated as byte[,] options
@@ -465,11 +465,11 @@ internal sealed class TileRenderer : TileRendererBase<o2>
         {
             // If the requested area differs from the written rectangle, the matching window is
             // copied out row by row.
-            if (area.iwb() != this.writeRect.iwb() || area.iwe() != this.writeRect.iwe() || area.c() != this.writeRect.c() || area.t() != this.writeRect.t())
+            if (area.GetLeft() != this.writeRect.GetLeft() || area.GetTop() != this.writeRect.GetTop() || area.c() != this.writeRect.c() || area.t() != this.writeRect.t())
             {
                 // Resize image buffer
-                int dY = area.iwe() - this.writeRect.iwe();
-                int dX = area.iwb() - this.writeRect.iwb();
+                int dY = area.GetTop() - this.writeRect.GetTop();
+                int dX = area.GetLeft() - this.writeRect.GetLeft();
 
                 // resize data
                 int srcOffset = (dY * this.writeRect.c() + dX) * this.pixelSize;
@@ -491,12 +491,12 @@ internal sealed class TileRenderer : TileRendererBase<o2>
                 }
 
                 // Write image as progress part
-                this.processor.Process(area, newImage, new Extent(area.iwb(), area.iwe()), new Extent(area.b(), area.m()));
+                this.processor.Process(area, newImage, new Extent(area.GetLeft(), area.GetTop()), new Extent(area.b(), area.m()));
             }
             else
             {
                 // Write image as progress part
-                this.processor.Process(area, this.image, new Extent(area.iwb(), area.iwe()), new Extent(area.b(), area.m()));
+                this.processor.Process(area, this.image, new Extent(area.GetLeft(), area.GetTop()), new Extent(area.b(), area.m()));
             }
         }
     }

@@ -31,9 +31,9 @@ internal sealed class TileRenderer2 : TileRendererBase<FontFace> {
         // width is turned from bytes into pixels.
         if (sameFormat && buffer.n() != null) {
             ImageRegion bufferRegion = ((BufferDescriptor2)buffer).vViFd();
-            bufferRegion.v(region.ivz());
+            bufferRegion.v(region.GetLocation());
             bufferRegion.c(bufferRegion.c() / componentCount / options.kvd().c());
-            this.guk.Process(bufferRegion, buffer.n(), bufferRegion.ivz(), bufferRegion.iwf());
+            this.guk.Process(bufferRegion, buffer.n(), bufferRegion.GetLocation(), bufferRegion.GetBottomRight());
         } else {
             this.ProcessSlices(buffer, componentCount, region, region);
         }
@@ -52,7 +52,7 @@ internal sealed class TileRenderer2 : TileRendererBase<FontFace> {
             int width = slice.Source.c() / componentCount;
             ImageRegion sliceRegion = new ImageRegion(left, top, width, slice.Source.t());
             byte[] pixels = transform.d(slice.Items, sliceRegion);
-            this.guk.Process(sliceRegion, pixels, sliceRegion.ivz(), new Extent(sliceRegion.b(), sliceRegion.m()));
+            this.guk.Process(sliceRegion, pixels, sliceRegion.GetLocation(), new Extent(sliceRegion.b(), sliceRegion.m()));
         }
     }
 

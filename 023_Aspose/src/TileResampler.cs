@@ -52,7 +52,7 @@ internal sealed class TileResampler : ResamplerBase
 				}
 
 				var gSubArea = new ImageRegion(ix + widthSteps, iy + heightSteps, ww, hh);
-				master.MapRegion(gSubArea, bs.c(), gSubArea.ivz(), new Extent(gSubArea.b(), gSubArea.m()));
+				master.MapRegion(gSubArea, bs.c(), gSubArea.GetLocation(), new Extent(gSubArea.b(), gSubArea.m()));
 				total += ww * hh;
 
 				// Multi-row tiles advance vertically. Single-row tiles advance across and wrap to

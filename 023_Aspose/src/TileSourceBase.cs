@@ -129,7 +129,7 @@ internal abstract class TileSourceBase : DisposableBase, CopyStepBase, BufferPro
         if (buffer == null)
         {
             // The capacity is the product of the two source dimensions.
-            int capacity = source.kyp() * source.v();
+            int capacity = source.GetWidth() * source.v();
             fallbackBuffer = CreateFilledBuffer(capacity, fillValue);
         }
     }

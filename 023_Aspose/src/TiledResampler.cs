@@ -149,7 +149,7 @@ internal sealed class TiledResampler : TileCopier, BitCursor, IRegionMapper
 
             ImageRegion block = new ImageRegion(num6 + num8, num7 + num9, num4, num5);
 
-            inBlock.ResampleTile(block, dataPointer.c(), block.ivz(),
+            inBlock.ResampleTile(block, dataPointer.c(), block.GetLocation(),
                 new Extent(block.b(), block.m()));
 
             num10 += num4 * num5;

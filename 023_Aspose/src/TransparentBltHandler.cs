@@ -37,7 +37,7 @@ internal sealed class TransparentBltHandler : BinaryRecord
 		v.Write(state.GetRetries());
 		v.Write(state.GetLimit());
 		// The transform is narrowed to ushort here, so only its low 16 bits reach ListWriter.
-		ListWriter listWriter = new ListWriter(position, state.jvf(), state.GetFlags(), state.GetSequence(), state.GetChecksum(), state.GetTimestamp(), (Extent)(ushort)(uint)state.GetTransform());
+		ListWriter listWriter = new ListWriter(position, state.GetSize(), state.GetFlags(), state.GetSequence(), state.GetChecksum(), state.GetTimestamp(), (Extent)(ushort)(uint)state.GetTransform());
 		listWriter.d(v, (Record)state.GetMeta());
 		return true;
 	}

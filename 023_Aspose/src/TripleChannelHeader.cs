@@ -144,7 +144,7 @@ internal sealed class TripleChannelHeader : ILayoutItem
 		buffer[1] = (byte)this.Mode;
 		for (int i = 0; i < 3; i++)
 		{
-			byte[] bytes = BigEndianConverter.GetBytes(this.entries[i].mqv());
+			byte[] bytes = BigEndianConverter.GetBytes(this.entries[i].GetX());
 			// This uses the same layout as the constructor: the first value at 2 + 8 * i and the
 			// second at 6 + 8 * i.
 			Buffer.BlockCopy(bytes, 0, buffer, 2 + 8 * i, bytes.Length);

@@ -12,7 +12,7 @@ internal sealed class TypeProvider : BufferDescriptor2
 
     public override ImageRegion GetRegion()
     {
-        return ImageRegion.ivy();
+        return ImageRegion.Empty();
     }
 
     protected override void ApplyRange(long start, long end)

@@ -29,7 +29,7 @@ namespace Aspose.Drawing
         private string[] labels;
 
         [ArrayProperty]
-        private ImageRegion options = ImageRegion.ivy();
+        private ImageRegion options = ImageRegion.Empty();
 
         [ArrayProperty]
         private eG kind = eG.Compression;

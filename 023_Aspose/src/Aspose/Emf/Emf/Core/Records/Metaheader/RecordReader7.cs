@@ -39,7 +39,7 @@ namespace Aspose.Emf.Emf.Core.Records.Metaheader
       recordRead.b(binaryReader.ReadInt32());
       recordRead.m(binaryReader.ReadInt32());
       // The low 16 bits of lqr() select the picture format.
-      BitmapEntry bitmapEntry = new BitmapEntry(position, recordRead.ncn(), recordRead.lqs(), recordRead.lqv(), recordRead.lqw(), recordRead.lqx(), (ImageFormat4) (ushort) recordRead.lqr());
+      BitmapEntry bitmapEntry = new BitmapEntry(position, recordRead.GetSize(), recordRead.lqs(), recordRead.lqv(), recordRead.lqw(), recordRead.lqx(), (ImageFormat4) (ushort) recordRead.lqr());
       recordRead.d(bitmapEntry.ReadPayload(binaryReader));
       // The populated header replaces the caller's context.
       d = (ReadContext) recordRead;
