@@ -24,7 +24,7 @@ internal class BlockKind
         this.bufferSizeHint = value;
     }
 
-    public int qvs()
+    public int GetBufferSizeHint()
     {
         return this.bufferSizeHint;
     }

@@ -1,8 +1,7 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// The big-endian conversions that ByteReader's callers name it for; BigEndianConverter does them, and
-/// svb and afhb are further names the callers use for the same conversions.
+/// The big-endian conversions that ByteReader's callers name it for; BigEndianConverter does them.
 /// </summary>
 internal sealed partial class ByteReader
 {
@@ -41,14 +40,9 @@ internal sealed partial class ByteReader
         return BigEndianConverter.ToBytes(value);
     }
 
-    public static byte[] svb(int value)
+    public static byte[] GetInt32Bytes(int value)
     {
         return BigEndianConverter.ToBytes(value);
-    }
-
-    public static int svb(IList<byte> data, int offset)
-    {
-        return BigEndianConverter.ReadInt32(data, offset);
     }
 
     public static int ReadInt32(IList<byte> data, int offset)
@@ -77,11 +71,6 @@ internal sealed partial class ByteReader
     }
 
     public static short ToInt16BigEndian(byte[] data, int offset)
-    {
-        return BigEndianConverter.ReadInt16(data, offset);
-    }
-
-    public static short afhb(byte[] data, int offset)
     {
         return BigEndianConverter.ReadInt16(data, offset);
     }

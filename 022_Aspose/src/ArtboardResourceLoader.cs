@@ -23,8 +23,8 @@ internal sealed partial class ArtboardResourceLoader : ILayerResourceLoader
         var d = new byte[8];
         if (a.Read(d) == 8)
         {
-            var e = ByteReader.svb(d, 0);
-            var f = ByteReader.svb(d, 4);
+            var e = ByteReader.ReadInt32(d, 0);
+            var f = ByteReader.ReadInt32(d, 4);
             c = (ResourceSignature == e) &&
                 (ArtboardKey == f || ArtboardDataKey == f || ArtboardDefinitionKey == f);
         }
@@ -36,11 +36,11 @@ internal sealed partial class ArtboardResourceLoader : ILayerResourceLoader
     {
         // Seeks to absolute offset 4 to skip the signature, whatever position CanLoad left behind.
         a.Seek(4, SeekOrigin.Begin);
-        var c = ByteReader.svb(TextEncodingHolder2.ypc(a, 4), 0);
+        var c = ByteReader.ReadInt32(TextEncodingHolder2.ypc(a, 4), 0);
         var g = CreateResource(c);
         // These 4 bytes are read only to move past them. The value is discarded.
-        ByteReader.svb(TextEncodingHolder2.ypc(a, 4), 0);
-        var f = ByteReader.svb(TextEncodingHolder2.ypc(a, 4), 0);
+        ByteReader.ReadInt32(TextEncodingHolder2.ypc(a, 4), 0);
+        var f = ByteReader.ReadInt32(TextEncodingHolder2.ypc(a, 4), 0);
         // Reads the structure after the version and returns the name and class id through out
         // parameters.
         var h = Aspose.PSD.FileFormats.Psd.Layers.LayerResources.OSTypeStructuresRegistry.zwa(a, out var j, out var k);

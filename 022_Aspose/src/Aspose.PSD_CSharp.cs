@@ -166,8 +166,8 @@ internal sealed class CmlsLayerResourceLoader : Aspose.PSD.FileFormats.Psd.Layer
             // leaves the stream 8 bytes further on.
             if (container.Read(header) == 8)
             {
-                int signature = ByteReader.svb(header, 0);
-                int key = ByteReader.svb(header, 4);
+                int signature = ByteReader.ReadInt32(header, 0);
+                int key = ByteReader.ReadInt32(header, 4);
                 canLoad = signature == 943868237 && 1668115571 == key;
             }
 
@@ -180,13 +180,13 @@ internal sealed class CmlsLayerResourceLoader : Aspose.PSD.FileFormats.Psd.Layer
             // the stream.
             container.Seek(8L, SeekOrigin.Begin);
             // The int at offset 4 of the next 8 bytes is the payload length.
-            int dataLength = ByteReader.svb(TextEncodingHolder2.ypc(container, 8L), 4);
+            int dataLength = ByteReader.ReadInt32(TextEncodingHolder2.ypc(container, 8L), 4);
             long dataStart = container.Position;
             byte[] data = TextEncodingHolder2.ypc(container, dataLength);
             // The whole payload is read first, then the stream goes back to read its leading
             // version field.
             container.Seek(dataStart, SeekOrigin.Begin);
-            int version = ByteReader.svb(TextEncodingHolder2.ypc(container, 4L), 0);
+            int version = ByteReader.ReadInt32(TextEncodingHolder2.ypc(container, 4L), 0);
             // Version 16 is accepted at any length; version 1 only when the payload is exactly 16
             // bytes.
             if (version != 16)

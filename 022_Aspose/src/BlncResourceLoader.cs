@@ -15,8 +15,8 @@ internal sealed class BlncResourceLoader : ILayerResourceLoader
         // A short read leaves isMatch false, and both 4-byte values must match exactly.
         if (stream.Read(header) == 8)
         {
-            int signature = ByteReader.svb(header, 0);
-            int resourceKey = ByteReader.svb(header, 4);
+            int signature = ByteReader.ReadInt32(header, 0);
+            int resourceKey = ByteReader.ReadInt32(header, 4);
             isMatch = signature == 0x3842494D && 0x626c6e63 == resourceKey;
         }
 
@@ -29,7 +29,7 @@ internal sealed class BlncResourceLoader : ILayerResourceLoader
         // stream.
         stream.Seek(8, SeekOrigin.Begin);
 
-        int length = ByteReader.svb(TextEncodingHolder2.ypc(stream, sizeof(uint)), 0);
+        int length = ByteReader.ReadInt32(TextEncodingHolder2.ypc(stream, sizeof(uint)), 0);
         // Negative lengths, and lengths beyond the remaining bytes, throw before anything is
         // allocated.
         if (length < 0 || length > stream.Length - stream.Position)

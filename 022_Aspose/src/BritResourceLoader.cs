@@ -18,8 +18,8 @@ internal sealed class BritResourceLoader : ILayerResourceLoader
         // If fewer than 8 bytes arrive, the check is skipped and CanLoad returns false.
         if (segment.Read(buff) == 8)
         {
-            int sig = ByteReader.svb(buff, 0);
-            int key = ByteReader.svb(buff, 4);
+            int sig = ByteReader.ReadInt32(buff, 0);
+            int key = ByteReader.ReadInt32(buff, 4);
             // Each four-character literal is packed with its first letter in the high byte, so
             // '8BIM' becomes 0x3842494D.
             b1 = (sig == ('8' << 24 | 'B' << 16 | 'I' << 8 | 'M')) && ('b' << 24 | 'r' << 16 | 'i' << 8 | 't') == key;

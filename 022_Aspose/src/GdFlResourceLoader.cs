@@ -17,8 +17,8 @@ internal sealed partial class GdFlResourceLoader: ILayerResourceLoader
         byte[] array = new byte[8];
         if (container.Read(array) == 8)
         {
-            int signature = ByteReader.svb((IList<byte>)array, 0);
-            int key = ByteReader.svb((IList<byte>)array, 4);
+            int signature = ByteReader.ReadInt32((IList<byte>)array, 0);
+            int key = ByteReader.ReadInt32((IList<byte>)array, 4);
             flag = (((signature == 943868237) && (1197753964 == key)));
         }
         return flag;
@@ -29,9 +29,9 @@ internal sealed partial class GdFlResourceLoader: ILayerResourceLoader
         int offset = 8;
         container.Seek((long)offset, SeekOrigin.Begin);
         byte[] array = TextEncodingHolder2.ypc(container, 8L);
-        int length = ByteReader.svb((IList<byte>)array, 0);
+        int length = ByteReader.ReadInt32((IList<byte>)array, 0);
         // Any value other than 16 in the second field is rejected.
-        if (ByteReader.svb((IList<byte>)array, 4) != 16)
+        if (ByteReader.ReadInt32((IList<byte>)array, 4) != 16)
         {
             throw new PsdImageException(StringTable.szd(1625622333));
         }

@@ -14,8 +14,8 @@ internal sealed class Hue2ResourceLoader : Aspose.PSD.FileFormats.Psd.Layers.ILa
         byte[] header = new byte[8];
         if (stream.Read(header) == 8)
         {
-            int signature = ByteReader.svb(header, 0);
-            result = signature == 943868237 && 1752524082 == ByteReader.svb(header, 4);
+            int signature = ByteReader.ReadInt32(header, 0);
+            result = signature == 943868237 && 1752524082 == ByteReader.ReadInt32(header, 4);
         }
         return result;
     }
@@ -25,7 +25,7 @@ internal sealed class Hue2ResourceLoader : Aspose.PSD.FileFormats.Psd.Layers.ILa
         // Seeks to absolute offset 8, so the result does not depend on where CanLoad left the
         // stream.
         stream.Seek(8L, Aspose.PSD.SeekOrigin.Begin);
-        int length = ByteReader.svb(TextEncodingHolder2.ypc(stream, 4L), 0);
+        int length = ByteReader.ReadInt32(TextEncodingHolder2.ypc(stream, 4L), 0);
         // Accepts only a length from zero up to the bytes left after the length field.
         if (length < 0 || length > stream.Length - stream.Position)
         {

@@ -34,7 +34,7 @@ internal sealed class IntegerTypeLoader : ResourceLoaderBase
         // The value comes from a 4-byte span read after the header, taken as one integer from
         // offset zero.
         var valueData = TextEncodingHolder2.ypc(stream, 4L);
-        osTypeStructure.Value = ByteReader.svb(valueData, 0);
+        osTypeStructure.Value = ByteReader.ReadInt32(valueData, 0);
 
         return osTypeStructure;
     }

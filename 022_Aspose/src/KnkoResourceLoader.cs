@@ -23,8 +23,8 @@ internal sealed class KnkoResourceLoader : ILayerResourceLoader
         // When fewer than 8 bytes can be read, the result stays false.
         if (streamContainer.Read(lengthArray) == 8)
         {
-            int resType = ByteReader.svb(lengthArray, 0);
-            int sig = ByteReader.svb(lengthArray, 4);
+            int resType = ByteReader.ReadInt32(lengthArray, 0);
+            int sig = ByteReader.ReadInt32(lengthArray, 4);
             // Both ints must match for the loader to accept the stream.
             result = (resType == 0x3842494D && 0x6B6E6B6F == sig);
         }
@@ -36,7 +36,7 @@ internal sealed class KnkoResourceLoader : ILayerResourceLoader
         // Always seeks from the start of the container, so the resource header must sit at offset
         // 0; PaddingSize is not used.
         streamContainer.Seek(8, SeekOrigin.Begin);
-        ByteReader.svb(TextEncodingHolder2.ypc(streamContainer, 4), 0);
+        ByteReader.ReadInt32(TextEncodingHolder2.ypc(streamContainer, 4), 0);
 
         // The int read just before this is discarded, and the next value from ypc(…, 4) becomes
         // the resource's data.

@@ -13,8 +13,8 @@ internal sealed class LayerMaskLoader : ILayerResourceLoader
         // Fewer than 8 bytes means no match rather than an error.
         if (stream.Read(header) == 8)
         {
-            var signature = ByteReader.svb(header, 0);
-            var key = ByteReader.svb(header, 4);
+            var signature = ByteReader.ReadInt32(header, 0);
+            var key = ByteReader.ReadInt32(header, 4);
             // Both 4-byte fields, signature and key, must match for the loader to accept the
             // stream.
             canLoad = (signature == 943868237 && 1280144235 == key);
@@ -32,7 +32,7 @@ internal sealed class LayerMaskLoader : ILayerResourceLoader
             TextEncodingHolder2.ypc(stream, 4);
         }
 
-        var length = ByteReader.svb(TextEncodingHolder2.ypc(stream, 4), 0);
+        var length = ByteReader.ReadInt32(TextEncodingHolder2.ypc(stream, 4), 0);
         // A negative length, or one beyond the remaining bytes, throws before the body is read.
         if (length < 0 || length > stream.Length - stream.Position)
         {

@@ -17,8 +17,8 @@ internal sealed class LclrResourceLoader: ILayerResourceLoader
         byte[] array = new byte[8];
         if (container.Read(array) == 8)
         {
-            int signature = ByteReader.svb((IList<byte>)array, 0);
-            int key = ByteReader.svb((IList<byte>)array, 4);
+            int signature = ByteReader.ReadInt32((IList<byte>)array, 0);
+            int key = ByteReader.ReadInt32((IList<byte>)array, 4);
             // Both the signature and the key must match for this loader to claim the block.
             flag = (((signature == 943868237) && (1818455154 == key)));
         }
@@ -29,7 +29,7 @@ internal sealed class LclrResourceLoader: ILayerResourceLoader
         // The seek is from the stream start, so the resource must begin at position zero.
         int offset = 8;
         container.Seek((long)offset, SeekOrigin.Begin);
-        int num = ByteReader.svb((IList<byte>)TextEncodingHolder2.ypc(container, 4L), 0);
+        int num = ByteReader.ReadInt32((IList<byte>)TextEncodingHolder2.ypc(container, 4L), 0);
         // Bounds the length before allocating; e.g. Length 100 at Position 12 allows 88.
         if (num < 0 || (long)num > container.Length - container.Position)
         {

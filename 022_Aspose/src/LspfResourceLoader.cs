@@ -12,8 +12,8 @@ internal sealed class LspfResourceLoader : Aspose.PSD.FileFormats.Psd.Layers.ILa
         byte[] header = new byte[8];
         if (stream.Read(header) == 8)
         {
-            int signature = ByteReader.svb(header, 0);
-            int key = ByteReader.svb(header, 4);
+            int signature = ByteReader.ReadInt32(header, 0);
+            int key = ByteReader.ReadInt32(header, 4);
             result = signature == 0x3842494D && 0x6C737066 == key;
         }
         return result;
@@ -23,7 +23,7 @@ internal sealed class LspfResourceLoader : Aspose.PSD.FileFormats.Psd.Layers.ILa
     {
         // Absolute seek past the signature and key, so the stream must begin at the resource.
         stream.Seek(0x08, Aspose.PSD.SeekOrigin.Begin);
-        int length = ByteReader.svb(TextEncodingHolder2.ypc(stream, 4), 0);
+        int length = ByteReader.ReadInt32(TextEncodingHolder2.ypc(stream, 4), 0);
         // Negative lengths and lengths past the stream's end are rejected before allocating.
         if (length < 0 || length > stream.Length - stream.Position)
         {

@@ -29,9 +29,9 @@ internal sealed class ClassIdTypeLoader : ResourceLoaderBase
 
         // The three four-byte fields are read in stream order; dropping this read would shift
         // value1 and value2 by four bytes.
-        var reserved = ByteReader.svb(TextEncodingHolder2.ypc(stream, 4L), 0);
-        var value1 = ByteReader.svb(TextEncodingHolder2.ypc(stream, 4L), 0);
-        var value2 = ByteReader.svb(TextEncodingHolder2.ypc(stream, 4L), 0);
+        var reserved = ByteReader.ReadInt32(TextEncodingHolder2.ypc(stream, 4L), 0);
+        var value1 = ByteReader.ReadInt32(TextEncodingHolder2.ypc(stream, 4L), 0);
+        var value2 = ByteReader.ReadInt32(TextEncodingHolder2.ypc(stream, 4L), 0);
 
         return new ClassId(classId) { Value1 = value1, Value2 = value2};
     }

@@ -16,8 +16,8 @@ internal sealed partial class PattResourceLoader : ILayerResourceLoader
 		bool isRead = stream.Read(array) == 8;
 		if (isRead)
 		{
-			int signature = ByteReader.svb(array, 0);
-			int key = ByteReader.svb(array, 4);
+			int signature = ByteReader.ReadInt32(array, 0);
+			int key = ByteReader.ReadInt32(array, 4);
 			result = (signature == 943868237 && (key == 1348564084 || key == 1348564018 || key == 1348564019));
 		}
 		return result;
@@ -28,14 +28,14 @@ internal sealed partial class PattResourceLoader : ILayerResourceLoader
 		// Starts at absolute offset 4, so the first four bytes are skipped whatever the current
 		// position is.
 		stream.Seek(4L, SeekOrigin.Begin);
-		int uniqueId = ByteReader.svb(TextEncodingHolder2.ypc(stream, 4L), 0);
-		int length = ByteReader.svb(TextEncodingHolder2.ypc(stream, 4L), 0);
+		int uniqueId = ByteReader.ReadInt32(TextEncodingHolder2.ypc(stream, 4L), 0);
+		int length = ByteReader.ReadInt32(TextEncodingHolder2.ypc(stream, 4L), 0);
 		long end = stream.Position + (long)length;
 		List<PattResourceData> list = new List<PattResourceData>();
 		while (stream.Position < end)
 		{
 			long position = stream.Position;
-			int itemLength = ByteReader.svb(TextEncodingHolder2.ypc(stream, 4L), 0);
+			int itemLength = ByteReader.ReadInt32(TextEncodingHolder2.ypc(stream, 4L), 0);
 			// A negative length, or one running past the declared end or the stream, stops parsing
 			// and keeps earlier items. For example, at position 96 with end 100, any length above
 			// 4 stops.

@@ -13,8 +13,8 @@ internal sealed class PhflResourceLoader : Aspose.PSD.FileFormats.Psd.Layers.ILa
         byte[] header = new byte[8];
         if (stream.Read(header) == 8)
         {
-            int signature = ByteReader.svb(header, 0);
-            int key = ByteReader.svb(header, 4);
+            int signature = ByteReader.ReadInt32(header, 0);
+            int key = ByteReader.ReadInt32(header, 4);
             result = signature == 0x3842494D && 0x7068666C == key;
         }
         return result;
@@ -24,7 +24,7 @@ internal sealed class PhflResourceLoader : Aspose.PSD.FileFormats.Psd.Layers.ILa
     {
         // Absolute seek past the signature and key, so the stream must begin at the resource.
         stream.Seek(0x08, Aspose.PSD.SeekOrigin.Begin);
-        var length = ByteReader.svb(TextEncodingHolder2.ypc(stream, 4), 0);
+        var length = ByteReader.ReadInt32(TextEncodingHolder2.ypc(stream, 4), 0);
         var originalPosition = stream.Position;
         // Negative lengths and lengths past the end of the stream are rejected before any buffer
         // is allocated.
@@ -34,7 +34,7 @@ internal sealed class PhflResourceLoader : Aspose.PSD.FileFormats.Psd.Layers.ILa
         }
         // Peeks the version from the first two data bytes, then rewinds so the resource gets the
         // whole block.
-        var version = ByteReader.afhb(TextEncodingHolder2.ypc(stream, 2), 0);
+        var version = ByteReader.ReadInt16(TextEncodingHolder2.ypc(stream, 2), 0);
         stream.Seek(originalPosition, Aspose.PSD.SeekOrigin.Begin);
         byte[] data = TextEncodingHolder2.ypc(stream, length);
         Aspose.PSD.FileFormats.Psd.Layers.LayerResources.PhflResource resource = null;

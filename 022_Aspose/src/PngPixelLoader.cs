@@ -381,7 +381,7 @@ internal sealed class PngPixelLoader : Aspose.PSD.DisposableObject, Aspose.PSD.I
         try
         {
             bufferSize = this.GetBufferSize(new Aspose.PSD.Rectangle(0, 0, imageWidth, imageHeight));
-            if (this.blockKind.qvs() > 0 && count > 87040)
+            if (this.blockKind.GetBufferSizeHint() > 0 && count > 87040)
             {
                 int mem = 87040 / areaOfInterest.Width;
                 int num = 0;

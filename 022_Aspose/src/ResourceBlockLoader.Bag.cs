@@ -25,8 +25,8 @@ internal sealed partial class ResourceBlockLoader : ILayerResourceLoader
 		byte[] data = new byte[8];
 		if (streamContainer.Read(data) == 8)
 		{
-			int signature = ByteReader.svb(data, 0);
-			int tag = ByteReader.svb(data, 4);
+			int signature = ByteReader.ReadInt32(data, 0);
+			int tag = ByteReader.ReadInt32(data, 4);
 			canLoad = signature == 943868237 && 1349797484 == tag;
 		}
 
@@ -38,10 +38,10 @@ internal sealed partial class ResourceBlockLoader : ILayerResourceLoader
 		const int offset = 8;
 		streamContainer.Seek(offset, Aspose.PSD.SeekOrigin.Begin);
 		// Length of the block body, read just after the eight-byte header.
-		int size = ByteReader.svb(TextEncodingHolder2.ypc(streamContainer, 4L), 0);
+		int size = ByteReader.ReadInt32(TextEncodingHolder2.ypc(streamContainer, 4L), 0);
 
 		// Only descriptor version 16 is accepted; anything else throws.
-		if (16 != ByteReader.svb(TextEncodingHolder2.ypc(streamContainer, 4L), 0))
+		if (16 != ByteReader.ReadInt32(TextEncodingHolder2.ypc(streamContainer, 4L), 0))
 		{
 			throw new PsdImageException("Descriptor version exception");
 		}

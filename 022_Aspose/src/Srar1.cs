@@ -12,8 +12,8 @@ internal sealed class PlacedLayerLoader : Aspose.PSD.FileFormats.Psd.Layers.ILay
         // Both 4-byte values must match for a load.
         if (stream.Read(buffer) == 8)
         {
-            int signature = ByteReader.svb(buffer, 0);
-            int key = ByteReader.svb(buffer, 4);
+            int signature = ByteReader.ReadInt32(buffer, 0);
+            int key = ByteReader.ReadInt32(buffer, 4);
             canLoad = signature == 943868237 && 1349274724 == key;
         }
 
@@ -26,11 +26,11 @@ internal sealed class PlacedLayerLoader : Aspose.PSD.FileFormats.Psd.Layers.ILay
         stream.Seek(8L, Aspose.PSD.SeekOrigin.Current);
         PlacedLayerResource resource = default(PlacedLayerResource);
         byte[] buffer = TextEncodingHolder2.ypc(stream, 4L);
-        ByteReader.svb(buffer, 0L);
+        ByteReader.ReadInt32(buffer, 0L);
         resource = new PlacedLayerResource();
         buffer = TextEncodingHolder2.ypc(stream, 8L);
         Aspose.PSD.FileFormats.Psd.Layers.LayerResources.PlacedResource.zyh(TextEncodingHolder2.ypc(buffer, 0, 4), StringTable.szd(1625628704), StringTable.szd(1625621845));
-        resource.rms(ByteReader.svb(buffer, 4));
+        resource.rms(ByteReader.ReadInt32(buffer, 4));
         Aspose.PSD.FileFormats.Psd.Layers.LayerResources.PlacedResource.zyh(resource.rms(), 3, StringTable.szd(1625621799));
         string uniqueId = TextEncodingHolder2.ype(stream);
         // The Guid constructor throws FormatException if the string read is not in a GUID format.
@@ -38,10 +38,10 @@ internal sealed class PlacedLayerLoader : Aspose.PSD.FileFormats.Psd.Layers.ILay
         // The 80-byte block holds four ints at offsets 0, 4, 8 and 12, then eight doubles from
         // offset 16. That gives 16 + 8 * 8 = 80 bytes.
         buffer = TextEncodingHolder2.ypc(stream, 80L);
-        resource.rmt(ByteReader.svb(buffer, 0));
-        resource.rmu(ByteReader.svb(buffer, 4));
-        resource.rmv(ByteReader.svb(buffer, 8));
-        resource.rms((Aspose.PSD.FileFormats.Psd.Layers.LayerResources.PlacedLayerType)ByteReader.svb(buffer, 12));
+        resource.rmt(ByteReader.ReadInt32(buffer, 0));
+        resource.rmu(ByteReader.ReadInt32(buffer, 4));
+        resource.rmv(ByteReader.ReadInt32(buffer, 8));
+        resource.rms((Aspose.PSD.FileFormats.Psd.Layers.LayerResources.PlacedLayerType)ByteReader.ReadInt32(buffer, 12));
         double[] bounds = new double[8];
         resource.rms(bounds);
         for (int i = 0;
@@ -52,9 +52,9 @@ internal sealed class PlacedLayerLoader : Aspose.PSD.FileFormats.Psd.Layers.ILay
         }
 
         buffer = TextEncodingHolder2.ypc(stream, 8L);
-        resource.rmw(ByteReader.svb(buffer, 0));
+        resource.rmw(ByteReader.ReadInt32(buffer, 0));
         Aspose.PSD.FileFormats.Psd.Layers.LayerResources.PlacedResource.zyh(resource.rmw(), 0, StringTable.szd(1625622004));
-        resource.rmx(ByteReader.svb(buffer, 4));
+        resource.rmx(ByteReader.ReadInt32(buffer, 4));
         Aspose.PSD.FileFormats.Psd.Layers.LayerResources.PlacedResource.zyh(resource.rmx(), 16, StringTable.szd(1625621948));
         Aspose.PSD.FileFormats.Psd.Layers.LayerResources.ClassID classId;
         resource.rms(Aspose.PSD.FileFormats.Psd.Layers.LayerResources.OSTypeStructuresRegistry.zwa(stream, out string className, out classId));

@@ -18,7 +18,7 @@ internal sealed class TypeToolInfoLoader2 : ILayerResourceLoader
         var result = false;
         var header = new byte[8];
         if (stream.Read(header) == 8)
-            result = ByteReader.svb(header, 0) == 943868237 && (int) 1954108264 == ByteReader.svb(header, 4);
+            result = ByteReader.ReadInt32(header, 0) == 943868237 && (int) 1954108264 == ByteReader.ReadInt32(header, 4);
         return result;
     }
 
@@ -27,12 +27,12 @@ internal sealed class TypeToolInfoLoader2 : ILayerResourceLoader
         // The 12-byte header holds the record length at offset 8. That length is counted from the
         // position right after the header, which is captured next.
         var data = TextEncodingHolder2.ypc(stream, 12);
-        var dataLength = ByteReader.svb(data, 8);
+        var dataLength = ByteReader.ReadInt32(data, 8);
         var startPosition = stream.Position;
         // 54 bytes = 2 (version) + 6 × 8 (matrix) + 2 (font version) + 2 (font count).
         data = TextEncodingHolder2.ypc(stream, 54);
         var resource = new Aspose.PSD.FileFormats.Psd.Layers.LayerResources.TypeToolInfoResource();
-        resource.Version = ByteReader.afhb(data, 0);
+        resource.Version = ByteReader.ReadInt16(data, 0);
         var matrix = new double[6];
         for (var i = 0; i < 6; i++)
         {
@@ -40,8 +40,8 @@ internal sealed class TypeToolInfoLoader2 : ILayerResourceLoader
         }
 
         resource.TransformMatrix = matrix;
-        resource.FontVersion = ByteReader.afhb(data, (2 + 48));
-        var fontCount = ByteReader.afhb(data, (2 + 48 + 2));
+        resource.FontVersion = ByteReader.ReadInt16(data, (2 + 48));
+        var fontCount = ByteReader.ReadInt16(data, (2 + 48 + 2));
         // Negative counts are rejected before any array is allocated.
         if (fontCount < 0)
         {
@@ -55,21 +55,21 @@ internal sealed class TypeToolInfoLoader2 : ILayerResourceLoader
             // reads must not change.
             data = TextEncodingHolder2.ypc(stream, 6);
             var font = new Aspose.PSD.FileFormats.Psd.Layers.LayerResources.TypeToolFontInfo();
-            font.MarkValue = ByteReader.afhb(data, 0);
-            font.FontTypeData = ByteReader.svb(data, 2);
+            font.MarkValue = ByteReader.ReadInt16(data, 0);
+            font.FontTypeData = ByteReader.ReadInt32(data, 2);
             font.FontName = TextEncodingHolder2.ypd(stream);
             font.FontFamily = TextEncodingHolder2.ypd(stream);
             font.FontStyle = TextEncodingHolder2.ypd(stream);
             data = TextEncodingHolder2.ypc(stream, 10);
-            font.ScriptValue = ByteReader.afhb(data, 0);
-            font.DesignAxes = ByteReader.svb(data, 2);
-            font.DesignVectorValue = ByteReader.svb(data, 6);
+            font.ScriptValue = ByteReader.ReadInt16(data, 0);
+            font.DesignAxes = ByteReader.ReadInt32(data, 2);
+            font.DesignVectorValue = ByteReader.ReadInt32(data, 6);
             fonts[i] = font;
         }
 
         resource.Fonts = fonts;
         data = TextEncodingHolder2.ypc(stream, 2);
-        var styleCount = ByteReader.afhb(data, 0);
+        var styleCount = ByteReader.ReadInt16(data, 0);
         if (styleCount < 0)
         {
             throw new InvalidDataException();
@@ -83,12 +83,12 @@ internal sealed class TypeToolInfoLoader2 : ILayerResourceLoader
             // AutoKern at 24.
             data = TextEncodingHolder2.ypc(stream, 26);
             style.MarkValue = (short)ByteReader.afhd(data, 0);
-            style.FaceMarkValue = ByteReader.afhb(data, 2);
-            style.SizeValue = ByteReader.svb(data, 4);
-            style.TrackingValue = ByteReader.svb(data, 8);
-            style.KerningValue = ByteReader.svb(data, 12);
-            style.LeadingValue = ByteReader.svb(data, 16);
-            style.BaseShiftValue = ByteReader.svb(data, 20);
+            style.FaceMarkValue = ByteReader.ReadInt16(data, 2);
+            style.SizeValue = ByteReader.ReadInt32(data, 4);
+            style.TrackingValue = ByteReader.ReadInt32(data, 8);
+            style.KerningValue = ByteReader.ReadInt32(data, 12);
+            style.LeadingValue = ByteReader.ReadInt32(data, 16);
+            style.BaseShiftValue = ByteReader.ReadInt32(data, 20);
             style.AutoKern = data[24] > 0;
             style.RotateDown = (data[(data.Length - 1)] > 0);
             styles[i] = style;
@@ -97,14 +97,14 @@ internal sealed class TypeToolInfoLoader2 : ILayerResourceLoader
         resource.Styles = styles;
         // 28 bytes = 2 (type) + 6 × 4 (scale through selection end) + 2 (line count).
         data = TextEncodingHolder2.ypc(stream, 28);
-        resource.TypeValue = ByteReader.afhb(data, 0);
-        resource.ScaleFactor = ByteReader.svb(data, 2);
-        resource.CharacterCount = ByteReader.svb(data, 6);
-        resource.HorizontalPlacement = ByteReader.svb(data, 10);
-        resource.VerticalPlacement = ByteReader.svb(data, 14);
-        resource.SelectionStart = ByteReader.svb(data, 18);
-        resource.SelectionEnd = ByteReader.svb(data, 22);
-        var lineCount = ByteReader.afhb(data, 26);
+        resource.TypeValue = ByteReader.ReadInt16(data, 0);
+        resource.ScaleFactor = ByteReader.ReadInt32(data, 2);
+        resource.CharacterCount = ByteReader.ReadInt32(data, 6);
+        resource.HorizontalPlacement = ByteReader.ReadInt32(data, 10);
+        resource.VerticalPlacement = ByteReader.ReadInt32(data, 14);
+        resource.SelectionStart = ByteReader.ReadInt32(data, 18);
+        resource.SelectionEnd = ByteReader.ReadInt32(data, 22);
+        var lineCount = ByteReader.ReadInt16(data, 26);
         if (lineCount < 0)
         {
             throw new InvalidDataException();
@@ -118,7 +118,7 @@ internal sealed class TypeToolInfoLoader2 : ILayerResourceLoader
         for (var lineIndex = 0; lineIndex < lineCount; lineIndex++)
         {
             var line = new Aspose.PSD.FileFormats.Psd.Layers.LayerResources.TypeToolLineInfo();
-            short charCode = ByteReader.afhb(data, lineIndex * 4);
+            short charCode = ByteReader.ReadInt16(data, lineIndex * 4);
             line.Char = (char) charCode;
             lines[lineIndex] = line;
         }
@@ -133,7 +133,7 @@ internal sealed class TypeToolInfoLoader2 : ILayerResourceLoader
         }
 
         data = TextEncodingHolder2.ypc(stream, (int) remaining);
-        resource.ColorSpaceValue = ByteReader.afhb(data, 0);
+        resource.ColorSpaceValue = ByteReader.ReadInt16(data, 0);
         resource.RComponent = data[25];
         resource.GComponent = data[27];
         resource.BComponent = data[29];

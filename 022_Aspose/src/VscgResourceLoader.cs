@@ -29,8 +29,8 @@ internal sealed class VscgResourceLoader : ILayerResourceLoader
         // A short read of fewer than eight bytes leaves the result false.
         if (data.Read(b8) == 8)
         {
-            int val1 = ByteReader.svb(b8, 0);
-            int val2 = ByteReader.svb(b8, 4);
+            int val1 = ByteReader.ReadInt32(b8, 0);
+            int val2 = ByteReader.ReadInt32(b8, 4);
 
             result = (val1 == 943868237) && (1987273575 == val2);
         }
@@ -51,11 +51,11 @@ internal sealed class VscgResourceLoader : ILayerResourceLoader
 
         //Length of descriptor data
         byte[] buf = TextEncodingHolder2.ypc(data, 4 * 3);
-        int dtlength = ByteReader.svb(buf, 0);
-        int v = ByteReader.svb(buf, 4);
+        int dtlength = ByteReader.ReadInt32(buf, 0);
+        int v = ByteReader.ReadInt32(buf, 4);
         // The third header integer must equal 16. Any other value throws before the descriptor is
         // parsed.
-        if (ByteReader.svb(buf, 8) != 16)
+        if (ByteReader.ReadInt32(buf, 8) != 16)
         {
             throw new PsdImageException(StringTable.szd(1625621390));
         }

@@ -16,8 +16,8 @@ internal sealed class VsmsLayerResourceLoader : ILayerResourceLoader
         // A stream shorter than eight bytes yields false instead of throwing.
         if (stream.Read(header) == 2 * sizeof(int))
         {
-            var sign = ByteReader.svb(header, 0);
-            var creator = ByteReader.svb(header, 4);
+            var sign = ByteReader.ReadInt32(header, 0);
+            var creator = ByteReader.ReadInt32(header, 4);
             canLoad = sign == 943868237 && creator == 1987276147;
         }
 
@@ -30,7 +30,7 @@ internal sealed class VsmsLayerResourceLoader : ILayerResourceLoader
         // Load seeks past the eight-byte header itself, so it works from any position CanLoad
         // left.
         stream.Seek(2 * sizeof(int), SeekOrigin.Begin);
-        var descrLength = ByteReader.svb(TextEncodingHolder2.ypc(stream, 4L), 0);
+        var descrLength = ByteReader.ReadInt32(TextEncodingHolder2.ypc(stream, 4L), 0);
         var position = stream.Seek(0, SeekOrigin.Current);
         var remaining = stream.Seek(0, SeekOrigin.End) - position;
         stream.Seek(position, SeekOrigin.Begin);

@@ -106,12 +106,12 @@ namespace Aspose.PSD.FileFormats.Psd.Layers.LayerResources
             // the same order Load reads them, or a saved record cannot be read back.
             this.SaveResourceHeader(streamContainer);
 
-            streamContainer.Write(ByteReader.svb((UInt16)this.colorSpace));
-            streamContainer.Write(ByteReader.svb(this.colorComponent1));
-            streamContainer.Write(ByteReader.svb(this.colorComponent2));
-            streamContainer.Write(ByteReader.svb(this.colorComponent3));
-            streamContainer.Write(ByteReader.svb(this.colorComponent4));
-            streamContainer.Write(ByteReader.svb(this.opacity));
+            streamContainer.Write(ByteReader.GetInt32Bytes((UInt16)this.colorSpace));
+            streamContainer.Write(ByteReader.GetInt32Bytes(this.colorComponent1));
+            streamContainer.Write(ByteReader.GetInt32Bytes(this.colorComponent2));
+            streamContainer.Write(ByteReader.GetInt32Bytes(this.colorComponent3));
+            streamContainer.Write(ByteReader.GetInt32Bytes(this.colorComponent4));
+            streamContainer.Write(ByteReader.GetInt32Bytes(this.opacity));
             // The flag byte is followed by a zero byte, so the payload fills the 14 bytes that
             // Length reports: five 2-byte fields, a 2-byte opacity, then these two bytes.
             streamContainer.Write(new byte[] { this.flag, 0 });
@@ -132,7 +132,7 @@ namespace Aspose.PSD.FileFormats.Psd.Layers.LayerResources
             this.colorComponent3 = ByteReader.afhd(data, ptr);        ptr += 2;
             this.colorComponent4 = ByteReader.afhd(data, ptr);        ptr += 2;
             // Opacity is the last field read, so ptr is not advanced past it.
-            this.opacity = ByteReader.afhb(data, ptr);
+            this.opacity = ByteReader.ReadInt16(data, ptr);
             return;
         }
         /// <summary>

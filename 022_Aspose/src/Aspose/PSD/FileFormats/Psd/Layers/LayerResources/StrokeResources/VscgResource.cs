@@ -151,16 +151,16 @@ namespace Aspose.PSD.FileFormats.Psd.Layers.LayerResources.StrokeResources
             // BlockLengthHelper.low once all data has been written.
             long offset = streamContainer.Position;
             // write data
-            streamContainer.Write(ByteReader.svb(this.keyForData));
+            streamContainer.Write(ByteReader.GetInt32Bytes(this.keyForData));
             // A fixed 16 always comes before the descriptor name, whatever the key is.
-            streamContainer.Write(ByteReader.svb(16));
+            streamContainer.Write(ByteReader.GetInt32Bytes(16));
             TextEncodingHolder2.agqd(streamContainer, this.GetDescriptorName());
             this.GetClassId().Save(streamContainer);
             if (this.items != null)
             {
                 // The item count and the items are written only when items is non-null, so the
                 // count is skipped entirely when there are none.
-                streamContainer.Write(ByteReader.svb(this.items.Length));
+                streamContainer.Write(ByteReader.GetInt32Bytes(this.items.Length));
                 foreach (OSTypeStructure item in this.items)
                 {
                     item.Save(streamContainer);

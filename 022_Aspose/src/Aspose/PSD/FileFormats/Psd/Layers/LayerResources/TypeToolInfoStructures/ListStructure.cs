@@ -135,8 +135,8 @@ namespace Aspose.PSD.FileFormats.Psd.Layers.LayerResources.TypeToolInfoStructure
         /// </summary>
         protected override void SaveData(StreamContainer streamContainer)
         {
-            streamContainer.Write(ByteReader.svb(StructureKey));
-            streamContainer.Write(ByteReader.svb(ItemsCount));
+            streamContainer.Write(ByteReader.GetInt32Bytes(StructureKey));
+            streamContainer.Write(ByteReader.GetInt32Bytes(ItemsCount));
 
             for (int i = 0; i < ItemsCount; i++)
             {

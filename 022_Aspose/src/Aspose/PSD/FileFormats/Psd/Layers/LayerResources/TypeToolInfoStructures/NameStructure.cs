@@ -86,17 +86,17 @@ namespace Aspose.PSD.FileFormats.Psd.Layers.LayerResources.TypeToolInfoStructure
         /// </summary>
         protected override void SaveData(StreamContainer streamContainer)
         {
-            streamContainer.Write(ByteReader.svb(StructureKey));
+            streamContainer.Write(ByteReader.GetInt32Bytes(StructureKey));
 
             // Field order is: key, alternate name, a 4-byte zero, key again, value. Length assumes
             // exactly this sequence.
             TextEncodingHolder2.agqd(streamContainer, GetAlternateName());
 
             // Always zero; the value follows it.
-            streamContainer.Write(ByteReader.svb(0));
+            streamContainer.Write(ByteReader.GetInt32Bytes(0));
 
             // value
-            streamContainer.Write(ByteReader.svb(StructureKey));
+            streamContainer.Write(ByteReader.GetInt32Bytes(StructureKey));
             TextEncodingHolder2.agqd(streamContainer, Value);
         }
 

@@ -136,11 +136,11 @@ namespace Aspose.PSD.FileFormats.Psd.Layers.LayerResources.TypeToolInfoStructure
         /// </summary>
         protected override void SaveData(StreamContainer streamContainer)
         {
-            streamContainer.Write(ByteReader.svb(StructureKey));
+            streamContainer.Write(ByteReader.GetInt32Bytes(StructureKey));
             EnsurePayloadPrepared();
 
             int length = GetPayloadLength();
-            streamContainer.Write(ByteReader.svb(length));
+            streamContainer.Write(ByteReader.GetInt32Bytes(length));
             // A null payload writes a length of 0 and no bytes.
             if (GetPayload() != null)
             {

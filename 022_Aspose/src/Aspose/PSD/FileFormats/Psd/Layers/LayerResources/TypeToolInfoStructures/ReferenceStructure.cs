@@ -107,8 +107,8 @@ namespace Aspose.PSD.FileFormats.Psd.Layers.LayerResources.TypeToolInfoStructure
         /// </summary>
         protected override void SaveData(StreamContainer streamContainer)
         {
-            streamContainer.Write(ByteReader.svb(StructureKey)); // Reference string key
-            streamContainer.Write(ByteReader.svb(_items.Count)); // Items count
+            streamContainer.Write(ByteReader.GetInt32Bytes(StructureKey)); // Reference string key
+            streamContainer.Write(ByteReader.GetInt32Bytes(_items.Count)); // Items count
 
             // Each item is written without its key name, in list order.
             foreach (OSTypeStructure item in _items)
