@@ -250,11 +250,11 @@ internal sealed class PointData
         while (true)
         {
             ReadToken token = reader.ReadTagWire();
-            switch (token.rrc)
+            switch (token.fieldNumber)
             {
                 default:
                     {
-                        reader.SkipField(token.rrb);
+                        reader.SkipField(token.wireType);
                         continue;
                     }
                 case 0:

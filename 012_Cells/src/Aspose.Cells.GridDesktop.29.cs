@@ -538,7 +538,7 @@ internal sealed class DataRecord
 		while (true)
 		{
 			ReadToken token = reader.ReadTagWire();
-			switch (token.rrc)
+			switch (token.fieldNumber)
 			{
 			case 1:
 			{
@@ -551,7 +551,7 @@ internal sealed class DataRecord
 			default:
 				// Unknown field numbers are skipped by wire type, so newer data with extra fields
 				// still reads.
-				reader.SkipField(token.rrb);
+				reader.SkipField(token.wireType);
 				break;
 			}
 		}
@@ -565,7 +565,7 @@ internal sealed class DataRecord
 		while (true)
 		{
 			ReadToken token = reader.ReadTagWire();
-			switch (token.rrc)
+			switch (token.fieldNumber)
 			{
 			case 1:
 				record.id = reader.ReadVarUInt32();
@@ -576,7 +576,7 @@ internal sealed class DataRecord
 			case 0:
 				return record;
 			default:
-				reader.SkipField(token.rrb);
+				reader.SkipField(token.wireType);
 				break;
 			}
 		}

@@ -54,17 +54,17 @@ internal sealed class BorderReader
 		while (true)
 		{
 			ReadToken token = a.ReadTagWire();
-			switch (token.rrc)
+			switch (token.fieldNumber)
 			{
 			default:
-				a.SkipField(token.rrb);
+				a.SkipField(token.wireType);
 				break;
 			case 0:
 				return;
 			case 1:
 			case 2:
 			case 3:
-				a.SkipField(token.rrb);
+				a.SkipField(token.wireType);
 				break;
 			case 4:
 				LeftBorders.Add(Header2.Read(a));
@@ -103,7 +103,7 @@ internal sealed class BorderReader
 		while (true)
 		{
 			ReadToken token = reader.ReadTagWire();
-			switch (token.rrc)
+			switch (token.fieldNumber)
 			{
 			case 0:
 				return;
@@ -114,7 +114,7 @@ internal sealed class BorderReader
 				ReadBorderRange(reader, a, num);
 				break;
 			default:
-				reader.SkipField(token.rrb);
+				reader.SkipField(token.wireType);
 				break;
 			}
 		}
@@ -129,7 +129,7 @@ internal sealed class BorderReader
 		while (true)
 		{
 			ReadToken token = a.ReadTagWire();
-			switch (token.rrc)
+			switch (token.fieldNumber)
 			{
 			case 0:
 				ApplyRange(b, e, id, num, info);
@@ -144,7 +144,7 @@ internal sealed class BorderReader
 				info = BorderInfo2.beld(a);
 				break;
 			default:
-				a.SkipField(token.rrb);
+				a.SkipField(token.wireType);
 				break;
 			}
 		}

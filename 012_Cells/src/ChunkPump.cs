@@ -8,11 +8,11 @@ internal sealed class ChunkPump
 		while (true)
 		{
 			ReadToken token = reader.ReadTagWire();
-			if (token.rrc == 0)
+			if (token.fieldNumber == 0)
 			{
 				break;
 			}
-			reader.SkipField(token.rrb);
+			reader.SkipField(token.wireType);
 		}
 	}
 }

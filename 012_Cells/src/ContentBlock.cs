@@ -386,7 +386,7 @@ internal sealed class ContentBlock
         while (true)
         {
             ReadToken token = reader.ReadTagWire();
-            switch (token.rrc)
+            switch (token.fieldNumber)
             {
                 case 0:
                     this.ResolvePattern();
@@ -437,7 +437,7 @@ internal sealed class ContentBlock
                     this.customPattern = reader.ReadString();
                     continue;
                 default:
-                    switch (token.rrc)
+                    switch (token.fieldNumber)
                     {
                         case 40:
                             this.extendedFlag = reader.ReadBool();
@@ -458,7 +458,7 @@ internal sealed class ContentBlock
                     }
                     break;
             }
-            reader.SkipField(token.rrb);
+            reader.SkipField(token.wireType);
         }
     }
 

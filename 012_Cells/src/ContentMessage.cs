@@ -25,12 +25,12 @@ internal sealed class ContentMessage
 		while (true)
 		{
 			ReadToken token = a.ReadTagWire();
-			switch (token.rrc)
+			switch (token.fieldNumber)
 			{
 			default:
 			{
 				// Field 12 is kept only as LastItem and is not added to Items.
-				if (token.rrc != 12)
+				if (token.fieldNumber != 12)
 				{
 					break;
 				}
@@ -56,7 +56,7 @@ internal sealed class ContentMessage
 				continue;
 			}
 			// Unknown fields are skipped by wire type so newer messages still parse.
-			a.SkipField(token.rrb);
+			a.SkipField(token.wireType);
 		}
 	}
 }

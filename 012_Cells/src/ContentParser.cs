@@ -21,7 +21,7 @@ internal sealed class ContentParser
 		for (;;)
 		{
 			ReadToken token = reader.ReadTagWire();
-			switch (token.rrc)
+			switch (token.fieldNumber)
 			{
 			case 0:
 				// Field 12 only takes effect if field 11 was true. It is applied when the end tag
@@ -70,7 +70,7 @@ internal sealed class ContentParser
 				break;
 			// Fields 15 and 16 are ignored and, like unknown fields, skipped by wire type.
 			default:
-				reader.SkipField(token.rrb);
+				reader.SkipField(token.wireType);
 				break;
 			}
 		}
@@ -84,7 +84,7 @@ internal sealed class ContentParser
 		for (;;)
 		{
 			ReadToken token = reader.ReadTagWire();
-			switch (token.rrc)
+			switch (token.fieldNumber)
 			{
 			case 0:
 				return;
@@ -101,7 +101,7 @@ internal sealed class ContentParser
 				this.pageSetup.bmok(UnitConverter3.mtg(reader.ReadFloat()));
 				break;
 			default:
-				reader.SkipField(token.rrb);
+				reader.SkipField(token.wireType);
 				break;
 			}
 		}

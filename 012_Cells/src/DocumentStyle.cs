@@ -21,7 +21,7 @@ internal sealed class DocumentStyle
             ReadToken tag = reader.ReadTagWire();
             // Tag 0 ends the style. Unknown tags are skipped by wire type, so later fields still
             // read correctly.
-            switch (tag.rrc)
+            switch (tag.fieldNumber)
             {
                 case 0:
                     return;
@@ -57,7 +57,7 @@ internal sealed class DocumentStyle
                     break;
                 // Fields absent from the stream keep their current values; nothing is reset.
                 default:
-                    reader.SkipField(tag.rrb);
+                    reader.SkipField(tag.wireType);
                     break;
             }
         }

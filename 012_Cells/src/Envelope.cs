@@ -15,7 +15,7 @@ internal sealed class Envelope
         while (true)
         {
             ReadToken token = reader.ReadTagWire();
-            switch (token.rrc)
+            switch (token.fieldNumber)
             {
                 case 0:
                     return envelope;
@@ -27,7 +27,7 @@ internal sealed class Envelope
                     continue;
             }
 
-            reader.SkipField(token.rrb);
+            reader.SkipField(token.wireType);
         }
     }
 }

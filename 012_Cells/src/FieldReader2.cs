@@ -8,7 +8,7 @@ internal sealed class FieldReader2 {
    var token=reader.ReadTagWire();
    // Field number 0 ends reading. Fields with numbers other than 1 and 2 are skipped, not
    // rejected, so extra fields do not break reading.
-   switch(token.rrc) {
+   switch(token.fieldNumber) {
     case 0: {
       return;
     }
@@ -21,7 +21,7 @@ internal sealed class FieldReader2 {
      continue;
     }
     default: {
-     reader.SkipField(token.rrb);
+     reader.SkipField(token.wireType);
      continue;
     }
    }

@@ -45,7 +45,7 @@ internal class HashWriterBase
 		while (true)
 		{
 			ReadToken token = stream.ReadTagWire();
-			switch (token.rrc)
+			switch (token.fieldNumber)
 			{
 			case 0:
 				OnEnd(context, state);
@@ -81,7 +81,7 @@ internal class HashWriterBase
 			}
 			// Unknown tags, including 7 and 8, are skipped by wire type, so unrecognised fields do
 			// not stop parsing.
-			stream.SkipField(token.rrb);
+			stream.SkipField(token.wireType);
 		}
 	}
 
@@ -95,37 +95,37 @@ internal class HashWriterBase
 	/// </summary>
 	internal virtual void SkipFull(ByteReader2 stream, ReadToken rec, Session context, ItemRenderer state)
 	{
-		stream.SkipField(rec.rrb);
+		stream.SkipField(rec.wireType);
 	}
 
 	internal virtual void SkipEntry(ByteReader2 stream, ReadToken rec)
 	{
-		stream.SkipField(rec.rrb);
+		stream.SkipField(rec.wireType);
 	}
 
 	internal virtual void SkipWithTarget(ByteReader2 stream, ReadToken rec, Session context)
 	{
-		stream.SkipField(rec.rrb);
+		stream.SkipField(rec.wireType);
 	}
 
 	internal virtual void SkipBlock(ByteReader2 stream, ReadToken rec)
 	{
-		stream.SkipField(rec.rrb);
+		stream.SkipField(rec.wireType);
 	}
 
 	internal virtual void SkipTagged(ByteReader2 stream, ReadToken rec)
 	{
-		stream.SkipField(rec.rrb);
+		stream.SkipField(rec.wireType);
 	}
 
 	internal virtual void SkipStructure(ByteReader2 stream, ReadToken rec)
 	{
-		stream.SkipField(rec.rrb);
+		stream.SkipField(rec.wireType);
 	}
 
 	internal virtual void SkipGroup(ByteReader2 stream, ReadToken rec)
 	{
-		stream.SkipField(rec.rrb);
+		stream.SkipField(rec.wireType);
 	}
 
 	internal virtual void OnEnd(Session context, ItemRenderer state)

@@ -530,10 +530,10 @@ internal sealed class ItemRenderer
 		while (true)
 		{
 			ReadToken token = reader.ReadTagWire();
-			switch (token.rrc)
+			switch (token.fieldNumber)
 			{
 			default:
-				reader.SkipField(token.rrb);
+				reader.SkipField(token.wireType);
 				continue;
 			case 0:
 				return;
@@ -558,10 +558,10 @@ internal sealed class ItemRenderer
 		while (true)
 		{
 			ReadToken token = reader.ReadTagWire();
-			switch (token.rrc)
+			switch (token.fieldNumber)
 			{
 			default:
-				reader.SkipField(token.rrb);
+				reader.SkipField(token.wireType);
 				continue;
 			case 0:
 				break;
@@ -630,10 +630,10 @@ internal sealed class ItemRenderer
 		while (true)
 		{
 			ReadToken token = reader.ReadTagWire();
-			switch (token.rrc)
+			switch (token.fieldNumber)
 			{
 			default:
-				reader.SkipField(token.rrb);
+				reader.SkipField(token.wireType);
 				continue;
 			case 0:
 				return current;
@@ -646,7 +646,7 @@ internal sealed class ItemRenderer
 			case 3:
 				if (writer == null)
 				{
-					reader.SkipField(token.rrb);
+					reader.SkipField(token.wireType);
 				}
 				else
 				{
@@ -666,10 +666,10 @@ internal sealed class ItemRenderer
 		while (true)
 		{
 			ReadToken token = reader.ReadTagWire();
-			switch (token.rrc)
+			switch (token.fieldNumber)
 			{
 			default:
-				reader.SkipField(token.rrb);
+				reader.SkipField(token.wireType);
 				break;
 			case 0:
 				return;

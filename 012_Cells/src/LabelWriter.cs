@@ -34,7 +34,7 @@ internal sealed class LabelWriter {
         int blockIndex = 0;
         while (true) {
             ReadToken token = reader.ReadTagWire();
-            switch (token.rrc) {
+            switch (token.fieldNumber) {
                 case 0:
                     return;
                 case 1:
@@ -45,7 +45,7 @@ internal sealed class LabelWriter {
                     blockIndex++;
                     break;
                 default:
-                    reader.SkipField(token.rrb);
+                    reader.SkipField(token.wireType);
                     break;
             }
         }
@@ -57,7 +57,7 @@ internal sealed class LabelWriter {
         ContentBlock block = null;
         while (true) {
             ReadToken token = reader.ReadTagWire();
-            int fieldNumber = token.rrc;
+            int fieldNumber = token.fieldNumber;
             switch (fieldNumber) {
                 case 0:
                     return;
@@ -95,7 +95,7 @@ internal sealed class LabelWriter {
                     secondaryValue = reader.ReadVarUInt32();
                     break;
                 default:
-                    reader.SkipField(token.rrb);
+                    reader.SkipField(token.wireType);
                     break;
             }
         }

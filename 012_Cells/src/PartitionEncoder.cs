@@ -618,12 +618,12 @@ internal sealed class ByteReader2
                 this.limit = this.limitStack[size];
                 this.limitStack.RemoveAt(size);
             }
-            this.token.rrc = 0;
+            this.token.fieldNumber = 0;
             return this.token;
         }
         int num = this.ReadRawVarint32();
-        this.token.rrc = num >> 3;
-        this.token.rrb = num & 7;
+        this.token.fieldNumber = num >> 3;
+        this.token.wireType = num & 7;
         return this.token;
     }
 

@@ -23,7 +23,7 @@ internal sealed class PropertyBlock
         while (true)
         {
             ReadToken token = reader.ReadTagWire();
-            switch (token.rrc)
+            switch (token.fieldNumber)
             {
                 case 0:
                     return block;
@@ -46,7 +46,7 @@ internal sealed class PropertyBlock
                     block.Header = ProtocolHeader.Read(reader);
                     break;
                 default:
-                    reader.SkipField(token.rrb);
+                    reader.SkipField(token.wireType);
                     break;
             }
         }

@@ -20,7 +20,7 @@ internal sealed class ProtocolHeader
 		while (true)
 		{
 			ReadToken token = reader.ReadTagWire();
-			switch (token.rrc)
+			switch (token.fieldNumber)
 			{
 				// Tag 0 ends the message; any field that did not appear stays 0.
 				case 0:
@@ -43,7 +43,7 @@ internal sealed class ProtocolHeader
 				default:
 					// Unknown tags are skipped by their wire type, so newer fields do not stop the
 					// read.
-					reader.SkipField(token.rrb);
+					reader.SkipField(token.wireType);
 					break;
 			}
 		}

@@ -19,7 +19,7 @@ internal sealed class RecordHeader5
 		while (true)
 		{
 			ReadToken token = A_0.ReadTagWire();
-			switch (token.rrc)
+			switch (token.fieldNumber)
 			{
 			// A zero tag marks the end of the record, so fields read so far are returned as they
 			// stand.
@@ -36,7 +36,7 @@ internal sealed class RecordHeader5
 				result.Description = A_0.ReadString();
 				break;
 			default:
-				A_0.SkipField(token.rrb);
+				A_0.SkipField(token.wireType);
 				break;
 			case 2:
 			case 5:
@@ -52,7 +52,7 @@ internal sealed class RecordHeader5
 			case 15:
 			case 16:
 			case 17:
-				A_0.SkipField(token.rrb);
+				A_0.SkipField(token.wireType);
 				break;
 			}
 		}

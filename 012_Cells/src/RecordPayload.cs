@@ -18,11 +18,11 @@ sealed class RecordPayload
 		while (true)
 		{
 			ReadToken token = reader.ReadTagWire();
-			switch (token.rrc)
+			switch (token.fieldNumber)
 			{
 				default:
 				{
-					reader.SkipField(token.rrb);
+					reader.SkipField(token.wireType);
 					break;
 				}
 				case 0:
@@ -52,7 +52,7 @@ sealed class RecordPayload
 		while (true)
 		{
 			ReadToken token = reader.ReadTagWire();
-			switch (token.rrc)
+			switch (token.fieldNumber)
 			{
 				case 0:
 				{
@@ -60,7 +60,7 @@ sealed class RecordPayload
 				}
 				default:
 				{
-					reader.SkipField(token.rrb);
+					reader.SkipField(token.wireType);
 					break;
 				}
 				case 1:

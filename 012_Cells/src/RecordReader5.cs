@@ -35,7 +35,7 @@ internal sealed class RecordReader5
         while (true)
         {
             ReadToken token = reader.ReadTagWire();
-            switch (token.rrc)
+            switch (token.fieldNumber)
             {
                 default:
                     break;
@@ -64,7 +64,7 @@ internal sealed class RecordReader5
                 }
                 // Tag 4 is recognized but its content is discarded.
                 case 4:
-                    reader.SkipField(token.rrb);
+                    reader.SkipField(token.wireType);
                     continue;
                 case 5:
                     // If tag 5 appears more than once, the last value wins, and the same holds for
@@ -77,7 +77,7 @@ internal sealed class RecordReader5
                     continue;
             }
 
-            reader.SkipField(token.rrb);
+            reader.SkipField(token.wireType);
         }
     }
 }

@@ -18,7 +18,7 @@ internal sealed class RecordReader7
 		while (true)
 		{
 			ReadToken token = a.ReadTagWire();
-			switch (token.rrc)
+			switch (token.fieldNumber)
 			{
 			case 0:
 				return;
@@ -30,13 +30,13 @@ internal sealed class RecordReader7
 				continue;
 			// Unknown tags, and tags 3 and 4, are skipped by their wire value.
 			default:
-				a.SkipField(token.rrb);
+				a.SkipField(token.wireType);
 				continue;
 			case 3:
 			case 4:
 				break;
 			}
-			a.SkipField(token.rrb);
+			a.SkipField(token.wireType);
 		}
 	}
 }

@@ -9,7 +9,7 @@ internal sealed class RecordReader9
         while (true)
         {
             ReadToken text = reader.ReadTagWire();
-            int key = text.rrc;
+            int key = text.fieldNumber;
             if (key == 0)
                 return;
             switch (key)
@@ -25,7 +25,7 @@ internal sealed class RecordReader9
                 default:
                     // Unknown tags are skipped by their wire type, so records with extra fields
                     // still read.
-                    reader.SkipField(text.rrb);
+                    reader.SkipField(text.wireType);
                     continue;
             }
         }
@@ -38,7 +38,7 @@ internal sealed class RecordReader9
         while (true)
         {
             ReadToken text = reader.ReadTagWire();
-            switch (text.rrc)
+            switch (text.fieldNumber)
             {
                 case 0:
                     return;
@@ -60,7 +60,7 @@ internal sealed class RecordReader9
                     Secondary = Header2.Read(reader);
                     continue;
                 default:
-                    reader.SkipField(text.rrb);
+                    reader.SkipField(text.wireType);
                     continue;
             }
         }

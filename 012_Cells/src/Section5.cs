@@ -11,7 +11,7 @@ internal sealed class Section5
 		for (;;)
 		{
 			ReadToken token = reader.ReadTagWire();
-			switch (token.rrc)
+			switch (token.fieldNumber)
 			{
 			case 0:
 				return section;
@@ -19,7 +19,7 @@ internal sealed class Section5
 				section.chunk = ChunkItem.bznm(reader);
 				continue;
 			}
-			reader.SkipField(token.rrb);
+			reader.SkipField(token.wireType);
 		}
 	}
 

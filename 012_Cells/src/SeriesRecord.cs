@@ -36,7 +36,7 @@ internal sealed class SeriesRecord
         {
             ReadToken token = xmlReader.ReadTagWire();
 
-            switch (token.rrc)
+            switch (token.fieldNumber)
             {
                 case 0:
                     return parser;
@@ -87,7 +87,7 @@ internal sealed class SeriesRecord
                     break;
 
                 default:
-                    xmlReader.SkipField(token.rrb);
+                    xmlReader.SkipField(token.wireType);
                     break;
             }
 
@@ -105,7 +105,7 @@ internal sealed class SeriesRecord
         {
             ReadToken token = xmlReader.ReadTagWire();
 
-            switch (token.rrc)
+            switch (token.fieldNumber)
             {
                 case 0:
                     return;
@@ -143,7 +143,7 @@ internal sealed class SeriesRecord
                     break;
 
                 default:
-                    xmlReader.SkipField(token.rrb);
+                    xmlReader.SkipField(token.wireType);
                     break;
             }
         }
@@ -159,7 +159,7 @@ internal sealed class SeriesRecord
         {
             ReadToken token = xmlReader.ReadTagWire();
 
-            switch (token.rrc)
+            switch (token.fieldNumber)
             {
                 case 0:
                     return;
@@ -169,7 +169,7 @@ internal sealed class SeriesRecord
                     break;
 
                 default:
-                    xmlReader.SkipField(token.rrb);
+                    xmlReader.SkipField(token.wireType);
                     break;
             }
         }

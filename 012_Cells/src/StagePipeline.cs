@@ -49,8 +49,8 @@ internal sealed class StagePipeline
 		while (true)
 		{
 			var          token = reader.ReadTagWire();
-			int kind = token.rrc;
-			// Kind 0 ends the block and kind 1 is a header. Any other kind is skipped using rrb,
+			int kind = token.fieldNumber;
+			// Kind 0 ends the block and kind 1 is a header. Any other kind is skipped using the wire type,
 			// so unknown fields do not stop reading.
 			if (kind == 0)
 				return;
@@ -61,7 +61,7 @@ internal sealed class StagePipeline
 				headers.Add(node);
 				continue;
 			}
-			reader.SkipField(token.rrb);
+			reader.SkipField(token.wireType);
 		}
 	}
 
@@ -88,7 +88,7 @@ internal sealed class StagePipeline
 		while (true)
 		{
 			var          token = reader.ReadTagWire();
-			switch (token.rrc)
+			switch (token.fieldNumber)
 			{
 				case 0:
 					return;
@@ -97,7 +97,7 @@ internal sealed class StagePipeline
 					session.aglu.Add(parentId, reader.ReadString());
 					continue;
 			}
-			reader.SkipField(token.rrb);
+			reader.SkipField(token.wireType);
 		}
 	}
 }

@@ -9,8 +9,8 @@ internal sealed class TaggedRecord
 	internal uint Checksum;
 
 	/// <summary>
-	/// Reads a length prefix, then fields until a token with rrc 0. Unknown fields are skipped
-	/// using rrb, repeats overwrite, and absent fields stay zero or null.
+	/// Reads a length prefix, then fields until a token with field number 0. Unknown fields are skipped
+	/// using the wire type, repeats overwrite, and absent fields stay zero or null.
 	/// </summary>
 	internal static TaggedRecord ReadFrom(ByteReader2 reader)
 	{
@@ -19,7 +19,7 @@ internal sealed class TaggedRecord
 		while (true)
 		{
 			ReadToken token = reader.ReadTagWire();
-			switch (token.rrc)
+			switch (token.fieldNumber)
 			{
 			case 0:
 				return record;
@@ -36,7 +36,7 @@ internal sealed class TaggedRecord
 				record.Checksum = reader.ReadVarUInt32();
 				break;
 			default:
-				reader.SkipField(token.rrb);
+				reader.SkipField(token.wireType);
 				break;
 			}
 		}

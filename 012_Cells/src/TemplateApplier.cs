@@ -7,7 +7,7 @@ internal sealed class TemplateApplier
 		while (true)
 		{
 			ReadToken token = reader.ReadTagWire();
-			switch (token.rrc)
+			switch (token.fieldNumber)
 			{
 			case 0:
 				return;
@@ -24,7 +24,7 @@ internal sealed class TemplateApplier
 				break;
 			}
 			default:
-				reader.SkipField(token.rrb);
+				reader.SkipField(token.wireType);
 				break;
 			}
 		}

@@ -27,9 +27,9 @@ internal sealed class TextValueReader
         for (; ; )
         {
             ReadToken token = reader.ReadTagWire();
-            // rrc 0 ends the record and 2 sets Text, so a repeated field keeps the last value.
-            // Other tokens are skipped using rrb.
-            switch (token.rrc)
+            // Field number 0 ends the record and 2 sets Text, so a repeated field keeps the last value.
+            // Other tokens are skipped using the wire type.
+            switch (token.fieldNumber)
             {
                 case 0:
                 {
@@ -41,7 +41,7 @@ internal sealed class TextValueReader
                     continue;
                 }
             }
-            reader.SkipField(token.rrb);
+            reader.SkipField(token.wireType);
         }
     }
 }

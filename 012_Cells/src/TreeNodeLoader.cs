@@ -174,7 +174,7 @@ internal sealed class TreeNodeLoader
 			ReadToken val = reader.ReadTagWire();
 			// Tag 0 ends the record, tag 1 holds a node, and all other tags are skipped so unknown
 			// fields do not break reading.
-			switch (val.rrc)
+			switch (val.fieldNumber)
 			{
 			case 0:
 				break;
@@ -190,7 +190,7 @@ internal sealed class TreeNodeLoader
 			case 8:
 			case 9:
 			default:
-				reader.SkipField(val.rrb);
+				reader.SkipField(val.wireType);
 				continue;
 			}
 			break;
@@ -203,7 +203,7 @@ internal sealed class TreeNodeLoader
 		while (true)
 		{
 			ReadToken val = reader.ReadTagWire();
-			switch (val.rrc)
+			switch (val.fieldNumber)
 			{
 			case 0:
 				break;
@@ -214,7 +214,7 @@ internal sealed class TreeNodeLoader
 				continue;
 			}
 			default:
-				reader.SkipField(val.rrb);
+				reader.SkipField(val.wireType);
 				continue;
 			}
 			break;

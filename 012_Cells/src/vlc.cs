@@ -201,7 +201,7 @@ internal sealed class RecordHeader
         while (true)
         {
             ReadToken token = reader.ReadTagWire();
-            switch (token.rrc)
+            switch (token.fieldNumber)
             {
                 // Field number 0 ends the record.
                 case 0:
@@ -237,7 +237,7 @@ internal sealed class RecordHeader
                     header.IsDeprecated = reader.ReadBool();
                     continue;
             }
-            reader.SkipField(token.rrb);
+            reader.SkipField(token.wireType);
         }
     }
 }
