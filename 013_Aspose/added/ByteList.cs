@@ -7,20 +7,20 @@ using System.Collections.Generic;
 /// </summary>
 internal partial class ByteList
 {
-    private readonly int adpl;
+    private readonly int count;
 
-    private readonly byte[] adpm;
+    private readonly byte[] buffer;
 
     public virtual int this[int index]
     {
         get
         {
-            return adpm[index];
+            return buffer[index];
         }
 
         set
         {
-            adpm[index] = (byte)value;
+            buffer[index] = (byte)value;
         }
     }
 

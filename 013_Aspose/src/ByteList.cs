@@ -11,8 +11,8 @@ internal partial class ByteList :
     /// </summary>
     public ByteList(int length)
     {
-        this.adpl = length;
-        adpm = new byte[length];
+        this.count = length;
+        buffer = new byte[length];
     }
 
     /// <summary>
@@ -21,15 +21,15 @@ internal partial class ByteList :
     /// </summary>
     public ByteList(byte[] data)
     {
-        this.adpl = data.Length;
-        adpm = data;
+        this.count = data.Length;
+        buffer = data;
     }
 
     public int Count
     {
         get
         {
-            return adpl;
+            return count;
         }
     }
 
@@ -68,15 +68,15 @@ internal partial class ByteList :
     /// </summary>
     public void CopyTo(byte[] array, int arrayIndex)
     {
-        adpm.CopyTo(array, arrayIndex);
+        buffer.CopyTo(array, arrayIndex);
     }
 
     public IEnumerator<byte> GetEnumerator()
     {
         // The buffer length always equals Count, so this yields every byte.
-        for (int index = 0; index < adpm.Length; index++)
+        for (int index = 0; index < buffer.Length; index++)
         {
-            byte value = adpm[index];
+            byte value = buffer[index];
             yield return value;
         }
     }
