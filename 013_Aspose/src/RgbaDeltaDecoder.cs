@@ -29,7 +29,7 @@ internal sealed class RgbaDeltaDecoder : PixelDecoderBase
         int last2 = this._last2;
         int last3 = this._last3;
 					
-        bool iis = this._isLittleEndian;
+        bool isLittleEndian = this._isLittleEndian;
         // Dividing by 257 maps 0..65535 onto 0..255. For example, 65535 / 257 = 255.
         float t2 = 1.0f / 257.0f; // Scalefactor when producing 8-bit data
 
@@ -37,7 +37,7 @@ internal sealed class RgbaDeltaDecoder : PixelDecoderBase
         {
             int r0, r1, r2, r3;
 
-            if (iis)
+            if (isLittleEndian)
             {
                 r0 = (data[offset + 1] << 8) | data[offset];
                 r1 = (data[offset + 3] << 8) | data[offset + 2];
@@ -109,12 +109,12 @@ internal sealed class RgbaDeltaDecoder : PixelDecoderBase
         int last2 = this._last2;
         int last3 = this._last3;
 
-        bool iis = this._isLittleEndian;
+        bool isLittleEndian = this._isLittleEndian;
 
         for (int i = 0; i < count; i++)
         {
             int r0, r1, r2, r3;
-            if (iis)
+            if (isLittleEndian)
             {
                 r0 = (data[offset + 1] << 8) | data[offset];
                 r1 = (data[offset + 3] << 8) | data[offset + 2];
