@@ -5,14 +5,14 @@ using System;
 /// </summary>
 internal struct PackedColor
 {
-	private readonly int bge;
+	private readonly int packedValue;
 	/// <summary>
 	///     Create a color from a 32bit signed integer
 	/// </summary>
 	/// <param name="argb">The packed channels.</param>
 	private PackedColor(int argb)
 	{
-		bge = argb;
+		packedValue = argb;
 	}
 
 	/// <summary>
@@ -21,7 +21,7 @@ internal struct PackedColor
 	public byte LowByte()
 	{
 		// The cast keeps only the lowest 8 bits.
-		return (byte)bge;
+		return (byte)packedValue;
 	}
 	/// <summary>
 	///     Get the second byte
@@ -30,7 +30,7 @@ internal struct PackedColor
 	{
 		// The unsigned shift keeps the sign bit from spreading in from the top before the cast to
 		// byte.
-		return (byte)(bge >>> 8);
+		return (byte)(packedValue >>> 8);
 	}
 
 	/// <summary>
@@ -38,7 +38,7 @@ internal struct PackedColor
 	/// </summary>
 	public byte ThirdByte()
 	{
-		return (byte)(bge >>> 16);
+		return (byte)(packedValue >>> 16);
 	}
 
 	/// <summary>
@@ -46,7 +46,7 @@ internal struct PackedColor
 	/// </summary>
 	public byte HighByte()
 	{
-		return (byte)(bge >>> 24);
+		return (byte)(packedValue >>> 24);
 	}
 	/// <summary>
 	/// Create a color from a 32bit packed value.
@@ -123,7 +123,7 @@ internal struct PackedColor
 	/// <returns>The 32bit packed value</returns>
 	public int ToPacked()
 	{
-		return bge;
+		return packedValue;
 	}
 	/// <summary>
 	/// Alpha is always 255; each of the other channels is (255 − channel) × (255 − high byte) /
