@@ -7,6 +7,6 @@ internal sealed class IntPacket : RecordBase3
     internal IntPacket(int a) {
         typeCode = 1159;
         bodyBytes = new byte[8];
-        System.Array.Copy((System.Array)System.BitConverter.GetBytes(a), 0, (System.Array)this.bodyBytes, 4, 4);
+        System.Array.Copy(System.BitConverter.GetBytes(a), 0, this.bodyBytes, 4, 4);
     }
 }

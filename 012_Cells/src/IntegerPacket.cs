@@ -5,6 +5,6 @@ internal sealed class IntegerPacket : RecordBase3 {
         // Eight-byte payload: the first four bytes stay zero, and the int goes into bytes 4..7 in
         // the machine's byte order.
         bodyBytes = new byte[8];
-        System.Array.Copy((System.Array)System.BitConverter.GetBytes(value), 0, (System.Array)bodyBytes, 4, 4);
+        System.Array.Copy(System.BitConverter.GetBytes(value), 0, bodyBytes, 4, 4);
     }
 }
