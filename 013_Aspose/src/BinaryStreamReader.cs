@@ -101,14 +101,14 @@ internal sealed class BinaryStreamReader
         private static uint SwapBytes(uint value)
         {
             byte[] bytes = BitConverter.GetBytes(value);
-            Array.Reverse((Array)bytes);
+            Array.Reverse(bytes);
             return BitConverter.ToUInt32(bytes, 0);
         }
 
         private static ulong SwapBytes(ulong value)
         {
             byte[] bytes = BitConverter.GetBytes(value);
-            Array.Reverse((Array)bytes);
+            Array.Reverse(bytes);
             return BitConverter.ToUInt64(bytes, 0);
         }
 

@@ -14,7 +14,7 @@ internal static class BoolBitCodec
     {
         BitArray bitArray = new BitArray(reverse ? BoolBitCodec.ReverseWithinBytes(bits) : bits);
         byte[] array = new byte[(bitArray.Length + 7) / 8];
-        bitArray.CopyTo((Array) array, 0);
+        bitArray.CopyTo(array, 0);
         return array;
     }
 
@@ -35,7 +35,7 @@ internal static class BoolBitCodec
             flagArray2[6] = ((uint) num & 64 /*0x40*/) > 0U;
             flagArray2[7] = (num & 128 /*0x80*/) > (byte) 0;
             if (BitConverter.IsLittleEndian)
-                Array.Reverse((Array) flagArray2);
+                Array.Reverse(flagArray2);
             boolList.AddRange((IEnumerable<bool>) flagArray2);
         }
         return boolList.ToArray();
@@ -67,7 +67,7 @@ internal static class BoolBitCodec
     [MarkerAttribute2]
     public static bool[] ReverseBits(bool[] bits)
     {
-        Array.Reverse((Array) bits);
+        Array.Reverse(bits);
         return bits;
     }
 
