@@ -17,6 +17,6 @@ internal sealed class PixelShiftLoader : Aspose.PSD.IPartialArgb32PixelLoader {
                 }
             }
         }
-        System.Buffer.BlockCopy((System.Array)shifted, 0, (System.Array)pixels, 0, pixels.Length * 4);
+        System.Buffer.BlockCopy(shifted, 0, pixels, 0, pixels.Length * 4);
     }
 }
