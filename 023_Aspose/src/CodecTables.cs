@@ -19,7 +19,7 @@ internal static class CodecTables
     for (int index = 128 /*0x80*/; index <= num3; ++index)
       numArray[num2 + index] = byte.MaxValue;
     // Entries 896..1279 are zeroed; the final 128 bytes stay at their default of zero too.
-    Array.Clear((Array) numArray, num2 + 512 /*0x0200*/, 384 /*0x0180*/);
+    Array.Clear(numArray, num2 + 512 /*0x0200*/, 384 /*0x0180*/);
     DataBlock2 block = default(DataBlock2);
     block.Length = length;
     block.Bytes = numArray;
@@ -41,7 +41,7 @@ internal static class CodecTables
     int num3 = 8191 /*0x1FFF*/;
     for (int index = 2048 /*0x0800*/; index <= num3; ++index)
       numArray[num2 + index] = (short) 4095 /*0x0FFF*/;
-    Array.Clear((Array) numArray, num2 + 8192 /*0x2000*/, 6144 /*0x1800*/);
+    Array.Clear(numArray, num2 + 8192 /*0x2000*/, 6144 /*0x1800*/);
     DataBlock2 block = default(DataBlock2);
     block.Length = 4096 /*0x1000*/;
     block.Bytes = (byte[]) null;

@@ -53,8 +53,8 @@ internal sealed class SortedObjectList
       object[] newValues = new object[capacity];
       if (this.count > 0)
       {
-        Array.Copy((Array) this.keys, 0, (Array) newKeys, 0, this.count);
-        Array.Copy((Array) this.values, 0, (Array) newValues, 0, this.count);
+        Array.Copy(this.keys, 0, newKeys, 0, this.count);
+        Array.Copy(this.values, 0, newValues, 0, this.count);
       }
       this.keys = newKeys;
       this.values = newValues;
@@ -153,8 +153,8 @@ internal sealed class SortedObjectList
     if (index < this.count)
     {
       // Entries from index on move up one slot to open a gap, which keeps the keys in order.
-      Array.Copy((Array) this.keys, index, (Array) this.keys, index + 1, this.count - index);
-      Array.Copy((Array) this.values, index, (Array) this.values, index + 1, this.count - index);
+      Array.Copy(this.keys, index, this.keys, index + 1, this.count - index);
+      Array.Copy(this.values, index, this.values, index + 1, this.count - index);
     }
     this.keys[index] = key;
     this.values[index] = value;
@@ -168,8 +168,8 @@ internal sealed class SortedObjectList
     --this.count;
     if (index < this.count)
     {
-      Array.Copy((Array) this.keys, index + 1, (Array) this.keys, index, this.count - index);
-      Array.Copy((Array) this.values, index + 1, (Array) this.values, index, this.count - index);
+      Array.Copy(this.keys, index + 1, this.keys, index, this.count - index);
+      Array.Copy(this.values, index + 1, this.values, index, this.count - index);
     }
     // The freed last slot is cleared so the array no longer refers to the removed object.
     this.keys[this.count] = 0;
