@@ -232,8 +232,7 @@ internal abstract class BezierMath
 		PointF pointF3 = BezierMath.LerpPoint(e, g, r);
 		PointF pointF4 = BezierMath.LerpPoint(pointF, pointF2, r);
 		PointF pointF5 = BezierMath.LerpPoint(pointF2, pointF3, r);
-		PointF result = BezierMath.LerpPoint(pointF4, pointF5, r);
-		return result;
+		return BezierMath.LerpPoint(pointF4, pointF5, r);
 	}
 
 	/// <summary>
@@ -488,7 +487,6 @@ internal abstract class BezierMath
 		double distance = System.Math.Sqrt(System.Math.Pow(System.Convert.ToDouble(a.X - b.X), 2.0) + System.Math.Pow(System.Convert.ToDouble(a.Y - b.Y), 2.0));
 		double x = distance * System.Math.Cos((angle + (double)e) * 3.1415926535897931 / 180.0);
 		double y = distance * System.Math.Sin((angle + (double)e) * 3.1415926535897931 / 180.0);
-		PointF result = new PointF((float)x, (float)y);
-		return result;
+		return new PointF((float)x, (float)y);
 	}
 }

@@ -19,8 +19,7 @@ internal sealed class ByteBuffer {
     internal int Length() {
         if (GetBytes() != null)
         {
-            int a = GetBytes().Length;
-            return a;
+            return GetBytes().Length;
         }
         return 0;
     }

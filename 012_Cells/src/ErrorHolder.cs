@@ -10,8 +10,7 @@ internal sealed class ErrorHolder
 		get
 		{
 			ErrorHolder holder = this;
-			ServiceException result = holder.error;
-			return result;
+			return holder.error;
 		}
 		set
 		{

@@ -86,8 +86,7 @@ internal sealed class LzCompressor
         int lengthBitCount = 16 - bitCount;
         shift = lengthBitCount;
         lengthBits = length - 3;
-        int token = (offsetBits << shift) | lengthBits;
-        return token;
+        return (offsetBits << shift) | lengthBits;
     }
     /// <summary>
     /// Sets the given bit of the flag byte. A 1 marks a copy token and a 0 a literal byte.

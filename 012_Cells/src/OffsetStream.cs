@@ -23,8 +23,7 @@ internal sealed class OffsetStream : Stream, IDisposable
 
 	public override int ReadByte()
 	{
-		int value = this.baseStream.ReadByte();
-		return value;
+		return this.baseStream.ReadByte();
 	}
 
 	public override void WriteByte(byte value)
@@ -34,8 +33,7 @@ internal sealed class OffsetStream : Stream, IDisposable
 
 	public override int Read(byte[] buffer, int offset, int count)
 	{
-		int value = this.baseStream.Read(buffer, offset, count);
-		return value;
+		return this.baseStream.Read(buffer, offset, count);
 	}
 
 	public override void Write(byte[] buffer, int offset, int count)
@@ -47,8 +45,7 @@ internal sealed class OffsetStream : Stream, IDisposable
 	{
 		get
 		{
-			bool valueBoolean = this.baseStream.CanRead;
-			return valueBoolean;
+			return this.baseStream.CanRead;
 		}
 	}
 
@@ -56,8 +53,7 @@ internal sealed class OffsetStream : Stream, IDisposable
 	{
 		get
 		{
-			bool valueBoolean = this.baseStream.CanSeek;
-			return valueBoolean;
+			return this.baseStream.CanSeek;
 		}
 	}
 
@@ -65,8 +61,7 @@ internal sealed class OffsetStream : Stream, IDisposable
 	{
 		get
 		{
-			bool valueBoolean = false;
-			return valueBoolean;
+			return false;
 		}
 	}
 
@@ -80,8 +75,7 @@ internal sealed class OffsetStream : Stream, IDisposable
 		get
 		{
 			// Length is the base stream's full length, reduced by the start offset.
-			long value = this.baseStream.Length - this.startOffset;
-			return value;
+			return this.baseStream.Length - this.startOffset;
 		}
 	}
 
@@ -90,8 +84,7 @@ internal sealed class OffsetStream : Stream, IDisposable
 		get
 		{
 			long value = this.baseStream.Position;
-			long value2 = value - this.startOffset;
-			return value2;
+			return value - this.startOffset;
 		}
 		set
 		{
@@ -104,8 +97,7 @@ internal sealed class OffsetStream : Stream, IDisposable
 		// Only Begin seeks are shifted by the offset; Current and End offsets pass through, though
 		// the result is always reported relative to the start.
 		long target = origin == SeekOrigin.Begin ? this.startOffset + offset : offset;
-		long value = this.baseStream.Seek(target, origin) - startOffset;
-		return value;
+		return this.baseStream.Seek(target, origin) - startOffset;
 	}
 
 	public override void SetLength(long value)

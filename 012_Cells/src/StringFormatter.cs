@@ -16,8 +16,7 @@ internal sealed class StringFormatter
 	/// </summary>
 	internal static string PassThrough(string text)
 	{
-		string result = text;
-		return result;
+		return text;
 	}
 	/// <summary>
 	/// When a char or int is appended to a string, its ToString result is used. An int's text

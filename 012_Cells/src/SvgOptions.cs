@@ -9,8 +9,7 @@ internal sealed class SvgOptions
 
 	internal int GetIndex()
 	{
-		int result = this.index;
-		return result;
+		return this.index;
 	}
 
 	internal void SetIndex(int value)
@@ -20,8 +19,7 @@ internal sealed class SvgOptions
 
 	internal bool GetIsEnabled()
 	{
-		bool result = this.isEnabled;
-		return result;
+		return this.isEnabled;
 	}
 
 	internal void SetIsEnabled(bool value)
@@ -31,8 +29,7 @@ internal sealed class SvgOptions
 
 	internal bool GetIsHighlighted()
 	{
-		bool result = this.isHighlighted;
-		return result;
+		return this.isHighlighted;
 	}
 
 	internal void SetIsHighlighted(bool value)
@@ -42,8 +39,7 @@ internal sealed class SvgOptions
 
 	internal string GetTitle()
 	{
-		string result = this.title;
-		return result;
+		return this.title;
 	}
 
 	internal void SetTitle(string value)
@@ -53,8 +49,7 @@ internal sealed class SvgOptions
 
 	internal bool GetIsLocked()
 	{
-		bool result = this.isLocked;
-		return result;
+		return this.isLocked;
 	}
 
 	internal void SetIsLocked(bool value)

@@ -8,7 +8,6 @@ internal sealed class ValueParser
 	/// </summary>
 	public static string ExtractValue(string line)
 	{
-		string text = line.Substring(line.IndexOf(':') + 1).Trim();
-		return text;
+		return line.Substring(line.IndexOf(':') + 1).Trim();
 	}
 }
