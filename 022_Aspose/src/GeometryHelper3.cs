@@ -294,8 +294,7 @@ internal static class GeometryHelper3
         var dx = (x2 - x1) * ratio + x1;
         var dy = (y2 - y1) * ratio + y1;
         var alpha = Math.Atan2(y1 - y2, x1 - x2) + (Math.PI / 2);
-        PointF newPoint = new PointF((float)(dx + (Math.Cos(alpha) * distToArrowExtreme)),(float)( dy + (Math.Sin(alpha) * distToArrowExtreme)));
-        return newPoint;
+        return new PointF((float)(dx + (Math.Cos(alpha) * distToArrowExtreme)),(float)( dy + (Math.Sin(alpha) * distToArrowExtreme)));
     }
 
     public static bool AreNearlyEqual(double a, double b, double precision)

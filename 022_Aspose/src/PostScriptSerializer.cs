@@ -220,8 +220,7 @@ internal sealed class PostScriptSerializer {
     private static string FormatDouble(double value) {
         string formatted = value.ToString(StringTable.DecodeString(2109639785), System.Globalization.CultureInfo.InvariantCulture);
         // Any comma in the formatted output is changed to a dot.
-        string result = formatted.Replace(',', '.');
-        return result;
+        return formatted.Replace(',', '.');
     }
     
     private static string GetSeparator(System.Collections.Generic.List<object> items) {

@@ -15,8 +15,7 @@ internal sealed class ScaledLookupTable
     {
         int sum;
         int[,] t = BuildTable(radius, out sum);
-        ScaledLookupTable result = new ScaledLookupTable(radius, t, sum);
-        return result;
+        return new ScaledLookupTable(radius, t, sum);
     }
 
     private static int[,] BuildTable(int radius, out int sum)

@@ -33,7 +33,6 @@ internal sealed class StripCalculator
         {
             height = (stripIndex + 1) * stripHeight - bounds.Y;
         }
-        var result = new Rectangle(bounds.X, y, bounds.Width, height);
-        return result;
+        return new Rectangle(bounds.X, y, bounds.Width, height);
     }
 }
