@@ -21,23 +21,23 @@ internal struct ColorShader
 		{
 			return color;
 		}
-		float num = (float)((int)color.R);
-		float num2 = (float)((int)color.G);
-		float num3 = (float)((int)color.B);
+		float red = color.R;
+		float green = color.G;
+		float blue = color.B;
 		if (factor < 0f)
 		{
 			factor = 1f + factor;
-			num *= factor;
-			num2 *= factor;
-			num3 *= factor;
+			red *= factor;
+			green *= factor;
+			blue *= factor;
 		}
 		else
 		{
-			num = (255f - num) * factor + num;
-			num2 = (255f - num2) * factor + num2;
-			num3 = (255f - num3) * factor + num3;
+			red = (255f - red) * factor + red;
+			green = (255f - green) * factor + green;
+			blue = (255f - blue) * factor + blue;
 		}
-		return Color.FromArgb((int)color.A, (int)num, (int)num2, (int)num3);
+		return Color.FromArgb(color.A, (int)red, (int)green, (int)blue);
 	}
 
 } // struct ColorShader
