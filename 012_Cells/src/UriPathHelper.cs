@@ -67,28 +67,28 @@ internal sealed class UriPathHelper
         return ch >= 'A' && ch <= 'Z';
     }
 
-    public static string JoinPath(string text, string text2)
+    public static string JoinPath(string firstPath, string secondPath)
     {
-        if (!IoUtil.IsNotNullOrEmpty(text))
+        if (!IoUtil.IsNotNullOrEmpty(firstPath))
         {
-            return text2;
+            return secondPath;
         }
-        string str;
+        string separator;
         // The separator already used in the first path is reused when joining.
-        if (text.IndexOf(StringPool.Lookup(-187744852)) != -1)
+        if (firstPath.IndexOf(StringPool.Lookup(-187744852)) != -1)
         {
-            str = StringPool.Lookup(-187744852);
+            separator = StringPool.Lookup(-187744852);
         }
         else
         {
-            str = StringPool.Lookup(-187800408);
+            separator = StringPool.Lookup(-187800408);
         }
         // No second separator is added when the path already ends with one.
-        if (text.EndsWith(str))
+        if (firstPath.EndsWith(separator))
         {
-            return text + text2;
+            return firstPath + secondPath;
         }
-        return text + str + text2;
+        return firstPath + separator + secondPath;
     }
 
     public static bool IsRooted(string text)
