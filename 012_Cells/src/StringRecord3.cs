@@ -10,14 +10,14 @@ internal sealed class StringRecord3 : RecordBase3
 	internal StringRecord3(string text)
 	{
 		typeCode = 1133;
-		int num = 4 + text.Length * 2 + 2 + 4;
-		bodyBytes = new byte[num];
+		int size = 4 + text.Length * 2 + 2 + 4;
+		bodyBytes = new byte[size];
 		bodyBytes[0] = 8;
-		int num2 = 4;
+		int offset = 4;
 		// Only the low two bytes of the length are kept.
-		Array.Copy(BitConverter.GetBytes(text.Length), 0, bodyBytes, num2, 2);
-		num2 += 2;
+		Array.Copy(BitConverter.GetBytes(text.Length), 0, bodyBytes, offset, 2);
+		offset += 2;
 		byte[] bytes = Encoding.Unicode.GetBytes(text);
-		Array.Copy(bytes, 0, bodyBytes, num2, bytes.Length);
+		Array.Copy(bytes, 0, bodyBytes, offset, bytes.Length);
 	}
 }
