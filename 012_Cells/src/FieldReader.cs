@@ -26,26 +26,26 @@ internal sealed class FieldReader
 		{
 			return null;
 		}
-		int num = this.index + 1;
-		bool flag = false;
-		bool flag2 = false;
+		int position = this.index + 1;
+		bool inQuotes = false;
+		bool escaped = false;
 		this.buffer.Remove(0, this.buffer.Length);
-		for (; num != this.pattern.Length; num++)
+		for (; position != this.pattern.Length; position++)
 		{
-			char c = this.pattern[num];
+			char c = this.pattern[position];
 			if (c == '"')
 			{
-				if (!flag2)
+				if (!escaped)
 				{
-					flag = !flag;
+					inQuotes = !inQuotes;
 				}
 				else
 				{
 					this.buffer.Append(c);
-					flag2 = false;
+					escaped = false;
 				}
 			}
-			else if (flag2 | flag)
+			else if (escaped | inQuotes)
 			{
 				if (c == '#' && this.buffer.Length > 0 && this.buffer[this.buffer.Length - 1] == '=')
 				{
@@ -56,11 +56,11 @@ internal sealed class FieldReader
 					this.buffer.Append('\\');
 				}
 				this.buffer.Append(c);
-				flag2 = false;
+				escaped = false;
 			}
 			else if (c == '\\')
 			{
-				flag2 = true;
+				escaped = true;
 			}
 			else
 			{
@@ -72,7 +72,7 @@ internal sealed class FieldReader
 			}
 		}
 		// index stays on the separator, so the next call starts just past it.
-		this.index = num;
+		this.index = position;
 		return this.buffer.ToString().Trim();
 	}
 
