@@ -25,23 +25,20 @@ internal sealed class TimeSpan2
 	/// </summary>
 	internal bool IsSameAs(TimeSpan2 anotherPoint)
 	{
-		bool flag = X != anotherPoint.X;
 		bool result;
-		if (flag)
+		if (X != anotherPoint.X)
 		{
 			result = false;
 		}
 		else
 		{
-			bool flag2 = Y != anotherPoint.Y;
-			if (flag2)
+			if (Y != anotherPoint.Y)
 			{
 				result = false;
 			}
 			else
 			{
-				bool flag3 = Value != anotherPoint.Value;
-				if (flag3)
+				if (Value != anotherPoint.Value)
 				{
 					result = false;
 				}
