@@ -5,12 +5,12 @@ internal static class PercentileCalculator
   {
     // The threshold truncates. For example, total 10 at 25 percent gives 2. A threshold of 0
     // returns index 0.
-    int num1 = (int)((long)total * percent / 100);
-    int num2 = 0;
+    int threshold = (int)((long)total * percent / 100);
+    int runningTotal = 0;
     for (int index = 0; index < histogram.Length; ++index)
     {
-      num2 += histogram[index];
-      if (num2 >= num1)
+      runningTotal += histogram[index];
+      if (runningTotal >= threshold)
         return index;
     }
     // Reached only when the counts sum to less than the threshold.
