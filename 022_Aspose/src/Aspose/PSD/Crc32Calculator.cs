@@ -16,19 +16,19 @@ namespace Aspose.PSD
     {
       // 0xEDB88320 is the reflected CRC-32 polynomial, so bits are processed least significant
       // first.
-      uint num = 3988292384;
+      uint polynomial = 3988292384;
       for (uint index1 = 0; index1 < 256U; ++index1)
       {
-        uint num1 = index1;
+        uint entry = index1;
         for (uint index2 = 8; index2 > 0U; --index2)
         {
-          if (((int) num1 & 1) == 1)
-            num1 = num1 >> 1 ^ num;
+          if (((int) entry & 1) == 1)
+            entry = entry >> 1 ^ polynomial;
           else
-            num1 >>= 1;
+            entry >>= 1;
         }
         // Each entry is the CRC of its byte value after eight shift steps.
-        Crc32Calculator.crcTable[(int) index1] = num1;
+        Crc32Calculator.crcTable[(int) index1] = entry;
       }
     }
   }
