@@ -82,8 +82,7 @@ internal sealed class ConfigParser
         }
         ConfigNode node = root.GetChildren()[0];
         string[] array = path.Split('.');
-        string[] array2 = array;
-        foreach (string part in array2)
+        foreach (string part in array)
         {
             node = node.FindChild(part);
             if (node == null)
@@ -106,8 +105,7 @@ internal sealed class ConfigParser
         }
         ConfigNode node = root.GetChildren()[0];
         string[] array = path.Split('.');
-        string[] array2 = array;
-        foreach (string part in array2)
+        foreach (string part in array)
         {
             node = node.FindChild(part);
             if (node == null)

@@ -189,22 +189,20 @@ internal sealed class FourCC
 	/// </summary>
 	private static bool IsKnownCode(string code)
 	{
-		bool flag = false;
+		bool found = false;
 		string[] array = FourCC.KnownCodes;
 		checked
 		{
 			for (int i = 0; i < array.Length; i++)
 			{
 				string known = array[i];
-				bool flag2 = code == known;
-				if (flag2)
+				if (code == known)
 				{
-					flag = true;
+					found = true;
 					break;
 				}
 			}
-			bool flag3 = !flag;
-			return !flag3;
+			return found;
 		}
 	}
 }
