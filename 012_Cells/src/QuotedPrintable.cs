@@ -31,8 +31,7 @@ internal sealed class QuotedPrintable
 			char c2 = (char)num2;
 			// Printable ASCII except '=', plus CR, LF and space, passes through; other characters
 			// are escaped or copied.
-			bool flag = (c >= '!' && c <= '~' && c != '=') || c == '\r' || c == '\n' || c == ' ';
-			if (!flag)
+			if (!((c >= '!' && c <= '~' && c != '=') || c == '\r' || c == '\n' || c == ' '))
 			{
 				string text = Convert.ToString((int)c, 16);
 				if (c < '\u0010')
@@ -106,8 +105,7 @@ internal sealed class QuotedPrintable
 
 	private static void DecodeLine(string line, StreamWriter writer, Encoding encoding)
 	{
-		bool flag = string.IsNullOrEmpty(line);
-		if (!flag)
+		if (!string.IsNullOrEmpty(line))
 		{
 			char[] array = line.ToCharArray();
 			int i = 0;
@@ -116,19 +114,16 @@ internal sealed class QuotedPrintable
 			while (i < array.Length)
 			{
 				char c = array[i];
-				bool flag2 = c == '=';
-				if (flag2)
+				if (c == '=')
 				{
 					StringBuilder stringBuilder = new StringBuilder();
 					while (i < array.Length)
 					{
 						// An escape needs two hex digits after '='; otherwise the gathered bytes
 						// are flushed and the character is written as is.
-						bool flag3 = array[i] == '=' && i + 2 < array.Length && QuotedPrintable.IsHexDigit(array[i + 1]) && QuotedPrintable.IsHexDigit(array[i + 2]);
-						if (!flag3)
+						if (!(array[i] == '=' && i + 2 < array.Length && QuotedPrintable.IsHexDigit(array[i + 1]) && QuotedPrintable.IsHexDigit(array[i + 2])))
 						{
-							bool flag4 = stringBuilder.Length > 0;
-							if (flag4)
+							if (stringBuilder.Length > 0)
 							{
 								writer.Write(QuotedPrintable.DecodeHex(stringBuilder.ToString(), encoding.WebName));
 							}
@@ -146,16 +141,14 @@ internal sealed class QuotedPrintable
 				}
 				else
 				{
-					bool flag5 = c == ' ';
-					if (flag5)
+					if (c == ' ')
 					{
 						// A run of spaces collapses to a single space.
 						i++;
 						while (i < array.Length)
 						{
 							c = array[i];
-							bool flag6 = c != ' ';
-							if (flag6)
+							if (c != ' ')
 							{
 								i--;
 								break;
@@ -200,11 +193,9 @@ internal sealed class QuotedPrintable
 		while (streamReader.Peek() != -1)
 		{
 			char c = (char)streamReader.Read();
-			bool flag = c == '=';
-			if (flag)
+			if (c == '=')
 			{
-				bool flag2 = QuotedPrintable.DecodeEscape(c, streamReader, streamWriter, encoding);
-				if (flag2)
+				if (QuotedPrintable.DecodeEscape(c, streamReader, streamWriter, encoding))
 				{
 					continue;
 				}
@@ -222,9 +213,8 @@ internal sealed class QuotedPrintable
 	private static bool DecodeEscape(char current, StreamReader reader, StreamWriter writer, Encoding encoding)
 	{
 		char c = (char)reader.Read();
-		bool flag = c == '\n';
 		bool result;
-		if (flag)
+		if (c == '\n')
 		{
 			result = false;
 		}
@@ -232,12 +222,10 @@ internal sealed class QuotedPrintable
 		{
 			char c2 = (char)reader.Read();
 			// "=" followed by CRLF is a soft line break and produces no output.
-			bool flag2 = c != '\r' || c2 != '\n';
-			if (flag2)
+			if (c != '\r' || c2 != '\n')
 			{
 				// A malformed escape is copied through literally as three characters.
-				bool flag3 = !QuotedPrintable.IsHexDigit(c) || !QuotedPrintable.IsHexDigit(c2);
-				if (flag3)
+				if (!QuotedPrintable.IsHexDigit(c) || !QuotedPrintable.IsHexDigit(c2))
 				{
 					writer.Write(current);
 					writer.Write(c);
@@ -257,8 +245,7 @@ internal sealed class QuotedPrintable
 					{
 						c = (char)reader.Read();
 						c2 = (char)reader.Read();
-						bool flag4 = c != '\r' || c2 != '\n';
-						if (flag4)
+						if (c != '\r' || c2 != '\n')
 						{
 							stringBuilder.Append(c);
 							stringBuilder.Append(c2);
@@ -266,8 +253,7 @@ internal sealed class QuotedPrintable
 						next = reader.Read();
 						current = (char)next;
 					}
-					bool flag5 = stringBuilder.Length > 0;
-					if (flag5)
+					if (stringBuilder.Length > 0)
 					{
 						writer.Write(QuotedPrintable.DecodeHex(stringBuilder.ToString(), encoding.WebName));
 					}
@@ -289,22 +275,18 @@ internal sealed class QuotedPrintable
 	private static void DecodeChar(char current, StreamReader reader, StreamWriter writer, Encoding encoding)
 	{
 		// The next character is consumed only when it is the LF of a CRLF pair.
-		bool flag = (current == '\r' && reader.Peek() == 10 && reader.Read() == 10) || current == '\n';
-		if (flag)
+		if ((current == '\r' && reader.Peek() == 10 && reader.Read() == 10) || current == '\n')
 		{
 			int num = reader.Read();
-			bool flag2 = num != -1;
-			if (flag2)
+			if (num != -1)
 			{
-				bool flag3 = num == 32;
-				if (flag3)
+				if (num == 32)
 				{
 					int num2 = reader.Read();
 					bool flag4 = num2 != -1;
 					if (flag4)
 					{
-						bool flag5 = num2 == 32;
-						if (flag5)
+						if (num2 == 32)
 						{
 							writer.Write(' ');
 							return;
@@ -313,8 +295,7 @@ internal sealed class QuotedPrintable
 					writer.Write('\r');
 					writer.Write('\n');
 					writer.Write(' ');
-					bool flag6 = (char)num2 == '=';
-					if (flag6)
+					if ((char)num2 == '=')
 					{
 						QuotedPrintable.DecodeEscape('=', reader, writer, encoding);
 						return;
@@ -328,8 +309,7 @@ internal sealed class QuotedPrintable
 				{
 					writer.Write('\r');
 					writer.Write('\n');
-					bool flag7 = (char)num == '=';
-					if (flag7)
+					if ((char)num == '=')
 					{
 						QuotedPrintable.DecodeEscape('=', reader, writer, encoding);
 						return;
@@ -351,14 +331,12 @@ internal sealed class QuotedPrintable
 
 	private static bool IsHexDigit(char value)
 	{
-		bool flag = value >= '0' && value <= '9';
-		return flag || (value >= 'a' && value <= 'f') || (value >= 'A' && value <= 'F');
+		return (value >= '0' && value <= '9') || (value >= 'a' && value <= 'f') || (value >= 'A' && value <= 'F');
 	}
 
 	private static string DecodeHex(string hex, string encodingName)
 	{
-		bool flag = hex == null;
-		if (flag)
+		if (hex == null)
 		{
 			throw new ArgumentNullException(StringPool.Lookup(-187856399));
 		}
@@ -368,8 +346,7 @@ internal sealed class QuotedPrintable
 		hex = hex.Replace(StringPool.Lookup(-187746057), string.Empty);
 		// An odd-length hex string is padded before pairs are parsed, so the last nibble is not
 		// dropped.
-		bool flag2 = hex.Length % 2 != 0;
-		if (flag2)
+		if (hex.Length % 2 != 0)
 		{
 			hex += StringPool.Lookup(-187769183);
 		}
