@@ -160,8 +160,7 @@ internal sealed class FourCC
 	/// </summary>
 	public static uint EncodeFourCC(string code)
 	{
-		bool flag = code.Length != 4;
-		if (flag)
+		if (code.Length != 4)
 		{
 			throw new ArgumentException(ResourceCache.Lookup(596734278), ResourceCache.Lookup(596734136));
 		}
