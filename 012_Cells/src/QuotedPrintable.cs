@@ -17,7 +17,7 @@ internal sealed class QuotedPrintable
 
 	public static void EncodeInto(Stream input, StreamWriter writer, Encoding encoding)
 	{
-		int num = 1;
+		int column = 1;
 		StreamReader streamReader = new StreamReader(input, encoding);
 		if (streamReader.Peek() == -1)
 		{
@@ -27,8 +27,8 @@ internal sealed class QuotedPrintable
 		char c = (char)streamReader.Read();
 		while (streamReader.Peek() != -1)
 		{
-			int num2 = streamReader.Read();
-			char c2 = (char)num2;
+			int nextCode = streamReader.Read();
+			char c2 = (char)nextCode;
 			// Printable ASCII except '=', plus CR, LF and space, passes through; other characters
 			// are escaped or copied.
 			if (!((c >= '!' && c <= '~' && c != '=') || c == '\r' || c == '\n' || c == ' '))
@@ -37,32 +37,32 @@ internal sealed class QuotedPrintable
 				if (c < '\u0010')
 				{
 					writer.Write(StringPool.Lookup(-187856412) + text);
-					num += 2;
+					column += 2;
 				}
 				else if (c > '\u007f')
 				{
 					// Characters above 0x7F are written unescaped as the character itself.
 					writer.Write(c);
-					num++;
+					column++;
 				}
 				else
 				{
 					writer.Write(StringPool.Lookup(-187751041) + text);
-					num += text.Length;
+					column += text.Length;
 				}
 			}
-			else if (num2 > -1)
+			else if (nextCode > -1)
 			{
-				c2 = (char)num2;
+				c2 = (char)nextCode;
 				if (c == '\t' && (c2 == '\n' || c2 == '\r'))
 				{
 					writer.Write(StringPool.Lookup(-187856401));
-					num += 2;
+					column += 2;
 				}
 				else if (c == ' ' && (c2 == '\n' || c2 == '\r'))
 				{
 					writer.Write(StringPool.Lookup(-187856401));
-					num += 2;
+					column += 2;
 				}
 				else
 				{
@@ -73,21 +73,21 @@ internal sealed class QuotedPrintable
 			{
 				writer.Write(c);
 			}
-			// num tracks the output column; a line feed as the next character resets it to 1.
+			// A line feed as the next character resets the output column to 1.
 			if (c != '\n')
 			{
-				num++;
+				column++;
 			}
 			if (c2 == '\n')
 			{
-				num = 1;
+				column = 1;
 			}
 			// A soft line break is emitted once the column reaches 75, keeping lines under the
 			// 76-character limit.
-			if (num >= 75)
+			if (column >= 75)
 			{
 				writer.WriteLine(StringPool.Lookup(-187751041));
-				num = 1;
+				column = 1;
 			}
 			c = c2;
 		}
