@@ -17,69 +17,67 @@ internal sealed class SampleDecoder : PixelDecoderBase
         /// </summary>
         protected override void WriteRow(object destination, ref int position, byte[] source, int offset, int length, int count)
         {
-            int num1;
-            int num2;
-            int num3;
-            int num4;
+            int result1;
+            int result2;
+            int result3;
+            int resultAlpha;
             int index;
-            int num5;
-            int num6;
-            int num7;
-            int num8;
-            float num9;
+            int sample1;
+            int sample2;
+            int sample3;
+            int alpha;
+            float scale;
             int index2;
             long[] numArray = (long[])destination;
-            bool flag = this.littleEndian;
+            bool isLittleEndian = this.littleEndian;
             for (index = 0; index < count; ++index)
             {
-                if (flag)
+                if (isLittleEndian)
                 {
-                    num5 = (int)source[offset + 1] << 8 | (int)source[offset];
-                    num6 = (int)source[offset + 3] << 8 | (int)source[offset + 2];
-                    num7 = (int)source[offset + 5] << 8 | (int)source[offset + 4];
-                    num8 = (int)source[offset + 7] << 8 | (int)source[offset + 6];
+                    sample1 = (int)source[offset + 1] << 8 | (int)source[offset];
+                    sample2 = (int)source[offset + 3] << 8 | (int)source[offset + 2];
+                    sample3 = (int)source[offset + 5] << 8 | (int)source[offset + 4];
+                    alpha = (int)source[offset + 7] << 8 | (int)source[offset + 6];
                 }
                 else
                 {
-                    num5 = (int)source[offset] << 8 | (int)source[offset + 1];
-                    num6 = (int)source[offset + 2] << 8 | (int)source[offset + 3];
-                    num7 = (int)source[offset + 4] << 8 | (int)source[offset + 5];
-                    num8 = (int)source[offset + 6] << 8 | (int)source[offset + 7];
+                    sample1 = (int)source[offset] << 8 | (int)source[offset + 1];
+                    sample2 = (int)source[offset + 2] << 8 | (int)source[offset + 3];
+                    sample3 = (int)source[offset + 4] << 8 | (int)source[offset + 5];
+                    alpha = (int)source[offset + 6] << 8 | (int)source[offset + 7];
                 }
                 // Divides the colour by alpha to restore full intensity. For example, alpha 32768
                 // and a sample of 16384 give 16384 * 65535 / 32768 = 32767.5, which rounds to
                 // 32768.
-                if (num8 != 0)
+                if (alpha != 0)
                 {
-                    num9 = (float)ushort.MaxValue / (float)num8;
-                    num1 = (int)(num5 * num9 + 0.5);
-                    num2 = (int)(num6 * num9 + 0.5);
-                    num3 = (int)(num7 * num9 + 0.5);
+                    scale = (float)ushort.MaxValue / (float)alpha;
+                    result1 = (int)(sample1 * scale + 0.5);
+                    result2 = (int)(sample2 * scale + 0.5);
+                    result3 = (int)(sample3 * scale + 0.5);
                 }
                 else
                 {
                     // With zero alpha, samples pass through unchanged so there is no division by
                     // zero.
-                    num1 = num5;
-                    num2 = num6;
-                    num3 = num7;
+                    result1 = sample1;
+                    result2 = sample2;
+                    result3 = sample3;
                 }
-                num4 = num8;
+                resultAlpha = alpha;
                 // A sample larger than alpha would scale past 16 bits.
-                if (num1 > (int)ushort.MaxValue)
-                    num1 = (int)ushort.MaxValue;
-                if (num2 > (int)ushort.MaxValue)
-                    num2 = (int)ushort.MaxValue;
-                if (num3 > (int)ushort.MaxValue)
-                    num3 = (int)ushort.MaxValue;
+                if (result1 > (int)ushort.MaxValue)
+                    result1 = (int)ushort.MaxValue;
+                if (result2 > (int)ushort.MaxValue)
+                    result2 = (int)ushort.MaxValue;
+                if (result3 > (int)ushort.MaxValue)
+                    result3 = (int)ushort.MaxValue;
                 // Alpha goes in bits 48 to 63, then the samples in reading order. An alpha of
                 // 0x8000 or more makes the long negative.
-                long num10 = (long)num4 << 48 | (long)num1 << 32 | (long)num2 << 16 | (long)num3;
-                long[] numArray2 = numArray;
+                long packed = (long)resultAlpha << 48 | (long)result1 << 32 | (long)result2 << 16 | (long)result3;
                 index2 = position;
                 position = index2 + 1;
-                long num11 = num10;
-                numArray2[index2] = num11;
+                numArray[index2] = packed;
                 offset += this.bytesPerPixel;
             }
         }
