@@ -18,37 +18,37 @@ internal sealed class TiledPixelProcessor
 	{
 		// Tiles per grid row, rounded up, for example width 100 and tileWidth 32 give 4; the
 		// storage index is row times this plus column.
-		int num = (this.width + this.tileWidth - 1) / this.tileWidth;
-		int num2 = area.Y / this.tileHeight;
-		int num3 = (area.Y + area.Height - 1) / this.tileHeight;
-		int num4 = area.X / this.tileWidth;
-		int num5 = (area.X + area.Width - 1) / this.tileWidth;
-		for (int i = num2; i <= num3; i++)
+		int tilesPerRow = (this.width + this.tileWidth - 1) / this.tileWidth;
+		int firstRow = area.Y / this.tileHeight;
+		int lastRow = (area.Y + area.Height - 1) / this.tileHeight;
+		int firstColumn = area.X / this.tileWidth;
+		int lastColumn = (area.X + area.Width - 1) / this.tileWidth;
+		for (int i = firstRow; i <= lastRow; i++)
 		{
-			int num6 = i * this.tileHeight;
+			int tileTop = i * this.tileHeight;
 			// Only the first tile row starts partway into its tile, and only the last row stops
 			// early; inner rows span whole tiles.
-			int num7 = (i == num2) ? (area.Y % this.tileHeight) : 0;
-			int num8 = (i == num3) ? (area.Bottom - num6 - num7) : (this.tileHeight - num7);
+			int offsetY = (i == firstRow) ? (area.Y % this.tileHeight) : 0;
+			int pieceHeight = (i == lastRow) ? (area.Bottom - tileTop - offsetY) : (this.tileHeight - offsetY);
 			// When the area crosses several tile columns, the pieces are collected into one buffer
 			// for the row band and handed over once. A single column goes straight to the loader.
-			if (num5 > num4)
+			if (lastColumn > firstColumn)
 			{
-				Rectangle rectangle = new Rectangle(area.X, num6 + num7, area.Width, num8);
+				Rectangle rectangle = new Rectangle(area.X, tileTop + offsetY, area.Width, pieceHeight);
 				PartialArgb32Loader rowLoader = new PartialArgb32Loader(rectangle);
-				for (int j = num4; j <= num5; j++)
+				for (int j = firstColumn; j <= lastColumn; j++)
 				{
-					int num9 = j * this.tileWidth;
-					int num10 = (j == num4) ? (area.X % this.tileWidth) : 0;
-					int num11 = (j == num5) ? (area.Right - num9 - num10) : (this.tileWidth - num10);
-					int storageIndex = i * num + j;
-					Rectangle destRect = new Rectangle(num10, num7, num11, num8);
+					int tileLeft = j * this.tileWidth;
+					int offsetX = (j == firstColumn) ? (area.X % this.tileWidth) : 0;
+					int pieceWidth = (j == lastColumn) ? (area.Right - tileLeft - offsetX) : (this.tileWidth - offsetX);
+					int storageIndex = i * tilesPerRow + j;
+					Rectangle destRect = new Rectangle(offsetX, offsetY, pieceWidth, pieceHeight);
 					int[] array = indexer.GetIndices(storageIndex, j, i, destRect);
 					if (array != null)
 					{
 						// GetIndices takes tile-local coordinates; the offset moves the rectangle
 						// back to image coordinates before loading.
-						destRect.Offset(num9, num6);
+						destRect.Offset(tileLeft, tileTop);
 						rowLoader.Process(destRect, array, destRect.Location, new Point(destRect.Right, destRect.Bottom));
 					}
 				}
@@ -58,18 +58,18 @@ internal sealed class TiledPixelProcessor
 					this.loader.Process(rectangle, rowLoader.GetPixels(), rectangle.Location, new Point(rectangle.Right, rectangle.Bottom));
 				}
 			}
-			else if (num5 == num4)
+			else if (lastColumn == firstColumn)
 			{
-				int num12 = num4;
-				int num13 = num12 * this.tileWidth;
-				int num14 = area.X % this.tileWidth;
-				int num15 = area.Right - num13 - num14;
-				int storageIndex = i * num + num12;
-				Rectangle rectangle2 = new Rectangle(num14, num7, num15, num8);
-				int[] array = indexer.GetIndices(storageIndex, num12, i, rectangle2);
+				int column = firstColumn;
+				int tileLeft = column * this.tileWidth;
+				int offsetX = area.X % this.tileWidth;
+				int pieceWidth = area.Right - tileLeft - offsetX;
+				int storageIndex = i * tilesPerRow + column;
+				Rectangle rectangle2 = new Rectangle(offsetX, offsetY, pieceWidth, pieceHeight);
+				int[] array = indexer.GetIndices(storageIndex, column, i, rectangle2);
 				if (array != null)
 				{
-					rectangle2.Offset(num13, num6);
+					rectangle2.Offset(tileLeft, tileTop);
 					this.loader.Process(rectangle2, array, rectangle2.Location, new Point(rectangle2.Right, rectangle2.Bottom));
 				}
 			}
