@@ -34,86 +34,86 @@ internal sealed class DeltaRowDecoder : PackedBitReader
 	protected override void EmitRun(object bitmap, ref int k, IList<byte> array, int inputIndexOffset, int x, int count)
 	{
 		int[] pixels = (int[])bitmap;
-		int num = lastRed;
-		int num2 = lastGreen;
-		int num3 = lastBlue;
-		int num4 = lastAlpha;
-		bool obj = isLittleEndian;
+		int red = lastRed;
+		int green = lastGreen;
+		int blue = lastBlue;
+		int alpha = lastAlpha;
+		bool littleEndian = isLittleEndian;
 		// 0.0038910506 is 255 / 65535, scaling 16-bit samples to 8 bits; 65535 maps to 255.
-		float num5 = 0.0038910506f;
+		float scale = 0.0038910506f;
 		for (int i = 0; i < count; i++)
 		{
-			int num6;
-			int num7;
-			int num8;
-			int num9;
-			if (obj)
+			int deltaRed;
+			int deltaGreen;
+			int deltaBlue;
+			int deltaAlpha;
+			if (littleEndian)
 			{
-				num6 = (array[inputIndexOffset + 1] << 8) | array[inputIndexOffset];
-				num7 = (array[inputIndexOffset + 3] << 8) | array[inputIndexOffset + 2];
-				num8 = (array[inputIndexOffset + 5] << 8) | array[inputIndexOffset + 4];
-				num9 = (array[inputIndexOffset + 7] << 8) | array[inputIndexOffset + 6];
+				deltaRed = (array[inputIndexOffset + 1] << 8) | array[inputIndexOffset];
+				deltaGreen = (array[inputIndexOffset + 3] << 8) | array[inputIndexOffset + 2];
+				deltaBlue = (array[inputIndexOffset + 5] << 8) | array[inputIndexOffset + 4];
+				deltaAlpha = (array[inputIndexOffset + 7] << 8) | array[inputIndexOffset + 6];
 			}
 			else
 			{
-				num6 = (array[inputIndexOffset] << 8) | array[inputIndexOffset + 1];
-				num7 = (array[inputIndexOffset + 2] << 8) | array[inputIndexOffset + 3];
-				num8 = (array[inputIndexOffset + 4] << 8) | array[inputIndexOffset + 5];
-				num9 = (array[inputIndexOffset + 6] << 8) | array[inputIndexOffset + 7];
+				deltaRed = (array[inputIndexOffset] << 8) | array[inputIndexOffset + 1];
+				deltaGreen = (array[inputIndexOffset + 2] << 8) | array[inputIndexOffset + 3];
+				deltaBlue = (array[inputIndexOffset + 4] << 8) | array[inputIndexOffset + 5];
+				deltaAlpha = (array[inputIndexOffset + 6] << 8) | array[inputIndexOffset + 7];
 			}
-			num = (num + num6) & 0xFFFF;
-			num2 = (num2 + num7) & 0xFFFF;
-			num3 = (num3 + num8) & 0xFFFF;
-			num4 = (num4 + num9) & 0xFFFF;
-			int num10;
-			int num11;
-			int num12;
+			red = (red + deltaRed) & 0xFFFF;
+			green = (green + deltaGreen) & 0xFFFF;
+			blue = (blue + deltaBlue) & 0xFFFF;
+			alpha = (alpha + deltaAlpha) & 0xFFFF;
+			int outRed;
+			int outGreen;
+			int outBlue;
 			// Colour is divided by alpha (un-premultiplied) before scaling; zero alpha skips the
 			// division to avoid dividing by zero.
-			if (num4 != 0)
+			if (alpha != 0)
 			{
-				float num13 = 65535f / (float)num4;
-				num10 = (int)((float)num * num13 + 0.5);
-				num11 = (int)((float)num2 * num13 + 0.5);
-				num12 = (int)((float)num3 * num13 + 0.5);
+				float alphaScale = 65535f / (float)alpha;
+				outRed = (int)((float)red * alphaScale + 0.5);
+				outGreen = (int)((float)green * alphaScale + 0.5);
+				outBlue = (int)((float)blue * alphaScale + 0.5);
 			}
 			else
 			{
-				num10 = num;
-				num11 = num2;
-				num12 = num3;
+				outRed = red;
+				outGreen = green;
+				outBlue = blue;
 			}
-			num10 = (int)((float)num10 * num5 + 0.5f);
-			num11 = (int)((float)num11 * num5 + 0.5f);
-			num12 = (int)((float)num12 * num5 + 0.5f);
-			int num14 = (int)((float)num4 * num5 + 0.5f);
+			outRed = (int)((float)outRed * scale + 0.5f);
+			outGreen = (int)((float)outGreen * scale + 0.5f);
+			outBlue = (int)((float)outBlue * scale + 0.5f);
+			int outAlpha = (int)((float)alpha * scale + 0.5f);
 			// Un-premultiplying can push colour above 65535, so each channel is clamped to 255
 			// after scaling.
-			if (num10 > 255)
+			if (outRed > 255)
 			{
-				num10 = 255;
+				outRed = 255;
 			}
-			if (num11 > 255)
+			if (outGreen > 255)
 			{
-				num11 = 255;
+				outGreen = 255;
 			}
-			if (num12 > 255)
+			if (outBlue > 255)
 			{
-				num12 = 255;
+				outBlue = 255;
 			}
-			if (num14 > 255)
+			if (outAlpha > 255)
 			{
-				num14 = 255;
+				outAlpha = 255;
 			}
 			// Packed as ARGB with alpha in the top byte.
-			int num15 = (num14 << 24) | (num10 << 16) | (num11 << 8) | num12;
-			pixels[k++] = num15;
+			int argb = (outAlpha << 24) | (outRed << 16) | (outGreen << 8) | outBlue;
+			pixels[k++] = argb;
 			inputIndexOffset += bytesPerPixel;
 		}
-		lastRed = num;
-		lastGreen = num2;
-		lastBlue = num3;
-		lastAlpha = num4;
+		lastRed = red;
+		lastGreen = green;
+		lastBlue = blue;
+		lastAlpha = alpha;
 	}
 
 	/// <summary>
@@ -122,41 +122,41 @@ internal sealed class DeltaRowDecoder : PackedBitReader
 	/// </summary>
 	protected override void EmitRowBytes(IList<byte> inputColor, int inputIndexOffset, int outputIndexOffset, int count)
 	{
-		int num = lastRed;
-		int num2 = lastGreen;
-		int num3 = lastBlue;
-		int num4 = lastAlpha;
-		bool obj = isLittleEndian;
+		int red = lastRed;
+		int green = lastGreen;
+		int blue = lastBlue;
+		int alpha = lastAlpha;
+		bool littleEndian = isLittleEndian;
 		for (int i = 0; i < count; i++)
 		{
-			int num5;
-			int num6;
-			int num7;
-			int num8;
-			if (obj)
+			int deltaRed;
+			int deltaGreen;
+			int deltaBlue;
+			int deltaAlpha;
+			if (littleEndian)
 			{
-				num5 = (inputColor[inputIndexOffset + 1] << 8) | inputColor[inputIndexOffset];
-				num6 = (inputColor[inputIndexOffset + 3] << 8) | inputColor[inputIndexOffset + 2];
-				num7 = (inputColor[inputIndexOffset + 5] << 8) | inputColor[inputIndexOffset + 4];
-				num8 = (inputColor[inputIndexOffset + 7] << 8) | inputColor[inputIndexOffset + 6];
+				deltaRed = (inputColor[inputIndexOffset + 1] << 8) | inputColor[inputIndexOffset];
+				deltaGreen = (inputColor[inputIndexOffset + 3] << 8) | inputColor[inputIndexOffset + 2];
+				deltaBlue = (inputColor[inputIndexOffset + 5] << 8) | inputColor[inputIndexOffset + 4];
+				deltaAlpha = (inputColor[inputIndexOffset + 7] << 8) | inputColor[inputIndexOffset + 6];
 			}
 			else
 			{
-				num5 = (inputColor[inputIndexOffset] << 8) | inputColor[inputIndexOffset + 1];
-				num6 = (inputColor[inputIndexOffset + 2] << 8) | inputColor[inputIndexOffset + 3];
-				num7 = (inputColor[inputIndexOffset + 4] << 8) | inputColor[inputIndexOffset + 5];
-				num8 = (inputColor[inputIndexOffset + 6] << 8) | inputColor[inputIndexOffset + 7];
+				deltaRed = (inputColor[inputIndexOffset] << 8) | inputColor[inputIndexOffset + 1];
+				deltaGreen = (inputColor[inputIndexOffset + 2] << 8) | inputColor[inputIndexOffset + 3];
+				deltaBlue = (inputColor[inputIndexOffset + 4] << 8) | inputColor[inputIndexOffset + 5];
+				deltaAlpha = (inputColor[inputIndexOffset + 6] << 8) | inputColor[inputIndexOffset + 7];
 			}
-			num = (num + num5) & 0xFFFF;
-			num2 = (num2 + num6) & 0xFFFF;
-			num3 = (num3 + num7) & 0xFFFF;
-			num4 = (num4 + num8) & 0xFFFF;
+			red = (red + deltaRed) & 0xFFFF;
+			green = (green + deltaGreen) & 0xFFFF;
+			blue = (blue + deltaBlue) & 0xFFFF;
+			alpha = (alpha + deltaAlpha) & 0xFFFF;
 			inputIndexOffset += bytesPerPixel;
 		}
-		lastRed = num;
-		lastGreen = num2;
-		lastBlue = num3;
-		lastAlpha = num4;
+		lastRed = red;
+		lastGreen = green;
+		lastBlue = blue;
+		lastAlpha = alpha;
 	}
 
 	/// <summary>
