@@ -483,10 +483,10 @@ internal abstract class BezierMath
 	internal static PointF RotatePoint(PointF a, PointF b, float e)
 	{
 		double deltaX = (double)System.Math.Abs(a.X - b.X);
-		double angle = System.Math.Atan((double)System.Math.Abs(a.Y - b.Y) / deltaX) * 180.0 / 3.1415926535897931;
+		double angle = System.Math.Atan((double)System.Math.Abs(a.Y - b.Y) / deltaX) * 180.0 / System.Math.PI;
 		double distance = System.Math.Sqrt(System.Math.Pow(System.Convert.ToDouble(a.X - b.X), 2.0) + System.Math.Pow(System.Convert.ToDouble(a.Y - b.Y), 2.0));
-		double x = distance * System.Math.Cos((angle + (double)e) * 3.1415926535897931 / 180.0);
-		double y = distance * System.Math.Sin((angle + (double)e) * 3.1415926535897931 / 180.0);
+		double x = distance * System.Math.Cos((angle + (double)e) * System.Math.PI / 180.0);
+		double y = distance * System.Math.Sin((angle + (double)e) * System.Math.PI / 180.0);
 		return new PointF((float)x, (float)y);
 	}
 }
