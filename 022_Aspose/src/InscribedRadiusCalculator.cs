@@ -4,7 +4,7 @@ internal static class InscribedRadiusCalculator
 {
     internal static double ComputeInscribedRadius(int width, int height, double angleDegrees, double scalePercent)
     {
-        var angleRadians = angleDegrees*3.1415926535897931d/180d;
+        var angleRadians = angleDegrees*Math.PI/180d;
         var cos = Math.Abs(Math.Cos(angleRadians));
         var sin = Math.Abs(Math.Sin(angleRadians));
         var horizontalRadius = cos > 1E-09 ? width/2.0/cos : double.PositiveInfinity;

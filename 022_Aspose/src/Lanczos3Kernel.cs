@@ -34,7 +34,7 @@ internal sealed class Lanczos3Kernel : IScalable
         {
             return 1d;
         }
-        value *= 3.141592653589793d;
+        value *= System.Math.PI;
         return System.Math.Sin(value) / value;
     }
 }
