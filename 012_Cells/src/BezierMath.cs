@@ -4,21 +4,21 @@ using System.Drawing;
 internal abstract class BezierMath
 {
 	/// <summary>
-	/// Solves a·t² + b·t + e = 0 into g, which needs room for two roots, and returns the root
+	/// Solves a·t² + b·t + c = 0 into roots, which needs room for two roots, and returns the root
 	/// count.
 	/// </summary>
-	public static int SolveQuadratic(float a, float b, float e, float[] g)
+	public static int SolveQuadratic(float a, float b, float c, float[] roots)
 	{
 		if (a == 0f)
 		{
-			return BezierMath.SolveLinear(b, e, g);
+			return BezierMath.SolveLinear(b, c, roots);
 		}
-		float discriminant = b * b - 4f * a * e;
+		float discriminant = b * b - 4f * a * c;
 		// A discriminant that is tiny relative to b² is treated as a double root, so near-tangent
 		// cases give one root, not none.
 		if (System.Math.Abs(discriminant) <= 1.4210855E-14f * b * b)
 		{
-			g[0] = -b / (2f * a);
+			roots[0] = -b / (2f * a);
 			return 1;
 		}
 		if (discriminant < 0f)
@@ -26,10 +26,10 @@ internal abstract class BezierMath
 			return 0;
 		}
 		discriminant = (float)System.Math.Sqrt((double)discriminant);
-		// q takes the sign of b so the sum never cancels; the two roots are then 2e/q and q/(2a).
+		// q takes the sign of b so the sum never cancels; the two roots are then 2c/q and q/(2a).
 		float q = -(b + BezierMath.CopySign(discriminant, b));
-		g[0] = 2f * e / q;
-		g[1] = q / (2f * a);
+		roots[0] = 2f * c / q;
+		roots[1] = q / (2f * a);
 		return 2;
 	}
 
@@ -182,7 +182,7 @@ internal abstract class BezierMath
 		return rootCount;
 	}
 
-	public static int SolveLinear(float a, float b, float[] e)
+	public static int SolveLinear(float a, float b, float[] roots)
 	{
 		if (a == 0f)
 		{
@@ -190,12 +190,12 @@ internal abstract class BezierMath
 			{
 				return 0;
 			}
-			e[0] = 0f;
+			roots[0] = 0f;
 			return 1;
 		}
 		else
 		{
-			e[0] = -b / a;
+			roots[0] = -b / a;
 			return 1;
 		}
 	}
@@ -223,16 +223,16 @@ internal abstract class BezierMath
 	}
 
 	/// <summary>
-	/// De Casteljau evaluation of the cubic with control points a, b, e, g at parameter r.
+	/// De Casteljau evaluation of the cubic with control points p0, p1, p2, p3 at parameter t.
 	/// </summary>
-	public static PointF EvaluateBezier(PointF a, PointF b, PointF e, PointF g, float r)
+	public static PointF EvaluateBezier(PointF p0, PointF p1, PointF p2, PointF p3, float t)
 	{
-		PointF pointF = BezierMath.LerpPoint(a, b, r);
-		PointF pointF2 = BezierMath.LerpPoint(b, e, r);
-		PointF pointF3 = BezierMath.LerpPoint(e, g, r);
-		PointF pointF4 = BezierMath.LerpPoint(pointF, pointF2, r);
-		PointF pointF5 = BezierMath.LerpPoint(pointF2, pointF3, r);
-		return BezierMath.LerpPoint(pointF4, pointF5, r);
+		PointF p01 = BezierMath.LerpPoint(p0, p1, t);
+		PointF p12 = BezierMath.LerpPoint(p1, p2, t);
+		PointF p23 = BezierMath.LerpPoint(p2, p3, t);
+		PointF p012 = BezierMath.LerpPoint(p01, p12, t);
+		PointF p123 = BezierMath.LerpPoint(p12, p23, t);
+		return BezierMath.LerpPoint(p012, p123, t);
 	}
 
 	/// <summary>
@@ -451,29 +451,29 @@ internal abstract class BezierMath
 		return arrayList;
 	}
 
-	internal static PointF LerpPoint(PointF a, PointF b, float e)
+	internal static PointF LerpPoint(PointF start, PointF end, float t)
 	{
 		PointF result = new PointF
 		{
-			X = a.X + (b.X - a.X) * e,
-			Y = a.Y + (b.Y - a.Y) * e
+			X = start.X + (end.X - start.X) * t,
+			Y = start.Y + (end.Y - start.Y) * t
 		};
 		return result;
 	}
 
-	internal static float Interpolate(float a, float b, float e)
+	internal static float Interpolate(float start, float end, float t)
 	{
-		if (e < 0f || e > 1f)
+		if (t < 0f || t > 1f)
 		{
 			return 0f;
 		}
-		// Both branches equal a + (b − a)·e; the branch keeps the multiplied difference
+		// Both branches equal start + (end − start)·t; the branch keeps the multiplied difference
 		// non-negative.
-		if (a <= b)
+		if (start <= end)
 		{
-			return a + (b - a) * e;
+			return start + (end - start) * t;
 		}
-		return b + (a - b) * (1f - e);
+		return end + (start - end) * (1f - t);
 	}
 
 	/// <summary>
