@@ -34,17 +34,17 @@ internal sealed class SampleDecoder : PixelDecoderBase
             {
                 if (isLittleEndian)
                 {
-                    sample1 = (int)source[offset + 1] << 8 | (int)source[offset];
-                    sample2 = (int)source[offset + 3] << 8 | (int)source[offset + 2];
-                    sample3 = (int)source[offset + 5] << 8 | (int)source[offset + 4];
-                    alpha = (int)source[offset + 7] << 8 | (int)source[offset + 6];
+                    sample1 = source[offset + 1] << 8 | source[offset];
+                    sample2 = source[offset + 3] << 8 | source[offset + 2];
+                    sample3 = source[offset + 5] << 8 | source[offset + 4];
+                    alpha = source[offset + 7] << 8 | source[offset + 6];
                 }
                 else
                 {
-                    sample1 = (int)source[offset] << 8 | (int)source[offset + 1];
-                    sample2 = (int)source[offset + 2] << 8 | (int)source[offset + 3];
-                    sample3 = (int)source[offset + 4] << 8 | (int)source[offset + 5];
-                    alpha = (int)source[offset + 6] << 8 | (int)source[offset + 7];
+                    sample1 = source[offset] << 8 | source[offset + 1];
+                    sample2 = source[offset + 2] << 8 | source[offset + 3];
+                    sample3 = source[offset + 4] << 8 | source[offset + 5];
+                    alpha = source[offset + 6] << 8 | source[offset + 7];
                 }
                 // Divides the colour by alpha to restore full intensity. For example, alpha 32768
                 // and a sample of 16384 give 16384 * 65535 / 32768 = 32767.5, which rounds to
@@ -66,12 +66,12 @@ internal sealed class SampleDecoder : PixelDecoderBase
                 }
                 resultAlpha = alpha;
                 // A sample larger than alpha would scale past 16 bits.
-                if (result1 > (int)ushort.MaxValue)
-                    result1 = (int)ushort.MaxValue;
-                if (result2 > (int)ushort.MaxValue)
-                    result2 = (int)ushort.MaxValue;
-                if (result3 > (int)ushort.MaxValue)
-                    result3 = (int)ushort.MaxValue;
+                if (result1 > ushort.MaxValue)
+                    result1 = ushort.MaxValue;
+                if (result2 > ushort.MaxValue)
+                    result2 = ushort.MaxValue;
+                if (result3 > ushort.MaxValue)
+                    result3 = ushort.MaxValue;
                 // Alpha goes in bits 48 to 63, then the samples in reading order. An alpha of
                 // 0x8000 or more makes the long negative.
                 long packed = (long)resultAlpha << 48 | (long)result1 << 32 | (long)result2 << 16 | (long)result3;
