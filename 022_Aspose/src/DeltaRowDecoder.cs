@@ -72,10 +72,10 @@ internal sealed class DeltaRowDecoder : PackedBitReader
 			// division to avoid dividing by zero.
 			if (alpha != 0)
 			{
-				float alphaScale = 65535f / (float)alpha;
-				outRed = (int)((float)red * alphaScale + 0.5);
-				outGreen = (int)((float)green * alphaScale + 0.5);
-				outBlue = (int)((float)blue * alphaScale + 0.5);
+				float alphaScale = 65535f / alpha;
+				outRed = (int)(red * alphaScale + 0.5);
+				outGreen = (int)(green * alphaScale + 0.5);
+				outBlue = (int)(blue * alphaScale + 0.5);
 			}
 			else
 			{
@@ -83,10 +83,10 @@ internal sealed class DeltaRowDecoder : PackedBitReader
 				outGreen = green;
 				outBlue = blue;
 			}
-			outRed = (int)((float)outRed * scale + 0.5f);
-			outGreen = (int)((float)outGreen * scale + 0.5f);
-			outBlue = (int)((float)outBlue * scale + 0.5f);
-			int outAlpha = (int)((float)alpha * scale + 0.5f);
+			outRed = (int)(outRed * scale + 0.5f);
+			outGreen = (int)(outGreen * scale + 0.5f);
+			outBlue = (int)(outBlue * scale + 0.5f);
+			int outAlpha = (int)(alpha * scale + 0.5f);
 			// Un-premultiplying can push colour above 65535, so each channel is clamped to 255
 			// after scaling.
 			if (outRed > 255)
