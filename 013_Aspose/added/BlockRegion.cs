@@ -163,9 +163,6 @@ internal partial struct BlockRegion
 
     public static BlockRegion Intersection(BlockRegion a, BlockRegion b) => Intersect(a, b);
 
-    /// <summary>The common part of two regions.</summary>
-    public static BlockRegion d(BlockRegion a, BlockRegion b) => Intersect(a, b);
-
     public void Intersect(BlockRegion other) => this = Intersect(this, other);
 
     public static bool operator ==(BlockRegion left, BlockRegion right)

@@ -33,14 +33,8 @@ internal struct ColorMap2
         return new ColorMap2(argb);
     }
 
-    /// <summary>The colour with the given packed value.</summary>
-    public static ColorMap2 d(int argb)
-    {
-        return new ColorMap2(argb);
-    }
-
     /// <summary>The colour with the given alpha, red, green and blue components.</summary>
-    public static ColorMap2 d(int alpha, int red, int green, int blue)
+    public static ColorMap2 FromArgb(int alpha, int red, int green, int blue)
     {
         return new ColorMap2((int)((uint)(alpha & 0xFF) << 24 | (uint)(red & 0xFF) << 16 | (uint)(green & 0xFF) << 8 | (uint)(blue & 0xFF)));
     }

@@ -14,25 +14,13 @@ internal static class ValueEncoder
     }
 
     /// <summary>Reverses the byte order.</summary>
-    public static ushort d(ushort value)
-    {
-        return SwapBytes(value);
-    }
-
-    /// <summary>Reverses the byte order.</summary>
-    public static short d(short value)
+    public static short SwapBytes(short value)
     {
         return (short)SwapBytes((ushort)value);
     }
 
     /// <summary>Reverses the byte order.</summary>
-    public static uint d(uint value)
-    {
-        return SwapBytes(value);
-    }
-
-    /// <summary>Reverses the byte order.</summary>
-    public static int d(int value)
+    public static int SwapBytes(int value)
     {
         return (int)SwapBytes((uint)value);
     }

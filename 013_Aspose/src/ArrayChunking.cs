@@ -68,7 +68,7 @@ internal static partial class ArrayChunking
     if (src.Length < srcStride * srcRect.t() || buffer.Length < requiredLength)
       throw new ArgumentException(StringTable.d(2013459270));
     // Only the overlap of the two rectangles is copied.
-    BlockRegion region = BlockRegion.d(srcRect, rect);
+    BlockRegion region = BlockRegion.Intersect(srcRect, rect);
     long count = region.c() * pixelSize;
     for (int beginy = region.GetTop(); beginy < region.m(); ++beginy)
     {
@@ -96,7 +96,7 @@ internal static partial class ArrayChunking
       throw new ArgumentNullException(StringTable.d(2013459224));
     if (src.Length < srcRect.c() * srcRect.t() || dst.Length < rect.c() * rect.t())
       throw new ArgumentException(StringTable.d(2013459270));
-    BlockRegion region = BlockRegion.d(srcRect, rect);
+    BlockRegion region = BlockRegion.Intersect(srcRect, rect);
     for (int row = region.GetTop(); row < region.m(); ++row)
     {
       // With srcRect.c() = 10, a row 3 past srcRect's first row and a column 2 past its left edge

@@ -366,7 +366,7 @@ internal abstract partial class RasterImage2 : BitmapProvider, IIntProvider, IPr
     /// absolute value. An empty intersection throws.
     /// </summary>
     public static BlockRegion ComputeRect(BlockRegion rect, int width, int height) {
-        BlockRegion region = BlockRegion.d(rect, new BlockRegion(default(ColorBuffer), new Bitmap3(Math.Abs(width), Math.Abs(height))));
+        BlockRegion region = BlockRegion.Intersect(rect, new BlockRegion(default(ColorBuffer), new Bitmap3(Math.Abs(width), Math.Abs(height))));
         if (region.c() <= 0 || region.t() <= 0) {
             throw new ArgumentException(StringTable.d(2013414442));
         }

@@ -21,21 +21,21 @@ internal sealed class BigEndianReader
     }
     public int ReadBigEndianInt32()
     {
-        return ValueEncoder.d(this.reader.ReadInt32());
+        return ValueEncoder.SwapBytes(this.reader.ReadInt32());
     }
     [CLSCompliant(false)]
     public uint ReadBigEndianUInt32()
     {
-        return ValueEncoder.d(this.reader.ReadUInt32());
+        return ValueEncoder.SwapBytes(this.reader.ReadUInt32());
     }
     public short ReadBigEndianInt16()
     {
-        return ValueEncoder.d(this.reader.ReadInt16());
+        return ValueEncoder.SwapBytes(this.reader.ReadInt16());
     }
     [CLSCompliant(false)]
     public ushort ReadBigEndianUInt16()
     {
-        return ValueEncoder.d(this.reader.ReadUInt16());
+        return ValueEncoder.SwapBytes(this.reader.ReadUInt16());
     }
     public float ReadBigEndianSingle()
     {

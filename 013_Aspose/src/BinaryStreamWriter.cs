@@ -16,26 +16,26 @@ internal sealed class BinaryStreamWriter
 
 	public void WriteInt(int value)
 	{
-		writer.Write(ValueEncoder.d(value));
+		writer.Write(ValueEncoder.SwapBytes(value));
 	}
 
 	[CLSCompliant(false)]
 	public void WriteUInt(uint value)
 	{
 		// The encoded unsigned value is written as a four-byte int.
-		writer.Write((int)ValueEncoder.d(value));
+		writer.Write((int)ValueEncoder.SwapBytes(value));
 	}
 
 	[CLSCompliant(false)]
 	public void WriteUShort(ushort value)
 	{
-		writer.Write((ushort)ValueEncoder.d(value));
+		writer.Write((ushort)ValueEncoder.SwapBytes(value));
 	}
 
 	public void WriteShort(int value)
 	{
 		// The int is truncated to short before encoding, so bits above sixteen are dropped.
-		writer.Write(ValueEncoder.d((short)value));
+		writer.Write(ValueEncoder.SwapBytes((short)value));
 	}
 
 	public void WriteByte(byte value)

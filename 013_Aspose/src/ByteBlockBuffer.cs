@@ -63,7 +63,7 @@ internal class ByteBlockBuffer : BlockBuffer<byte[]>, IBufferEncoder
         // region width.
         long rowSpan = wM.d(input.c() * pixelSize) * 8L;
         // Only the overlap of the input and output regions is copied.
-        BlockRegion inflatedBounds = BlockRegion.d(input, output);
+        BlockRegion inflatedBounds = BlockRegion.Intersect(input, output);
 
         for (var row = inflatedBounds.GetTop(); row < inflatedBounds.m(); row++)
         {

@@ -20,7 +20,7 @@ internal sealed class GrayscaleRenderer : ImageFilterBase
         bool grayscale = color.ign();
         // Scales the first component by opacity and truncates it to a byte. For example, 200 at
         // opacity 0.5 becomes 100.
-        color = ColorMap2.d((int)(byte)(color.GetAlpha() * opacity), color.GetRed(), color.GetGreen(), color.GetBlue());
+        color = ColorMap2.FromArgb((int)(byte)(color.GetAlpha() * opacity), color.GetRed(), color.GetGreen(), color.GetBlue());
 
         int fillValue = color.ToArgb(), skipValue = skipColor.ToArgb();
         for (int i = 0; i < source.Count; i++)

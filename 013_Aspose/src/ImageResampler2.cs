@@ -297,7 +297,7 @@ internal static class ImageResampler2
           blue = 0;
         }
 
-        newImage[x + (y * newWidth)] = ColorMap2.d(alpha, red, green, blue);
+        newImage[x + (y * newWidth)] = ColorMap2.FromArgb(alpha, red, green, blue);
       }
     }
 

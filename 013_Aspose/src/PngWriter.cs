@@ -189,7 +189,7 @@ internal static class PngWriter
         // write the image
         try
         {
-            BlockRegion lrect = BlockRegion.d(((RasterImage2)rawImage).Bounds(), matrix);
+            BlockRegion lrect = BlockRegion.Intersect(((RasterImage2)rawImage).Bounds(), matrix);
 
             // An empty intersection still runs the encoder setup and the stream finalisation, so a
             // valid PNG is produced.

@@ -3,8 +3,8 @@ internal static class RangeCloner {
         Range copy = null;
         if (range != null) {
             copy = new Range();
-            copy.d(ColorMap2.d(range.d().ToArgb()));
-            copy.v(ColorMap2.d(range.v().ToArgb()));
+            copy.d(ColorMap2.FromArgb(range.d().ToArgb()));
+            copy.v(ColorMap2.FromArgb(range.v().ToArgb()));
         }
         return copy;
     }
@@ -15,8 +15,8 @@ internal static class RangeCloner {
             for (int i = 0; i < copies.Length; i++) {
                 Range original = ranges[i];
                 Range copy = new Range();
-                copy.d(ColorMap2.d(original.d().ToArgb()));
-                copy.v(ColorMap2.d(original.v().ToArgb()));
+                copy.d(ColorMap2.FromArgb(original.d().ToArgb()));
+                copy.v(ColorMap2.FromArgb(original.v().ToArgb()));
                 copies[i] = copy;
             }
         }

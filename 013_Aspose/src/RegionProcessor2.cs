@@ -16,7 +16,7 @@ internal abstract partial class RegionProcessor2 : ProcessorBase3
         // This negated offset moves source bounds into coordinates relative to the area.
         this.shift = new ColorBuffer(-area.GetLeft(), -area.GetTop());
         this.area = area;
-        BlockRegion visible = BlockRegion.d(((RasterImage2)image).Bounds(), area);
+        BlockRegion visible = BlockRegion.Intersect(((RasterImage2)image).Bounds(), area);
         // Padding is needed only when the visible part is smaller than the area in width or
         // height, and only while slice handling is disabled.
         this.padRemainder = (visible.c() < area.c() || visible.t() < area.t()) & disableSlicesHandling;
@@ -50,7 +50,7 @@ internal abstract partial class RegionProcessor2 : ProcessorBase3
 
     protected IIntProvider CreateSource()
     {
-        BlockRegion bounds = BlockRegion.d(((RasterImage2)((IStreamHolder)this).d()).Bounds(), ((IStreamHolder)this).vbiFd());
+        BlockRegion bounds = BlockRegion.Intersect(((RasterImage2)((IStreamHolder)this).d()).Bounds(), ((IStreamHolder)this).vbiFd());
         bounds.v(shift);
         return new RegionSource(bounds);
     }
