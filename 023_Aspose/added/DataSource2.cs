@@ -19,7 +19,7 @@ internal struct DataSource2
     /// <summary>
     /// The float size with its fractions cut off, as FloatPoint.ToRectangle hands it on.
     /// </summary>
-    public static DataSource2 v(FloatPoint size)
+    public static DataSource2 Truncate(FloatPoint size)
     {
         return new DataSource2((int)size.GetX(), (int)size.GetY());
     }

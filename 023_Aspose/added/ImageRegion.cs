@@ -32,7 +32,7 @@ internal partial struct ImageRegion
     /// <summary>
     /// The rectangle from left, top, right and bottom.
     /// </summary>
-    public static ImageRegion d(int left, int top, int right, int bottom)
+    public static ImageRegion FromLTRB(int left, int top, int right, int bottom)
     {
         return new ImageRegion(left, top, right - left, bottom - top);
     }
@@ -40,7 +40,7 @@ internal partial struct ImageRegion
     /// <summary>
     /// The overlap of the two rectangles, or the zero rectangle when they do not overlap.
     /// </summary>
-    public static ImageRegion d(ImageRegion first, ImageRegion second)
+    public static ImageRegion Intersect(ImageRegion first, ImageRegion second)
     {
         int left = Math.Max(first.x, second.x);
         int right = Math.Min(first.x + first.width, second.x + second.width);
@@ -57,7 +57,7 @@ internal partial struct ImageRegion
     /// <summary>
     /// The smallest rectangle that holds both rectangles.
     /// </summary>
-    public static ImageRegion v(ImageRegion first, ImageRegion second)
+    public static ImageRegion Union(ImageRegion first, ImageRegion second)
     {
         int left = Math.Min(first.x, second.x);
         int right = Math.Max(first.x + first.width, second.x + second.width);
@@ -266,7 +266,7 @@ internal partial struct ImageRegion
     /// </summary>
     public void Intersect(ImageRegion other)
     {
-        this = d(this, other);
+        this = Intersect(this, other);
     }
 
     /// <summary>

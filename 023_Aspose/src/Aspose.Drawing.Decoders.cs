@@ -185,7 +185,7 @@ internal static class PngWriter
     {
         // Only the part of the region inside the source is read; an empty overlap skips reading
         // but still flushes and closes the sink.
-        ImageRegion bounds = ImageRegion.d(source.jFiFd(), region);
+        ImageRegion bounds = ImageRegion.Intersect(source.jFiFd(), region);
         bool hasArea = bounds.c() > 0 && bounds.t() > 0;
         Sj sink = new Sj(output, header, source.nbd());
         try

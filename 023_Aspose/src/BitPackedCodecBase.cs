@@ -290,7 +290,7 @@ internal abstract class BitPackedCodecBase
         string message;
         // Only the part of the request inside SourceLayout is decoded; an empty overlap writes
         // nothing and returns 0.
-        ImageRegion area = ImageRegion.d(SourceLayout, region);
+        ImageRegion area = ImageRegion.Intersect(SourceLayout, region);
         width = area.c();
         rows = area.t();
         left = area.n();

@@ -55,7 +55,7 @@ internal class ByteTileSource : ScanlineFilterBase<byte[]>, IProcessor
         long sourceStride = Buffer2.d(sourceRegion.c() * bytesPerPixel) * 8L;
         // Only the overlap of the source and target regions is copied; rows and columns outside it
         // are left untouched.
-        ImageRegion rect = ImageRegion.d(sourceRegion, targetRegion);
+        ImageRegion rect = ImageRegion.Intersect(sourceRegion, targetRegion);
 
         for (int row = rect.GetTop(); row < rect.m(); row++)
         {

@@ -118,7 +118,7 @@ internal struct FloatPoint
 
     public DataSource2 ToRectangle()
     {
-        return DataSource2.v(this);
+        return DataSource2.Truncate(this);
     }
 
     public override bool Equals(object o)

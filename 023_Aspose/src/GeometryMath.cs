@@ -132,7 +132,7 @@ internal static partial class GeometryMath
         var y = Math.Min(p1.v(), p2.v());
         var w = Math.Max(p1.GetX(), p2.GetX());
         var h = Math.Max(p1.v(), p2.v());
-        return ImageRegion.d(x, y, w, h);
+        return ImageRegion.FromLTRB(x, y, w, h);
     }
 
     /// <summary>
@@ -185,7 +185,7 @@ internal static partial class GeometryMath
         foreach (var array in pts)
         {
             var rectangle = d(array);
-            result = ImageRegion.v(result, rectangle);
+            result = ImageRegion.Union(result, rectangle);
         }
 
         return result;

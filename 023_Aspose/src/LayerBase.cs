@@ -7,7 +7,7 @@ internal abstract class LayerBase : StreamBase, IPriorityHolder
 	protected LayerBase(ImageSource2 source, ImageRegion bounds)
 	{
 		this.source = source;
-		this.bounds = ImageRegion.d(((BindingSource)source).Bounds(), bounds);
+		this.bounds = ImageRegion.Intersect(((BindingSource)source).Bounds(), bounds);
 	}
 
 	public ImageSource2 GetSource()

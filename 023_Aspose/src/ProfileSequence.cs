@@ -224,7 +224,7 @@ internal sealed partial class ProfileSequence : IEnumerable<Record>, IEnumerable
 
 	private bool TryDecodeRecord(Record record, ImageRegion region, out Record result)
 	{
-		ImageRegion target = ImageRegion.d(record.d(), region);
+		ImageRegion target = ImageRegion.Intersect(record.d(), region);
 		byte[] array = recordBuffer;
 		int num = archive.d(target.c());
 		// A crop buffer is made only when the cropped width differs from the full row. Otherwise
@@ -252,7 +252,7 @@ internal sealed partial class ProfileSequence : IEnumerable<Record>, IEnumerable
 
 	private bool TryDecodeChunk(Record record, ImageRegion region, bool decodeChunks, out Record result)
 	{
-		ImageRegion target = ImageRegion.d(record.d(), region);
+		ImageRegion target = ImageRegion.Intersect(record.d(), region);
 		byte[] array = chunkBuffer;
 		int num = ChunkDecoder.d(archive, target.c());
 		// A chunk buffer is made only when decoding is requested and the archive supports it. A

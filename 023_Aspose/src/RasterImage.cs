@@ -534,7 +534,7 @@ internal sealed class RasterImage : PixelEditor
         {
             // The requested area is clipped to the writer's region; an empty intersection writes
             // nothing.
-            area = ImageRegion.d(region, area);
+            area = ImageRegion.Intersect(region, area);
             if (area.c() > 0 && area.t() > 0)
             {
                 RowSink sink = new RowSink(encoder);

@@ -45,7 +45,7 @@ internal sealed class RegionRenderer : IStreamSizer, CoverageBase, IDataSourceHo
         byte[] data = new byte[dataLength];
         byte[] extraPixels = null;
 
-        var phantomRegion = ImageRegion.d(d, this.region);
+        var phantomRegion = ImageRegion.Intersect(d, this.region);
         if (phantomRegion.c() > 0 && phantomRegion.t() > 0 && !phantomRegion.Equals(d))
             extraPixels = new byte[phantomRegion.c() * phantomRegion.t()];
 

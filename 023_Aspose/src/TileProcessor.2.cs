@@ -19,7 +19,7 @@ internal abstract class TileProcessor : TileBase
 		// coordinates relative to this region.
 		offset = new Extent(-bounds.GetLeft(), -bounds.GetTop());
 		region = bounds;
-		ImageRegion clipped = ImageRegion.d(((BindingSource)source).jFiFd(), bounds);
+		ImageRegion clipped = ImageRegion.Intersect(((BindingSource)source).jFiFd(), bounds);
 		// A remainder is needed only when the clipped source is narrower or shorter than the
 		// requested bounds, and only if the caller allows it.
 		needsRemainder = (clipped.c() < bounds.c() || clipped.t() < bounds.t()) && allowRemainder;
@@ -52,7 +52,7 @@ internal abstract class TileProcessor : TileBase
 
 	protected IPriorityHolder CreateReader()
 	{
-		ImageRegion area = ImageRegion.d(((BindingSource)((LayerBase)this).d()).jFiFd(), ((LayerBase)this).jFiFd());
+		ImageRegion area = ImageRegion.Intersect(((BindingSource)((LayerBase)this).d()).jFiFd(), ((LayerBase)this).jFiFd());
 		area.v(offset);
 		return new xd(area);
 	}

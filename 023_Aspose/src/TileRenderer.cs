@@ -81,7 +81,7 @@ internal sealed class TileRenderer : TileRendererBase<o2>
 
                 // The requested area is clamped to the image bounds before the slices are
                 // computed.
-                area = ImageRegion.d(new ImageRegion(0, 0, (int)options.kvd().npw(), (int)options.kvd().npy()), area);
+                area = ImageRegion.Intersect(new ImageRegion(0, 0, (int)options.kvd().npw(), (int)options.kvd().npy()), area);
 
                 // Calculate line length and bytes per strip
                 int lineLength = IntMath.AlignUp(options.kvd().npw(), 8 * options.kvd().npx()) * guj.v();
