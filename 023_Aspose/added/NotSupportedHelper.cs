@@ -6,17 +6,7 @@ using System;
 /// </summary>
 internal static class NotSupportedHelper
 {
-    internal static void d()
-    {
-        throw new NotSupportedException();
-    }
-
     internal static void Throw()
-    {
-        throw new NotSupportedException();
-    }
-
-    internal static void ThrowNotSupported()
     {
         throw new NotSupportedException();
     }

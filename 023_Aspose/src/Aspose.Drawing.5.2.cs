@@ -247,7 +247,7 @@ internal static class StubFactory
 {
 	public static ImageSource2 CreateStub(DecodeContext context, DirectoryBase directory, ImageRegion region)
 	{
-		NotSupportedHelper.d();
+		NotSupportedHelper.Throw();
 		return null;
 	}
 }

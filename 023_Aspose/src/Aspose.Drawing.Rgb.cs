@@ -7,7 +7,7 @@ internal static class ScanFactory
 
     internal static BlockWriter CreateScanResult(IPriorityHolder holder, int count)
     {
-        NotSupportedHelper.ThrowNotSupported();
+        NotSupportedHelper.Throw();
         return null;
     }
 

@@ -9,12 +9,12 @@ internal sealed class BlobStreamCodec
     /// </summary>
     public void WriteBlob(System.IO.Stream stream, Blob blob)
     {
-        NotSupportedHelper.d();
+        NotSupportedHelper.Throw();
     }
 
     public Blob ReadBlob(System.IO.Stream stream)
     {
-        NotSupportedHelper.d();
+        NotSupportedHelper.Throw();
         // Reached only if the helper call returns, so callers get null rather than a blob.
         return null;
     }

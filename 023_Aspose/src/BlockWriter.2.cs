@@ -1,35 +1,35 @@
 internal sealed class BlockWriter
 {
     /// <summary>
-    /// None of these overloads reads its arguments; each one only calls NotSupportedHelper.d().
+    /// None of these overloads reads its arguments; each one only calls NotSupportedHelper.Throw().
     /// </summary>
     public void Write(ImageRegion region, int[] values)
     {
-        NotSupportedHelper.d();
+        NotSupportedHelper.Throw();
     }
 
     public void Write(byte[] data, ImageRegion region, CallContext context)
     {
-        NotSupportedHelper.d();
+        NotSupportedHelper.Throw();
     }
 
     public void Write(ImageRegion region, long[] values)
     {
-        NotSupportedHelper.d();
+        NotSupportedHelper.Throw();
     }
 
     public void Write(ImageRegion region, int[] values, ImageRegion target)
     {
-        NotSupportedHelper.d();
+        NotSupportedHelper.Throw();
     }
 
     public void Write(ImageRegion region, long[] values, ImageRegion target)
     {
-        NotSupportedHelper.d();
+        NotSupportedHelper.Throw();
     }
 
     public void Write(ImageRegion region, byte[] data, ImageRegion target, CallContext context)
     {
-        NotSupportedHelper.d();
+        NotSupportedHelper.Throw();
     }
 }

@@ -1,10 +1,10 @@
 internal static class Bootstrapper2
 {
     /// <summary>
-    /// Only calls NotSupportedHelper.d and does nothing else.
+    /// Only calls NotSupportedHelper.Throw and does nothing else.
     /// </summary>
     public static void Initialize()
     {
-        NotSupportedHelper.d();
+        NotSupportedHelper.Throw();
     }
 }

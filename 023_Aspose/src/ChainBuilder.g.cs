@@ -6,7 +6,7 @@ internal sealed class ChainBuilder
 
     public ChainBuilder Configure(oc options)
     {
-        NotSupportedHelper.d();
+        NotSupportedHelper.Throw();
         return this;
     }
 }

@@ -4,13 +4,13 @@ internal static class DecoderFactory2
     {
         // Both factories report the decoder as unsupported; the null return is reached only if
         // that helper returns.
-        NotSupportedHelper.d();
+        NotSupportedHelper.Throw();
         return null;
     }
 
     public static PlaceholderCollection CreateDecoderFromStream(ImageSource2 source, DecoderOptionsInfo options, FloatPoint point)
     {
-        NotSupportedHelper.d();
+        NotSupportedHelper.Throw();
         return null;
     }
 }

@@ -1,5 +1,5 @@
 /// <summary>
-/// Every member calls NotSupportedHelper.d() before a placeholder return, so 0 and null are reached
+/// Every member calls NotSupportedHelper.Throw() before a placeholder return, so 0 and null are reached
 /// only if that call returns.
 /// </summary>
 internal sealed class PlaceholderCollection : NodeBase
@@ -10,7 +10,7 @@ internal sealed class PlaceholderCollection : NodeBase
 
     public int GetStatus()
     {
-        NotSupportedHelper.d();
+        NotSupportedHelper.Throw();
         return 0;
     }
 
@@ -18,7 +18,7 @@ internal sealed class PlaceholderCollection : NodeBase
     {
         get
         {
-            NotSupportedHelper.d();
+            NotSupportedHelper.Throw();
             return null;
         }
     }

@@ -1,13 +1,13 @@
 internal sealed class ResourceLoader
 {
   /// <summary>
-  /// Any construction or load attempt goes straight to NotSupportedHelper.d.
+  /// Any construction or load attempt goes straight to NotSupportedHelper.Throw.
   /// </summary>
-  public ResourceLoader(ProviderCallback callback, params object[] args) => NotSupportedHelper.d();
+  public ResourceLoader(ProviderCallback callback, params object[] args) => NotSupportedHelper.Throw();
 
   internal oc Load()
   {
-    NotSupportedHelper.d();
+    NotSupportedHelper.Throw();
     return null;
   }
 }
