@@ -69,14 +69,9 @@ internal partial struct ImageRegion
     /// <summary>
     /// True when all four values are zero.
     /// </summary>
-    public bool t_
-    {
-        get { return this.x == 0 && this.y == 0 && this.width == 0 && this.height == 0; }
-    }
-
     public bool IsEmpty
     {
-        get { return this.t_; }
+        get { return this.x == 0 && this.y == 0 && this.width == 0 && this.height == 0; }
     }
 
     public int c()

@@ -35,7 +35,7 @@ internal sealed class BlockProcessor2 : TileRendererBase<cB> {
 			byte[] pixels;
 			ImageRegion bounds = slice.Source;
 			rows = bounds.t();
-			if (bounds.t_) {
+			if (bounds.IsEmpty) {
 				length = (int)slice.Length;
 				// When the slice carries no usable bounds, the row count is derived from its byte
 				// length; for example, 4800 bytes at 3 bytes per pixel and a factor of 2 gives 800

@@ -18,7 +18,7 @@ internal sealed class JpegDecoder : PixelReaderBase
     public PixelBuffer3<byte>[] Decode(ByteSource d)
     {
         this.SkipSegments(d);
-        if (this.region.t_)
+        if (this.region.IsEmpty)
             this.region = new ImageRegion(0, 0, this.header.v(), this.header.c());
         PixelBuffer3<byte>[] buffers = new PixelBuffer3<byte>[this.header.B()];
         this.ReadScanHeader(true, d);

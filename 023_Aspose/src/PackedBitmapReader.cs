@@ -148,7 +148,7 @@ internal abstract class PackedBitmapReader : BitmapReaderBase {
                     row = (int)(this.bitPosition / this.rowStrideBits);
                     int column = (int)((this.bitPosition % this.rowStrideBits) / this.bitsPerPixel);
                     samples = (int)(this.pendingBits / this.bitsPerPixel);
-                    if (this.region.t_) {
+                    if (this.region.IsEmpty) {
                         samples = Math.Min(this.width - column, samples);
                     } else {
                         samples = Math.Min(this.region.b() - column, samples);
@@ -219,7 +219,7 @@ internal abstract class PackedBitmapReader : BitmapReaderBase {
         long availableBits = ((long)end - offset) * 8 - bitOffset;
         while (availableBits >= bitDepth && destinationIndex < destinationLength && row < this.height) {
             int samples = 0;
-            if (this.region.t_) {
+            if (this.region.IsEmpty) {
                 samples = Math.Min(this.width - column, (int)(availableBits / bitDepth));
             } else {
                 // Outside a full-image region, position first moves ahead to the next in-region
@@ -349,7 +349,7 @@ internal abstract class PackedBitmapReader : BitmapReaderBase {
         }
 
         if (availableBits < this.bitsPerPixel) {
-            if (this.region.t_ || this.region.d(column, row) || (row >= this.region.B() && row < this.region.m() && column < this.region.b())) {
+            if (this.region.IsEmpty || this.region.d(column, row) || (row >= this.region.B() && row < this.region.m() && column < this.region.b())) {
                 this.pendingLength = (int)((long)end - offset);
                 this.pendingData = new byte[this.pendingLength];
                 for (int i = 0; i < this.pendingLength; i++) {

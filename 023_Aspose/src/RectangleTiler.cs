@@ -98,13 +98,13 @@ internal sealed class RectangleTiler
 
     /// <summary>
     /// Returns the parts of the minuend not covered by the subtrahend. The result is empty when
-    /// either flag t_ is set, when v reports no overlap, or when d holds for the subtrahend against
+    /// either region is empty, when v reports no overlap, or when d holds for the subtrahend against
     /// the minuend.
     /// </summary>
     public static List<ImageRegion> Subtract(ImageRegion minuend, ImageRegion subtrahend)
     {
         RegionCollector collector = new RegionCollector();
-        if (minuend.t_ || subtrahend.t_ || !minuend.v(subtrahend) || subtrahend.d(minuend))
+        if (minuend.IsEmpty || subtrahend.IsEmpty || !minuend.v(subtrahend) || subtrahend.d(minuend))
         {
             return collector.GetRegions();
         }
