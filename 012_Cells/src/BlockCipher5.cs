@@ -454,11 +454,11 @@ internal sealed class BlockCipher5 : IStreamTransform {
     }
 
     public void Initialize(bool forEncryption, CipherParameters parameters) {
-        if (!((object)parameters is KeyBytes)) {
+        if (!(parameters is KeyBytes)) {
             throw new System.ArgumentException(StringPool.Lookup(-188386363));
         }
 
-        this.SetKey(forEncryption, ((KeyBytes)(object)parameters).GetKey());
+        this.SetKey(forEncryption, ((KeyBytes)parameters).GetKey());
 
         // Set only after SetKey returns. A rejected key throws first, so any earlier key stays in
         // effect.

@@ -60,7 +60,7 @@ internal sealed class Rc5Cipher : IStreamTransform
 		{
 			throw new ArgumentException(StringPool.Lookup(-188395950) + StreamUtil.GetTypeName(parameters));
 		}
-		TaggedBlob blob = (TaggedBlob)(object)parameters;
+		TaggedBlob blob = (TaggedBlob)parameters;
 		forEncryption = encrypting;
 		rounds = blob.GetTag();
 		SetKey(blob.GetKey());
