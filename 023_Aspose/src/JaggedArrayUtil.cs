@@ -18,59 +18,59 @@ internal sealed class JaggedArrayUtil
 		return array;
 	}
 
-	public static void AllocateWithBits(int outerLength, int innerLength, out short[][][] array, out BitArray[] array2)
+	public static void AllocateWithBits(int outerLength, int innerLength, out short[][][] blocks, out BitArray[] bitArrays)
 	{
-		array = new short[outerLength][][];
-		array2 = new BitArray[outerLength];
+		blocks = new short[outerLength][][];
+		bitArrays = new BitArray[outerLength];
 		for (int i = 0; i < outerLength; i++)
 		{
-			array[i] = new short[innerLength][];
-			array2[i] = new BitArray(innerLength);
+			blocks[i] = new short[innerLength][];
+			bitArrays[i] = new BitArray(innerLength);
 		}
 	}
 
 	public static T[][] ToSquareJagged<T>(T[] array)
 	{
-		int num = (int)Math.Sqrt(array.Length);
-		T[][] array2 = new T[num][];
-		for (int i = 0; i < num; i++)
+		int size = (int)Math.Sqrt(array.Length);
+		T[][] result = new T[size][];
+		for (int i = 0; i < size; i++)
 		{
-			array2[i] = new T[num];
-			for (int j = 0; j < num; j++)
+			result[i] = new T[size];
+			for (int j = 0; j < size; j++)
 			{
-				array2[i][j] = array[j * num + i];
+				result[i][j] = array[j * size + i];
 			}
 		}
 
-		return array2;
+		return result;
 	}
 
-	public static short[][][] CropJagged(short[][][] array, int num, int num2, int num3)
+	public static short[][][] CropJagged(short[][][] array, int blockOffset, int length, int rowCount)
 	{
-		short[][][] array2 = new short[array.Length][][];
+		short[][][] result = new short[array.Length][][];
 		for (int i = 0; i < array.Length; i++)
 		{
 			if (array[i] != null)
 			{
-				array2[i] = new short[num3][];
-				for (int j = 0; j < num3; j++)
+				result[i] = new short[rowCount][];
+				for (int j = 0; j < rowCount; j++)
 				{
-					array2[i][j] = new short[num2];
-					Array.Copy(array[i][j], num * 8, array2[i][j], 0, num2);
+					result[i][j] = new short[length];
+					Array.Copy(array[i][j], blockOffset * 8, result[i][j], 0, length);
 				}
 			}
 		}
 
-		return array2;
+		return result;
 	}
 
-	public static void PasteBlock<T>(ref T[][] array, T[][] array2, int num, int num2)
+	public static void PasteBlock<T>(ref T[][] target, T[][] block, int rowOffset, int columnOffset)
 	{
-		for (int i = 0; i < array2.Length; i++)
+		for (int i = 0; i < block.Length; i++)
 		{
-			for (int j = 0; j < array2[i].Length; j++)
+			for (int j = 0; j < block[i].Length; j++)
 			{
-				array[num + i][num2 + j] = array2[i][j];
+				target[rowOffset + i][columnOffset + j] = block[i][j];
 			}
 		}
 	}
