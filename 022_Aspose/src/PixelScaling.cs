@@ -8,23 +8,23 @@ internal static class PixelScaling
 {
     public static double ScaleForRotation(double pixelSize, double angle, Size rotateSize)
     {
-        double num = GetRotationScale(rotateSize.Width, rotateSize.Height, angle);
+        double scale = GetRotationScale(rotateSize.Width, rotateSize.Height, angle);
         // A zero scale means the box was degenerate, so the size passes through unscaled rather
         // than collapsing to zero.
-        if (num != 0.0)
+        if (scale != 0.0)
         {
-            return pixelSize * num;
+            return pixelSize * scale;
         }
         return pixelSize;
     }
 
     public static double UnscaleForRotation(double xDelta, double angle, Size rotateSize)
     {
-        double num = GetRotationScale(rotateSize.Width, rotateSize.Height, angle);
+        double scale = GetRotationScale(rotateSize.Width, rotateSize.Height, angle);
         // Dividing by a zero scale would give infinity, so the delta is returned as is.
-        if (num != 0.0)
+        if (scale != 0.0)
         {
-            return xDelta / num;
+            return xDelta / scale;
         }
         return xDelta;
     }
@@ -39,12 +39,12 @@ internal static class PixelScaling
         {
             return 0.0;
         }
-        double num = angle * Math.PI / 180.0;
-        double num2 = Math.Abs(Math.Cos(num));
-        double num3 = Math.Abs(Math.Sin(num));
-        double num4 = Math.Min(width, height);
-        double a = num2 * num4 / width;
-        double a2 = num3 * num4 / height;
-        return Math.Max(a, a2);
+        double radians = angle * Math.PI / 180.0;
+        double cos = Math.Abs(Math.Cos(radians));
+        double sin = Math.Abs(Math.Sin(radians));
+        double minSide = Math.Min(width, height);
+        double widthScale = cos * minSide / width;
+        double heightScale = sin * minSide / height;
+        return Math.Max(widthScale, heightScale);
     }
 }
