@@ -19,8 +19,8 @@ internal static class MemoryLimits
   /// </summary>
   public static RegionPixels AllocatePixels(Rectangle bounds)
   {
-    int[] data = (int[]) null;
-    int num1 = 2;
+    int[] data = null;
+    int divisor = 2;
     int width = bounds.Width;
     int height = bounds.Height;
     while (data == null)
@@ -39,24 +39,24 @@ internal static class MemoryLimits
         // than halving evenly.
         if (height > 1)
         {
-          height /= num1;
+          height /= divisor;
           if (height <= 1)
           {
             height = 1;
             // Once height reaches 1 the divisor resets to 1 and is doubled to 2 below, so width
             // then starts at plain halving.
-            num1 = 1;
+            divisor = 1;
           }
         }
         else if (width > 1)
         {
-          width /= num1;
+          width /= divisor;
           if (width < 1)
             width = 1;
         }
         else
           throw;
-        num1 <<= 1;
+        divisor <<= 1;
       }
     }
     // The returned rectangle may be smaller than requested; callers must read its size, not the
