@@ -9,14 +9,14 @@ internal sealed class ChannelPacker : ArgbToRgbConverter2, IRasterBlockWriter
     {
         if (shift >= 0 && shift < ArgbToRgbConverter2.ChannelShifts.Length)
         {
-            int num = ArgbToRgbConverter2.ChannelShifts[shift];
+            int channelShift = ArgbToRgbConverter2.ChannelShifts[shift];
             for (int i = 0; i < copies; i++)
             {
-                ushort num2 = BigEndianConverter.ReadUInt16(min, minOffset);
-                byte b = (byte)((double)num2 / 257.0 + 0.5);
-                int num3 = result[resultOffset];
-                num3 |= b << num;
-                result[resultOffset++] = num3;
+                ushort sample = BigEndianConverter.ReadUInt16(min, minOffset);
+                byte b = (byte)((double)sample / 257.0 + 0.5);
+                int packed = result[resultOffset];
+                packed |= b << channelShift;
+                result[resultOffset++] = packed;
                 minOffset += 2L;
             }
         }
