@@ -28,24 +28,24 @@ namespace Aspose.PSD
             if (paletteIndex + length > palette.Length)
                 throw new ArgumentOutOfRangeException(StringTable.DecodeString(2109606803));
 
-            int colorFlags;
+            int outputIndex;
             int paletteOffset;
-            int num3;
+            int packedColor;
             
             // Four output bytes per entry, one per channel shift.
             var result = new byte[length * ChannelShifts.Length];
             for (paletteOffset = 0; paletteOffset < length; paletteOffset++)
             {
-                colorFlags = paletteOffset * 4;
-                num3 = palette[paletteIndex + paletteOffset];
-                byte colorC = (byte)(num3 >> 16);
-                byte colorM = (byte)(num3 >> 8);
-                byte colorY = (byte)num3;
-                byte colorK = (byte)(num3 >> 24);
-                result[colorFlags++] = colorC;
-                result[colorFlags++] = colorM;
-                result[colorFlags++] = colorY;
-                result[colorFlags++] = colorK;
+                outputIndex = paletteOffset * 4;
+                packedColor = palette[paletteIndex + paletteOffset];
+                byte colorC = (byte)(packedColor >> 16);
+                byte colorM = (byte)(packedColor >> 8);
+                byte colorY = (byte)packedColor;
+                byte colorK = (byte)(packedColor >> 24);
+                result[outputIndex++] = colorC;
+                result[outputIndex++] = colorM;
+                result[outputIndex++] = colorY;
+                result[outputIndex++] = colorK;
             }
 
             return result;
