@@ -30,10 +30,10 @@ internal static class BoolBitCodec
             flagArray2[1] = ((uint) num & 2U) > 0U;
             flagArray2[2] = ((uint) num & 4U) > 0U;
             flagArray2[3] = ((uint) num & 8U) > 0U;
-            flagArray2[4] = ((uint) num & 16 /*0x10*/) > 0U;
-            flagArray2[5] = ((uint) num & 32 /*0x20*/) > 0U;
-            flagArray2[6] = ((uint) num & 64 /*0x40*/) > 0U;
-            flagArray2[7] = (num & 128 /*0x80*/) > (byte) 0;
+            flagArray2[4] = ((uint) num & 16) > 0U;
+            flagArray2[5] = ((uint) num & 32) > 0U;
+            flagArray2[6] = ((uint) num & 64) > 0U;
+            flagArray2[7] = (num & 128) > (byte) 0;
             if (BitConverter.IsLittleEndian)
                 Array.Reverse(flagArray2);
             boolList.AddRange((IEnumerable<bool>) flagArray2);
