@@ -16,8 +16,8 @@ internal sealed class SortedObjectList
 
   public SortedObjectList()
   {
-    this.keys = new int[16 /*0x10*/];
-    this.values = new object[16 /*0x10*/];
+    this.keys = new int[16];
+    this.values = new object[16];
   }
 
   public SortedObjectList(int capacity)
@@ -62,8 +62,8 @@ internal sealed class SortedObjectList
     else
     {
       // A capacity of zero resets to the default of 16 slots rather than empty arrays.
-      this.keys = new int[16 /*0x10*/];
-      this.values = new object[16 /*0x10*/];
+      this.keys = new int[16];
+      this.values = new object[16];
     }
   }
 
@@ -72,8 +72,8 @@ internal sealed class SortedObjectList
   public void Clear()
   {
     this.count = 0;
-    this.keys = new int[16 /*0x10*/];
-    this.values = new object[16 /*0x10*/];
+    this.keys = new int[16];
+    this.values = new object[16];
   }
 
   /// <summary>
@@ -97,7 +97,7 @@ internal sealed class SortedObjectList
   private void EnsureCapacity(int min)
   {
     // Growth doubles, e.g. 16 to 32, or starts at 16 from zero, but never stays below min.
-    int capacity = this.keys.Length == 0 ? 16 /*0x10*/ : this.keys.Length * 2;
+    int capacity = this.keys.Length == 0 ? 16 : this.keys.Length * 2;
     if (capacity < min)
       capacity = min;
     this.SetCapacity(capacity);
