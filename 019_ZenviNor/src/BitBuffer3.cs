@@ -9,7 +9,7 @@ internal sealed class BitBuffer3
 {
     private uint[] buffer;
 
-    private int p;
+    private int wordCount;
 
     private int pos;
 
@@ -49,14 +49,14 @@ internal sealed class BitBuffer3
         buffer = value;
     }
 
-    private int P()
+    private int WordCount()
     {
-        return p;
+        return wordCount;
     }
 
-    private void P(int value)
+    private void WordCount(int value)
     {
-        p = value;
+        wordCount = value;
     }
 
     private int TotalBits()
@@ -153,9 +153,9 @@ internal sealed class BitBuffer3
                 return false;
             }
             Flush();
-            P(length / 4);
+            WordCount(length / 4);
             List<uint> list = new List<uint>();
-            for (int i = 0; i < P(); i++)
+            for (int i = 0; i < WordCount(); i++)
             {
                 list.Add(BitConverter.ToUInt32(data, i * 4));
             }
@@ -197,7 +197,7 @@ internal sealed class BitBuffer3
     private void Flush()
     {
         Buffer(null);
-        P(0);
+        WordCount(0);
         Pos(0);
         TotalBits(0);
         BitCount(0);
