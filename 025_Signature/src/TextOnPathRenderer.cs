@@ -89,24 +89,24 @@ internal sealed class TextOnPathRenderer
         float centerX = left.X + (right.X - left.X) / 2f;
 
         float minDistance = float.MaxValue;
-        int num = 0;
+        int startIndex = 0;
         for (int j = 0; j < points.Length; j++)
         {
             PointF pointF = points[j];
             if (pointF.Y.Equals(maxY))
             {
-                float num2 = System.Math.Abs(pointF.X - centerX);
-                if (num2 < minDistance)
+                float distance = System.Math.Abs(pointF.X - centerX);
+                if (distance < minDistance)
                 {
-                    minDistance = num2;
-                    num = j;
+                    minDistance = distance;
+                    startIndex = j;
                 }
             }
         }
         PointF[] array = new PointF[points.Length];
         // Copies the tail from the chosen start first, then wraps the head around behind it.
-        System.Array.Copy(points, num, array, 0, points.Length - num);
-        System.Array.Copy(points, 0, array, points.Length - num, num);
+        System.Array.Copy(points, startIndex, array, 0, points.Length - startIndex);
+        System.Array.Copy(points, 0, array, points.Length - startIndex, startIndex);
         return array;
     }
     /// <summary>
@@ -298,39 +298,39 @@ internal sealed class TextOnPathRenderer
                 }
             }
         }
-        List<PointF> list = new List<System.Drawing.PointF>();
-        List<PointF> list2 = new List<System.Drawing.PointF>();
-        List<PointF> list3 = new List<System.Drawing.PointF>();
-        List<PointF> list4 = new List<System.Drawing.PointF>();
-        foreach (Point point13 in points)
+        List<PointF> bottomLeftPoints = new List<System.Drawing.PointF>();
+        List<PointF> topLeftPoints = new List<System.Drawing.PointF>();
+        List<PointF> topRightPoints = new List<System.Drawing.PointF>();
+        List<PointF> bottomRightPoints = new List<System.Drawing.PointF>();
+        foreach (Point point in points)
         {
-            if (point13.Y > leftPoint.Y && point13.X <= bottomPoint.X)
+            if (point.Y > leftPoint.Y && point.X <= bottomPoint.X)
             {
-                list.Add(new PointF((float)point13.X, (float)point13.Y));
+                bottomLeftPoints.Add(new PointF((float)point.X, (float)point.Y));
             }
-            if (point13.Y <= leftPoint.Y && point13.X < topPoint.X)
+            if (point.Y <= leftPoint.Y && point.X < topPoint.X)
             {
-                list2.Add(new PointF((float)point13.X, (float)point13.Y));
+                topLeftPoints.Add(new PointF((float)point.X, (float)point.Y));
             }
-            if (point13.Y < rightPoint.Y && point13.X >= topPoint.X)
+            if (point.Y < rightPoint.Y && point.X >= topPoint.X)
             {
-                list3.Add(new PointF((float)point13.X, (float)point13.Y));
+                topRightPoints.Add(new PointF((float)point.X, (float)point.Y));
             }
-            if (point13.Y >= rightPoint.Y && point13.X > bottomPoint.X)
+            if (point.Y >= rightPoint.Y && point.X > bottomPoint.X)
             {
-                list4.Add(new PointF((float)point13.X, (float)point13.Y));
+                bottomRightPoints.Add(new PointF((float)point.X, (float)point.Y));
             }
         }
-        list.Sort((PointF p1, PointF p2) => p1.Y.CompareTo(p2.Y));
-        list2.Sort((PointF p1, PointF p2) => p2.X.CompareTo(p1.X));
-        list3.Sort((PointF p1, PointF p2) => p2.Y.CompareTo(p1.Y));
+        bottomLeftPoints.Sort((PointF p1, PointF p2) => p1.Y.CompareTo(p2.Y));
+        topLeftPoints.Sort((PointF p1, PointF p2) => p2.X.CompareTo(p1.X));
+        topRightPoints.Sort((PointF p1, PointF p2) => p2.Y.CompareTo(p1.Y));
         // The parameters are bound in swapped order, so this sorts by descending X.
-        list4.Sort((PointF p2, PointF p1) => p1.X.CompareTo(p2.X));
+        bottomRightPoints.Sort((PointF p2, PointF p1) => p1.X.CompareTo(p2.X));
         List<PointF> result = new List<PointF>();
-        result.AddRange(list);
-        result.AddRange(list2);
-        result.AddRange(list3);
-        result.AddRange(list4);
+        result.AddRange(bottomLeftPoints);
+        result.AddRange(topLeftPoints);
+        result.AddRange(topRightPoints);
+        result.AddRange(bottomRightPoints);
         return result;
     }
     /// <summary>
@@ -368,33 +368,33 @@ internal sealed class TextOnPathRenderer
         a.Y = (float)((int)a.Y);
         b.X = (float)((int)b.X);
         b.Y = (float)((int)b.Y);
-        float num2 = b.X - a.X;
-        float num3 = b.Y - a.Y;
-        float num4 = 0f;
-        float num5;
-        if (num2 < 0f)
+        float dx = b.X - a.X;
+        float dy = b.Y - a.Y;
+        float error = 0f;
+        float stepX;
+        if (dx < 0f)
         {
-            num2 = -num2;
-            num5 = -1f;
+            dx = -dx;
+            stepX = -1f;
         }
         else
         {
-            num5 = 1f;
+            stepX = 1f;
         }
-        float num6;
-        if (num3 < 0f)
+        float stepY;
+        if (dy < 0f)
         {
-            num3 = -num3;
-            num6 = -1f;
+            dy = -dy;
+            stepY = -1f;
         }
         else
         {
-            num6 = 1f;
+            stepY = 1f;
         }
-        if (num2 > num3)
+        if (dx > dy)
         {
-            float num7 = num2 + num2;
-            float num8 = num3 + num3;
+            float twoDx = dx + dx;
+            float twoDy = dy + dy;
             for (; ; )
             {
                 if (num == thickness)
@@ -409,19 +409,19 @@ internal sealed class TextOnPathRenderer
                 {
                     break;
                 }
-                a.X += num5;
-                num4 += num8;
-                if (num4 > num2)
+                a.X += stepX;
+                error += twoDy;
+                if (error > dx)
                 {
-                    a.Y += num6;
-                    num4 -= num7;
+                    a.Y += stepY;
+                    error -= twoDx;
                 }
             }
         }
         else
         {
-            float num9 = num3 + num3;
-            float num10 = num2 + num2;
+            float twoDy = dy + dy;
+            float twoDx = dx + dx;
             for (; ; )
             {
                 if (num == thickness)
@@ -436,12 +436,12 @@ internal sealed class TextOnPathRenderer
                 {
                     break;
                 }
-                a.Y += num6;
-                num4 += num10;
-                if (num4 > num3)
+                a.Y += stepY;
+                error += twoDx;
+                if (error > dy)
                 {
-                    a.X += num5;
-                    num4 -= num9;
+                    a.X += stepX;
+                    error -= twoDy;
                 }
             }
         }
