@@ -78,43 +78,43 @@ internal sealed class EmailSettingsParser
     /// <returns> The most suitable <see cref="EmailConnection"/>. </returns>
     private EmailConnection Parse()
     {
-        string text;
+        string line;
         System.IO.StringReader reader;
-        List<string> list = new List<string>();
+        List<string> missingParameters = new List<string>();
         // Each line holds one name=value pair. An empty line has no '=' and is rejected.
         using (reader = new System.IO.StringReader(_connectionString))
         {
-            for (text = reader.ReadLine(); text != null; text = reader.ReadLine())
+            for (line = reader.ReadLine(); line != null; line = reader.ReadLine())
             {
-                int num = text.IndexOf('=');
-                if (num == -1)
+                int separatorIndex = line.IndexOf('=');
+                if (separatorIndex == -1)
                 {
                     throw new System.ArgumentException(ResourceStrings.GetString(844076146));
                 }
 
                 // Names are trimmed and upper-cased in the invariant culture, so matching ignores
                 // case. The split is at the first '=', so a value may itself contain '='.
-                string text2 = text.Substring(0, num).Trim()
+                string name = line.Substring(0, separatorIndex).Trim()
                     .ToUpperInvariant();
-                string text3 = text.Substring(num + 1).Trim();
+                string value = line.Substring(separatorIndex + 1).Trim();
                 // The type line must come first. The next check rejects it if it appears a second
                 // time.
-                if (_connectionType == null && text2 != ResourceStrings.GetString(844076048))
+                if (_connectionType == null && name != ResourceStrings.GetString(844076048))
                 {
                     throw new System.ArgumentException(ResourceStrings.GetString(844076146));
                 }
 
-                if (_connectionType != null && text2 == ResourceStrings.GetString(844076048))
+                if (_connectionType != null && name == ResourceStrings.GetString(844076048))
                 {
                     throw new System.ArgumentException(ResourceStrings.GetString(844076146));
                 }
 
-                if (text2 == ResourceStrings.GetString(844076048))
+                if (name == ResourceStrings.GetString(844076048))
                 {
-                    _connectionType = text3.ToUpperInvariant();
+                    _connectionType = value.ToUpperInvariant();
                     // The required names depend on the type. An unknown type adds none and is
                     // rejected later, in CreateConnection.
-                    list.AddRange(GetRequiredParameters());
+                    missingParameters.AddRange(GetRequiredParameters());
                     continue;
                 }
 
@@ -125,13 +125,13 @@ internal sealed class EmailSettingsParser
 
                 // A repeated name overwrites the earlier value. List.Remove removes only one
                 // match, and a name that is not required is accepted without removing anything.
-                SetParameter(text2, text3);
-                list.Remove(text2);
+                SetParameter(name, value);
+                missingParameters.Remove(name);
             }
         }
 
         // Every required name for the type must have appeared, or the whole string is rejected.
-        if (list.Count > 0)
+        if (missingParameters.Count > 0)
         {
             throw new System.ArgumentException(ResourceStrings.GetString(844076146));
         }
