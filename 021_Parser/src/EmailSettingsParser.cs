@@ -146,17 +146,15 @@ internal sealed class EmailSettingsParser
     private EmailConnection CreateConnection()
     {
         EmailConnection result = null;
-        string text = _connectionType;
-        string text2 = text;
         // One type builds a connection from a server URL and email. The other two build one from a
         // server and port.
-        if (!(text2 == ResourceStrings.GetString(844076037)))
+        if (!(_connectionType == ResourceStrings.GetString(844076037)))
         {
-            if (text2 == ResourceStrings.GetString(844076042))
+            if (_connectionType == ResourceStrings.GetString(844076042))
             {
                 result = new EmailPopConnection(_server, _port, _userName, _password);
             }
-            else if (text2 == ResourceStrings.GetString(844076092))
+            else if (_connectionType == ResourceStrings.GetString(844076092))
             {
                 result = new EmailImapConnection(_server, _port, _userName, _password);
             }
@@ -179,13 +177,11 @@ internal sealed class EmailSettingsParser
     /// <returns> <see cref="IList{String}"/> of connection parameters. </returns>
     private System.Collections.Generic.IList<string> GetRequiredParameters()
     {
-        string text = _connectionType;
-        string text2 = text;
-        if (!(text2 == ResourceStrings.GetString(844076092)))
+        if (!(_connectionType == ResourceStrings.GetString(844076092)))
         {
-            if (!(text2 == ResourceStrings.GetString(844076042)))
+            if (!(_connectionType == ResourceStrings.GetString(844076042)))
             {
-                if (text2 == ResourceStrings.GetString(844076037))
+                if (_connectionType == ResourceStrings.GetString(844076037))
                 {
                     // Two types share the server, port, user and password set. The third needs a
                     // URL, user and password.
@@ -217,19 +213,17 @@ internal sealed class EmailSettingsParser
     /// <param name="value"> The parameter value. </param>
     private void SetParameter(string name, string value)
     {
-        string text = name;
-        string text2 = text;
-        if (!(text2 == ResourceStrings.GetString(844076189)))
+        if (!(name == ResourceStrings.GetString(844076189)))
         {
-            if (!(text2 == ResourceStrings.GetString(844076172)))
+            if (!(name == ResourceStrings.GetString(844076172)))
             {
-                if (!(text2 == ResourceStrings.GetString(844076225)))
+                if (!(name == ResourceStrings.GetString(844076225)))
                 {
-                    if (!(text2 == ResourceStrings.GetString(844076234)))
+                    if (!(name == ResourceStrings.GetString(844076234)))
                     {
-                        if (!(text2 == ResourceStrings.GetString(844076287)))
+                        if (!(name == ResourceStrings.GetString(844076287)))
                         {
-                            if (!(text2 == ResourceStrings.GetString(844076268)))
+                            if (!(name == ResourceStrings.GetString(844076268)))
                             {
                                 throw new System.ArgumentException(ResourceStrings.GetString(844076211));
                             }
