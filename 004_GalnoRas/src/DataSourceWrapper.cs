@@ -16,13 +16,11 @@ internal sealed class DataSourceWrapper : ICipherParameters
 
     public byte[] Content() {
         DataSourceWrapper that = this;
-        byte[] result = that.content;
-        return result;
+        return that.content;
     }
 
     public ICipherParameters Source() {
         DataSourceWrapper that = this;
-        ICipherParameters result = that.source;
-        return result;
+        return that.source;
     }
 }

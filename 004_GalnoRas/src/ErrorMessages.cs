@@ -9,8 +9,7 @@ internal static class ErrorMessages
         // The name is inserted as given; a null name gives empty quotes, because string.Format
         // renders null as an empty string.
         string format = "Could not find '{0}' attachment.";
-        string result = string.Format(format, name);
-        return result;
+        return string.Format(format, name);
     }
     public static string NullOrEmptyStringExpected()
     {
@@ -52,8 +51,7 @@ internal static class ErrorMessages
     {
         // Same rule as AttachmentNotFound: a null folder name gives empty quotes.
         string format = "The specified folder name '{0}' does not exist in the Archive!";
-        string result = string.Format(format, name);
-        return result;
+        return string.Format(format, name);
     }
     public static string PresentationPasswordRequired()
     {

@@ -15,7 +15,6 @@ internal sealed class InvariantStringComparer2 : global::System.Collections.Gene
 		string y2 = y;
 		// This is a culture-aware invariant comparison, not an ordinal one. string.Compare orders
 		// null before any string.
-		int result = string.Compare(x2, y2, global::System.StringComparison.InvariantCulture);
-		return result;
+		return string.Compare(x2, y2, global::System.StringComparison.InvariantCulture);
 	}
 }

@@ -369,8 +369,7 @@ internal sealed class LongKeyDictionary<TValue> where TValue : class
         long x = key;
         // Masking the sign bit keeps the hash non-negative. Both the modulo and the -1 free-slot
         // marker depend on this.
-        int r = PrimitiveHashCodes.ComputeHash(x) & int.MaxValue;
-        return r;
+        return PrimitiveHashCodes.ComputeHash(x) & int.MaxValue;
     }
 
     /// <summary>
@@ -594,8 +593,7 @@ internal static class EnumerableExtensions
 
     internal static GalnoRas.Metadata.Common.IReadOnlyList<T> ToReadOnlyList<T>(IEnumerable<T> seq)
     {
-        var immutableList = new GalnoRas.Metadata.Common.ReadOnlyList<T>(seq);
-        return immutableList;
+        return new GalnoRas.Metadata.Common.ReadOnlyList<T>(seq);
     }
 
     internal static T[] ToArrayCopy<T>(IEnumerable<T> seq)

@@ -5,7 +5,6 @@ internal static class LookupTable2
     internal static int Lookup(int index)
     {
         // The index must lie inside the table, or IndexOutOfRangeException is thrown.
-        int result = table[index];
-        return result;
+        return table[index];
     }
 }

@@ -22,7 +22,6 @@ internal sealed class NamedStreamEntry : INamedStream
     /// </summary>
     public Stream Content()
     {
-        var result = stream;
-        return result;
+        return stream;
     }
 }

@@ -16,8 +16,7 @@ internal sealed class Packet2
 
     public string Title() {
         Packet2 that = this;
-        string result = that.title;
-        return result;
+        return that.title;
     }
 
     public void Title(string value) {
@@ -26,8 +25,7 @@ internal sealed class Packet2
 
     public byte[] Data() {
         Packet2 that = this;
-        byte[] result = that.data;
-        return result;
+        return that.data;
     }
 
     public void Data(byte[] value) {
@@ -36,8 +34,7 @@ internal sealed class Packet2
 
     public int Length() {
         Packet2 that = this;
-        int result = that.length;
-        return result;
+        return that.length;
     }
 
     public void Length(int value) {
@@ -46,8 +43,7 @@ internal sealed class Packet2
 
     public long Start() {
         Packet2 that = this;
-        long result = that.start;
-        return result;
+        return that.start;
     }
 
     public void Start(long value) {
@@ -56,8 +52,7 @@ internal sealed class Packet2
 
     public long End() {
         Packet2 that = this;
-        long result = that.end;
-        return result;
+        return that.end;
     }
 
     public void End(long value) {
@@ -66,8 +61,7 @@ internal sealed class Packet2
 
     public byte[] Payload() {
         Packet2 that = this;
-        byte[] result = that.payload;
-        return result;
+        return that.payload;
     }
 
     public void Payload(byte[] value) {

@@ -64,7 +64,6 @@ internal sealed class Pair2<T0, T1>
             this.node?.ToString(),
             this.childsListNode?.ToString()
         };
-        string result = string.Format(provider, format, args);
-        return result;
+        return string.Format(provider, format, args);
     }
 }

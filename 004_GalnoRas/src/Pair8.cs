@@ -14,8 +14,7 @@ sealed class Pair8<T0, T1>
 
 	public T0 GetFirst()
 	{
-		var value = first;
-		return value;
+		return first;
 	}
 
 	public void SetFirst(T0 value)
@@ -25,8 +24,7 @@ sealed class Pair8<T0, T1>
 
 	public T1 GetSecond()
 	{
-		var value = second;
-		return value;
+		return second;
 	}
 
 	public void SetSecond(T1 value)

@@ -7,13 +7,11 @@ internal sealed class PassThroughStreamFilter : IStreamTransform3
 {
 	public Stream Encode(Stream stream)
 	{
-		Stream result = stream;
-		return result;
+		return stream;
 	}
 
 	public Stream Decode(Stream stream)
 	{
-		Stream result = stream;
-		return result;
+		return stream;
 	}
 }

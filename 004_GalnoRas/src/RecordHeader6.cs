@@ -9,8 +9,7 @@ internal sealed class RecordHeader6
 
   public long GetOffset()
   {
-    long offset = this._offset;
-    return offset;
+    return this._offset;
   }
 
   public void SetOffset(long value)
@@ -20,8 +19,7 @@ internal sealed class RecordHeader6
 
   public int GetEntryCount()
   {
-    int entryCount = this._entryCount;
-    return entryCount;
+    return this._entryCount;
   }
 
   public void SetEntryCount(int value)
@@ -34,8 +32,7 @@ internal sealed class RecordHeader6
 
   public string GetLabel()
   {
-    string label = this._label;
-    return label;
+    return this._label;
   }
 
   public void SetLabel(string value)
@@ -45,8 +42,7 @@ internal sealed class RecordHeader6
 
   public byte[] GetPayload()
   {
-    byte[] payload = this._payload;
-    return payload;
+    return this._payload;
   }
 
   public void SetPayload(byte[] value)
@@ -60,8 +56,7 @@ internal sealed class RecordHeader6
   public long GetSizeWithEntries()
   {
     int headerSize = 8;
-    long size = (long) (headerSize + this.GetEntryCount() + 4);
-    return size;
+    return (long) (headerSize + this.GetEntryCount() + 4);
   }
 
   /// <summary>
@@ -70,7 +65,6 @@ internal sealed class RecordHeader6
   public long GetTotalSize()
   {
     long offset = this.GetOffset();
-    long size = offset + 4L + 4L;
-    return size;
+    return offset + 4L + 4L;
   }
 }

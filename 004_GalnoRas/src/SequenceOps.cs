@@ -243,8 +243,7 @@ internal static class SequenceOps
                 continue;
             }
 
-            TSource foundSingle = s;
-            return foundSingle;
+            return s;
         }
         return default(TSource);
     }

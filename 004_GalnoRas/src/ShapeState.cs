@@ -25,15 +25,13 @@ internal sealed class ShapeState
 
     internal static ShapeState CreateEmpty()
     {
-        ShapeState handlerResult = new ShapeState(false, false, false, 0, null, null);
-        return handlerResult;
+        return new ShapeState(false, false, false, 0, null, null);
     }
 
     internal bool IsEnabled()
     {
         ShapeState self = this;
-        bool result = self.enabled;
-        return result;
+        return self.enabled;
     }
 
     internal void SetEnabled(bool enabled)
@@ -44,8 +42,7 @@ internal sealed class ShapeState
     internal bool IsLocked()
     {
         ShapeState self = this;
-        bool result = self.locked;
-        return result;
+        return self.locked;
     }
 
     internal void SetLocked(bool locked)
@@ -56,8 +53,7 @@ internal sealed class ShapeState
     internal bool IsVisible()
     {
         ShapeState self = this;
-        bool result = self.visible;
-        return result;
+        return self.visible;
     }
 
     internal void SetVisible(bool visible)
@@ -68,8 +64,7 @@ internal sealed class ShapeState
     internal int Order()
     {
         ShapeState self = this;
-        int result = self.order;
-        return result;
+        return self.order;
     }
 
     internal void SetOrder(int order)
@@ -80,8 +75,7 @@ internal sealed class ShapeState
     internal System.Drawing.PointF[] Points()
     {
         ShapeState self = this;
-        System.Drawing.PointF[] result = self.points;
-        return result;
+        return self.points;
     }
 
     internal void SetPoints(System.Drawing.PointF[] points)
@@ -92,8 +86,7 @@ internal sealed class ShapeState
     internal float[] Weights()
     {
         ShapeState self = this;
-        float[] result = self.weights;
-        return result;
+        return self.weights;
     }
 
     internal void SetWeights(float[] weights)

@@ -17,8 +17,7 @@ internal sealed class StringValueAttribute : Attribute
 
   public string GetValue()
   {
-    string value = this._value;
-    return value;
+    return this._value;
   }
 
   private void SetValue(string value)

@@ -126,8 +126,7 @@ internal sealed class TrueTypeReader
 		chars[1] = (char) ReadUInt8();
 		chars[2] = (char) ReadUInt8();
 		chars[3] = (char) ReadUInt8();
-		string s = new string(chars);
-		return s;
+		return new string(chars);
 	}
 
 	/// <summary>

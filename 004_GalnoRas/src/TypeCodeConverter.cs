@@ -181,8 +181,7 @@ internal sealed class TypeCodeConverter
 			return (byte)(char)value;
 		case TypeCode.Byte:
 		{
-			byte byteValue = (byte)value;
-			return byteValue;
+			return (byte)value;
 		}
 		case TypeCode.Int16:
 			// Narrowing keeps the low eight bits, so Int32 300 becomes 44 and SByte -1 becomes

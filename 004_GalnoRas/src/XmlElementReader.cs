@@ -52,8 +52,7 @@ internal sealed class XmlElementReader
         {
             if (node.NodeType == XmlNodeType.Element && node.Name == name)
             {
-                XmlElementReader result = new XmlElementReader(document, (XmlElement)node);
-                return result;
+                return new XmlElementReader(document, (XmlElement)node);
             }
         }
         // Null when no direct child has this name.
@@ -68,8 +67,7 @@ internal sealed class XmlElementReader
             {
                 // InnerText joins all descendant text. A present but empty element gives an empty
                 // string, not the default.
-                string result = node.InnerText;
-                return result;
+                return node.InnerText;
             }
         }
         return defaultValue;
@@ -119,8 +117,7 @@ internal sealed class XmlElementReader
             {
                 // Unlike GetInt, a bad value throws FormatException or OverflowException. Only a
                 // missing element throws InvalidOperationException.
-                int result = int.Parse(item.InnerText);
-                return result;
+                return int.Parse(item.InnerText);
             }
         }
         throw new InvalidOperationException("There is no element in the container with name: " + name);
@@ -132,8 +129,7 @@ internal sealed class XmlElementReader
         {
             if (item.NodeType == XmlNodeType.Element && item.Name == name)
             {
-                string result = item.InnerText;
-                return result;
+                return item.InnerText;
             }
         }
         throw new InvalidOperationException("There is no element in the container with name: " + name);
@@ -147,8 +143,7 @@ internal sealed class XmlElementReader
             {
                 // Enum.Parse here is case-sensitive, throws ArgumentException for an unknown name,
                 // and accepts numeric text even for values the enum does not define.
-                GalnoRas.Search.Scaling.Configuring.ServiceType result = (GalnoRas.Search.Scaling.Configuring.ServiceType)Enum.Parse(typeof(GalnoRas.Search.Scaling.Configuring.ServiceType), item.InnerText);
-                return result;
+                return (GalnoRas.Search.Scaling.Configuring.ServiceType)Enum.Parse(typeof(GalnoRas.Search.Scaling.Configuring.ServiceType), item.InnerText);
             }
         }
         throw new InvalidOperationException("There is no element in the container with name: " + name);
@@ -164,8 +159,7 @@ internal sealed class XmlElementReader
                 // default. Numeric text is accepted as its underlying value.
                 try
                 {
-                    GalnoRas.Search.Options.Compression result = (GalnoRas.Search.Options.Compression)Enum.Parse(typeof(GalnoRas.Search.Options.Compression), node.InnerText);
-                    return result;
+                    return (GalnoRas.Search.Options.Compression)Enum.Parse(typeof(GalnoRas.Search.Options.Compression), node.InnerText);
                 }
                 catch
                 {
@@ -187,8 +181,7 @@ internal sealed class XmlElementReader
             {
                 try
                 {
-                    GalnoRas.Search.Options.IndexType result = (GalnoRas.Search.Options.IndexType)Enum.Parse(typeof(GalnoRas.Search.Options.IndexType), node.InnerText);
-                    return result;
+                    return (GalnoRas.Search.Options.IndexType)Enum.Parse(typeof(GalnoRas.Search.Options.IndexType), node.InnerText);
                 }
                 catch
                 {
@@ -210,8 +203,7 @@ internal sealed class XmlElementReader
             {
                 try
                 {
-                    GalnoRas.Search.Options.NumberOfThreads result = (GalnoRas.Search.Options.NumberOfThreads)Enum.Parse(typeof(GalnoRas.Search.Options.NumberOfThreads), node.InnerText);
-                    return result;
+                    return (GalnoRas.Search.Options.NumberOfThreads)Enum.Parse(typeof(GalnoRas.Search.Options.NumberOfThreads), node.InnerText);
                 }
                 catch
                 {

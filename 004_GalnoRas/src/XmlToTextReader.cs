@@ -74,8 +74,7 @@ internal sealed class XmlToTextReader : LineTextReader
                 if (this.xmlReader.NodeType == XmlNodeType.Text ||
                     this.xmlReader.NodeType == XmlNodeType.CDATA)
                 {
-                    var text = this.xmlReader.Value;
-                    return text;
+                    return this.xmlReader.Value;
                 }
             }
         }

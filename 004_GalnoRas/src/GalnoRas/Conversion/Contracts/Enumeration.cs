@@ -161,8 +161,7 @@ namespace GalnoRas.Conversion.Contracts
 #pragma warning restore S3932 // Enum-type parameters should be mandatory
             // String.CompareTo is culture-sensitive, so the sort order is not guaranteed to agree
             // with the ordinal comparison in Equals.
-            var compareTo = Key.CompareTo(compared.Key);
-            return compareTo;
+            return Key.CompareTo(compared.Key);
         }
 
         public static bool operator ==(Enumeration left, Enumeration right)

@@ -31,8 +31,7 @@ namespace GalnoRas.Conversion.Contracts
         {
             // A path "/Inbox" with 12 items gives "/Inbox (12)". The count is formatted with the
             // current culture.
-            var s = string.Format("{0} ({1})", Name, ItemsCount);
-            return s;
+            return string.Format("{0} ({1})", Name, ItemsCount);
         }
 
 #pragma warning disable IDE0002

@@ -330,8 +330,7 @@ namespace GalnoRas.Metadata.Common
 
             if (ctor != null)
             {
-                var res = (PropertyValue)ctor.Invoke(new[] { value });
-                return res;
+                return (PropertyValue)ctor.Invoke(new[] { value });
             }
 
             return null;

@@ -19,8 +19,7 @@ namespace GalnoRas.Metadata.Standards.Pkcs
             get
             {
                 // Reads the Oid package stored under "Oid"; SetOid writes the same key.
-                Oid result = this.GetValue("Oid").ToClass<Oid>();
-                return result;
+                return this.GetValue("Oid").ToClass<Oid>();
             }
         }
         
@@ -38,8 +37,7 @@ namespace GalnoRas.Metadata.Standards.Pkcs
             get
             {
                 // Reads the stored value as text through ToString.
-                string result = this.GetValue(@"Value").ToString();
-                return result;
+                return this.GetValue(@"Value").ToString();
             }
         }
         

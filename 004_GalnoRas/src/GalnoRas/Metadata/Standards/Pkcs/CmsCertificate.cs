@@ -21,8 +21,7 @@ namespace GalnoRas.Metadata.Standards.Pkcs
             get
             {
                 // A certificate without a stored NotAfter reports MinValue.
-                System.DateTime result = this.GetValue("NotAfter").ToStruct<System.DateTime>(System.DateTime.MinValue);
-                return result;
+                return this.GetValue("NotAfter").ToStruct<System.DateTime>(System.DateTime.MinValue);
             }
         }
         
@@ -41,8 +40,7 @@ namespace GalnoRas.Metadata.Standards.Pkcs
             {
                 // The getter and setter share this exact key literal, and changing one without the
                 // other loses the stored value. Missing values read as MinValue.
-                System.DateTime result = this.GetValue(@"NotBefore ").ToStruct<System.DateTime>(System.DateTime.MinValue);
-                return result;
+                return this.GetValue(@"NotBefore ").ToStruct<System.DateTime>(System.DateTime.MinValue);
             }
         }
         
@@ -61,8 +59,7 @@ namespace GalnoRas.Metadata.Standards.Pkcs
             get
             {
                 // Raw certificate bytes stored under "RawData".
-                byte[] result = this.GetValue("RawData").ToArray<byte>();
-                return result;
+                return this.GetValue("RawData").ToArray<byte>();
             }
         }
         

@@ -20,8 +20,7 @@ namespace GalnoRas.Metadata.Standards.Pkcs
             get
             {
                 // The content type is stored as an Oid package under "ContentType".
-                Oid result = this.GetValue(@"ContentType").ToClass<Oid>();
-                return result;
+                return this.GetValue(@"ContentType").ToClass<Oid>();
             }
         }
         
@@ -40,8 +39,7 @@ namespace GalnoRas.Metadata.Standards.Pkcs
             {
                 // The storage key "RawData" differs from the property name ContentRawData, and the
                 // setter must use the same key.
-                byte[] result = this.GetValue("RawData").ToArray<byte>();
-                return result;
+                return this.GetValue("RawData").ToArray<byte>();
             }
         }
         

@@ -34,8 +34,7 @@ namespace GalnoRas.Metadata.Standards.Pkcs
             {
                 // The identifier is stored under "Id" but exposed as Value, and SetId writes the
                 // same key.
-                string result = this.GetValue(@"Id").ToString();
-                return result;
+                return this.GetValue(@"Id").ToString();
             }
         }
         
@@ -53,8 +52,7 @@ namespace GalnoRas.Metadata.Standards.Pkcs
             get
             {
                 // Read through ToString from the value stored under "FriendlyName".
-                string result = this.GetValue(@"FriendlyName").ToString();
-                return result;
+                return this.GetValue(@"FriendlyName").ToString();
             }
         }
         

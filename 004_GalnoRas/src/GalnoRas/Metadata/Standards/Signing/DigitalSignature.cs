@@ -21,8 +21,7 @@ namespace GalnoRas.Metadata.Standards.Signing
             get
             {
                 // Null when no comment has been stored.
-                string result = this.GetValue("Comments").ToClass<string>();
-                return result;
+                return this.GetValue("Comments").ToClass<string>();
             }
         }
         
@@ -39,8 +38,7 @@ namespace GalnoRas.Metadata.Standards.Signing
             get
             {
                 // Null means no validity result was stored; it is distinct from false.
-                System.Nullable<bool> result = this.GetValue("IsValid").ToStruct<bool>();
-                return result;
+                return this.GetValue("IsValid").ToStruct<bool>();
             }
         }
         
@@ -61,8 +59,7 @@ namespace GalnoRas.Metadata.Standards.Signing
             {
                 // Returns MinValue when no time was stored. Cms overrides this and reads signer
                 // data instead.
-                System.DateTime result = this.GetValue("SignTime").ToStruct<System.DateTime>(System.DateTime.MinValue);
-                return result;
+                return this.GetValue("SignTime").ToStruct<System.DateTime>(System.DateTime.MinValue);
             }
         }
         
@@ -83,8 +80,7 @@ namespace GalnoRas.Metadata.Standards.Signing
         {
             get
             {
-                string result = this.GetValue("CertificateSubject").ToClass<string>();
-                return result;
+                return this.GetValue("CertificateSubject").ToClass<string>();
             }
         }
         
@@ -103,8 +99,7 @@ namespace GalnoRas.Metadata.Standards.Signing
             {
                 // Raw certificate bytes under "CertificateRawData", separate from any
                 // CmsCertificate data.
-                byte[] result = this.GetValue("CertificateRawData").ToArray<byte>();
-                return result;
+                return this.GetValue("CertificateRawData").ToArray<byte>();
             }
         }
         

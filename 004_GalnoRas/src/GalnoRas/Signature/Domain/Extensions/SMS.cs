@@ -17,8 +17,7 @@ namespace GalnoRas.Signature.Domain.Extensions
                 return false;
             }
 
-            var result = this.Number == sms.Number && this.Message == sms.Message;
-            return result;
+            return this.Number == sms.Number && this.Message == sms.Message;
         }
 
         public override int GetHashCode()
