@@ -56,8 +56,7 @@ internal sealed class BigEndianStream : StreamContainer
     {
         byte[] array = new byte[8];
         Read(array, 0, array.Length);
-        int result = ToInt32(array, 4);
-        return result;
+        return ToInt32(array, 4);
     }
 
     /// <summary>

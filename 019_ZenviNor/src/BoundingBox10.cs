@@ -29,50 +29,43 @@ internal sealed class BoundingBox10
     public int GetLeft()
     {
         BoundingBox10 self = this;
-        int result = self.left;
-        return result;
+        return self.left;
     }
 
     public int GetTop()
     {
         BoundingBox10 self = this;
-        int result = self.top;
-        return result;
+        return self.top;
     }
 
     public int GetRight()
     {
         BoundingBox10 self = this;
-        int result = self.right;
-        return result;
+        return self.right;
     }
 
     public int GetBottom()
     {
         BoundingBox10 self = this;
-        int result = self.bottom;
-        return result;
+        return self.bottom;
     }
 
     public bool GetIsClipped()
     {
         BoundingBox10 self = this;
-        bool result = self.isClipped;
-        return result;
+        return self.isClipped;
     }
 
     public bool GetIsFilled()
     {
         BoundingBox10 self = this;
-        bool result = self.isFilled;
-        return result;
+        return self.isFilled;
     }
 
     public bool GetIsSelected()
     {
         BoundingBox10 self = this;
-        bool result = self.isSelected;
-        return result;
+        return self.isSelected;
     }
 
     public void SetIsSelected(bool value)

@@ -201,8 +201,7 @@ internal sealed class CharsetLookup
 		{
 			if (name.Equals(item.Value))
 			{
-				int key = item.Key;
-				return key;
+				return item.Key;
 			}
 		}
 		return 3;

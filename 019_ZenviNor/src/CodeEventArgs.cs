@@ -12,8 +12,7 @@ internal sealed class CodeEventArgs : EventArgs
     
     public short GetCode()
     {
-        short a = code;
-        return a;
+        return code;
     }
     
     private void SetCode(short a)

@@ -180,8 +180,7 @@ internal static class ColorQuantizer2
 	{
 		List<Color> first = previous;
 		List<Color> second = next;
-		bool equal = first.SequenceEqual(second);
-		return equal;
+		return first.SequenceEqual(second);
 	}
 
 	private static Color?[] MapToPalette(Color?[] colors, List<Color> palette)

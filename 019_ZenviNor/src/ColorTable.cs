@@ -11,8 +11,7 @@ internal static class ColorTable
     public static uint MultiplyShift(uint value, uint factor)
     {
         // Rounds a product in 8.24 fixed point; adding 0x800000 rounds half up.
-        var result = (value * factor + 0x800000) >> 24;
-        return result;
+        return (value * factor + 0x800000) >> 24;
     }
     public static int ApplyTable(int color)
     {

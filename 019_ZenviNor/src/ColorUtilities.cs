@@ -68,8 +68,7 @@ internal static class ColorUtilities
 		green = ((green << 8) | green);
 		long blue = (long)((ulong)argb & 255);
 		blue = ((blue << 8) | blue);
-		long result = (alpha << 48) | (red << 32) | (green << 16) | blue;
-		return result;
+		return (alpha << 48) | (red << 32) | (green << 16) | blue;
 	}
 	/// <summary>
 	/// Converts an Int array of ARGB colors to an Int64 array of ARGB colors with 16 bits per channel.

@@ -50,8 +50,7 @@ internal sealed class DecimalDigitHelper
 
         // Parsed with the invariant culture to match the formatting above, independent of the
         // thread culture.
-        double named = double.Parse(resultString, CultureInfo.InvariantCulture);
-        return named;
+        return double.Parse(resultString, CultureInfo.InvariantCulture);
     }
 
     internal static char ExtractDigit(double input)

@@ -8,8 +8,7 @@ internal sealed class DrawingState6 : ContextBase
     public short GetMode()
     {
         DrawingState6 self = this;
-        short result = self.mode;
-        return result;
+        return self.mode;
     }
 
     public void SetMode(short value)
@@ -24,8 +23,7 @@ internal sealed class DrawingState6 : ContextBase
     public int[] GetPalette()
     {
         DrawingState6 self = this;
-        int[] result = self.palette;
-        return result;
+        return self.palette;
     }
 
     /// <summary>

@@ -26,8 +26,7 @@ internal sealed class FileHeader
 
 	public short Flags()
     {
-        short result = this.flags;
-        return result;
+        return this.flags;
     }
 
 	public void SetFlags(short value)
@@ -37,8 +36,7 @@ internal sealed class FileHeader
 
 	public short Reserved()
     {
-        short result = this.reserved;
-        return result;
+        return this.reserved;
     }
 
 	public void SetReserved(short value)
@@ -48,8 +46,7 @@ internal sealed class FileHeader
 
 	public int Width()
     {
-        int result = this.width;
-        return result;
+        return this.width;
     }
 
 	public void SetWidth(int value)
@@ -59,8 +56,7 @@ internal sealed class FileHeader
 
 	public int Height()
     {
-        int result = this.height;
-        return result;
+        return this.height;
     }
 
 	public void SetHeight(int value)
@@ -70,8 +66,7 @@ internal sealed class FileHeader
 
 	public int Depth()
     {
-        int result = this.depth;
-        return result;
+        return this.depth;
     }
 
 	public void SetDepth(int value)
@@ -81,8 +76,7 @@ internal sealed class FileHeader
 
 	public int Stride()
     {
-        int result = this.stride;
-        return result;
+        return this.stride;
     }
 
 	public void SetStride(int value)
@@ -92,8 +86,7 @@ internal sealed class FileHeader
 
 	public int Size()
     {
-        int result = this.size;
-        return result;
+        return this.size;
     }
 
 	public void SetSize(int value)
@@ -103,8 +96,7 @@ internal sealed class FileHeader
 
 	public bool IsCompressed()
     {
-        bool result = this.isCompressed;
-        return result;
+        return this.isCompressed;
     }
 
 	public void SetIsCompressed(bool value)
@@ -114,8 +106,7 @@ internal sealed class FileHeader
 
 	public bool IsIndexed()
     {
-        bool result = this.isIndexed;
-        return result;
+        return this.isIndexed;
     }
 
 	public void SetIsIndexed(bool value)

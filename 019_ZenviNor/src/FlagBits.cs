@@ -25,119 +25,102 @@ internal sealed class FlagBits
 	public bool IsFlagBit0()
 	{
 		FlagBits _ = this;
-		bool result = _.bits[0];
-		return result;
+		return _.bits[0];
 	}
 
 	public bool IsFlagBit1()
 	{
 		FlagBits _ = this;
-		bool result = _.bits[1];
-		return result;
+		return _.bits[1];
 	}
 
 	public bool IsFlagBit2()
 	{
 		FlagBits _ = this;
-		bool result = _.bits[2];
-		return result;
+		return _.bits[2];
 	}
 
 	public bool IsFlagBit27()
 	{
 		FlagBits _ = this;
-		bool result = _.bits[27];
-		return result;
+		return _.bits[27];
 	}
 
 	public bool IsFlagBit28()
 	{
 		FlagBits _ = this;
-		bool result = _.bits[28];
-		return result;
+		return _.bits[28];
 	}
 
 	public bool IsFlagBit29()
 	{
 		FlagBits _ = this;
-		bool result = _.bits[29];
-		return result;
+		return _.bits[29];
 	}
 
 	public bool IsFlagBit33()
 	{
 		FlagBits _ = this;
-		bool result = _.bits[33];
-		return result;
+		return _.bits[33];
 	}
 
 	public bool IsFlagBit34()
 	{
 		FlagBits _ = this;
-		bool result = _.bits[34];
-		return result;
+		return _.bits[34];
 	}
 
 	public bool IsFlagBit35()
 	{
 		FlagBits _ = this;
-		bool result = _.bits[35];
-		return result;
+		return _.bits[35];
 	}
 
 	public bool IsFlagBit36()
 	{
 		FlagBits _ = this;
-		bool result = _.bits[36];
-		return result;
+		return _.bits[36];
 	}
 
 	public bool IsFlagBit37()
 	{
 		FlagBits _ = this;
-		bool result = _.bits[37];
-		return result;
+		return _.bits[37];
 	}
 
 	public bool IsFlagBit38()
 	{
 		FlagBits _ = this;
-		bool result = _.bits[38];
-		return result;
+		return _.bits[38];
 	}
 
 	public bool IsFlagBit39()
 	{
 		FlagBits _ = this;
-		bool result = _.bits[39];
-		return result;
+		return _.bits[39];
 	}
 
 	public bool IsFlagBit40()
 	{
 		FlagBits _ = this;
-		bool result = _.bits[40];
-		return result;
+		return _.bits[40];
 	}
 
 	public bool IsFlagBit41()
 	{
 		FlagBits _ = this;
-		bool result = _.bits[41];
-		return result;
+		return _.bits[41];
 	}
 
 	public bool IsFlagBit42()
 	{
 		FlagBits _ = this;
-		bool result = _.bits[42];
-		return result;
+		return _.bits[42];
 	}
 
 	public bool IsFlagBit63()
 	{
 		FlagBits _ = this;
-		bool result = _.bits[63];
-		return result;
+		return _.bits[63];
 	}
 }

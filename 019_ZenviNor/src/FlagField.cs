@@ -4,8 +4,7 @@ internal struct FlagField
     
     public uint GetBit0()
     {
-        uint a = value & 0x01;
-        return a;
+        return value & 0x01;
     }
     
     public void SetBit0(uint a)
@@ -15,8 +14,7 @@ internal struct FlagField
     
     public uint GetBit1()
     {
-        uint a = (value & 0x02) >> 1;
-        return a;
+        return (value & 0x02) >> 1;
     }
     
     public void SetBit1(uint a)
@@ -26,8 +24,7 @@ internal struct FlagField
     
     public uint GetBits2To31()
     {
-        uint a = (uint)(value & 0xfffffffffffffffc) >> 2;
-        return a;
+        return (uint)(value & 0xfffffffffffffffc) >> 2;
     }
     
     public void SetBits2To31(uint a)

@@ -11,8 +11,7 @@ internal sealed class HandlerSlot
     
     public int GetIndex()
     {
-        int a = index;
-        return a;
+        return index;
     }
     
     public void SetIndex(int a)
@@ -22,8 +21,7 @@ internal sealed class HandlerSlot
     
     public ComponentBlock GetHandler()
     {
-        ComponentBlock a = handler;
-        return a;
+        return handler;
     }
     
     public void SetHandler(ComponentBlock a)

@@ -10,8 +10,7 @@ internal sealed class ModeHolder2
 
     public LayerMode GetMode()
     {
-        LayerMode localVar00 = this.mode;
-        return localVar00;
+        return this.mode;
     }
 
     public void SetMode(LayerMode localVar00)

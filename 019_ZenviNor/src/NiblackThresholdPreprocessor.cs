@@ -15,8 +15,7 @@ internal sealed class NiblackThresholdPreprocessor : IImagePreprocessor
     public int GetWindowSize()
     {
         NiblackThresholdPreprocessor preprocessor = this;
-        int size = preprocessor.windowSize;
-        return size;
+        return preprocessor.windowSize;
     }
 
     public void SetWindowSize(int size)

@@ -14,8 +14,7 @@ internal sealed class ObjectDeserializer2{
 
     public static object Deserialize(string text,Type type){
         byte[] bytes=Encoding.UTF8.GetBytes(text);
-        object result=Deserialize(bytes,type);
-        return result;
+        return Deserialize(bytes,type);
     }
 
     public static object Deserialize(byte[] data,Type type){
@@ -239,7 +238,6 @@ internal sealed class ObjectDeserializer2{
         }
         // Lowercases only the first character: "VertexCount" becomes "vertexCount". An empty name
         // throws here, and that is caught by the caller's per-property catch.
-        string result=char.ToLowerInvariant(name[0])+name.Substring(1);
-        return result;
+        return char.ToLowerInvariant(name[0])+name.Substring(1);
     }
 }

@@ -14,8 +14,7 @@ internal sealed class ObjectIdCache
     internal bool Contains(object value)
     {
         ObjectIdCache cache = this;
-        bool contains = cache.idsByObject.ContainsKey(value);
-        return contains;
+        return cache.idsByObject.ContainsKey(value);
     }
 
     /// <summary>
@@ -27,8 +26,7 @@ internal sealed class ObjectIdCache
         if (Contains(value))
         {
             ObjectIdCache cache = this;
-            byte id = cache.idsByObject[value];
-            return id;
+            return cache.idsByObject[value];
         }
 
         return 0;

@@ -17,8 +17,7 @@ internal struct PackedHeader22
 
     public uint GetLowNibble()
     {
-        uint destination = (bits & 0xf);
-        return destination;
+        return (bits & 0xf);
     }
 
     public void SetLowNibble(uint value)
@@ -30,8 +29,7 @@ internal struct PackedHeader22
 
     public uint GetHighNibble()
     {
-        uint destination = ((bits & 0xf0) >> 4);
-        return destination;
+        return ((bits & 0xf0) >> 4);
     }
 
     public void SetHighNibble(uint value)
@@ -42,8 +40,7 @@ internal struct PackedHeader22
 
     public uint GetBit8()
     {
-        uint destination = ((bits & 0x100) >> 0x8);
-        return destination;
+        return ((bits & 0x100) >> 0x8);
     }
 
     public void SetBit8(uint value)
@@ -53,8 +50,7 @@ internal struct PackedHeader22
 
     public uint GetBits9To12()
     {
-        uint destination = ((bits & 0x1e00) >> 0x9);
-        return destination;
+        return ((bits & 0x1e00) >> 0x9);
     }
 
     public void SetBits9To12(uint value)
@@ -63,8 +59,7 @@ internal struct PackedHeader22
     }
     public uint GetBit13()
     {
-        uint destination = ((bits & 0x2000) >> 0xd);
-        return destination;
+        return ((bits & 0x2000) >> 0xd);
     }
 
     public void SetBit13(uint value)
@@ -74,8 +69,7 @@ internal struct PackedHeader22
     public uint GetBitsFrom14()
     {
         // The top 18 bits are returned shifted down, so the result is at most 0x3FFFF.
-        uint destination = ((bits & 0xffffc000) >> 0xe);
-        return destination;
+        return ((bits & 0xffffc000) >> 0xe);
     }
     public void SetBitsFrom14(uint value)
     {

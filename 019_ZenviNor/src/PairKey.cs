@@ -40,8 +40,7 @@ internal sealed class PairKey : BooleanValueBase, IEquatable<PairKey>
 		System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
 		stringBuilder.AppendFormat(ResourceStrings2.GetString(-923409672), ResourceStrings2.GetString(-923404080), GetFirst().ToString(), '\n');
 		stringBuilder.AppendFormat(ResourceStrings2.GetString(-923409672), ResourceStrings2.GetString(-923404119), GetLabel(), '\n');
-		string result = stringBuilder.ToString();
-		return result;
+		return stringBuilder.ToString();
 	}
 
 	/// <summary>

@@ -227,7 +227,6 @@ internal static class ResourceLocator
 
     internal static string[] GetResourceNames(Assembly assembly)
     {
-        var names = CollectResourceNames(assembly);
-        return names;
+        return CollectResourceNames(assembly);
     }
 }

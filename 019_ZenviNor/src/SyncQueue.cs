@@ -50,15 +50,13 @@ internal sealed class SyncQueue<T> : Queue<T>
 
     public T Take()
     {
-        T item = Take(-1);
-        return item;
+        return Take(-1);
     }
 
     public T Take(TimeSpan timeout)
     {
         // Large spans are capped at int.MaxValue milliseconds so that the cast cannot overflow.
-        T item = Take((int)Math.Min(timeout.TotalMilliseconds, int.MaxValue));
-        return item;
+        return Take((int)Math.Min(timeout.TotalMilliseconds, int.MaxValue));
     }
 
     /// <summary>
@@ -124,8 +122,7 @@ internal sealed class SyncQueue<T> : Queue<T>
     public bool IsOpen()
     {
         // Returns true when the queue is closed, which is the negation of active.
-        bool result = !this.active;
-        return result;
+        return !this.active;
     }
 
     public void Offer(T item)
@@ -135,7 +132,6 @@ internal sealed class SyncQueue<T> : Queue<T>
 
     public T TakeNext()
     {
-        T item = Take();
-        return item;
+        return Take();
     }
 }

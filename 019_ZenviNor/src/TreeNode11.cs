@@ -10,8 +10,7 @@ internal sealed class TreeNode11
     
     public TreeNode11 GetParent()
     {
-        TreeNode11 a = parent;
-        return a;
+        return parent;
     }
     
     public void SetParent(TreeNode11 a)
@@ -21,8 +20,7 @@ internal sealed class TreeNode11
     
     public int GetDepth()
     {
-        int a = depth;
-        return a;
+        return depth;
     }
     
     public void SetDepth(int a)
@@ -32,8 +30,7 @@ internal sealed class TreeNode11
     
     public int GetIndex()
     {
-        int a = index;
-        return a;
+        return index;
     }
     
     public void SetIndex(int a)
@@ -43,8 +40,7 @@ internal sealed class TreeNode11
     
     public uint GetId()
     {
-        uint a = id;
-        return a;
+        return id;
     }
     
     public void SetId(uint a)

@@ -16,8 +16,7 @@ internal static class Vector3Math2
         double length1 = Math.Sqrt(dx1 * dx1 + dy1 * dy1);
         double length2 = Math.Sqrt(dx2 * dx2 + dy2 * dy2);
         // Rounding can push the cosine slightly past 1 or -1, where Acos returns NaN.
-        double angle = Math.Acos((dx1 * dx2 + dy1 * dy2) / (length1 * length2));
-        return angle;
+        return Math.Acos((dx1 * dx2 + dy1 * dy2) / (length1 * length2));
     }
 
     /// <summary>
@@ -36,14 +35,12 @@ internal static class Vector3Math2
         double dx = point1.X - point2.X;
         double dy = point1.Y - point2.Y;
         double dz = point1.Z - point2.Z;
-        double distance = Math.Sqrt(dx * dx + dy * dy + dz * dz);
-        return distance;
+        return Math.Sqrt(dx * dx + dy * dy + dz * dz);
     }
 
     public static double Length(this Cad3DPoint a)
     {
-        double length = Math.Sqrt(a.X * a.X + a.Y * a.Y + a.Z * a.Z);
-        return length;
+        return Math.Sqrt(a.X * a.X + a.Y * a.Y + a.Z * a.Z);
     }
 
     /// <summary>
@@ -51,14 +48,12 @@ internal static class Vector3Math2
     /// </summary>
     public static Cad3DPoint Cross(Cad3DPoint a, Cad3DPoint b)
     {
-        Cad3DPoint result = new Cad3DPoint(a.Y * b.Z - a.Z * b.Y, a.Z * b.X - a.X * b.Z, a.X * b.Y - a.Y * b.X);
-        return result;
+        return new Cad3DPoint(a.Y * b.Z - a.Z * b.Y, a.Z * b.X - a.X * b.Z, a.X * b.Y - a.Y * b.X);
     }
 
     public static double Dot(Cad3DPoint a, Cad3DPoint b)
     {
-        double dot = a.X * b.X + a.Y * b.Y + a.Z * b.Z;
-        return dot;
+        return a.X * b.X + a.Y * b.Y + a.Z * b.Z;
     }
 
     /// <summary>
@@ -67,19 +62,16 @@ internal static class Vector3Math2
     /// </summary>
     public static Cad3DPoint Min(Cad3DPoint p1, Cad3DPoint p2)
     {
-        Cad3DPoint result = new Cad3DPoint(Math.Min(p1.X, p2.X), Math.Min(p1.Y, p2.Y), Math.Min(p1.Z, p2.Z));
-        return result;
+        return new Cad3DPoint(Math.Min(p1.X, p2.X), Math.Min(p1.Y, p2.Y), Math.Min(p1.Z, p2.Z));
     }
 
     public static Cad3DPoint Max(Cad3DPoint p1, Cad3DPoint p2)
     {
-        Cad3DPoint result = new Cad3DPoint(Math.Max(p1.X, p2.X), Math.Max(p1.Y, p2.Y), Math.Max(p1.Z, p2.Z));
-        return result;
+        return new Cad3DPoint(Math.Max(p1.X, p2.X), Math.Max(p1.Y, p2.Y), Math.Max(p1.Z, p2.Z));
     }
 
     public static Cad3DPoint Negate(this Cad3DPoint a)
     {
-        Cad3DPoint result = new Cad3DPoint(0.0 - a.X, 0.0 - a.Y, 0.0 - a.Z);
-        return result;
+        return new Cad3DPoint(0.0 - a.X, 0.0 - a.Y, 0.0 - a.Z);
     }
 }

@@ -95,8 +95,7 @@ internal sealed class ViewportState2
     /// <returns>Size.</returns>
     public Size GetRoundedSize()
     {
-        Size result = new Size(this.ToRoundedPixels(this.size.Width), this.ToRoundedPixels(this.size.Height));
-        return result;
+        return new Size(this.ToRoundedPixels(this.size.Width), this.ToRoundedPixels(this.size.Height));
     }
 
     internal int GetScaleMultiplier() => this.scaleMultiplier;
@@ -164,8 +163,7 @@ internal sealed class ViewportState2
     /// <returns>Rectangle.</returns>
     public Rectangle ScaleToInt(Rectangle value)
     {
-        Rectangle rectangle = new Rectangle(this.ScaleToInt(value.Left), this.ScaleToInt(value.Top), this.ScaleToInt(value.Width), this.ScaleToInt(value.Height));
-        return rectangle;
+        return new Rectangle(this.ScaleToInt(value.Left), this.ScaleToInt(value.Top), this.ScaleToInt(value.Width), this.ScaleToInt(value.Height));
     }
 
     /// <summary>
@@ -175,8 +173,7 @@ internal sealed class ViewportState2
     /// <returns>Rectangle.</returns>
     public Rectangle ScaleFloatToInt(RectangleF value)
     {
-        Rectangle rectangle = new Rectangle(this.ScaleFloatToInt(value.Left), this.ScaleFloatToInt(value.Top), this.ScaleFloatToInt(value.Width), this.ScaleFloatToInt(value.Height));
-        return rectangle;
+        return new Rectangle(this.ScaleFloatToInt(value.Left), this.ScaleFloatToInt(value.Top), this.ScaleFloatToInt(value.Width), this.ScaleFloatToInt(value.Height));
     }
 
     /// <summary>
@@ -186,8 +183,7 @@ internal sealed class ViewportState2
     /// <returns>RectangleF.</returns>
     public RectangleF ScaleToFloat(Rectangle value)
     {
-        RectangleF rectangleF = new RectangleF(this.ScaleToFloat(value.Left), this.ScaleToFloat(value.Top), this.ScaleToFloat(value.Width), this.ScaleToFloat(value.Height));
-        return rectangleF;
+        return new RectangleF(this.ScaleToFloat(value.Left), this.ScaleToFloat(value.Top), this.ScaleToFloat(value.Width), this.ScaleToFloat(value.Height));
     }
 
     /// <summary>
@@ -199,7 +195,6 @@ internal sealed class ViewportState2
     {
         // Each field is rounded on its own, so the rounded right edge can differ by one from the
         // sum of the rounded left and width.
-        Rectangle rectangle = new Rectangle(this.ToRoundedPixels(value.Left), this.ToRoundedPixels(value.Top), this.ToRoundedPixels(value.Width), this.ToRoundedPixels(value.Height));
-        return rectangle;
+        return new Rectangle(this.ToRoundedPixels(value.Left), this.ToRoundedPixels(value.Top), this.ToRoundedPixels(value.Width), this.ToRoundedPixels(value.Height));
     }
 }

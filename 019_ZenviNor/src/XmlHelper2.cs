@@ -17,8 +17,7 @@ internal sealed class XmlHelper2
         // newlines, so content spanning lines is missed, and only the first match is used.
         Regex regex = new Regex(@"<" + tag + "([^>]*)>(?<Content>.+?)</" + tag + ">");
         // When nothing matches, the group is empty and the result is an empty string.
-        string result = regex.Match(data).Groups["Content"].Value;
-        return result;
+        return regex.Match(data).Groups["Content"].Value;
     }
 
     /// <summary>

@@ -23,8 +23,7 @@ namespace ZenviNor.Vectorization.Common
         /// </summary>
         public Point2D copy()
         {
-            Point2D retValue = new Point2D(this.x, this.y);
-            return retValue;
+            return new Point2D(this.x, this.y);
         }
     }
 }

@@ -27,8 +27,7 @@ namespace ZenviNor.FileFormats.Cad.CadObjects.Helpers
             var cbY = c.Y - b.Y;
             var ab = Math.Sqrt(abX * abX + abY * abY);
             var bc = Math.Sqrt(cbX * cbX + cbY * cbY);
-            var angle = Math.Acos((abX * cbX + abY * cbY) / (ab * bc));
-            return angle;
+            return Math.Acos((abX * cbX + abY * cbY) / (ab * bc));
         }
 
         /// <summary>

@@ -24,8 +24,7 @@ namespace ZenviNor.FileFormats.Ifc.IFC4.Types
         {
             get
             {
-                bool result = this.value;
-                return result;
+                return this.value;
             }
             set
             {

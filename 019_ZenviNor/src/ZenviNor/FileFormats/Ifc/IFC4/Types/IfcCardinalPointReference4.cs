@@ -24,8 +24,7 @@ namespace ZenviNor.FileFormats.Ifc.IFC4.Types
         {
             get
             {
-                long result = this.value;
-                return result;
+                return this.value;
             }
             set
             {

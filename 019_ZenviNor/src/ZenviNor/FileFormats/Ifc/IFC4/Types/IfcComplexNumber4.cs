@@ -25,8 +25,7 @@ namespace ZenviNor.FileFormats.Ifc.IFC4.Types
         {
             get
             {
-                var result = this.value;
-                return result;
+                return this.value;
             }
             set
             {
