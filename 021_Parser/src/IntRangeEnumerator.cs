@@ -75,8 +75,7 @@ internal class IntRangeEnumerator : IEnumerator<int?>, IDisposable
     {
         get
         {
-            var s = Current;
-            return s;
+            return Current;
         }
     }
 

@@ -129,7 +129,6 @@ internal sealed class PreviewSettings
     internal bool HasPagesToRender()
     {
         var flag = GetFirstPage() > 0;
-        var result = flag && GetLastPage() > 0;
-        return result;
+        return flag && GetLastPage() > 0;
     }
 }

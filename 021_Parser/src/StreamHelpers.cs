@@ -12,8 +12,7 @@ internal static class StreamHelpers
     /// <returns>Output stream</returns>
     public static Stream NormalizeStream(Stream a)
     {
-        var output = a;
-        return output;
+        return a;
     }
 
     /// <summary>
@@ -23,7 +22,6 @@ internal static class StreamHelpers
     /// <returns>Output stream</returns>
     public static Stream PassThroughStream(Stream a)
     {
-        var output = a;
-        return output;
+        return a;
     }
 }

@@ -87,8 +87,7 @@ internal sealed class XmlTextContentReader : LineTextReader
             {
                 if (reader.NodeType == XmlNodeType.Text || reader.NodeType == XmlNodeType.CDATA)
                 {
-                    string value = reader.Value;
-                    return value;
+                    return reader.Value;
                 }
             }
         }
