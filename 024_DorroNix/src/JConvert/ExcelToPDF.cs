@@ -18,7 +18,7 @@ namespace DorroNix.JConvert
         {
             var input = (TaskInput)iInput;
             errorInfo = string.Empty;
-            string errorMsg = input.DestPath;
+            string destFile = input.DestPath;
             var result = MethodResult.Success;
             MemoryStream stream = null;
             Workbook wk = null;

@@ -19,7 +19,7 @@ namespace DorroNix.JConvert
         {
             var input = (PDFAddWatermarkTaskInput)iInput;
             errorInfo = string.Empty;
-            string errorMsg = input.DestPath;
+            string destFile = input.DestPath;
             var result = MethodResult.Success;
             try
             {

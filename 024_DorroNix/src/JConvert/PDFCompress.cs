@@ -17,7 +17,7 @@ namespace DorroNix.JConvert
         {
             var input = (PDFCompressTaskInput)iInput;
             errorInfo = string.Empty;
-            string errorMsg = input.DestPath;
+            string destFile = input.DestPath;
             var result = MethodResult.Success;
             try
             {

@@ -15,7 +15,7 @@ namespace DorroNix.JConvert
         {
             var input = (PDFDeletePagesTaskInput)iInput;
             errorInfo = string.Empty;
-            string errorMsg = input.DestPath;
+            string destFile = input.DestPath;
             var result = MethodResult.Success;
             try
             {

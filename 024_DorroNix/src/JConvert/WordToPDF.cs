@@ -18,7 +18,7 @@ namespace DorroNix.JConvert
         {
             var input = (TaskInput)iInput;
             errorInfo = string.Empty;
-            string errorMsg = input.DestPath;
+            string destFile = input.DestPath;
             var result = MethodResult.Success;            
             try
             {
@@ -45,8 +45,7 @@ namespace DorroNix.JConvert
                                 return MethodResult.Abort;
                             }
                         }
-                        // errorMsg holds DestPath, so this writes the output file.
-                        doc1.Save(errorMsg);
+                        doc1.Save(destFile);
                         doc1.FreeMemory();
                         doc1.Dispose();
                     }
