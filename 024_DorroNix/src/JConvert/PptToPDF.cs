@@ -27,7 +27,7 @@ namespace DorroNix.JConvert
                 // Progress starts at StartPage and moves up by one per poll. It stops at 10% of
                 // EndPage while loading and at EndPage while saving.
                 int progress = input.StartPage;
-                var setProgThread = new Thread(() => {
+                var loadThread = new Thread(() => {
                     try
                     {
                         tmpPpt = PDFUtil.GetPresentation(input.SourceFile, input.Password);
@@ -38,7 +38,7 @@ namespace DorroNix.JConvert
                     }
                     threadFinish = true;
                 });
-                setProgThread.Start();
+                loadThread.Start();
                 while (!threadFinish)
                 {
                     if (progress < input.EndPage*0.1) {
@@ -46,8 +46,8 @@ namespace DorroNix.JConvert
                         {
                             // On a cancel the worker thread is aborted and joined before the
                             // method returns Abort.
-                            setProgThread.Abort();
-                            setProgThread.Join();
+                            loadThread.Abort();
+                            loadThread.Join();
                             result = MethodResult.Abort;
                             break;
                         }
@@ -76,7 +76,7 @@ namespace DorroNix.JConvert
                     tmpPpt.Slides.RemoveAt(index);
                 }
                 threadFinish = false;
-                var prog2Thread = new Thread(() => {
+                var saveThread = new Thread(() => {
                     try
                     {
                         tmpPpt.Save(input.DestPath, SaveFormat.Pdf);
@@ -87,15 +87,15 @@ namespace DorroNix.JConvert
                     }
                     threadFinish = true;
                 });
-                prog2Thread.Start();
+                saveThread.Start();
                 while (!threadFinish)
                 {
                     if (progress < input.EndPage)
                     {
                         if (!SetProgress(progress++))
                         {
-                            prog2Thread.Abort();
-                            prog2Thread.Join();
+                            saveThread.Abort();
+                            saveThread.Join();
                             result = MethodResult.Abort;
                             break;
                         }
