@@ -22,7 +22,7 @@ namespace DorroNix.JConvert
             {
                 using (var doc = new DraneZo.Document(input.SourcePath))
                 {
-                    using (var doc1 = new DraneZo.Document())
+                    using (var docNew = new DraneZo.Document())
                     {
                         // Each accepted page adds 100 / count in integer division, so progress can
                         // end below 100. Example: 3 pages add 33 each, ending at 99. An empty list
@@ -35,7 +35,7 @@ namespace DorroNix.JConvert
                             // forward. Repeated numbers are copied again.
                             if (page >= 1 && page <= doc.Pages.Count)
                             {
-                                doc1.Pages.Add(doc.Pages[page]);
+                                docNew.Pages.Add(doc.Pages[page]);
                                 progress += duration;
                                 if (!SetProgress(progress))
                                 {
@@ -43,9 +43,9 @@ namespace DorroNix.JConvert
                                 }
                             }
                         }
-                        doc1.Save(input.DestPath);
-                        doc1.FreeMemory();
-                        doc1.Dispose();
+                        docNew.Save(input.DestPath);
+                        docNew.FreeMemory();
+                        docNew.Dispose();
                     }
                     doc.FreeMemory();
                     doc.Dispose();

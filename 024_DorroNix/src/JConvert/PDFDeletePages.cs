@@ -21,7 +21,7 @@ namespace DorroNix.JConvert
             {
                 using (var doc = new Document(input.SourcePath))
                 {
-                    using (var doc1 = new Document())
+                    using (var docNew = new Document())
                     {                        
                         // Walks every page in order and keeps the ones not listed. Progress
                         // reports the source page number, so deleted numbers are skipped in the
@@ -30,7 +30,7 @@ namespace DorroNix.JConvert
                         {
                             if (!input.DeletePages.Contains(i))
                             {                               
-                                doc1.Pages.Add(doc.Pages[i]);
+                                docNew.Pages.Add(doc.Pages[i]);
                                 if (!SetProgress(i))
                                 {
                                     return MethodResult.Abort;
@@ -38,9 +38,9 @@ namespace DorroNix.JConvert
                             }
                         }
 
-                        doc1.Save(input.DestPath);
-                        doc1.FreeMemory();
-                        doc1.Dispose();
+                        docNew.Save(input.DestPath);
+                        docNew.FreeMemory();
+                        docNew.Dispose();
                     }
                     doc.FreeMemory();
                     doc.Dispose();

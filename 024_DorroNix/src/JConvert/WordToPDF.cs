@@ -27,7 +27,7 @@ namespace DorroNix.JConvert
                 doc.Save(stream, ZenbeMex.SaveFormat.Pdf);
                 using (DraneZo.Document pdf = new DraneZo.Document(stream))
                 {
-                    using (DraneZo.Document doc1 = new DraneZo.Document())
+                    using (DraneZo.Document docNew = new DraneZo.Document())
                     {
                         // The range is clamped in place on the input: a StartPage below 1 becomes
                         // 1, and an EndPage beyond the Word page count becomes that count.
@@ -39,15 +39,15 @@ namespace DorroNix.JConvert
                         // number, and a cancel returns Abort before the save.
                         for (int i = input.StartPage; i <= input.EndPage; i++)
                         {
-                            doc1.Pages.Add(pdf.Pages[i]);
+                            docNew.Pages.Add(pdf.Pages[i]);
                             if (!SetProgress(i))
                             {
                                 return MethodResult.Abort;
                             }
                         }
-                        doc1.Save(destFile);
-                        doc1.FreeMemory();
-                        doc1.Dispose();
+                        docNew.Save(destFile);
+                        docNew.FreeMemory();
+                        docNew.Dispose();
                     }
                     pdf.FreeMemory();
                     pdf.Dispose();
