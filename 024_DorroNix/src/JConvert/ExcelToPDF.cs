@@ -40,8 +40,8 @@ namespace DorroNix.JConvert
                 // the first sheet. Example: 10 sheets, StartPage 3, EndPage 7 removes 3 at the
                 // end, then 2 at the front, leaving sheets 3 to 7. If EndPage is at or above the
                 // sheet count, nothing is cut here.
-                int RomMove = wk.Worksheets.Count - input.EndPage;
-                for (int i = 0; i < RomMove; i++)
+                int removeCount = wk.Worksheets.Count - input.EndPage;
+                for (int i = 0; i < removeCount; i++)
                 {
                     wk.Worksheets.RemoveAt(wk.Worksheets.Count - 1);
                 }
