@@ -612,7 +612,7 @@ namespace PDFWaterMethod
                 Bitmap bmp = new Bitmap(rectF.Width, rectF.Height);
                 OutBmp = bmp;
 
-                using (Graphics g = Graphics.FromImage((Image)bmp))
+                using (Graphics g = Graphics.FromImage(bmp))
                 {
                     g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
 
@@ -659,7 +659,7 @@ namespace PDFWaterMethod
             try
             {
                 bmp = new Bitmap(1, 1);
-                using (Graphics g = Graphics.FromImage((Image)bmp))
+                using (Graphics g = Graphics.FromImage(bmp))
                 {
                     sizef = g
                          .MeasureString(StrText,
@@ -910,7 +910,7 @@ namespace PDFWaterMethod
                                 {
                                     using (Bitmap bmp = new Bitmap(tmpImageWidth, tmpImageHeight))
                                     {
-                                        using (Graphics g = Graphics.FromImage((Image)bmp))
+                                        using (Graphics g = Graphics.FromImage(bmp))
                                         {
                                             g.DrawImage(Bmp,
                                                 new Rectangle(0, 0, tmpImageWidth, tmpImageHeight),
@@ -951,7 +951,7 @@ namespace PDFWaterMethod
                             {
                                 using (Bitmap bmp = new Bitmap(tmpImageWidth, tmpImageHeight))
                                 {
-                                    using (Graphics g = Graphics.FromImage((Image)bmp))
+                                    using (Graphics g = Graphics.FromImage(bmp))
                                     {
                                         g.DrawImage(Bmp,
                                             new Rectangle(0, 0, tmpImageWidth, tmpImageHeight),
@@ -988,7 +988,7 @@ namespace PDFWaterMethod
                 {
                     using (Bitmap bmp = new Bitmap(Bmp.Width, Bmp.Height))
                     {
-                        using (Graphics g = Graphics.FromImage((Image)bmp))
+                        using (Graphics g = Graphics.FromImage(bmp))
                         {
                             g.DrawImage(Bmp,
                                 new Rectangle(0, 0, Bmp.Width, Bmp.Height),
