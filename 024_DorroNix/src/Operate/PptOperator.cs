@@ -21,7 +21,7 @@ namespace DorroNix.Operate
             {
                 // Counts source files, so progress advances once per presentation.
                 int pageNum = 1;
-                using (Aspose.Slides.Presentation pdfDoc = new Aspose.Slides.Presentation())
+                using (Aspose.Slides.Presentation mergedPpt = new Aspose.Slides.Presentation())
                 {
                     foreach (MergeTaskInput.FileItem fileItem in input.SourceFileList)
                     {
@@ -32,7 +32,7 @@ namespace DorroNix.Operate
                                 // The Slides indexer is zero-based, so page indexes are used as
                                 // zero-based here. AddClone copies the slide and leaves the source
                                 // presentation unchanged.
-                                pdfDoc.Slides.AddClone(doc.Slides[pageIndex]);
+                                mergedPpt.Slides.AddClone(doc.Slides[pageIndex]);
                             }
                             // Abort is checked once per file, after its slides are cloned.
                             // Nothing is saved on abort.
@@ -42,7 +42,7 @@ namespace DorroNix.Operate
                             }
                         }
                     }
-                    pdfDoc.Save(input.DestPath, Aspose.Slides.Export.SaveFormat.Pptx);
+                    mergedPpt.Save(input.DestPath, Aspose.Slides.Export.SaveFormat.Pptx);
                 }
                 return MethodResult.Success;
             }
@@ -62,21 +62,21 @@ namespace DorroNix.Operate
                 string path = input.SourcePath;
                 Aspose.Slides.LoadOptions loadOp = new Aspose.Slides.LoadOptions();
                 loadOp.Password = input.Password;
-                using (Aspose.Slides.Presentation pdfDoc = new Aspose.Slides.Presentation(path, loadOp))
+                using (Aspose.Slides.Presentation sourcePpt = new Aspose.Slides.Presentation(path, loadOp))
                 {
-                    using (Aspose.Slides.Presentation pdfDoc2 = new Aspose.Slides.Presentation())
+                    using (Aspose.Slides.Presentation newPpt = new Aspose.Slides.Presentation())
                     {
                         foreach (int pageNum in input.ExtractPages)
                         {
                             // Slides are cloned in the order listed, and the indexes are
                             // zero-based.
-                            pdfDoc2.Slides.AddClone(pdfDoc.Slides[pageNum]);
+                            newPpt.Slides.AddClone(sourcePpt.Slides[pageNum]);
                             if (!SetProgress(pageNum))
                             {
                                 return MethodResult.Abort;
                             }
                         }
-                        pdfDoc2.Save(input.DestPath, Aspose.Slides.Export.SaveFormat.Pptx);
+                        newPpt.Save(input.DestPath, Aspose.Slides.Export.SaveFormat.Pptx);
                     }
                 }
                 return MethodResult.Success;
