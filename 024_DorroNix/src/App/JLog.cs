@@ -12,8 +12,8 @@ namespace DorroNix.App
         /// </summary>
         public static void WriteLog(String logMsg)
         {
-            string dllFile = Process.GetCurrentProcess().MainModule.FileName;
-            var dirPath = Path.GetDirectoryName(dllFile) + "/JKLog/";
+            string mainModuleFile = Process.GetCurrentProcess().MainModule.FileName;
+            var dirPath = Path.GetDirectoryName(mainModuleFile) + "/JKLog/";
             if (!Directory.Exists(dirPath))
             {
                 return;
