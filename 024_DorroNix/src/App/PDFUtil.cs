@@ -317,8 +317,8 @@ namespace DorroNix.App
             {
                 // Open mode with write access opens the file without truncating it and fails
                 // when the file is missing, locked or read-only.
-                FileStream stream1 = new FileStream(path, FileMode.Open, FileAccess.Write);
-                stream1.Close();
+                FileStream stream = new FileStream(path, FileMode.Open, FileAccess.Write);
+                stream.Close();
                 return true;
             }
             catch (Exception)
