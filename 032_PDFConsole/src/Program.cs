@@ -176,9 +176,9 @@ namespace PDFConsole
             string strTempFileDir = System.IO.Path.Combine(System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "TEMP"), "temp" + Process.GetCurrentProcess().Id.ToString());
 
             // Only the parent directory of iniPath is created; the file itself is left to the job.
-            string _PathStr = Path.GetDirectoryName(iniPath);
-            if (!Directory.Exists(_PathStr))
-                Directory.CreateDirectory(_PathStr);
+            string iniDir = Path.GetDirectoryName(iniPath);
+            if (!Directory.Exists(iniDir))
+                Directory.CreateDirectory(iniDir);
 
             if (!Directory.Exists(strTempFileDir))
                 Directory.CreateDirectory(strTempFileDir);
