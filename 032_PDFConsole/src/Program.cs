@@ -73,8 +73,8 @@ namespace PDFConsole
                 }
                 else if ("checkcipher" == args[0])
                 {
-                    PubOperate.CheckCipher chc = new PubOperate.CheckCipher(args[1], args[2]);
-                    return chc.intResult;
+                    PubOperate.CheckCipher checkCipher = new PubOperate.CheckCipher(args[1], args[2]);
+                    return checkCipher.intResult;
                 }
                 else if ("mergeimage" == args[0])
                 {
