@@ -140,8 +140,8 @@ namespace PDFwatermark
             }
             for (int i = 0; i < pageList.Count; i++)
             {
-                int k = pageList[i];
-                DraneZo.Page pdfPage = pdfFile.Pages[k];
+                int pageNo = pageList[i];
+                DraneZo.Page pdfPage = pdfFile.Pages[pageNo];
                 // Fitting: the image is resized per page, because each page's BleedBox may differ.
                 if (isFix == "1")
                 {
@@ -232,11 +232,11 @@ namespace PDFwatermark
             }
             for (int i = 0; i < pageList.Count; i++)
             {
-                int k = pageList[i];
+                int pageNo = pageList[i];
 
                 // Page numbers from GetPage are 1-based and indexed straight into Pages; the "0"
                 // argument is always passed in text mode.
-                PDFWaterMethod.PdfWatermark.PdfPageAddWatermarkByText(pdfFile.Pages[k],
+                PDFWaterMethod.PdfWatermark.PdfPageAddWatermarkByText(pdfFile.Pages[pageNo],
                      text, position, opacity, rotate, "0",
                      fontFamily, fontSize, fontColor);//给pdf添加水印
             }
