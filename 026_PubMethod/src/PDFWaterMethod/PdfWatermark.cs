@@ -607,9 +607,9 @@ namespace PDFWaterMethod
                     rect = new Rectangle(0, 0, nImgWidth, nImgHeight);
                 }
 
-                Rectangle rectF = new Rectangle(0, 0, nImgWidth, nImgHeight);
+                Rectangle textRect = new Rectangle(0, 0, nImgWidth, nImgHeight);
 
-                Bitmap bmp = new Bitmap(rectF.Width, rectF.Height);
+                Bitmap bmp = new Bitmap(textRect.Width, textRect.Height);
                 OutBmp = bmp;
 
                 using (Graphics g = Graphics.FromImage(bmp))
@@ -619,12 +619,12 @@ namespace PDFWaterMethod
                     using (Brush brush = new SolidBrush(fontcolor))
                     using (Brush backBrush = new SolidBrush(backColor))
                     {
-                        g.FillRectangle(backBrush, rectF);
+                        g.FillRectangle(backBrush, textRect);
 
                         g.DrawString(StrText,
                             font,
                             brush,
-                            rectF,
+                            textRect,
                             stringFormat);
                     }
                 }
