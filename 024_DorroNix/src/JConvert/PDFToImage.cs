@@ -215,25 +215,25 @@ namespace DorroNix.JConvert
         /// </summary>
         public bool Splice(Document doc,int startPage,int endPage, string destPath)
         {
-            var doc0 = new Document();
+            var docNew = new Document();
             var pageTotal = doc.Pages.Count;
             int total = pageTotal - endPage;
             // Every page is copied, then the end and then the front are trimmed. Example: 10
             // pages, start 3, end 6 removes 4 at the end, then 2 at the front, leaving pages 3 to
             // 6.
             for (var index = 1; index <= pageTotal; ++index)
-                doc0.Pages.Add(doc.Pages[index]);
+                docNew.Pages.Add(doc.Pages[index]);
             for (var index = 0; index < total; ++index)
-                doc0.Pages.Delete(doc0.Pages.Count);
+                docNew.Pages.Delete(docNew.Pages.Count);
             for (var index = 0; index < startPage - 1; index++)
-                doc0.Pages.Delete(1);
-            var doc1 = doc0.GetPageImages();
+                docNew.Pages.Delete(1);
+            var renderedImages = docNew.GetPageImages();
             var height = 0;
             var width = 0;
-            var pageImages = new System.Drawing.Image[doc1.Count];
-            for (int index = 1; index < doc1.Count + 1; ++index)
+            var pageImages = new System.Drawing.Image[renderedImages.Count];
+            for (int index = 1; index < renderedImages.Count + 1; ++index)
             {
-                pageImages[index - 1] = doc1[index].ToBitmap();
+                pageImages[index - 1] = renderedImages[index].ToBitmap();
                 width = pageImages[index - 1].Width > width ? pageImages[index - 1].Width : width;
                 height += pageImages[index - 1].Height;
             }
@@ -252,7 +252,7 @@ namespace DorroNix.JConvert
                 point = pageImages[index].Height + point + 5;
             }
             bitmap.Save(destPath);
-            doc0.Dispose();
+            docNew.Dispose();
             g.Dispose();
             bitmap.Dispose();
             return true;
