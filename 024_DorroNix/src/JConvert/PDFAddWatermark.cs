@@ -29,7 +29,7 @@ namespace DorroNix.JConvert
                     // to Aspose as the image data. It stays open until after the save.
                     using (FileStream fs = new FileStream(input.WaterMarkPath, FileMode.Open))
                     {
-                        using (System.Drawing.Image image1 = System.Drawing.Image.FromStream(fs))
+                        using (System.Drawing.Image watermarkImage = System.Drawing.Image.FromStream(fs))
                         {
                             // For any other command, no artifact is added but the document is
                             // still saved.
@@ -40,10 +40,10 @@ namespace DorroNix.JConvert
                                         // The watermark is drawn at the image's pixel size. One
                                         // Image object is shared by every page's artifact.
                                         fs.Position = 0;
-                                        DraneZo.Image pdfImage1 = new DraneZo.Image
+                                        DraneZo.Image pdfImage = new DraneZo.Image
                                         {
-                                            FixWidth = image1.Width,
-                                            FixHeight = image1.Height,
+                                            FixWidth = watermarkImage.Width,
+                                            FixHeight = watermarkImage.Height,
                                             ImageStream = fs
                                         };
 
@@ -54,7 +54,7 @@ namespace DorroNix.JConvert
                                             DraneZo.Page pdfPage = doc.Pages[page];
                                             DraneZo.Artifact firstWatermarkArtifact = new DraneZo.Artifact
                                             {
-                                                ArtifactFormXObject = new DraneZo.FormXObject { Content = pdfImage1, FormType = 1, BBox = new DraneZo.Rectangle(0, 0, (int)pdfPage.Width, (int)pdfPage.Height) },
+                                                ArtifactFormXObject = new DraneZo.FormXObject { Content = pdfImage, FormType = 1, BBox = new DraneZo.Rectangle(0, 0, (int)pdfPage.Width, (int)pdfPage.Height) },
                                                 ArtifactType = DraneZo.ArtifactType.Watermark,
                                                 Opacity = input.Opacity,
                                                 Rotate = input.Rotate
