@@ -76,9 +76,7 @@ namespace DorroNix
                     using (Workbook book = PDFUtil.GetWorkbook(sourceFile, pwd))
                     {
                         Console.WriteLine(book.Worksheets.Count);
-                        int totalPageCount = book.Worksheets.Count;
-
-                        nPageCount = totalPageCount;
+                        nPageCount = book.Worksheets.Count;
                         book.Dispose();
                     }
                 }
