@@ -1335,7 +1335,7 @@ namespace PDFWaterMethod
 
             return textToBitmap;
         }
-        public static Bitmap Rotate(Bitmap b, int angle)
+        public static Bitmap Rotate(Bitmap srcBmp, int angle)
         {
             // Negative angles stay negative after %, and the sin/cos sizing below still works
             // because it takes absolute values.
@@ -1345,8 +1345,8 @@ namespace PDFWaterMethod
             double radian = angle * Math.PI / 180.0;
             double cos = Math.Cos(radian);
             double sin = Math.Sin(radian);
-            int w = b.Width;
-            int h = b.Height;
+            int w = srcBmp.Width;
+            int h = srcBmp.Height;
 
             // Bounding box of the rotated image. For w=100, h=50 at 45 degrees, W = |70.7 + 35.4|
             // = 106 and H = 106.
@@ -1377,7 +1377,7 @@ namespace PDFWaterMethod
             g.RotateTransform(360 - angle);
 
             //恢复图像在水平和垂直方向的平移
-            g.TranslateTransform(-center.X, -center.Y); g.DrawImage(b, rect);
+            g.TranslateTransform(-center.X, -center.Y); g.DrawImage(srcBmp, rect);
 
             //重至绘图的所有变换
 
@@ -1392,29 +1392,29 @@ namespace PDFWaterMethod
         /// <summary>
         /// 图片旋转
         /// </summary>
-        /// <param name="b"></param>
+        /// <param name="srcBmp"></param>
         /// <param name="angle"></param>
         /// <returns></returns>
-        public static Bitmap rotateImage(Bitmap b, float angle)
+        public static Bitmap rotateImage(Bitmap srcBmp, float angle)
         {
 
             // The output keeps the input size, so corners rotated outside it are cut off.
-            Bitmap returnBitmap = new Bitmap(b.Width, b.Height);
+            Bitmap returnBitmap = new Bitmap(srcBmp.Width, srcBmp.Height);
             Graphics g = Graphics.FromImage(returnBitmap);
 
             g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.NearestNeighbor;
 
             //set the rotation point as the center into the matrix
-            g.TranslateTransform((float)b.Width / 2, (float)b.Height / 2);
+            g.TranslateTransform((float)srcBmp.Width / 2, (float)srcBmp.Height / 2);
 
             //rotate
             g.RotateTransform(angle);
 
             //restore rotation point into the matrix
-            g.TranslateTransform(-(float)b.Width / 2, -(float)b.Height / 2);
+            g.TranslateTransform(-(float)srcBmp.Width / 2, -(float)srcBmp.Height / 2);
 
             //draw the image on the new bitmap
-            g.DrawImage(b, new Point(0, 0));
+            g.DrawImage(srcBmp, new Point(0, 0));
             g.Dispose();
 
             return returnBitmap;

@@ -197,28 +197,28 @@ namespace PubMethod
         /// fontSize is not used. The returned bitmap is not disposed here, so the caller owns the
         /// bitmap.
         /// </summary>
-        public static Bitmap rotateImage(Bitmap b, float angle, int fontSize)
+        public static Bitmap rotateImage(Bitmap srcBmp, float angle, int fontSize)
         {
             const int DESEQ = 30;
             // The canvas is DESEQ + 20 = 50 pixels larger on each axis. Example: a 200x40 source
             // gives a 250x90 canvas.
-            Bitmap returnBitmap = new Bitmap(b.Width + DESEQ + 20, b.Height + DESEQ + 20);
+            Bitmap returnBitmap = new Bitmap(srcBmp.Width + DESEQ + 20, srcBmp.Height + DESEQ + 20);
             Graphics g = Graphics.FromImage(returnBitmap);
             // 使用最近邻插值法
             g.InterpolationMode = InterpolationMode.NearestNeighbor;
-            //将当前图形的原点移到由b.Width / 2和b.Height / 2形成的点
+            //将当前图形的原点移到由srcBmp.Width / 2和srcBmp.Height / 2形成的点
             //我们想要旋转围绕中心点因此移动到那里
-            g.TranslateTransform((float)b.Width / 2, (float)b.Height / 2);
+            g.TranslateTransform((float)srcBmp.Width / 2, (float)srcBmp.Height / 2);
 
             //现在旋转
             g.RotateTransform(angle);
 
             //取消转换应用到原始图像平移到左上角和应用的旋转中心点（在这里，我们不需要调用缩放变换，因为我们是我们不缩放任何东西。）
-            g.TranslateTransform(-(float)b.Width / 2, -(float)b.Height / 2);
+            g.TranslateTransform(-(float)srcBmp.Width / 2, -(float)srcBmp.Height / 2);
 
             // The image is drawn at offset (30, 30) inside the rotated frame. Corners that rotate
             // past the canvas edges are clipped.
-            g.DrawImage(b, new Point(DESEQ, DESEQ));
+            g.DrawImage(srcBmp, new Point(DESEQ, DESEQ));
             g.Dispose();
 
             return returnBitmap;
