@@ -26,7 +26,7 @@ namespace PDFConvert
         ///// <summary>
         ///// 程序结束
         ///// </summary>
-        public bool IsAppExist { get; set; }
+        public bool IsAppExiting { get; set; }
 
         ///// <summary>
         ///// 是否清楚任务
@@ -116,7 +116,7 @@ namespace PDFConvert
             Common.Models.SystemInfos.Singleton.IsFinished = true;
             //开启执行线程
             CancellationTokenSource cts = new CancellationTokenSource();
-            // The queue loop runs for the life of the app and stops only when IsAppExist becomes
+            // The queue loop runs for the life of the app and stops only when IsAppExiting becomes
             // true. Its entry is added first, and ClearList skips the first entry with Skip(1)
             // when isClearAll is false.
             Task t = Task.Factory.StartNew(Run);
@@ -131,7 +131,7 @@ namespace PDFConvert
         {
             List<Common.Models.ItemInfomation> itemList = new List<Common.Models.ItemInfomation>();
             List<Common.Models.ItemInfomation> processFileFormat = new List<Common.Models.ItemInfomation>();
-            while (!IsAppExist)
+            while (!IsAppExiting)
             {
                 // Keeps at most CpuNumber items converting at once. A finished item leaves
                 // itemList and frees a slot.
@@ -490,7 +490,7 @@ namespace PDFConvert
                 {
                     // Also ends the queue loop, so the Run task is included in the wait. With
                     // isClearAll false the queue loop keeps running.
-                    IsAppExist = true;
+                    IsAppExiting = true;
                     serviceTasks = TaskDictionary.Values.ToList();
                 }
                 else
@@ -587,7 +587,7 @@ namespace PDFConvert
             }
             else if (convertNum > 0 && failureNum == 0)
             {
-                if (!isManul && !IsAppExist)
+                if (!isManul && !IsAppExiting)
                 {
                     SolnoLiaTech.Utility.SoftUtility.SoftUtility.Dispatcher.Invoke(new Action(() =>
                     {
@@ -607,7 +607,7 @@ namespace PDFConvert
                     }));
                 }
             }
-            else if (convertNum > 0 && failureNum > 0 && !isManul && !IsAppExist)
+            else if (convertNum > 0 && failureNum > 0 && !isManul && !IsAppExiting)
             {
                 SolnoLiaTech.Utility.SoftUtility.SoftUtility.Dispatcher.Invoke(new Action(() =>
                 {
@@ -638,7 +638,7 @@ namespace PDFConvert
             }
             if (m_ConvertFailList.Any(x => x.Error != null))
             {
-                if (!isManul && !IsAppExist)
+                if (!isManul && !IsAppExiting)
                 {
                     string error = "";
                     foreach (Common.Models.ItemInfomation itemInfo in m_ConvertFailList)

@@ -177,7 +177,7 @@ namespace PDFConvert
         {
             // The channel is flagged before the preview folder is deleted, so its work can see
             // that the app is exiting.
-            FileConvertChannel.Singleton.IsAppExist = true;
+            FileConvertChannel.Singleton.IsAppExiting = true;
             //删除预览根目录
             if (Directory.Exists(Path.Combine(ConfigHelper.ConfigPathFolder, "PreviewImage\\")))
             {
