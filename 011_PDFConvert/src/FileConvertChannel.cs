@@ -791,12 +791,12 @@ namespace PDFConvert
         {
             // Records whether this method created the folder, so the write probe can remove it
             // again.
-            bool isDieCreate = false;
+            bool isDirCreated = false;
             try
             {
                 if (!System.IO.Directory.Exists(path))
                 {
-                    isDieCreate = true;
+                    isDirCreated = true;
                     System.IO.Directory.CreateDirectory(path);
                 }
                 else
@@ -814,7 +814,7 @@ namespace PDFConvert
                 string tempFilePath = path + "\\test.txt";
                 System.IO.File.WriteAllText(tempFilePath, "test");
                 System.IO.File.Delete(tempFilePath);
-                if (isDieCreate)
+                if (isDirCreated)
                     System.IO.Directory.Delete(path);
             }
             catch
