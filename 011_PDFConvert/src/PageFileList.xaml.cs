@@ -1174,31 +1174,31 @@ namespace PDFConvert
         /// </summary>
         private void FileNameWidthChanged()
         {
-            int tempHideCount = 0;
-            int colunmHideCount = 0;
-            foreach (DataGridColumn colunm in dataFileList.Columns)
+            int hiddenColumnCount = 0;
+            int visibleColumnCount = 0;
+            foreach (DataGridColumn column in dataFileList.Columns)
             {
-                if (colunm.Visibility == Visibility.Visible)
+                if (column.Visibility == Visibility.Visible)
                 {
-                    colunmHideCount += 1;
+                    visibleColumnCount += 1;
                 }
             }
             // The width rule assumes six columns in all. With the four columns in this grid all
-            // visible, tempHideCount is 2 and the name gets 0.42 of the grid width; with five
+            // visible, hiddenColumnCount is 2 and the name gets 0.42 of the grid width; with five
             // visible it is 1 and the share is 0.23.
-            tempHideCount = 6 - colunmHideCount;
-            if (tempHideCount >= 2)
+            hiddenColumnCount = 6 - visibleColumnCount;
+            if (hiddenColumnCount >= 2)
             {
                 foreach (var item in m_ConvertList)
                 {
-                    item.FileNameWidth = Math.Round(dataFileList.ActualWidth * (0.22 + 0.1 * tempHideCount), 1);
+                    item.FileNameWidth = Math.Round(dataFileList.ActualWidth * (0.22 + 0.1 * hiddenColumnCount), 1);
                 }
             }
             else
             {
                 foreach (var item in m_ConvertList)
                 {
-                    item.FileNameWidth = Math.Round(dataFileList.ActualWidth * (0.18 + 0.05 * tempHideCount), 1);
+                    item.FileNameWidth = Math.Round(dataFileList.ActualWidth * (0.18 + 0.05 * hiddenColumnCount), 1);
                 }
             }
 
