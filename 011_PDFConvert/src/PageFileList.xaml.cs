@@ -178,10 +178,10 @@ namespace PDFConvert
             string output = SelectFolder();
             if (output != null)
             {
-                string str = "";
-                if (!FileConvertChannel.IsDirHaveRight(output, ref str))
+                string err = "";
+                if (!FileConvertChannel.IsDirHaveRight(output, ref err))
                 {
-                    PDFConvert.FileConvertChannel.ShowMessage(str, false);
+                    PDFConvert.FileConvertChannel.ShowMessage(err, false);
                     return;
                 }
                 // Output goes into a subfolder named after the software inside the chosen folder,
@@ -247,7 +247,7 @@ namespace PDFConvert
 
             List<ItemInfomation> itemInfoList = new List<ItemInfomation>(); // 单个处理
             List<ItemInfomation> lstConvert;
-            List<ItemInfomation> stayDone = new List<ItemInfomation>();
+            List<ItemInfomation> itemsStillReading = new List<ItemInfomation>();
             if (itemInfomations != null)
             {
                 lstConvert = itemInfomations;
@@ -259,12 +259,12 @@ namespace PDFConvert
             // Files deleted from disk since they were added are removed from the page and the
             // shared list before anything runs; if none remain, nothing starts.
             List<ItemInfomation> newlstConvert = lstConvert.Where(x => File.Exists(x.SourceFilePath)).ToList();
-            int existPath = lstConvert.Count - newlstConvert.Count;
-            if (existPath > 0)
+            int missingFileCount = lstConvert.Count - newlstConvert.Count;
+            if (missingFileCount > 0)
             {
                 RemoveItem(lstConvert.Except(newlstConvert).ToList());
                 lstConvert = newlstConvert;
-                FileConvertChannel.ShowMessage($"已为您过滤{existPath}个不存在的文件", false);
+                FileConvertChannel.ShowMessage($"已为您过滤{missingFileCount}个不存在的文件", false);
                 if (lstConvert.Count <= 0)
                 {
                     return;
@@ -281,7 +281,7 @@ namespace PDFConvert
                     // whole run, since page ranges are not known yet.
                     if (itemInfo.TotalPagesStr == "读取中")
                     {
-                        stayDone.Add(itemInfo);
+                        itemsStillReading.Add(itemInfo);
                     }
                     else
                     {
@@ -295,7 +295,7 @@ namespace PDFConvert
                 }
             }
 
-            if (stayDone.Count > 0)
+            if (itemsStillReading.Count > 0)
             {
                 PDFConvert.FileConvertChannel.ShowMessage("当前文件页面正在读取中，请读取结束后再进行转换操作。", false);
                 return;
@@ -346,11 +346,11 @@ namespace PDFConvert
                     }
                     // Items still without a password are marked Error and left out, so only items
                     // with a password reach RunForList.
-                    var noDownPasswordValue = itemInfos.Where(x => string.IsNullOrWhiteSpace(x.OwnPassword)).ToList();
-                    if (itemInfos.Count <= 0 || noDownPasswordValue.Any())
+                    var itemsWithoutPassword = itemInfos.Where(x => string.IsNullOrWhiteSpace(x.OwnPassword)).ToList();
+                    if (itemInfos.Count <= 0 || itemsWithoutPassword.Any())
                     {
-                        itemInfos = itemInfos.Except(noDownPasswordValue).ToList();
-                        foreach (var item in noDownPasswordValue)
+                        itemInfos = itemInfos.Except(itemsWithoutPassword).ToList();
+                        foreach (var item in itemsWithoutPassword)
                         {
                             item.Status = StatusType.Error;
                         }
@@ -655,9 +655,9 @@ namespace PDFConvert
                 }
                 else
                 {
-                    var t = ConvertFactory.CreateConvert(SystemInfos.Singleton.CurrentConverter).GetType();
+                    var converterType = ConvertFactory.CreateConvert(SystemInfos.Singleton.CurrentConverter).GetType();
                     // 直接通过文件转换类型处理
-                    foreach (ItemInfomation removeItemInfo in SystemInfos.Singleton.CurrentConverterFileList.Where(x => x.Converter.GetType() == t).ToList())
+                    foreach (ItemInfomation removeItemInfo in SystemInfos.Singleton.CurrentConverterFileList.Where(x => x.Converter.GetType() == converterType).ToList())
                     {
                         // Iterating over a ToList copy lets entries be removed from the shared
                         // list during the loop.
