@@ -92,12 +92,12 @@ namespace PDFConvert.Dialog
             // Blocks any typed text with a character outside letters, digits and the listed
             // punctuation.
             var regex = new Regex("[^A-Za-z0-9_%&',;=?$\\x22\\+\\-\\*\\.`~]+");
-            var bIsSuccess = regex.IsMatch(e.Text);
-            if (bIsSuccess)
+            var hasSpecialChars = regex.IsMatch(e.Text);
+            if (hasSpecialChars)
             {
                 FileConvertChannel.ShowMessage("密码含有特殊字符，请重新输入", false);
             }
-            e.Handled = bIsSuccess;
+            e.Handled = hasSpecialChars;
         }
 
 
@@ -126,8 +126,8 @@ namespace PDFConvert.Dialog
                 // pattern and the paste is blocked if it fails.
                 var str = Clipboard.GetText(TextDataFormat.Text);
                 var regex = new Regex("[^A-Za-z0-9_%&',;=?$\\x22\\+\\-\\*\\.`~]+");
-                var bIsSuccess = regex.IsMatch(str);
-                if (bIsSuccess)
+                var hasSpecialChars = regex.IsMatch(str);
+                if (hasSpecialChars)
                 {
                     FileConvertChannel.ShowMessage("密码含有特殊字符，请重新输入", false);
                     e.CanExecute = false;
