@@ -291,7 +291,7 @@ namespace PDFConvert.Dialog
 
 
             }
-            catch (Exception ebb)
+            catch (Exception)
             {
             }
         }
