@@ -29,9 +29,9 @@ namespace PDFConvert
             // Environment.Exit explicitly.
             Current.ShutdownMode = ShutdownMode.OnExplicitShutdown;
             Process currentProcess = Process.GetCurrentProcess();
-            // ret is true only for the first copy, which then owns the mutex. The field keeps it
+            // createdNew is true only for the first copy, which then owns the mutex. The field keeps it
             // alive for the life of the process. A renamed executable gets a different mutex name.
-            mutex = new Mutex(true, currentProcess.ProcessName + ".exe", out bool ret);
+            mutex = new Mutex(true, currentProcess.ProcessName + ".exe", out bool createdNew);
             // 加载软件授权验证信息
             var info = new SoftInfoModel("金舟PDF转换器", "QuaveNia",
                 PDFConvert.Properties.Resources.logo_40.ToImageSource(), "v 6.7.7.0", "677",
@@ -42,7 +42,7 @@ namespace PDFConvert
             };
             bool result = SoftUtility.Init(info, true);
             //更改商业证书
-            if (ret)
+            if (createdNew)
             {
                 // The PDF licence loads on the thread pool without being awaited, so it runs
                 // alongside the main window opening.
