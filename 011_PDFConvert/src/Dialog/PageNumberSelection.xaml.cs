@@ -260,10 +260,10 @@ namespace PDFConvert.Dialog
             {
                 if (!string.IsNullOrWhiteSpace(textBoxName))
                 {
-                    var tb = value?.Trim();
+                    var text = value?.Trim();
                     // An empty box means all pages; the parity box is exempt because its range is
                     // built from the selection, not typed text.
-                    if (string.IsNullOrWhiteSpace(tb) && textBoxName != "ParityPageBox")
+                    if (string.IsNullOrWhiteSpace(text) && textBoxName != "ParityPageBox")
                     {
                         m_SelectRange = "全部";
                     }
@@ -271,27 +271,27 @@ namespace PDFConvert.Dialog
                     {
                         // A trailing hyphen is a range still being typed, e.g. "3-", so the
                         // previous result is kept.
-                        if (tb?.EndsWith("-") == true)
+                        if (text?.EndsWith("-") == true)
                         {
                             return;
                         }
                         switch (textBoxName)
                         {
                             case "EveryBox":
-                                m_SelectRange = tb;
+                                m_SelectRange = text;
                                 break;
                             case "BeforeBox":
-                                m_SelectRange = "1-" + tb;
+                                m_SelectRange = "1-" + text;
                                 break;
                             case "AfterBox":
-                                // Last N pages: with TotalPages 10 and N 3, m is 8 and the range
+                                // Last N pages: with TotalPages 10 and N 3, firstPage is 8 and the range
                                 // is "8-10". A non-number throws and falls back to all pages.
-                                var m = m_Item.TotalPages - Convert.ToInt32(tb) + 1;
-                                m_SelectRange = $"{m}-{m_Item.TotalPages}";
+                                var firstPage = m_Item.TotalPages - Convert.ToInt32(text) + 1;
+                                m_SelectRange = $"{firstPage}-{m_Item.TotalPages}";
                                 break;
                             case "ParityPageBox":
                                 var n = 1;
-                                tb = "";
+                                text = "";
                                 if (value == "偶数")
                                 {
                                     n = 2;
@@ -300,18 +300,18 @@ namespace PDFConvert.Dialog
                                 // gives "1,3,5," and even gives "2,4,".
                                 while (n <= m_Item.TotalPages)
                                 {
-                                    tb += n + ",";
+                                    text += n + ",";
                                     n += 2;
                                 }
-                                m_SelectRange = tb;
+                                m_SelectRange = text;
                                 break;
                             case "CustomizeBox":
-                                m_SelectRange = tb;
+                                m_SelectRange = text;
                                 break;
                         }
                         // A number that is at least the page count selects every page, e.g. "first
                         // 12" of 10 pages becomes "全部".
-                        if (textBoxName != "CustomizeBox" && textBoxName != "ParityPageBox" && m_Item.TotalPages - Convert.ToInt32(tb) <= 0)
+                        if (textBoxName != "CustomizeBox" && textBoxName != "ParityPageBox" && m_Item.TotalPages - Convert.ToInt32(text) <= 0)
                         {
                             m_SelectRange = "全部";
                         }
