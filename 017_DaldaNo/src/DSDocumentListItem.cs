@@ -906,8 +906,8 @@ namespace DaldaNo
            
             xType.Attributes.SetNamedItem(att);
 
-            var x = new OleDb.OleDbParameter[] { new OleDb.OleDbParameter("XML", OleDb.OleDbType.VarWChar, -1) };
-            x[0].Value = moXDoc.OuterXml;
+            var oParameters = new OleDb.OleDbParameter[] { new OleDb.OleDbParameter("XML", OleDb.OleDbType.VarWChar, -1) };
+            oParameters[0].Value = moXDoc.OuterXml;
 
 
             bool bMakesearch = false;
@@ -917,7 +917,7 @@ namespace DaldaNo
                 // search, type filter and sort. If it returns nothing or throws, bMakesearch
                 // switches to the older procedure, and the search, type filtering and sorting are
                 // then done here.
-                oDataSet = SharedGlobals.GetDataSet("[dbo].[ky_NETSPGetDocumentsIM2]", x);
+                oDataSet = SharedGlobals.GetDataSet("[dbo].[ky_NETSPGetDocumentsIM2]", oParameters);
                 if (oDataSet == null)
                 {
                     //  Most likely cause is that the updated ky_NETSPGetDocumentsIM2 has not been deployed, 
@@ -1043,7 +1043,7 @@ namespace DaldaNo
             {
                 bool bAddThisRow = false;
 
-                var t = new DSDocumentListItem();
+                var oNewItem = new DSDocumentListItem();
 
                 // On the fallback path an empty search lets every row pass the text test. A
                 // non-empty search must be found, ignoring case, in the document text, the
@@ -1052,64 +1052,64 @@ namespace DaldaNo
                     if (string.IsNullOrEmpty(sSearch))
                         bAddThisRow = true;
 
-                t.ClientName = oMatter.Name;
-                t.MatterDescription = oMatter.Description;
-                t.MatterCode = oMatter.Code;
-                t.RowDocClass = oRow["DocClass"].ToString();
-                t.RowIMDocID = oRow["IMDocID"].ToString();
+                oNewItem.ClientName = oMatter.Name;
+                oNewItem.MatterDescription = oMatter.Description;
+                oNewItem.MatterCode = oMatter.Code;
+                oNewItem.RowDocClass = oRow["DocClass"].ToString();
+                oNewItem.RowIMDocID = oRow["IMDocID"].ToString();
 
                 // We need to avoid an exception here if the value is null, as it is still a valid document.
                 if (!(Information.IsDBNull(oRow["TrackReference"])))
-                    t.TrackReference = Conversions.ToInteger(oRow["TrackReference"]);
+                    oNewItem.TrackReference = Conversions.ToInteger(oRow["TrackReference"]);
                 else
-                    t.TrackReference = 0;
+                    oNewItem.TrackReference = 0;
 
-                t.FilePath = oRow["FilePath"].ToString();
-                t.Source = oRow["DocumentSource"].ToString();
-                t.RowFileType = oRow["TYPE"].ToString();
-                t.HasAttachment = oRow["Attachments"].ToString();
-                t.RowSubject = oRow["Subject"].ToString();
-                t.RowDocument = oRow["Document"].ToString();
+                oNewItem.FilePath = oRow["FilePath"].ToString();
+                oNewItem.Source = oRow["DocumentSource"].ToString();
+                oNewItem.RowFileType = oRow["TYPE"].ToString();
+                oNewItem.HasAttachment = oRow["Attachments"].ToString();
+                oNewItem.RowSubject = oRow["Subject"].ToString();
+                oNewItem.RowDocument = oRow["Document"].ToString();
 
                 if (bMakesearch)
                 {
                     if (!(string.IsNullOrEmpty(sSearch)))
-                        if (t.RowDocument.IndexOf(sSearch, 0, System.StringComparison.CurrentCultureIgnoreCase) > -1) bAddThisRow = true;
+                        if (oNewItem.RowDocument.IndexOf(sSearch, 0, System.StringComparison.CurrentCultureIgnoreCase) > -1) bAddThisRow = true;
                 }
 
 
-                t.DocumentName = t.RowDocument;
+                oNewItem.DocumentName = oNewItem.RowDocument;
 
                 if (bMakesearch)
                 {
                     if (!(string.IsNullOrEmpty(sSearch)))
-                        if (t.DocumentName.IndexOf(sSearch, 0, System.StringComparison.CurrentCultureIgnoreCase) > -1) bAddThisRow = true;
+                        if (oNewItem.DocumentName.IndexOf(sSearch, 0, System.StringComparison.CurrentCultureIgnoreCase) > -1) bAddThisRow = true;
                 }
 
-                t.RowShortText = oRow["ShortText"].ToString();
+                oNewItem.RowShortText = oRow["ShortText"].ToString();
 
                 if (bMakesearch)
                 {
                     if (!(string.IsNullOrEmpty(sSearch)))
-                        if (t.RowShortText.IndexOf(sSearch, 0, System.StringComparison.CurrentCultureIgnoreCase) > -1) bAddThisRow = true;
+                        if (oNewItem.RowShortText.IndexOf(sSearch, 0, System.StringComparison.CurrentCultureIgnoreCase) > -1) bAddThisRow = true;
                 }
 
 
                 // We need to avoid an exception here if the document has no action id, as it is still a valid document.
                 if (!(Information.IsDBNull(oRow["ACTIONID"])))
-                    t.ActionID = Conversions.ToInteger(oRow["ACTIONID"]);
+                    oNewItem.ActionID = Conversions.ToInteger(oRow["ACTIONID"]);
                 else
-                    t.ActionID = 0;
+                    oNewItem.ActionID = 0;
 
                 // DocumentType is derived from the file extension column, not read from the row.
-                t.DocumentType = GetDocumentTypeFromFileType(t.RowFileType);
+                oNewItem.DocumentType = GetDocumentTypeFromFileType(oNewItem.RowFileType);
 
                 // Only a true value sets the flags. Otherwise they stay at the constructor's "N".
                 if (Conversions.ToBoolean(oRow["IsInDocFolder"]))
-                    t.InDocFolder = "Y";
+                    oNewItem.InDocFolder = "Y";
 
                 if (Conversions.ToBoolean(oRow["IsShared"]))
-                    t.IsShared = "Y";
+                    oNewItem.IsShared = "Y";
 
                 // We need to fail gracefully if the document does not have a document date
                 try
@@ -1119,8 +1119,8 @@ namespace DaldaNo
                     // Mar 2021 14:35:07 gives DiaryDate 2021-03-03 00:00:00 and DiaryTime
                     // "14:35:07". If the column cannot be converted, DiaryDate keeps its default
                     // value and DiaryTime stays null, and the row is still listed.
-                    t.DiaryDate = DateTime.ParseExact(Conversions.ToDate(oRow["DiaryDate"]).ToString("yyyyMMdd"), "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture);
-                    t.DiaryTime = Conversions.ToDate(oRow["DiaryDate"]).ToString("HH:mm:ss");
+                    oNewItem.DiaryDate = DateTime.ParseExact(Conversions.ToDate(oRow["DiaryDate"]).ToString("yyyyMMdd"), "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture);
+                    oNewItem.DiaryTime = Conversions.ToDate(oRow["DiaryDate"]).ToString("HH:mm:ss");
                 }
                 catch (Exception ex)
 	            {	
@@ -1132,26 +1132,26 @@ namespace DaldaNo
                     // DocumentDate is split the same way as DiaryDate: the date without its time
                     // goes here and the time goes to DocumentTime. If conversion fails, both keep
                     // their defaults and the row is not dropped.
-                    t.DocumentDate = DateTime.ParseExact(Conversions.ToDate(oRow["DocumentDate"]).ToString("yyyyMMdd"), "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture);
-                    t.DocumentTime = Conversions.ToDate(oRow["DocumentDate"]).ToString("HH:mm:ss");
+                    oNewItem.DocumentDate = DateTime.ParseExact(Conversions.ToDate(oRow["DocumentDate"]).ToString("yyyyMMdd"), "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture);
+                    oNewItem.DocumentTime = Conversions.ToDate(oRow["DocumentDate"]).ToString("HH:mm:ss");
                 }
                 catch (Exception ex)
 	            {	
 	          
 	            }
 
-                t.DocumentClass = oRow["DocumentClassDescription"].ToString();
-                t.EmailFrom = oRow["EMAILADDRESS"].ToString();
-                t.EmailTo = oRow["ADDRESSTO"].ToString();
+                oNewItem.DocumentClass = oRow["DocumentClassDescription"].ToString();
+                oNewItem.EmailFrom = oRow["EMAILADDRESS"].ToString();
+                oNewItem.EmailTo = oRow["ADDRESSTO"].ToString();
 
                 // We need to avoid an exception here if the value is null, as it is still a valid document.
                 if (!(Information.IsDBNull(oRow["CurrentVersion"])))
-                    t.CurrentVersion = Conversions.ToInteger(oRow["CurrentVersion"]);
+                    oNewItem.CurrentVersion = Conversions.ToInteger(oRow["CurrentVersion"]);
                 else
-                    t.CurrentVersion = 1;
+                    oNewItem.CurrentVersion = 1;
 
                 // This must run after RowSubject and RowShortText are set, because it reads both.
-                t.SetSubject();
+                oNewItem.SetSubject();
 
                 bool bProcessed = false;
 
@@ -1166,33 +1166,33 @@ namespace DaldaNo
                     {
                             if (
                                 nListDocumentType == ListDocumentType.Document
-                                && string.CompareOrdinal(t.DocumentType, "Document") == 0
+                                && string.CompareOrdinal(oNewItem.DocumentType, "Document") == 0
                             )
                             {
-                                moDocumentList.Add(t);
+                                moDocumentList.Add(oNewItem);
                                 bProcessed = true;
                             }
                             else if (
                                     nListDocumentType == ListDocumentType.Spreadsheet
-                                    && string.CompareOrdinal(t.DocumentType, "Spreadsheet") == 0
+                                    && string.CompareOrdinal(oNewItem.DocumentType, "Spreadsheet") == 0
                                 )
                             {
-                                moDocumentList.Add(t);
+                                moDocumentList.Add(oNewItem);
                                 bProcessed = true;
                             }
                             else if (
                                     nListDocumentType == ListDocumentType.Presentation
-                                    && string.CompareOrdinal(t.DocumentType, "Presentation") == 0
+                                    && string.CompareOrdinal(oNewItem.DocumentType, "Presentation") == 0
                                 )
                             {
-                                moDocumentList.Add(t);
+                                moDocumentList.Add(oNewItem);
                                 bProcessed = true;
                             }
                     }
                 }
                 else
                 {
-                    moDocumentList.Add(t);
+                    moDocumentList.Add(oNewItem);
                     bProcessed = true;
                 }
 
@@ -1208,9 +1208,9 @@ namespace DaldaNo
                     // to 0 is never selected.
                     if (nSelectedTrackReference != 0)
                     {
-                        if (t.TrackReference == nSelectedTrackReference)
+                        if (oNewItem.TrackReference == nSelectedTrackReference)
                         {
-                            oSelectedItem = t;
+                            oSelectedItem = oNewItem;
                         }
                     }
                 }
