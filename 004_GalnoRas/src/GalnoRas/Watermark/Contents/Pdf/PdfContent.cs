@@ -141,7 +141,7 @@ namespace GalnoRas.Watermark.Contents.Pdf
         /// <param name="password">Password to be installed on owner and user password.</param>
         public void Encrypt(string password)
         {
-            Encrypt(password, password, default(PdfPermissions), PdfCryptoAlgorithm.RC4x40);
+            Encrypt(password, password, default(PdfPermissions), PdfCryptoAlgorithm.AESx128);
         }
 
         /// <summary>
