@@ -40,11 +40,11 @@ internal sealed class SecurityLevel
         switch (level)
         {
             case 2:
-                return 2560;
+                return 1312;
             case 3:
-                return 4032;
+                return 1952;
             case 5:
-                return 4896;
+                return 2592;
             default:
                 throw new System.InvalidOperationException();
         }
@@ -55,11 +55,11 @@ internal sealed class SecurityLevel
         switch (level)
         {
             case 2:
-                return 1312;
+                return 2560;
             case 3:
-                return 1952;
+                return 4032;
             case 5:
-                return 2592;
+                return 4896;
             default:
                 throw new System.InvalidOperationException();
         }
