@@ -445,9 +445,11 @@ internal static class AC7
 
     private static void ApplyClip(WCY shape, string value)
     {
-        // The clip text is reduced to four space-separated numbers. Fewer than four parts throws
-        // IndexOutOfRangeException, because the indexes are not checked.
+        // The clip text is reduced to four space-separated numbers. Fewer than four parts (an
+        // automatic or empty clip) leaves the clip unset.
         string[] parts = value.Replace(YFP.O(-745954898), string.Empty).Replace(YFP.O(-745831281), string.Empty).Replace(YFP.O(-745831305), string.Empty).Replace(',', ' ').Replace(YFP.O(-745917426), YFP.O(-745843992)).Trim(' ').Split(' ');
+        if (parts.Length < 4)
+            return;
         shape.N(HCk.B(parts[0]));
         shape.e(HCk.B(parts[1]));
         shape.M(HCk.B(parts[2]));
