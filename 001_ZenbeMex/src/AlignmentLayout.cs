@@ -32,7 +32,7 @@ internal sealed class AlignmentLayout : IRecordBuilder
 
         ImageFrame textGlue = RtfImageMerger.MergeShapes(elements);
 
-        layout.AddItems(elements);
+        layout.RemoveShapes(elements);
         // The merged shape takes its geometry from the merge result and combines both shapes'
         // values pairwise, with no flip.
         layout.AddItem(new Shape2(textGlue.amqm(), textGlue.amqn().Location, textGlue.amqo(), textGlue.amqn().Size, 0, elements.Select((el => el.amqw())).Aggregate((first, second) => first.cbof(second)), textGlue.amqk(), textGlue.amql(), ZenbeMex.Drawing.FlipOrientation.None));
