@@ -92,6 +92,7 @@ internal sealed class OffsetTable2
 			FrameMarker id = _context.ejso(true) as FrameMarker;
 			if (id == null)
 			{
+				_context.ejso(true);
 				continue;
 			}
 			FrameMarker offset = _context.ejso(true) as FrameMarker;
