@@ -51,8 +51,8 @@ internal sealed class BookmarkNameTracker : INodeChangingCallback
     {
         string bookmarkName = GetBookmarkName(node);
 
-        // Names already in the name set are not counted again.
-        if (GetBookmarkNames().Contains(bookmarkName))
+        // A name not yet in the name set is added there; only repeated names are counted.
+        if (GetBookmarkNames().Add(bookmarkName))
             return;
 
         int count;
@@ -70,7 +70,7 @@ internal sealed class BookmarkNameTracker : INodeChangingCallback
         // Get the count of bookmarks with the name and decrement it.
         int count;
         // When the count drops to 1 or below, the name's count entry is removed. A name with no
-        // count entry is added to the name set instead.
+        // count entry is removed from the name set instead.
         if (m_namedBookmarksCount.TryGetValue(bookmarkName, out count))
         {
             count -= 1;
@@ -82,7 +82,7 @@ internal sealed class BookmarkNameTracker : INodeChangingCallback
         }
         else
         {
-            GetBookmarkNames().Add(bookmarkName);
+            GetBookmarkNames().Remove(bookmarkName);
         }
     }
 
