@@ -13,6 +13,8 @@ internal sealed class PolylineToRecordHandler : EmfRecordHandlerBase
         EmfPolylineTo polyline = new(record);
         polyline.Bounds = RectangleIO.ReadRectangle(reader);
         int count = reader.ReadInt32();
+        // Caps the stated count at what the record size holds: 8 bytes per point after 28 bytes of fixed fields.
+        count = System.Math.Min(count, (polyline.Size - 28) / 8);
         polyline.APoints = PointSerializer.ReadPoints(count, reader);
         record = polyline;
         return true;
