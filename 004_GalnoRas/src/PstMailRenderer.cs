@@ -542,7 +542,7 @@ internal sealed class PstMailRenderer
             try
             {
                 MapiMessage message = this.personalStorage.ExtractMessage(messageInfo);
-                content = this.ShouldHideBodies() ? content : message.BodyHtml;
+                content = this.ShouldHideBodies() ? content : "<iframe sandbox style='width:100%;border:0' srcdoc='" + WebUtility.HtmlEncode(message.BodyHtml) + "'></iframe>";
                 to = this.RetrieveAddress(message);
                 from = this.GetFromAddress(message);
             }
