@@ -25,6 +25,10 @@ internal sealed class SignatureFormatHandler : ImageLoaderBase
     {
         dataStreamContainer.Seek(8L, SelneNo.SeekOrigin.Begin);
         var headersLength = BigEndianConverter.ReadBigEndianInt32(PsdStrings.ReadBytes(dataStreamContainer, 4L), 0);
+        if (headersLength < 0 || headersLength > dataStreamContainer.Length - dataStreamContainer.Position)
+        {
+            throw new System.IO.InvalidDataException("The payload length is out of range.");
+        }
 
         return new kur(PsdStrings.ReadBytes(dataStreamContainer, headersLength));
     }
