@@ -24,6 +24,10 @@ internal sealed class SignatureFormatHandler3 : ImageLoaderBase
 	{
 		stream.Seek(8L, SeekOrigin.Begin);
 		int length = BigEndianConverter.ReadBigEndianInt32(PsdStrings.ReadBytes(stream, 4L), 0);
+		if (length < 0 || length > stream.Length - stream.Position)
+		{
+			throw new System.IO.InvalidDataException("The payload length is out of range.");
+		}
 		return new MatrixRecord(PsdStrings.ReadBytes(stream, length));
 	}
 }
