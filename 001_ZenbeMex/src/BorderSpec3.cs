@@ -25,11 +25,11 @@ internal abstract class BorderSpec3
     /// </summary>
     public void Write2(ByteWriter writer)
     {
-        writer.WriteInt((int)Top());
-        writer.WriteInt((int)Right());
-        writer.WriteInt((int)Left());
-        writer.WriteInt((int)Bottom());
-        writer.WriteInt((int)Spacing());
+        writer.WriteShort(Top());
+        writer.WriteShort(Right());
+        writer.WriteShort(Left());
+        writer.WriteShort(Bottom());
+        writer.WriteShort(Spacing());
     }
 
     public static BorderSpec3 Read(BinaryInput stream)
