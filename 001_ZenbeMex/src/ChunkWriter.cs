@@ -147,8 +147,8 @@ internal sealed class ChunkWriter
 	{
 		writer.akud(22);
 		writer.akud(1768449138);
-		writer.akud(width);
 		writer.akud(height);
+		writer.akud(width);
 		writer.akub(componentCount);
 		// In mixed mode, 255 takes the place of the shared depth and each component's depth goes
 		// to the index table instead.
