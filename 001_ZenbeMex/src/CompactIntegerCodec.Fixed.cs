@@ -28,6 +28,6 @@ internal sealed class CompactIntegerCodec
         if (value <= 508) { writer.WriteByte((byte)255); writer.WriteByte((byte)(value - 253)); return; }
         if (value <= 761) { writer.WriteByte((byte)254); writer.WriteByte((byte)(value - 506)); return; }
         writer.WriteByte((byte)253);
-        writer.WriteInt(value);
+        writer.WriteUInt16(value);
     }
 }
