@@ -10,11 +10,11 @@ internal sealed class ContainerWrapper : NodeBase2
     private readonly ContextRef2 mObjectinfo;
 
     /// <summary>
-    /// Builds the root from the argument's package form; owner and context stay null.
+    /// Builds the root from the first element; owner and context stay null.
     /// </summary>
     public ContainerWrapper(SourceArgs args)
     {
-        mRoot = HeaderBlock.FromObject(args.ToPackage());
+        mRoot = HeaderBlock.FromObject(args[0]);
     }
 
     public ContainerWrapper(int r)
