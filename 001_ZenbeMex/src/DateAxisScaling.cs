@@ -67,8 +67,8 @@ internal sealed class DateAxisScaling : AxisDefinition
 			current = minimum;
 			while (current <= maximum)
 			{
-				count++;
 				current = AddTimeUnits(minimum.Date, count, GetBaseTimeUnit());
+				count++;
 			}
 		}
 
