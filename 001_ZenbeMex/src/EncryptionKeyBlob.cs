@@ -51,10 +51,10 @@ internal sealed class EncryptionKeyBlob : ScopedNodeBase
     public byte[] TransformToBuffer()
     {
         IByteCodec codec = GetScope().CreateCodec();
-        // The returned buffer is only sized from the codec's block size; the result of Transform
-        // is not put into it.
+        // The buffer is first sized from the codec's block size, then replaced by the result of
+        // Transform, which is what is returned.
         byte[] buffer = new byte[codec.GetBlockSize()];
-        codec.Transform(blobData);
+        buffer = codec.Transform(blobData);
         return buffer;
     }
 
