@@ -32,11 +32,11 @@ internal sealed class ExportWriter
 
     public void WriteIndented(AttributeWriter2 v, int indent)
     {
+        v.SetIndent(indent);
         v.BeginScope();
         v.BeginSequence();
         WriteElement(v);
         v.EndSequence();
         v.EndScope();
-        v.SetIndent(indent);
     }
 }
