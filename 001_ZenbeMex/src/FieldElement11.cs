@@ -86,14 +86,14 @@ internal sealed class FieldElement11 : SimpleObjectBase
   public override FieldElement Invert()
   {
     uint[] result = BitVectorOps.Create();
-    FieldArithmetic2.Square(this.limbs, result);
+    FieldArithmetic2.Negate(this.limbs, result);
     return (FieldElement) new FieldElement11(result);
   }
 
   public override FieldElement Square()
   {
     uint[] result = BitVectorOps.Create();
-    FieldArithmetic2.Negate(this.limbs, result);
+    FieldArithmetic2.Square(this.limbs, result);
     return (FieldElement) new FieldElement11(result);
   }
 
