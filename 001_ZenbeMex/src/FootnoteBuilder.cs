@@ -28,13 +28,13 @@ sealed class FootnoteBuilder : FieldHandlerBase2
             // below.
             SaveParaProps();
 
-            // For footnotes, the first run's text and formatting become the reference mark and the
-            // run is removed so the mark is not shown twice; with no run the mark is a paragraph
-            // break.
+            // For footnotes, the text and formatting of the run just before the note become the
+            // reference mark and the run is removed so the mark is not shown twice; with no run the
+            // mark is a paragraph break.
             if (isEndnote == false)
             {
-                // Get the first run of the footnote paragraph and use its text as the footnote reference mark.
-                Run firstRun = footnote.ParentParagraph.GetFirstRun();
+                // Get the run just before the footnote and use its text as the footnote reference mark.
+                Run firstRun = footnote.PreviousSibling as Run;
                 if (firstRun != null)
                 {
                     footnote.ReferenceMark = firstRun.GetText();
