@@ -24,10 +24,10 @@ internal sealed class HorizontalPlacement
         {
             SetComputedStart(-pos.GetOuterMargins().GetStart().GetFromBorder());
             int right = pos.GetSpacing().GetFromBorder();
-            // Spacing below ThreeQuarterSpacing is kept as a positive shift; otherwise the larger
-            // of the spacing and ThreeQuarterSpacing is applied as a negative shift.
+            // Spacing below ThreeQuarterSpacing is kept as it is; otherwise the larger of the
+            // spacing and ThreeQuarterSpacing is used. Either way the shift is negative.
             if (pos.HasSpacing() && right < TableFloatLayout.ThreeQuarterSpacing)
-                SetVerticalShift(right);
+                SetVerticalShift(-right);
             else
                 SetVerticalShift(-System.Math.Max(right, TableFloatLayout.ThreeQuarterSpacing));
         }
