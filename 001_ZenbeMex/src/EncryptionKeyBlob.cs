@@ -51,10 +51,7 @@ internal sealed class EncryptionKeyBlob : ScopedNodeBase
     public byte[] TransformToBuffer()
     {
         IByteCodec codec = GetScope().CreateCodec();
-        // The buffer is first sized from the codec's block size, then replaced by the result of
-        // Transform, which is what is returned.
-        byte[] buffer = new byte[codec.GetBlockSize()];
-        buffer = codec.Transform(blobData);
+        byte[] buffer = codec.Transform(blobData);
         return buffer;
     }
 
