@@ -101,11 +101,11 @@ internal sealed class HtmlTableWriter : HtmlNodeWriter
         // 5.4pt and a 1pt border give 4.1pt.
         if (!table.IsRightToLeft() && (int)doc.CompatibilityOptions.GetVersion() < 15)
         {
-            CellFormat firstCellFormat = table.FirstRow.FirstCell.CellFormat;
-            tablePos = tablePos - firstCellFormat.LeftPadding;
-
             if (table.FirstRow.FirstCell != null)
             {
+                CellFormat firstCellFormat = table.FirstRow.FirstCell.CellFormat;
+                tablePos = tablePos - firstCellFormat.LeftPadding;
+
                 Border b = firstCellFormat.Borders[BorderType.Left];
                 if (b.LineStyle != LineStyle.None)
                     tablePos = tablePos - b.GetEffectiveWidth() / 2.0f;
