@@ -140,10 +140,11 @@ internal static partial class ImageComposer
                     Rectangle rectangle = bitmap2.efji();
                     bitmap2.efjc(rectangle, bitmap3, rectangle);
                     DocumentSerializer.emom(bitmap3, tile.bnkw());
+                    // The tile is turned clockwise by whole quarter turns, so its pixels match the
+                    // swapped width and height of its target rectangle.
                     if (tile.bnkx() != 0f)
                     {
-                        using (Graphics2 graphics2 = new Graphics2(bitmap3))
-                            graphics2.btxb().RotateTransform(tile.bnkx());
+                        bitmap3.RotateFlip((RotateFlipType)((int)Math.Round(tile.bnkx() / 90f) & 3));
                     }
                     Rectangle rectDest = bitmap3.efji();
                     int width2 = tile.bnky().Size.Width;

@@ -211,14 +211,11 @@ internal static class RtfImageMerger
 
                         ImageEncoder3.ApplyFlip(bitmapShape, shapeStruct.GetItem2());
 
-                        // A rotation other than zero only sets a transform on a canvas that is
-                        // disposed straight away; no pixels are drawn there.
+                        // A rotation other than zero turns the image clockwise by whole quarter
+                        // turns, so its pixels match the swapped width and height of its rectangle.
                         if (shapeStruct.GetItem3() != 0f)
                         {
-                            using (var graphicsBitmap = new GraphicsCanvas(bitmapShape))
-                            {
-                                graphicsBitmap.GetGraphics().RotateTransform(shapeStruct.GetItem3());
-                            }
+                            bitmapShape.RotateFlip((RotateFlipType)((int)Math.Round(shapeStruct.GetItem3() / 90f) & 3));
                         }
 
                         // Stretches each image to its computed rectangle size before it is placed.
