@@ -499,7 +499,7 @@ internal sealed partial class InputHook : IFieldCatalog, IGeometryProvider, IDis
 
     private void OnMotion(PointerEntry entry, PointerEvent pointerEvent)
     {
-        Point2D2 delta = new Point2D2((float)pointerEvent.AbsoluteX(), (float)pointerEvent.AbsoluteY());
+        Point2D2 delta = new Point2D2((float)pointerEvent.Dx(), (float)pointerEvent.Dy());
         if (entry != null)
         {
             entry.Position.eizz(true);
