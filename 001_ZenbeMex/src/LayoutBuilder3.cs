@@ -115,7 +115,7 @@ internal sealed class LayoutBuilder3 : IQueryProvider
 					{
 						cell.AddItem(item);
 						item.SetParent(cell);
-						item.SetParent(content);
+						item.SetStyle(content);
 					}
 				}
 			}
