@@ -35,13 +35,12 @@ internal sealed partial class LineGrouper : IRenderer
         this.ComputeGapStatistics(pairs);
         foreach (LayoutElement2 pair in pairs)
         {
-            // When neither word is known yet, each gets its own item, and this pair is never
-            // tested for joining.
+            // When neither word is known yet, each gets its own item, and the two items are then
+            // tested for merging below.
             if (!itemsByWord.ContainsKey(pair.dbsu()) && !itemsByWord.ContainsKey(pair.dbsv()))
             {
                 itemsByWord.Add(pair.dbsu(), new RenderItem(pair.dbsu()));
                 itemsByWord.Add(pair.dbsv(), new RenderItem(pair.dbsv()));
-                continue;
             }
 
             if (!itemsByWord.ContainsKey(pair.dbsu()))
