@@ -13,11 +13,11 @@ internal sealed class MoveToRangeEndNode : NodeBase4
 	}
 
 	/// <summary>
-	/// Visits through the field-start callback rather than a dedicated move-range callback.
+	/// Visits through the move-to range end callback.
 	/// </summary>
 	public override bool Accept(DocumentVisitor visitor)
 	{
-		return Node.VisitorActionToBool(visitor.VisitFieldStart(this));
+		return Node.VisitorActionToBool(visitor.VisitMoveToRangeEnd(this));
 	}
 
 	public override NodeType NodeType
