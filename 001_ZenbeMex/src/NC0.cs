@@ -859,8 +859,8 @@ internal static class NC0
 
 	private static void ApplyOpacity(Be brush, float opacity)
 	{
-		// Negative or full opacity leaves the brush unchanged.
-		if (brush == null || opacity < 0f || opacity >= 1f)
+		// Unset (NaN), negative or full opacity leaves the brush unchanged.
+		if (brush == null || float.IsNaN(opacity) || opacity < 0f || opacity >= 1f)
 		{
 			return;
 		}

@@ -951,7 +951,7 @@ internal static class ShapeConverter
     }
 
     /// <summary>
-    /// Opacity below 0 or at 1 and above leaves the brush as it is. Alpha is truncated, so 0.5
+    /// Unset (NaN) opacity, or below 0 or at 1 and above, leaves the brush as it is. Alpha is truncated, so 0.5
     /// gives 127.
     /// </summary>
     private static void ApplyOpacity(Brush brush, float opacity)
@@ -960,7 +960,7 @@ internal static class ShapeConverter
         {
             return;
         }
-        if (opacity < 0f || opacity >= 1f)
+        if (float.IsNaN(opacity) || opacity < 0f || opacity >= 1f)
         {
             return;
         }
