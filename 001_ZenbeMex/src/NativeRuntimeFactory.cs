@@ -147,7 +147,8 @@ internal sealed partial class NativeRuntimeFactory : LoaderBase
 
 	public override ISession CreateSession(int first, int second, int third, int fourth, string name, CellStyle style, CallbackHandler callback, CacheRecord cacheRecord)
 	{
-		return new Session(interfaceHandle, exportsHandle, this.EnsureLoaded(), first, second, third, fourth, name, style, callback, cacheRecord);
+		int loaded = this.EnsureLoaded();
+		return new Session(interfaceHandle, exportsHandle, loaded, first, second, third, fourth, name, style, callback, cacheRecord);
 	}
 
 	public override IMatcher2 CreateContext()
