@@ -122,11 +122,11 @@ internal static class NonVisualPropertiesWriter
         XmlMarkupWriter writer = context.GetWriter();
         string elementName = string.Format(EncryptedStrings.Get(-746332340), prefix);
         writer.StartElement(elementName);
-        WriteLocks(properties, context);
         if (!properties.GetIsComment())
         {
             writer.WriteBooleanAttribute(EncryptedStrings.Get(-746340612), properties.GetIsComment());
         }
+        WriteLocks(properties, context);
         writer.EndElement(elementName);
     }
 
