@@ -148,7 +148,7 @@ internal sealed class OrdinalWordFormatter : NumberWordFormatter
 
 	/// <summary>
 	/// Part 1 picks the group word by the last digits. 101 → rest 1 → form 1; 23 → form 3; 12 →
-	/// form −1 (default word); 300 → form 3.
+	/// form −1 (default word), and so does 300.
 	/// </summary>
 	internal override string FormatGroup(int part, bool multiple, int n, List<int> stack)
 	{
@@ -166,7 +166,7 @@ internal sealed class OrdinalWordFormatter : NumberWordFormatter
 			int rest = n % 100;
 			if (rest == 0)
 			{
-				form = n / 100;
+				form = -1;
 			}
 			else if (rest < 10 || rest >= 20)
 			{

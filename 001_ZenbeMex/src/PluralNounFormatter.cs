@@ -214,13 +214,13 @@ internal sealed class PluralNounFormatter : NumberWordsBase
 					return StringTable.cgza(1247122754);
 				}
 				int specialLast = -1;
-				// Picks among three endings by the last digits. A multiple of 100 uses number /
-				// 100: 100 gives 1, 300 gives 3, 1200 gives 12. 11 to 19 keep -1. Otherwise the
-				// last digit: 21 gives 1, 23 gives 3, 25 gives 5.
+				// Picks among three endings by the last digits. A multiple of 100 keeps -1, as 11
+				// to 19 do: 100, 300 and 1200 all give -1. Otherwise the last digit: 21 gives 1,
+				// 23 gives 3, 25 gives 5.
 				int lastTwo = number % 100;
 				if (lastTwo == 0)
 				{
-					specialLast = number / 100;
+					specialLast = -1;
 				} 
 				else if (lastTwo < 10 || lastTwo >= 20)
 				{
