@@ -33,8 +33,8 @@ internal static partial class ParagraphImporter
     {
         ParagraphFormatData2 format = paragraph.fhfa();
         int level = context.eofg();
-        // A level of -1 means no list level, so there is no level format; the non-restart branch
-        // then uses it regardless and needs a valid level.
+        // A level of -1 means no list level, so there is no level format and neither branch
+        // applies a level indent.
         ParagraphFormatData2 levelFormat = level != -1 ? listContext.GetCurrentList().ListLevels.fghj(level).fggz() : null;
         if (restart)
         {
@@ -70,7 +70,7 @@ internal static partial class ParagraphImporter
                 return;
             }
         }
-        else
+        else if (levelFormat != null)
         {
             format.SetIndentStart(levelFormat.GetIndentStart());
             format.bfvw(1170);
