@@ -59,8 +59,8 @@ internal sealed class ParagraphLayout : LayoutItemBase
         // Registers the size before the current item is added, so it records the extent of what
         // was laid out before this item.
         GetLayoutContext().GetItemRegistry().Register(this, layoutEngine.GetSize(), GetCurrentItem());
-        layoutEngine.Add(GetCurrentItem());
         layoutEngine.Reset();
+        layoutEngine.Add(GetCurrentItem());
     }
 
     protected override void FlushLayout()
