@@ -24,7 +24,7 @@ internal sealed class PathFlattener2 : global::IPathVisitor
     {
         global::Shape2 copy = new global::Shape2(FlattenPath(shape.GetPathGroup(), fine));
         copy.SetPaint(shape.GetFill());
-        copy.SetPaint(shape.GetStroke());
+        copy.SetStroke(shape.GetStroke());
         copy.SetTransform(shape.GetTransform());
         return copy;
     }
