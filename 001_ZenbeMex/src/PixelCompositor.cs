@@ -106,7 +106,7 @@ internal static partial class PixelCompositor
             for (int row = 0; row < area.Height; row++)
             {
                 int x = area.X + column;
-                index = (area.Y + row) * area.Height + x;
+                index = (area.Y + row) * image.GetWidth() + x;
                 PixelValue inverted = ColorBlender.InvertColor(new PixelValue(pixels.GetRed(index), pixels.GetGreen(index), pixels.GetBlue(index), pixels.GetAlpha(index)));
                 pixels.SetPixel(index, inverted.GetRed(), inverted.GetGreen(), inverted.GetBlue(), inverted.GetAlpha());
             }
