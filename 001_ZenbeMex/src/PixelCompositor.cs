@@ -53,7 +53,7 @@ internal static partial class PixelCompositor
                 PixelValue sourceColor = new PixelValue(sourcePixels.GetRed(i), sourcePixels.GetGreen(i), sourcePixels.GetBlue(i), sourcePixels.GetAlpha(i));
                 PixelValue targetColor = new PixelValue(regionPixels.GetRed(i), regionPixels.GetGreen(i), regionPixels.GetBlue(i), regionPixels.GetAlpha(i));
                 PixelValue result = pixelOperator.Combine(sourceColor, targetColor);
-                regionPixels.SetPixel(i, result.GetRed(), result.GetGreen(), result.GetBlue(), result.GetAlpha());
+                regionPixels.SetPixel(i, result.GetAlpha(), result.GetRed(), result.GetGreen(), result.GetBlue());
             }
             // Both buffers are released before drawing, so the region's changes are committed
             // before it is drawn back onto the target.
@@ -108,7 +108,7 @@ internal static partial class PixelCompositor
                 int x = area.X + column;
                 index = (area.Y + row) * image.GetWidth() + x;
                 PixelValue inverted = ColorBlender.InvertColor(new PixelValue(pixels.GetRed(index), pixels.GetGreen(index), pixels.GetBlue(index), pixels.GetAlpha(index)));
-                pixels.SetPixel(index, inverted.GetRed(), inverted.GetGreen(), inverted.GetBlue(), inverted.GetAlpha());
+                pixels.SetPixel(index, inverted.GetAlpha(), inverted.GetRed(), inverted.GetGreen(), inverted.GetBlue());
             }
         }
         pixels.Release();
