@@ -246,13 +246,13 @@ internal sealed class PolygonClipper
 		int firstStart = first.GetStartIndex();
 		int secondStart = second.GetStartIndex();
 		bool startsOnFirst;
-		// When the first contour has crossings the walk starts on the second, and the other way
-		// round; with no crossings the vertex with the smaller X, then smaller Y, picks the start.
-		if (first.HasKind(VertexKind.Intersection))
+		// When the first contour's start vertex is a crossing the walk starts on the second, and the
+		// other way round; else the vertex with the smaller X, then smaller Y, picks the start.
+		if (first[firstStart].GetKind() == VertexKind.Intersection)
 		{
 			startsOnFirst = false;
 		}
-		else if (second.HasKind(VertexKind.Intersection))
+		else if (second[secondStart].GetKind() == VertexKind.Intersection)
 		{
 			startsOnFirst = true;
 		}
