@@ -30,8 +30,8 @@ internal sealed class PolygonOperations
     }
 
     /// <summary>
-    /// Runs the Difference operation, first minus second, with even-odd filling. Throws if Execute
-    /// reports failure, and returns null when nothing remains.
+    /// Runs the Intersection operation with even-odd filling. Throws if Execute reports failure,
+    /// and returns null when nothing remains.
     /// </summary>
     public static Polygon[] IntersectStrict(Polygon first, Polygon second)
     {
@@ -41,7 +41,7 @@ internal sealed class PolygonOperations
         Clipper clipper = new Clipper();
         clipper.AddPath(subject, ClipType.Subject, true);
         clipper.AddPath(clip, ClipType.Clip, true);
-        if (!clipper.Execute(ClipOperation.Difference, solution, FillRule.EvenOdd))
+        if (!clipper.Execute(ClipOperation.Intersection, solution, FillRule.EvenOdd))
         {
             throw new System.InvalidOperationException(StringTable.GetString(1246952291));
         }
