@@ -1220,15 +1220,12 @@ internal sealed class ScriptShapingTable
     /// <returns>Text's UnicodeScript.</returns>
     internal static UnicodeScript DetectScript(string ch)
     {
-        // The foreach walks UTF-16 chars, not full code points, so each value is at most 0xFFFF. A
-        // character outside the Basic Multilingual Plane arrives as two surrogate halves in
-        // 0xD800-0xDFFF. No row of ScriptRanges covers those values, so they look up as Unknown,
-        // count as neutral and are skipped. For example, a string holding only a supplementary Han
-        // character plus "a" reports Latin.
-        foreach (int codePoint in ch)
+        // The loop walks full code points: a surrogate pair is joined into one supplementary
+        // code point and both halves are stepped over, so a string holding only a supplementary
+        // Han character plus "a" reports Han.
+        for (int i = 0; i < ch.Length; i++)
         {
-            // Each char value is passed as an int code point, so the lookup sees the UTF-16 unit
-            // unchanged.
+            int codePoint = char.IsSurrogatePair(ch, i) ? char.ConvertToUtf32(ch, i++) : ch[i];
             UnicodeScript scriptOfCodePoint = LookupScript(codePoint);
             if (IsNotNeutralScript(scriptOfCodePoint))
                 return scriptOfCodePoint;
@@ -1236,9 +1233,9 @@ internal sealed class ScriptShapingTable
 
         // Callers must pass a non-empty string. With an empty string the loop above does nothing,
         // and indexing the first char throws IndexOutOfRangeException. When every char is neutral,
-        // the script of the first char is returned, so text made only of Inherited marks reports
-        // Inherited even if a Common char follows it.
-        return LookupScript((int)ch[0]);
+        // the script of the first code point is returned, so text made only of Inherited marks
+        // reports Inherited even if a Common char follows it.
+        return LookupScript(ch.Length > 1 && char.IsSurrogatePair(ch, 0) ? char.ConvertToUtf32(ch, 0) : ch[0]);
     }
 
     /// <summary>
