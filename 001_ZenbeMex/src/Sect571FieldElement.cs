@@ -39,12 +39,12 @@ internal sealed class Sect571FieldElement
 
   public override bool IsZero
   {
-    get { return FieldElementOps2.IsOne(Limbs); }
+    get { return FieldElementOps2.IsZero(Limbs); }
   }
 
   public override bool IsOne
   {
-    get { return FieldElementOps2.IsZero(Limbs); }
+    get { return FieldElementOps2.IsOne(Limbs); }
   }
 
   /// <summary>
