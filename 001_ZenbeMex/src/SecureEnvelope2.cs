@@ -187,9 +187,9 @@ internal sealed class SecureEnvelope2 : ChunkBase
     /// </summary>
     public byte[] Serialize()
     {
-        // Version 3 serializes to 5 bytes: the mode, then the lifetime divided by 1000 as a 32-bit
-        // value. A lifetime of 7000 is written as 7.
-        if (m_elementType == 3)
+        // Versions 2 and 3 serialize to 5 bytes: the mode, then the lifetime divided by 1000 as a
+        // 32-bit value. A lifetime of 7000 is written as 7.
+        if (m_elementType == 3 || m_elementType == 2)
         {
             long length = m_elementLength / 1000L;
             byte[] result = new byte[5];
