@@ -23,7 +23,9 @@ internal sealed class SettingNode {
             } else if (name == StringTable2.Lookup(-2076744667)) {
                 prop.number = reader.ReadDoubleField();
             } else if (name == StringTable2.Lookup(-2076744617)) {
-                // Only an empty array is stored here, so any binary payload is never read.
+                // The payload is read past so the next name is found after it; only an empty
+                // array is stored.
+                reader.ReadStringField();
                 prop.SetBinary(new byte[0]);
             } else if (name == StringTable2.Lookup(-2076744637)) {
                 prop.SetChildren(new List<SettingNode>());
