@@ -1073,7 +1073,7 @@ internal sealed partial class ShapeConverter4 : IShapeFlags
                 return DashStyleKind.TextCascadeUp;
             case ShapeType.TextCurve:
             case ShapeType.TextOnCurve:
-            case ShapeType.TextCanDown:
+            case ShapeType.TextCascadeDown:
                 return DashStyleKind.TextCascadeDown;
             case ShapeType.TextWave:
             case ShapeType.TextWave1:
@@ -1114,7 +1114,7 @@ internal sealed partial class ShapeConverter4 : IShapeFlags
                 return DashStyleKind.TextSlantDown;
             case ShapeType.TextCanUp:
                 return DashStyleKind.TextCanUp;
-            case ShapeType.TextCascadeDown:
+            case ShapeType.TextCanDown:
                 return DashStyleKind.TextCanDown;
             case ShapeType.NonPrimitive:
             default:
