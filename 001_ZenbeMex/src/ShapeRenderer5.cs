@@ -171,12 +171,12 @@ internal sealed class ShapeRenderer5 : IShapeLayout
 
                 WarpImage(target, corners);
                 target.SetTransform(new TransformMatrix());
-                // The transform moves the image to the bounds, then scales it by 1.01 about the
-                // bounds' centre. A 100-unit-wide face grows by 1 unit, half on each side.
-                target.GetTransform().Translate(bounds.X, bounds.Y, MatrixOrder.Append);
+                // The transform scales the image by 1.01 about its centre, then moves it to the
+                // bounds. A 100-unit-wide face grows by 1 unit, half on each side.
                 target.GetTransform().Translate(-bounds.Width / 2f, -bounds.Height / 2f, MatrixOrder.Append);
                 target.GetTransform().Scale(1.01f, 1.01f, MatrixOrder.Append);
                 target.GetTransform().Translate(bounds.Width / 2f, bounds.Height / 2f, MatrixOrder.Append);
+                target.GetTransform().Translate(bounds.X, bounds.Y, MatrixOrder.Append);
                 return target;
             }
         }
