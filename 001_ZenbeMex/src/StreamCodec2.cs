@@ -31,8 +31,8 @@ internal abstract class StreamCodec2
     {
         this.parameters = parameters;
         // Field initializers have already set the defaults when this runs.
-        ReadParameters();
         SetContext(context);
+        ReadParameters();
     }
 
     internal int GetColors()
