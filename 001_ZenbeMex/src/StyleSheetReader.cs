@@ -227,7 +227,7 @@ internal sealed partial class StyleSheetReader
 
         long startPos = binaryReader.BaseStream.Position;
 
-        ZenbeMex.Style curStd = ReadStyleBase(pos);
+        ZenbeMex.Style curStd = ReadStyleBase(pos, cbStdBase);
 
         if (curStd == null) return false;
 
@@ -327,7 +327,7 @@ internal sealed partial class StyleSheetReader
         return true;
     }
 
-    private ZenbeMex.Style ReadStyleBase(int pos)
+    private ZenbeMex.Style ReadStyleBase(int pos, int cbStdBase)
     {
         int temp;
         ZenbeMex.Style curStd = null;
@@ -358,9 +358,9 @@ internal sealed partial class StyleSheetReader
 
             binaryReader.ReadUInt16();
 
-            // The flag word exists only outside compatibility mode, so in that mode the stream
-            // stays two bytes shorter here.
-            if (!loadContext.IsCompatibilityMode())
+            // The flag word exists outside compatibility mode and in any base longer than 10
+            // bytes; otherwise the stream stays two bytes shorter here.
+            if (!loadContext.IsCompatibilityMode() || cbStdBase > 10)
             {
                 temp = binaryReader.ReadUInt16();
                 curStd.AutomaticallyUpdate = ((temp & 0x0001) != 0);
